@@ -1,0 +1,19 @@
+using Caldaria.WorkOrganizer.Common.CalendarInterfaces;
+using Caldaria.WorkOrganizer.Common.Enums;
+using System.IO;
+
+namespace CalendarLink
+{
+    public class CalendarLinkTwo : IAddTextToCalendarMeetingDescription
+    {
+        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.LinkTwo;
+
+        public string ReturnTextToCalendarMeetingDescription()
+        {
+            // Relative path resolves against the working directory; a missing file throws. Re-read
+            // on every call, so edits show without restarting.
+            string link = File.ReadAllText("CalendarLinkTwo.txt");
+            return link;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.ComponentModel;
+
+namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
+{
+    /// <summary>
+    /// Description values are localization keys. Keep each value stable, because stored rows keep
+    /// the number.
+    /// </summary>
+    public enum AlarmType
+    {
+        [Description("Common.Enums.UserAlarm")]
+        UserAlarm = 0,
+        [Description("Common.Enums.TeamAlarm")]
+        TeamAlarm = 1,
+        [Description("Common.Enums.Message")]
+        Message = 2,
+        [Description("Common.Enums.ITAlarm")]
+        ITAlarm = 3,
+        [Description("Common.Enums.OrganisationAlarm")]
+        OrganisationAlarm = 4,
+        [Description("Common.Enums.ProjectAlarm")]
+        ProjectAlarm = 5,
+    }
+}

@@ -1,0 +1,22 @@
+using System.ComponentModel;
+
+namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
+{
+    /// <summary>
+    /// Same values and keys as AbsenceDecisionType. The numbers are stored, so keep the two in step
+    /// only by choice.
+    /// </summary>
+    public enum DecisionType
+    {
+        [Description("Common.Enums.Declined")]
+        Declined = 0,
+        [Description("Common.Enums.Accepted")]
+        Accepted = 1,
+        [Description("Common.Enums.AcceptedByOne")]
+        AcceptedByOne = 2,
+        [Description("Common.Enums.Requested")]
+        Requested = 3,
+        [Description("Common.Enums.InProgress")]
+        InProgress = 4,
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel;
+
+namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
+{
+    /// <summary>
+    /// Idea is zero and is the default main type for a task.
+    /// </summary>
+    public enum TaskMainType
+    {
+        [Description("Common.Enums.Idea")]
+        Idea = 0,
+        [Description("Common.Enums.Task")]
+        Task,
+        [Description("Common.Enums.Support")]
+        Support
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Data.Entity;
+using System.Data.Entity.ModelConfiguration;
+using System.Data.Entity.ModelConfiguration.Conventions;
+using System.Data.SQLite;
+using SQLite.CodeFirst;
+using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+
+namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
+{
+    [DbConfigurationType(typeof(DatabaseSQLiteConfiguration))]
+    // ReSharper disable once ClassNeverInstantiated.Global
+    internal partial class DatabaseSQLiteContext : 
+        DbContext,
+        IDatabaseClient
+    {
+        private readonly DatabaseInitializer _databaseInitializer;
+        private readonly Version _applicationVersion;
+        private readonly Version _databaseVersion;
+        private readonly IDatabaseConfiguration _databaseConfiguration;
+
+        /// <summary>
+        /// Initial Free Days
+        /// </summary>
+        private System.Collections.Generic.IList<FreeDay> _freeDays = new System.Collections.Generic.List<FreeDay>();
+
+        /// <summary>
+        /// Template for every year
+        /// </summary>
+        private System.Collections.Generic.IList<FreeDay> _freeDaysTemplate = new System.Collections.Generic.List<FreeDay>();
+
+        /// <summary>
+        /// The context gets its own SQLiteConnection and, with the second argument true, disposes
+        /// it along with itself. Foreign key enforcement is off for this connection.
+        /// </summary>
+        public DatabaseSQLiteContext(
+            IDatabaseConfiguration databaseConfiguration)
+            : base(
+                new SQLiteConnection
+                {
+                    ConnectionString = new SQLiteConnectionStringBuilder
+                    {
+                        DataSource = databaseConfiguration.PathToDatabase,
+                        ForeignKeys = false
+                    }.ConnectionString
+                }, 
+                true)
+        {
+            _databaseConfiguration = databaseConfiguration;
+            _databaseInitializer = _databaseConfiguration.DatabaseInitializer;
+            _applicationVersion = _databaseConfiguration.ApplicationVersion;
+            _databaseVersion = _databaseConfiguration.DatabaseVersion;
+
+            // A null initializer stops EF from creating or changing the database file. This is set
+            // in the constructor because OnModelCreating would register an initializer again.
+            if (DatabaseInitializer.DoNotCreateOrUpdateDatabase == _databaseInitializer)
+                System.Data.Entity.Database.SetInitializer<DatabaseSQLiteContext>(null);
+        }
+
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            OnnModelCreating(modelBuilder);
+
+            SqliteInitializerBase<DatabaseSQLiteContext> sQLiteInitializer;
+
+            // Any value other than DropCreateDatabaseAlways, including
+            // DoNotCreateOrUpdateDatabase, builds the create-if-missing initializer here.
+            switch (_databaseInitializer)
+            {
+                case DatabaseInitializer.CreateDatabaseIfNotExists:
+                    // Only this initializer is given the application and database versions.
+                    sQLiteInitializer = new DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(
+                        modelBuilder,
+                        _applicationVersion,
+                        _databaseVersion);
+                    break;
+                case DatabaseInitializer.DropCreateDatabaseAlways:
+                    sQLiteInitializer = new DatabaseSQLiteDropCreateDatabaseAlwaysInitializer(
+                        modelBuilder);
+                    break;
+                default:
+                    sQLiteInitializer = new DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(
+                        modelBuilder,
+                        _applicationVersion,
+                        _databaseVersion);
+                    break;
+            }
+
+            // Without this, EF would look for pluralized table names such as FreeDays, not
+            // FreeDay.
+            modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
+
+            // EF builds the model once per context type, so this initializer is only registered on
+            // the first construction; later instances reuse the cached model and skip this method.
+            System.Data.Entity.Database.SetInitializer(sQLiteInitializer);
+            base.OnModelCreating(modelBuilder);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Autofac;
+using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
+
+namespace Caldaria.WorkOrganizer.DataLayout.Log4net
+{
+    public static class Installer
+    {
+        public static void Register(ContainerBuilder containerBuilder)
+        {
+            // Default per-dependency lifetime means each resolve reruns the constructor and
+            // rewrites log4net.config.
+            containerBuilder.RegisterType<Log4net>().As<ILog4net>();
+        }
+    }
+}

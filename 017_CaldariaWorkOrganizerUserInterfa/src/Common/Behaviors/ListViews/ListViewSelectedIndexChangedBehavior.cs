@@ -1,0 +1,46 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListViews {
+    public class ListViewSelectedIndexChangedBehavior : System.Windows.Interactivity.Behavior<UIElement> {
+        
+        private ListView _listView;
+        /// <summary>
+        /// Static, so one remembered index is shared by every list this behaviour is attached to.
+        /// </summary>
+        private static int _lastSelectedIndex;
+
+        protected override void OnAttached() {
+            base.OnAttached();
+            _listView = AssociatedObject as ListView;
+            if (_listView == null) return;
+            _listView.SelectionChanged += TextBoxGotFocus;
+        }
+
+        protected override void OnDetaching() {
+            if (_listView == null) return;
+            _listView.SelectionChanged -= TextBoxGotFocus;
+            base.OnDetaching();
+        }
+
+        /// <summary>
+        /// Runs on every SelectionChanged. A non-negative index is remembered. A cleared selection
+        /// (-1) is undone by reselecting the item at the remembered index.
+        /// </summary>
+        private void TextBoxGotFocus(object sender, RoutedEventArgs routedEventArgs) {
+            _listView = (ListView)sender;
+            if (_listView.SelectedIndex >= 0) {
+                _lastSelectedIndex = _listView.SelectedIndex;
+
+                ListViewItem item = (ListViewItem)_listView.ItemContainerGenerator.ContainerFromIndex(_listView.SelectedIndex);
+            } else {
+                // This is null when that index has no generated container, and then the selection
+                // stays cleared.
+                ListViewItem item = (ListViewItem)_listView.ItemContainerGenerator.ContainerFromIndex(_lastSelectedIndex);
+                if (item != null) {
+                    item.IsSelected = true;
+                }
+            }
+        }
+    }
+}

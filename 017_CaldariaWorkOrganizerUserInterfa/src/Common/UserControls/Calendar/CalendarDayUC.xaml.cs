@@ -1,0 +1,730 @@
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
+{
+    /// <summary>
+    /// Interaction logic for CalendarDayUC.xaml
+    /// </summary>
+    public partial class CalendarDayUC : UserControl
+    {
+        /// <summary>
+        /// Dependency property defaults are evaluated once, when the type is first initialised.
+        /// DateTime.Today here is therefore that day, not the day each tile is created.
+        /// </summary>
+        public static readonly DependencyProperty DateTimeProperty = DependencyProperty.Register("DateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+        public static readonly DependencyProperty PresenceTypeProperty = DependencyProperty.Register("PresenceType", typeof(PresenceType?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnSomePresenceTypePropertyChanged)));
+        /// <summary>
+        /// A negative shift makes the hour labels count back from midnight, so the default −6
+        /// starts them at 18. The meeting band clamps negative values to 0.
+        /// </summary>
+        public static readonly DependencyProperty StartHourShiftProperty = DependencyProperty.Register("StartHourShift", typeof(int), typeof(CalendarDayUC), new PropertyMetadata(-6, new PropertyChangedCallback(OnStartHourShiftPropertyChanged)));
+        public static readonly DependencyProperty StartDateTimeProperty = DependencyProperty.Register("StartDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeStartDAteTimePropertyChanged)));
+        public static readonly DependencyProperty EndDateTimeProperty = DependencyProperty.Register("EndDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeEndDAteTimePropertyChanged)));
+        /// <summary>
+        /// This default list is one instance, shared by every tile that has not been given its own
+        /// Meetings list.
+        /// </summary>
+        public static readonly DependencyProperty MeetingsProperty = DependencyProperty.Register("Meetings", typeof(List<MeetingModel>), typeof(CalendarDayUC), new FrameworkPropertyMetadata(new List<MeetingModel>(), new PropertyChangedCallback(OnMeetingsPropertyChanged)));
+        public static readonly DependencyProperty IsSelectedVProperty = DependencyProperty.Register("IsSelectedV", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnIsSelectedPropertyChanged)));
+        public static readonly DependencyProperty IsRangeActiveProperty = DependencyProperty.Register("IsRangeActive", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnIsRangeActivePropertyChanged)));
+        /// <summary>
+        /// Property callbacks run only when the value actually changes. To force a redraw the
+        /// caller must flip the value, for example true to false; setting the same value again does
+        /// nothing.
+        /// </summary>
+        public static readonly DependencyProperty RefreshProperty = DependencyProperty.Register("Refresh", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnRefreshPropertyChanged)));
+        public static readonly DependencyProperty CommandGoToProperty = DependencyProperty.Register("CommandGoTo", typeof(ICommand), typeof(CalendarDayUC));
+        private static int _shiftHour = 0;
+        private static CalendarDayUC _supekUC = null;
+        public CalendarDayUC()
+        {
+            InitializeComponent();
+        }
+
+        public ICommand CommandGoTo
+        {
+            get { return (ICommand)GetValue(CommandGoToProperty); }
+            set { SetValue(CommandGoToProperty, value); }
+        }
+
+        public bool? IsRangeActive
+        {
+            get { return (bool?)GetValue(IsRangeActiveProperty); }
+            set { SetValue(IsRangeActiveProperty, value); }
+        }
+
+        public bool? Refresh
+        {
+            get { return (bool?)GetValue(RefreshProperty); }
+            set { SetValue(RefreshProperty, value); }
+        }
+        public bool? IsSelectedV
+        {
+            get { return (bool?)GetValue(IsSelectedVProperty); }
+            set { SetValue(IsSelectedVProperty, value); }
+        }
+
+        public List<MeetingModel> Meetings
+        {
+            get { return (List<MeetingModel>)GetValue(MeetingsProperty); }
+            set { SetValue(MeetingsProperty, value); }
+        }
+
+        public DateTime DateTime
+        {
+            get { return (DateTime)GetValue(DateTimeProperty); }
+            set { SetValue(DateTimeProperty, value); }
+        }
+
+        public DateTime StartDateTime
+        {
+            get { return (DateTime)GetValue(StartDateTimeProperty); }
+            set { SetValue(StartDateTimeProperty, value); }
+        }
+
+        public DateTime EndDateTime
+        {
+            get { return (DateTime)GetValue(EndDateTimeProperty); }
+            set { SetValue(EndDateTimeProperty, value); }
+        }
+
+        public PresenceType? PresenceType
+        {
+            get { return (PresenceType?)GetValue(PresenceTypeProperty); }
+            set { SetValue(PresenceTypeProperty, value); }
+        }
+
+        public int StartHourShift
+        {
+            get { return (int)GetValue(StartHourShiftProperty); }
+            set { SetValue(StartHourShiftProperty, value); }
+        }
+
+        static private void
+            OnSomePresenceTypePropertyChanged
+            (DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            OnSomeWorktimeIsPropertyChanged(target, e);
+
+
+        }
+
+        /// <summary>
+        /// The day that equals today gets a yellow background and a red day name. Then the presence
+        /// strip, date labels and meeting blocks are rebuilt for the new date.
+        /// </summary>
+        private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            if (supekUC != null)
+            {
+                if (DateTime.Today == supekUC.DateTime.Date)
+                {
+                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString())!;
+                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString())!;
+                }
+                else
+                {
+                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString())!;
+                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
+                }
+
+
+            }
+
+            OnSomeWorktimeIsPropertyChanged(target, e);
+
+            CalculateMeetingBlocksPositions(supekUC);
+        }
+        private static void OnIsRangeActivePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            if (supekUC != null)
+            {
+                CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+            }
+        }
+
+        /// <summary>
+        /// Selection takes precedence over the today colouring. When it is cleared, the colours
+        /// fall back to the same today/other rule used on a date change.
+        /// </summary>
+        private static void OnIsSelectedPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            if (supekUC != null)
+            {
+
+                if (e.NewValue != null && (bool)e.NewValue)
+                {
+                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#E0EBF6")!;
+                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
+                }
+                else
+                {
+                    if (DateTime.Today == supekUC.DateTime.Date)
+                    {
+                        supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString())!;
+                        supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString())!;
+                    }
+                    else
+                    {
+                        supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString())!;
+                        supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
+                    }
+
+                }
+            }
+
+
+        }
+        static private void
+            OnRefreshPropertyChanged
+            (DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            if (supekUC != null)
+            {
+                RecalculateStartHourShift(target, supekUC.StartHourShift);
+
+            }
+
+
+        }
+
+        /// <summary>
+        /// The raw value, which may be negative, is what drives the labels and layout below, not
+        /// the clamped copy.
+        /// </summary>
+        static private void OnStartHourShiftPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            int newHourShift = (int)e.NewValue;
+            _shiftHour = newHourShift;
+            if (_shiftHour < 0)
+            {
+                _shiftHour = 0;
+            }
+
+            RecalculateStartHourShift(target, newHourShift);
+
+        }
+
+        /// <summary>
+        /// Fills the nine hour labels, one per 24-px row, wrapping past 23 back to 0. For example,
+        /// a shift of 20 gives 20,21,22,23,0,1,2,3,4. The range highlight and meeting blocks depend
+        /// on the shift, so both are redrawn. target must be a CalendarDayUC.
+        /// </summary>
+        private static void RecalculateStartHourShift(DependencyObject target, int hourShift)
+        {
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            _supekUC = supekUC;
+
+            // −6 becomes 18. Only values from −24 upward land in 0..23 here.
+            if (hourShift < 0)
+                hourShift = 24 + hourShift;
+
+            supekUC.OneLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.TwoLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.TreeLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.FourLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.FiveLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.SixLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.SevenLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.EightLabel.Content = $"{hourShift++}";
+            if (hourShift >= 24) hourShift = 0;
+
+            supekUC.NineLabel.Content = $"{hourShift++}";
+
+            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+
+            CalculateMeetingBlocksPositions(supekUC);
+        }
+
+        static private void
+            OnSomeStartDAteTimePropertyChanged
+            (DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            _supekUC = supekUC;
+            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+        }
+
+        static private void
+            OnMeetingsPropertyChanged
+            (DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            _supekUC = supekUC;
+            CalculateMeetingBlocksPositions(supekUC);
+
+        }
+        /// <summary>
+        /// Lays out meeting blocks in the nine-hour band. Only Standard meetings whose From falls
+        /// on the tile's date are considered. The scale is 0.4 px per minute, so 24 px per hour
+        /// matches one label row, and nine rows fill the 216-px band. Meetings must not be null.
+        /// </summary>
+        private static void CalculateMeetingBlocksPositions(CalendarDayUC supekUC)
+        {
+            var meetings = new ObservableCollection<MeetingModel>();
+            supekUC.MeetingsListBoxName.ItemsSource = meetings;
+
+            var calculateMeetings = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Standard && x.From.Date == supekUC.DateTime.Date);
+
+
+            var hourStart = 0;
+            hourStart = supekUC.StartHourShift;
+            if (hourStart < 0) hourStart = 0;
+
+            var startDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, hourStart, 0, 0);
+
+            // Capping at 14 keeps hourEnd + 9 at most 23, because the DateTime constructor throws
+            // for hour 24 or more. From hourStart 15 upward, the band ends at 23:59:55 instead.
+            var hourEnd = hourStart > 14 ? 14 : hourStart;
+            var endDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, hourEnd + 9, 0, 0);
+            if (hourStart + 9 >= 24)
+                endDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, 23, 59, 55);
+
+            // Keeps meetings that overlap the band. A meeting ending exactly at startDate, or
+            // starting exactly at endDate, is left out here and shows only in the earlier/later
+            // markers.
+            var meetingsInBorder = calculateMeetings.Where(x => (x.From > startDate || x.To > startDate) && (x.From < endDate || x.To < endDate)).ToList();
+
+
+
+            double specialMargin = 0;
+            double specialMargin2 = 0;
+            double pozitionMeetingBlockMarginShift = 0;
+            double previewHeight = 0;
+            // The blocks stack vertically, so each top margin is relative to the end of the
+            // previous block: absolute offset − previous offset − previous height. Example:
+            // 9:00–9:30 and 10:00 with shift 8. The first gets 60×0.4−1 = 23 and height 12. The
+            // second has absolute 47, so its margin is 47−23−12 = 12, which puts its top at
+            // 23+12+12 = 47.
+            foreach (var item in meetingsInBorder)
+            {
+                item.BackgroundEmailBrushInView = GetBackgroundEmailBrushInView(item.BackgroundEmailBrush);
+
+
+                int margin = 0;
+                double calculatedHeight = 0;
+                // The meeting starts before the band and ends inside it. Its offset is measured
+                // from the band start (0 minutes, so −1 px), and its height runs only from the
+                // band start to To.
+                if (startDate > item.From & startDate < item.To)
+                {
+                    var hourShift = startDate.AddHours((double)-supekUC.StartHourShift);
+                    var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
+                    margin = (int)(minutIntervale * 0.4) - 1;
+
+                    // A −1 offset from a block clipped at the band start counts as 0 for the next
+                    // block.
+                    if (pozitionMeetingBlockMarginShift < 0) pozitionMeetingBlockMarginShift = 0;
+                    item.PositionMeetingBlockMarginShift = (int)(margin - pozitionMeetingBlockMarginShift - specialMargin2);
+                    item.MarginBlockMeetingValue = new Thickness(0, item.PositionMeetingBlockMarginShift, 0, 0);
+
+                    specialMargin += margin;
+                    pozitionMeetingBlockMarginShift = margin;
+
+                    var calculateShiftAbsfromEnd = item.To - startDate;
+                    var cacluateHeightWithMinuts = calculateShiftAbsfromEnd.TotalMinutes;
+                    // For zero-length or reversed meetings, MeetingBlockHeight is left as it was,
+                    // and specialMargin2 keeps the previous block's height.
+                    if (cacluateHeightWithMinuts > 0)
+                    {
+                        calculatedHeight = cacluateHeightWithMinuts * 0.4;
+                        specialMargin2 = calculatedHeight;
+                        previewHeight += calculatedHeight;
+                        item.MeetingBlockHeight = calculatedHeight;
+
+                    }
+
+                }
+                else if (endDate > item.From & endDate < item.To)
+                {
+                    // The meeting runs past the band end, so its height is cut at endDate.
+                    var hourShift = item.From.AddHours((double)-supekUC.StartHourShift);
+                    var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
+                    margin = (int)(minutIntervale * 0.4) - 1;
+
+                    if (pozitionMeetingBlockMarginShift < 0) pozitionMeetingBlockMarginShift = 0;
+                    item.PositionMeetingBlockMarginShift = (int)(margin - pozitionMeetingBlockMarginShift - specialMargin2);
+                    item.MarginBlockMeetingValue = new Thickness(0, item.PositionMeetingBlockMarginShift, 0, 0);
+
+                    specialMargin += margin;
+                    pozitionMeetingBlockMarginShift = margin;
+
+                    var calculateShiftAbsfromEnd = endDate - item.From;
+                    var cacluateHeightWithMinuts = calculateShiftAbsfromEnd.TotalMinutes;
+                    if (cacluateHeightWithMinuts > 0)
+                    {
+                        calculatedHeight = cacluateHeightWithMinuts * 0.4;
+                        specialMargin2 = calculatedHeight;
+                        previewHeight += calculatedHeight;
+                        item.MeetingBlockHeight = calculatedHeight;
+
+                    }
+
+                }
+                else
+                {
+                    // The meeting lies wholly inside the band, so its height is its full duration.
+                    var hourShift = item.From.AddHours((double)-supekUC.StartHourShift);
+                    var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
+                    margin = (int)(minutIntervale * 0.4) - 1;
+
+                    if (pozitionMeetingBlockMarginShift < 0) pozitionMeetingBlockMarginShift = 0;
+                    item.PositionMeetingBlockMarginShift = (int)(margin - pozitionMeetingBlockMarginShift - specialMargin2);
+                    item.MarginBlockMeetingValue = new Thickness(0, item.PositionMeetingBlockMarginShift, 0, 0);
+
+                    specialMargin += margin;
+                    pozitionMeetingBlockMarginShift = margin;
+
+                    var meetingDuration = item.To - item.From;
+                    var cacluateHeightWithMinuts = meetingDuration.TotalMinutes;
+                    if (cacluateHeightWithMinuts > 0)
+                    {
+                        calculatedHeight = cacluateHeightWithMinuts * 0.4;
+                        specialMargin2 = calculatedHeight;
+                        previewHeight += calculatedHeight;
+                        item.MeetingBlockHeight = calculatedHeight;
+
+                    }
+
+                }
+            }
+
+            meetings = new ObservableCollection<MeetingModel>(meetingsInBorder);
+
+
+            supekUC.MeetingsListBoxName.ItemsSource = meetings;
+
+            // Earlier markers: meetings ending at or before the band start, or straddling it. Any
+            // hit turns the strip yellow with a tooltip list; otherwise it is orange.
+            var upOfMeetings = calculateMeetings.Where(x => x.To <= startDate || (x.To > startDate && x.From < startDate)).ToList();
+            if (upOfMeetings != null && upOfMeetings.Count > 0)
+            {
+                string toolTip = "";
+                // Every listed meeting needs a non-null Organizer.
+                upOfMeetings.ForEach(x => toolTip += x.FromShortText + "-" + x.ToShortTimeText + " " + x.DurationText + " " + x.Subject + " " + x.Organizer.LastName + " " + x.Organizer.FirstName + " " + x.BccListString + Environment.NewLine);
+
+                supekUC.UpOverMeeingsAreaRectangle.ToolTip = $"Ealier termins{Environment.NewLine}{toolTip}";
+                supekUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E")!;
+            }
+            else
+            {
+                supekUC.UpOverMeeingsAreaRectangle.ToolTip = "";
+                supekUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString())!;
+            }
+            // Later markers: meetings starting at or after the band end, or straddling it.
+            var downOfMeetings = calculateMeetings.Where(x => x.From >= endDate || (x.From < endDate && x.To > endDate)).ToList();
+
+            if (downOfMeetings != null && downOfMeetings.Count > 0)
+            {
+                string toolTip = "";
+                downOfMeetings.ForEach(x => toolTip += x.FromShortText + "-" + x.ToShortTimeText + " " + x.DurationText + " " + x.Subject + " " + x.Organizer.LastName + " " + x.Organizer.FirstName + " " + x.BccListString + Environment.NewLine);
+
+                supekUC.DownOverMeeingsAreaRectangle.ToolTip = $"Later termins{Environment.NewLine}{toolTip}";
+                supekUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E")!;
+            }
+            else
+            {
+                supekUC.DownOverMeeingsAreaRectangle.ToolTip = "";
+                supekUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString())!;
+            }
+        }
+
+        /// <summary>
+        /// The brush must not be null. White and GhostWhite are swapped for AliceBlue so a block
+        /// stays visible on the tile's white background.
+        /// </summary>
+        private static SolidColorBrush GetBackgroundEmailBrushInView(SolidColorBrush backgroundEmailBrush)
+        {
+            if (backgroundEmailBrush.Color == Colors.White || backgroundEmailBrush.Color == Colors.GhostWhite)
+            {
+                return new SolidColorBrush(Colors.AliceBlue);
+            }
+            else return backgroundEmailBrush;
+        }
+        /// <summary>
+        /// Draws the highlighted StartDateTime–EndDateTime range at the same 2/5 px per minute
+        /// (0.4) scale as the meeting blocks.
+        /// </summary>
+        private static void
+    CalcualteBetweeenTimeAndAdjustGraphic(CalendarDayUC supekUC)
+        {
+            int presetShift = 10;
+
+            var startDateTime = supekUC.StartDateTime;
+            var endDateTime = supekUC.EndDateTime;
+
+            // When the range is inactive, the border is only hidden. Its margin and height keep
+            // their last values.
+            if (supekUC.IsRangeActive == null || supekUC.IsRangeActive == false)
+            {
+                supekUC.CurrentTimeAreaBorder.Visibility = Visibility.Hidden;
+                return;
+            }
+
+
+            else
+                supekUC.CurrentTimeAreaBorder.Visibility = Visibility.Visible;
+
+            var startDateTimeShift = startDateTime.AddHours(-(double)supekUC.StartHourShift);
+            var shitTimewithinMinut = startDateTimeShift.Hour > 0 ? startDateTimeShift.Hour * 60 + startDateTimeShift.Minute : startDateTimeShift.Minute;
+
+
+
+            // The division is integer, so minutes are first cut down to a multiple of 5. For
+            // example, 7 minutes after the band start gives 7/5×2+10 = 12.
+            var marginm = (int)((shitTimewithinMinut / 5 * 2) + presetShift);
+
+
+
+            // The 10 px is the height of the top marker row above the hour band.
+            supekUC.CurrentTimeAreaBorder.Margin = new Thickness(0, marginm, 0, 0);
+
+            var dif = endDateTime - startDateTime;
+            var mins = dif.TotalMinutes;
+            // A zero or negative range leaves the previous height in place.
+            if (mins > 0)
+            {
+                // mins is a double, so there is no rounding here. For example, 90 minutes gives 36
+                // px.
+                double height = mins / 5 * 2;
+                supekUC.CurrentTimeAreaBorder.Height = (double)height;
+
+                // This leaves room for the 1-px border at top and bottom.
+                if (height >= 2) supekUC.CurrentTimeAreaRectangle.Height = height - 2;
+
+
+            }
+
+
+        }
+
+        static private void OnSomeEndDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            _supekUC = supekUC;
+
+            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+
+        }
+
+        /// <summary>
+        /// Rebuilds the presence strip (icon, colours) and the date labels from the current
+        /// PresenceType and DateTime.
+        /// </summary>
+        static private void
+            OnSomeWorktimeIsPropertyChanged
+            (DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            CalendarDayUC supekUC = (target) as CalendarDayUC;
+            _supekUC = supekUC;
+            var brush = new SolidColorBrush(Colors.Black);
+
+            // Clearing Tag first makes the next assignment a change even when the same geometry
+            // comes back.
+            supekUC.PresenceTypeButton.Tag = null;
+            supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
+
+
+            switch (supekUC.PresenceType)
+            {
+                case PresenceType.PubleAbsenceHollyDay:
+                case PresenceType.FreeDayHollyDayPresence:
+                    brush = new SolidColorBrush(Colors.White);
+                    // The icon Path binds Fill and Stroke to the button's Foreground, so this
+                    // colours the icon too.
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
+                    break;
+                case PresenceType.Sick:
+                case PresenceType.Vocation:
+                case PresenceType.SickWithoutAcknowledged:
+                case PresenceType.NotPaidVocation:
+                case PresenceType.OverTime:
+                case PresenceType.PaidLeave:
+                case PresenceType.BabyVocation:
+                case PresenceType.AnotherAbsenceDay:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                    brush = new SolidColorBrush(Colors.White);
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
+                    break;
+                case PresenceType.Workdja:
+                case PresenceType.HalfHomeOffice:
+                case PresenceType.HalfVocation:
+                case PresenceType.HomeOffice:
+                case PresenceType.BusinessTrip:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7")!;
+                    break;
+
+            }
+
+            // The holiday fill is set only in this switch. The absence fill repeats the first
+            // switch.
+            switch (supekUC.PresenceType)
+            {
+                case PresenceType.PubleAbsenceHollyDay:
+                case PresenceType.FreeDayHollyDayPresence:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
+                    break;
+                case PresenceType.Sick:
+                case PresenceType.Vocation:
+                case PresenceType.SickWithoutAcknowledged:
+                case PresenceType.NotPaidVocation:
+                case PresenceType.OverTime:
+                case PresenceType.PaidLeave:
+                case PresenceType.BabyVocation:
+                case PresenceType.AnotherAbsenceDay:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                    break;
+
+            }
+            supekUC.CurrentDayWorkBookTimeLabel.Content = supekUC.DateTime.Day;
+
+            // DayOfWeek.ToString() gives the enum name in English whatever the current culture.
+            var dayName = supekUC.DateTime.DayOfWeek.ToString().ToUpper() ?? "";
+            if (dayName.Length > 9)
+            {
+                dayName = dayName.Substring(0, 10);
+            }
+            supekUC.DayNameLabel.Content = dayName;
+            // "dd" and "MMM" use the current culture's day and abbreviated month names.
+            supekUC.DayMonthLabel.Content = supekUC.DateTime.ToString("dd").ToUpper() + " " + supekUC.DateTime.ToString("MMM").ToUpper();
+            supekUC.YearLabel.Content = $"{supekUC.DateTime.Year}";
+
+
+        }
+
+        /// <summary>
+        /// Besides returning the geometry, this switches the strip to show the icon panel. For null
+        /// or any unmapped type it shows the "-" panel again and returns null.
+        /// </summary>
+        static private object GetPresenceTypeIcon(PresenceType? presenceType, CalendarDayUC supekUC)
+        {
+
+            supekUC.FirstStackPanel.Visibility = Visibility.Hidden;
+            supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+            if (presenceType != null)
+            {
+                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+            }
+            switch (presenceType)
+            {
+                case PresenceType.Workdja:
+                    // Each key must exist in UserControl.Resources as a Path, or the cast or the
+                    // .Data access throws.
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["WorkPresenceIcon"])).Data;
+                case PresenceType.FreeDayHollyDayPresence:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["FreeDayHollyDayPresenceIcon"])).Data;
+                case PresenceType.HalfVocation:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["HalfVacationPresenceIcon"])).Data;
+                case PresenceType.PubleAbsenceHollyDay:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["LockIcon"])).Data;
+                case PresenceType.Vocation:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["VacationIcon"])).Data;
+                case PresenceType.HomeOffice:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["HomeOfficeIcon"])).Data;
+                case PresenceType.BusinessTrip:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["BusinessTripIcon"])).Data;
+                case PresenceType.AnotherAbsenceDay:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["AnotherAbsenceDayIcon"])).Data;
+                case PresenceType.NotPaidVocation:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["NotPaidVacationIcon"])).Data;
+                case PresenceType.BabyVocation:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["BabyVacationIcon"])).Data;
+                case PresenceType.Sick:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["SickIcon"])).Data;
+                case PresenceType.PaidLeave:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["PaidLeaveIcon"])).Data;
+                case PresenceType.HalfHomeOffice:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["HalfHomeOfficeIcon"])).Data;
+                case PresenceType.OverTime:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["OverTimeIcon"])).Data;
+                case PresenceType.SickWithoutAcknowledged:
+                    return ((System.Windows.Shapes.Path)(supekUC.Resources["SickWithoutAcknowledgedIcon"])).Data;
+
+            }
+            supekUC.FirstStackPanel.Visibility = Visibility.Visible;
+            supekUC.SecondStackPanel.Visibility = Visibility.Hidden;
+            return null;
+        }
+
+
+        /// <summary>
+        /// Tag is bound to the meeting's From, so the command receives the meeting start as its
+        /// parameter.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+
+            var iName = sender as Button;
+            var dateTime = iName!.Tag;
+
+
+            if (this.CommandGoTo != null)
+            {
+                CommandGoTo.Execute(dateTime);
+            }
+
+
+        }
+
+        /// <summary>
+        /// Never moves the shift below 0. From a negative shift this click does nothing.
+        /// </summary>
+        private void UpOverMeeingsAreaRectangle_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var shiftHour = this.StartHourShift - 1;
+            if (!(StartHourShift - 1 < 0))
+            {
+                this.StartHourShift = shiftHour;
+            }
+        }
+
+
+        /// <summary>
+        /// Steps forward while shift + 9 ≤ 24, so the largest value reached this way is 16.
+        /// </summary>
+        private void DownOverMeeingsAreaBorder_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var shiftHour = this.StartHourShift + 1;
+            if (!(StartHourShift + 9 > 24))
+            {
+                this.StartHourShift = shiftHour;
+            }
+
+        }
+    }
+}

@@ -1,0 +1,225 @@
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.UserInterface;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Shapes;
+
+namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
+{
+    public partial class PresenceBlackIconUC : UserControl
+    {
+        /// <summary>
+        /// Cell icon for a day's presence type, with the colours set in code. The icon geometry
+        /// goes into PresenceTypeButton.Tag and the tooltip onto ColorCurrentWorkBookTimeBorder.
+        /// The default of null means no type.
+        /// </summary>
+        public static readonly DependencyProperty PresenceTypeProperty =
+            DependencyProperty.Register("PresenceType",
+              typeof(PresenceType?),
+              typeof(PresenceBlackIconUC),
+              new PropertyMetadata(null, new PropertyChangedCallback(OnSomePresenceTypePropertyChanged)));
+        public PresenceBlackIconUC()
+        {
+            this.InitializeComponent();
+        }
+        public PresenceType? PresenceType
+        {
+            get
+            {
+                var value = (PresenceType?)GetValue(PresenceTypeProperty);
+                if (value == null)
+                    return null;
+                return (PresenceType)value;
+            }
+
+            set { SetValue(PresenceTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// When true, the icon and tooltip are replaced by the generic absence ones. Null and false
+        /// both show the real type.
+        /// </summary>
+        public static readonly DependencyProperty UpsanceTypeIsNotVisibleProperty =
+            DependencyProperty.Register("UpsanceTypeIsNotVisible",
+              typeof(bool?),
+              typeof(PresenceBlackIconUC),
+              new PropertyMetadata(null, new PropertyChangedCallback(OnUpsanceTypeIsNotVisibleChanged)));
+        public bool? UpsanceTypeIsNotVisible
+        {
+            get
+            {
+                var value = (bool?)GetValue(UpsanceTypeIsNotVisibleProperty);
+                if (value == null)
+                    return null;
+                return (bool?)value;
+            }
+
+            set { SetValue(UpsanceTypeIsNotVisibleProperty, value); }
+        }
+        /// <summary>
+        /// Runs only when the flag changes. True swaps the icon and tooltip directly. False or null
+        /// redraws from PresenceType; the default args passed are never read by the redraw.
+        /// </summary>
+        private static void OnUpsanceTypeIsNotVisibleChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            var supekUC = target as PresenceBlackIconUC;
+            if (supekUC != null)
+            {
+                if (e.NewValue != null && (bool)e.NewValue)
+                {
+                    supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
+                    // Clearing Tag first makes the next assignment a real property change even
+                    // when the same geometry is assigned again, so anything bound to Tag
+                    // refreshes.
+                    supekUC.PresenceTypeButton.Tag = null;
+                    supekUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["UpsentIcon"]).Data;
+                }
+                else
+                    OnSomePresenceTypePropertyChanged(supekUC, default);
+            }
+        }
+
+        private static void OnSomePresenceTypePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {            
+            OnSomeWorktimeIsPropertyChanged(target, e);
+        }
+
+        /// <summary>
+        /// Order matters here. The icon lookup also sets the tooltip and panel visibility, the
+        /// colour switches follow, and the absence override runs last so its icon and tooltip win.
+        /// Foreground and fill still follow the real type while the override applies.
+        /// </summary>
+        private static void OnSomeWorktimeIsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        {
+            var supekUC = target as PresenceBlackIconUC;
+            var brush = new SolidColorBrush(Colors.Black);
+            supekUC.PresenceTypeButton.Tag = null;
+
+            supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
+
+            // A null or unlisted type matches no case, so the fill and both foregrounds keep what
+            // the previous type set.
+            switch (supekUC.PresenceType)
+            {
+                case PresenceType.FreeDayHollyDay:
+                case PresenceType.Lock:
+                    brush = new SolidColorBrush(Colors.SteelBlue);
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    break;
+                case PresenceType.Vacation:
+                case PresenceType.Sick:
+                case PresenceType.SickWithoutAcknowledged:
+                case PresenceType.BabyVacation:
+                case PresenceType.NotPaidVacation:
+                case PresenceType.PaidLeave:
+                case PresenceType.OverTime:
+                case PresenceType.AnotherAbsenceDay:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    brush = new SolidColorBrush(Colors.Red);
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    break;
+                case PresenceType.Work:
+                case PresenceType.HalfVacation:
+                case PresenceType.HalfHomeOffice:
+                case PresenceType.HomeOffice:
+                case PresenceType.BusinessTrip:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    brush = new SolidColorBrush(Colors.Black);
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    break;
+            }
+            // Second pass over the fill. Holiday and lock get their white fill only here, and the
+            // absence group repeats the value set above. Work types keep the fill from the first
+            // switch.
+            switch (supekUC.PresenceType)
+            {
+                case PresenceType.FreeDayHollyDay:
+                case PresenceType.Lock:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    break;
+                case PresenceType.Vacation:
+                case PresenceType.Sick:
+                case PresenceType.SickWithoutAcknowledged:
+                case PresenceType.BabyVacation:
+                case PresenceType.NotPaidVacation:
+                case PresenceType.PaidLeave:
+                case PresenceType.OverTime:
+                case PresenceType.AnotherAbsenceDay:
+                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    break;
+            }
+
+            // Same override as in the flag callback. It is repeated here because a PresenceType
+            // change would otherwise restore the real icon and tooltip while the flag is still
+            // true.
+            if (supekUC.UpsanceTypeIsNotVisible.HasValue && supekUC.UpsanceTypeIsNotVisible.Value)
+            {
+                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
+                supekUC.PresenceTypeButton.Tag = null;
+                supekUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["UpsentIcon"]).Data;
+            }
+        }
+
+        /// <summary>
+        /// Returns the icon geometry for the type and, as side effects, sets the tooltip and the
+        /// panel visibility. Each resource must be a Path in this control's Resources; a missing
+        /// key yields null and fails on .Data.
+        /// </summary>
+        private static object GetPresenceTypeIcon(PresenceType? presenceType, PresenceBlackIconUC supekUC)
+        {
+            // Assume an icon will be shown. Only the fall-through at the end reverses this.
+            supekUC.FirstStackPanel.Visibility = Visibility.Collapsed;
+            supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+            // With no value the tooltip is not cleared and keeps the previous text.
+            if (presenceType.HasValue)
+            {
+                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+            }
+            switch (presenceType)
+            {
+                case PresenceType.Work:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["WorkPresenceIcon"]).Data;
+                case PresenceType.FreeDayHollyDay:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
+                case PresenceType.HalfVacation:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfVacationPresenceIcon"]).Data;
+
+                case PresenceType.Lock:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["LockIcon"]).Data;
+                case PresenceType.Vacation:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["VacationIcon"]).Data;
+                case PresenceType.HomeOffice:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["HomeOfficeIcon"]).Data;
+                case PresenceType.BusinessTrip:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["BusinessTripIcon"]).Data;
+                case PresenceType.AnotherAbsenceDay:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["AnotherAbsenceDayIcon"]).Data;
+                case PresenceType.NotPaidVacation:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["NotPaidVacationIcon"]).Data;
+                case PresenceType.BabyVacation:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["BabyVacationIcon"]).Data;
+                case PresenceType.Sick:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickIcon"]).Data;
+                case PresenceType.PaidLeave:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["PaidLeaveIcon"]).Data;
+                case PresenceType.HalfHomeOffice:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfHomeOfficeIcon"]).Data;
+                case PresenceType.OverTime:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["OverTimeIcon"]).Data;
+                case PresenceType.SickWithoutAcknowledged:
+                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
+            }
+
+            // Reached only for null or a value without a case: FirstStackPanel is shown and no
+            // icon is returned.
+            supekUC.FirstStackPanel.Visibility = Visibility.Visible;
+            supekUC.SecondStackPanel.Visibility = Visibility.Collapsed;
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using MvvmDialogs;
+using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
+using Caldaria.WorkOrganizer.UserInterface.Dialogs.Enums;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Caldaria.WorkOrganizer.CommonLayout;
+using GalaSoft.MvvmLight.Command;
+
+namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Notification
+{
+    /// <summary>
+    /// Excluded from coverage because it is pure view plumbing.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class NotificationDialogViewModel : BaseViewModel, INotificationDialogViewModel
+    {
+        private readonly Lazy<ICommand> _okCommand;
+        private readonly string _headerText;
+        private readonly string _informationText;
+        private readonly DialogImageType _dialogImageType;
+        /// <summary>
+        /// Static, so one flag is shared by every instance of this view model. It is set on load
+        /// and cleared on unload or OK.
+        /// </summary>
+        private static bool _isDialogActive = true;
+
+
+
+
+        public NotificationDialogViewModel(string headerText = "Header Text", string informationText = "Information Text"
+                                        , DialogImageType dialogImageType = DialogImageType.Information
+            )
+        {
+
+            _okCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OkCommandExecute, () => (true)));
+
+            _headerText = headerText;
+            // Line breaks are turned into "<br>" for the view to render, so "a" + NewLine + "b"
+            // becomes "a<br>b". A null informationText throws here.
+            _informationText = informationText.Replace(Environment.NewLine, "<br>");
+            _dialogImageType = dialogImageType;
+
+            _viewUnloadedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ViewUnloadedCommandExecute, () => (true)));
+            // This command takes no parameter, unlike the others, which receive the window.
+            _viewLoadedCommand = new Lazy<ICommand>(() => new RelayCommand(ViewLoadedCommandExecute, () => (true)));
+        }
+
+        public string InformationText
+        {
+            get { return _informationText; }
+        }
+
+        public string HeaderText
+        {
+            get { return _headerText; }
+        }
+
+
+        public DialogImageType DialogImageType
+        {
+            get { return _dialogImageType; }
+        }
+        public bool IsDialogActive
+        {
+            get { return _isDialogActive; }
+        }
+
+        public ImageSource Icon
+        {
+            // Transparent 1x1 pixel image
+            get { return BitmapSource.Create(1, 1, 0, 0, PixelFormats.Bgra32, palette: null, pixels: new byte[4], stride: 4); }
+        }
+
+        // This property is relayed from the view.
+        // When OkCommand is executed the value is set.
+        private bool? _dialogResult;
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+
+            private set
+            {
+                // Setting the same value again does nothing.
+                if (value == _dialogResult)
+                    return;
+                _dialogResult = value;
+            }
+        }
+
+        private readonly Lazy<ICommand> _viewUnloadedCommand;
+        private readonly Lazy<ICommand> _viewLoadedCommand;
+
+        public ICommand ViewUnloadedCommand
+        {
+            get { return _viewUnloadedCommand.Value; }
+        }
+
+        public ICommand ViewLoadedCommand
+        {
+            get { return _viewLoadedCommand.Value; }
+        }
+
+        public ICommand OkCommand
+        {
+            get { return _okCommand.Value; }
+        }
+
+        private void ViewLoadedCommandExecute()
+        {
+            _isDialogActive = true;
+        }
+
+        private void ViewUnloadedCommandExecute(object obj)
+        {
+            _isDialogActive = false;
+        }
+
+        /// <summary>
+        /// DialogResult is set before the window closes. The window closes only when the parameter
+        /// is a Window.
+        /// </summary>
+        private void OkCommandExecute(object currentWindow)
+        {
+            DialogResult = true;
+            if (currentWindow is Window window)
+            {
+                window.Close();
+                _isDialogActive = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelApplication
+{
+    /// <summary>
+    /// The bool result reports whether the refresh took effect.
+    /// </summary>
+    public interface IApplicationEyeSaverVM
+    {
+        bool RefreshCurrentLooggedUser();
+    }
+}

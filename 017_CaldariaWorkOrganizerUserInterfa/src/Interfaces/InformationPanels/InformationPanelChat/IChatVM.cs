@@ -1,0 +1,10 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelChat
+{
+	/// <summary>
+	/// Returns whether the refresh of the current user took effect.
+	/// </summary>
+	public interface IChatVM
+	{
+		bool RefreshCurrentLooggedUser();
+	}
+}

@@ -1,0 +1,10 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Models.Interfaces
+{
+	/// <summary>
+	/// Exposes only a month name.
+	/// </summary>
+	interface IMonthWithDay
+	{
+		string MonthName { get; set; }
+	}
+}

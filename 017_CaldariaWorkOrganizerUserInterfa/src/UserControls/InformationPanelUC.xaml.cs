@@ -1,0 +1,24 @@
+using GalaSoft.MvvmLight.Messaging;
+using Microsoft.WindowsAPICodePack.Taskbar;
+using Caldaria.WorkOrganizer.UserInterface.ViewModel;
+using Caldaria.WorkOrganizer.UserInterface.VisualManagement;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace Caldaria.WorkOrganizer.UserInterface.UserControls
+{
+    /// <summary>
+    /// Interaktionslogik für InformationPanelUC.xaml
+    /// </summary>
+    public partial class InformationPanelUC : UserControl
+    {
+        public InformationPanelUC()
+        {
+            // Creates the nested CommandPanelUC; CommandPanelUserControl and InformationPanelGrid
+            // stay null until this call returns.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem;
+
+namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBrowser
+{
+    public partial class BrowserUC {
+        /// <summary>
+        /// The bound view model is supplied through the constructor, so this view never builds its
+        /// own.
+        /// </summary>
+        public BrowserUC(IBrowserVM iBrowserVM)
+        {
+            InitializeComponent();
+            // Set after InitializeComponent, so bindings declared in XAML resolve against this
+            // view model.
+            DataContext = iBrowserVM;
+        }
+    } 
+}

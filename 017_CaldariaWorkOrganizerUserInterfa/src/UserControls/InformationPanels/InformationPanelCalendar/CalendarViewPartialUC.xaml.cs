@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
+
+namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelCalendar
+{
+	/// <summary>
+	/// Interaction logic for CalendarViewPartialUC.xaml
+	/// </summary>
+	public partial class CalendarViewPartialUC : UserControl
+	{
+		// the constructor
+		public CalendarViewPartialUC(ICalendarVM calendarVM)
+		{
+			// Build the calendar view layout first.
+			InitializeComponent();
+			// This panel also binds to ICalendarVM, so it reflects the same state as the other
+			// calendar panels when they share an instance.
+			this.DataContext = calendarVM;
+		}
+	}
+}

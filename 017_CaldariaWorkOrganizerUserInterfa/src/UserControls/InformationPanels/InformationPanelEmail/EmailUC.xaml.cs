@@ -1,0 +1,33 @@
+using Microsoft.Web.WebView2.Core;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using Caldaria.WorkOrganizer.UserInterface.Common.Images;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
+using Caldaria.WorkOrganizer.BusinessLayer.SessionData.SessionModels.EmailSessionModel;
+using Caldaria.WorkOrganizer.BusinessLayer.Managers.InformationPanels.InformationPanelEmail;
+using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.AutocompleteComboBox;
+using System.Net.Mail;
+using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.QrCodeWindow;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.ApplicationSettings;
+
+namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail
+{
+    /// <summary>
+    /// Interaktionslogik für EmailUC.xaml
+    /// </summary>
+    public partial class EmailUC : UserControl
+    {
+        /// <summary>
+        /// The view model is supplied by the caller; this view never creates one, so the same
+        /// instance can be shared with whoever built the panel.
+        /// </summary>
+        public EmailUC(IEmailVM emailVM)
+        {
+            InitializeComponent();
+            // Set after InitializeComponent so the bindings declared in the layout resolve against
+            // this view model once the elements exist.
+            DataContext = emailVM;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain;
+
+namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelMain
+{
+    /// <summary>
+    /// Interaktionslogik für OrganisationUC.xaml
+    /// </summary>
+    public partial class OrganisationUC : UserControl
+    {
+        /// <summary>
+        /// The view model is passed in and set as data context. It replaces any context inherited
+        /// from the hosting element.
+        /// </summary>
+        public OrganisationUC(IOrganisationVM organisationVM)
+        {
+            InitializeComponent();
+            DataContext = organisationVM;
+        }
+    }
+}

@@ -1,0 +1,168 @@
+using Caldaria.WorkOrganizer.Common.Enums;
+using Caldaria.WorkOrganizer.CommonLayout;
+using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.ButtonsDynamic;
+using System.Windows.Input;
+
+#nullable enable
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.ButtonsDynamic
+{
+    /// <summary>
+    /// Exposes a country choice as a flag type for the view and raises change notifications for the
+    /// bound button.
+    /// </summary>
+    public class LanguageButtonVM : BaseViewModel, ILanguageButton
+    {
+        #region Fields (virtual Interface calls)
+        private bool _isFocused;
+        private CountryType _countryType;
+        private CountryGuiType? _countryGuiType;
+
+        public string Content { get; set; }
+        public ICommand Command { get; set; }
+        public int Index { get; set; }
+
+        public CountryType CountryType
+        {
+            get 
+            { 
+                return _countryType; 
+            }
+            set
+            {
+                // The mapping runs before the equality check, so CountryGuiType is set and
+                // notified even when the country is unchanged; a value with no case leaves the
+                // previous flag in place.
+                switch (value)
+                {
+                    case CountryType.China:
+                        CountryGuiType = CountryGuiType.China;
+                        break;
+                    case CountryType.Default:
+                        CountryGuiType = CountryGuiType.Default;
+                        break;
+                    case CountryType.France:
+                        CountryGuiType = CountryGuiType.France;
+                        break;
+                    case CountryType.Germany:
+                        CountryGuiType = CountryGuiType.Germany;
+                        break;
+                    case CountryType.Mexico:
+                        CountryGuiType = CountryGuiType.Mexico;
+                        break;
+                    case CountryType.India:
+                        CountryGuiType = CountryGuiType.India;
+                        break;
+                    case CountryType.Ukraine:
+                        CountryGuiType = CountryGuiType.Ukraine;
+                        break;
+                    case CountryType.Israel:
+                        CountryGuiType = CountryGuiType.Israel;
+                        break;
+                    case CountryType.Italy:
+                        CountryGuiType = CountryGuiType.Italy;
+                        break;
+                    case CountryType.Korea:
+                        CountryGuiType = CountryGuiType.Korea;
+                        break;
+                    case CountryType.Vietnam:
+                        CountryGuiType = CountryGuiType.Vietnam;
+                        break;
+                    case CountryType.Turkey:
+                        CountryGuiType = CountryGuiType.Turkey;
+                        break;
+                    case CountryType.Nigeria:
+                        CountryGuiType = CountryGuiType.Nigeria;
+                        break;
+                    case CountryType.Somalia:
+                        CountryGuiType = CountryGuiType.Somalia;
+                        break;
+                    case CountryType.Japan:
+                        CountryGuiType = CountryGuiType.Japan;
+                        break;
+                    case CountryType.Indonesia:
+                        CountryGuiType = CountryGuiType.Indonesia;
+                        break;
+                    case CountryType.Egypt:
+                        CountryGuiType = CountryGuiType.Egypt;
+                        break;
+                    case CountryType.Portugal:
+                        CountryGuiType = CountryGuiType.Portugal;
+                        break;
+                    case CountryType.Poland:
+                        CountryGuiType = CountryGuiType.Poland;
+                        break;
+                    case CountryType.Russia:
+                        CountryGuiType = CountryGuiType.Russia;
+                        break;
+                    case CountryType.Spain:
+                        CountryGuiType = CountryGuiType.Spain;
+                        break;
+                    case CountryType.UnitedKingdom:
+                        CountryGuiType = CountryGuiType.UnitedKingdom;
+                        break;
+                    // An unlisted country keeps whatever flag was set earlier, which stays null if
+                    // none was ever mapped.
+                    default:
+                        break;
+                }
+                // Only CountryType's own notification is skipped for an unchanged value.
+                if (_countryType == value)
+                    return;
+
+                _countryType = value;
+                OnPropertyChanged(nameof(CountryType));
+            }
+        }
+
+        /// <summary>
+        /// Nullable so a button can exist with no flag before any country has been mapped.
+        /// </summary>
+        public CountryGuiType? CountryGuiType
+        {
+            get
+            {
+                return _countryGuiType;
+            }
+            set
+            {
+                // Raises the notification on every assignment, even when the value is the same.
+                _countryGuiType = value;
+                OnPropertyChanged(nameof(CountryGuiType));
+            }
+        }
+
+        public bool IsFocused
+        {
+            get
+            {
+                return _isFocused;
+            }
+            set
+            {
+                // Skipping equal values keeps focus bindings from firing again for no change.
+                if (_isFocused == value)
+                    return;
+
+                _isFocused = value;
+                OnPropertyChanged(nameof(IsFocused));
+            }
+        }
+        #endregion
+
+
+        /// <summary>
+        /// Content and Command are stored as given, with no check for null.
+        /// </summary>
+        public LanguageButtonVM(string content, ICommand command, int index, CountryType countryType, bool isFocused = false)
+        {
+            // Setting CountryType last means construction always raises notifications for both it
+            // and CountryGuiType, even for the default country.
+            IsFocused = isFocused;
+            Content = content;
+            Command = command;
+            Index = index;
+            CountryType = countryType;
+        }
+    }
+}

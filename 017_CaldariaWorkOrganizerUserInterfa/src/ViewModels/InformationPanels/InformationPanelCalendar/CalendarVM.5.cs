@@ -1,0 +1,302 @@
+using Autofac;
+using GalaSoft.MvvmLight.Command;
+using HtmlAgilityPack;
+using MimeKit;
+using MvvmDialogs;
+using OpenPop.Mime;
+using OpenPop.Mime.Header;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Email;
+using Caldaria.WorkOrganizer.BusinessLayout.Email.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
+using Caldaria.WorkOrganizer.Common.Constants;
+using Caldaria.WorkOrganizer.Common.Interfaces;
+using Caldaria.WorkOrganizer.Common.StaticFunctions;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Executable;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Models;
+using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.Starter.Common;
+using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
+using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
+using Caldaria.WorkOrganizer.UserInterface.Models.CommandPanels.CommandPanelContact;
+using Caldaria.WorkOrganizer.UserInterface.Models.Email;
+using Caldaria.WorkOrganizer.UserInterface.Models.MyMessageBox;
+using Caldaria.WorkOrganizer.UserInterface.Models.NavigationPanel.NavigationTree.BindingModels;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.Common.AttachmentViewer.CalendarAttachmentPartial;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.CommonPanels.SelectEmailPartial;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelCalendar;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using WindowsInput;
+
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar
+{
+    internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchronizationObserver
+    {
+
+        /// <summary>
+        /// Constructs the calendar view model and wires everything it needs. Any exception inside
+        /// is logged and swallowed, so the object is still created even when a step fails, and
+        /// every step after the failing one is skipped. Fields set later may then keep their
+        /// initializer values or stay null.
+        /// </summary>
+        public CalendarVM(
+            IApplicationAgent applicationAgent,
+            IManageObservableObject manageObservableObject,
+            IManageSynchronizationData manageSynchronizationData,
+            ICommandPanelBinderVM commandPanelBinderVM,
+            IManageAlarm manageAlarm,
+            INavigationPanelVM navigationPanelVM,
+            INavigationManager navigationManager,
+            IManagePermissions managePermissions,
+            IDialogService dialogService,
+            ILog log,
+            IManageDatabaseAlarmContext manageDatabaseAlarmContext,
+            IManageProcess manageProcess,
+            IManageEmailClient manageEmailClient,
+            IComponentContext container,
+            IManageLicence manageLicence,
+            IManageDatabaseMeetingContext manageDatabaseMeetingContext) : base(applicationAgent, manageObservableObject)
+        {
+            try
+            {
+                _applicationAgent = applicationAgent;
+                _navigationManager = navigationManager;
+                _log = log;
+                _dialogService = dialogService;
+                _manageAlarm = manageAlarm;
+                _managePermissions = managePermissions;
+                _commandPanelBinderVM = commandPanelBinderVM;
+                _manageProcess = manageProcess;
+                _container = container;
+                _manageEmailClient = manageEmailClient;
+                _backgroundWorker = new BackgroundWorker();
+                _navigationPanelVM = navigationPanelVM;
+                _manageLicence = manageLicence;
+                _manageDatabaseMeetingContext = manageDatabaseMeetingContext;
+                CurrentEmailFilter = new MeetingFilter();
+                _synchronisationIsAllowed = true;
+                // Initial progress value shown while the screen is still loading.
+                ProgressBarValue = 20;
+                _manageSynchronizationData = manageSynchronizationData;
+                // Subscribes before the user and settings load. If a later step throws, this
+                // instance remains subscribed to synchronization even though it is only partly
+                // initialized.
+                _manageSynchronizationData.Subscribe(this);
+                // `.Value` throws when there is no current user id. That exception is caught
+                // below, so it ends construction silently apart from the log entry.
+                CurrentLoggedUser = _manageDatabaseMeetingContext.GetUser(_applicationAgent.CurrentUserID.Value);
+                // Read once here. The toggle flags and the cache and download paths below take
+                // their values from this snapshot.
+                UserSettings _userSettings = CurrentLoggedUser.GetUserSettings();
+                // Each command is wrapped in Lazy, so the RelayParameterCommand is created only
+                // when the binding first reads it. Every command here is always executable, since
+                // the can-execute delegate returns true.
+                _addNewMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAddNewMeetingCommandExecute, () => true));
+                _sendEmailCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSendEmailCommandExecute, () => true));
+                _permissionSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnPermissionSettingsCommandExecute, () => true));
+                _refreshEmailsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RefreshEmailsCommandExecute, () => true));
+                _switchTasksSortCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SwitchTasksSortCommandExecute, () => true));
+                // RelayCommand instead of RelayParameterCommand: these handlers take no command
+                // parameter.
+                _filterCommand = new Lazy<ICommand>(() => new RelayCommand(FilterCommandExecute, () => true));
+                _findDocumentsCommand = new Lazy<ICommand>(() => new RelayCommand(FindEmailsCommandExecute, () => true));
+                _lockUnlockDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(LockUnlockDocumentCommandExecute, () => true));
+                _remoteMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemoteMeetingCommandExecute, () => true));
+                _meetingDecisionTypeInProgressCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeInProgressCommandExecute, () => true));
+                _meetingDecisionTypeDeclinedCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeDeclinedCommandExecute, () => true));
+                _meetingDecisionTypeAcceptedCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeAcceptedCommandExecute, () => true));
+                _meetingDecisionTypeAcceptedFilterCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeAcceptedFilterCommandExecute, () => true));
+                _meetingDecisionTypeHistoryFilterCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeHistoryFilterCommandExecute, () => true));
+                _meetingDecisionTypeDeclinedFilterCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeDeclinedFilterCommandExecute, () => true));
+                _meetingHasAttachmentsFilterCommand = new Lazy<ICommand>(() => new RelayCommand(OnEmailHasAttachmentsFilterCommandExecute, () => true));
+                _meetingIsSendOnlyToMeFilterButtonCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingIsSendOnlyToMeFilterButtonCommandExecute, () => true));
+                _meetingSetPriorityChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EmailSetPriorityChangedCommandExecute, () => true));
+                _meetingPriorityFilterbuttonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EmailPriorityFilterbuttonCommandExecute, () => true));
+                _meetingIsPrivateFilterButtonCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingIsPrivateFilterButtonCommandExecute, () => true));
+                _selectedUserIsOrganizerFilterButtonCommand = new Lazy<ICommand>(() => new RelayCommand(OnSelectedUserIsOrganizerFilterButtonCommandExecute, () => true));
+                // Filter and refresh-alarm controls start off. The filter and meeting initializers
+                // below run afterwards.
+                IsFilterButtonEnabled = false;
+                IsRefreshEmailAlarmOn = false;
+                // Blocks the constructing thread until the async user query finishes. The copied
+                // list is the colleague cache used by the rest of the view model.
+                _usersFromdatabaseCache = _manageDatabaseMeetingContext.GetUsersAsync(false).Result.ToList();
+                // These initializers run after the colleague cache is filled, so they can rely on
+                // _usersFromdatabaseCache.
+                InitializeAllCelebretiansPersonsBirthdayEtcString();
+                InitializeCalendarAttachmentPartialConstructor();
+                InitializeCaendarFindContactsPartialConstructor();
+                // Restores the visibility of the guests, location and attachment areas as the user
+                // last left them.
+                IsButtonMeetingEmailsToActive = _userSettings.IsButtonMeetingEmailsActive;
+                IsButtonMeetingLocationActive = _userSettings.IsButtonMeetingLocationActive;
+                IsMeetingAttachmentAreaActive = _userSettings.IsMeetingAttachmentAreaActive;
+                _meetingGuestsToButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnMeetingGuestsToButtonCommandExecute, () => true));
+                _meetingLocationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnEmailBCCbuttonCommandExecute, () => true));
+                _businessTravelsButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnBusinessTravelsButtonCommandExecute, () => true));
+                _contactsButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnContactsButtonCommandExecute, () => true));
+                _notesButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnNotesButtonCommandExecute, () => true));
+                _calendarViewButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCalendarViewButtonCommandExecute, () => true));
+                _roomsButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnRoomsButtonCommandExecute, () => true));
+                InitializeRepeatMeetingTypes();
+                _generalSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGeneralSettingsButtonCommandExecute, () => true));
+                _showCalendarPlanningViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnShowCalendarPlanningViewExecute, () => true));
+                _selectCurrentDayForCurrenMeetingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectCurrentDayForCurrenMeetingsCommandExecute, () => true));
+                _acceptMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAcceptMeetingCommandExecute, () => true));
+                _rejectMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnRejectMeetingCommandExecute, () => true));
+                _noMeetingReminderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnNoMeetingReminderCommandExecute, () => true));
+                String calendarCachePath_ = null;
+                String calendarDownloadPath_ = null;
+                calendarCachePath_ = _userSettings.CalendarCachePath;
+                calendarDownloadPath_ = _userSettings.CalendarDownloadPath;
+                // An empty or missing setting falls back to the user's Personal folder, which is
+                // My Documents on Windows. The cache path is therefore never null or empty after
+                // this block.
+                if (!String.IsNullOrEmpty(calendarCachePath_))
+                {
+                    CachePath = calendarCachePath_;
+                }
+                else
+                {
+                    CachePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal).ToString();
+                }
+                // Same fallback as the cache path, chosen independently. Both paths can end up as
+                // the same Personal folder.
+                if (!String.IsNullOrEmpty(calendarDownloadPath_))
+                {
+                    DownloadPath = calendarDownloadPath_;
+                }
+                else
+                {
+                    DownloadPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal).ToString();
+                }
+                _selectedEmailModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedMeetingModelChangedCommandExecute, () => true));
+                _selectedRightEmailModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedRightColumnMeetingModelChangedCommandExecute, () => true));
+                // Needs CurrentLoggedUser. Runs after the paths are set, so account setup sees the
+                // final cache and download folders.
+                InitializeEmailAccounts(CurrentLoggedUser);
+                InitializeDocumentViewerPartialConstructor();
+                // The filter setup runs after CurrentEmailFilter was created near the top, so it
+                // never starts from null.
+                InitializeEmailFilter();
+                InitializeCurrentDayMeetingsFilter();
+                InitializeListOfCurrentDayPLusOneMeetingModels();
+                // An empty meeting model, so bindings to the current meeting have an object to
+                // read before any selection is made.
+                CurrentMeetingModel = new MeetingModel();
+                _copyAllDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCopyAllAttachmentsCommandExecute, () => true));
+                _closeTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CloseTaskCommandExecute, () => true));
+                _printEmailContentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnPrintEmailCommandExecute, () => true));
+                _copyDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCopyCommandExecute, () => true));
+                _downloadDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDownloadDocumentCommandExecute, () => true));
+                _uploadDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnUploadDocumentCommandExecute, () => true));
+                _editMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnEditMeetingCommandExecute, () => true));
+                _cancelEmailCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CancelEmailCommandExecute, () => true));
+                _deleteMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDeleteMeetingCommandExecute, () => true));
+                _returnToCalendarMainViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnReturnToCalendarMainViewCommandExecute, () => true));
+                _buttonCloseMeetingViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnButtonCloseMeetingViewCommandExecute, () => true));
+                _exportMeetingsToTextFileCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnExportMeetingsToTextFileCommandExecute, () => true));
+                _selectedFreeTimeChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedFreeTimeChangedCommandExecute, () => true));
+                _goToCalendarViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OngoToCalendarViewChangedCommandExecute, () => true));
+                _calendarAddFirstLinkToMeetingDescriptionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCalendarAddFirstLinkToMeetingDescriptionCommandExecute, () => true));
+                _calendarAddSecondLinkToMeetingDescriptionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCalendarAddSecondLinkToMeetingDescriptionCommandExecute, () => true));
+                _calendarAddThirdLinkToMeetingDescriptionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCalendarAddThirdLinkToMeetingDescriptionCommandExecute, () => true));
+                // The view, planning and task-relation partials are initialized after all meeting
+                // commands exist. The task-relation step also takes the lock.
+                InitializeCaendarViewPartialConstructor();
+                InitializeCaendarPlanningViewPartialConstructor();
+                InitializeCalendarTaskRelationsPartialConstructor();
+                _openCalendarCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnOpenCalendarCommandCommandExecute, () => true));
+                // Until this line, `lock (_lock)` in the partial initializers uses the private
+                // object from the field initializer. After it, this instance shares the
+                // application's common lock. So code that locks before and after this point does
+                // not synchronize on the same object.
+                _lock = _applicationAgent.CommonLock;
+                // Runs last, once the common lock is in place, with the loaded user.
+                InitialUserCurrentChildrenIfLeader222(CurrentLoggedUser);
+            }
+            catch (Exception exception_)
+            {
+                _log.Warning("CalendarVM constructor " + exception_.Message, false);
+            }
+        }
+        /// <summary>
+        /// Creates the acceptance-criteria and task commands, resets their buttons and loads the
+        /// user's projects, selecting the first one.
+        /// </summary>
+        private void InitializeCalendarTaskRelationsPartialConstructor()
+        {
+            // The lock keeps the command set, button reset and project list consistent as one
+            // step. While the constructor runs, it is the private per-instance lock, not the
+            // common one.
+            lock (_lock)
+            {
+                _addAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddAcceptanceCriteriaCommandExecute, () => true));
+                _addNewEmailTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddNewEmailTaskCommandExecute, () => true));
+                _createNewEmailTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CreateNewEmailTaskCommandExecute, () => true));
+                _saveAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveAcceptanceCriteriaCommandExecute, () => true));
+                _cancelAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandAceptanceCriteriaExecute, () => true));
+                _deleteAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteAcceptanceCriteriaCommandExecute, () => true));
+                _selectedEmailTaskChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedEmailTaskChangedChangedCommandExecute, () => true));
+                ResetAllActiveAcceptanceCriteriasButtons();
+                // Depends on CurrentLoggedUser, set at the start of the constructor. If loading
+                // the user failed, execution never reaches this point.
+                InitializeUserProjects(CurrentLoggedUser);
+                // An empty project list leaves SelectedUserBinderListItem null rather than
+                // throwing.
+                SelectedUserBinderListItem = UserProjectsList.FirstOrDefault();
+            }
+        }
+        private Models.Attachment.AttachmentEmailModel _selectedAttachmentModel = null;
+        /// <summary>
+        /// Rooms cached for the meeting and planning views. It starts empty, never null.
+        /// </summary>
+        private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Room> _roomsCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Room>();
+        private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.User> _selectedPlanningUsers = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.User>();
+        private Boolean _planningViewWasLoaded = false;
+        private int _currrentCalendarWeekNumber = 0;
+        private Caldaria.WorkOrganizer.CommonLayout.Database.Models.User _selectedCalendarPersonUser = null;
+        /// <summary>
+        /// Ids of the people last picked, kept as Int64 ids rather than user objects.
+        /// </summary>
+        private List<Int64> _lastSelectedPersons = new List<long>();
+        private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting> _allMeetingsOfSelectedCalendarPersonCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting>();
+        private IList<Caldaria.WorkOrganizer.CommonLayout.Database.Models.FreeDay> _freeDays = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.FreeDay>();
+        private IList<Caldaria.WorkOrganizer.CommonLayout.Database.Models.FreeDay> _freeDaysTemplate = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.FreeDay>();
+        private CalendarPlanningViewPartialUC calendarPlanningViewPartialUC = null;
+        /// <summary>
+        /// Replaced in the constructor by the database result. It stays an empty list if
+        /// construction fails earlier.
+        /// </summary>
+        private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.User> _usersFromdatabaseCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.User>();
+        /// <summary>
+        /// A fallback lock object used only until the constructor assigns the application's common
+        /// lock.
+        /// </summary>
+        private System.Object _lock = new object();
+        private Boolean _newEmailAutocompleteAddressWasAdded = false;
+        private Boolean _newEmailAutocompleteAddressWasAddedGuests = false;
+        private CalendarUC _emailUC = null;
+        private Boolean _viewIsLoaded = false;
+        private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting> _userMeetingsCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting>();
+        private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting> _allMeetingsCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting>();
+        private CalendarViewPartialUC _calendarViewPartialUC = null;
+    }
+}

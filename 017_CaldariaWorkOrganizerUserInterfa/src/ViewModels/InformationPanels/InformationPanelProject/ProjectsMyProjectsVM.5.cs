@@ -1,0 +1,724 @@
+using Caldaria.WorkOrganizer.Common.Management;
+using Caldaria.WorkOrganizer.Common.Plugins;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.Operations;
+using Caldaria.WorkOrganizer.UserInterface.BasicPages;
+using Caldaria.WorkOrganizer.UserInterface.Extensions;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.Document;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.Main;
+using Caldaria.WorkOrganizer.UserInterface.Messenger;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
+using Caldaria.WorkOrganizer.UserInterface.Models.Project;
+using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
+using Caldaria.WorkOrganizer.UserInterface.Models.Task;
+using Caldaria.WorkOrganizer.UserInterface.Models.Team;
+using Caldaria.WorkOrganizer.UserInterface.Models.WebData;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Drawing.Imaging;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
+using System.Windows.Input;
+using Task = System.Threading.Tasks.Task;
+
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
+{
+    internal partial class ProjectsMyProjectsVM : BaseMvvmViewModel, IProjectsMyProjectsVM, IBindersMyBindersVM
+    {
+        #region public fields
+
+        private AttachmentTask _currentAttachementToShow;
+
+        /// <summary>
+        /// The label is shown for exactly one non-null version and the combo box for two or more;
+        /// both stay hidden for none, after the reset below.
+        /// </summary>
+        private void ShowHideVersionsElements(DocumentItemModel currentDocumentItemModel)
+        {
+            ResetShovVersionsElements();
+
+            var documentVersions = currentDocumentItemModel.Versions;
+
+            if (documentVersions.Count == 1)
+            {
+                if (documentVersions.FirstOrDefault() != null)
+                {
+                    ShowVersionLabel = true;
+                }
+            }
+            else if (documentVersions.Count > 1)
+            {
+                ShowVersionComboBox = true;
+            }
+        }
+
+        /// <summary>
+        /// Picks the version to show. With one non-null version it is used. With several versions,
+        /// the one matching the current version number is used when takeCurrentVersion is set,
+        /// otherwise the highest version number. With no versions, or one null entry, the current
+        /// version is kept only when takeCurrentVersion is set, and null is returned otherwise.
+        /// </summary>
+        private Verssion GetCurrentAttachmentVerssion(Attachment attachmentToShow, bool takeCurrentVersion = false)
+        {
+            Verssion _currentShowVersion = null;
+
+            if (attachmentToShow == null)
+            {
+                _currentShowVersion = null;
+            }
+            else
+            {
+                var versions = attachmentToShow.Versions;
+                if (versions.Count == 1)
+                {
+                    if (versions.FirstOrDefault() == null)
+                    {
+                        if (takeCurrentVersion)
+                        {
+                            _currentShowVersion = CurrentShowAttachmentVerssion;
+                        }
+                        else
+                        {
+                            _currentShowVersion = null;
+                        }
+                    }
+                    else
+                    {
+                        _currentShowVersion = versions.FirstOrDefault();
+                    }
+                }
+                else if (versions.Count > 1)
+                {
+                    if (takeCurrentVersion)
+                    {
+                        // CurrentShowAttachmentVerssion is dereferenced here, so it must not be
+                        // null when several versions exist and takeCurrentVersion is set; the
+                        // result is null when no version number matches.
+                        var verssion = versions.Where(x => x != null && x.Version == CurrentShowAttachmentVerssion.Version).FirstOrDefault();
+
+                        _currentShowVersion = verssion;
+                    }
+                    else
+                    {
+                        var verssion = versions.Where(x => x != null).OrderByDescending(x => x.Version).FirstOrDefault();
+
+                        _currentShowVersion = verssion;
+                    }
+
+
+                }
+                else
+                {
+                    if (takeCurrentVersion)
+                    {
+                        _currentShowVersion = CurrentShowAttachmentVerssion;
+                    }
+                    else
+                    {
+                        _currentShowVersion = null;
+                    }
+                }
+            }
+
+            return _currentShowVersion;
+        }
+
+        private void ResetShovVersionsElements()
+        {
+            ShowVersionComboBox = false;
+            ShowVersionLabel = false;
+        }
+
+        public AttachmentTask CurrentAttachementToShow
+        {
+            get => _currentAttachementToShow;
+            set
+            {
+                _currentAttachementToShow = value;
+                OnPropertyChanged(nameof(CurrentAttachementToShow));
+            }
+        }
+
+        public bool AttachmentCanBeOpenEndEdited
+        {
+            // True when the type is one of the listed types, or is AUDIO. AUDIO does not appear in
+            // the list, so the extra check is what admits it. A viewer path and an enabled viewer
+            // are required as well.
+            get => CurrentAttachementToShow != null && !string.IsNullOrEmpty(AbsolutePathToAttachmentDocumentViewer) && IsDocumentViewerEnabled &&
+(!(CurrentAttachementToShow.FileType != FileType.TELERIK_RADDIAGRAM
+            && CurrentAttachementToShow.FileType != FileType.TELERIK_RADSPREADSHEET && CurrentAttachementToShow.FileType != FileType.TELERIK_RADFLOWDOCUMENTEDITOR
+            && CurrentAttachementToShow.FileType != FileType.IMAGE && CurrentAttachementToShow.FileType != FileType.HTML_SITE
+            && CurrentAttachementToShow.FileType != FileType.VIDEO) || CurrentAttachementToShow.FileType == FileType.AUDIO);
+        }
+
+        public bool AttachmentCanBeOpen
+        {
+            // Same form as above, with a wider list that includes DOC, DOCX, HTML_MAIL, WEBP and
+            // AUDIO; EXCEL is admitted by the trailing check.
+            get => CurrentAttachementToShow != null && !string.IsNullOrEmpty(AbsolutePathToAttachmentDocumentViewer) && IsDocumentViewerEnabled &&
+            (!(CurrentAttachementToShow.FileType != FileType.TELERIK_RADDIAGRAM
+            && CurrentAttachementToShow.FileType != FileType.TELERIK_RADSPREADSHEET && CurrentAttachementToShow.FileType != FileType.TELERIK_RADFLOWDOCUMENTEDITOR
+            && CurrentAttachementToShow.FileType != FileType.IMAGE && CurrentAttachementToShow.FileType != FileType.HTML_SITE && CurrentAttachementToShow.FileType != FileType.DOC
+            && CurrentAttachementToShow.FileType != FileType.HTML_MAIL && CurrentAttachementToShow.FileType != FileType.WEBP
+             && CurrentAttachementToShow.FileType != FileType.VIDEO && CurrentAttachementToShow.FileType != FileType.AUDIO && CurrentAttachementToShow.FileType != FileType.DOCX) || CurrentAttachementToShow.FileType == FileType.EXCEL);
+        }
+
+        public bool UserSeeAdditionalMenuInProject => _managePermissions.UserSeeAdditionalMenuInProject;
+
+        /// <summary>
+        /// Same as AttachmentCanBeOpen with TXT added to the list; EXCEL is again added separately.
+        /// </summary>
+        public bool AttachmentCanBeCopied => CurrentAttachementToShow != null && !string.IsNullOrEmpty(AbsolutePathToAttachmentDocumentViewer) && IsDocumentViewerEnabled &&
+             (!(CurrentAttachementToShow.FileType != FileType.TELERIK_RADDIAGRAM
+            && CurrentAttachementToShow.FileType != FileType.TELERIK_RADSPREADSHEET && CurrentAttachementToShow.FileType != FileType.TELERIK_RADFLOWDOCUMENTEDITOR
+            && CurrentAttachementToShow.FileType != FileType.IMAGE && CurrentAttachementToShow.FileType != FileType.HTML_SITE && CurrentAttachementToShow.FileType != FileType.HTML_MAIL
+            && CurrentAttachementToShow.FileType != FileType.WEBP && CurrentAttachementToShow.FileType != FileType.TXT && CurrentAttachementToShow.FileType != FileType.DOC
+             && CurrentAttachementToShow.FileType != FileType.VIDEO && CurrentAttachementToShow.FileType != FileType.AUDIO && CurrentAttachementToShow.FileType != FileType.DOCX) || CurrentAttachementToShow.FileType == FileType.EXCEL);
+
+        public bool UserCanCopyDocumentLink
+        {
+            get
+            {
+                if (CurrentTaskModel != null)
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+
+        private string GetPathToDocumentCache()
+        {
+            return CachePath;
+        }
+
+        private FileType GetAttachmentType(AttachmentTask attachmentToShow)
+        {
+            // A null attachment is treated as DOC.
+            if (attachmentToShow == null)
+            {
+                return FileType.DOC;
+            }
+            else
+            {
+                return attachmentToShow.FileType;
+            }
+        }
+
+        public bool UserCanSeeAttachment(bool privateAttachmentIsVisibleForPublicMembers)
+        {
+            bool value = true;
+            if (SelectedProjectNow != null)
+            {
+            }
+            return value;
+        }
+
+        public ICommand FindProjectsCommand => _findProjectsCommand?.Value;
+
+        public ICommand SelectedProjectChangedCommand => _selectedProjectChangedCommand?.Value;
+
+        public ICommand AddPublicMemberToBinderCommandWWW => _addPublicMemberToBinderCommandWWW.Value;
+
+        public ICommand DeletePublicMemberFromBinderCommandWWW => _deletePublicMemberFromBinderCommandWWW.Value;
+
+        public ICommand FindPublicMembersCommandWWW => _findPublicMembersCommandWWW.Value;
+
+        public ICommand LowPriorityCommand => _lowPriorityCommand?.Value;
+        public ICommand HighPriorityCommand => _highPriorityCommand?.Value;
+        public ICommand VeryHighPriorityCommand => _veryHighPriorityCommand?.Value;
+        public ICommand CriticalPriorityCommand => _criticalPriorityCommand?.Value;
+
+        public ICommand SelectedSupportChangedCommand => _selectedSupportChangedCommand?.Value;
+
+        public ObservableCollection<TaskModel> LastUpdatedDocumentsItemModels222
+        {
+            get
+            {
+                if (_lastUpdatedDocumentsItemModels222 == null)
+                {
+                    _lastUpdatedDocumentsItemModels222 = new ObservableCollection<TaskModel>();
+                }
+                else
+                {
+                    // Each read re-sorts by LastUpdatedDate descending, keeps at most 111 and
+                    // replaces the field with a new collection, so items added to an earlier
+                    // returned instance land in a collection the getter no longer holds; take the
+                    // instance once into a local before several Adds.
+                    _lastUpdatedDocumentsItemModels222 = new ObservableCollection<TaskModel>(_lastUpdatedDocumentsItemModels222.OrderByDescending(x => x.LastUpdatedDate).Take(111));
+                }
+
+                return _lastUpdatedDocumentsItemModels222;
+            }
+        }
+
+        private void InitializeLastUpdatedSupportTsksItemModels()
+        {
+            // The clear and rebuild of both caches happen under one lock, so another holder of
+            // _lock never sees a half-filled cache.
+            lock (_lock)
+            {
+                _tasksCache222.Clear();
+                _projectsCache.Clear();
+
+                // A task is kept when either its last update or its creation falls after this
+                // date, for example on 15 Jun 2024 the cut-off is 15 Jun 2021 and only later dates
+                // pass.
+                DateTime dateNowMin36Months = DateTime.Today.AddMonths(-36);
+
+                // The wait on Result blocks the calling thread while the lock is held; the
+                // archived and support checks in the loop repeat this filter, so both must be
+                // changed together.
+                var projects = _manageDatabase.GetProjectsAsync(false).Result.Where(x => !x.IsArchived && x.SupportIsEnabled);
+
+                foreach (var task in projects)
+                {
+                    if (task.IsArchived)
+                    {
+                        continue;
+                    }
+
+                    if (!task.SupportIsEnabled)
+                    {
+                        continue;
+                    }
+
+                    if (task.SupportLabels == null || task.SupportLabels.Count <= 0)
+                    {
+                        continue;
+                    }
+
+                    // Only projects that have at least one support label enter _projectsCache,
+                    // which FindProjectsCommandExecute searches later.
+                    _projectsCache.Add(task);
+
+                    var tasksTemp = task?.Tasks?.Where(
+                        x => (x.LastUpdatedDate?.Date > dateNowMin36Months
+                        || x.CreatedDate?.Date > dateNowMin36Months)
+                        && x.IsActive
+                        && x.MainType == TaskMainType.SUPPORT
+                        && x.SupportTaskComesFromoSupportDesk
+                        && x.SupportTaskIsVisibleForSupportDesk
+                        && (x.StateType == TaskStateType.WAITING || x.StateType == TaskStateType.INPROCESS));
+
+                    // Union drops duplicates by the task's equality, so a task that is reachable
+                    // from two projects is cached once; tasksTemp is null when a project's Tasks
+                    // is null.
+                    _tasksCache222 = _tasksCache222.Union(tasksTemp).ToList();
+                }
+
+                // Clear works on a fresh collection built from the current field; the Adds below
+                // each read the getter again, which re-sorts and trims, so the final list stays in
+                // LastUpdatedDate order and never exceeds 111 items.
+                LastUpdatedDocumentsItemModels222.Clear();
+
+                // At most 111 of the newest tasks by LastUpdatedDate go through the filters below,
+                // so after skips fewer than 111 can be shown even when more tasks qualify.
+                var selectedTasks = _tasksCache222?.OrderByDescending(x => x.LastUpdatedDate).Take(111).ToList();
+
+                if (selectedTasks != null && selectedTasks.Count > 0)
+                {
+                    foreach (var task in selectedTasks)
+                    {
+                        if (!task.IsActive)
+                        {
+                            continue;
+                        }
+
+                        if (!IsActivatedSinceBiggerThanCurrentDate(task.ActivatedDate))
+                        {
+                            continue;
+                        }
+
+                        // This support-desk check runs only while IsMySupportActive is set;
+                        // otherwise the earlier query filter alone decides.
+                        if (IsMySupportActive)
+                        {
+                            if (!IsMainTypeSupportAndTaskComesFromSupportDesk(task))
+                            {
+                                continue;
+                            }
+                        }
+
+                        TaskModel taskModel = GetTaskModelFromTask(task);
+                        LastUpdatedDocumentsItemModels222.Add(taskModel);
+                    }
+                }
+                OnPropertyChanged(nameof(LastUpdatedDocumentsItemModels222));
+            }
+        }
+
+        private void InitialiseTreeViewTeams222()
+        {
+            // Only the first team returned becomes the root, and any other top-level teams are not
+            // added; the list holds one entry even when GetTeams gives nothing.
+            var f = new List<Team>() { _manageDatabase.GetTeams()?.FirstOrDefault() };
+            TeamItem t = GetTeamThree222(null, null, f);
+
+            _treeViewTeams222.Items.Add(t);
+        }
+
+        /// <summary>
+        /// Builds TeamItem nodes depth first. The first enabled team seen while _threeTeam is null
+        /// becomes the expanded, selected root, and every later team is added under _teamParent;
+        /// the root is passed down and returned unchanged.
+        /// </summary>
+        private TeamItem GetTeamThree222(TeamItem _teamParent, TeamItem _threeTeam, IList<Team> _teams)
+        {
+            TeamItem _currentSelectedTeam = _teamParent;
+
+            foreach (Team team in _teams)
+            {
+                // A disabled team is skipped together with its whole subtree, because the
+                // recursion only runs for teams that get a node.
+                if (!team.IsEnabled)
+                {
+                    continue;
+                }
+
+                TeamItem th = new TeamItem()
+                {
+                    Name = team.Name,
+                    Parent = _currentSelectedTeam,
+                    ID = team.ID,
+                    IsVirtual = team.IsVirtual,
+                    Description = team.Description,
+                    IsEnabled = team.IsEnabled,
+                    DocumantationFolderPath = team.DocumantationFolderPath,
+                    Members = team.Members,
+                    Projects = team.Projects,
+                    VacationConfirmators = team.VacationConfirmators,
+                    SicknessConfirmators = team.SicknessConfirmators
+                };
+
+                if (_threeTeam == null)
+                {
+                    // root
+                    th.IsExpanded = true;
+                    th.IsItemSelected = true;
+                    th.IsRoot = true;
+
+                    _threeTeam = th;
+                }
+                else
+                {
+                    // _teamParent is null on the first call, so a second enabled team at the top
+                    // level would reach this line with no parent.
+                    _currentSelectedTeam.TeamItems.Add(th);
+                }
+
+                if (team.Children?.Count > 0 && team.IsEnabled)
+                {
+                    _threeTeam = GetTeamThree222(th, _threeTeam, team.Children.ToList());
+                }
+            }
+
+            return _threeTeam;
+        }
+
+        public bool ShowAttachmentsInHelpDesk {
+            get
+            {
+                return _showAttachmentsInHelpDesk;
+            }
+            set
+            {
+                _showAttachmentsInHelpDesk = value;
+                    OnPropertyChanged(nameof(ShowAttachmentsInHelpDesk));
+            }
+        }
+
+        public void SelectedItemChanged222(object sender, RoutedEventArgs routedEventArgs)
+        {
+            ResetSupportLabelModels();
+
+            ProjectSupportLabelModels222.Clear();
+            OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+
+            TeamItem selTeamItem = _treeViewTeams222.SelectedItem as TeamItem;
+            UserSelectedTeam = selTeamItem;
+
+            InitializeProjectsModels();
+        }
+
+        private void OnSelectedProjectChangedCommandExecute(object obj)
+        {
+            // While a new support task is being added, the clicked project is unselected again and
+            // the current selection stays, so switching projects waits until that task is saved or
+            // cancelled.
+            if (IsAddTaskButtonActive)
+            {
+                (obj as ProjectModel).IsItemSelected = false;
+                _log.Warning("Cancel or add new support task before switch to another project.", true);
+            }
+            else
+            {
+
+                ProjectModel projectModel = obj as ProjectModel;
+                SelectedProjectByUser = projectModel;
+
+                if (projectModel != null)
+                {
+                    // ID 0 is the "*" all-projects entry that FindProjectsCommandExecute puts
+                    // first; choosing it clears the team, the project and the support label
+                    // selection.
+                    if (projectModel.ID != 0)
+                    {
+                        TeamItem teamItem = new TeamItem()
+                        {
+                            Name = projectModel?.Team.Name,
+                            ID = projectModel.Team.ID,
+                            Description = projectModel.Team?.Description
+                        };
+
+                        ResteProjectModels();
+                        SelectedSupportByUser = null;
+                        UserSelectedTeam = teamItem;
+                        // The assignment is repeated after the reset because ResteProjectModels
+                        // unselects every model, and the flag is set again just after.
+                        SelectedProjectByUser = projectModel;
+                        SelectedProjectByUser.IsItemSelected = true;
+                        InitializeProjectSupportLabelModels222(projectModel);
+                    }
+                    else
+                    {
+                        UserSelectedTeam = null;
+
+                        ResteProjectModels();
+
+                        if (SelectedProjectByUser != null)
+                            SelectedProjectByUser.IsItemSelected = false;
+
+                        SelectedProjectByUser = null;
+
+                        ProjectSupportLabelModels222.Clear();
+                        OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+
+                        SelectedSupportByUser = null;
+                    }
+                }
+            }
+        }
+
+
+
+        public string StarySupportTaskTitle
+        {
+            get => _starySupportTaskTitle;
+
+            set => _starySupportTaskTitle = value;
+        }
+
+        public string StarySupportTaskDescription
+        {
+            get => _starySupportTaskDescription;
+
+
+            set => _starySupportTaskDescription = value;
+        }
+
+        public TaskPriority StarySupportTaskPriority
+        {
+            get => _starySupportTaskPriority;
+
+
+            set => _starySupportTaskPriority = value;
+        }
+
+        public bool ShowAddNewSupport { get; set; }
+
+        private void ResteProjectModels()
+        {
+            if (ProjectModels != null && ProjectModels.Count > 0)
+            {
+                foreach (var projectModel in ProjectModels)
+                {
+                    projectModel.IsItemSelected = false;
+                }
+            }
+        }
+
+        private void ResetSupportLabelModels()
+        {
+            if (ProjectSupportLabelModels222 != null && ProjectSupportLabelModels222.Count > 0)
+            {
+                foreach (var projectModel in ProjectSupportLabelModels222)
+                {
+                    projectModel.IsItemSelected = false;
+                }
+            }
+        }
+
+        private void SelectedSupportChangedCommandExecute(object obj)
+        {
+            ResetSupportLabelModels();
+
+            SelectedSupportByUser = obj as SupportLabelModel;
+
+            if (SelectedSupportByUser != null)
+            {
+                SelectedSupportByUser.IsItemSelected = true;
+                SelectedProject = SelectedSupportByUser.Project;
+            }
+
+            ShowAttachmentsInHelpDesk = false;
+
+            ShowAddNewSupport = true;
+
+            // Choosing a label hides the attachments and opens the new-task form at once, even
+            // when the argument was not a SupportLabelModel.
+            AddNewTaskCommandExecute(null);
+        }
+
+        private void FindProjectsCommandExecute()
+        {
+            ShowAddNewSupport = false;
+
+            UserSelectedTeam = null;
+
+            string x = GetNewFindTextBox(FindTextBox).Trim();
+            int foundWords = 0;
+            int foundWeight = 0;
+            int counter = 0;
+            ProjectModels.Clear();
+            ProjectSupportLabelModels222.Clear();
+            OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+            // This placeholder always comes first, and its counts are set to int.MaxValue so any
+            // ranking by clicks or match weight keeps it on top; it is not counted in counter.
+            var allProject = new Caldaria.WorkOrganizer.UserInterface.Models.Project.ProjectModel
+            {
+                ID = 0,
+                Name = "*",
+                Description = "* - all projects",
+                ClicksCount = int.MaxValue,
+                Tags = "",
+                Team = null,
+                CountOfFoundedWords = int.MaxValue,
+                FoundWeight = int.MaxValue,
+            };
+            ProjectModels.Add(allProject);
+
+            if (_projectsCache != null && _projectsCache.Count > 0)
+            {
+                foreach (var project in _projectsCache)
+                {
+                    foundWords = 0;
+                    foundWeight = 0;
+
+                    if (project.IsArchived)
+                    {
+                        continue;
+                    }
+
+                    if (!project.SupportIsEnabled)
+                    {
+                        continue;
+                    }
+
+                    if (project.SupportLabels == null || project.SupportLabels.Count <= 0)
+                    {
+                        continue;
+                    }
+
+                    // With no search text every cached project passes, and its match counts stay
+                    // 0.
+                    if (!string.IsNullOrEmpty(x))
+                    {
+                        if (!IsValid222(project, ref foundWords, ref foundWeight))
+                            continue;
+                    }
+
+                    counter++;
+
+                    var projectModel = new Caldaria.WorkOrganizer.UserInterface.Models.Project.ProjectModel
+                    {
+                        ID = project.ID,
+                        Name = project.Name,
+                        Description = project.Description,
+                        ClicksCount = GetClicksCount(project),
+                        Tags = project.Tags,
+                        Team = project.Team,
+                        SupportLabels = project.SupportLabels,
+                        CountOfFoundedWords = foundWords,
+                        FoundWeight = foundWeight
+                    };
+
+                    ProjectModels.Add(projectModel);
+                }
+            }
+
+            OnPropertyChanged(nameof(ProjectModels));
+
+            // The count prefix is added to what GetNewFindTextBox returns, which is expected to
+            // drop an earlier "(n) " prefix, so repeated searches do not stack prefixes.
+            var oldFindTextBoxText = GetNewFindTextBox(FindTextBox);
+
+            FindTextBox = $"({counter}) " + oldFindTextBoxText;
+        }
+
+        /// <summary>
+        /// The search text is read again here rather than passed in. The ID must match in full,
+        /// while the other fields match case-insensitively on a substring. The weights are ID 4,
+        /// Name 3, Tags 2 and Description 1. For example, text found in both Name and Tags gives
+        /// foundWords 2 and foundWeight 5.
+        /// </summary>
+        private bool IsValid222(Project x, ref int foundWords, ref int foundWeight)
+        {
+
+            string fndXx = GetNewFindTextBox(FindTextBox).Trim();
+
+            if (string.IsNullOrEmpty(fndXx))
+                return true;
+
+            bool isValid = x.ID.ToString() == fndXx
+                    || (x.Description != null && x.Description.ToLower().Contains(fndXx.ToLower()))
+                     || (x.Tags != null && x.Tags.ToLower().Contains(fndXx.ToLower()))
+                      || (x.Name != null && x.Name.ToLower().Contains(fndXx.ToLower()));
+
+            if (isValid)
+            {
+                if (x.ID.ToString() == fndXx)
+                {
+                    foundWeight = foundWeight + 4;
+                    foundWords = foundWords + 1;
+                }
+                if (x.Name != null && x.Name.ToLower().Contains(fndXx.ToLower()))
+                {
+                    foundWeight = foundWeight + 3;
+                    foundWords = foundWords + 1;
+                }
+                if (x.Tags != null && x.Tags.ToLower().Contains(fndXx.ToLower()))
+                {
+                    foundWeight = foundWeight + 2;
+                    foundWords = foundWords + 1;
+                }
+                if (x.Description != null && x.Description.ToLower().Contains(fndXx.ToLower()))
+                {
+                    foundWeight = foundWeight + 1;
+                    foundWords = foundWords + 1;
+                }
+            }
+
+            return isValid;
+        }
+
+        #endregion
+    }
+}

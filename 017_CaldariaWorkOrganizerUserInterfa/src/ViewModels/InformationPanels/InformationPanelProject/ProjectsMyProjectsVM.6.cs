@@ -1,0 +1,457 @@
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+    using Autofac;
+    using global::Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
+    using global::Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+    using global::Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+    using global::Caldaria.WorkOrganizer.CommonLayout.Database.ShortCuts.InformationPanels.InformationPanelTask;
+    using global::Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+    using global::Caldaria.WorkOrganizer.UserInterface.Common;
+    using global::Caldaria.WorkOrganizer.UserInterface.Common.Models;
+    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelContact;
+    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelDocument;
+    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelTask;
+    using global::Caldaria.WorkOrganizer.UserInterface.Models.Document;
+    using global::Caldaria.WorkOrganizer.UserInterface.Models.Project;
+    using global::Caldaria.WorkOrganizer.UserInterface.Models.Task;
+    using global::Caldaria.WorkOrganizer.UserInterface.Models.TaskRelation;
+
+    internal partial class ProjectsMyProjectsVM : BaseMvvmViewModel, IProjectsMyProjectsVM, IBindersMyBindersVM
+    {
+        private Lazy<ICommand> _addTAskRelationCommand;
+
+        private ObservableCollection<EnumEnumerationMember> _taskRelationTypes;
+
+        private Lazy<ICommand> _cancelTaskRelationCommand;
+
+        private Lazy<ICommand> _saveTaskRelationCommand;
+
+        private Lazy<ICommand> _deleteTaskRelationCommand;
+
+        private Lazy<ICommand> _editTaskRelationCommand;
+
+        private readonly ILog _log;
+
+        private readonly IManageDatabase _manageDatabase;
+
+        public bool IsAddVersionButtonEnabled { get; set; }
+
+        public bool IsEditVersionButtonEnabled { get; set; }
+
+        public ObservableCollection<TaskRelationModel> TAskRelationModels { get; }
+
+        public TaskRelationModel CurrentTaskRelationModel { get; set; }
+
+        public TaskModel CurrentTaskModel { get; set; }
+
+        public bool IsAddTaskButtonActive { get; set; }
+
+        public ICommand AddTAskRelationCommand
+        {
+            get
+            {
+                return this._addTAskRelationCommand.Value;
+            }
+        }
+
+        public ICommand CancelTaskRelationCommand
+        {
+            get
+            {
+                return this._cancelTaskRelationCommand.Value;
+            }
+        }
+
+        public ICommand SaveTaskRelationCommand
+        {
+            get
+            {
+                return this._saveTaskRelationCommand.Value;
+            }
+        }
+
+        public ICommand DeleteTaskRelationCommand
+        {
+            get
+            {
+                return this._deleteTaskRelationCommand.Value;
+            }
+        }
+
+        public ICommand EditTaskRelationCommand
+        {
+            get
+            {
+                return this._editTaskRelationCommand.Value;
+            }
+        }
+
+        private void AddVersionCommandExecute(object userListView)
+        {
+            this.ResetAllActiveVersionsButtons();
+            this.ClearFocusOnCurrentUserListView(userListView);
+            this.CurrentTaskRelationModel = new TaskRelationModel();
+            this.IsAddVersionButtonEnabled = true;
+        }
+
+        private void CancelCommandExecute()
+        {
+            this.ResetAllActiveVersionsButtons();
+            this.CurrentTaskRelationModel = new TaskRelationModel();
+        }
+
+        private void ClearFocusOnCurrentUserListView(object userListView)
+        {
+            var listViewControl = (ListView)userListView;
+            if (listViewControl != null)
+            {
+                foreach (TaskRelationModel item in listViewControl?.Items)
+                {
+                    var listViewItem = (ListViewItem)listViewControl.ItemContainerGenerator.ContainerFromIndex(item.Index);
+                    if (listViewItem != null)
+                    {
+                        listViewItem.AllowDrop = false;
+                    }
+                }
+            }
+        }
+
+        private void SaveVersionCommandExecute(object userListView)
+        {
+            if (this.IsAddVersionButtonEnabled)
+            {
+                // An unsaved task (ID 0) is stored first so the relation gets a real owner ID; if
+                // that fails nothing is written.
+                if (this.IsAddTaskButtonActive && this.CurrentTaskModel.ID == 0)
+                {
+                    if (this.AddDefaultDocumentToDatabaseAdjustStructureAndSetToDocumentEdit() == false)
+                    {
+                        return;
+                    }
+                }
+
+                long relationTaskId = 0;
+                // Whitespace or non-digits fail the parse and stop the save before any database
+                // call; the text box holds the number as a string.
+                var result = long.TryParse(this.CurrentTaskRelationModel.RelationTaskId, out relationTaskId);
+                if (result == false)
+                {
+                    this._log.Error("The field TaskNumber " + this.CurrentTaskRelationModel.RelationTaskId + " is not a number ", true);
+                    return;
+                }
+
+                // A task may not point at itself; this is checked before the lookup so no query is
+                // made for it.
+                if (relationTaskId == this.CurrentTaskModel.ID)
+                {
+                    this._log.Error("You can not relate the same ticket ", true);
+                    return;
+                }
+
+                // Blocks the UI thread until the lookup finishes; a null result means the number
+                // names no existing task.
+                var relatedTask = this._manageDatabase.GetTaskAsync(relationTaskId, false).Result;
+                if (relatedTask == null)
+                {
+                    this._log.Error("No related task with the number " + this.CurrentTaskRelationModel.RelationTaskId + " found ", true);
+                    return;
+                }
+
+                // One GUID is shared by the relation and its mirror on the other task, so either
+                // side can later find its partner by GUID.
+                var guid = Guid.NewGuid();
+
+                var task1Relation = new Caldaria.WorkOrganizer.CommonLayout.Database.Models.TaskRelation
+                {
+                    RelationTask = relatedTask,
+                    TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType,
+                    Description = this.CurrentTaskRelationModel.Description,
+                    CurrentTaskId = this.CurrentTaskModel.ID,
+                    GUID = guid
+                };
+
+                // The returned ID is copied into the model before it is added to the list, because
+                // ScrollToListViewIndex and later edits and deletes find rows by ID.
+                var addedRelationId = this._manageDatabase.AddTaskRelationAsync(task1Relation).Result;
+                this.CurrentTaskRelationModel.ID = addedRelationId;
+                // Rewrites the typed text with the stored task's ID, so input such as "007" shows
+                // as "7".
+                this.CurrentTaskRelationModel.RelationTaskId = relatedTask.ID.ToString();
+                this.CurrentTaskRelationModel.RelationTask = relatedTask;
+                this.CurrentTaskRelationModel.GUID = guid;
+                this.TAskRelationModels.Add(this.CurrentTaskRelationModel);
+                // Keeps the in-memory task's relation list in step with the database without
+                // reloading it.
+                this.CurrentTaskModel?.TaskRelations.Add(task1Relation);
+                this._log.Info("The task relation:/" + this.CurrentTaskRelationModel.RelationTaskId + "/ was added", true);
+                this.OnPropertyChanged("TAskRelationModels");
+
+                // The mirror lives on the related task and points back at the current task, with
+                // the same type, description and GUID.
+                var task2Relation = new Caldaria.WorkOrganizer.CommonLayout.Database.Models.TaskRelation
+                {
+                    RelationTask = task1Relation.CurrentTask,
+                    TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType,
+                    Description = this.CurrentTaskRelationModel.Description,
+                    CurrentTaskId = relatedTask.ID,
+                    GUID = guid
+                };
+                // Not awaited, so the mirror may still be writing when the lists are rebuilt
+                // below, and a failure here is not reported.
+                this._manageDatabase.AddTaskRelationAsync(task2Relation);
+
+                this.ResetAllActiveVersionsButtons();
+                this.ScrollToListViewIndex((ListView)userListView, addedRelationId);
+            }
+            else if (this.IsEditVersionButtonEnabled)
+            {
+                // Loaded before the input checks so the mirror can be found through the stored
+                // relation's old target, before that target is replaced.
+                var taskRelation = this._manageDatabase.GetTaskRelationAsync(this.CurrentTaskRelationModel.ID, false).Result;
+
+                long relationTaskId = 0;
+                var result = long.TryParse(this.CurrentTaskRelationModel.RelationTaskId, out relationTaskId);
+                if (result == false)
+                {
+                    this._log.Error("The field TaskNumber " + this.CurrentTaskRelationModel.RelationTaskId + " is not a number ", true);
+                    return;
+                }
+
+                // Same rules as on add: the number must parse and must not be the current task.
+                if (relationTaskId == this.CurrentTaskModel.ID)
+                {
+                    this._log.Error("You can not relate the same ticket ", true);
+                    return;
+                }
+
+                // Found through the old target's relations by shared GUID; null when no mirror
+                // exists, and then only this side is updated.
+                var task2Relation = taskRelation.RelationTask.TaskRelations.Where(x => x.GUID == taskRelation.GUID).FirstOrDefault();
+
+                var relatedTask = this._manageDatabase.GetTaskAsync(relationTaskId, false).Result;
+                if (relatedTask == null)
+                {
+                    this._log.Error("No related task with the number " + this.CurrentTaskRelationModel.RelationTaskId + " found ", true);
+                    return;
+                }
+
+                taskRelation.RelationTask = relatedTask;
+                taskRelation.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
+                taskRelation.Description = this.CurrentTaskRelationModel.Description;
+                // Not awaited; the in-memory copies below are changed without waiting for this
+                // write.
+                this._manageDatabase.UpdateTaskRelationAsync(taskRelation);
+
+                // Both the list row and the task's own relation entry are updated in place, so the
+                // view matches without a reload.
+                var editedTaskRelationModel = this.TAskRelationModels.Where(x => x.ID == this.CurrentTaskRelationModel.ID).FirstOrDefault();
+
+                editedTaskRelationModel.RelationTask = relatedTask;
+                editedTaskRelationModel.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
+                editedTaskRelationModel.Description = this.CurrentTaskRelationModel.Description;
+
+                var currentTaskRelation = this.CurrentTaskModel?.TaskRelations.Where(x => x.ID == this.CurrentTaskRelationModel.ID).FirstOrDefault();
+                currentTaskRelation.RelationTask = relatedTask;
+                currentTaskRelation.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
+                currentTaskRelation.Description = this.CurrentTaskRelationModel.Description;
+
+                this.OnPropertyChanged("TAskRelationModels");
+                this.ResetAllActiveVersionsButtons();
+                this.ScrollToListViewIndex((ListView)userListView, this.CurrentTaskRelationModel.ID);
+
+                if (task2Relation != null)
+                {
+                    // If the target task is unchanged, the mirror is updated in place. If the user
+                    // typed another task number, the mirror belongs to the wrong task, so it is
+                    // removed and a new one is written on the new target with the same GUID.
+                    if (task2Relation.CurrentTask.ID == taskRelation.RelationTask.ID)
+                    {
+                        task2Relation.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
+                        task2Relation.Description = this.CurrentTaskRelationModel.Description;
+                        this._manageDatabase.UpdateTaskRelationAsync(task2Relation);
+                    }
+                    else
+                    {
+                        this._manageDatabase.DeleteTaskRelationAsync(task2Relation.ID);
+                        var newTask2Relation = new Caldaria.WorkOrganizer.CommonLayout.Database.Models.TaskRelation
+                        {
+                            RelationTask = taskRelation.CurrentTask,
+                            TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType,
+                            Description = this.CurrentTaskRelationModel.Description,
+                            CurrentTaskId = relatedTask.ID,
+                            GUID = taskRelation.GUID,
+                        };
+                        this._manageDatabase.AddTaskRelationAsync(newTask2Relation);
+                    }
+                }
+            }
+
+            // Both lists are rebuilt after either branch, so the view reloads even when nothing
+            // was saved.
+            this.InitializeTaskRelationsModels();
+            this.InitializeTaskRelationsAcceptanceCriteriaModels();
+        }
+
+        public ObservableCollection<EnumEnumerationMember> TaskRelationTypes
+        {
+            get
+            {
+                if (this._taskRelationTypes == null)
+                {
+                    this._taskRelationTypes = new ObservableCollection<EnumEnumerationMember>();
+                }
+
+                return this._taskRelationTypes;
+            }
+        }
+
+        private void InitializeTAskRelationTypes()
+        {
+            // The old collection is cleared before it is replaced, so any view still bound to it
+            // shows empty until the property change below.
+            this.TaskRelationTypes?.Clear();
+
+            ObservableCollection<EnumEnumerationMember> taskRelationTypes = new ObservableCollection<EnumEnumerationMember>();
+
+            var allTAskRelationTypes = Helper.GetEnumValues(typeof(TaskRelationType), false);
+            foreach (var type in allTAskRelationTypes)
+            {
+                taskRelationTypes.Add(type);
+            }
+
+            this._taskRelationTypes = taskRelationTypes;
+            if (this.CurrentTaskRelationModel != null)
+                this.CurrentTaskRelationModel.TaskRelationType = (TaskRelationType)this._taskRelationTypes.Where(x => (TaskRelationType)x.Value == TaskRelationType.Related).FirstOrDefault().Value;
+            this.OnPropertyChanged("TaskRelationTypes");
+        }
+
+        private TaskRelationModel GetNewVersionModel(long versionID, string versionName, CommonLayout.Database.Models.Taask task)
+        {
+            TaskRelationModel newVersionModel = new TaskRelationModel { ID = versionID, CurrentTask = task };
+            return newVersionModel;
+        }
+
+        /// <summary>
+        /// Rows are matched by ID, not position; the matching row is selected, scrolled to and
+        /// marked through AllowDrop, which these panels use as the highlight flag.
+        /// </summary>
+        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        {
+            if (listView != null)
+            {
+                foreach (TaskRelationModel item in listView?.Items)
+                {
+                    if (item.ID == freeDayID)
+                    {
+                        // item.Index is taken as the row's position in Items; if it differs,
+                        // another row gets selected.
+                        listView.SelectedItem = listView.Items.GetItemAt(item.Index);
+                        listView.ScrollIntoView(listView.Items[item.Index]);
+                        var lvi = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
+                        if (lvi != null)
+                        {
+                            lvi.AllowDrop = true;
+                        }
+
+                        listView.ScrollIntoView(lvi);
+                    }
+                }
+            }
+        }
+
+        private void EditVersionCommandExecute(object versopnObject)
+        {
+            this.ResetAllActiveVersionsButtons();
+            this.IsEditVersionButtonEnabled = true;
+            this.CurrentTaskRelationModel = versopnObject as TaskRelationModel;
+            // The text field is filled from the linked task so Save can parse it as on add.
+            this.CurrentTaskRelationModel.RelationTaskId = this.CurrentTaskRelationModel.RelationTask.ID.ToString();
+        }
+
+        private void SetFocusOnCurrentUserListViewItem(object userListView)
+        {
+            var listViewControl = (ListView)userListView;
+            if (this.CurrentTaskRelationModel == null)
+            {
+                return;
+            }
+
+            // Every row but the current one loses its mark, then only the current row gets it, so
+            // one row at most is marked.
+            foreach (TaskRelationModel item in listViewControl.Items)
+            {
+                if (item.Index != this.CurrentTaskRelationModel.Index)
+                {
+                    // ContainerFromIndex returns null for rows that are virtualized off screen;
+                    // those are skipped.
+                    var listViewItem = (ListViewItem)listViewControl.ItemContainerGenerator.ContainerFromIndex(item.Index);
+                    if (listViewItem != null)
+                    {
+                        listViewItem.AllowDrop = false;
+                    }
+                }
+            }
+
+            var listViewItemCurrent = (ListViewItem)listViewControl.ItemContainerGenerator.ContainerFromIndex(this.CurrentTaskRelationModel.Index);
+            if (listViewItemCurrent != null)
+            {
+                listViewItemCurrent.AllowDrop = true;
+            }
+
+            listViewControl.ScrollIntoView(listViewItemCurrent);
+        }
+
+        private void DeleteVersionCommandExecute(object obj)
+        {
+            this.CurrentTaskRelationModel = obj as TaskRelationModel;
+            // The mirror is looked up before any delete, while the stored relation and its target
+            // can still be read.
+            var taskRelation = this._manageDatabase.GetTaskRelationAsync(this.CurrentTaskRelationModel.ID, false).Result;
+            var task2Relation = taskRelation?.RelationTask?.TaskRelations?.Where(x => x.GUID == taskRelation?.GUID).FirstOrDefault();
+
+            try
+            {
+                this.ResetAllActiveVersionsButtons();
+                this._manageDatabase.DeleteTaskRelationAsync(Convert.ToInt64(this.CurrentTaskRelationModel.ID));
+                // With no mirror the ID becomes 0 through Convert.ToInt64(null), and a delete for
+                // ID 0 is still sent.
+                this._manageDatabase.DeleteTaskRelationAsync(Convert.ToInt64(task2Relation?.ID));
+                this._log.Info("The task relation /" + this.CurrentTaskRelationModel.CurrentTask?.Name + "/ was deleted", true);
+
+                // The mirror is removed from the other task's in-memory list by GUID, because its
+                // ID differs from this side's.
+                task2Relation?.CurrentTask?.TaskRelations?.Remove(task2Relation?.CurrentTask?.TaskRelations?.Where(x => x.GUID == this.CurrentTaskRelationModel.GUID).FirstOrDefault());
+                this.CurrentTaskModel?.TaskRelations?.Remove(this.CurrentTaskModel?.TaskRelations?.Where(x => x.ID == this.CurrentTaskRelationModel.ID).FirstOrDefault());
+
+                this.TAskRelationModels.Remove(this.CurrentTaskRelationModel);
+                this.OnPropertyChanged("TAskRelationModels");
+                this.InitializeTaskRelationsModels();
+            }
+            catch (Exception e)
+            {
+                // Any failure during delete is logged with this fixed code instead of being thrown
+                // to the UI.
+                this._log.Error("2107221456 " + e.Message, true);
+            }
+        }
+
+        /// <summary>
+        /// Add and edit modes exclusively select the branch in SaveVersionCommandExecute; with both
+        /// off, Save only reloads the lists.
+        /// </summary>
+        private void ResetAllActiveVersionsButtons()
+        {
+            this.IsAddVersionButtonEnabled = false;
+            this.IsEditVersionButtonEnabled = false;
+        }
+    }
+}

@@ -1,0 +1,541 @@
+using MvvmDialogs;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
+using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Project;
+using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
+using Caldaria.WorkOrganizer.UserInterface.Models.Team;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows.Input;
+using DbBinder = Caldaria.WorkOrganizer.CommonLayout.Database.Models.Binder;
+using DbProject = Caldaria.WorkOrganizer.CommonLayout.Database.Models.Project;
+using DbSupportLabel = Caldaria.WorkOrganizer.CommonLayout.Database.Models.SupportLabel;
+using DbUser = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
+using UserModel = Caldaria.WorkOrganizer.UserInterface.Models.User;
+
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
+{
+    internal partial class ProjectsProjectsVM : BaseMvvmViewModel, IProjectsProjectsVM
+    {
+        #region Private attributes
+        private Lazy<ICommand> _addVersionCommand;
+        private bool _isAddVersionButtonEnabled;
+        private bool _isEditVersionButtonEnabled;
+        private ObservableCollection<SupportLabelModel> _supportLabelModels;
+        private SupportLabelModel _currentSupportLabelModel;
+        private Lazy<ICommand> _cancelVersionCommand;
+        private Lazy<ICommand> _saveVersionCommand;
+        private Lazy<ICommand> _deleteVersionCommand;
+        private Lazy<ICommand> _editVersionCommand;
+        private ObservableCollection<EnumEnumerationMember> _supportResponsibleUsers;
+        private TreeView _treeViewTeams;
+        private readonly IManageDatabase _manageDatabase;
+        private readonly IApplicationAgent _applicationAgent;
+        private readonly IManagePermissions _managePermission;
+        private readonly ILog _log;
+        private readonly IManageLicence _manageLicence;
+        private readonly IDialogService _dialogService;
+        private readonly IManageAlarm _manageAlarm;
+        private readonly INavigationManager _navigationManager;
+        private readonly Lazy<ICommand> _goToButtonCommand;
+        private readonly Lazy<ICommand> _userFollowsOrUnfollowsBinderCommand;
+        private readonly Lazy<ICommand> _addOrRemoveUserFromBinderCommand;
+        private readonly Lazy<ICommand> _addBinderBookingCommand;
+        private readonly Lazy<ICommand> _editBinderCommand;
+        private readonly Lazy<ICommand> _deleteBinderCommand;
+        private bool _isAddBinderButtonSelected;
+        private bool _isEditBinderButtonSelected;
+        private ProjectModel _binderModel;
+        private DbUser _currentLoggedUser;
+        private ObservableCollection<ProjectModel> _projectModels;
+        private bool _isFilterButtonEnabled;
+        private TeamItem _currentTeamItem;
+        private IList<TeamItem> _selectedTeamItems;
+        private bool _isAllTeamsActive;
+        private string _findTextBox;
+        private readonly Lazy<ICommand> _saveBinderCommand;
+        private readonly Lazy<ICommand> _cancelBinderCommand;
+        private readonly Lazy<ICommand> _filterCommand;
+        private readonly Lazy<ICommand> _findProjectsCommand;
+        private readonly Lazy<ICommand> _findOwnersCommand;
+        private readonly Lazy<ICommand> _findBindersCommand;
+        private readonly Lazy<ICommand> _findPrivateMembersCommand;
+        private readonly Lazy<ICommand> _findPrivateEditorsCommand;
+        private readonly Lazy<ICommand> _findPublicEditorsCommand;
+        private readonly Lazy<ICommand> _findPublicMembersCommand;
+        private TeamItem _userCurrentTeam;
+        private bool _userIsOnlyInOneTeam;
+        private bool _userIsInMOreThanOneTeam;
+        private bool _userCanSetBinderTeam;
+        private bool _binderIsArchivedFilter;
+        private int? _binderYearFilter;
+        private ObservableCollection<EnumEnumerationMember> _binderTypes;
+        private ProjectType? _BinderTypeFilter;
+        private ObservableCollection<EnumEnumerationMember> _binderTypesWithNull;
+        private List<DbUser> _usersFromDatabase;
+        private List<DbBinder> _binderssFromDatabase;
+        private ObservableCollection<UserModel> _ownerModels;
+        private ObservableCollection<BinderModel> _binderModels;
+        private ObservableCollection<UserModel> _ownerCopyModels;
+        private ObservableCollection<BinderModel> _bindersCopyModels;
+        private UserModel _selectedOwnerModel;
+        private string _findOwnerTextBox;
+        private readonly Lazy<ICommand> _addOwnerToBinderCommand;
+        private readonly Lazy<ICommand> _deleteOwnerFromBinderCommand;
+        private readonly Lazy<ICommand> _addBinderToProjectCommand;
+        private readonly Lazy<ICommand> _deleteBinderFromProjectCommand;
+        private ObservableCollection<UserModel> _privateMembersModels;
+        private ObservableCollection<UserModel> _privateMembersCopyModels;
+        private UserModel _selectedPrivateMemberModel;
+        private string _findPrivateMemberTextBox;
+        private readonly Lazy<ICommand> _addPrivateMemberToBinderCommand;
+        private readonly Lazy<ICommand> _deletePrivateMemberFromBinderCommand;
+        private ObservableCollection<UserModel> _privateEditorsModels;
+        private ObservableCollection<UserModel> _privateEditorsCopyModels;
+        private UserModel _selectedPrivateEditorModel;
+        private string _findPrivateEditorTextBox;
+        private readonly Lazy<ICommand> _addPrivateEditorToBinderCommand;
+        private readonly Lazy<ICommand> _deletePrivateEditorFromBinderCommand;
+        private ObservableCollection<UserModel> _publicMembersModels;
+        private ObservableCollection<UserModel> _publicMembersCopyModels;
+        private UserModel _selectedPublicMemberModel;
+        private string _findPublicMemberTextBox;
+        private readonly Lazy<ICommand> _addPublicMemberToBinderCommand;
+        private readonly Lazy<ICommand> _deletePublicMemberFromBinderCommand;
+        private ObservableCollection<UserModel> _publicEditorsModels;
+        private ObservableCollection<UserModel> _publicEditorsCopyModels;
+        private UserModel _selectedPublicEditorModel;
+        private string _findPublicEditorTextBox;
+        private bool _currentUserIsMemberInABinderFilter;
+        private bool _currentUserIsOwnerOfABinderFilter;
+        private string _picturePathTextBox;
+        private BinderModel _selectedBinderModel;
+        private string _findBinderTextBox;
+        private readonly Lazy<ICommand> _addPublicEditorToBinderCommand;
+        private readonly Lazy<ICommand> _deletePublicEditorFromBinderCommand;
+        private readonly Lazy<ICommand> _selectPicturePathCommand;
+        private readonly ICommandPanelProjectVM _commandPanelProjectVM;
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// IsGroupBoxVersionsVisible derives from this flag, so its change is raised here too.
+        /// </summary>
+        public bool IsAddVersionButtonEnabled
+        {
+            get { return _isAddVersionButtonEnabled; }
+            set
+            {
+                _isAddVersionButtonEnabled = value;
+                OnPropertyChanged(nameof(IsAddVersionButtonEnabled));
+                OnPropertyChanged(nameof(IsGroupBoxVersionsVisible));
+            }
+        }
+
+        /// <summary>
+        /// Raises IsGroupBoxVersionsVisible as well, for the same reason as
+        /// IsAddVersionButtonEnabled.
+        /// </summary>
+        public bool IsEditVersionButtonEnabled
+        {
+            get { return _isEditVersionButtonEnabled; }
+            set
+            {
+                _isEditVersionButtonEnabled = value;
+                OnPropertyChanged(nameof(IsEditVersionButtonEnabled));
+                OnPropertyChanged(nameof(IsGroupBoxVersionsVisible));
+            }
+        }
+
+        public ObservableCollection<SupportLabelModel> SupportLabelModels
+        {
+            get
+            {
+                if (_supportLabelModels == null)
+                    _supportLabelModels = new ObservableCollection<SupportLabelModel>();
+
+                int index = 0;
+                // Every read builds a new collection sorted by descending Index and then renumbers
+                // Index from 0, so the returned instance differs on each call. With A=0, B=1, C=2,
+                // one read yields C, B, A numbered 0, 1, 2, and the next read yields A, B, C
+                // again.
+                _supportLabelModels = new ObservableCollection<SupportLabelModel>(_supportLabelModels.OrderByDescending(x => x.Index));
+                foreach (SupportLabelModel supportLabelModel in _supportLabelModels)
+                {
+                    // Index must equal the row position, because the ListView helpers below look
+                    // up containers with ContainerFromIndex(Index).
+                    supportLabelModel.Index = index++;
+                }
+                return _supportLabelModels;
+            }
+        }
+
+        public SupportLabelModel CurrentSupportLabelModel
+        {
+            get { return _currentSupportLabelModel; }
+            set
+            {
+                // Assigning the same instance again raises no notification.
+                if (value == _currentSupportLabelModel)
+                    return;
+                _currentSupportLabelModel = value;
+                OnPropertyChanged(nameof(CurrentSupportLabelModel));
+            }
+        }
+
+        /// <summary>
+        /// The version form shows only while adding or editing.
+        /// </summary>
+        public bool IsGroupBoxVersionsVisible
+        {
+            get { return IsAddVersionButtonEnabled || IsEditVersionButtonEnabled; }
+        }
+
+        public ICommand AddFVersionCommand
+        {
+            get { return _addVersionCommand.Value; }
+        }
+
+        public ICommand CancelVersionCommand
+        {
+            get { return _cancelVersionCommand.Value; }
+        }
+
+        public ICommand SaveVersionCommand
+        {
+            get { return _saveVersionCommand.Value; }
+        }
+
+        public ICommand DeleteVersionCommand
+        {
+            get { return _deleteVersionCommand.Value; }
+        }
+
+        public ICommand EditVersionCommand
+        {
+            get { return _editVersionCommand.Value; }
+        }
+
+        public ObservableCollection<EnumEnumerationMember> SupportResponsibleUsers
+        {
+            get
+            {
+                if (_supportResponsibleUsers == null)
+                    _supportResponsibleUsers = new ObservableCollection<EnumEnumerationMember>();
+
+                // Like SupportLabelModels, each read replaces the collection with a new one sorted
+                // by Description.
+                _supportResponsibleUsers = new ObservableCollection<EnumEnumerationMember>(_supportResponsibleUsers.OrderBy(x => x.Description));
+                return _supportResponsibleUsers;
+            }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Both modes are cleared before add mode is set, so only one mode is active at a time. A
+        /// fresh model gives the form empty fields.
+        /// </summary>
+        private void AddVersionCommandExecute(object userListView)
+        {
+            ResetAllActiveVersionsButtons();
+            ClearFocusOnCurrentUserListView(userListView);
+            CurrentSupportLabelModel = new SupportLabelModel();
+            IsAddVersionButtonEnabled = true;
+        }
+
+        /// <summary>
+        /// Leaves an empty model rather than null, so the form bindings still have a target.
+        /// </summary>
+        private void CancelCommandExecute()
+        {
+            ResetAllActiveVersionsButtons();
+            CurrentSupportLabelModel = new SupportLabelModel();
+        }
+
+        /// <summary>
+        /// userListView must be a ListView; any other argument makes the cast throw.
+        /// </summary>
+        private void ClearFocusOnCurrentUserListView(object userListView)
+        {
+            ListView listView = (ListView)userListView;
+            foreach (SupportLabelModel supportLabelModel in listView.Items)
+            {
+                // ContainerFromIndex returns null for rows whose containers have not been
+                // generated yet, so those rows are skipped. AllowDrop acts as the highlight flag,
+                // and setting it false here clears the highlight from every generated row.
+                ListViewItem listViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(supportLabelModel.Index);
+                if (listViewItem != null)
+                    listViewItem.AllowDrop = false;
+            }
+        }
+
+        private void SaveVersionCommandExecute(object userListView)
+        {
+            // The blank-name check comes before the mode check, so it applies to both adding and
+            // editing.
+            if (string.IsNullOrEmpty(CurrentSupportLabelModel.Name?.Trim()))
+            {
+                _log.Error(string.Format(LanguageBinderTranslator.Instance["Projectr.ProjectsProjects.TheNameCanNotBeEmpty"], ""), true);
+            }
+            else if (IsAddVersionButtonEnabled)
+            {
+                // CompareTo checks the untrimmed name, case and culture sensitive, against every
+                // existing entry.
+                SupportLabelModel existingSupportLabelModel = SupportLabelModels.FirstOrDefault(x => x.Name.CompareTo(CurrentSupportLabelModel.Name) == 0);
+                if (existingSupportLabelModel != null)
+                {
+                    _log.Error("The support label " + CurrentSupportLabelModel.Name + " exist yet ", true);
+                    return;
+                }
+
+                // A version needs a stored project ID. A new project still at ID 0 is saved first,
+                // and a failed save stops the version from being added.
+                if (IsAddBinderButtonSelected && BinderModel.ID == 0L)
+                {
+                    if (!AddDefaultProjectToDatabaseAdjustStructureAndSetToDocumentEdit())
+                        return;
+                }
+
+                DbSupportLabel supportLabel = new DbSupportLabel()
+                {
+                    Name = CurrentSupportLabelModel?.Name?.Trim(),
+                    Description = CurrentSupportLabelModel?.Description?.Trim(),
+                    Responsible = CurrentSupportLabelModel?.Responsible,
+                    PathToImage = CurrentSupportLabelModel?.PathToImage?.Trim(),
+                    Project = _manageDatabase.GetProjectAsync(BinderModel.ID, false)?.Result,
+                    CurrentProjectId = BinderModel.ID
+                };
+                // The insert runs first because its returned ID becomes the model's ID, and the
+                // scroll below uses that ID to find the row.
+                long supportLabelID = _manageDatabase.AddSupportLabelAsync(supportLabel).Result;
+                SupportLabelModels.Add(GetNewVersionModel(supportLabelID, supportLabel, supportLabel.Project));
+                BinderModel?.SupportLabels.Add(supportLabel);
+                _log.Info("The suport label:/" + CurrentSupportLabelModel.Name + "/ was added", true);
+                // Raised before scrolling so the ListView rebinds to the rebuilt collection and
+                // its renumbered Index values; ScrollToListViewIndex then finds the new row by its
+                // database ID.
+                OnPropertyChanged(nameof(SupportLabelModels));
+                ResetAllActiveVersionsButtons();
+                ScrollToListViewIndex((ListView)userListView, supportLabelID);
+            }
+            else if (IsEditVersionButtonEnabled)
+            {
+                DbSupportLabel supportLabel = _manageDatabase.GetSupportLabelAsync(CurrentSupportLabelModel.ID, false).Result;
+                // CurrentSupportLabelModel is the list entry itself (see
+                // EditVersionCommandExecute), so it matches its own name once. A count above one
+                // means another entry has the same name.
+                long sameNameCount = SupportLabelModels.Where(x => x.Name.CompareTo(CurrentSupportLabelModel.Name) == 0).Count();
+                if (sameNameCount > 1L)
+                {
+                    _log.Error("The support label " + CurrentSupportLabelModel.Name + " exist yet ", true);
+                    return;
+                }
+
+                supportLabel.Name = CurrentSupportLabelModel?.Name?.Trim();
+                supportLabel.Description = CurrentSupportLabelModel?.Description?.Trim();
+                supportLabel.Responsible = CurrentSupportLabelModel?.Responsible;
+                supportLabel.PathToImage = CurrentSupportLabelModel?.PathToImage?.Trim();
+                supportLabel.Project = _manageDatabase.GetProjectAsync(BinderModel.ID, false)?.Result;
+                _manageDatabase.UpdateSupportLabelAsync(supportLabel);
+
+                // Three copies are kept in step: the database entity, the list model and the
+                // entity in BinderModel.SupportLabels.
+                SupportLabelModel supportLabelModel = SupportLabelModels.Where(x => x.ID == CurrentSupportLabelModel.ID).FirstOrDefault();
+                supportLabelModel.Name = CurrentSupportLabelModel.Name;
+                supportLabelModel.Description = CurrentSupportLabelModel?.Description?.Trim();
+                supportLabelModel.Responsible = CurrentSupportLabelModel?.Responsible;
+                supportLabelModel.PathToImage = CurrentSupportLabelModel?.PathToImage?.Trim();
+                supportLabelModel.Project = _manageDatabase.GetProjectAsync(BinderModel.ID, false)?.Result;
+
+                // The matching entry from BinderModel's own collection, updated so its
+                // SupportLabels agrees with the database.
+                DbSupportLabel binderSupportLabel = BinderModel?.SupportLabels.Where(x => x.ID == CurrentSupportLabelModel.ID).FirstOrDefault();
+                binderSupportLabel.Name = CurrentSupportLabelModel.Name;
+                binderSupportLabel.Description = CurrentSupportLabelModel?.Description?.Trim();
+                binderSupportLabel.Responsible = CurrentSupportLabelModel?.Responsible;
+                binderSupportLabel.PathToImage = CurrentSupportLabelModel?.PathToImage?.Trim();
+                binderSupportLabel.Project = _manageDatabase.GetProjectAsync(BinderModel.ID, false)?.Result;
+
+                OnPropertyChanged(nameof(SupportLabelModels));
+                ResetAllActiveVersionsButtons();
+                ScrollToListViewIndex((ListView)userListView, CurrentSupportLabelModel.ID);
+            }
+        }
+
+        /// <summary>
+        /// Stores the unsaved project so a version can reference it, and returns false when the
+        /// caller must stop.
+        /// </summary>
+        private bool AddDefaultProjectToDatabaseAdjustStructureAndSetToDocumentEdit()
+        {
+            if (string.IsNullOrEmpty(BinderModel.Name) || !ValidateBinder(BinderModel))
+            {
+                _log.Error(LanguageBinderTranslator.Instance["Binder.BindersMyBinders.TheProjectNameCanNotBeEmpty"], true);
+                Mouse.OverrideCursor = null;
+                return false;
+            }
+
+            try
+            {
+                DbProject project = MapAddBinder();
+                if (project != null)
+                {
+                    // The new ID is set on both the entity and BinderModel before the directory is
+                    // created, because the version saved afterwards uses BinderModel.ID.
+                    long projectID = _manageDatabase.AddProjectAsync(project).Result;
+                    project.ID = projectID;
+                    BinderModel.ID = projectID;
+                    CreateBinderDirectoryAndUpdateIfExist(project);
+                    _manageDatabase.UpdateProjectAsync(project);
+                    _log.Info(LanguageTranslator.Instance["Binders.BindersBinders.NewProjectWasAdded"], true);
+                    // The reload brings in the new project. The switch to edit mode keeps the next
+                    // save from adding the project a second time.
+                    InitializeProjectModels();
+                    IsAddBinderButtonSelected = false;
+                    IsEditBinderButtonSelected = true;
+                }
+                else
+                {
+                    _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewProjectWasnotAdded"], true);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                _log.Error("AddingDocument12345" + ex.Message, true);
+                return false;
+            }
+            finally
+            {
+                // The cursor is reset on every path, including the validation failure above, where
+                // it is also cleared.
+                Mouse.OverrideCursor = null;
+            }
+        }
+
+        private SupportLabelModel GetNewVersionModel(long supportLabelID, DbSupportLabel suppportLabel, DbProject project)
+        {
+            return new SupportLabelModel()
+            {
+                ID = supportLabelID,
+                Name = suppportLabel.Name,
+                Description = suppportLabel.Description,
+                Responsible = suppportLabel.Responsible,
+                PathToImage = suppportLabel.PathToImage,
+                Project = project
+            };
+        }
+
+        /// <summary>
+        /// Selects the row whose ID matches, using its Index as the position, and highlights it
+        /// through AllowDrop.
+        /// </summary>
+        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        {
+            foreach (SupportLabelModel supportLabelModel in listView.Items)
+            {
+                if (supportLabelModel.ID == freeDayID)
+                {
+                    listView.SelectedItem = listView.Items.GetItemAt(supportLabelModel.Index);
+                    // Scrolling first lets the ListView generate the row container, which
+                    // ContainerFromItem needs on the next line.
+                    listView.ScrollIntoView(listView.Items[supportLabelModel.Index]);
+                    ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
+                    if (listViewItem != null)
+                        listViewItem.AllowDrop = true;
+                    listView.ScrollIntoView(listViewItem);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes the clicked list entry itself, not a copy. A non-SupportLabelModel argument yields
+        /// null.
+        /// </summary>
+        private void EditVersionCommandExecute(object versopnObject)
+        {
+            ResetAllActiveVersionsButtons();
+            IsEditVersionButtonEnabled = true;
+            CurrentSupportLabelModel = versopnObject as SupportLabelModel;
+        }
+
+        /// <summary>
+        /// Does nothing without a current entry. Otherwise it unhighlights all other generated
+        /// rows, then highlights and scrolls to the current one.
+        /// </summary>
+        private void SetFocusOnCurrentUserListViewItem(object userListView)
+        {
+            ListView listView = (ListView)userListView;
+            if (CurrentSupportLabelModel == null)
+                return;
+
+            ListViewItem listViewItem;
+            foreach (SupportLabelModel supportLabelModel in listView.Items)
+            {
+                if (supportLabelModel.Index != CurrentSupportLabelModel.Index)
+                {
+                    listViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(supportLabelModel.Index);
+                    if (listViewItem != null)
+                        listViewItem.AllowDrop = false;
+                }
+            }
+            listViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(CurrentSupportLabelModel.Index);
+            if (listViewItem != null)
+                listViewItem.AllowDrop = true;
+            listView.ScrollIntoView(listViewItem);
+        }
+
+        /// <summary>
+        /// The row is removed from the database, from BinderModel.SupportLabels and from the list,
+        /// in that order.
+        /// </summary>
+        private void DeleteVersionCommandExecute(object obj)
+        {
+            CurrentSupportLabelModel = obj as SupportLabelModel;
+            try
+            {
+                ResetAllActiveVersionsButtons();
+                _manageDatabase.DeleteVersionAsync(Convert.ToInt64(CurrentSupportLabelModel.ID));
+                _log.Info("The version /" + CurrentSupportLabelModel.Name + "/ was deleted", true);
+                if (BinderModel != null)
+                {
+                    ICollection<DbSupportLabel> supportLabels = BinderModel.SupportLabels;
+                    DbSupportLabel supportLabel = BinderModel?.SupportLabels.Where(x => x.ID == CurrentSupportLabelModel.ID).FirstOrDefault();
+                    supportLabels.Remove(supportLabel);
+                }
+                // This goes through the getter, which rebuilds the collection, and the removal is
+                // made on the rebuilt instance.
+                SupportLabelModels.Remove(CurrentSupportLabelModel);
+                OnPropertyChanged(nameof(SupportLabelModels));
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex.Message, true);
+            }
+        }
+
+        /// <summary>
+        /// Clearing both flags also hides the version group box.
+        /// </summary>
+        private void ResetAllActiveVersionsButtons()
+        {
+            IsAddVersionButtonEnabled = false;
+            IsEditVersionButtonEnabled = false;
+        }
+        #endregion
+    }
+}
