@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using Caldaria.WorkOrganizer.BusinessLayout.ViewModels;
-using Caldaria.WorkOrganizer.UserInterface.Config;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Views
 {
