@@ -6,7 +6,7 @@ namespace CalendarLink
 {
     public class CalendarLinkOne : IAddTextToCalendarMeetingDescription
     {
-        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.LinkOne;
+        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.ButtonNumberOne;
 
         public string ReturnTextToCalendarMeetingDescription()
         {

@@ -6,7 +6,7 @@ namespace CalendarLink
 {
     public class CalendarLinkTree : IAddTextToCalendarMeetingDescription
     {
-        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.LinkTree;
+        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.ButtonNumberThree;
 
         public string ReturnTextToCalendarMeetingDescription()
         {

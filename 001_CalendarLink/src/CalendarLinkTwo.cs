@@ -6,7 +6,7 @@ namespace CalendarLink
 {
     public class CalendarLinkTwo : IAddTextToCalendarMeetingDescription
     {
-        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.LinkTwo;
+        public CalendarMeetingLinkButtonType ButtonNumber { get; set; } = CalendarMeetingLinkButtonType.ButtonNumberTwo;
 
         public string ReturnTextToCalendarMeetingDescription()
         {

@@ -81,7 +81,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             // With the null initializer, EF is told to run no initializer for this context type.
             // This registration is per type, so it applies to every later instance, not just this
             // one.
-            if (DatabaseInitializer.NullDatabaseInitializer == _databaseInitializer)
+            if (DatabaseInitializer.None == _databaseInitializer)
             {
                 // Passing null turns database initialization off.
                 Database.SetInitializer<ChatDatabaseSQLiteContext>(initializer: null);
@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
                     }
                     break;
 
-                case DatabaseInitializer.DropAndCreateDatabaseAlways:
+                case DatabaseInitializer.DropCreateDatabaseAlways:
                     {
                         databaseContextInitializer = new ChatDatabaseSQLiteDropCreateDatabaseAlwaysInitializer(modelBuilder);
                     }

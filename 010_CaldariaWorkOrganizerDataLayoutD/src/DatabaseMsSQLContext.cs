@@ -16,7 +16,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
     ///     The database context for the database.
     /// </summary>
     [DbConfigurationType(typeof(MicrosoftSqlDbConfiguration))]
-    internal partial class DatabaseMsSQLContext : DbContext, BusinessLayout.Contracts.IDatabaseClientMsSQL, BusinessLayout.Contracts.IDatabaseClient, BusinessLayout.Contracts.IChatDatabaseClient
+    internal partial class DatabaseMsSQLContext : DatabaseMySQL.DatabaseMySQLContext, BusinessLayout.Contracts.IDatabaseClientMsSQL, BusinessLayout.Contracts.IDatabaseClient, BusinessLayout.Contracts.IChatDatabaseClient
     {
         #region Fields
 
@@ -37,7 +37,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
         /// </summary>
         /// <param name="databaseConfiguration">The database configuration service.</param>
         public DatabaseMsSQLContext(IDatabaseConfiguration databaseConfiguration)
-            : base(nameOrConnectionString: "MsSQLCaldariaWorkOrganizerDatabaseDB")
+            : base(databaseConfiguration, nameOrConnectionString: "MsSQLCaldariaWorkOrganizerDatabaseDB")
         {
             _databaseConfiguration = databaseConfiguration;
             _databaseInitializer = _databaseConfiguration.DatabaseInitializer;
@@ -49,7 +49,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             // assignment.
             Database.Connection.ConnectionString = StringOperationHelper.DecryptString(databaseConfiguration.DatabaseConnectionStringEntityFramework) ?? "";
 
-            if (DatabaseInitializer.NoInitializer == _databaseInitializer)
+            if (DatabaseInitializer.None == _databaseInitializer)
             {
                 // A null strategy turns off database initialization for this context type, so an
                 // existing database is neither created nor checked.
@@ -64,7 +64,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
         /// <param name="existingConnection">The database connection.</param>
         /// <param name="contextOwnsConnection">Says that the context owns the connection.</param>
         public DatabaseMsSQLContext(IDatabaseConfiguration databaseConfiguration, DbConnection existingConnection, bool contextOwnsConnection)
-            : base(existingConnection, contextOwnsConnection)
+            : base(databaseConfiguration, existingConnection, contextOwnsConnection)
         {
             // This constructor uses the given connection as it is. No decrypted connection string
             // is applied, and the caller decides who disposes it through contextOwnsConnection.
@@ -75,7 +75,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
 
             // As in the other constructor, NoInitializer removes any initializer for this context
             // type.
-            if (DatabaseInitializer.NoInitializer == _databaseInitializer)
+            if (DatabaseInitializer.None == _databaseInitializer)
             {
                 Database.SetInitializer<DatabaseMsSQLContext>(strategy: null);
             }
@@ -97,10 +97,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             // the model is first built, not for every new context.
             switch (_databaseInitializer)
             {
-                case DatabaseInitializer.CreateIfNotExists:
+                case DatabaseInitializer.CreateDatabaseIfNotExists:
                     Database.SetInitializer(strategy: new DatabaseMsSQLCreateDatabaseIfNotExistsInitializer(modelBuilder, _applicationVersion, _databaseVersion));
                     break;
-                case DatabaseInitializer.RemoveDatabaseCreateDummyData:
+                case DatabaseInitializer.DropCreateDatabaseAlways:
                     // The database is created immediately, before the drop-and-create initializer
                     // is registered.
                     Database.Create();
@@ -118,7 +118,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             // call, because the model is built from the conventions in place at that point.
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
 
-            base.OnModelCreating(modelBuilder);
+            // The base context's OnModelCreating picks the MySQL initializers, so it is not called.
         }
         #endregion Protected
     }

@@ -118,7 +118,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     {
                         permissionSettings.Add(permissionSetting, true);
                     }
-                    else if (role == UserRole.Professional)
+                    else if (role == UserRole.Proffesional)
                     {
                         if (permissionSetting == UserPermission.SubstituteEntity)
                         {
@@ -129,7 +129,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                             permissionSettings.Add(permissionSetting, false);
                         }
                     }
-                    else if (role == UserRole.Engineer)
+                    else if (role == UserRole.Advanced)
                     {
                         if (permissionSetting == UserPermission.SubstituteEntity)
                         {
@@ -140,7 +140,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                             permissionSettings.Add(permissionSetting, false);
                         }
                     }
-                    else if (role == UserRole.Operator)
+                    else if (role == UserRole.Simple)
                     {
                         if (permissionSetting == UserPermission.SubstituteEntity)
                         {
@@ -258,9 +258,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                 {
                     users.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NotSet, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
                     users.Add(new User() { Login = "administrator", Password = "Lq1qifnQ+EuAPJwSdSmwLM==", Role = UserRole.Administrator, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" }); 
-                    users.Add(new User() { Login = "operator", Password = "MvgdVJEdZBk3pl+rAw68qP==", Role = UserRole.Operator, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "operator", LastName = "operator" });
+                    users.Add(new User() { Login = "operator", Password = "MvgdVJEdZBk3pl+rAw68qP==", Role = UserRole.Simple, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "operator", LastName = "operator" });
                     users.Add(new User() { Login = "service", Password = "0MRIKFg345hbg272j3bJCy==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "service", LastName = "service" }); 
-                    users.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Engineer, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
+                    users.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
                     // The "human" account gets the Service role, so it receives every permission.
                     users.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
                     

@@ -34,10 +34,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             IList<User> users = new List<User>();
 
             users.Add(new User() { Login = "administrator", Password = "administrator", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML });
-            users.Add(new User() { Login = "operator", Password = "operator", Role = UserRole.Operator, UserSettingsXML = USER_SETTINGS_XML });
+            users.Add(new User() { Login = "operator", Password = "operator", Role = UserRole.Simple, UserSettingsXML = USER_SETTINGS_XML });
             users.Add(new User() { Login = "service", Password = "service", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML });
-            users.Add(new User() { Login = "engineer", Password = "engineer", Role = UserRole.Engineer, UserSettingsXML = USER_SETTINGS_XML });
-            users.Add(new User() { Login = "professional", Password = "professional", Role = UserRole.Professional, UserSettingsXML = USER_SETTINGS_XML });
+            users.Add(new User() { Login = "engineer", Password = "engineer", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML });
+            users.Add(new User() { Login = "professional", Password = "professional", Role = UserRole.Proffesional, UserSettingsXML = USER_SETTINGS_XML });
 
             context.Users.AddRange(users);
 

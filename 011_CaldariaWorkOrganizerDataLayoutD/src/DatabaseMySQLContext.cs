@@ -2,17 +2,14 @@ using System.Data.Entity;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Exceptions;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.Localisation;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity.ModelConfiguration.Conventions;
 using System.IO;
 using MySql.Data.EntityFramework;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Models.Chat;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
@@ -31,7 +28,15 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
 
         public DatabaseMySQLContext(IDatabaseConfiguration databaseConfiguration)
-            : base("MySQLCaldariaWorkOrganizerDatabaseDB")
+            : this(databaseConfiguration, "MySQLCaldariaWorkOrganizerDatabaseDB")
+        {
+        }
+
+        /// <summary>
+        /// The contexts of the other databases derive from this one and name their own connection.
+        /// </summary>
+        protected DatabaseMySQLContext(IDatabaseConfiguration databaseConfiguration, string nameOrConnectionString)
+            : base(nameOrConnectionString)
         {
             _databaseConfiguration = databaseConfiguration;
             _databaseInitializer = _databaseConfiguration.DatabaseInitializer;
@@ -40,7 +45,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             // If decryption yields null, an empty connection string is set instead, so a missing
             // value fails when the connection is used, not here.
             Database.Connection.ConnectionString = StringOperationHelper.DecryptString(databaseConfiguration.DatabaseConnectionStringEntityFramework) ?? "";
-            if (DatabaseInitializer.NullDatabaseInitializer == _databaseInitializer)
+            if (DatabaseInitializer.None == _databaseInitializer)
             {
                 // A null initializer makes Entity Framework skip creating or checking the database
                 // for this context type.
@@ -61,7 +66,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             _databaseInitializer = _databaseConfiguration.DatabaseInitializer;
             _applicationVersion = _databaseConfiguration.ApplicationVersion;
             _databaseVersion = _databaseConfiguration.DatabaseVersion;
-            if (DatabaseInitializer.NullDatabaseInitializer == _databaseInitializer)
+            if (DatabaseInitializer.None == _databaseInitializer)
             {
                 Database.SetInitializer<DatabaseMySQLContext>(null);
             }

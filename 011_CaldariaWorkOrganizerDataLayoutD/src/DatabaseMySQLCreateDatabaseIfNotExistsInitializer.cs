@@ -54,6 +54,19 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
             base.InitializeDatabase(context);
         }
+
+        /// <summary>
+        /// The SQLite initializer adds the same default rows, and on an existing database runs the
+        /// same migrations, through these.
+        /// </summary>
+        internal void SeedNewDatabase(DatabaseMySQLContext context) => Seed(context);
+
+        internal void SeedAndMigrateExistingDatabase(DatabaseMySQLContext context)
+        {
+            AddAdminUser(context);
+            Seed(context);
+            Migrate(context);
+        }
         /// <summary>
         /// Order matters: AddAdminUser must leave exactly one user for AddUsers to add its set;
         /// AddDefaultDocument is not called here.
@@ -115,7 +128,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 foreach (UserPermission userPermissionType in Enum.GetValues(typeof(UserPermission)))
                 {
-                    if (rolesType == UserRole.Admin)
+                    if (rolesType == UserRole.Administrator)
                     {
                         userPermissionDictionary.Add(userPermissionType, true);
                     }
@@ -123,7 +136,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     {
                         userPermissionDictionary.Add(userPermissionType, true);
                     }
-                    else if (rolesType == UserRole.Professional)
+                    else if (rolesType == UserRole.Proffesional)
                     {
                         if (userPermissionType == UserPermission.CanReadData)
                         {
@@ -134,7 +147,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                             userPermissionDictionary.Add(userPermissionType, false);
                         }
                     }
-                    else if (rolesType == UserRole.Engineer)
+                    else if (rolesType == UserRole.Advanced)
                     {
                         if (userPermissionType == UserPermission.CanReadData)
                         {
@@ -145,7 +158,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                             userPermissionDictionary.Add(userPermissionType, false);
                         }
                     }
-                    else if (rolesType == UserRole.Operator)
+                    else if (rolesType == UserRole.Simple)
                     {
                         if (userPermissionType == UserPermission.CanReadData)
                         {
@@ -221,7 +234,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (context.Users.Count() == 0)
                 {
-                    initialUsers.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Admin, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
+                    initialUsers.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
                     context.Users.AddRange(initialUsers);
                 }
                 context.SaveChanges();
@@ -247,12 +260,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (context.Users.Count() == 1)
                 {
-                    initialUsers.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Admin, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
-                    initialUsers.Add(new User() { Login = "administrator", Password = "Lq1qifnQ+EuAPJwSdSmwLM==", Role = UserRole.Admin, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
-                    initialUsers.Add(new User() { Login = "operator", Password = "MvgdVJEdZBk3pl+rAw68qP==", Role = UserRole.Operator, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "operator", LastName = "operator" });
-                    initialUsers.Add(new User() { Login = "service", Password = "0MRIKFg345hbg272j3bJCy==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "service", LastName = "service" });
-                    initialUsers.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Engineer, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
-                    initialUsers.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.None, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
+                    initialUsers.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
+                    initialUsers.Add(new User() { Login = "administrator", Password = "Lq1qifnQ+EuAPJwSdSmwLM==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
+                    initialUsers.Add(new User() { Login = "operator", Password = "MvgdVJEdZBk3pl+rAw68qP==", Role = UserRole.Simple, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "operator", LastName = "operator" });
+                    initialUsers.Add(new User() { Login = "service", Password = "0MRIKFg345hbg272j3bJCy==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "service", LastName = "service" });
+                    initialUsers.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
+                    initialUsers.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
                     context.Users.AddRange(initialUsers);
                 }
                 context.SaveChanges();

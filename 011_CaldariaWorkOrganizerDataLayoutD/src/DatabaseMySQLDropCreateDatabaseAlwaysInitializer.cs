@@ -29,6 +29,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
     }
 
     /// <summary>
+    /// The SQLite initializer seeds the same users through this.
+    /// </summary>
+    internal void SeedNewDatabase(DatabaseMySQLContext context) => Seed(context);
+
+    /// <summary>
     /// Seeds users without checking for existing rows; this is enough only because the database was
     /// just recreated. Passwords are stored as the login text, unlike the other initializer.
     /// </summary>
@@ -36,11 +41,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
     {
       IList<User> initialUsers = new List<User>();
 
-      initialUsers.Add(new User() { Login = "administrator", Password = "administrator", Role = UserRole.Admin, UserSettingsXML = USER_SETTINGS_XML });
-      initialUsers.Add(new User() { Login = "operator", Password = "operator", Role = UserRole.Operator, UserSettingsXML = USER_SETTINGS_XML });
+      initialUsers.Add(new User() { Login = "administrator", Password = "administrator", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML });
+      initialUsers.Add(new User() { Login = "operator", Password = "operator", Role = UserRole.Simple, UserSettingsXML = USER_SETTINGS_XML });
       initialUsers.Add(new User() { Login = "service", Password = "service", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML });
-      initialUsers.Add(new User() { Login = "engineer", Password = "engineer", Role = UserRole.Engineer, UserSettingsXML = USER_SETTINGS_XML });
-      initialUsers.Add(new User() { Login = "professional", Password = "professional", Role = UserRole.Professional, UserSettingsXML = USER_SETTINGS_XML });
+      initialUsers.Add(new User() { Login = "engineer", Password = "engineer", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML });
+      initialUsers.Add(new User() { Login = "professional", Password = "professional", Role = UserRole.Proffesional, UserSettingsXML = USER_SETTINGS_XML });
 
       context.Users.AddRange(initialUsers);
 

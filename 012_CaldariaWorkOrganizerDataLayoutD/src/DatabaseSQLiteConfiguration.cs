@@ -35,6 +35,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             this.SetProviderServices(
                 "System.Data.SQLite",
                 (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices)));
+            this.SetProviderFactoryResolver(new SQLiteProviderFactoryResolver());
         }
     }
 }

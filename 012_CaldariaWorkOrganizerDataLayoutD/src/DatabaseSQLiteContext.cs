@@ -14,7 +14,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
     [DbConfigurationType(typeof(DatabaseSQLiteConfiguration))]
     // ReSharper disable once ClassNeverInstantiated.Global
     internal partial class DatabaseSQLiteContext : 
-        DbContext,
+        DatabaseMySQL.DatabaseMySQLContext,
         IDatabaseClient
     {
         private readonly DatabaseInitializer _databaseInitializer;
@@ -39,6 +39,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         public DatabaseSQLiteContext(
             IDatabaseConfiguration databaseConfiguration)
             : base(
+                databaseConfiguration,
                 new SQLiteConnection
                 {
                     ConnectionString = new SQLiteConnectionStringBuilder
@@ -56,7 +57,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 
             // A null initializer stops EF from creating or changing the database file. This is set
             // in the constructor because OnModelCreating would register an initializer again.
-            if (DatabaseInitializer.DoNotCreateOrUpdateDatabase == _databaseInitializer)
+            if (DatabaseInitializer.None == _databaseInitializer)
                 System.Data.Entity.Database.SetInitializer<DatabaseSQLiteContext>(null);
         }
 
@@ -67,7 +68,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             SqliteInitializerBase<DatabaseSQLiteContext> sQLiteInitializer;
 
             // Any value other than DropCreateDatabaseAlways, including
-            // DoNotCreateOrUpdateDatabase, builds the create-if-missing initializer here.
+            // None, builds the create-if-missing initializer here.
             switch (_databaseInitializer)
             {
                 case DatabaseInitializer.CreateDatabaseIfNotExists:
@@ -95,8 +96,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 
             // EF builds the model once per context type, so this initializer is only registered on
             // the first construction; later instances reuse the cached model and skip this method.
+            // The base context's OnModelCreating picks the MySQL initializers, so it is not called.
             System.Data.Entity.Database.SetInitializer(sQLiteInitializer);
-            base.OnModelCreating(modelBuilder);
         }
     }
 }

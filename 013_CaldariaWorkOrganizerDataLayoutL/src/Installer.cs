@@ -8,7 +8,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.Log4net
         public static void Register(ContainerBuilder containerBuilder)
         {
             // Default per-dependency lifetime means each resolve reruns the constructor and
-            // rewrites log4net.config.
+            // configures log4net again for its database path.
             containerBuilder.RegisterType<Log4net>().As<ILog4net>();
         }
     }

@@ -32,14 +32,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.Log4net
                 AppDomain.CurrentDomain.SetData("DataDirectory", path);
 
                 var log4netConfiguration = File.ReadAllText(LOG_4_NET_CONFIGURATION_FILE);
-                // The text is written back in place, so after the first replacement later calls
-                // find no placeholder.
+                // The filled-in text goes to a file of its own, so log4net.config keeps its
+                // placeholder for the next database path.
                 log4netConfiguration = log4netConfiguration.Replace("{PathToDatabase}", pathToDatabase);
-                // The second argument is already rooted, so Combine returns it and the original
-                // file is overwritten.
-                File.WriteAllText(Path.Combine(fileDirectory, LOG_4_NET_CONFIGURATION_FILE), log4netConfiguration);
+                var configFile = new FileInfo(Path.ChangeExtension(LOG_4_NET_CONFIGURATION_FILE, ".database.config"));
+                File.WriteAllText(configFile.FullName, log4netConfiguration);
 
-                var configFile = new FileInfo(LOG_4_NET_CONFIGURATION_FILE);
                 // Watching reloads the configuration whenever the file changes on disk.
                 XmlConfigurator.ConfigureAndWatch(configFile);
             }

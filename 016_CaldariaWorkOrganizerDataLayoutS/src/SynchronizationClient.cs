@@ -178,12 +178,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.SynchronizationClient
         {
             switch (packetType)
             {
-                case PacketType.Control:
+                case PacketType.ControlItems:
                     var packetControlItems = new PacketControlItems();
                     return packetControlItems;
             }
 
-            // Only Control has a packet; every other type yields null.
+            // Only ControlItems has a packet; every other type yields null.
             return null;
         }
 

@@ -10,6 +10,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Common.Shutdown;
 using Caldaria.WorkOrganizer.UserInterface.Common.Skins;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelApplication;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelMain;
@@ -132,8 +133,8 @@ namespace Caldaria.WorkOrganizer.UserInterface
             containerBuilder.RegisterType<UserControlTest1VM>().As<IUserControlTest1VM>();
             containerBuilder.RegisterType<UserControlTest1UC>().As<UserControlTest1UC>();
             containerBuilder.RegisterType<UserControlTest2UC>().As<UserControlTest2UC>();
-            containerBuilder.RegisterType<CommandPanelOneUC>().As<CommandPanelOneUC>();
-            containerBuilder.RegisterType<CommandPanelOneVM>().As<ICommandPanelOneVM>();
+            containerBuilder.RegisterType<CommandPanelDefaultUC>().As<CommandPanelDefaultUC>();
+            containerBuilder.RegisterType<CommandPanelDefaultVM>().As<ICommandPanelDefaultVM>();
             containerBuilder.RegisterType<CommandPanelSystemUC>().As<CommandPanelSystemUC>();
             containerBuilder.RegisterType<CommandPanelSystemVM>().As<ICommandPanelSystemVM>();
             containerBuilder.RegisterType<LicenceUC>().As<LicenceUC>();

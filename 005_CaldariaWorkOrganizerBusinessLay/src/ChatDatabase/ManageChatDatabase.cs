@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
                 _databaseClient = _databaseSQLiteFactory(_databaseConfiguration);
             }
 
-            if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySql)
+            if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySQL)
             {
                 _databaseMySqlactory = databaseMySqlactory;
                 // MySQL is reached through the Entity Framework connection string, so the path
@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
                 _databaseClient = _databaseMySqlactory(_databaseConfiguration);
             }
 
-            if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSql)
+            if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
             {
                 _databaseMsSQLfactory = databaseMsSQLfactory;
                 // SQL Server uses the same argument layout as MySQL: the connection string comes

@@ -98,7 +98,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration
         }
 
         /// <summary>
-        /// Returns the default/selected skin type. If skin configuration does not exist, returns <see cref="SkinType.Modern"/>.
+        /// Returns the default/selected skin type. If skin configuration does not exist, returns <see cref="SkinType.One"/>.
         /// <para> See also <see cref="GetSkins()"/></para>
         /// </summary>
         public SkinType DefaultSkinType
@@ -107,7 +107,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration
             {
                 // Falls back to Modern when the file is missing, cannot be deserialized, or no
                 // skin is marked as default.
-                var skinType = SkinType.Modern;
+                var skinType = SkinType.One;
 
                 var skins = GetSkins();
                 // If several skins are marked IsDefault, the first one in file order wins.

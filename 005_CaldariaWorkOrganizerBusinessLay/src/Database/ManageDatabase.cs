@@ -16,7 +16,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Models;
 
 namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 {
-    internal class ManageDatabase : BaseClass, IManageDatabase, IManageSimpleDatabase
+    internal class ManageDatabase : BaseClass, IManageDatabase, IManageSimpleDatabase, IManageDatabaseAlarmContext, IManageDatabaseMeetingContext
     {
         private IDatabaseClient _databaseClient;
         private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> _databaseSQLiteFactory;

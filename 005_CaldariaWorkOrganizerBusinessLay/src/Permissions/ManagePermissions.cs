@@ -207,11 +207,11 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserUpsenceTypeIsVisible];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserUpsenceTypeIsVisible];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserUpsenceTypeIsVisible];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserUpsenceTypeIsVisible];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserUpsenceTypeIsVisible];
+                bool simple = _permissionSettings[UserRole.None][UserPermission.UpsenceTypeIsVisible];
+                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UpsenceTypeIsVisible];
+                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UpsenceTypeIsVisible];
+                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UpsenceTypeIsVisible];
+                bool service = _permissionSettings[UserRole.Service][UserPermission.UpsenceTypeIsVisible];
 
 
                 return GetUserPermission(simple, advanced, professional, service, administrator);
@@ -267,11 +267,11 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageOrganisation];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageOrganisation];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageOrganisation];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CanManageOrganisation];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageOrganisation];
+                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageOrganisation];
+                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageOrganisation];
+                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageOrganisation];
+                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageOrganisation];
+                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageOrganisation];
 
 
                 return GetUserPermission(simple, advanced, professional, service, administrator);
@@ -344,11 +344,11 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageSystem];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageSystem];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageSystem];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CanManageSystem];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageSystem];
+                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageSystem];
+                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageSystem];
+                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageSystem];
+                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageSystem];
+                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageSystem];
 
 
                 return GetUserPermission(simple, advanced, professional, service, administrator);
@@ -359,11 +359,11 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageMaintain];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageMaintain];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageMaintain];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CanManageMaintain];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageMaintain];
+                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageMaintain];
+                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageMaintain];
+                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageMaintain];
+                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageMaintain];
+                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageMaintain];
 
 
                 return GetUserPermission(simple, advanced, professional, service, administrator);

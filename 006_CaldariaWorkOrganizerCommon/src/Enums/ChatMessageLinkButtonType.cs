@@ -18,6 +18,11 @@ namespace Caldaria.WorkOrganizer.Common.Enums
         /// <summary>
         /// A button number three.
         /// </summary>
-        ButtonNumberThree = 2
+        ButtonNumberThree = 2,
+
+        /// <summary>
+        /// No link button.
+        /// </summary>
+        NoButton = 3
     }
 }

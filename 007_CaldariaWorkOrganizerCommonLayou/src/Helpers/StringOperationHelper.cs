@@ -147,7 +147,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             }
         }
 
-        public static string EncryptChatFileName(string fileName)
+        public static string EncryptChatFileName(this string fileName)
         {
             // Create an AES object.
             Aes aesAlg = Aes.Create();
@@ -173,7 +173,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             return Base64UrlEncode(base64Encrypted);
         }
 
-        public static string DecryptChatFileName(string encryptedFileName)
+        public static string DecryptChatFileName(this string encryptedFileName)
         {
             // Create an AES object.
             Aes aesAlg = Aes.Create();
@@ -211,7 +211,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             return base64;
         }
 
-        public static T DeserializeFromXmlString<T>(string xml) where T : new()
+        public static T DeserializeFromXmlString<T>(this string xml) where T : new()
         {
             T result = new T();
 
@@ -253,7 +253,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             return string.IsNullOrEmpty(returnTime) ? "0" : returnTime;
         }
 
-        public static string GetTimeFormatFromMinutes(int newValue, bool showEmptyZero = false)
+        public static string GetTimeFormatFromMinutes(this int newValue, bool showEmptyZero = false)
         {
             if (newValue < 0)
             {
@@ -290,7 +290,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             return string.IsNullOrEmpty(returnTime) ? "0" : returnTime;
         }
 
-        public static string SerializeToXmlString<T>(T xmlObject, bool useNamespaces = true)
+        public static string SerializeToXmlString<T>(this T xmlObject, bool useNamespaces = true)
         {
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
             MemoryStream memoryStream = new MemoryStream();
@@ -319,13 +319,13 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             return xmlString;
         }
 
-        internal static T DeserializeFromJSONString<T>(string jsonString)
+        internal static T DeserializeFromJSONString<T>(this string jsonString)
         {
             var result = JsonConvert.DeserializeObject<T>(jsonString);
 
             return result;
         }
-        internal static string SerializeToJSONString<T>(T jsonConformObject, Newtonsoft.Json.Formatting formatting  = Newtonsoft.Json.Formatting.Indented)
+        internal static string SerializeToJSONString<T>(this T jsonConformObject, Newtonsoft.Json.Formatting formatting  = Newtonsoft.Json.Formatting.Indented)
         {
             var jsonString = JsonConvert.SerializeObject(jsonConformObject, formatting ,new JsonSerializerSettings()
             {
@@ -398,7 +398,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
             }
         }
 
-        public static string EncryptWithDefaultPublicKey(string text, params int[] chceksums)
+        public static string EncryptWithDefaultPublicKey(this string text, params int[] chceksums)
         {
             if (chceksums.Length == 6 &&
               chceksums[0] == 135748 &&
@@ -415,7 +415,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
                 throw new Exception("can not encrypt.2");
             }
         }
-        public static string DecryptWithDefaultPublicKey(string text, params int[] chceksums)
+        public static string DecryptWithDefaultPublicKey(this string text, params int[] chceksums)
         {
             if (chceksums.Length == 6 &&
               chceksums[0] == 135748 &&
@@ -910,7 +910,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Helpers
 
 
 
-        public static void SerializeUseStreaming<T>(T configuration, string fileName, bool useNamespaces = true)
+        public static void SerializeUseStreaming<T>(this T configuration, string fileName, bool useNamespaces = true)
         {
             if (configuration == null)
             {

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using UserUnits = Caldaria.WorkOrganizer.CommonLayout.Database.Enums.UserUnits;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using System;

@@ -1,7 +1,3 @@
-using Caldaria.WorkOrganizer.BusinessLayout.ReactorBuilder;
-using Caldaria.WorkOrganizer.CommonLayout.ColorUtils;
-using Caldaria.WorkOrganizer.CommonLayout.DevUtils.Enums;
-using Caldaria.WorkOrganizer.UserInterface.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,10 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Caldaria.WorkOrganizer.BusinessLayout.CommunicationBuilder;
-using Caldaria.WorkOrganizer.CommonLayout.ComponentBuilder.Common;
-using Caldaria.WorkOrganizer.CommonLayout.MailUtils;
-using Caldaria.WorkOrganizer.UserInterface.MessageChannelManagement;
-using Caldaria.WorkOrganizer.UserInterface.TimerManagement;
-using Caldaria.WorkOrganizer.UserInterface.VisualManagement;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;

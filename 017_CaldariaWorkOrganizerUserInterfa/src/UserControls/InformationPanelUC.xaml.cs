@@ -1,7 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.WindowsAPICodePack.Taskbar;
-using Caldaria.WorkOrganizer.UserInterface.ViewModel;
-using Caldaria.WorkOrganizer.UserInterface.VisualManagement;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,10 +1,5 @@
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Caldaria.WorkOrganizer.BusinessLayout.ApplicationBuilder.Data;
-using Caldaria.WorkOrganizer.BusinessLayout.ReactorBuilder;
-using Caldaria.WorkOrganizer.CommonLayout.ColorUtils;
-using Caldaria.WorkOrganizer.UserInterface.MessageChannelManagement;
-using Caldaria.WorkOrganizer.UserInterface.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

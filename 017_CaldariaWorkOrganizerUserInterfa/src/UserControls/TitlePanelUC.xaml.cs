@@ -1,12 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Caldaria.WorkOrganizer.BusinessLayout.CommunicationBuilder;
-using Caldaria.WorkOrganizer.BusinessLayout.ContentFeedBuilder.WorldNews;
-using Caldaria.WorkOrganizer.BusinessLayout.ReactorBuilder;
-using Caldaria.WorkOrganizer.CommonLayout.ColorUtils;
-using Caldaria.WorkOrganizer.CommonLayout.LanguageUtils;
-using Caldaria.WorkOrganizer.UserInterface.DataRacks;
-using Caldaria.WorkOrganizer.UserInterface.MessageChannelManagement;
-using Caldaria.WorkOrganizer.UserInterface.VisualManagement;
 using Caldaria.WorkOrganizer.UserInterface.Windows;
 using System.Windows;
 using System.Windows.Controls;

@@ -178,7 +178,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces
         bool ConfigurationExist();
 
         /// <summary>
-        /// Returns the default/selected skin type. If skin configuration does not exist, returns <see cref="SkinType.Modern"/>.
+        /// Returns the default/selected skin type. If skin configuration does not exist, returns <see cref="SkinType.One"/>.
         /// <para> See also <see cref="GetSkins()"/></para>
         /// </summary>
         SkinType DefaultSkinType { get; }

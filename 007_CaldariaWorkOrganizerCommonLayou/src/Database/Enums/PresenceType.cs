@@ -42,6 +42,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.AnotherFreeDay")]
         AnotherFreeDay,
         [Description("Common.Enums.RequestVacation")]
-        RequestVacation
+        RequestVacation,
+        Neutral
     }
 }

@@ -16,6 +16,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         PathToCalendarMeetingMainFolder,
         PathToApplicationsMainFolder,
         PathToFireEscapeFolder,
-        PathToFirstAidFolder
+        PathToFirstAidFolder,
+        GetSourceIP
     }
 }

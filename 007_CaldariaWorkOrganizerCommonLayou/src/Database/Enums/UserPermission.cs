@@ -79,5 +79,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         /// </summary>
         [Description("Settings.Permissions.UserSeeAdditionalMenuInProject_27")]
         UserSeeAdditionalMenuInProject,
+        CanReadData,
     }
 }

@@ -2,8 +2,6 @@ using Newtonsoft.Json;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Common;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
-using Caldaria.WorkOrganizer.CommonLayout.ViewModels;
-using Caldaria.WorkOrganizer.CommonLayout.ViewModels.Helpers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

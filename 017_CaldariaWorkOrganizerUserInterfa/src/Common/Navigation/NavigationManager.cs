@@ -11,7 +11,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Extensions;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
-using Caldaria.WorkOrganizer.UserInterface.Common.Models.Cascades;
 using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters;
 using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
@@ -21,7 +20,6 @@ using Caldaria.WorkOrganizer.UserInterface.UserControls.CommandPanels.CommandPan
 using Caldaria.WorkOrganizer.UserInterface.UserControls.CommandPanels.CommandPanelMaintain;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.CommandPanels.CommandPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.CommandPanels.CommandPanelSystem;
-using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelNone.DashBoardSystemComponents;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.Intro;
 using Caldaria.WorkOrganizer.Common;
@@ -31,7 +29,6 @@ using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.Inform
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBrowser;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat;
 using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters.Enums;
-using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelSearch.DashBoardPermanentComponents;
 using Caldaria.WorkOrganizer.Common.Enums;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.Common.Plugins;
-using Caldaria.WorkOrganizer.Common.Synchronisation.Common;
+using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.Plugins

@@ -1,9 +1,7 @@
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
 using System;
-using System.Text;
 using System.ComponentModel;
-using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.Skins
 {
@@ -13,7 +11,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Skins
         private static IManageSkinsConfiguration _manageSkinsConfiguration = null;
         private static SkinTranslator _skinTranslator = null;
         private static object _syncLock = new object();
-        private SkinType? _currentSkin = SkinType.WhiteOrange;
+        private SkinType? _currentSkin = SkinType.One;
         private string DEFAULT_COLOR = "#0673cc";
         public SkinTranslator(IManageSkinsConfiguration manageSkinsConfiguration)
         {
@@ -80,12 +78,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Skins
                     _currentSkin = value;
                     // An empty property name tells WPF bindings that every property changed, so
                     // all indexer bindings such as [key] fetch their colours again.
-                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
-                }
-                else if(CurrentSkinType == SkinType.Custom)
-                {
-                    // Setting Custom again when it is already current still raises the event, so a
-                    // reapplied custom theme reaches bound screens.
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
                 }
             }

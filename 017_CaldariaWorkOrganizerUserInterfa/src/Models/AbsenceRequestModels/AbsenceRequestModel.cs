@@ -1,5 +1,3 @@
-using Caldaria.WorkOrganizer.CommonLayout.Messages;
-using Caldaria.WorkOrganizer.UserInterface.Models.TimeTracker;
 using System;
 using System.Collections.Generic;
 using System.Linq;

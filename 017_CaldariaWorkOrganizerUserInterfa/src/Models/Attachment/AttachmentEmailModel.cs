@@ -486,7 +486,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         /// Joins VersionName of the non-null entries with a bare comma, e.g. "1.0,1.1"; an empty
         /// collection gives "".
         /// </summary>
-        object GetVerstionsText(System.Collections.ObjectModel.ObservableCollection<Verssion> versions)
+        object GetVerstionsText(System.Collections.ObjectModel.ObservableCollection<CommonLayout.Database.Models.Verssion> versions)
         {
             string value = string.Empty;
             System.Collections.Generic.List<string> versionsList = new System.Collections.Generic.List<string>();

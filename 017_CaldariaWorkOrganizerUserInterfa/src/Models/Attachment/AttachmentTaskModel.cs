@@ -323,7 +323,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
             get { return UpdateddBy?.FirstName + " " + UpdateddBy?.LastName + " "; }
         }
 
-        private object GetVerstionsText(ObservableCollection<Verssion> versions)
+        private object GetVerstionsText(ObservableCollection<CommonLayout.Database.Models.Verssion> versions)
         {
             var retVal = string.Empty;
             List<string> verions = versions.Where(x => x != null).Select(m => m.VersionName).ToList();

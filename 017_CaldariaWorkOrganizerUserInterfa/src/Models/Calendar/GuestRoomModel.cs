@@ -11,7 +11,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar {
 
         private bool _upsanceTypeIsNotVisible;
 
-        public GuestRoomModel(string name, bool isUser, bool hasFreeAtThisTime, bool upsanceTypeIsNotVisible = false, CommonLayout.Database.Enums.PresenceType presenceType = CommonLayout.Database.Enums.PresenceType.AT_WORK) {
+        public GuestRoomModel(string name, bool isUser, bool hasFreeAtThisTime, bool upsanceTypeIsNotVisible = false, CommonLayout.Database.Enums.PresenceType presenceType = CommonLayout.Database.Enums.PresenceType.Work) {
             Name = name;
             IsUser = isUser;
             HasFreeAtThisTime = hasFreeAtThisTime;

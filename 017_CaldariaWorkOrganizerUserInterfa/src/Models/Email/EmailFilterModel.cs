@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Command;
 using Caldaria.WorkOrganizer.CommonLayout;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Services;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 

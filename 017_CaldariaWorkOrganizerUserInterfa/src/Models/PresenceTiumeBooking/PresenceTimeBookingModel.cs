@@ -1,7 +1,6 @@
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Learn;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Learn;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.PresenceTiumeBooking
 {

@@ -4,9 +4,10 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums.UserUnits;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Common;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Learn;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.PresenceWorkttimeBooking;
+using Costtrager = CommonLayout.Database.Models.Costtrager;
+using Team = CommonLayout.Database.Models.Team;
 
 /// <summary>
 /// One worktime booking line. Each setter returns early on an equal value, and it also notifies the

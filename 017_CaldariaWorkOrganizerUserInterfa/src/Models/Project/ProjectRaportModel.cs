@@ -2,7 +2,6 @@ using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Learn;
 using System;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Project;

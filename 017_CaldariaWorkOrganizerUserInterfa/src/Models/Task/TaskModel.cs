@@ -8,6 +8,10 @@ using System.Linq;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
 {
+    using Project = CommonLayout.Database.Models.Project;
+    using ProjectSprint = CommonLayout.Database.Models.ProjectSprint;
+    using ProjectVersion = CommonLayout.Database.Models.ProjectVersion;
+    using SupportLabel = CommonLayout.Database.Models.SupportLabel;
     /// <summary>
     /// View model for one task node. Most setters raise PropertyChanged for every computed property
     /// that reads the changed value, because the computed getters have no backing fields. When a
@@ -2192,9 +2196,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
 
         public ObservableCollection<TaskHistory> Histories { get; set; }
 
-        public ObservableCollection<TaskComment> Comments { get; set; }
+        public ObservableCollection<CommonLayout.Database.Models.TaskComment> Comments { get; set; }
 
-        public ObservableCollection<TaskRelation> TaskRelations { get; set; }
+        public ObservableCollection<CommonLayout.Database.Models.TaskRelation> TaskRelations { get; set; }
 
         /// <summary>
         /// Replacing the collection refreshes the percentage text. Changes inside the collection do

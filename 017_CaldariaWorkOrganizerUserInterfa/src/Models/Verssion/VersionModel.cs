@@ -31,7 +31,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Verssion
         public long? CurrentDocumentId { get; set; }
         public Document Document { get; set; }
 
-        public virtual ICollection<Attachment> Attachments { get; set; }
+        public virtual ICollection<CommonLayout.Database.Models.Attachment> Attachments { get; set; }
         public int Index { get; internal set; }
     }
 }

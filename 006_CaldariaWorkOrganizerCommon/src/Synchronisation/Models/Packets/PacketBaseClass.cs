@@ -1,4 +1,4 @@
-using Caldaria.WorkOrganizer.Common.Synchronisation.Common;
+using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.Common.Synchronisation.Models.Packets.Enums;
 using Caldaria.WorkOrganizer.Common.Synchronisation.Models.Packets.Interfaces;
 

@@ -1,16 +1,10 @@
 using HTMLConverter;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Managers;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Managers.CalendarNote;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Entities;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Database.FileEntityManagement;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.MainWindows;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.MainWindows.Expand;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

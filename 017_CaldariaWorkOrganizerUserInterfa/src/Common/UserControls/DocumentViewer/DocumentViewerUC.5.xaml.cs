@@ -10,20 +10,15 @@ using System.Windows.Controls;
 using System.IO;
 using System.Linq;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.BusinessLayout.Commands;
-using Caldaria.WorkOrganizer.UserInterface.MVVM.Model;
 using System.Collections.Specialized;
 using Caldaria.WorkOrganizer.BusinessLayout;
 using MvvmDialogs;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
-using Caldaria.WorkOrganizer.BusinessLayout.Managers;
 using Autofac;
 using System.Windows.Threading;
-using Caldaria.WorkOrganizer.UserInterface.Plugins;
 using System.Collections.ObjectModel;
 using Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll;
 using System.Windows.Markup;
-using Caldaria.WorkOrganizer.UserInterface.MVVM.ViewModels;
 using Microsoft.Web.WebView2.Core;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewer

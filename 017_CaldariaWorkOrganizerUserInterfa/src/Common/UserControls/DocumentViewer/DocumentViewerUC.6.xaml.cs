@@ -1,17 +1,10 @@
-using Caldaria.WorkOrganizer.BusinessLayout.Common.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.Common.Plugins;
-using Caldaria.WorkOrganizer.UserInterface.Common.Commands.GenericCommands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Models.Search;
 using Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll;
-using Caldaria.WorkOrganizer.UserInterface.Models.ServerData;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.DocumentViewer;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Main;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.OpinionPoll;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -15,7 +15,6 @@ using Microsoft.WindowsAPICodePack.Shell;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.Database.DbObjects;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
@@ -433,42 +432,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         #endregion PRIVATE PROPERTIES
 
         #region PUBLIC PROPERTIES
-        public ObservableCollection<EnumEnumerationMember> OpinionPrivacyTypes
-        {
-            get { return _opinionPrivacyTypes; }
-            set { _opinionPrivacyTypes = value; }
-        }
-
-        public ObservableCollection<EnumEnumerationMember> ShowResultTypes
-        {
-            get { return _showResultTypes; }
-            set { _showResultTypes = value; }
-        }
-
-        public ObservableCollection<EnumEnumerationMember> AnswerCountTypes
-        {
-            get { return _answerCountTypes; }
-            set { _answerCountTypes = value; }
-        }
-
-        public ObservableCollection<EnumEnumerationMember> AnswerTypes
-        {
-            get { return _answerTypes; }
-            set { _answerTypes = value; }
-        }
-
-        public ObservableCollection<AnswerModel> AnswerModels
-        {
-            get { return _answerModel; }
-            set { _answerModel = value; }
-        }
-
-        public ObservableCollection<OpinionModel> OpinionPollModels
-        {
-            get { return _opinionPollModels; }
-            set { _opinionPollModels = value; }
-        }
-
         #endregion PUBLIC PROPERTIES
 
         #region MAIN

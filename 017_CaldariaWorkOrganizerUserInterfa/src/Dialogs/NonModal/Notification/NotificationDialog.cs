@@ -1,6 +1,5 @@
 using System.Windows;
 using MvvmDialogs;
-using Caldaria.WorkOrganizer.UserInterface.Views.Windows;
 using IWindow = MvvmDialogs.IWindow;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Notification

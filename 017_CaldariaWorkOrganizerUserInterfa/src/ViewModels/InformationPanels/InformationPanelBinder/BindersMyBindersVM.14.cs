@@ -1,3 +1,5 @@
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Autofac;
 using Autofac.Core.Lifetime;
 using Microsoft.Win32;
@@ -6,14 +8,8 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
-using Caldaria.WorkOrganizer.UserInterface.CustomEventArgs;
-using Caldaria.WorkOrganizer.UserInterface.Extensions;
-using Caldaria.WorkOrganizer.UserInterface.Factories;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
-using Caldaria.WorkOrganizer.UserInterface.Models.MessageStatus;
 using System;
 using System.IO;
 using System.Linq;
@@ -22,9 +18,7 @@ using System.Windows.Input;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Models.SpecialModels;
 using Newtonsoft.Json.Linq;
-using Caldaria.WorkOrganizer.BusinessLayout.FileSystem.Interfaces;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder
 {

@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,12 +11,10 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Verssion;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder
 {

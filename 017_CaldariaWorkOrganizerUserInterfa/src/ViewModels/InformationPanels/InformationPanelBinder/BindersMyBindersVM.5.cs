@@ -1,3 +1,5 @@
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,21 +16,12 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.Models.Verssion;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder.DialogWindows;
-using Caldaria.WorkOrganizer.UserInterface.Extensions;
 using System.IO;
 using Binder = Caldaria.WorkOrganizer.CommonLayout.Database.Models.Binder;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Models.IManageUpdate;
 using Newtonsoft.Json;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Models.ManageDocumentation.InformationPanels.Binder;
-using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder.Commons;
-using Caldaria.WorkOrganizer.UserInterface.Common.StyleManager;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder.Common;
-using Caldaria.WorkOrganizer.UserInterface.Common.ManageDocumentationStaticMethods;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder
 {

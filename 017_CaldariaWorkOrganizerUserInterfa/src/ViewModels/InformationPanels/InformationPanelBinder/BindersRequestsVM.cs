@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using Autofac;
 using Autofac.Core;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
@@ -11,9 +12,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
-using Caldaria.WorkOrganizer.UserInterface.Models.BinderModel;
-using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Common;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

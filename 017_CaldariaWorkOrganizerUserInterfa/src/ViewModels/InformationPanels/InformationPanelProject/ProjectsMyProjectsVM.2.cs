@@ -3,8 +3,6 @@ using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.Container;
-using Caldaria.WorkOrganizer.UserInterface.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;

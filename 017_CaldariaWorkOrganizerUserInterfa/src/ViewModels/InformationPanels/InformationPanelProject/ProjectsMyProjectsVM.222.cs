@@ -1,7 +1,4 @@
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Extensions;
-using Caldaria.WorkOrganizer.UserInterface.Extensions;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.Helper;
 using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using System;

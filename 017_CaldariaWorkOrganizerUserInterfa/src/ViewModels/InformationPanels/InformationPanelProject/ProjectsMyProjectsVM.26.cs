@@ -1,4 +1,6 @@
 using MvvmDialogs.FrameworkDialogs.OpenFile;
+using HtmlAgilityPack;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.Generic;
@@ -7,16 +9,11 @@ using System.Data.OleDb;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using HtmlAgilityPack;
-using Caldaria.WorkOrganizer.BusinessLayout.Interfaces.BusinessTransactions;
-using Caldaria.WorkOrganizer.CommonLayout.BusinessTransfer;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Common.Models.Tags;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using TabControl = System.Windows.Controls.TabControl;
 using TextBox = System.Windows.Controls.TextBox;
@@ -230,7 +227,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 #endregion
 
         #region LastUpdatedDocumentsItemVMs 
-        private ObservableCollection<TaskModel> _lastUpdatedDocumentsItemModels;
 
         /// <summary>
         /// Setting a new selection moves the task tree and the document viewer to that task. A null

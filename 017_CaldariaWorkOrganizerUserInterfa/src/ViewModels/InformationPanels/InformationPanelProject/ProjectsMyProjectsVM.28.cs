@@ -2,25 +2,16 @@ using System;
 using System.Threading;
 using System.Windows.Threading;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.ExternalInstanceManage;
-using Caldaria.WorkOrganizer.BusinessLayout.ExternalInstanceManage.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Frames;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using System.Threading.Tasks;
 using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.CommonLayoutExtensions.Extensions;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
-using Caldaria.WorkOrganizer.UserInterface.Extensions;
-using Caldaria.WorkOrganizer.UserInterface.Framework.Models.ChangeHistory;
-using Caldaria.WorkOrganizer.Common.Enums.ChangeHistory;
-using Caldaria.WorkOrganizer.CommonLayout.Extensions.Yammer;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.Windows.GenericWindow;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {

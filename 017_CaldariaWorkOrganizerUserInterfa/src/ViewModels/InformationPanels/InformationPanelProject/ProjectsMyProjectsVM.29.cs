@@ -9,17 +9,10 @@ using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Factories.Structure;
-using Caldaria.WorkOrganizer.UserInterface.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Models;
-using Caldaria.WorkOrganizer.UserInterface.Models.InformationPanelBinders;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
-using Caldaria.WorkOrganizer.UserInterface.Views.UserControlsResources.ResourceProject;
-using Caldaria.WorkOrganizer.UserInterface.Windows.Core;
-using Caldaria.WorkOrganizer.UserInterface.Windows.Project;
-using Caldaria.WorkOrganizer.UserInterface.Windows.Task;
 using System.Windows;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject

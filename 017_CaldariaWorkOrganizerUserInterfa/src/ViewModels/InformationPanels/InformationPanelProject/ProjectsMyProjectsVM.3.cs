@@ -1,3 +1,5 @@
+using Microsoft.WindowsAPICodePack.Dialogs;
+using Microsoft.WindowsAPICodePack.Taskbar;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,8 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Taskbar;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
@@ -19,18 +19,14 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Plugin.CalculateHoursWorked;
-using Caldaria.WorkOrganizer.UserInterface.ApplicationHelpers;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.Dialog;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
-using Caldaria.WorkOrganizer.UserInterface.Models.Tree;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {

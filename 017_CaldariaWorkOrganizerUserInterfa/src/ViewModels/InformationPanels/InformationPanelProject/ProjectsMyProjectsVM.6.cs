@@ -1,5 +1,6 @@
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {
+    using global::Caldaria.WorkOrganizer.UserInterface.Models.Document;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -11,46 +12,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     using global::Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
     using global::Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
     using global::Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-    using global::Caldaria.WorkOrganizer.CommonLayout.Database.ShortCuts.InformationPanels.InformationPanelTask;
     using global::Caldaria.WorkOrganizer.CommonLayout.Interfaces;
     using global::Caldaria.WorkOrganizer.UserInterface.Common;
     using global::Caldaria.WorkOrganizer.UserInterface.Common.Models;
     using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
-    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelContact;
-    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelDocument;
     using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
-    using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelTask;
-    using global::Caldaria.WorkOrganizer.UserInterface.Models.Document;
     using global::Caldaria.WorkOrganizer.UserInterface.Models.Project;
     using global::Caldaria.WorkOrganizer.UserInterface.Models.Task;
     using global::Caldaria.WorkOrganizer.UserInterface.Models.TaskRelation;
 
     internal partial class ProjectsMyProjectsVM : BaseMvvmViewModel, IProjectsMyProjectsVM, IBindersMyBindersVM
     {
-        private Lazy<ICommand> _addTAskRelationCommand;
-
-        private ObservableCollection<EnumEnumerationMember> _taskRelationTypes;
-
-        private Lazy<ICommand> _cancelTaskRelationCommand;
-
-        private Lazy<ICommand> _saveTaskRelationCommand;
-
-        private Lazy<ICommand> _deleteTaskRelationCommand;
-
-        private Lazy<ICommand> _editTaskRelationCommand;
-
-        private readonly ILog _log;
-
-        private readonly IManageDatabase _manageDatabase;
-
-        public bool IsAddVersionButtonEnabled { get; set; }
-
-        public bool IsEditVersionButtonEnabled { get; set; }
-
-        public ObservableCollection<TaskRelationModel> TAskRelationModels { get; }
-
-        public TaskRelationModel CurrentTaskRelationModel { get; set; }
-
         public TaskModel CurrentTaskModel { get; set; }
 
         public bool IsAddTaskButtonActive { get; set; }

@@ -1,39 +1,29 @@
+using MvvmDialogs;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Autofac;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Win32;
-using MvvmDialogs;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Exceptions;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Structs;
-using Caldaria.WorkOrganizer.CommonLayout.Collections;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Helper;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.SendEmail.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
-using Caldaria.WorkOrganizer.UserInterface.Common.Documents;
-using Caldaria.WorkOrganizer.UserInterface.Common.Emums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Common.Runnings;
-using Caldaria.WorkOrganizer.UserInterface.Common.Structs;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject;
-using Caldaria.WorkOrganizer.UserInterface.UserControls.MenuItemPanels;
 using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Windows;
 using System;
@@ -57,10 +47,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private List<ProjectReport> _cacheReports = new List<ProjectReport>();
         private string commentText = string.Empty;
-        /// <summary>
-        /// Null means no attachment is being shown.
-        /// </summary>
-        private AttachmentTask? _currentAttachementToShow = null;
         private List<Project> _projectsCache = new List<Project>();
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -5,12 +6,9 @@ using System.Linq;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
-using Caldaria.WorkOrganizer.UserInterface.Common.Enumerations;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Enumerations;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Models;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 

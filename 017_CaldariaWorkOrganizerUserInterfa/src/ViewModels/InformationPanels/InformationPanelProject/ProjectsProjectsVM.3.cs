@@ -1,28 +1,23 @@
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {
+    using MvvmDialogs;
+    using MvvmDialogs.Enums;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
     using GalaSoft.MvvmLight.Messaging;
-    using MvvmDialogs;
-    using MvvmDialogs.Enums;
     using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
     using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
     using Caldaria.WorkOrganizer.Common.Plugins;
     using Caldaria.WorkOrganizer.UserInterface.Common;
     using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
-    using Caldaria.WorkOrganizer.UserInterface.Common.Events.ComplexEvents;
     using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
     using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
     using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Project;
-    using Caldaria.WorkOrganizer.UserInterface.Common.Messages;
     using Caldaria.WorkOrganizer.UserInterface.Common.Models;
     using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters;
-    using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Answer;
-    using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.OpenFolder;
     using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question;
-    using Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.DescriptionCreator;
     using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
     using Caldaria.WorkOrganizer.UserInterface.Models;
     using Caldaria.WorkOrganizer.UserInterface.Models.Project;

@@ -1,3 +1,4 @@
+using MvvmDialogs;
 using GalaSoft.MvvmLight.Command;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -10,7 +11,6 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelProject;
 using Microsoft.Win32;
-using MvvmDialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,5 @@
 using MvvmDialogs;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
@@ -10,7 +11,6 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;

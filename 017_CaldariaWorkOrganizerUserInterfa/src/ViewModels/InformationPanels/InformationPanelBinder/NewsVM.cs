@@ -1,0 +1,40 @@
+using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
+using Caldaria.WorkOrganizer.Common.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder
+{
+    /// <summary>
+    /// View model of the binder news view; the view binds to it as its data context.
+    /// </summary>
+    internal class NewsVM : BaseMvvmViewModel, INewsVM
+    {
+        public NewsVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject) : base(applicationAgent, manageObservableObject)
+        {
+        }
+
+        protected override void Refresh(BusinessLayout.ObservableObject.Enums.RefreshType? refreshType = null)
+        {
+        }
+
+        protected override void ViewLoaded(object obj)
+        {
+        }
+
+        protected override void ViewUnloaded(object obj)
+        {
+        }
+
+        internal override PanelType ReturnPatternPanelType()
+        {
+            return PanelType.InformationPanel;
+        }
+
+        internal override string ReturnViewTitle()
+        {
+            return LanguageTranslator.Instance["News.ViewTitle.NaviagtionPanelNews"];
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using Caldaria.WorkOrganizer.CommonLayout;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.Intro;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.Intro;
+
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
+{
+    /// <summary>
+    /// View model of the main window. It hands the panels their view models; when the window is
+    /// loaded it shows the intro in the information panel region, and when a user logs in it
+    /// opens the main area.
+    /// </summary>
+    internal class MainWindowVM : BaseViewModel, IMainWindowVM
+    {
+        private readonly INavigationManager _navigationManager;
+        private readonly IManageEventManager _manageEventManager;
+        private readonly IIntroVM _introVM;
+
+        public MainWindowVM(
+            ITitlePanelVM titlePanelVM,
+            IMenuPanelVM menuPanelVM,
+            INavigationPanelVM navigationPanelVM,
+            ICommandPanelVM commandPanelVM,
+            IInformationPanelVM informationPanelVM,
+            IFooterPanelVM footerPanelVM,
+            INavigationManager navigationManager,
+            IManageEventManager manageEventManager,
+            IIntroVM introVM)
+        {
+            TitlePanel = titlePanelVM;
+            MenuPanel = menuPanelVM;
+            NavigationPanel = navigationPanelVM;
+            CommandPanel = commandPanelVM;
+            InformationPanel = informationPanelVM;
+            FooterPanel = footerPanelVM;
+            _navigationManager = navigationManager;
+            _manageEventManager = manageEventManager;
+            _introVM = introVM;
+            _manageEventManager.UserLoggedIn += ManageEventManagerUserLoggedIn;
+        }
+
+        public ITitlePanelVM TitlePanel { get; }
+        public IMenuPanelVM MenuPanel { get; }
+        public INavigationPanelVM NavigationPanel { get; }
+        public ICommandPanelVM CommandPanel { get; }
+        public IInformationPanelVM InformationPanel { get; }
+        public IFooterPanelVM FooterPanel { get; }
+
+        public void WindowLoaded()
+        {
+            TitlePanel.IsApplicationRunning = true;
+            _introVM.ProgressRingVisible = true;
+            CommandPanel.CommandPanelVisibility = false;
+            _navigationManager.NavigateToRegion(RegionName.InformationPanelRegion, typeof(IntroUC));
+            _manageEventManager.OnApplicationLoaded(EventArgs.Empty);
+        }
+
+        public void WindowClosed()
+        {
+            TitlePanel.IsApplicationRunning = false;
+            _manageEventManager.OnApplicationClosed(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The intro ends and the main area opens for the user who logged in.
+        /// </summary>
+        private void ManageEventManagerUserLoggedIn(object sender, EventArgs e)
+        {
+            _introVM.ProgressRingVisible = false;
+            NavigationPanel.MainCommandExecute();
+        }
+    }
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using System.Windows.Threading;
+using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
+using Caldaria.WorkOrganizer.Common.Enums;
+using Caldaria.WorkOrganizer.Common.Plugins;
+using Caldaria.WorkOrganizer.CommonLayout;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
+using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Skins;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.MenuPanel.Settings;
+
+namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
+{
+    /// <summary>
+    /// View model of the menu panel: the logged-in user and role, the clock, the language and the
+    /// skin, and the commands that open the user and permission settings. The user is taken from
+    /// the application agent when a user logs in and cleared when the user logs out.
+    /// </summary>
+    internal class MenuPanelVM : BaseViewModel, IMenuPanelVM
+    {
+        private readonly IApplicationAgent _applicationAgent;
+        private readonly INavigationManager _navigationManager;
+        private readonly ICommandPanelVM _commandPanelVM;
+        private readonly IManagePlugins _managePlugins;
+        private readonly DispatcherTimer _clockTimer;
+        private readonly Lazy<ICommand> _manaageUsersCommand;
+        private readonly Lazy<ICommand> _permissionsCommand;
+        private string _userName;
+        private UserRole? _userRole;
+        private string _currentTime;
+        private string _currentDate;
+        private CountryType _currentLanguage = CountryType.Default;
+        private SkinType? _currentSkinType;
+
+        public MenuPanelVM(
+            IApplicationAgent applicationAgent,
+            IManagePermissions managePermissions,
+            INavigationManager navigationManager,
+            ICommandPanelVM commandPanelVM,
+            IManageEventManager manageEventManager,
+            IManagePlugins managePlugins)
+        {
+            _applicationAgent = applicationAgent;
+            ManagePermissions = managePermissions;
+            _navigationManager = navigationManager;
+            _commandPanelVM = commandPanelVM;
+            _managePlugins = managePlugins;
+            _currentSkinType = SkinTranslator.Instance.CurrentSkinType;
+            _manaageUsersCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ManageUsersUC)), () => true));
+            _permissionsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(PermissionsUC)), () => true));
+
+            manageEventManager.UserLoggedIn += (sender, e) =>
+            {
+                UserName = _applicationAgent.CurrentUserLogin;
+                UserRole = _applicationAgent.CurrentUserRole;
+            };
+            manageEventManager.UserLoggedOut += (sender, e) =>
+            {
+                UserName = null;
+                UserRole = null;
+            };
+
+            UpdateClock();
+            _clockTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+            _clockTimer.Tick += (sender, e) => UpdateClock();
+            _clockTimer.Start();
+        }
+
+        public string UserName
+        {
+            get { return _userName; }
+            set
+            {
+                _userName = value;
+                OnPropertyChanged(nameof(UserName));
+                OnPropertyChanged(nameof(UserNameHasValue));
+            }
+        }
+
+        public UserRole? UserRole
+        {
+            get { return _userRole; }
+            set
+            {
+                _userRole = value;
+                OnPropertyChanged(nameof(UserRole));
+                OnPropertyChanged(nameof(RoleName));
+                OnPropertyChanged(nameof(RoleNameHasValue));
+            }
+        }
+
+        public string RoleName
+        {
+            get { return _userRole?.ToString() ?? string.Empty; }
+        }
+
+        public bool UserNameHasValue
+        {
+            get { return !string.IsNullOrEmpty(_userName); }
+        }
+
+        public bool RoleNameHasValue
+        {
+            get { return _userRole.HasValue; }
+        }
+
+        public string CurrentTime
+        {
+            get { return _currentTime; }
+            set
+            {
+                _currentTime = value;
+                OnPropertyChanged(nameof(CurrentTime));
+            }
+        }
+
+        public string CurrentDate
+        {
+            get { return _currentDate; }
+            set
+            {
+                _currentDate = value;
+                OnPropertyChanged(nameof(CurrentDate));
+            }
+        }
+
+        /// <summary>
+        /// The loaded plugins are told of the new language.
+        /// </summary>
+        public CountryType CurrentLanguage
+        {
+            get { return _currentLanguage; }
+            set
+            {
+                _currentLanguage = value;
+                OnPropertyChanged(nameof(CurrentLanguage));
+                foreach (IPlugger plugger in _managePlugins.GetPluginInstances() ?? new List<IPlugger>())
+                {
+                    plugger.CountryLanguageChanged(value);
+                }
+            }
+        }
+
+        public IManagePermissions ManagePermissions { get; }
+
+        public ICommand ManaageUsersCommand
+        {
+            get { return _manaageUsersCommand.Value; }
+        }
+
+        public ICommand PermissionsCommand
+        {
+            get { return _permissionsCommand.Value; }
+        }
+
+        public string ApplicatioVersion
+        {
+            get { return _applicationAgent.ApplicationVersion?.ToString(); }
+        }
+
+        /// <summary>
+        /// The skin is handed to the SkinTranslator, whose bindings then fetch the colours of the
+        /// new skin, and the loaded plugins are told of it.
+        /// </summary>
+        public SkinType? CurrentSkinType
+        {
+            get { return _currentSkinType; }
+            set
+            {
+                _currentSkinType = value;
+                SkinTranslator.Instance.CurrentSkinType = value;
+                OnPropertyChanged(nameof(CurrentSkinType));
+                foreach (IPlugger plugger in _managePlugins.GetPluginInstances() ?? new List<IPlugger>())
+                {
+                    plugger.SkinColorChanged(value?.ToString());
+                }
+            }
+        }
+
+        private void UpdateClock()
+        {
+            DateTime now = DateTime.Now;
+            CurrentTime = now.ToShortTimeString();
+            CurrentDate = now.ToShortDateString();
+        }
+
+        private void OpenSettings(Type settingsViewType)
+        {
+            _commandPanelVM.CommandPanelVisibility = false;
+            _navigationManager.NavigateToRegion(RegionName.InformationPanelRegion, settingsViewType);
+        }
+    }
+}
