@@ -29,7 +29,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             // The EF provider services are taken from the EF6 factory but registered under the
             // "System.Data.SQLite" name, the same name used for the plain factory above.
             SetProviderServices(providerInvariantName: "System.Data.SQLite", provider: (System.Data.Entity.Core.Common.DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
-            SetProviderFactoryResolver(resolver: new Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite.SQLiteProviderFactoryResolver());
+            SetProviderFactoryResolver(providerFactoryResolver: new Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite.SQLiteProviderFactoryResolver());
         }
     }
 }

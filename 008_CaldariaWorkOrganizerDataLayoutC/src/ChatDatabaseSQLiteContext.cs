@@ -84,7 +84,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             if (DatabaseInitializer.None == _databaseInitializer)
             {
                 // Passing null turns database initialization off.
-                Database.SetInitializer<ChatDatabaseSQLiteContext>(initializer: null);
+                Database.SetInitializer<ChatDatabaseSQLiteContext>(strategy: null);
             }
         }
 

@@ -16,17 +16,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
     ///     The database context for the database.
     /// </summary>
     [DbConfigurationType(typeof(MicrosoftSqlDbConfiguration))]
-    internal partial class DatabaseMsSQLContext : DatabaseMySQL.DatabaseMySQLContext, BusinessLayout.Contracts.IDatabaseClientMsSQL, BusinessLayout.Contracts.IDatabaseClient, BusinessLayout.Contracts.IChatDatabaseClient
+    internal partial class DatabaseMsSQLContext : DatabaseMySQL.DatabaseContext, BusinessLayout.Contracts.IDatabaseClientMsSQL, BusinessLayout.Contracts.IDatabaseClient, BusinessLayout.Contracts.IChatDatabaseClient
     {
         #region Fields
 
         private readonly DatabaseInitializer _databaseInitializer;
-        private readonly Version _applicationVersion;
         private readonly Version _databaseVersion;
 
         private readonly IDatabaseConfiguration _databaseConfiguration;
-        private IList<FreeDay> _freeDays = new List<FreeDay>();
-        private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
 
         #endregion Fields
 
@@ -37,7 +34,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
         /// </summary>
         /// <param name="databaseConfiguration">The database configuration service.</param>
         public DatabaseMsSQLContext(IDatabaseConfiguration databaseConfiguration)
-            : base(databaseConfiguration, nameOrConnectionString: "MsSQLCaldariaWorkOrganizerDatabaseDB")
+            : base(nameOrConnectionString: "MsSQLCaldariaWorkOrganizerDatabaseDB")
         {
             _databaseConfiguration = databaseConfiguration;
             _databaseInitializer = _databaseConfiguration.DatabaseInitializer;
@@ -64,7 +61,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
         /// <param name="existingConnection">The database connection.</param>
         /// <param name="contextOwnsConnection">Says that the context owns the connection.</param>
         public DatabaseMsSQLContext(IDatabaseConfiguration databaseConfiguration, DbConnection existingConnection, bool contextOwnsConnection)
-            : base(databaseConfiguration, existingConnection, contextOwnsConnection)
+            : base(existingConnection, contextOwnsConnection)
         {
             // This constructor uses the given connection as it is. No decrypted connection string
             // is applied, and the caller decides who disposes it through contextOwnsConnection.
@@ -118,7 +115,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             // call, because the model is built from the conventions in place at that point.
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
 
-            // The base context's OnModelCreating picks the MySQL initializers, so it is not called.
+            base.OnModelCreating(modelBuilder);
         }
         #endregion Protected
     }

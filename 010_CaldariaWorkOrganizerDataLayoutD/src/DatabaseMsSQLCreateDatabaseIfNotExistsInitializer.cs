@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration;
 using System.Linq;
-using System.Reflection;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
 {
@@ -120,7 +119,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     }
                     else if (role == UserRole.Proffesional)
                     {
-                        if (permissionSetting == UserPermission.SubstituteEntity)
+                        if (permissionSetting == UserPermission.CanReadData)
                         {
                             permissionSettings.Add(permissionSetting, true);
                         }
@@ -131,7 +130,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     }
                     else if (role == UserRole.Advanced)
                     {
-                        if (permissionSetting == UserPermission.SubstituteEntity)
+                        if (permissionSetting == UserPermission.CanReadData)
                         {
                             permissionSettings.Add(permissionSetting, true);
                         }
@@ -142,7 +141,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     }
                     else if (role == UserRole.Simple)
                     {
-                        if (permissionSetting == UserPermission.SubstituteEntity)
+                        if (permissionSetting == UserPermission.CanReadData)
                         {
                             permissionSettings.Add(permissionSetting, true);
                         }
@@ -193,9 +192,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             Setting setting = new Setting();
             Dictionary<SettingType, string> settings = new Dictionary<SettingType, string>();
 
-            // The auto-save interval is seeded as an empty string, so readers of this setting need
+            // The source IP is seeded as an empty string, so readers of this setting need
             // to handle an empty value.
-            settings.Add(SettingType.AutoSaveIntervalInMinutes, "");
+            settings.Add(SettingType.GetSourceIP, "");
 
             setting.SetSettings(settings);
             return setting;
@@ -221,7 +220,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                         Password = "hPEpUI7gzkv9fv3Q28Jrib==",
                         Role = UserRole.Administrator,
                         UserSettingsXML = USER_SETTINGS_XML,
-                        Gender = GenderType.NotSet,
+                        Gender = GenderType.NoAnswear,
                         BirthadayDate = DateTime.Now,
                         CreatedDate = DateTime.Now,
                         WorkTimeTemplate = new WorkTimeUserTemaplate(),
@@ -256,13 +255,13 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                 // catch below would swallow it.
                 if (context.Users.Count() == 1)
                 {
-                    users.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NotSet, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
-                    users.Add(new User() { Login = "administrator", Password = "Lq1qifnQ+EuAPJwSdSmwLM==", Role = UserRole.Administrator, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" }); 
-                    users.Add(new User() { Login = "operator", Password = "MvgdVJEdZBk3pl+rAw68qP==", Role = UserRole.Simple, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "operator", LastName = "operator" });
-                    users.Add(new User() { Login = "service", Password = "0MRIKFg345hbg272j3bJCy==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "service", LastName = "service" }); 
-                    users.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
+                    users.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NoAnswear, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
+                    users.Add(new User() { Login = "administrator", Password = "Lq1qifnQ+EuAPJwSdSmwLM==", Role = UserRole.Administrator, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" }); 
+                    users.Add(new User() { Login = "operator", Password = "MvgdVJEdZBk3pl+rAw68qP==", Role = UserRole.Simple, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "operator", LastName = "operator" });
+                    users.Add(new User() { Login = "service", Password = "0MRIKFg345hbg272j3bJCy==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "service", LastName = "service" }); 
+                    users.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
                     // The "human" account gets the Service role, so it receives every permission.
-                    users.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NotSet, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
+                    users.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
                     
                     context.Users.AddRange(users);
                 } 

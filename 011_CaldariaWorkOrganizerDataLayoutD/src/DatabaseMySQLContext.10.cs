@@ -9,7 +9,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
     using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
     using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 
-    internal partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    internal partial class DatabaseContext : DbContext
     {
         private static object _locker = new object();
 

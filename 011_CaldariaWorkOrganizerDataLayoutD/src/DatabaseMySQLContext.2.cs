@@ -5,7 +5,7 @@ using System.Data.Entity;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    internal partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL, IDatabaseClient, IChatDatabaseClient
+    internal partial class DatabaseContext : DbContext
     {
         /// <summary>
         /// Configures every relationship, link table and delete rule for the entities in this

@@ -10,7 +10,7 @@ using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    partial class DatabaseContext : DbContext
     {
         public DbSet<User> Users { get; set; }
         public DbSet<Alarm> Alarms { get; set; }

@@ -20,7 +20,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
     /// </summary>
     /// <seealso cref="DbContext" />
     /// <seealso cref="IDatabaseClient" />
-    internal partial class DatabaseMySQLContext: DbContext, IDatabaseClientMySQL
+    internal partial class DatabaseContext : DbContext
     {
         #region Public-Members
 

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    internal partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    internal partial class DatabaseContext : DbContext
     {
         #region YearReports
 
@@ -212,14 +212,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// </summary>
         public async Task<bool> DeleteBinderAsync(long binderId)
         {
-            ExecuteSqlQuery("SET FOREIGN_KEY_CHECKS=0;");
+            SetForeignKeyChecks(false);
             // Blocks the calling thread for 500 ms before the binder is looked up and removed.
             System.Threading.Thread.Sleep(500);
             // No binder with this ID makes GetBinderAsync return null, and DbSet.Remove throws on
             // null. So a missing ID throws here and never reaches the true result.
             Binders.Remove(GetBinderAsync(binderId).Result);
             SaveChanges();
-            ExecuteSqlQuery("SET FOREIGN_KEY_CHECKS=1;");
+            SetForeignKeyChecks(true);
             return true;
         }
 

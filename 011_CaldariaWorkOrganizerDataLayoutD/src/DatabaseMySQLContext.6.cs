@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    partial class DatabaseContext : DbContext
     {
         /// <summary>
         /// Every method in this class is marked async but never awaits, so it runs synchronously on
@@ -138,7 +138,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             // Foreign key checks are switched off on this session so the project row can be
             // deleted while other rows still reference it; those rows are left in place. Both SET
             // statements and the delete go through this context, so they run on its connection.
-            ExecuteSqlQuery("SET FOREIGN_KEY_CHECKS=0;");
+            SetForeignKeyChecks(false);
             Thread.Sleep(500);
             // The lookup is awaited synchronously through Result. A missing id makes the lookup
             // return null, and Remove rejects a null entity by throwing, so no false result is
@@ -148,7 +148,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             // Checks come back on only when SaveChanges returns normally. If the lookup or the
             // save throws, this line is skipped and FOREIGN_KEY_CHECKS stays at 0 for the rest of
             // the session.
-            ExecuteSqlQuery("SET FOREIGN_KEY_CHECKS=1;");
+            SetForeignKeyChecks(true);
 
             return true;
         }

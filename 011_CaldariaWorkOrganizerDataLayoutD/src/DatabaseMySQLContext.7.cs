@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    internal partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    internal partial class DatabaseContext : DbContext
     {
         #region Chat
 

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 #pragma warning disable CS1591
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    internal partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    internal partial class DatabaseContext : DbContext
     {
         /// <summary>
         /// The body has no await, so the whole lookup and any reload run synchronously on the

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
-    partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL
+    partial class DatabaseContext : DbContext
     {
         #region Database - EmailAccountSignature - UpdateEmailAccountSignature()
         /// <summary>

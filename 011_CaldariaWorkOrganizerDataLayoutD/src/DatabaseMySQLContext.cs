@@ -14,29 +14,18 @@ using MySql.Data.EntityFramework;
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
     [DbConfigurationType(typeof(MySqlEFConfiguration))]
-    internal partial class DatabaseMySQLContext : DbContext, IDatabaseClientMySQL, IDatabaseClient, IChatDatabaseClient
+    internal partial class DatabaseMySQLContext : DatabaseContext, IDatabaseClientMySQL, IDatabaseClient, IChatDatabaseClient
     {
         /// <summary>
         /// Read once from the configuration in the constructors; OnModelCreating uses it to choose
         /// the initializer.
         /// </summary>
         private readonly DatabaseInitializer _databaseInitializer;
-        private readonly Version _applicationVersion;
         private readonly Version _databaseVersion;
         private readonly IDatabaseConfiguration _databaseConfiguration;
-        private IList<FreeDay> _freeDays = new List<FreeDay>();
-        private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
 
         public DatabaseMySQLContext(IDatabaseConfiguration databaseConfiguration)
-            : this(databaseConfiguration, "MySQLCaldariaWorkOrganizerDatabaseDB")
-        {
-        }
-
-        /// <summary>
-        /// The contexts of the other databases derive from this one and name their own connection.
-        /// </summary>
-        protected DatabaseMySQLContext(IDatabaseConfiguration databaseConfiguration, string nameOrConnectionString)
-            : base(nameOrConnectionString)
+            : base("MySQLCaldariaWorkOrganizerDatabaseDB")
         {
             _databaseConfiguration = databaseConfiguration;
             _databaseInitializer = _databaseConfiguration.DatabaseInitializer;
@@ -102,6 +91,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             // match existing table names.
             modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
             base.OnModelCreating(modelBuilder);
+        }
+
+        protected override void SetForeignKeyChecks(bool enabled)
+        {
+            ExecuteSqlQuery(enabled ? "SET FOREIGN_KEY_CHECKS=1;" : "SET FOREIGN_KEY_CHECKS=0;");
         }
     }
 }

@@ -54,19 +54,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
             base.InitializeDatabase(context);
         }
-
-        /// <summary>
-        /// The SQLite initializer adds the same default rows, and on an existing database runs the
-        /// same migrations, through these.
-        /// </summary>
-        internal void SeedNewDatabase(DatabaseMySQLContext context) => Seed(context);
-
-        internal void SeedAndMigrateExistingDatabase(DatabaseMySQLContext context)
-        {
-            AddAdminUser(context);
-            Seed(context);
-            Migrate(context);
-        }
         /// <summary>
         /// Order matters: AddAdminUser must leave exactly one user for AddUsers to add its set;
         /// AddDefaultDocument is not called here.

@@ -29,11 +29,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
     }
 
     /// <summary>
-    /// The SQLite initializer seeds the same users through this.
-    /// </summary>
-    internal void SeedNewDatabase(DatabaseMySQLContext context) => Seed(context);
-
-    /// <summary>
     /// Seeds users without checking for existing rows; this is enough only because the database was
     /// just recreated. Passwords are stored as the login text, unlike the other initializer.
     /// </summary>

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 {
-    partial class DatabaseSQLiteContext : DatabaseMySQL.DatabaseMySQLContext, IDatabaseClient
+    partial class DatabaseSQLiteContext : DatabaseMySQL.DatabaseContext, IDatabaseClient
     {
         #region YearReports
         /// <summary>

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 {
-    internal partial class DatabaseSQLiteContext : DatabaseMySQL.DatabaseMySQLContext, IDatabaseClient
+    internal partial class DatabaseSQLiteContext : DatabaseMySQL.DatabaseContext, IDatabaseClient
     {
         /// <summary>
         /// Static, so one lock object is shared by every instance of this context.

@@ -14,23 +14,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
     [DbConfigurationType(typeof(DatabaseSQLiteConfiguration))]
     // ReSharper disable once ClassNeverInstantiated.Global
     internal partial class DatabaseSQLiteContext : 
-        DatabaseMySQL.DatabaseMySQLContext,
+        DatabaseMySQL.DatabaseContext,
         IDatabaseClient
     {
         private readonly DatabaseInitializer _databaseInitializer;
-        private readonly Version _applicationVersion;
         private readonly Version _databaseVersion;
         private readonly IDatabaseConfiguration _databaseConfiguration;
-
-        /// <summary>
-        /// Initial Free Days
-        /// </summary>
-        private System.Collections.Generic.IList<FreeDay> _freeDays = new System.Collections.Generic.List<FreeDay>();
-
-        /// <summary>
-        /// Template for every year
-        /// </summary>
-        private System.Collections.Generic.IList<FreeDay> _freeDaysTemplate = new System.Collections.Generic.List<FreeDay>();
 
         /// <summary>
         /// The context gets its own SQLiteConnection and, with the second argument true, disposes
@@ -39,7 +28,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         public DatabaseSQLiteContext(
             IDatabaseConfiguration databaseConfiguration)
             : base(
-                databaseConfiguration,
                 new SQLiteConnection
                 {
                     ConnectionString = new SQLiteConnectionStringBuilder
@@ -96,8 +84,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 
             // EF builds the model once per context type, so this initializer is only registered on
             // the first construction; later instances reuse the cached model and skip this method.
-            // The base context's OnModelCreating picks the MySQL initializers, so it is not called.
             System.Data.Entity.Database.SetInitializer(sQLiteInitializer);
+            base.OnModelCreating(modelBuilder);
         }
     }
 }

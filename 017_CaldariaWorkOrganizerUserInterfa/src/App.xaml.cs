@@ -14,6 +14,11 @@ namespace Caldaria.WorkOrganizer.UserInterface
         private void OnStartup(object sender, StartupEventArgs e)
         {
             ContainerBuilder containerBuilder = new ContainerBuilder();
+            DataLayout.Configuration.Installer.Register(containerBuilder);
+            DataLayout.Log4net.Installer.Register(containerBuilder);
+            DataLayout.Process.Installer.Register(containerBuilder);
+            DataLayout.SimpleSynchonizationClient.Installer.Register(containerBuilder);
+            DataLayout.SynchronizationClient.Installer.Register(containerBuilder);
             Container = containerBuilder.Build();
             MainWindow = new MainWindow();
             MainWindow.Show();

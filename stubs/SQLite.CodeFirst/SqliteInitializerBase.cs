@@ -17,18 +17,13 @@ namespace SQLite.CodeFirst
     public abstract class SqliteInitializerBase<TContext> : IDatabaseInitializer<TContext> where TContext : DbContext
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="SqliteInitializerBase{TContext}"/> class.
+        /// Initializes a new instance of the <see cref="SqliteInitializerBase{TContext}"/> class. The
+        /// tables are read from the context's built model, so the model builder is not kept.
         /// </summary>
         /// <param name="modelBuilder">The model builder of the context.</param>
         protected SqliteInitializerBase(DbModelBuilder modelBuilder)
         {
-            ModelBuilder = modelBuilder;
         }
-
-        /// <summary>
-        /// Gets the model builder of the context.
-        /// </summary>
-        protected DbModelBuilder ModelBuilder { get; }
 
         /// <summary>
         /// Creates the tables of the model in the database file (the file is made on first open), then seeds it.

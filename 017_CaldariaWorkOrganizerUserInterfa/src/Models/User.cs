@@ -296,91 +296,91 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models
                 // listener already sees the matching interface type.
                 if (value == CountryType.China)
                 {
-                    CountryGuiType = CountryGuiType.China;
+                    CountryGuiType = Common.Enums.CountryGuiType.China;
                 }
-                else if (value == CountryType.World)
+                else if (value == CountryType.Default)
                 {
-                    CountryGuiType = CountryGuiType.Default;
+                    CountryGuiType = Common.Enums.CountryGuiType.Default;
                 }
                 else if (value == CountryType.France)
                 {
-                    CountryGuiType = CountryGuiType.France;
+                    CountryGuiType = Common.Enums.CountryGuiType.France;
                 }
                 else if (value == CountryType.Germany)
                 {
-                    CountryGuiType = CountryGuiType.Germany;
+                    CountryGuiType = Common.Enums.CountryGuiType.Germany;
                 }
                 else if (value == CountryType.Mexico)
                 {
-                    CountryGuiType = CountryGuiType.Mexico;
+                    CountryGuiType = Common.Enums.CountryGuiType.Mexico;
                 }
                 else if (value == CountryType.India)
                 {
-                    CountryGuiType = CountryGuiType.India;
+                    CountryGuiType = Common.Enums.CountryGuiType.India;
                 }
                 else if (value == CountryType.Ukraine)
                 {
-                    CountryGuiType = CountryGuiType.Ukraine;
+                    CountryGuiType = Common.Enums.CountryGuiType.Ukraine;
                 }
                 else if (value == CountryType.Israel)
                 {
-                    CountryGuiType = CountryGuiType.Israel;
+                    CountryGuiType = Common.Enums.CountryGuiType.Israel;
                 }
                 else if (value == CountryType.Italy)
                 {
-                    CountryGuiType = CountryGuiType.Italy;
+                    CountryGuiType = Common.Enums.CountryGuiType.Italy;
                 }
                 else if (value == CountryType.Korea)
                 {
-                    CountryGuiType = CountryGuiType.Korea;
+                    CountryGuiType = Common.Enums.CountryGuiType.Korea;
                 }
                 else if (value == CountryType.Vietnam)
                 {
-                    CountryGuiType = CountryGuiType.Vietnam;
+                    CountryGuiType = Common.Enums.CountryGuiType.Vietnam;
                 }
                 else if (value == CountryType.Turkey)
                 {
-                    CountryGuiType = CountryGuiType.Turkey;
+                    CountryGuiType = Common.Enums.CountryGuiType.Turkey;
                 }
                 else if (value == CountryType.Nigeria)
                 {
-                    CountryGuiType = CountryGuiType.Nigeria;
+                    CountryGuiType = Common.Enums.CountryGuiType.Nigeria;
                 }
                 else if (value == CountryType.Somalia)
                 {
-                    CountryGuiType = CountryGuiType.Somalia;
+                    CountryGuiType = Common.Enums.CountryGuiType.Somalia;
                 }
                 else if (value == CountryType.Japan)
                 {
-                    CountryGuiType = CountryGuiType.Japan;
+                    CountryGuiType = Common.Enums.CountryGuiType.Japan;
                 }
                 else if (value == CountryType.Indonesia)
                 {
-                    CountryGuiType = CountryGuiType.Indonesia;
+                    CountryGuiType = Common.Enums.CountryGuiType.Indonesia;
                 }
                 else if (value == CountryType.Egypt)
                 {
-                    CountryGuiType = CountryGuiType.Egypt;
+                    CountryGuiType = Common.Enums.CountryGuiType.Egypt;
                 }
                 else if (value == CountryType.Poland)
                 {
-                    CountryGuiType = CountryGuiType.Poland;
+                    CountryGuiType = Common.Enums.CountryGuiType.Poland;
                 }
                 else if (value == CountryType.Russia)
                 {
-                    CountryGuiType = CountryGuiType.Russia;
+                    CountryGuiType = Common.Enums.CountryGuiType.Russia;
                 }
                 else if (value == CountryType.Spain)
                 {
-                    CountryGuiType = CountryGuiType.Spain;
+                    CountryGuiType = Common.Enums.CountryGuiType.Spain;
                 }
                 else if (value == CountryType.UnitedKingdom)
                 {
-                    CountryGuiType = CountryGuiType.UnitedKingdom;
+                    CountryGuiType = Common.Enums.CountryGuiType.UnitedKingdom;
                 }
                 else if (value == CountryType.Portugal)
                 {
-                    CountryGuiType = CountryGuiType.Portugal;
+                    CountryGuiType = Common.Enums.CountryGuiType.Portugal;
                 }
 
                 // Country notifies only on a real change. CountryGuiType notifies on every mapped

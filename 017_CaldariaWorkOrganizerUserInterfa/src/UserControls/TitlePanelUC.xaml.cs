@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Messaging;
-using Caldaria.WorkOrganizer.UserInterface.Windows;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;

@@ -110,11 +110,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         {
             // These types open a dialog instead of navigating, and whether the notification is
             // removed depends on the dialog result.
-            if (SelectedAlarm.AlarmType == AlarmType.Organisation ||
+            if (SelectedAlarm.AlarmType == AlarmType.OrganisationAlarm ||
                 SelectedAlarm.AlarmType == AlarmType.Idea ||
                 SelectedAlarm.AlarmType == AlarmType.Message ||
-                SelectedAlarm.AlarmType == AlarmType.Team ||
-                SelectedAlarm.AlarmType == AlarmType.Project)
+                SelectedAlarm.AlarmType == AlarmType.TeamAlarm ||
+                SelectedAlarm.AlarmType == AlarmType.ProjectAlarm)
             {
                 ShowModalDialog((viewModel) =>
                     _dialogService.ShowCustomDialog<NotificationDialog>(this, (IModalDialogViewModel)viewModel),
@@ -246,7 +246,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 {
                     _informationDialogViewModel = new InformationDialogViewModel(locInformation, description, DialogImageType.Message);
                 }
-                if (selectedAlarm.AlarmType == AlarmType.Organisation)
+                if (selectedAlarm.AlarmType == AlarmType.OrganisationAlarm)
                 {
                     _informationDialogViewModel = new InformationDialogViewModel(locInformation, description, DialogImageType.OrganisationMessage);
                 }
@@ -254,11 +254,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 {
                     _informationDialogViewModel = new InformationDialogViewModel(locInformation, description, DialogImageType.UserMessage);
                 }
-                if (selectedAlarm.AlarmType == AlarmType.Team)
+                if (selectedAlarm.AlarmType == AlarmType.TeamAlarm)
                 {
                     _informationDialogViewModel = new InformationDialogViewModel(locInformation, description, DialogImageType.TeamMessage);
                 }
-                if (selectedAlarm.AlarmType == AlarmType.Project)
+                if (selectedAlarm.AlarmType == AlarmType.ProjectAlarm)
                 {
                     _informationDialogViewModel = new InformationDialogViewModel(locInformation, description, DialogImageType.ProjectMessage);
                 }

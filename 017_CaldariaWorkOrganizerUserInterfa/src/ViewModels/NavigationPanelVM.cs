@@ -334,7 +334,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 
         public void BinderCommandExecute(IMyBindersParameter myBindersParameter = null)
         {
-            _navigationManager.NavigationParameter = myBindersParameter;
+            _navigationManager.NavigationParameter = myBindersParameter as INavigationParameter;
             OpenCommandPanel(typeof(CommandPanelBinderUC));
             IsBinderButtonActive = true;
         }
@@ -346,7 +346,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 
         public void ProjectCommandExecute(IMyProjectsParameter myProjectsParameter = null)
         {
-            _navigationManager.NavigationParameter = myProjectsParameter;
+            _navigationManager.NavigationParameter = myProjectsParameter as INavigationParameter;
             OpenCommandPanel(typeof(CommandPanelProjectUC));
             IsProjectButtonActive = true;
         }
@@ -364,7 +364,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 
         public void EmailCommandExecute(IMyEmailParameter myEmailParameter = null)
         {
-            _navigationManager.NavigationParameter = myEmailParameter;
+            _navigationManager.NavigationParameter = myEmailParameter as INavigationParameter;
             OpenInformationPanel(typeof(EmailUC));
             IsEmailButtonActive = true;
         }
@@ -376,7 +376,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 
         public void CalendarCommandExecute(IMyCalendarMeetingParameter myCalendarMeetingParameter = null)
         {
-            _navigationManager.NavigationParameter = myCalendarMeetingParameter;
+            _navigationManager.NavigationParameter = myCalendarMeetingParameter as INavigationParameter;
             OpenInformationPanel(typeof(CalendarUC));
             IsCalendarButtonActive = true;
         }
@@ -388,7 +388,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 
         public void ChatCommandExecute(IMyChatParameter mychatParameter = null)
         {
-            _navigationManager.NavigationParameter = mychatParameter;
+            _navigationManager.NavigationParameter = mychatParameter as INavigationParameter;
             OpenInformationPanel(typeof(ChatUC));
             IsChatButtonActive = true;
         }

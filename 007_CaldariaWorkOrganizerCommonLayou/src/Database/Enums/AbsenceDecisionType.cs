@@ -18,5 +18,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Requested = 3,
         [Description("Common.Enums.InProgress")]
         InProgress = 4,
+        AcceptedByAllResponsibles = 5,
+        DeclinedByAllResponsibles = 6,
+        Pending = 7,
     }
 }

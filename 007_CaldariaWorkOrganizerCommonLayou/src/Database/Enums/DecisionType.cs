@@ -18,5 +18,14 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Requested = 3,
         [Description("Common.Enums.InProgress")]
         InProgress = 4,
+        Added = 5,
+        Delete = 6,
+        ForceDeclined = 7,
+        Irrelevant = 8,
+        NoDecision = 9,
+        IsNotRequired = 10,
+        Undefined = 11,
+        Cancel = 12,
+        NotDecidedYet = 13,
     }
 }

@@ -8,6 +8,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Accepted = 0,
         Declined = 1,
         InProgress = 2,
-        RemoteEmailUser = 3
+        RemoteEmailUser = 3,
+        Maybe = 4,
+        NoAnswerYet = 5,
     }
 }

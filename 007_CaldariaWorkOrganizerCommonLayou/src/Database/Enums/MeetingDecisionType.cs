@@ -13,5 +13,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Accepted = 1,
         [Description("Common.Enums.InProgress")]
         InProgress = 2,
+        Maybe = 3,
+        Rejected = 4,
+        Approved = 5,
+        Positive = 6,
+        Standard = 7,
     }
 }

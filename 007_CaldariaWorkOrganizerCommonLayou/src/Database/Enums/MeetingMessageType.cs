@@ -13,5 +13,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         MeetingEdited = 1,
         [Description("Meeting.Enums.MeetingDeletedInfo")]
         MeetingDeletedInfo = 2,
+        Removed = 3,
     }
 }

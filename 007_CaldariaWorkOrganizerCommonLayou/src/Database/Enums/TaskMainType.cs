@@ -12,6 +12,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Task")]
         Task,
         [Description("Common.Enums.Support")]
-        Support
+        Support,
+        Folder = 3,
+        None = 4,
     }
 }

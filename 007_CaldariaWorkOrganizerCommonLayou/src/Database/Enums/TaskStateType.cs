@@ -23,6 +23,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Accepted")]
         Accepted,
         [Description("Common.Enums.Rejected")]
-        Rejected
+        Rejected,
+        ToAnswer = 8,
     }
 }

@@ -12,6 +12,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Task")]
         Task,
         [Description("Common.Enums.SubTask")]
-        SubTask
+        SubTask,
+        Root = 3,
+        Parent = 4,
     }
 }

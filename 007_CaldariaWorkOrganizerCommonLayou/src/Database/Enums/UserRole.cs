@@ -17,6 +17,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Administrator")]
         Administrator,
         [Description("Common.Enums.Service")]
-        Service
+        Service,
+        System = 5,
     }
 }

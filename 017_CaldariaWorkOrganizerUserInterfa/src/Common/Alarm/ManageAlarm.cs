@@ -65,7 +65,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
 
                 alarm.AffectedViewType = affectedViewType;
                 alarm.AffectedCommandViewModelType = affectedCommandViewModelType;
-                alarm.AlarmType = AlarmType.It;
+                alarm.AlarmType = AlarmType.ITAlarm;
                 alarm.AlarmEventType = alarmEventType;
                 // Blocks until the insert completes, so a database failure surfaces here as an
                 // AggregateException rather than being swallowed.
@@ -93,7 +93,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
 
                 alarm.AffectedViewType = null;
                 alarm.AffectedCommandViewModelType = null;
-                alarm.AlarmType = AlarmType.Team;
+                alarm.AlarmType = AlarmType.TeamAlarm;
                 alarm.AlarmEventType = null;
                 AddAlarm(alarm).Wait();
                 return true;
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
 
                 alarm.AffectedViewType = affectedViewType;
                 alarm.AffectedCommandViewModelType = affectedCommandViewModelType;
-                alarm.AlarmType = AlarmType.Project;
+                alarm.AlarmType = AlarmType.ProjectAlarm;
                 alarm.AlarmEventType = alarmEventType;
                 AddAlarm(alarm).Wait();
                 return true;
@@ -173,7 +173,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
 
                 alarm.AffectedViewType = affectedViewType;
                 alarm.AffectedCommandViewModelType = affectedCommandViewModelType;
-                alarm.AlarmType = AlarmType.Team;
+                alarm.AlarmType = AlarmType.TeamAlarm;
                 alarm.AlarmEventType = alarmEventType;
                 AddAlarm(alarm).Wait();
                 return true;
@@ -204,7 +204,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
 
                 alarm.AffectedViewType = affectedViewType;
                 alarm.AffectedCommandViewModelType = affectedCommandViewModelType;
-                alarm.AlarmType = AlarmType.User;
+                alarm.AlarmType = AlarmType.UserAlarm;
                 alarm.AlarmEventType = alarmEventType;
                 AddAlarm(alarm).Wait();
                 return true;
@@ -215,7 +215,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
         /// <summary>
         /// Convenience overload that sends with an empty Guid.
         /// </summary>
-        public bool SendAlarmToUser(User createdBy, User user,   AlarmEventType? alarmEventType, Type affectedViewType, Type affectedCommandViewModelType, string description, AlarmType alarmType= AlarmType.User)
+        public bool SendAlarmToUser(User createdBy, User user,   AlarmEventType? alarmEventType, Type affectedViewType, Type affectedCommandViewModelType, string description, AlarmType alarmType= AlarmType.UserAlarm)
         => SendAlarmToUser(createdBy, user, alarmEventType, affectedViewType, affectedCommandViewModelType, description, Guid.Empty, alarmType);
         
 
@@ -223,7 +223,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
         /// The recipient goes into Users, while the sender shown in the description is always the
         /// signed-in user, which may differ from createdBy.
         /// </summary>
-        public bool SendAlarmToUser(User createdBy, User user, AlarmEventType? alarmEventType, Type affectedViewType, Type affectedCommandViewModelType, string description, Guid guid, AlarmType alarmType = AlarmType.User)
+        public bool SendAlarmToUser(User createdBy, User user, AlarmEventType? alarmEventType, Type affectedViewType, Type affectedCommandViewModelType, string description, Guid guid, AlarmType alarmType = AlarmType.UserAlarm)
         {
             var createdByCurrent = _manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
             if (createdByCurrent != null)

@@ -108,7 +108,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
             {
                 switch (FileType)
                 {
-                    case FileType.PathToFileWithoutCopy:
+                    case FileType.OnlyPathToFileWithoutCopy:
                         return true;
                     default:
                         return false;
@@ -122,7 +122,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
             {
                 switch (FileType)
                 {
-                    case FileType.Www:
+                    case FileType.WWW:
                         return true;
                     default:
                         return false;
@@ -142,8 +142,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
                     case FileType.Undefined:
                     case FileType.Word:
                     case FileType.Excel:
-                    case FileType.Pdf:
-                    case FileType.Powerpoint:
+                    case FileType.PDF:
+                    case FileType.PowerPoint:
                     case FileType.Access:
                     case FileType.Jpg:
                     case FileType.Video:
@@ -248,8 +248,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         public void SetDefaultFileTypeIfFileTypeIsAnother(string path)
         {
             if (this.FileType != FileType.FileExplorer &&
-               this.FileType != FileType.Www &&
-               this.FileType != FileType.PathToFileWithoutCopy &&
+               this.FileType != FileType.WWW &&
+               this.FileType != FileType.OnlyPathToFileWithoutCopy &&
                this.FileType != FileType.CommonFolder &&
                this.FileType != FileType.MyFolder &&
                this.FileType != FileType.SharedFolder &&
@@ -280,18 +280,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
 
                 #region Powerpoint
 
-                else if (ext.FileIs(FileType.Powerpoint))
+                else if (ext.FileIs(FileType.PowerPoint))
                 {
-                    this.FileType = FileType.Powerpoint;
+                    this.FileType = FileType.PowerPoint;
                 }
 
                 #endregion
 
                 #region Pdf
 
-                else if (ext.FileIs(FileType.Pdf))
+                else if (ext.FileIs(FileType.PDF))
                 {
-                    this.FileType = FileType.Pdf;
+                    this.FileType = FileType.PDF;
                 }
 
                 #endregion
@@ -356,13 +356,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
                     this.WwwAddress = this.WwwAddress != null ? this.WwwAddress.Trim() : null;
                     if (!String.IsNullOrEmpty(this.WwwAddress) && (this.WwwAddress.StartsWith("http://") || this.WwwAddress.StartsWith("https://")))
                     {
-                        this.FileType = FileType.Www;
+                        this.FileType = FileType.WWW;
                     }
                     else if (!String.IsNullOrEmpty(this.WwwAddress) && (this.WwwAddress.StartsWith(":nocopypath:")))
                     {
                         // ":nocopypath:" marks a reference to a file at its path rather than a
                         // copied attachment.
-                        this.FileType = FileType.PathToFileWithoutCopy;
+                        this.FileType = FileType.OnlyPathToFileWithoutCopy;
                     }
                     else
                     {
@@ -516,7 +516,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
                 OnPropertyChanged("VersionsText");
             }
         }
-        public Document CurrentDocument { get; set; }
+        public CommonLayout.Database.Models.Document CurrentDocument { get; set; }
 
         #endregion
 

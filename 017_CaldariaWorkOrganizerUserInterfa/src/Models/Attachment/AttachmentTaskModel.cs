@@ -115,7 +115,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
             {
                 switch (this.FileType)
                 {
-                    case FileType.Www:
+                    case FileType.WWW:
                         return true;
                     default:
                         return false;
@@ -207,7 +207,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         /// </summary>
         public void SetDefaultFileTypeIfFileTypeIsAnother(string path)
         {
-            if (this.FileType != FileType.FirstLastPage && this.FileType != FileType.Www && this.FileType != FileType.File && this.FileType != FileType.ProjectFile && this.FileType != FileType.ArchiveFile && this.FileType != FileType.ZalnolorFile && this.FileType != FileType.OnlyPathToFileWithoutCopy)
+            if (this.FileType != FileType.FirstLastPage && this.FileType != FileType.WWW && this.FileType != FileType.File && this.FileType != FileType.ProjectFile && this.FileType != FileType.ArchiveFile && this.FileType != FileType.ZalnolorFile && this.FileType != FileType.OnlyPathToFileWithoutCopy)
             {
                 // Path.GetExtension keeps the leading dot: "report.pdf" gives ".pdf". A path
                 // without an extension gives an empty string, and a null path gives null.
@@ -262,7 +262,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
                     this.WwwAddress = this.WwwAddress?.Trim();
                     if (!string.IsNullOrEmpty(this.WwwAddress) && (this.WwwAddress.StartsWith("http://") || this.WwwAddress.StartsWith("https://")))
                     {
-                        this.FileType = FileType.Www;
+                        this.FileType = FileType.WWW;
                     }
                     else if (!string.IsNullOrEmpty(this.WwwAddress) && this.WwwAddress.StartsWith(":sampleuser:"))
                     {

@@ -9,7 +9,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
     public class CalendarPermissionModel : BaseViewModel
     {
         
-        private User _user;
+        private CommonLayout.Database.Models.User _user;
 
         public CalendarPermissionModel()
         {
@@ -33,7 +33,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
 
         }
 
-        public User User
+        public CommonLayout.Database.Models.User User
         {
             get { return _user; }
             set

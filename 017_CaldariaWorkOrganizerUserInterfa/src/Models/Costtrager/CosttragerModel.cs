@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Costtrager
         /// Starts as an empty collection. Adding or removing teams notifies through the collection
         /// itself, but assigning a new collection raises no notification.
         /// </summary>
-        public ObservableCollection<CommonLayout.Database.Models.Team> Teams { get; set; } = new ObservableCollection<Team>();
+        public ObservableCollection<CommonLayout.Database.Models.Team> Teams { get; set; } = new ObservableCollection<CommonLayout.Database.Models.Team>();
 
         public int Index { get; internal set; }
     }

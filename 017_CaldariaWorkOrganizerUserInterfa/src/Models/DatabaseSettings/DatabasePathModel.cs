@@ -70,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.DatabaseSettings
         {
             get
             {
-                return SelecteDatabaseConnectionType == DatabaseConnectionType.SqlLite;
+                return SelecteDatabaseConnectionType == DatabaseConnectionType.SQLite;
             }
         }
 
@@ -78,7 +78,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.DatabaseSettings
         {
             get
             {
-                return SelecteDatabaseConnectionType != DatabaseConnectionType.SqlLite;
+                return SelecteDatabaseConnectionType != DatabaseConnectionType.SQLite;
             }
         }
 

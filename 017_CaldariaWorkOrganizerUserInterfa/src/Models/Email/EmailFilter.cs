@@ -406,7 +406,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 
             foreach (object item in SelectedSupportLabels.Values)
             {
-                FilterSupportLabels.Add(((item as SupportLabel)?.ID).Value);
+                FilterSupportLabels.Add(((item as CommonLayout.Database.Models.SupportLabel)?.ID).Value);
             }
         }
 

@@ -423,7 +423,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 
                 // Only user folders add the folder name. If CurrentEmailFolderModel is null, the
                 // text ends with "Folder label:" and nothing after the colon.
-                if (EmailFolderType == EmailFolderType.SelfFolder)
+                if (EmailFolderType == EmailFolderType.Folder)
                 {
                     result = Helper.GetDescriptionFromEnumValue(EmailFolderType, typeof(EmailFolderType));
                     result = result + ":" + CurrentEmailFolderModel?.Name;
@@ -540,7 +540,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
             get
             {
                 // Hidden only when the email is already in the Mails folder.
-                if (EmailFolderType == EmailFolderType.Mails)
+                if (EmailFolderType == EmailFolderType.Emails)
                 {
                     return false;
                 }

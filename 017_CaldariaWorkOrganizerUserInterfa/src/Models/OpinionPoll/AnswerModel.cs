@@ -42,7 +42,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
         }
         public bool ShowAnswerName
         {
-            get { if (AnswerType == AnswerType.YesOrNo) { return true; } else return false; }
+            get { if (AnswerType == AnswerType.YesNo) { return true; } else return false; }
         }
 
         public bool ShowTextSelectedByUser

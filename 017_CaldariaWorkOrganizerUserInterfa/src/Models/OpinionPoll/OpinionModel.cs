@@ -115,7 +115,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
                     case AnswerCountType.FiveAnswers:
                         answerText = " (5)";
                         break;
-                    case AnswerCountType.SixOrMoreAnswers:
+                    case AnswerCountType.ManyAnswers:
                         answerText = " (n)";
                         break;
                     default:

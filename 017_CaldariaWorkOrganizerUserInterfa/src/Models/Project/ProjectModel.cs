@@ -10,6 +10,7 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
 {
+    using Binder = CommonLayout.Database.Models.Binder;
     /// <summary>
     /// Display model for a project. It tests membership and ownership for CurrentLoggedUser, sets
     /// binder visibility by ProjectType, and holds search and click counters.
@@ -402,7 +403,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
             try
             {
                 // The System role counts as a member before any list is searched.
-                if (this.CurrentLoggedUser?.Role == UserRole.System)
+                if (this.CurrentLoggedUser?.UserRole == UserRole.System)
                 {
                     return true;
                 }
@@ -508,7 +509,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
             get
             {
                 // The System role counts as owner without checking Owners.
-                if (CurrentLoggedUser?.Role == UserRole.System)
+                if (CurrentLoggedUser?.UserRole == UserRole.System)
                 {
                     return true;
                 }
@@ -534,7 +535,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
             {
                 // CurrentLoggedUser must be non-null here, as Role is read directly. Only Owners
                 // is searched.
-                if (CurrentLoggedUser.Role == UserRole.System)
+                if (CurrentLoggedUser.UserRole == UserRole.System)
                 {
                     return true;
                 }

@@ -59,7 +59,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
 
         #region OnlyMembersAreVisible
 
-        private Binder _binder;
+        private CommonLayout.Database.Models.Binder _binder;
 
         #endregion
 
@@ -164,7 +164,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             Attachments = new ObservableCollection<AttachmentTask>();
             Histories = new ObservableCollection<TaskHistory>();
             Watchers = new ObservableCollection<User>();
-            TaskRelations = new ObservableCollection<TaskRelation>();
+            TaskRelations = new ObservableCollection<CommonLayout.Database.Models.TaskRelation>();
             TaskAcceptanceCriterias = new ObservableCollection<TaskAcceptanceCriteria>();
         }
 
@@ -519,7 +519,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         /// </summary>
         public bool EfforIsNotNull
         {
-            get => EffortType != EffortType.None;
+            get => EffortType != EffortType.Null_0;
         }
 
         public string Name

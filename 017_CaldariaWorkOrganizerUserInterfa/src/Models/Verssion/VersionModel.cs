@@ -29,7 +29,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Verssion
         public string VersionName { get; set; }
 
         public long? CurrentDocumentId { get; set; }
-        public Document Document { get; set; }
+        public CommonLayout.Database.Models.Document Document { get; set; }
 
         public virtual ICollection<CommonLayout.Database.Models.Attachment> Attachments { get; set; }
         public int Index { get; internal set; }

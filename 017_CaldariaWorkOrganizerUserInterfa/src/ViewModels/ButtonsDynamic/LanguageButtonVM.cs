@@ -36,70 +36,70 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.ButtonsDynamic
                 switch (value)
                 {
                     case CountryType.China:
-                        CountryGuiType = CountryGuiType.China;
+                        CountryGuiType = Common.Enums.CountryGuiType.China;
                         break;
                     case CountryType.Default:
-                        CountryGuiType = CountryGuiType.Default;
+                        CountryGuiType = Common.Enums.CountryGuiType.Default;
                         break;
                     case CountryType.France:
-                        CountryGuiType = CountryGuiType.France;
+                        CountryGuiType = Common.Enums.CountryGuiType.France;
                         break;
                     case CountryType.Germany:
-                        CountryGuiType = CountryGuiType.Germany;
+                        CountryGuiType = Common.Enums.CountryGuiType.Germany;
                         break;
                     case CountryType.Mexico:
-                        CountryGuiType = CountryGuiType.Mexico;
+                        CountryGuiType = Common.Enums.CountryGuiType.Mexico;
                         break;
                     case CountryType.India:
-                        CountryGuiType = CountryGuiType.India;
+                        CountryGuiType = Common.Enums.CountryGuiType.India;
                         break;
                     case CountryType.Ukraine:
-                        CountryGuiType = CountryGuiType.Ukraine;
+                        CountryGuiType = Common.Enums.CountryGuiType.Ukraine;
                         break;
                     case CountryType.Israel:
-                        CountryGuiType = CountryGuiType.Israel;
+                        CountryGuiType = Common.Enums.CountryGuiType.Israel;
                         break;
                     case CountryType.Italy:
-                        CountryGuiType = CountryGuiType.Italy;
+                        CountryGuiType = Common.Enums.CountryGuiType.Italy;
                         break;
                     case CountryType.Korea:
-                        CountryGuiType = CountryGuiType.Korea;
+                        CountryGuiType = Common.Enums.CountryGuiType.Korea;
                         break;
                     case CountryType.Vietnam:
-                        CountryGuiType = CountryGuiType.Vietnam;
+                        CountryGuiType = Common.Enums.CountryGuiType.Vietnam;
                         break;
                     case CountryType.Turkey:
-                        CountryGuiType = CountryGuiType.Turkey;
+                        CountryGuiType = Common.Enums.CountryGuiType.Turkey;
                         break;
                     case CountryType.Nigeria:
-                        CountryGuiType = CountryGuiType.Nigeria;
+                        CountryGuiType = Common.Enums.CountryGuiType.Nigeria;
                         break;
                     case CountryType.Somalia:
-                        CountryGuiType = CountryGuiType.Somalia;
+                        CountryGuiType = Common.Enums.CountryGuiType.Somalia;
                         break;
                     case CountryType.Japan:
-                        CountryGuiType = CountryGuiType.Japan;
+                        CountryGuiType = Common.Enums.CountryGuiType.Japan;
                         break;
                     case CountryType.Indonesia:
-                        CountryGuiType = CountryGuiType.Indonesia;
+                        CountryGuiType = Common.Enums.CountryGuiType.Indonesia;
                         break;
                     case CountryType.Egypt:
-                        CountryGuiType = CountryGuiType.Egypt;
+                        CountryGuiType = Common.Enums.CountryGuiType.Egypt;
                         break;
                     case CountryType.Portugal:
-                        CountryGuiType = CountryGuiType.Portugal;
+                        CountryGuiType = Common.Enums.CountryGuiType.Portugal;
                         break;
                     case CountryType.Poland:
-                        CountryGuiType = CountryGuiType.Poland;
+                        CountryGuiType = Common.Enums.CountryGuiType.Poland;
                         break;
                     case CountryType.Russia:
-                        CountryGuiType = CountryGuiType.Russia;
+                        CountryGuiType = Common.Enums.CountryGuiType.Russia;
                         break;
                     case CountryType.Spain:
-                        CountryGuiType = CountryGuiType.Spain;
+                        CountryGuiType = Common.Enums.CountryGuiType.Spain;
                         break;
                     case CountryType.UnitedKingdom:
-                        CountryGuiType = CountryGuiType.UnitedKingdom;
+                        CountryGuiType = Common.Enums.CountryGuiType.UnitedKingdom;
                         break;
                     // An unlisted country keeps whatever flag was set earlier, which stays null if
                     // none was ever mapped.

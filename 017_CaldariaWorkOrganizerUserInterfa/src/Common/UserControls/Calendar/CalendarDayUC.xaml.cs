@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using PresenceTypes = Caldaria.WorkOrganizer.CommonLayout.Database.Enums.PresenceType;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 {
@@ -558,8 +559,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
             switch (supekUC.PresenceType)
             {
-                case PresenceType.PubleAbsenceHollyDay:
-                case PresenceType.FreeDayHollyDayPresence:
+                case PresenceTypes.PubleAbsenceHollyDay:
+                case PresenceTypes.FreeDayHollyDayPresence:
                     brush = new SolidColorBrush(Colors.White);
                     // The icon Path binds Fill and Stroke to the button's Foreground, so this
                     // colours the icon too.
@@ -567,25 +568,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
                     break;
-                case PresenceType.Sick:
-                case PresenceType.Vocation:
-                case PresenceType.SickWithoutAcknowledged:
-                case PresenceType.NotPaidVocation:
-                case PresenceType.OverTime:
-                case PresenceType.PaidLeave:
-                case PresenceType.BabyVocation:
-                case PresenceType.AnotherAbsenceDay:
+                case PresenceTypes.Sick:
+                case PresenceTypes.Vacation:
+                case PresenceTypes.SickWithoutAcknowledged:
+                case PresenceTypes.NotPaidVacation:
+                case PresenceTypes.OverTime:
+                case PresenceTypes.PaidLeave:
+                case PresenceTypes.BabyVacation:
+                case PresenceTypes.AnotherAbsenceDay:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                     brush = new SolidColorBrush(Colors.White);
                     supekUC.PresenceTypeButton.Foreground = brush;
                     supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
                     break;
-                case PresenceType.Workdja:
-                case PresenceType.HalfHomeOffice:
-                case PresenceType.HalfVocation:
-                case PresenceType.HomeOffice:
-                case PresenceType.BusinessTrip:
+                case PresenceTypes.Work:
+                case PresenceTypes.HalfHomeOffice:
+                case PresenceTypes.HalfVacation:
+                case PresenceTypes.HomeOffice:
+                case PresenceTypes.BusinessTrip:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7")!;
                     break;
 
@@ -595,18 +596,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             // switch.
             switch (supekUC.PresenceType)
             {
-                case PresenceType.PubleAbsenceHollyDay:
-                case PresenceType.FreeDayHollyDayPresence:
+                case PresenceTypes.PubleAbsenceHollyDay:
+                case PresenceTypes.FreeDayHollyDayPresence:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
                     break;
-                case PresenceType.Sick:
-                case PresenceType.Vocation:
-                case PresenceType.SickWithoutAcknowledged:
-                case PresenceType.NotPaidVocation:
-                case PresenceType.OverTime:
-                case PresenceType.PaidLeave:
-                case PresenceType.BabyVocation:
-                case PresenceType.AnotherAbsenceDay:
+                case PresenceTypes.Sick:
+                case PresenceTypes.Vacation:
+                case PresenceTypes.SickWithoutAcknowledged:
+                case PresenceTypes.NotPaidVacation:
+                case PresenceTypes.OverTime:
+                case PresenceTypes.PaidLeave:
+                case PresenceTypes.BabyVacation:
+                case PresenceTypes.AnotherAbsenceDay:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                     break;
 
@@ -642,37 +643,37 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             }
             switch (presenceType)
             {
-                case PresenceType.Workdja:
+                case PresenceTypes.Work:
                     // Each key must exist in UserControl.Resources as a Path, or the cast or the
                     // .Data access throws.
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["WorkPresenceIcon"])).Data;
-                case PresenceType.FreeDayHollyDayPresence:
+                case PresenceTypes.FreeDayHollyDayPresence:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["FreeDayHollyDayPresenceIcon"])).Data;
-                case PresenceType.HalfVocation:
+                case PresenceTypes.HalfVacation:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["HalfVacationPresenceIcon"])).Data;
-                case PresenceType.PubleAbsenceHollyDay:
+                case PresenceTypes.PubleAbsenceHollyDay:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["LockIcon"])).Data;
-                case PresenceType.Vocation:
+                case PresenceTypes.Vacation:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["VacationIcon"])).Data;
-                case PresenceType.HomeOffice:
+                case PresenceTypes.HomeOffice:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["HomeOfficeIcon"])).Data;
-                case PresenceType.BusinessTrip:
+                case PresenceTypes.BusinessTrip:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["BusinessTripIcon"])).Data;
-                case PresenceType.AnotherAbsenceDay:
+                case PresenceTypes.AnotherAbsenceDay:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["AnotherAbsenceDayIcon"])).Data;
-                case PresenceType.NotPaidVocation:
+                case PresenceTypes.NotPaidVacation:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["NotPaidVacationIcon"])).Data;
-                case PresenceType.BabyVocation:
+                case PresenceTypes.BabyVacation:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["BabyVacationIcon"])).Data;
-                case PresenceType.Sick:
+                case PresenceTypes.Sick:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["SickIcon"])).Data;
-                case PresenceType.PaidLeave:
+                case PresenceTypes.PaidLeave:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["PaidLeaveIcon"])).Data;
-                case PresenceType.HalfHomeOffice:
+                case PresenceTypes.HalfHomeOffice:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["HalfHomeOfficeIcon"])).Data;
-                case PresenceType.OverTime:
+                case PresenceTypes.OverTime:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["OverTimeIcon"])).Data;
-                case PresenceType.SickWithoutAcknowledged:
+                case PresenceTypes.SickWithoutAcknowledged:
                     return ((System.Windows.Shapes.Path)(supekUC.Resources["SickWithoutAcknowledgedIcon"])).Data;
 
             }

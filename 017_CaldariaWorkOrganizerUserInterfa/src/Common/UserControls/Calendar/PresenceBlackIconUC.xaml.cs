@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using PresenceTypes = Caldaria.WorkOrganizer.CommonLayout.Database.Enums.PresenceType;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 {
@@ -102,30 +103,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             // the previous type set.
             switch (supekUC.PresenceType)
             {
-                case PresenceType.FreeDayHollyDay:
-                case PresenceType.Lock:
+                case PresenceTypes.FreeDayHollyDay:
+                case PresenceTypes.Lock:
                     brush = new SolidColorBrush(Colors.SteelBlue);
                     supekUC.PresenceTypeButton.Foreground = brush;
                     supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
-                case PresenceType.Vacation:
-                case PresenceType.Sick:
-                case PresenceType.SickWithoutAcknowledged:
-                case PresenceType.BabyVacation:
-                case PresenceType.NotPaidVacation:
-                case PresenceType.PaidLeave:
-                case PresenceType.OverTime:
-                case PresenceType.AnotherAbsenceDay:
+                case PresenceTypes.Vacation:
+                case PresenceTypes.Sick:
+                case PresenceTypes.SickWithoutAcknowledged:
+                case PresenceTypes.BabyVacation:
+                case PresenceTypes.NotPaidVacation:
+                case PresenceTypes.PaidLeave:
+                case PresenceTypes.OverTime:
+                case PresenceTypes.AnotherAbsenceDay:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     brush = new SolidColorBrush(Colors.Red);
                     supekUC.PresenceTypeButton.Foreground = brush;
                     supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
-                case PresenceType.Work:
-                case PresenceType.HalfVacation:
-                case PresenceType.HalfHomeOffice:
-                case PresenceType.HomeOffice:
-                case PresenceType.BusinessTrip:
+                case PresenceTypes.Work:
+                case PresenceTypes.HalfVacation:
+                case PresenceTypes.HalfHomeOffice:
+                case PresenceTypes.HomeOffice:
+                case PresenceTypes.BusinessTrip:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     brush = new SolidColorBrush(Colors.Black);
                     supekUC.PresenceTypeButton.Foreground = brush;
@@ -137,18 +138,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             // switch.
             switch (supekUC.PresenceType)
             {
-                case PresenceType.FreeDayHollyDay:
-                case PresenceType.Lock:
+                case PresenceTypes.FreeDayHollyDay:
+                case PresenceTypes.Lock:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     break;
-                case PresenceType.Vacation:
-                case PresenceType.Sick:
-                case PresenceType.SickWithoutAcknowledged:
-                case PresenceType.BabyVacation:
-                case PresenceType.NotPaidVacation:
-                case PresenceType.PaidLeave:
-                case PresenceType.OverTime:
-                case PresenceType.AnotherAbsenceDay:
+                case PresenceTypes.Vacation:
+                case PresenceTypes.Sick:
+                case PresenceTypes.SickWithoutAcknowledged:
+                case PresenceTypes.BabyVacation:
+                case PresenceTypes.NotPaidVacation:
+                case PresenceTypes.PaidLeave:
+                case PresenceTypes.OverTime:
+                case PresenceTypes.AnotherAbsenceDay:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     break;
             }
@@ -177,40 +178,40 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             // With no value the tooltip is not cleared and keeps the previous text.
             if (presenceType.HasValue)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
             }
             switch (presenceType)
             {
-                case PresenceType.Work:
+                case PresenceTypes.Work:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["WorkPresenceIcon"]).Data;
-                case PresenceType.FreeDayHollyDay:
+                case PresenceTypes.FreeDayHollyDay:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
-                case PresenceType.HalfVacation:
+                case PresenceTypes.HalfVacation:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["HalfVacationPresenceIcon"]).Data;
 
-                case PresenceType.Lock:
+                case PresenceTypes.Lock:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["LockIcon"]).Data;
-                case PresenceType.Vacation:
+                case PresenceTypes.Vacation:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["VacationIcon"]).Data;
-                case PresenceType.HomeOffice:
+                case PresenceTypes.HomeOffice:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["HomeOfficeIcon"]).Data;
-                case PresenceType.BusinessTrip:
+                case PresenceTypes.BusinessTrip:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["BusinessTripIcon"]).Data;
-                case PresenceType.AnotherAbsenceDay:
+                case PresenceTypes.AnotherAbsenceDay:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["AnotherAbsenceDayIcon"]).Data;
-                case PresenceType.NotPaidVacation:
+                case PresenceTypes.NotPaidVacation:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["NotPaidVacationIcon"]).Data;
-                case PresenceType.BabyVacation:
+                case PresenceTypes.BabyVacation:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["BabyVacationIcon"]).Data;
-                case PresenceType.Sick:
+                case PresenceTypes.Sick:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["SickIcon"]).Data;
-                case PresenceType.PaidLeave:
+                case PresenceTypes.PaidLeave:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["PaidLeaveIcon"]).Data;
-                case PresenceType.HalfHomeOffice:
+                case PresenceTypes.HalfHomeOffice:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["HalfHomeOfficeIcon"]).Data;
-                case PresenceType.OverTime:
+                case PresenceTypes.OverTime:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["OverTimeIcon"]).Data;
-                case PresenceType.SickWithoutAcknowledged:
+                case PresenceTypes.SickWithoutAcknowledged:
                     return ((System.Windows.Shapes.Path)supekUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
             }
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Net.NetworkInformation;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Constants = Caldaria.WorkOrganizer.CommonLayout.Constants;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewer
 {
@@ -248,7 +249,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     File.SetAttributes(PathToReferencePhoto ?? "", FileAttributes.Normal);
                                     e.Result = PathToReferencePhoto;
                                     break;
-                                case FileType.Html:
+                                case FileType.HTML:
                                     string fileNameHtml = Path.GetFileName(absolutePath);
                                     string PathToReferenceHtml = Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNameHtml ?? "");
                                     CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));

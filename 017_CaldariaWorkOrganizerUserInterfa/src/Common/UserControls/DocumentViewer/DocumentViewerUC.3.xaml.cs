@@ -84,7 +84,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 // The attachment type must be HtmlFile, and the string result must also have an
                 // HTML extension. A string result that fails either check is left for the later
                 // blocks.
-                if (FileTypeOfAttachment == FileType.HtmlFile && !string.IsNullOrEmpty(extension) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(extension, FileType.HtmlFile, ""))
+                if (FileTypeOfAttachment == FileType.HtmlFile && !string.IsNullOrEmpty(extension) && Helper.FileIs(extension, FileType.HtmlFile, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     // Assigning Source a different URI first means the second assignment is always
@@ -96,7 +96,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
                 string textContent = e?.Result as string;
-                if (FileTypeOfAttachment == FileType.TextFile && !string.IsNullOrEmpty(textContent) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs("", FileType.TextFile, textContent))
+                if (FileTypeOfAttachment == FileType.TextFile && !string.IsNullOrEmpty(textContent) && Helper.FileIs("", FileType.TextFile, textContent))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     // A null CoreWebView2 makes this a no-op, so nothing is shown in the browser
@@ -109,7 +109,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 string osPathContent = e?.Result as string;
                 // This type holds a path to a file that stays where it is. The file's extension
                 // decides which view is used.
-                if (FileTypeOfAttachment == FileType.OnlyPathToFileWithoutCopy && !string.IsNullOrEmpty(osPathContent) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(".OnlyPathToFileWithoutCopy", FileType.OnlyPathToFileWithoutCopy, osPathContent))
+                if (FileTypeOfAttachment == FileType.OnlyPathToFileWithoutCopy && !string.IsNullOrEmpty(osPathContent) && Helper.FileIs(".OnlyPathToFileWithoutCopy", FileType.OnlyPathToFileWithoutCopy, osPathContent))
                 {
                     string extension2 = Path.GetExtension(osPathContent);
                     if (Helper.FileIs(extension2, FileType.PdfFile, ""))
@@ -155,7 +155,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
                 string pathFileExplorerContent = e?.Result as string;
-                if (FileTypeOfAttachment == FileType.FileExplorer && !string.IsNullOrEmpty(pathFileExplorerContent) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(".FileExplorer", FileType.FileExplorer, ""))
+                if (FileTypeOfAttachment == FileType.FileExplorer && !string.IsNullOrEmpty(pathFileExplorerContent) && Helper.FileIs(".FileExplorer", FileType.FileExplorer, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     _documentViewerUC.PathFileExplorerTextBox.Text = pathFileExplorerContent;
@@ -173,7 +173,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 catch (Exception e1)
                 {
                 }
-                if (FileTypeOfAttachment == FileType.ExecutableFile && !string.IsNullOrEmpty(execExtension) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(execExtension, FileType.ExecutableFile, ""))
+                if (FileTypeOfAttachment == FileType.ExecutableFile && !string.IsNullOrEmpty(execExtension) && Helper.FileIs(execExtension, FileType.ExecutableFile, ""))
                 {
                     string fileName2 = Path.GetFileName(execPathContent);
                     ResetAllVisibleElements(_documentViewerUC);
@@ -193,7 +193,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 catch (Exception e1)
                 {
                 }
-                if (FileTypeOfAttachment == FileType.OnlineFile && !string.IsNullOrEmpty(webExtension) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(webExtension, FileType.OnlineFile, webPathContent))
+                if (FileTypeOfAttachment == FileType.OnlineFile && !string.IsNullOrEmpty(webExtension) && Helper.FileIs(webExtension, FileType.OnlineFile, webPathContent))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     _documentViewerUC.WebViewer.CoreWebView2?.Navigate(new Uri(webPathContent).ToString());
@@ -210,7 +210,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 catch (Exception e1)
                 {
                 }
-                if (FileTypeOfAttachment == FileType.WordFile && !string.IsNullOrEmpty(wordExtension) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(wordExtension, FileType.WordFile, ""))
+                if (FileTypeOfAttachment == FileType.WordFile && !string.IsNullOrEmpty(wordExtension) && Helper.FileIs(wordExtension, FileType.WordFile, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     _documentViewerUC.WebViewer.CoreWebView2?.Navigate(new Uri(wordPathContent).ToString());
@@ -227,7 +227,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 catch (Exception e1)
                 {
                 }
-                if (FileTypeOfAttachment == FileType.ExcelFile && !string.IsNullOrEmpty(excelExtension) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(excelExtension, FileType.ExcelFile, ""))
+                if (FileTypeOfAttachment == FileType.ExcelFile && !string.IsNullOrEmpty(excelExtension) && Helper.FileIs(excelExtension, FileType.ExcelFile, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     _documentViewerUC.WebViewer.CoreWebView2?.Navigate(new Uri(excelPathContent).ToString());
@@ -244,7 +244,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 catch (Exception e1)
                 {
                 }
-                if (FileTypeOfAttachment == FileType.PowerPointFile && !string.IsNullOrEmpty(pptExtension) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(pptExtension, FileType.PowerPointFile, ""))
+                if (FileTypeOfAttachment == FileType.PowerPointFile && !string.IsNullOrEmpty(pptExtension) && Helper.FileIs(pptExtension, FileType.PowerPointFile, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     _documentViewerUC.WebViewer.CoreWebView2?.Navigate(new Uri(pptPathContent).ToString());
@@ -252,7 +252,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
                 string calendarNotesPathContent = e?.Result as string;
-                if (FileTypeOfAttachment == FileType.CalendarNotes && !string.IsNullOrEmpty(calendarNotesPathContent) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(".CalendarNotes", FileType.CalendarNotes, ""))
+                if (FileTypeOfAttachment == FileType.CalendarNotes && !string.IsNullOrEmpty(calendarNotesPathContent) && Helper.FileIs(".CalendarNotes", FileType.CalendarNotes, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     string tmpVar = calendarNotesPathContent;
@@ -299,7 +299,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
 
                 string opinionPollPathContent = e?.Result as string;
-                if (FileTypeOfAttachment == FileType.OpinionPool && !string.IsNullOrEmpty(opinionPollPathContent) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(".OpinionPoll", FileType.OpinionPool, ""))
+                if (FileTypeOfAttachment == FileType.OpinionPool && !string.IsNullOrEmpty(opinionPollPathContent) && Helper.FileIs(".OpinionPoll", FileType.OpinionPool, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     string tmpVar = opinionPollPathContent;             
@@ -311,7 +311,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
                 string fileCommanderPathContent = e?.Result as string;
-                if (FileTypeOfAttachment == FileType.FileCommander && !string.IsNullOrEmpty(fileCommanderPathContent) && Caldaria.WorkOrganizer.CommonLayout.Helpers.Helper.FileIs(".FolderCommander", FileType.FileCommander, "") )
+                if (FileTypeOfAttachment == FileType.FileCommander && !string.IsNullOrEmpty(fileCommanderPathContent) && Helper.FileIs(".FolderCommander", FileType.FileCommander, "") )
                 {
                     ResetAllVisibleElements(_documentViewerUC);
                     string tmpVar = fileCommanderPathContent;                   

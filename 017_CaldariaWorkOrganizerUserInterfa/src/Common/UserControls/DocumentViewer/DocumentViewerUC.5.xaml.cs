@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Media.Imaging;
-using WindowsInput;
-using WindowsInput.Native;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;

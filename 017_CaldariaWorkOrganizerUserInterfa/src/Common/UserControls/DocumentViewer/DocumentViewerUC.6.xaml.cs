@@ -304,12 +304,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     private bool GetResultPartIsVisible(ShowResultType showResultType)
     {
       bool showResult = false;
-      if (showResultType == ShowResultType.ShowToAll)
+      if (showResultType == ShowResultType.ResultVisibleForAll)
       {
         return true;
       }
       else
-      if (showResultType == ShowResultType.ShowOnlyCreator)
+      if (showResultType == ShowResultType.ResultVisibleOnlyForCreator)
       {
         if (this.UserCanSeeEditOrAddButtons == true)
         {
@@ -328,28 +328,28 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       {
         IEnumerable<OpinionVotedMember> imageCollection = _manageDatabase.GetOpinionVotedMembersAsync(false).Result.Where(x => x.OpinionAnswerId == answer.ID);
         imageCollection.ToList().ForEach(x => x = _manageDatabase.GetOpinionVotedMemberAsync(x.ID, true).Result);
-        if (answer.AnswerType == AnswerType.TextAnswerType)
+        if (answer.AnswerType == AnswerType.Text)
         {
           foreach (var votedMember in answer.VotedMembers)
           {
             var firstNameLastName = "";
             // Voter names are added only when the poll allows users to see each other's votes;
             // otherwise just the answer text is shown.
-            if (opinionPrivacyType== OpinionPrivacyType.UserToUserIsVisible)
+            if (opinionPrivacyType== OpinionPrivacyType.NotAnonym)
             {
               firstNameLastName = $"({votedMember.FirstNameLastName })";
             }
             votedMembersText = votedMembersText + votedMember.Text + firstNameLastName + " | ";
           }
         }
-        if (answer.AnswerType == AnswerType.NumberAnswerType)
+        if (answer.AnswerType == AnswerType.Number)
         {
           // Only votes without a CommonKey are listed here; keyed votes are grouped below so that
           // each is counted once.
           foreach (var votedMember in answer.VotedMembers.Where(x=>string.IsNullOrEmpty(x.CommonKey)))
           {
             var firstNameLastName = "";
-            if (opinionPrivacyType == OpinionPrivacyType.UserToUserIsVisible)
+            if (opinionPrivacyType == OpinionPrivacyType.NotAnonym)
             {
               firstNameLastName = $"({votedMember.FirstNameLastName })";
             }
@@ -365,7 +365,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
           foreach (var item in sums)
           {
             var firstNameLastName = "";
-            if (opinionPrivacyType == OpinionPrivacyType.UserToUserIsVisible)
+            if (opinionPrivacyType == OpinionPrivacyType.NotAnonym)
             {
               // For a grouped key, every voter in the group is listed, comma separated, in one set
               // of parentheses.

@@ -169,7 +169,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             OpinionPrivacyType opinionPrivacyType)
         {
             var allVotedMembersText = "";
-            if (opinionPrivacyType == OpinionPrivacyType.Open)
+            if (opinionPrivacyType == OpinionPrivacyType.NotAnonym)
             {
                 foreach (var votedMemeberFirstAndLastName in votedMembers)
                 {
@@ -190,7 +190,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             OpinionPrivacyType opinionPrivacyType)
         {
             var allVotedMembersText = "";
-            if (opinionPrivacyType == OpinionPrivacyType.Open)
+            if (opinionPrivacyType == OpinionPrivacyType.NotAnonym)
             {
                 foreach (var votedMemeberFirstAndLastName in votedMembers)
                 {
@@ -412,58 +412,58 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// </summary>
         bool AnswerTypeCountValid(OpinionModel opinionModel)
         {
-            if (opinionModel.AnswerCountType == AnswerCountType.Files)
+            if (opinionModel.AnswerCountType == AnswerCountType.ManyAnswers)
             {
                 return true;
             }
 
             var allSelectedtamsCount = opinionModel.AnswersModels.Where(x => x.ResultSelectedByUser == true).Count();
-            if (opinionModel.AnswerCountType == AnswerCountType.OneItem &&
+            if (opinionModel.AnswerCountType == AnswerCountType.OneAnswer &&
                 allSelectedtamsCount == 1)
             {
                 return true;
             }
-            else if (opinionModel.AnswerCountType == AnswerCountType.OneItem)
+            else if (opinionModel.AnswerCountType == AnswerCountType.OneAnswer)
             {
                 _log.Error($"You can sellect only one answer", true);
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.TwoItems && allSelectedtamsCount <= 2)
+            if (opinionModel.AnswerCountType == AnswerCountType.TwoAnswers && allSelectedtamsCount <= 2)
             {
                 return true;
             }
-            else if (opinionModel.AnswerCountType == AnswerCountType.TwoItems)
+            else if (opinionModel.AnswerCountType == AnswerCountType.TwoAnswers)
             {
                 _log.Error($"You can sellect less than 2 answers", true);
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.ThreeItems && allSelectedtamsCount <= 3)
+            if (opinionModel.AnswerCountType == AnswerCountType.ThreeAnswers && allSelectedtamsCount <= 3)
             {
                 return true;
             }
-            else if (opinionModel.AnswerCountType == AnswerCountType.ThreeItems)
+            else if (opinionModel.AnswerCountType == AnswerCountType.ThreeAnswers)
             {
                 _log.Error($"You can sellect less than 3 answers", true);
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.FourItems && allSelectedtamsCount <= 4)
+            if (opinionModel.AnswerCountType == AnswerCountType.FourAnswers && allSelectedtamsCount <= 4)
             {
                 return true;
             }
-            else if (opinionModel.AnswerCountType == AnswerCountType.FourItems)
+            else if (opinionModel.AnswerCountType == AnswerCountType.FourAnswers)
             {
                 _log.Error($"You can sellect less than 4 answers", true);
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.FiveItems && allSelectedtamsCount <= 5)
+            if (opinionModel.AnswerCountType == AnswerCountType.FiveAnswers && allSelectedtamsCount <= 5)
             {
                 return true;
             }
-            else if (opinionModel.AnswerCountType == AnswerCountType.FiveItems)
+            else if (opinionModel.AnswerCountType == AnswerCountType.FiveAnswers)
             {
                 _log.Error($"You can sellect less than 5 answers", true);
                 return false;

@@ -8,6 +8,86 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
   /// </summary>
   public partial class DocumentViewerUC
   {
+    #region Elements
+
+    // The elements that InitializeComponent creates; the other pieces reach them by these names.
+    internal DocumentViewerUC DocumentViewerUCName;
+    internal GroupBox AddDeleteOpinionGroupBox;
+    internal Button AddNewAnswerButton;
+    internal Button AddNewFolder;
+    internal TextBox AddNewFolderNAmeTextBox;
+    internal Button AddNewOpinionButton;
+    internal Image AimSourceImage;
+    internal ComboBox AnswerCountTypeComboBox;
+    internal TextBox AnswerTextBox;
+    internal ComboBox AnswerTypeComboBox;
+    internal ListBox AnswersListBox;
+    internal Button ButtonExportCSVfileButton;
+    internal Button ButtonRefreshDocumentComments;
+    internal Button ButtonResetOneOpinionButton;
+    internal Grid CalendarNotesArea;
+    internal ListBox CalendarNotesListBox;
+    internal Border CalendarrNoteSaveBorder;
+    internal Label DateBetweenTextLAbel;
+    internal TextBox DocumentCommentRichTextBox;
+    internal ComboBox DriveSourceComboBox;
+    internal ComboBox DriveTargetComboBox;
+    internal Button EditAnswerButton;
+    internal Button EditTextFileButton;
+    internal Border EditTextFileDockPanel;
+    internal DockPanel EditViewDockPAnel;
+    internal Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput.LimitedInputHtmlUC EditViewHtmlArea;
+    internal TextBlock ErrorMessage;
+    internal TextBlock ErrorMessageFileCommander;
+    internal Button ExecutableFileButton;
+    internal DockPanel ExecuteFileArea;
+    internal Button FielExplorerButton;
+    internal Grid FileCommanderArea;
+    internal DockPanel FileExplorerArea;
+    internal Button FindButton;
+    internal ListBox FindListBox;
+    internal TextBox FindTextBox;
+    internal Button GoToDesktopButon;
+    internal GroupBox GroupBoxListDays;
+    internal GroupBox GroupBoxTxtFilesNotes;
+    internal Button LockUnlockOpinionPollButtonName;
+    internal Button MoveFile;
+    internal Image NoContentMessage;
+    internal DockPanel NoteFensterDockPanel;
+    internal Button OpenFolderButton;
+    internal ListBox OpinionPollListBox;
+    internal Grid OpinionPoolArea;
+    internal ComboBox OpinionPrivacyTypeComboBox;
+    internal GroupBox OpinionsGroupBox;
+    internal Button OrientationButton;
+    internal TextBox PathExecutableFileTextBox;
+    internal TextBox PathFileExplorerTextBox;
+    internal Caldaria.WorkOrganizer.UserInterface.Common.UserControls.ProgressRing.ProressRingUC ProgressRing;
+    internal TextBox QuestionTextBox;
+    internal Button RefreshFolderSourceButon;
+    internal Button RemoveFile;
+    internal Button RenameFileOrFolder;
+    internal TextBox RenameFileOrFolderTextBox;
+    internal Button ReturnSourcePathButton;
+    internal Button ReturnTargetPathButton;
+    internal Button SaveTextFileButton;
+    internal Border SaveTextFileDockPanel;
+    internal ComboBox ShowResultOpinionAllOrOnlyCreator;
+    internal DockPanel ShowViewDockPAnel;
+    internal RichTextBox ShowViewTextContent;
+    internal ListBox SourceListBox;
+    internal TextBox SourcePathTextBox;
+    internal ListBox TargetListBox;
+    internal TextBox TargetPathShowTextBox;
+    internal TextBox TargetPathTextBox;
+    internal Image TargetSourceImage;
+    internal Grid TxtFileArea;
+    internal DockPanel TxtFileDockPanel;
+    internal Microsoft.Web.WebView2.Wpf.WebView2 WebViewer;
+    internal System.Windows.Controls.DocumentViewer XpsDocumentViewer;
+
+    #endregion
+
     /// <summary>
     ///     Builds the visual tree of the control and wires its events.
     /// </summary>

@@ -22,7 +22,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput
 
 
         private static readonly RoutedEvent ValueChangedEvent =
-            EventManager.RegisterRoutedEvent("ValueChanged",
+            System.Windows.EventManager.RegisterRoutedEvent("ValueChanged",
                 RoutingStrategy.Bubble,
                 typeof(RoutedEventHandler),
                 typeof(LimitedInputUC));

@@ -25,9 +25,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 		/// <summary>
 		/// These events bubble, so ancestors can listen without a reference to this control.
 		/// </summary>
-		private static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDownUC));
-		private static readonly RoutedEvent IncreaseClickedEvent = EventManager.RegisterRoutedEvent("IncreaseClicked", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDownUC));
-		private static readonly RoutedEvent DecreaseClickedEvent = EventManager.RegisterRoutedEvent("DecreaseClicked", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDownUC));
+		private static readonly RoutedEvent ValueChangedEvent = System.Windows.EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDownUC));
+		private static readonly RoutedEvent IncreaseClickedEvent = System.Windows.EventManager.RegisterRoutedEvent("IncreaseClicked", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDownUC));
+		private static readonly RoutedEvent DecreaseClickedEvent = System.Windows.EventManager.RegisterRoutedEvent("DecreaseClicked", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NumericUpDownUC));
 		public static readonly DependencyProperty EnterKeyCommandProperty = DependencyProperty.RegisterAttached("EnterKeyCommand", typeof(ICommand), typeof(NumericUpDownUC), new PropertyMetadata(null, OnEnterKeyCommandChanged));
 		public static readonly DependencyProperty TextChangedCommandProperty = DependencyProperty.RegisterAttached("TextChangedCommand", typeof(ICommand), typeof(NumericUpDownUC), new PropertyMetadata(null, OnTextChangedCommandChanged));
 

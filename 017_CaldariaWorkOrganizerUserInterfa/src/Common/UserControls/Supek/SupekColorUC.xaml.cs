@@ -518,9 +518,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             if (presenceType != null)
             {
                 supekUC.ColorCurrentWorkBookTimeBorder.ToolTip += Environment.NewLine +
-                    Localization.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                    Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
                 supekUC.HeightOfWorktimeIsBorder.ToolTip += Environment.NewLine +
-                    Localization.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                    Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
             }
 
             switch (presenceType)

@@ -1,6 +1,5 @@
 using MvvmDialogs;
 using Caldaria.WorkOrganizer.UserInterface.Models.Document;
-using Caldaria.WorkOrganizer.UserInterface.Models.DocumentComment;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;

@@ -197,7 +197,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // view picks up the new preview.
                                     RefreshDocumentCommandExecute(null);
 
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
 
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -213,7 +213,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // The prefix code before the message tells this branch's
                                     // warning apart in the log. Only the panel sees it.
-                                    _log.Warning("1305221422vvcWordCouldNotBeConvertedToXps" + erro.Message, logOnlyToPanel: true);
+                                    _log.Warning("1305221422vvcWordCouldNotBeConvertedToXps" + erro.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end MS. WORD
@@ -257,7 +257,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // Reached only when one of the two converters succeeded.
                                     RefreshDocumentCommandExecute(null);
 
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
 
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
                                     {
@@ -272,7 +272,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // Rendering failed, so the binder file has already been
                                     // replaced but the preview and history are not updated.
-                                    _log.Warning("2505222016weweExcelCouldNotBeConvertedToXps" + e.Message, logOnlyToPanel: true);
+                                    _log.Warning("2505222016weweExcelCouldNotBeConvertedToXps" + e.Message, isShownInTitlePanel: true);
                                 }
                             } //END MS. Excel
                             else if (Helper.FileIs(extension, FileType.ExcelFile))
@@ -285,7 +285,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // written for this upload.
                                     RefreshDocumentCommandExecute(null);
 
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
 
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
                                     {
@@ -300,7 +300,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // The log code names XPS, but this branch does no conversion,
                                     // so the message comes from the refresh or the history call.
-                                    _log.Warning("2505222016rrrrExcelCouldNotBeConvertedToXps" + u.Message, logOnlyToPanel: true);
+                                    _log.Warning("2505222016rrrrExcelCouldNotBeConvertedToXps" + u.Message, isShownInTitlePanel: true);
                                 }
                             } //END Excel without conversion
                             else if (Helper.FileIs(extension, FileType.PowerPointFile))
@@ -339,7 +339,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // Reached only when one of the two converters succeeded.
                                     RefreshDocumentCommandExecute(null);
 
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
 
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
                                     {
@@ -355,7 +355,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // On failure the copied file stays in place, and there is no
                                     // refresh or history entry.
-                                    _log.Warning("2605221024PowerPOintCouldNotBeConvertedToXps" + r2347.Message, logOnlyToPanel: true);
+                                    _log.Warning("2605221024PowerPOintCouldNotBeConvertedToXps" + r2347.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //END MS. POWER POINT PPT
@@ -369,7 +369,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     //refresh 
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory 
@@ -383,7 +383,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2605221155PDF error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2605221155PDF error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end PDF
@@ -396,7 +396,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // converted.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -410,7 +410,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2705221302WWW error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2705221302WWW error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end OnlyPath WWW.
@@ -422,7 +422,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -436,7 +436,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2705221302wOnlyPathToFileWithoutCopy error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2705221302wOnlyPathToFileWithoutCopy error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end OnlyPath WWW.
@@ -447,7 +447,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -461,7 +461,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2705221838FileExplorer error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2705221838FileExplorer error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //End FileExplorer
@@ -473,7 +473,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // history entry written.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -487,7 +487,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2705222145ExecutableFile error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2705222145ExecutableFile error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end Executable
@@ -498,7 +498,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -512,7 +512,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2805220849FOTO error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2805220849FOTO error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                                 
@@ -525,7 +525,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -539,7 +539,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("28052208494HTML error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("28052208494HTML error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end HTML
@@ -551,7 +551,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -565,7 +565,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2805221937MUSIC error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2805221937MUSIC error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end MATERRIAL STYLE LIST VIEW
@@ -576,7 +576,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -590,7 +590,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2805222127VIDEO error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2805222127VIDEO error" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end VIDEO
@@ -601,7 +601,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -615,7 +615,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2905221134CalendarNotes error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2905221134CalendarNotes error" + ex.Message, isShownInTitlePanel: true);
                                 }
 
                             }//end CALENDAR NOTES
@@ -626,7 +626,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     RefreshDocumentCommandExecute(null);
                                     
                                     // This is the only branch with its own success message key.
-                                    _log.Info("TheDocumentTxtFileWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentTxtFileWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -640,7 +640,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2905221189834TxtFile error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2905221189834TxtFile error" + ex.Message, isShownInTitlePanel: true);
                                 }
                             }
                             else if (Helper.FileIs(extension, FileType.OpinionPoll))
@@ -650,7 +650,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -664,7 +664,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("2905221135OpinionPoll error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("2905221135OpinionPoll error" + ex.Message, isShownInTitlePanel: true);
                                 }
                             }//End OPINION POLL
                             else if (Helper.FileIs(extension, FileType.FolderCommander))
@@ -674,7 +674,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // No conversion; the view is only refreshed.
                                     RefreshDocumentCommandExecute(null);
                                     
-                                    _log.Info("TheDocumentWasUploaded", logOnlyToPanel: true);
+                                    _log.Info("TheDocumentWasUploaded", isShownInTitlePanel: true);
                                     
                                     //save a document histriy for Log
                                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
@@ -688,7 +688,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 catch (Exception ex)
                                 {
-                                    _log.Warning("0306220856FolderCommander error" + ex.Message, logOnlyToPanel: true);
+                                    _log.Warning("0306220856FolderCommander error" + ex.Message, isShownInTitlePanel: true);
                                 }
                             }//end FolderCommander
 
@@ -697,14 +697,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             // No edited file was found in the download folder, so nothing was
                             // copied and the binder copy is unchanged.
-                            _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheDocumentWasNotUploadedNotExists"], logOnlyToPanel: true);
+                            _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheDocumentWasNotUploadedNotExists"], isShownInTitlePanel: true);
                         }
                     }
                     else
                     {
                         // An empty resolved path means there is no copy target, so nothing is read
                         // or written.
-                        _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheAbsolutePathOfTheDocumentIsEmpty"], logOnlyToPanel: true);
+                        _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheAbsolutePathOfTheDocumentIsEmpty"], isShownInTitlePanel: true);
                     }
 
                 }
@@ -712,7 +712,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     // The visibility checks failed, or no attachment is selected. Both cases get
                     // the same permission message.
-                    _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.YouCanNotDownloadTheDocumentYouHaveGotNoPermission"], logOnlyToPanel: true);
+                    _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.YouCanNotDownloadTheDocumentYouHaveGotNoPermission"], isShownInTitlePanel: true);
                 }
 
             }
@@ -720,7 +720,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Catches the copy failures and converter errors that are not handled inside a
                 // branch. The caught exception's message is appended to the translated text.
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.1305221413"] + ex.Message, logOnlyToPanel: true);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.1305221413"] + ex.Message, isShownInTitlePanel: true);
             }
             finally
             {

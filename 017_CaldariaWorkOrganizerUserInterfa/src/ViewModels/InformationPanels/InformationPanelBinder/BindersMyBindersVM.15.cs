@@ -1,4 +1,3 @@
-using HtmlToXamlConverter;
 using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Microsoft.Win32;
@@ -14,7 +13,6 @@ using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using System;
 using System.IO;
 using System.Threading;

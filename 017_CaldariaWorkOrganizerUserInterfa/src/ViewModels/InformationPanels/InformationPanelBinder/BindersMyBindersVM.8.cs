@@ -187,7 +187,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                             // A private binder is joined through a Member request. Editor requests
                             // come from AddUserToEditorsCommandExecute.
-                            binderRequestOriginal.PermissionType = PermissionType.Member;
+                            binderRequestOriginal.PermissionType = PermissionType.Read;
 
                             if (binderRequestOriginal.BelongsToUsers == null)
                             {
@@ -348,7 +348,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         binderRequestOriginal.Binder = binder;
 
-                        binderRequestOriginal.PermissionType = PermissionType.Editor;
+                        binderRequestOriginal.PermissionType = PermissionType.Edit;
                         // Keeping the visibility on the request lets the lookup above tell public
                         // and private editor requests apart.
                         binderRequestOriginal.IsPublicBinder = binderModel.IsPublicBinder;
@@ -503,7 +503,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 responsibleRequests.UpdatedDate = binderRequestOriginal.UpdatedDate;
                 responsibleRequests.CopiedForUser = item.User;
                 responsibleRequests.Binder = binderRequestOriginal.Binder;
-                responsibleRequests.PermissionType = PermissionType.Member;
+                responsibleRequests.PermissionType = PermissionType.Read;
                 responsibleRequests.IsPublicBinder = binderRequestOriginal.IsPublicBinder;
 
                 if (responsibleRequests.BelongsToUsers == null)
@@ -532,7 +532,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // existing request GUID.
                 _manageDatabase.AddBinderRequestAsync(responsibleRequests).Wait();
 
-                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, item.User, AlarmEventType.IdRequell, typeof(BindersRequestsToMeUC),
+                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, item.User, AlarmEventType.BinderPermission, typeof(BindersRequestsToMeUC),
                     typeof(CommandPanels.CommandPanelBinder.CommandPanelBinderVM),
                     "Binder permission request", responsibleRequests.GUID);
             }

@@ -2,7 +2,6 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using MvvmDialogs;
 using Caldaria.WorkOrganizer.UserInterface.Models.Document;
-using Caldaria.WorkOrganizer.UserInterface.Models.DocumentComment;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -602,12 +601,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _manageAlarm.SendAlarmToUser(
                         CurrentLoggedUser,
                         document.LockedBy,
-                        AlarmEventType.DocumentUnlocked,
+                        AlarmEventType.DocumentWasUnlocked,
                         typeof(BindersMyBindersUC),
                         typeof(CommandPanelBinderVM),
                         "Document /" + document.Name + "/ was unlocked by the user /" + CurrentLoggedUser.FirstName + " " + CurrentLoggedUser.LastName + "/ in the binder /" + document.Binder.Name + "/",
                         document.GUID,
-                        AlarmType.Info);
+                        AlarmType.UserAlarm);
 
                     CurrentDocumentItemModel.LockedBy = null;
                     document.LockedBy = null;

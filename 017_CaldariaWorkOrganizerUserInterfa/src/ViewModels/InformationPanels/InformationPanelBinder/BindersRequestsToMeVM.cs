@@ -350,7 +350,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
 
                 OnPropertyChanged(propertyName: "BinderRequestModels");
-                _log.Info("The binderRequestModels was adjustde", writeInPanel: true);
+                _log.Info("The binderRequestModels was adjustde", isShownInTitlePanel: true);
 
                 if (binderDecisionType == DecisionType.Accepted)
                 {
@@ -359,7 +359,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (Exception e)
             {
-                _log.Error(e.Message, writeInPanel: true);
+                _log.Error(e.Message, isShownInTitlePanel: true);
             }
         }
 
@@ -368,7 +368,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void AcceptPermissionForUser(BinderRequestModel selectedBinderRequestModel)
         {
-            if (selectedBinderRequestModel.PermissionType == PermissionType.Member)
+            if (selectedBinderRequestModel.PermissionType == PermissionType.Read)
             {
                 Binder selectedBinder = _manageDatabase.GetBinderAsync(selectedBinderRequestModel.BinderID).Result;
                 if ((!(selectedBinderRequestModel.IsPublicBinder.HasValue) && !(selectedBinder.IsPublicBinder)) ||
@@ -389,7 +389,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 _manageDatabase.UpdateBinderAsync(selectedBinder);
             }
-            else if (selectedBinderRequestModel.PermissionType == PermissionType.Editor)
+            else if (selectedBinderRequestModel.PermissionType == PermissionType.Edit)
             {
                 Binder selectedBinder = _manageDatabase.GetBinderAsync(selectedBinderRequestModel.BinderID).Result;
                 if ((!(selectedBinderRequestModel.IsPublicBinder.HasValue) && !(selectedBinder.IsPublicBinder)) ||
@@ -412,11 +412,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             _manageAlarm.SendAlarmToUser(CurrentLoggedUser,
                                        selectedBinderRequestModel.RequestedByUser,
-                                       AlarmEventType.SimpleMessage,
+                                       AlarmEventType.BinderPermission,
                                        typeof(BindersRequestsUC), typeof(CommandPanelBinderVM),
-                                       note: "Binder permission request",
-                                       guid: selectedBinderRequestModel.GUID,
-                                       alarmType: AlarmType.Default);
+                                       description: "Binder permission request",
+                                       GUID: selectedBinderRequestModel.GUID,
+                                       alarmType: AlarmType.UserAlarm);
             this.InitializeBinderRequestModelsModels();
         }
 
@@ -505,18 +505,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         _manageAlarm.SendAlarmToUser(CurrentLoggedUser,
                                                    binderRequest.RequestedBy,
-                                                   AlarmEventType.SimpleMessage,
+                                                   AlarmEventType.BinderPermission,
                                                    typeof(BindersRequestsUC), typeof(CommandPanelMainVM),
-                                                   note: "Binder permission declined",
-                                                   alarmType: AlarmType.Default);
+                                                   description: "Binder permission declined",
+                                                   alarmType: AlarmType.UserAlarm);
                     }
                 }
-                _log.Info("The binderRequestModels was updated", writeInPanel: true);
+                _log.Info("The binderRequestModels was updated", isShownInTitlePanel: true);
 
             }
             catch (Exception e)
             {
-                _log.Error(e.Message, writeInPanel: true);
+                _log.Error(e.Message, isShownInTitlePanel: true);
             }
         }
 
@@ -562,7 +562,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
 
                 OnPropertyChanged(propertyName: "BinderRequestModels");
-                _log.Info("The absenceRequestModels was adjustded", writeInPanel: true);
+                _log.Info("The absenceRequestModels was adjustded", isShownInTitlePanel: true);
 
                 if (binderDecisionType == DecisionType.Declined)
                 {
@@ -571,7 +571,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (Exception e)
             {
-                _log.Error(e.Message, writeInPanel: true);
+                _log.Error(e.Message, isShownInTitlePanel: true);
             }
         }
 
@@ -593,12 +593,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     BinderRequestModels.Remove(selectedModel);
                     _manageDatabase.DeleteBinderRequestAsync(binderRequestmodelID);
                     OnPropertyChanged(propertyName: "BinderRequestModels");
-                    _log.Info("The BinderRequestModels was deleted", writeInPanel: true);
+                    _log.Info("The BinderRequestModels was deleted", isShownInTitlePanel: true);
                 }
             }
             catch (Exception e)
             {
-                _log.Error(e.Message, writeInPanel: true);
+                _log.Error(e.Message, isShownInTitlePanel: true);
             }
         }
 
@@ -620,7 +620,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (Exception e)
             {
-                _log.Error(message: "BindersRequestsToMeVM.ViewLoaded 100520231927" + e.Message, writeInPanel: true);
+                _log.Error(message: "BindersRequestsToMeVM.ViewLoaded 100520231927" + e.Message, isShownInTitlePanel: true);
             }
         }
 

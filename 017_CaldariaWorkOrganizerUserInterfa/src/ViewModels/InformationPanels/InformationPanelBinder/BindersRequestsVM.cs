@@ -29,7 +29,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion ATTRIBUTES
 
         #region VARIABLES
-        private ObservableCollection<BinderRequestModel.BinderRequestModel> _binderRequestModels;
+        private ObservableCollection<BinderRequestModel> _binderRequestModels;
         private User _currentLoggedUser;
         private string _groupBoxDescription;
         private readonly Lazy<ICommand> _deleteCommand;
@@ -89,15 +89,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// new collection, so the returned instance changes between reads and a view bound to an
         /// earlier one stops seeing later Add or Remove calls on it.
         /// </summary>
-        public ObservableCollection<BinderRequestModel.BinderRequestModel> BinderRequestModels
+        public ObservableCollection<BinderRequestModel> BinderRequestModels
         {
             get
             {
                 if (_binderRequestModels == null)
                 {
-                    _binderRequestModels = new ObservableCollection<BinderRequestModel.BinderRequestModel>();
+                    _binderRequestModels = new ObservableCollection<BinderRequestModel>();
                 }
-                _binderRequestModels = new ObservableCollection<BinderRequestModel.BinderRequestModel>(_binderRequestModels.OrderByDescending(x => x.UpdatedDate));
+                _binderRequestModels = new ObservableCollection<BinderRequestModel>(_binderRequestModels.OrderByDescending(x => x.UpdatedDate));
                 return _binderRequestModels;
             }
         }
@@ -128,7 +128,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 IEnumerable<CommonLayout.Database.Models.BinderRequest> binderRequests = CurrentLoggedUser.BinderRequests.Where(x => x.RequestedBy.ID == CurrentLoggedUser.ID && x.UpdatedDate > DateTime.Today.AddYears(-2) && !x.IsCopy);
                 foreach (CommonLayout.Database.Models.BinderRequest binderRequest in binderRequests)
                 {
-                    _binderRequestModels.Add(new BinderRequestModel.BinderRequestModel()
+                    _binderRequestModels.Add(new BinderRequestModel()
                     {
                         ID = binderRequest.ID,
                         UpdatedDate = binderRequest.UpdatedDate,
@@ -149,11 +149,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                BinderRequestModel.BinderRequestModel selectedBinderRequestModel = obj as BinderRequestModel.BinderRequestModel;
+                BinderRequestModel selectedBinderRequestModel = obj as BinderRequestModel;
 
                 // Only an accepted request has copies and reminders sharing its GUID; for any
                 // other decision just the request itself is deleted.
-                if(selectedBinderRequestModel.DecisionType == DecisionType.ACCEPTED)
+                if(selectedBinderRequestModel.DecisionType == DecisionType.Accepted)
                 {
                     // Copies are matched by GUID plus IsCopy, so the original, which also carries
                     // that GUID, is left for the delete further down.
@@ -183,7 +183,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Remove below each read a different instance; the removal reaches the backing
                 // field only because the getter stores its new collection there before returning
                 // it.
-                BinderRequestModel.BinderRequestModel binderRequest = BinderRequestModels.FirstOrDefault(x=>x.ID == selectedBinderRequestModel.ID);
+                BinderRequestModel binderRequest = BinderRequestModels.FirstOrDefault(x=>x.ID == selectedBinderRequestModel.ID);
                 BinderRequestModels.Remove(binderRequest);
 
                 _ = _managaDatabase.DeleteBinderRequestAsync(selectedBinderRequestModel.ID);

@@ -532,7 +532,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            if (refreshType is RefreshType.SizeChanged)
+            if (refreshType is RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
@@ -619,7 +619,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.PatternCompact;
+            return PanelType.Pattern;
         }
 
         internal override string ReturnViewTitle()
@@ -656,7 +656,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Sets the form's default level to read. FirstOrDefault returns null if read is
             // missing from the values, and reading Value then throws.
-            CalendarPermissionModel.CalendarPermissionType = (CalendarPermissionType)EmailPermissionTypes.FirstOrDefault(x => (CalendarPermissionType)x.Value == CalendarPermissionType.read).Value;
+            CalendarPermissionModel.CalendarPermissionType = (CalendarPermissionType)EmailPermissionTypes.FirstOrDefault(x => (CalendarPermissionType)x.Value == CalendarPermissionType.ReadTitleNoContent).Value;
             OnPropertyChanged(nameof(EmailPermissionTypes));
         }
 

@@ -1,17 +1,12 @@
 using GalaSoft.MvvmLight.CommandWpf;
-using Caldaria.WorkOrganizer.BusinessLayout.Factories;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.Email;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.MailObserver;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.Session;
 using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.ViewModelLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -12,18 +12,13 @@ using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using System.IO;
-using Caldaria.WorkOrganizer.BusinessLayout.MessageHelper;
-using Caldaria.WorkOrganizer.CommonLayout.Interface;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
 using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
 using System.Windows.Threading;
 using PropertyChanged;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
-using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
-using Caldaria.WorkOrganizer.CommonLayout.ListTask;
-using Caldaria.WorkOrganizer.UserInterface.EventBrokers.InformationPanels.InformationPanelCalendar;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar
 {

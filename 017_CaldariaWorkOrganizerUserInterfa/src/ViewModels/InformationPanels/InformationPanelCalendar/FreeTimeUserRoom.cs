@@ -1,11 +1,8 @@
 using GalaSoft.MvvmLight;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Repositories.User.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.Interfaces.Repository;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Email;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMeal;
 using System.Windows;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar

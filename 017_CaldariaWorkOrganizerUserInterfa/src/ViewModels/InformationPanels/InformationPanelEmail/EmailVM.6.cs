@@ -15,7 +15,6 @@ using Autofac;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
 using HtmlAgilityPack;
-using HtmlToXamlConverter;
 using Microsoft.Web.WebView2.Wpf;
 using MvvmDialogs;
 using OpenPop.Pop3;

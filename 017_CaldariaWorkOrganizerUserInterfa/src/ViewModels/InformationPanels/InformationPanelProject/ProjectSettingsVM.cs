@@ -16,7 +16,6 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Project;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using System.Drawing.Design;
-using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using System;
 using System.Windows;
 using System.Windows.Input;

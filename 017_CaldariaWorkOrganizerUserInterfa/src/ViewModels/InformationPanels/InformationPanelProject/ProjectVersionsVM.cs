@@ -299,7 +299,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // directly.
             if (!UserIsProjectOwner)
             {
-                _log.Error("You must be project owner to add,remove or edit a sprint", refreshCurrentPanel: true);
+                _log.Error("You must be project owner to add,remove or edit a sprint", isShownInTitlePanel: true);
                 return;
             }
 
@@ -349,7 +349,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (!StringOperationHelper.ParseVersion(CurrentVersionModel.VersionName?.Trim()))
             {
                 string format = LanguageProjectTranslator.Instance["Binder.BindersMyBinders.TheVersionNameIsNotValidCheckItAndTryAgain{0}TheFormatIsLike:1.1.1"];
-                _log.Error(string.Format(format, CurrentVersionModel?.VersionName?.Trim()), refreshCurrentPanel: true);
+                _log.Error(string.Format(format, CurrentVersionModel?.VersionName?.Trim()), isShownInTitlePanel: true);
                 return;
             }
 
@@ -360,13 +360,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var existVersionModel = VersionModels.FirstOrDefault(x => x.VersionName.CompareTo(CurrentVersionModel.VersionName) == 0);
                 if (existVersionModel != null)
                 {
-                    _log.Error("The version " + CurrentVersionModel.VersionName + " exist yet ", refreshCurrentPanel: true);
+                    _log.Error("The version " + CurrentVersionModel.VersionName + " exist yet ", isShownInTitlePanel: true);
                     return;
                 }
 
                 if (SelectedProject == null)
                 {
-                    _log.Error("There is no selected project. Select the projject.", refreshCurrentPanel: true);
+                    _log.Error("There is no selected project. Select the projject.", isShownInTitlePanel: true);
                     return;
                 }
 
@@ -390,7 +390,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // target both need.
                 long sprintID = _manageDatabase.AddProjectVersionAsync(sprint).Result;
                 VersionModels.Add(GetNewVersionModel(sprintID, CurrentVersionModel.VersionName.Trim(), sprint.Project, CurrentVersionModel.IsCurrenVersion, sprint.Description));
-                _log.Info("The version:/" + CurrentVersionModel.VersionName + "/ was added", refreshCurrentPanel: true);
+                _log.Info("The version:/" + CurrentVersionModel.VersionName + "/ was added", isShownInTitlePanel: true);
                 OnPropertyChanged(nameof(VersionModels));
                 ResetAllActiveVersionsButtons();
                 // Reads listView.Items after VersionModels was re-sorted, so the new version is
@@ -408,7 +408,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var allSprintsWithTheSameNameExceptCurrentOne = VersionModels.Where(x => x.VersionName.CompareTo(CurrentVersionModel.VersionName) == 0).Count();
                 if (allSprintsWithTheSameNameExceptCurrentOne > 1)
                 {
-                    _log.Error("The version " + CurrentVersionModel.VersionName + " exist yet ", refreshCurrentPanel: true);
+                    _log.Error("The version " + CurrentVersionModel.VersionName + " exist yet ", isShownInTitlePanel: true);
                     return;
                 }
 
@@ -553,7 +553,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // fails.
                 ResetAllActiveVersionsButtons();
                 _manageDatabase.DeleteProjectVersionAsync(Convert.ToInt64(CurrentVersionModel.ID));
-                _log.Info("The version /" + CurrentVersionModel.VersionName + "/ was deleted", refreshCurrentPanel: true);
+                _log.Info("The version /" + CurrentVersionModel.VersionName + "/ was deleted", isShownInTitlePanel: true);
                 VersionModels.Remove(CurrentVersionModel);
                 OnPropertyChanged(nameof(VersionModels));
             }
@@ -561,7 +561,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Exceptions thrown synchronously are shown in the panel log and are not
                 // propagated.
-                _log.Error(ex.Message, refreshCurrentPanel: true);
+                _log.Error(ex.Message, isShownInTitlePanel: true);
             }
 
         }

@@ -138,7 +138,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 projectRequest.UpdatedDate = DateTime.Now;
                 var binderItem = binders.FirstOrDefault(x => x.ID == projectModel.ID);
                 projectRequest.Project = binderItem;
-                projectRequest.PermissionType = PermissionType.Editor;
+                projectRequest.PermissionType = PermissionType.Edit;
                 projectRequest.IsPublicProject = projectModel.IsPublicBinder;
 
                 // Reloads the user with details before the owner lists are built;
@@ -306,7 +306,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                  // Waited on so each copy is saved before its alert points to the GUID.
                  _manageDatabase.AddProjectRequestAsync(copy).Wait();
-                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, resp.User, AlarmEventType.Info, typeof(ProjectsRequestsToMeUC), typeof(CommandPanelProjectVM), "Project permission request", copy.GUID, AlarmType.Message);
+                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, resp.User, AlarmEventType.ProjectPermission, typeof(ProjectsRequestsToMeUC), typeof(CommandPanelProjectVM), "Project permission request", copy.GUID, AlarmType.Message);
             }
         }
 

@@ -1,5 +1,4 @@
 using HtmlAgilityPack;
-using HtmlToXamlConverter;
 using DocumentFormat.OpenXml.Bibliography;
 using Microsoft.Web.WebView2.Wpf;
 using System;

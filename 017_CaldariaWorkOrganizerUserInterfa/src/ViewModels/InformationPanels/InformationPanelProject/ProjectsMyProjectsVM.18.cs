@@ -68,9 +68,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     if (_dialogService.ShowCustomDialog<QuestionDialog>(this, questionDialogViewModel) == true)
                     {
-                        _manageAlarm.SendAlarmToUser(CurrentLoggedUser, document.LockedBy, AlarmEventType.ObjectClaimFailed, typeof(BindersMyBindersUC), typeof(CommandPanelBinderVM),
+                        _manageAlarm.SendAlarmToUser(CurrentLoggedUser, document.LockedBy, AlarmEventType.DocumentWasUnlocked, typeof(BindersMyBindersUC), typeof(CommandPanelBinderVM),
                                             "Document /" + document.Name + "/ was unlocked by the user /"
-                                            + CurrentLoggedUser.FirstName + " " + CurrentLoggedUser.LastName + "/ in the binder /" + document.Binder.Name + "/", document.GUID, AlarmType.Manual);
+                                            + CurrentLoggedUser.FirstName + " " + CurrentLoggedUser.LastName + "/ in the binder /" + document.Binder.Name + "/", document.GUID, AlarmType.UserAlarm);
 
                         document.LockedBy = null;
                     }

@@ -1,4 +1,3 @@
-using HtmlToXamlConverter;
 using WindowsInput;
 using WindowsInput.Native;
 using System;

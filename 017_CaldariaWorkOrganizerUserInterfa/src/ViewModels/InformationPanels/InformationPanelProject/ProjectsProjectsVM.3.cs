@@ -383,7 +383,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         // Alarms go out before anything is deleted, so members are told even if a
                         // later step throws and lands in the outer catch.
-                        _manageAlarm.SendAlarmToUser(CurrentLoggedUser, teamMember, AlarmEventType.DeleteProject, typeof(ProjectsProjectsUC), typeof(CommandPanelProjectVM), "User " + CurrentLoggedUser.FirstName + " " + CurrentLoggedUser.LastName + " deleted the project: " + model.Name);
+                        _manageAlarm.SendAlarmToUser(CurrentLoggedUser, teamMember, AlarmEventType.ProjectDeleted, typeof(ProjectsProjectsUC), typeof(CommandPanelProjectVM), "User " + CurrentLoggedUser.FirstName + " " + CurrentLoggedUser.LastName + " deleted the project: " + model.Name);
                     }
                 }
 

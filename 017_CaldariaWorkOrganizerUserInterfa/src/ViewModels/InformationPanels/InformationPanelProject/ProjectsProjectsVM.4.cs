@@ -20,7 +20,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using static Caldaria.WorkOrganizer.BusinessLayout.Database.Managers.ManageDatabase;
 using IPanelLog = Caldaria.WorkOrganizer.Common.Plugins.IPanelLog;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
@@ -126,13 +125,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Clears any earlier selection so that a rejected file does not keep an older
                     // logo in place.
                     BinderModel.LogoPath = string.Empty;
-                    _log.Error(string.Format(LanguageTranslator.Instance["MyProfile.Notofication.PictureHeightMustBeSmallerEqualThan222pxAnWidthSmallerEqualThan222pxBestResult777x777"], 777, 777, 777, 777), detailMessageInLog: true);
+                    _log.Error(string.Format(LanguageTranslator.Instance["MyProfile.Notofication.PictureHeightMustBeSmallerEqualThan222pxAnWidthSmallerEqualThan222pxBestResult777x777"], 777, 777, 777, 777), isShownInTitlePanel: true);
                 }
             }
             else
             {
                 BinderModel.LogoPath = string.Empty;
-                _log.Error(LanguageTranslator.Instance["MyProfile.Notofication.PathToImageIsEmptyOrNotExist"], detailMessageInLog: true);
+                _log.Error(LanguageTranslator.Instance["MyProfile.Notofication.PathToImageIsEmptyOrNotExist"], isShownInTitlePanel: true);
             }
             return false;
         }
@@ -155,14 +154,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
-                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.YouAreServiceYouCanNotBeRemovedFromTheBinder"], detailMessageInLog: true);
+                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.YouAreServiceYouCanNotBeRemovedFromTheBinder"], isShownInTitlePanel: true);
                     }
                     // The last remaining member cannot leave. Removal happens only when the user
                     // is not the sole member.
                     if (binderModel.PublicMembers != null
                         && binderModel.PublicMembers.Count == 1 && binderModel.PublicMembers.Contains(CurrentLoggedUser))
                     {
-                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.AtLeastoneMemberMustStayInTheProject"], detailMessageInLog: true);
+                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.AtLeastoneMemberMustStayInTheProject"], isShownInTitlePanel: true);
                     }
                     else
                     {
@@ -202,7 +201,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
-                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.YouAreServiceYouCanNotBeRemovedFromTheBinder"], detailMessageInLog: true);
+                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.YouAreServiceYouCanNotBeRemovedFromTheBinder"], isShownInTitlePanel: true);
                     }
                     // Owners leave a private project without a prompt. Everyone else must confirm,
                     // because rejoining later needs a new request.
@@ -221,7 +220,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (binderModel.PrivateMembers != null
                         && binderModel.PrivateMembers.Count == 1 && binderModel.PrivateMembers.Contains(CurrentLoggedUser))
                     {
-                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects..AtLeastoneMemberMustStayInTheBinder"], detailMessageInLog: true);
+                        _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects..AtLeastoneMemberMustStayInTheBinder"], isShownInTitlePanel: true);
                     }
                     else
                     {
@@ -258,7 +257,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             if (decisionExists != null && !(decisionExists.DecisionType == DecisionType.Declined
                                      || decisionExists.DecisionType == DecisionType.Unknown))
                             {
-                                _log.Warning("The decision was declined once yet but the request was send.", detailMessageInLog: true);
+                                _log.Warning("The decision was declined once yet but the request was send.", isShownInTitlePanel: true);
                             }
                             // This is the requester's own record. It has IsCopy false and a new
                             // GUID, and its decision starts as Unknown.
@@ -272,7 +271,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // request refers to the same tracked entity that is saved at the end.
                             var binder = projects.FirstOrDefault(x => x.ID == binderModel.ID);
                             binderRequest.Project = binder;
-                            binderRequest.PermissionType = PermissionType.Member;
+                            binderRequest.PermissionType = PermissionType.Read;
                             binderRequest.IsPublicProject = binderModel.IsPublicBinder;                            
                             // Recipients are the active owners plus the requester, so the request
                             // is listed for both sides.
@@ -298,16 +297,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CreateCopiesForBinderRequestResponsibles(binderRequest);
                             // Blocks until the request is stored.
                             var requestId = _manageDatabase.AddProjectRequestAsync(binderRequest).Result;
-                            _log.Warning("TheBinderisPrivateTheRequestToBeAMemberOfTheBinderWasSendToOwner", detailMessageInLog: true);
+                            _log.Warning("TheBinderisPrivateTheRequestToBeAMemberOfTheBinderWasSendToOwner", isShownInTitlePanel: true);
                         }
                         else
                         {
-                            _log.Error("Binder.BindersBinders.TheRequestForTheBinderExistsYetCheckMyRequests", detailMessageInLog: true);
+                            _log.Error("Binder.BindersBinders.TheRequestForTheBinderExistsYetCheckMyRequests", isShownInTitlePanel: true);
                         }
                     }
                     else
                     {
-                        _log.Info("YouAreServiceYouDontHaveToRequestToBeaMemberOfTheProject", detailMessageInLog: true);
+                        _log.Info("YouAreServiceYouDontHaveToRequestToBeaMemberOfTheProject", isShownInTitlePanel: true);
                     }
                 }
             }
@@ -371,7 +370,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 copyOriginal.UpdatedDate = binderRequestOriginal.UpdatedDate;
                 copyOriginal.CopiedForUser = binderResponsibleUser.User;
                 copyOriginal.Project = binderRequestOriginal.Project;
-                copyOriginal.PermissionType = PermissionType.Member;
+                copyOriginal.PermissionType = PermissionType.Read;
                 copyOriginal.IsPublicProject = binderRequestOriginal.IsPublicProject;
                 if (copyOriginal.BelongsToUsers == null)
                 {
@@ -394,9 +393,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Each copy is stored before its alarm is sent, so the alarm's GUID already has a
                 // stored request behind it.
                 _manageDatabase.AddProjectRequestAsync(copyOriginal).Wait();
-                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, binderResponsibleUser.User, AlarmEventType.NewItem,
+                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, binderResponsibleUser.User, AlarmEventType.ProjectPermission,
                     typeof(ProjectsRequestsToMeUC), typeof(CommandPanelProjectVM), "Project permission request",
-                    copyOriginal.GUID, AlarmType.UserRemains);
+                    copyOriginal.GUID, AlarmType.UserAlarm);
             }
         }
         /// <summary>
@@ -460,7 +459,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // The search boxes below are then left as they were.
                     if (!ValidateBinder(BinderModel))
                     {
-                        _log.Error("Check the values name etc.", detailMessageInLog: true);
+                        _log.Error("Check the values name etc.", isShownInTitlePanel: true);
                         return;
                     }
                     Project binderModel = MapAddBinder();
@@ -474,19 +473,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         CreateBinderDirectoryAndUpdateIfExist(binderModel);
                         _manageDatabase.UpdateProjectAsync(binderModel);
 
-                        _log.Info(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasAdded"], detailMessageInLog: true);
+                        _log.Info(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasAdded"], isShownInTitlePanel: true);
                         InitializeProjectModels();
                         IsAddBinderButtonSelected = false;
                         IsEditBinderButtonSelected = false;
                     }
                     else
                     {
-                        _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasnotAdded"], detailMessageInLog: true);
+                        _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasnotAdded"], isShownInTitlePanel: true);
                     }
                 }
                 catch (Exception e)
                 {
-                    _log.Error(e.Message, detailMessageInLog: true);
+                    _log.Error(e.Message, isShownInTitlePanel: true);
                 }
                 finally
                 {
@@ -499,7 +498,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     if (!ValidateBinder(BinderModel))
                     {
-                        _log.Error("Check the values name etc.", detailMessageInLog: true);
+                        _log.Error("Check the values name etc.", isShownInTitlePanel: true);
                         return;
                     }
                     // The stored entity is loaded with includes so that the mapping updates its
@@ -513,19 +512,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         CreateBinderDirectoryAndUpdateIfExist(binderInDatabase);
                         _manageDatabase.UpdateProjectAsync(binderInDatabase);
 
-                        _log.Info(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasUpdated"], detailMessageInLog: true);
+                        _log.Info(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasUpdated"], isShownInTitlePanel: true);
                         InitializeProjectModels();
                         IsAddBinderButtonSelected = false;
                         IsEditBinderButtonSelected = false;
                     }
                     else
                     {
-                        _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasNotUpdated"], detailMessageInLog: true);
+                        _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasNotUpdated"], isShownInTitlePanel: true);
                     }
                 }
                 catch (Exception e)
                 {
-                    _log.Error(e.Message, detailMessageInLog: true);
+                    _log.Error(e.Message, isShownInTitlePanel: true);
                 }
                 finally
                 {
@@ -579,7 +578,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 absolutePath = Path.GetFullPath(Path.Combine(pathBinderLogoDirectory, relativePathToLogo));
                 if (!File.Exists(absolutePath ?? ""))
                 {
-                    _log.Error("The project logo: " + absolutePath + " does not exist", detailMessageInLog: true);
+                    _log.Error("The project logo: " + absolutePath + " does not exist", isShownInTitlePanel: true);
                     absolutePath = string.Empty;
                 }
             }
@@ -654,7 +653,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (IOException ex)
             {
-                _log.Error(ex.Message, detailMessageInLog: true);
+                _log.Error(ex.Message, isShownInTitlePanel: true);
 
             }
         }
@@ -677,7 +676,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (IOException ex)
             {
-                _log.Error(ex.Message, detailMessageInLog: true);
+                _log.Error(ex.Message, isShownInTitlePanel: true);
             }
         }
 
@@ -699,7 +698,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (IOException ex)
             {
-                _log.Error(ex.Message, detailMessageInLog: true);
+                _log.Error(ex.Message, isShownInTitlePanel: true);
                 return null;
             }
             return pathProjectDocumentDirectory;
