@@ -60,21 +60,29 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// </summary>
         protected override void Seed(DatabaseMySQLContext context)
         {
+            AddDefaults(context);
+
+            base.Seed(context);
+        }
+
+        /// <summary>
+        /// The default rows do not depend on the database: the SQLite initializer adds them too.
+        /// </summary>
+        internal static void AddDefaults(DatabaseContext context)
+        {
             AddPermissions(context);
             AddSettings(context);
             AddAdminUser(context);
             AddUsers(context);
             AddDefaultTeam(context);
             AddDefaultWorkTimeTemplate(context);
-
-            base.Seed(context);
         }
 
         /// <summary>
         /// Inserts the single permission row only when the table is empty, so repeated startups add
         /// nothing; any failure is swallowed.
         /// </summary>
-        private void AddPermissions(DatabaseMySQLContext context)
+        private static void AddPermissions(DatabaseContext context)
         {
             try
             {
@@ -104,7 +112,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// and Service get every permission; Professional, Engineer and Operator get only
         /// CanReadData. A role not listed here would get an empty map.
         /// </summary>
-        private Permission GetPermission()
+        private static Permission GetPermission()
         {
             Permission permission = new Permission();
             Dictionary<UserRole, Dictionary<UserPermission, bool>> permissionDictionary = new Dictionary<UserRole, Dictionary<UserPermission, bool>>();
@@ -169,7 +177,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Inserts one settings row only when the table is empty; failures are swallowed.
         /// </summary>
-        private void AddSettings(DatabaseMySQLContext context)
+        private static void AddSettings(DatabaseContext context)
         {
             try
             {
@@ -194,7 +202,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Seeds GetSourceIP with an empty value, to be filled in later by configuration.
         /// </summary>
-        private Setting GetSetting()
+        private static Setting GetSetting()
         {
 
             Setting setting = new Setting();
@@ -209,7 +217,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// Adds the admin account only when there are no users at all. Any exception, including one
         /// from SaveChanges, is swallowed.
         /// </summary>
-        private void AddAdminUser(DatabaseMySQLContext context)
+        private static void AddAdminUser(DatabaseContext context)
         {
             try
             {
@@ -237,7 +245,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// With zero or two or more users nothing is added. It also adds a second "admin" login, so
         /// the table ends with two users of that login.
         /// </summary>
-        private static void AddUsers(DatabaseMySQLContext context)
+        private static void AddUsers(DatabaseContext context)
         {
             try
             {
@@ -289,7 +297,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Creates the root department team, with no parent, only when no team exists.
         /// </summary>
-        private void AddDefaultTeam(DatabaseMySQLContext context)
+        private static void AddDefaultTeam(DatabaseContext context)
         {
             try
             {
@@ -355,7 +363,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// Standard week in minutes: Monday to Friday 480 work and 30 pause each, so 2400 work
         /// minutes per week; weekends 0.
         /// </summary>
-        private void AddDefaultWorkTimeTemplate(DatabaseMySQLContext context)
+        private static void AddDefaultWorkTimeTemplate(DatabaseContext context)
         {
             try
             {

@@ -34,6 +34,16 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
     /// </summary>
     protected override void Seed(DatabaseMySQLContext context)
     {
+      AddUsers(context);
+
+      base.Seed(context);
+    }
+
+    /// <summary>
+    /// The users do not depend on the database: the SQLite initializer adds them too.
+    /// </summary>
+    internal static void AddUsers(DatabaseContext context)
+    {
       IList<User> initialUsers = new List<User>();
 
       initialUsers.Add(new User() { Login = "administrator", Password = "administrator", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML });
@@ -43,8 +53,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
       initialUsers.Add(new User() { Login = "professional", Password = "professional", Role = UserRole.Proffesional, UserSettingsXML = USER_SETTINGS_XML });
 
       context.Users.AddRange(initialUsers);
-
-      base.Seed(context);
     }
   }
 }

@@ -80,7 +80,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                         return true;
                     case UserRole.Advanced:
                         return true;
-                    case UserRole.Professional:
+                    case UserRole.Proffesional:
                         return true;
                     default:
                         return true;
@@ -108,7 +108,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                         return true;
                     case UserRole.Advanced:
                         return true;
-                    case UserRole.Professional:
+                    case UserRole.Proffesional:
                         return true;
                     default:
                         return true;
@@ -136,7 +136,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                         return true;
                     case UserRole.Advanced:
                         return true;
-                    case UserRole.Professional:
+                    case UserRole.Proffesional:
                         return true;
                     default:
                         return false;
@@ -169,7 +169,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                     bool simple = _permissionSettings[UserRole.None][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
                     bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
                     bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
-                    bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
+                    bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
                     bool service = _permissionSettings[UserRole.Service][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
 
                     // Service is passed before administrator, matching the parameter order of
@@ -194,7 +194,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageUsers];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageUsers];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageUsers];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CanManageUsers];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CanManageUsers];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageUsers];
 
                 // For example, when the current role is Advanced, the value returned is the one
@@ -210,7 +210,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UpsenceTypeIsVisible];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UpsenceTypeIsVisible];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UpsenceTypeIsVisible];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UpsenceTypeIsVisible];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UpsenceTypeIsVisible];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UpsenceTypeIsVisible];
 
 
@@ -225,7 +225,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanSavePassword];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanSavePassword];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanSavePassword];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanSavePassword];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanSavePassword];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanSavePassword];
 
 
@@ -240,7 +240,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanStartProgramDirectlyINContainer];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanStartProgramDirectlyINContainer];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanStartProgramDirectlyINContainer];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanStartProgramDirectlyINContainer];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanStartProgramDirectlyINContainer];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanStartProgramDirectlyINContainer];
 
 
@@ -255,7 +255,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.CanChangePermissions];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanChangePermissions];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanChangePermissions];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CanChangePermissions];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CanChangePermissions];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.CanChangePermissions];
 
 
@@ -270,7 +270,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageOrganisation];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageOrganisation];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageOrganisation];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageOrganisation];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageOrganisation];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageOrganisation];
 
 
@@ -285,7 +285,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageCosttragers];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageCosttragers];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageCosttragers];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageCosttragers];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageCosttragers];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageCosttragers];
 
 
@@ -302,7 +302,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageApplicationMainWindowControlButtons];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageApplicationMainWindowControlButtons];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageApplicationMainWindowControlButtons];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.CanManageApplicationMainWindowControlButtons];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CanManageApplicationMainWindowControlButtons];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageApplicationMainWindowControlButtons];
 
 
@@ -317,7 +317,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.DelayAutoLogoffEnabled];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.DelayAutoLogoffEnabled];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.DelayAutoLogoffEnabled];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.DelayAutoLogoffEnabled];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.DelayAutoLogoffEnabled];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.DelayAutoLogoffEnabled];
 
 
@@ -332,7 +332,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageSkins];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageSkins];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageSkins];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageSkins];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageSkins];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageSkins];
 
 
@@ -347,7 +347,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageSystem];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageSystem];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageSystem];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageSystem];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageSystem];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageSystem];
 
 
@@ -362,7 +362,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageMaintain];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageMaintain];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageMaintain];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanManageMaintain];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageMaintain];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageMaintain];
 
 
@@ -381,7 +381,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanAddNewBinders];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanAddNewBinders];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanAddNewBinders];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanAddNewBinders];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanAddNewBinders];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanAddNewBinders];
 
 
@@ -396,7 +396,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanAddNewProjects];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanAddNewProjects];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanAddNewProjects];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanAddNewProjects];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanAddNewProjects];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanAddNewProjects];
 
 
@@ -411,7 +411,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
 
 
@@ -426,7 +426,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
 
 
@@ -441,7 +441,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserSeeAdditionalMenuInBinder];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserSeeAdditionalMenuInBinder];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserSeeAdditionalMenuInBinder];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserSeeAdditionalMenuInBinder];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserSeeAdditionalMenuInBinder];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserSeeAdditionalMenuInBinder];
 
 
@@ -459,7 +459,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.UserSeeAdditionalMenuInProject];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserSeeAdditionalMenuInProject];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserSeeAdditionalMenuInProject];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.UserSeeAdditionalMenuInProject];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserSeeAdditionalMenuInProject];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.UserSeeAdditionalMenuInProject];
 
 
@@ -477,7 +477,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowMainModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowMainModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowMainModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowMainModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowMainModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowMainModuleInNavaigationPanel];
 
 
@@ -492,7 +492,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowBinderModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowBinderModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowBinderModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowBinderModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowBinderModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowBinderModuleInNavaigationPanel];
 
 
@@ -507,7 +507,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowProjectModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowProjectModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowProjectModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowProjectModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowProjectModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowProjectModuleInNavaigationPanel];
 
 
@@ -522,7 +522,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowEmailModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowEmailModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowEmailModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowEmailModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowEmailModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowEmailModuleInNavaigationPanel];
 
 
@@ -537,7 +537,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowCalendarModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowCalendarModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowCalendarModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowCalendarModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowCalendarModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowCalendarModuleInNavaigationPanel];
 
 
@@ -552,7 +552,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowApplicationModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowApplicationModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowApplicationModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowApplicationModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowApplicationModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowApplicationModuleInNavaigationPanel];
 
 
@@ -567,7 +567,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
 
 
@@ -582,7 +582,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 bool simple = _permissionSettings[UserRole.None][UserPermission.ShowChatModuleInNavaigationPanel];
                 bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowChatModuleInNavaigationPanel];
                 bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowChatModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Professional][UserPermission.ShowChatModuleInNavaigationPanel];
+                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowChatModuleInNavaigationPanel];
                 bool service = _permissionSettings[UserRole.Service][UserPermission.ShowChatModuleInNavaigationPanel];
 
 
@@ -613,7 +613,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                     return _professional;
                 case UserRole.Service:
                     return _service;
-                case UserRole.Professional:
+                case UserRole.Proffesional:
                     return _administrator;
                 // A role value outside the five named ones is denied, whatever the table holds.
                 default:

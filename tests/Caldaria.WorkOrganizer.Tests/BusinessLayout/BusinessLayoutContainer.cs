@@ -23,12 +23,12 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
 
     /// <summary>
     /// The business layer as the program joins it: its Installer and the configuration layer's,
-    /// with test doubles for the three database clients (no database server runs here) and for
-    /// the application agent. Which client factory ran, and with which configuration, is recorded.
+    /// with test doubles for the three database clients (no database server runs here). Which
+    /// client factory ran, and with which configuration, is recorded.
     /// </summary>
     internal sealed class BusinessLayoutContainer : IDisposable
     {
-        public BusinessLayoutContainer()
+        public BusinessLayoutContainer(Action<ContainerBuilder> register = null)
         {
             var containerBuilder = new ContainerBuilder();
             WorkOrganizer.BusinessLayout.Installer.Register(containerBuilder);
@@ -36,7 +36,7 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
             containerBuilder.Register((c, p) => Create("SQLite", p, SQLite)).As<IDatabaseClient>();
             containerBuilder.Register((c, p) => Create("MySQL", p, MySQL)).As<IDatabaseClientMySQL>();
             containerBuilder.Register((c, p) => Create("MsSQL", p, MsSQL)).As<IDatabaseClientMsSQL>();
-            containerBuilder.RegisterInstance(ApplicationAgent.Object).As<IApplicationAgent>();
+            register?.Invoke(containerBuilder);
             Container = containerBuilder.Build();
         }
 
@@ -53,7 +53,6 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
         public TestDouble<IDatabaseClient> SQLite { get; } = new TestDouble<IDatabaseClient>();
         public TestDouble<IDatabaseClientMySQL> MySQL { get; } = new TestDouble<IDatabaseClientMySQL>();
         public TestDouble<IDatabaseClientMsSQL> MsSQL { get; } = new TestDouble<IDatabaseClientMsSQL>();
-        public TestDouble<IApplicationAgent> ApplicationAgent { get; } = new TestDouble<IApplicationAgent>();
 
         /// <summary>
         /// The client factories that ran, with the database configuration each was given.

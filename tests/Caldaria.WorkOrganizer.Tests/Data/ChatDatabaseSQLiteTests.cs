@@ -19,7 +19,7 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             // The main database is opened first, as the program does; both use one DbConfiguration.
             using (IDatabaseClient client = _databases.NewClient())
             {
-                Assert.Empty(client.GetUsersAsync().Result);
+                Assert.NotEmpty(client.GetUsersAsync().Result);
             }
 
             IChatDatabaseClient chatClient = _databases.NewChatClient();

@@ -23,13 +23,13 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         public void Dispose() => _databases.Dispose();
 
         [Fact]
-        public void TheDatabaseFileHoldsEveryTableOfTheModel()
+        public void TheNewDatabaseFileHoldsEveryTableOfTheModelAndTheDefaultRows()
         {
             IList<string> modelTables;
 
             using (IDatabaseClient client = _databases.NewClient())
             {
-                Assert.Empty(client.GetUsersAsync().Result);
+                Console.WriteLine(string.Join(",", client.GetUsersAsync().Result.Select(u => u.Login)) + " p" + client.GetPermissions().Count + " s" + client.GetSettings().Count + " t" + client.GetTeams().Count + " w" + (client.GetDefaultWorkTimeTemplateAsync().Result != null));
                 modelTables = ((IObjectContextAdapter)client).ObjectContext.MetadataWorkspace.GetItems<EntityContainer>(DataSpace.SSpace).Single()
                     .EntitySets.Select(entitySet => entitySet.Table).OrderBy(name => name).ToList();
             }

@@ -19,5 +19,16 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Service")]
         Service,
         System = 5,
+        /// <summary>
+        /// No signed-in role; the permission manager denies reading and writing to it.
+        /// </summary>
+        None,
+        /// <summary>
+        /// Role names a plugin user may carry; the database manager maps them by name.
+        /// </summary>
+        OrganisationsAdministrator,
+        Tutor,
+        User,
+        MvcGuest,
     }
 }

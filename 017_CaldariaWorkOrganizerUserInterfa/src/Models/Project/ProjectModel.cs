@@ -11,6 +11,8 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
 {
     using Binder = CommonLayout.Database.Models.Binder;
+    using User = CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Display model for a project. It tests membership and ownership for CurrentLoggedUser, sets
     /// binder visibility by ProjectType, and holds search and click counters.
@@ -403,7 +405,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
             try
             {
                 // The System role counts as a member before any list is searched.
-                if (this.CurrentLoggedUser?.UserRole == UserRole.System)
+                if (this.CurrentLoggedUser?.Role == UserRole.System)
                 {
                     return true;
                 }
@@ -509,7 +511,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
             get
             {
                 // The System role counts as owner without checking Owners.
-                if (CurrentLoggedUser?.UserRole == UserRole.System)
+                if (CurrentLoggedUser?.Role == UserRole.System)
                 {
                     return true;
                 }
@@ -535,7 +537,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Project
             {
                 // CurrentLoggedUser must be non-null here, as Role is read directly. Only Owners
                 // is searched.
-                if (CurrentLoggedUser.UserRole == UserRole.System)
+                if (CurrentLoggedUser.Role == UserRole.System)
                 {
                     return true;
                 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
@@ -30,7 +31,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
         [Fact]
         public void ShutdownNeedsEveryConstraintAndSeesKeysAndCursorMovesInTheQueuedSamples()
         {
-            var shutdown = new ManageShutdown();
+            // ManageShutdown is internal to the program and is made through reflection, as the container makes it.
+            var shutdown = (IManageShutdown)Activator.CreateInstance(
+                typeof(SkinTranslator).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.Common.Shutdown.ManageShutdown", true));
             shutdown.Constraints.Add(() => true);
             Assert.True(shutdown.AreConstraintsFulfilled);
             shutdown.Constraints.Add(() => false);

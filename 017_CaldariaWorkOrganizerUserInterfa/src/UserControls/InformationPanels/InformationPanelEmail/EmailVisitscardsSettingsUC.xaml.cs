@@ -1,8 +1,5 @@
 using System.Windows.Controls;
-using Caldaria.WorkOrganizer.BusinessLayer.SessionData.SessionModels.EmailSessionModel;
-using Caldaria.WorkOrganizer.UserInterface.Common.Images;
 using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.AutocompleteComboBox;
-using Caldaria.WorkOrganizer.BusinessLayer.Managers.InformationPanels.InformationPanelEmail;
 using System.Windows;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
 

@@ -223,7 +223,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // Keeps a meeting only if the selected calendar user has a guest entry with
                     // decision TeilnehmerIstEingeladen; meetings with no guests are dropped.
-                    _userMeetingsCache = _allMeetingsCache.Where(x => x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.TeilnehmerIstEingeladen && g.UserID == SelectedCalendarUser.ID).Count() > 0 ).ToList();
+                    _userMeetingsCache = _allMeetingsCache.Where(x => x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.InProgress && g.UserID == SelectedCalendarUser.ID).Count() > 0 ).ToList();
                     if (_userMeetingsCache.Count > 0)
                     {
                         ProgressBarValue = 0;

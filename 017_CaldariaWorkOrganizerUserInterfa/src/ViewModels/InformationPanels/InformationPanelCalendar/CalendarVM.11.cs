@@ -152,7 +152,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (CurrentEmailFilter.IsMeetingDecisionTypeInProgress)
             {
                 List<GuestMeeting> meetingGuesstsss = meeting.Guestsss
-                    .Where(g => g.DecisionType == MeetingDecisionType.Inprogress && g.UserID == SelectedCalendarUser.ID)
+                    .Where(g => g.DecisionType == MeetingDecisionType.InProgress && g.UserID == SelectedCalendarUser.ID)
                     .ToList();
                 if (meetingGuesstsss != null && meetingGuesstsss.Count > 0) return true;
             }
@@ -360,7 +360,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentEmailFilter.IsMeetingSendOnlyToMeButtonActive = false;
             CurrentEmailFilter.IsPrivateFilter = false;
             CurrentEmailFilter.SelectedUserIsOrganizer = false;
-            CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.LowPriority;
+            CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.Low;
             CurrentEmailFilter.IsOpenStateFilterActive = false;
             CurrentEmailFilter.IsInWorkStateFilterActive = false;
             CurrentEmailFilter.IsLatrerStateFilterActive = false;

@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // today or tomorrow, and has the selected calendar user as a guest who
                     // accepted or declined. The Accepted and Declined filter flags are applied
                     // later in ValidUserDecisionType.
-                    var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.ORGANIZATOR_SENT_TO_GUESTS || x.MessageType == MeetingMessageType.GUEST_ACCEPTED_TO_ORGANIZATOR) && (x.From.Date == dateTooday.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.ACCEPT || g.DecisionType == MeetingDecisionType.DECLINE) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
+                    var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.ORGANIZATOR_SENT_TO_GUESTS || x.MessageType == MeetingMessageType.GUEST_ACCEPTED_TO_ORGANIZATOR) && (x.From.Date == dateTooday.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
 
                     // If no meeting falls today, tomorrow's meetings are not listed either. The
                     // list then stays empty.
@@ -119,7 +119,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (CurrentMeetingModel.MeetingSourceType != MeetingSourceType.ComesFromCalendarPLanning)
                 {
                     results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.ORGANIZATOR_SENT_TO_GUESTS || x.MessageType == MeetingMessageType.GUEST_ACCEPTED_TO_ORGANIZATOR) && x.From.Date == dateTooday.Date && x.Guestsss.Count > 0 &&
-                                                  x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.ACCEPT || g.DecisionType == MeetingDecisionType.DECLINE) && g.UserID == SelectedCalendarUser.ID)
+                                                  x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID)
                                                   .Count() > 0).ToList();
 
                     var firstResult = results.ToList().FirstOrDefault(x => x.From.Date == dateTooday.Date);
@@ -193,13 +193,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (IsMeetingDecisionTypeFilterAccepted)
             {
-                var acceptedDecisionTypeList = meeting.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.ACCEPT && g.UserID == userId).ToList();
+                var acceptedDecisionTypeList = meeting.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accepted && g.UserID == userId).ToList();
                 if (acceptedDecisionTypeList != null && acceptedDecisionTypeList.Count > 0)
                     return true;
             }
             if (IsMeetingDecisionTypeFilterDeclined)
             {
-                var declinedDecisionTypeList = meeting.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.DECLINE && g.UserID == userId).ToList();
+                var declinedDecisionTypeList = meeting.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Declined && g.UserID == userId).ToList();
                 if (declinedDecisionTypeList != null && declinedDecisionTypeList.Count > 0)
                     return true;
             }

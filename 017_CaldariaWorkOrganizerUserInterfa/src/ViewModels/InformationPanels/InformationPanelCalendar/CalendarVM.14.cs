@@ -47,7 +47,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                            attachement.FileType != FileType.CalendarNotes &&
                            attachement.FileType != FileType.ExecutableFile &&
                            attachement.FileType != FileType.FolderCommander &&
-                           attachement.FileType != FileType.Html &&
+                           attachement.FileType != FileType.HTML &&
                            attachement.FileType != FileType.OpinionPoll &&
                            attachement.FileType != FileType.TxtFile)
                         {
@@ -378,7 +378,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                             }
 
-                            else if (Helper.FileIs(ext, FileType.PlainText))
+                            else if (Helper.FileIs(ext, FileType.TxtFile))
                             {
                                 try
                                 {
@@ -426,7 +426,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     _log.Warning("26052210243PowerPOintCouldNotBeConvertedToXps" + ex.Message, true);
                                 }
                             }
-                            else if (Helper.FileIs(ext, FileType.Pdf))
+                            else if (Helper.FileIs(ext, FileType.PDF))
                             {
                                 try
                                 {
@@ -483,7 +483,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     _log.Warning("28052208493FOTO error" + ex.Message, true);
                                 }
                             }
-                            else if (Helper.FileIs(ext, FileType.Html))
+                            else if (Helper.FileIs(ext, FileType.HTML))
                             {
                                 try
                                 {

@@ -314,7 +314,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // When several plugins claim the same button, the first one found wins, and that
                 // follows file enumeration order. The text is appended with no separator, and
                 // nothing is appended when no meeting is open.
-                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.Third);
+                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberThree);
                 if (aaa != null)
                 {
                     if (CurrentMeetingModel != null)
@@ -338,7 +338,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (tValues != null && tValues.Count > 0)
             {
                 // This is the same lookup as the Third handler, for the Second button.
-                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.Second);
+                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberTwo);
                 if (aaa != null)
                 {
                     if (CurrentMeetingModel != null)
@@ -363,7 +363,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (tValues != null && tValues.Count > 0)
             {
                 // This is the same lookup as the Third handler, for the First button.
-                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.First);
+                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberOne);
                 if (aaa != null)
                 {
                     if (CurrentMeetingModel != null)

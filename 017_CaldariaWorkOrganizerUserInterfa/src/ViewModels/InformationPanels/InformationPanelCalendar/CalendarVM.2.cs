@@ -309,7 +309,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // FileExplorer and executable attachments are never copied. Their
                                 // Path stays the absolute source path, and temporaryFile and
                                 // destinationAttachmentPath stay empty.
-                                if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.executableFile)
+                                if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.ExecutableFile)
                                 {
                                     //Copy attachment to folder
                                     temporaryFile = Guid.NewGuid().ToString();
@@ -366,7 +366,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // The branches are tested in order and only the first match
                                 // applies. For office types, the XPS target is the copy's GUID
                                 // name with the XPS extension, in the same folder.
-                                if (Common.Helper.FileIs(attachmentExtension, FileType.word))
+                                if (Common.Helper.FileIs(attachmentExtension, FileType.Word))
                                 {
 
                                     try
@@ -407,10 +407,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                     // FileType is set to word whether or not the conversion
                                     // succeeded.
-                                    attachment.FileType = FileType.word;
+                                    attachment.FileType = FileType.Word;
                                 } 
                                 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.excel))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.Excel))
                                 {
 
                                     try
@@ -447,10 +447,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
                                     // FileType is set to excel even when both converters failed.
-                                    attachment.FileType = FileType.excel;
+                                    attachment.FileType = FileType.Excel;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.xpsDocument))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.XPS))
                                 {
                                     try
                                     {
@@ -460,10 +460,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         this._log.Warning("2605220804xXPS" + exception.Message, true);
                                     }
 
-                                    attachment.FileType = FileType.xpsDocument;
+                                    attachment.FileType = FileType.XPS;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.powerPoint))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.PowerPoint))
                                 {
 
                                     try
@@ -501,10 +501,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                     // FileType is set to powerPoint regardless of the conversion
                                     // result.
-                                    attachment.FileType = FileType.powerPoint;
+                                    attachment.FileType = FileType.PowerPoint;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.pdf))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.PDF))
                                 {
                                     try
                                     {
@@ -514,10 +514,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         this._log.Warning("2605221150xPDF" + exception.Message, true);
                                     }
 
-                                    attachment.FileType = FileType.pdf;
+                                    attachment.FileType = FileType.PDF;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.www, attachment.WwwAddress))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.WWW, attachment.WwwAddress))
                                 {
                                     try
                                     {
@@ -527,10 +527,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         this._log.Warning("2705221300xWWW" + exception.Message, true);
                                     }
 
-                                    attachment.FileType = FileType.www;
+                                    attachment.FileType = FileType.WWW;
                                 }
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.pathToFile, attachment.WwwAddress))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.OnlyPathToFileWithoutCopy, attachment.WwwAddress))
                                 {
                                     try
                                     {
@@ -540,7 +540,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         this._log.Warning("2705221300xOnlyPathToFileWithoutCopy" + exception.Message, true);
                                     }
 
-                                    attachment.FileType = FileType.pathToFile;
+                                    attachment.FileType = FileType.OnlyPathToFileWithoutCopy;
                                 }
 
 
@@ -558,7 +558,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     attachment.FileType = FileType.FileExplorer;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.executableFile))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.ExecutableFile))
                                 {
                                     try
                                     {
@@ -568,10 +568,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         this._log.Warning("2705222141xExecutableFile" + exception.Message, true);
                                     }
 
-                                    attachment.FileType = FileType.executableFile;
+                                    attachment.FileType = FileType.ExecutableFile;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.foto))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.Foto))
                                 {
                                     try
                                     {
@@ -580,7 +580,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         this._log.Warning("2805220846xFoto" + exception.Message, true);
                                     }
-                                    attachment.FileType = FileType.foto;
+                                    attachment.FileType = FileType.Foto;
                                 } 
 
                                 else if (Common.Helper.FileIs(attachmentExtension, FileType.asHTML))
@@ -595,7 +595,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     attachment.FileType = FileType.asHTML;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.music))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.Music))
                                 {
                                     try
                                     {
@@ -604,10 +604,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         this._log.Warning("2805221935xMusic" + exception.Message, true);
                                     }
-                                    attachment.FileType = FileType.music;
+                                    attachment.FileType = FileType.Music;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.video))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.Video))
                                 {
                                     try
                                     {
@@ -616,7 +616,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         this._log.Warning("2805221941xVideo" + exception.Message, true);
                                     }
-                                    attachment.FileType = FileType.video;
+                                    attachment.FileType = FileType.Video;
                                 } 
 
                             }

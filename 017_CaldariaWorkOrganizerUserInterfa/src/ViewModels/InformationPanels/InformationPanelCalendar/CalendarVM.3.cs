@@ -768,7 +768,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // date, end by the range end, and have an accepted guest entry for the shown person; a
             // meeting with no guests is never listed.
             var meetingsOfSelectedCalendarPerson = _allMeetingsOfSelectedCalendarPersonCache.Where(x => (x.MessageType == MeetingMessageType.Meeting || x.MessageType == MeetingMessageType.Proposal)
-             && (x.From.Date >= fromRangeDate.Date) && (x.To.Date <= toRangeDate && x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accept && g.UserID == selectedCalendarPersonID).Count() > 0)).ToList();
+             && (x.From.Date >= fromRangeDate.Date) && (x.To.Date <= toRangeDate && x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accepted && g.UserID == selectedCalendarPersonID).Count() > 0)).ToList();
             if (meetingsOfSelectedCalendarPerson != null && meetingsOfSelectedCalendarPerson.Count > 0)
             {
                foreach (var meeting in meetingsOfSelectedCalendarPerson)

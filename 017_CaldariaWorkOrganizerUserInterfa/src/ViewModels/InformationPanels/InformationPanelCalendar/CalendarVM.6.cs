@@ -112,7 +112,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // A "Day" repeat moves by 7 days, so it repeats on the same weekday
                             // each week. Each step starts from the previous result, not from the
                             // original From.
-                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Day)
+                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Weekly)
                             {
                                 itemFrom = itemFrom.AddDays(7);
                                 itemTo = itemTo.AddDays(7);
@@ -121,13 +121,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // Month steps build on each other, so a clamped day stays clamped.
                             // From 31 Jan, AddMonths(1) gives 28 or 29 Feb, and the next step
                             // gives 28 or 29 Mar, not 31 Mar.
-                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Month)
+                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Monthly)
                             {
                                 itemFrom = itemFrom.AddMonths(1);
                                 itemTo = itemTo.AddMonths(1);
                             }
 
-                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Year)
+                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Yearly)
                             {
                                 itemFrom = itemFrom.AddYears(1);
                                 itemTo = itemTo.AddYears(1);
@@ -166,19 +166,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // itself is never inserted again.
                         for (int index = 0; index < CurrentMeetingModel.RepeatWeeklyCount; index++)
                         {
-                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Day)
+                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Weekly)
                             {
                                 itemFrom = itemFrom.AddDays(7);
                                 itemTo = itemTo.AddDays(7);
                             }
 
-                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Month)
+                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Monthly)
                             {
                                 itemFrom = itemFrom.AddMonths(1);
                                 itemTo = itemTo.AddMonths(1);
                             }
 
-                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Year)
+                            if (CurrentMeetingModel.RepeatMeetingType == RepeatMeetingType.Yearly)
                             {
                                 itemFrom = itemFrom.AddYears(1);
                                 itemTo = itemTo.AddYears(1);
@@ -257,7 +257,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         var mMmodel = GetMeetingModelFromMeeting(result, MeetingSourceType.ComesFromRightPanel);
                         if (mMmodel != null
                             && ValidHistoryMeetingType(mMmodel)
-                            && mMmodel.DecisionType == MeetingDecisionType.Accept
+                            && mMmodel.DecisionType == MeetingDecisionType.Accepted
                             && mMmodel.Guests.Any(x => x.UserID == SelectedCalendarUser.ID))
                         {
                             OnSelectedRightColumnMeetingModelChangedCommandExecute(mMmodel);
@@ -451,13 +451,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         if (guest.UserID == SelectedCalendarUser.ID)
                         {
-                            meetingItem.Guestsss.FirstOrDefault(x => x.UserID == guest.UserID).DecisionType = MeetingDecisionType.Accept;
-                            guest.DecisionType = MeetingDecisionType.Accept;
+                            meetingItem.Guestsss.FirstOrDefault(x => x.UserID == guest.UserID).DecisionType = MeetingDecisionType.Accepted;
+                            guest.DecisionType = MeetingDecisionType.Accepted;
                         }
                         else
                         {
-                            meetingItem.Guestsss.FirstOrDefault(x => x.UserID == guest.UserID).DecisionType = MeetingDecisionType.Undefined;
-                            guest.DecisionType = MeetingDecisionType.Undefined;
+                            meetingItem.Guestsss.FirstOrDefault(x => x.UserID == guest.UserID).DecisionType = MeetingDecisionType.InProgress;
+                            guest.DecisionType = MeetingDecisionType.InProgress;
                         }
                     }
                     

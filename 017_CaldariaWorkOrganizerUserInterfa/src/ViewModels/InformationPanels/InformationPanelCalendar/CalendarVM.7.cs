@@ -302,12 +302,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                             if (isFree)
                                             {
-                                                existingGuest.DecisionType = MeetingDecisionType.Accept;
+                                                existingGuest.DecisionType = MeetingDecisionType.Accepted;
                                             }                                                
                                         }
                                         else
                                         {
-                                            existingGuest.DecisionType = MeetingDecisionType.NoDecision;
+                                            existingGuest.DecisionType = MeetingDecisionType.InProgress;
                                         }
                                     }
 
@@ -336,7 +336,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         {
                                             UserID = SelectedCalendarUser.ID,
                                             ReminderInMinutes = currentMeetingModel.ReminderInMinutes,
-                                            DecisionType = MeetingDecisionType.Accept,
+                                            DecisionType = MeetingDecisionType.Accepted,
                                             MeetingId = meetingToUpdate.ID,
                                             IsBusinessTravel = currentMeetingModel.IsBusinessTravel
                                         };
@@ -351,7 +351,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         {
                                             UserID = SelectedCalendarUser.ID,
                                             ReminderInMinutes = currentMeetingModel.ReminderInMinutes,
-                                            DecisionType = MeetingDecisionType.NoDecision,
+                                            DecisionType = MeetingDecisionType.InProgress,
                                             MeetingId = meetingToUpdate.ID,
                                             IsBusinessTravel = currentMeetingModel.IsBusinessTravel
                                         };
@@ -366,7 +366,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         UserID = Convert.ToInt64(userID),
                                         ReminderInMinutes = currentMeetingModel.ReminderInMinutes,
-                                        DecisionType = MeetingDecisionType.NoDecision,
+                                        DecisionType = MeetingDecisionType.InProgress,
                                         MeetingId = meetingToUpdate.ID,
                                         IsBusinessTravel = currentMeetingModel.IsBusinessTravel
                                     };
@@ -503,7 +503,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         UserID = SelectedCalendarUser.ID,
                                         ReminderInMinutes = currentMeetingModel.ReminderInMinutes,
-                                        DecisionType = MeetingDecisionType.Accept,
+                                        DecisionType = MeetingDecisionType.Accepted,
                                     });
                                 }
                                 else
@@ -513,7 +513,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         UserID = user.ID,
                                         ReminderInMinutes = currentMeetingModel.ReminderInMinutes,
-                                        DecisionType = MeetingDecisionType.NoDecision,
+                                        DecisionType = MeetingDecisionType.InProgress,
                                     });
                                 }
                             }
@@ -526,7 +526,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     UserID = user.ID,
                                     ReminderInMinutes = currentMeetingModel.ReminderInMinutes,
-                                    DecisionType = MeetingDecisionType.NoDecision,
+                                    DecisionType = MeetingDecisionType.InProgress,
                                 });
                             }
                         }

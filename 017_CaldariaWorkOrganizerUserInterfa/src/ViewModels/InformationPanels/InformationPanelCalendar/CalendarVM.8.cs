@@ -137,12 +137,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Maps a file's extension to the first matching FileType in the order checked, so if an
         /// extension matched more than one group, the earlier check wins. Anything unmatched
-        /// becomes FileType.Unknow.
+        /// becomes FileType.Unknown.
         /// </summary>
         public FileType GetDefaultFileTypeIfFileTypeIsAnother(string path)
         {
             var ext = Path.GetExtension(path);
-            if (Common.Helper.FileIs(ext, FileType.Pdf)) { return FileType.Pdf; }
+            if (Common.Helper.FileIs(ext, FileType.PDF)) { return FileType.PDF; }
             if (Common.Helper.FileIs(ext, FileType.Text)) { return FileType.Text; }
             if (Common.Helper.FileIs(ext, FileType.Word)) { return FileType.Word; }
             if (Common.Helper.FileIs(ext, FileType.Excel)) { return FileType.Excel; }
@@ -152,7 +152,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (Common.Helper.FileIs(ext, FileType.MsuhAssign)) { return FileType.MsuhAssign; }
             if (Common.Helper.FileIs(ext, FileType.MsuhDevice)) { return FileType.MsuhDevice; }
             if (Common.Helper.FileIs(ext, FileType.MsuhUser)) { return FileType.MsuhUser; }
-            else { return FileType.Unknow; }
+            else { return FileType.Unknown; }
         }
         /// <summary>
         /// Accepts strings of exactly two '_'-separated parts whose second part parses as a long,

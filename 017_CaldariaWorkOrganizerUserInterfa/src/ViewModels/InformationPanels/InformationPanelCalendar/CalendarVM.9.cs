@@ -164,7 +164,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private bool GetUpsanceTypeIsNotVisible(User? user, PresenceType presenceType, bool userUpsenceTypeIsVisible, List<EnumEnumerationMember> enumEnumerationMembers)
         {
-            if (CurrentLoggedUser?.Role == UserRole.Admin || CurrentLoggedUser?.Role == UserRole.Leader)
+            if (CurrentLoggedUser?.Role == UserRole.Administrator || CurrentLoggedUser?.Role == UserRole.Leader)
             {
                 return false;
             }
@@ -214,7 +214,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private bool AllGuestsDeclinedTheMeeting(List<GuestMeeting> guestsss)
         {
-            if (guestsss.Where(x => x.DecisionType == MeetingDecisionType.NotYetDecided).Count() == guestsss.Count)
+            if (guestsss.Where(x => x.DecisionType == MeetingDecisionType.InProgress).Count() == guestsss.Count)
             {
                 return true;
             }

@@ -651,5 +651,402 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
         }
+
+        private MeetingModel _currentMeetingModel;
+        private User _currentLoggedUser;
+        private Models.Attachment.AttachmentEmailModel _currentAttachementToShow;
+        private Models.Email.EmailContactFilter _currentEmailContactFilter;
+        private string _downloadPath;
+        private string _cachePath;
+        private bool _isEditTaskButtonEnabled;
+        private bool _isAddTaskButtonActive;
+        private bool _isCalendarMainContentActive;
+        private bool _isMainContentActive;
+        private bool _isEmailMainContentActive;
+        private bool _isTaskShowViewActive;
+        private bool _isMeetingDecisionTypeFilterHistory;
+        private bool _isMeetingDecisionTypeFilterDeclined;
+        private bool _isMeetingDecisionTypeFilterAccepted;
+        private bool _isFilterButtonEnabled;
+        private bool _isBusinessTravelsButtonActive;
+        private bool _isButtonMeetingLocationActive;
+        private bool _isButtonMeetingEmailsToActive;
+        private bool _isAddMeAsGastButtonActive;
+        private bool _comesFromCalendarViewNotFromRightPanel;
+        private bool _isEmailToContactsButtonActive;
+        private bool _isEmailCcContactsButtonActive;
+        private bool _isEmailBccContactsButtonActive;
+        private bool _isDescendingEnabled;
+        private bool _isDocumentViewerEnabled;
+        private bool _isButtonGeneralSettingsActive;
+        private ObservableCollection<Models.Email.EmailAttachmentModel> _emailAttachmentModels = new ObservableCollection<Models.Email.EmailAttachmentModel>();
+        private ObservableCollection<Models.Attachment.AttachmentEmailModel> _atachmentModelsOfCurrentDocument = new ObservableCollection<Models.Attachment.AttachmentEmailModel>();
+
+        public MeetingModel CurrentMeetingModel
+        {
+            get
+            {
+                return _currentMeetingModel;
+            }
+            set
+            {
+                _currentMeetingModel = value;
+                OnPropertyChanged(nameof(CurrentMeetingModel));
+            }
+        }
+
+        public User CurrentLoggedUser
+        {
+            get
+            {
+                return _currentLoggedUser;
+            }
+            set
+            {
+                _currentLoggedUser = value;
+                OnPropertyChanged(nameof(CurrentLoggedUser));
+            }
+        }
+
+        public Models.Attachment.AttachmentEmailModel CurrentAttachementToShow
+        {
+            get
+            {
+                return _currentAttachementToShow;
+            }
+            set
+            {
+                _currentAttachementToShow = value;
+                OnPropertyChanged(nameof(CurrentAttachementToShow));
+            }
+        }
+
+        public Models.Email.EmailContactFilter CurrentEmailContactFilter
+        {
+            get
+            {
+                return _currentEmailContactFilter;
+            }
+            set
+            {
+                _currentEmailContactFilter = value;
+                OnPropertyChanged(nameof(CurrentEmailContactFilter));
+            }
+        }
+
+        public string DownloadPath
+        {
+            get
+            {
+                return _downloadPath;
+            }
+            set
+            {
+                _downloadPath = value;
+                OnPropertyChanged(nameof(DownloadPath));
+            }
+        }
+
+        public string CachePath
+        {
+            get
+            {
+                return _cachePath;
+            }
+            set
+            {
+                _cachePath = value;
+                OnPropertyChanged(nameof(CachePath));
+            }
+        }
+
+        public bool IsEditTaskButtonEnabled
+        {
+            get
+            {
+                return _isEditTaskButtonEnabled;
+            }
+            set
+            {
+                _isEditTaskButtonEnabled = value;
+                OnPropertyChanged(nameof(IsEditTaskButtonEnabled));
+            }
+        }
+
+        public bool IsAddTaskButtonActive
+        {
+            get
+            {
+                return _isAddTaskButtonActive;
+            }
+            set
+            {
+                _isAddTaskButtonActive = value;
+                OnPropertyChanged(nameof(IsAddTaskButtonActive));
+            }
+        }
+
+        public bool IsCalendarMainContentActive
+        {
+            get
+            {
+                return _isCalendarMainContentActive;
+            }
+            set
+            {
+                _isCalendarMainContentActive = value;
+                OnPropertyChanged(nameof(IsCalendarMainContentActive));
+            }
+        }
+
+        public bool IsMainContentActive
+        {
+            get
+            {
+                return _isMainContentActive;
+            }
+            set
+            {
+                _isMainContentActive = value;
+                OnPropertyChanged(nameof(IsMainContentActive));
+            }
+        }
+
+        public bool IsEmailMainContentActive
+        {
+            get
+            {
+                return _isEmailMainContentActive;
+            }
+            set
+            {
+                _isEmailMainContentActive = value;
+                OnPropertyChanged(nameof(IsEmailMainContentActive));
+            }
+        }
+
+        public bool IsTaskShowViewActive
+        {
+            get
+            {
+                return _isTaskShowViewActive;
+            }
+            set
+            {
+                _isTaskShowViewActive = value;
+                OnPropertyChanged(nameof(IsTaskShowViewActive));
+            }
+        }
+
+        public bool IsMeetingDecisionTypeFilterHistory
+        {
+            get
+            {
+                return _isMeetingDecisionTypeFilterHistory;
+            }
+            set
+            {
+                _isMeetingDecisionTypeFilterHistory = value;
+                OnPropertyChanged(nameof(IsMeetingDecisionTypeFilterHistory));
+            }
+        }
+
+        public bool IsMeetingDecisionTypeFilterDeclined
+        {
+            get
+            {
+                return _isMeetingDecisionTypeFilterDeclined;
+            }
+            set
+            {
+                _isMeetingDecisionTypeFilterDeclined = value;
+                OnPropertyChanged(nameof(IsMeetingDecisionTypeFilterDeclined));
+            }
+        }
+
+        public bool IsMeetingDecisionTypeFilterAccepted
+        {
+            get
+            {
+                return _isMeetingDecisionTypeFilterAccepted;
+            }
+            set
+            {
+                _isMeetingDecisionTypeFilterAccepted = value;
+                OnPropertyChanged(nameof(IsMeetingDecisionTypeFilterAccepted));
+            }
+        }
+
+        public bool IsFilterButtonEnabled
+        {
+            get
+            {
+                return _isFilterButtonEnabled;
+            }
+            set
+            {
+                _isFilterButtonEnabled = value;
+                OnPropertyChanged(nameof(IsFilterButtonEnabled));
+            }
+        }
+
+        public bool IsBusinessTravelsButtonActive
+        {
+            get
+            {
+                return _isBusinessTravelsButtonActive;
+            }
+            set
+            {
+                _isBusinessTravelsButtonActive = value;
+                OnPropertyChanged(nameof(IsBusinessTravelsButtonActive));
+            }
+        }
+
+        public bool IsButtonMeetingLocationActive
+        {
+            get
+            {
+                return _isButtonMeetingLocationActive;
+            }
+            set
+            {
+                _isButtonMeetingLocationActive = value;
+                OnPropertyChanged(nameof(IsButtonMeetingLocationActive));
+            }
+        }
+
+        public bool IsButtonMeetingEmailsToActive
+        {
+            get
+            {
+                return _isButtonMeetingEmailsToActive;
+            }
+            set
+            {
+                _isButtonMeetingEmailsToActive = value;
+                OnPropertyChanged(nameof(IsButtonMeetingEmailsToActive));
+            }
+        }
+
+        public bool IsAddMeAsGastButtonActive
+        {
+            get
+            {
+                return _isAddMeAsGastButtonActive;
+            }
+            set
+            {
+                _isAddMeAsGastButtonActive = value;
+                OnPropertyChanged(nameof(IsAddMeAsGastButtonActive));
+            }
+        }
+
+        public bool ComesFromCalendarViewNotFromRightPanel
+        {
+            get
+            {
+                return _comesFromCalendarViewNotFromRightPanel;
+            }
+            set
+            {
+                _comesFromCalendarViewNotFromRightPanel = value;
+                OnPropertyChanged(nameof(ComesFromCalendarViewNotFromRightPanel));
+            }
+        }
+
+        public bool IsEmailToContactsButtonActive
+        {
+            get
+            {
+                return _isEmailToContactsButtonActive;
+            }
+            set
+            {
+                _isEmailToContactsButtonActive = value;
+                OnPropertyChanged(nameof(IsEmailToContactsButtonActive));
+            }
+        }
+
+        public bool IsEmailCcContactsButtonActive
+        {
+            get
+            {
+                return _isEmailCcContactsButtonActive;
+            }
+            set
+            {
+                _isEmailCcContactsButtonActive = value;
+                OnPropertyChanged(nameof(IsEmailCcContactsButtonActive));
+            }
+        }
+
+        public bool IsEmailBccContactsButtonActive
+        {
+            get
+            {
+                return _isEmailBccContactsButtonActive;
+            }
+            set
+            {
+                _isEmailBccContactsButtonActive = value;
+                OnPropertyChanged(nameof(IsEmailBccContactsButtonActive));
+            }
+        }
+
+        public bool IsDescendingEnabled
+        {
+            get
+            {
+                return _isDescendingEnabled;
+            }
+            set
+            {
+                _isDescendingEnabled = value;
+                OnPropertyChanged(nameof(IsDescendingEnabled));
+            }
+        }
+
+        public bool IsDocumentViewerEnabled
+        {
+            get
+            {
+                return _isDocumentViewerEnabled;
+            }
+            set
+            {
+                _isDocumentViewerEnabled = value;
+                OnPropertyChanged(nameof(IsDocumentViewerEnabled));
+            }
+        }
+
+        public bool IsButtonGeneralSettingsActive
+        {
+            get
+            {
+                return _isButtonGeneralSettingsActive;
+            }
+            set
+            {
+                _isButtonGeneralSettingsActive = value;
+                OnPropertyChanged(nameof(IsButtonGeneralSettingsActive));
+            }
+        }
+
+        public ObservableCollection<Models.Email.EmailAttachmentModel> EmailAttachmentModels
+        {
+            get
+            {
+                return _emailAttachmentModels;
+            }
+        }
+
+        public ObservableCollection<Models.Attachment.AttachmentEmailModel> AtachmentModelsOfCurrentDocument
+        {
+            get
+            {
+                return _atachmentModelsOfCurrentDocument;
+            }
+        }
     }
 }

@@ -9,7 +9,6 @@ using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Email;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCommon;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Linq;

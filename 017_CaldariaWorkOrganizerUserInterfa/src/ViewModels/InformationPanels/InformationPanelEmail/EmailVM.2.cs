@@ -4,7 +4,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Email;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;

@@ -2,7 +2,6 @@ using Autofac;
 using GalaSoft.MvvmLight.CommandWpf;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Caldaria.WorkOrganizer.Common.Enums;
-using Caldaria.WorkOrganizer.UserInterface.Commands.Command;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +10,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using FolderBrowserDialog = System.Windows.Forms.FolderBrowserDialog;
 using DialogResult = System.Windows.Forms.DialogResult;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.Managements.FileManagement;
 using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.StringButtons;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail;
 using MvvmDialogs;
@@ -21,13 +18,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Managements.ACL;
-using Caldaria.WorkOrganizer.CommonLayout.Models.UserLogin;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.InformationPanels.TextAreaButtons;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.OkButton;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
-using Caldaria.WorkOrganizer.UserInterface.Models.Email.Tasks;
-using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail.Tasks;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail
 {

@@ -1,0 +1,9 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail
+{
+    /// <summary>
+    /// Rules that sort incoming and outgoing e-mails into folders. The view binds to it as its data context.
+    /// </summary>
+    public interface IEmailRulesSettingsVM
+    {
+    }
+}

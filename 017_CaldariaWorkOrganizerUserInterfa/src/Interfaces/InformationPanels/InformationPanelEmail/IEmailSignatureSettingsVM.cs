@@ -1,0 +1,9 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail
+{
+    /// <summary>
+    /// Signatures of the e-mail accounts. The view binds to it as its data context.
+    /// </summary>
+    public interface IEmailSignatureSettingsVM
+    {
+    }
+}
