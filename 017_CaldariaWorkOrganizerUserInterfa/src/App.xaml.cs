@@ -14,6 +14,7 @@ namespace Caldaria.WorkOrganizer.UserInterface
         private void OnStartup(object sender, StartupEventArgs e)
         {
             ContainerBuilder containerBuilder = new ContainerBuilder();
+            BusinessLayout.Installer.Register(containerBuilder);
             DataLayout.Configuration.Installer.Register(containerBuilder);
             DataLayout.Log4net.Installer.Register(containerBuilder);
             DataLayout.Process.Installer.Register(containerBuilder);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Data.SQLite;
@@ -29,7 +28,8 @@ namespace Caldaria.WorkOrganizer.Tests.Data
 
             using (IDatabaseClient client = _databases.NewClient())
             {
-                Console.WriteLine(string.Join(",", client.GetUsersAsync().Result.Select(u => u.Login)) + " p" + client.GetPermissions().Count + " s" + client.GetSettings().Count + " t" + client.GetTeams().Count + " w" + (client.GetDefaultWorkTimeTemplateAsync().Result != null));
+                Assert.Contains(client.GetUsersAsync().Result, user => user.Login == "admin" && user.Role == UserRole.Administrator);
+                Assert.Single(client.GetTeams());
                 modelTables = ((IObjectContextAdapter)client).ObjectContext.MetadataWorkspace.GetItems<EntityContainer>(DataSpace.SSpace).Single()
                     .EntitySets.Select(entitySet => entitySet.Table).OrderBy(name => name).ToList();
             }
@@ -37,10 +37,9 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + _databases.Configuration.PathToDatabase))
             {
                 connection.Open();
-                SQLiteCommand command = new SQLiteCommand("SELECT name FROM sqlite_master WHERE type = 'table' AND name <> 'sqlite_sequence' ORDER BY name", connection);
                 List<string> fileTables = new List<string>();
 
-                using (SQLiteDataReader reader = command.ExecuteReader())
+                using (SQLiteDataReader reader = new SQLiteCommand("SELECT name FROM sqlite_master WHERE type = 'table'", connection).ExecuteReader())
                 {
                     while (reader.Read())
                     {

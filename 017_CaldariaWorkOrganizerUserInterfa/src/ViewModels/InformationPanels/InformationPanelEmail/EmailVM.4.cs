@@ -23,6 +23,7 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Email;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Models;
+using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -32,8 +33,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using LanguageType = Caldaria.WorkOrganizer.CommonLayout.Database.Enums.LanguageType;
-using TaskType = Caldaria.WorkOrganizer.CommonLayout.Database.Models.Task.TaskType;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail
 {

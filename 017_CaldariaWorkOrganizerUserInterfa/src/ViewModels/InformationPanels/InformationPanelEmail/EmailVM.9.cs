@@ -36,8 +36,6 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Email;
 using Caldaria.WorkOrganizer.UserInterface.Views;
 using WindowsInput.Native;
 using static System.Net.Mime.MediaTypeNames;
-using static Caldaria.WorkOrganizer.CommonLayout.Database.Enums.DatabaseEnums;
-using static Caldaria.WorkOrganizer.CommonLayout.Database.Enums.RecurrenceEnums;
 using File = System.IO.File;
 using ListBox = System.Windows.Controls.ListBox;
 using MessageBox = System.Windows.MessageBox;

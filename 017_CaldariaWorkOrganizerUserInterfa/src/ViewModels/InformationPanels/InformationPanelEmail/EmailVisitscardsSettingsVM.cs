@@ -21,6 +21,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Email;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.Models;
+using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
 using Environment = System.Environment;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail
