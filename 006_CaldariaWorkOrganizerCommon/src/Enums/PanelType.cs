@@ -58,6 +58,91 @@ namespace Caldaria.WorkOrganizer.Common.Enums
         /// <summary>
         /// The view of the projects list.
         /// </summary>
-        ProjectsProject = 512
+        ProjectsProject = 512,
+
+        /// <summary>
+        /// A view that edits settings.
+        /// </summary>
+        Edit = 1024,
+
+        /// <summary>
+        /// A view opened from the menu bar.
+        /// </summary>
+        MenuBar = 2048,
+
+        /// <summary>
+        /// The change-password view of the settings menu.
+        /// </summary>
+        MenuSettingsChangePassword = 4096,
+
+        /// <summary>
+        /// The database export view of the system panel.
+        /// </summary>
+        NaviagtionPanelSystemDatabseExport = 8192,
+
+        /// <summary>
+        /// A view of the maintain panel.
+        /// </summary>
+        NavigationMaintain = 16384,
+
+        /// <summary>
+        /// A view opened from the navigation panel.
+        /// </summary>
+        NavigationPanel = 32768,
+
+        /// <summary>
+        /// The licence view of the system panel.
+        /// </summary>
+        NavigationPanelSystemLicence = 65536,
+
+        /// <summary>
+        /// A view of a single panel.
+        /// </summary>
+        One = 131072,
+
+        /// <summary>
+        /// A view of a plain panel.
+        /// </summary>
+        Panel = 262144,
+
+        /// <summary>
+        /// A view laid out on the second common pattern.
+        /// </summary>
+        PatternB = 524288,
+
+        /// <summary>
+        /// A view laid out on the common pattern with a header text.
+        /// </summary>
+        PatternWithHeaderText_S_M = 1048576,
+
+        /// <summary>
+        /// A view of the system information panel.
+        /// </summary>
+        InformationSystem = 2097152,
+        InformationPanel_AbsenceAbsence = 4194304,
+        PatternPanelObservable = 8388608,
+        Worktime = 16777216,
+
+        /// <summary>
+        /// Views of the chat, browser and application areas; they follow Worktime one by one.
+        /// </summary>
+        NavigationAndControl,
+        Side,
+        BaseUserControl,
+        PartialView,
+        MainPanel,
+        LinksDropDownPanel,
+        GeneralSettings,
+        Calendar,
+
+        /// <summary>
+        /// A view of the first plain panel.
+        /// </summary>
+        Panel01 = 33554432,
+
+        /// <summary>
+        /// A view shown in the content control of the information panel.
+        /// </summary>
+        ContentControlInformationPanel = 67108864,
     }
 }

@@ -12,10 +12,10 @@ namespace Caldaria.WorkOrganizer.Common.Plugins
         /// Logs the information to the view log panel.
         /// </summary>
         /// <param name="message">The message with the information.</param>
-        /// <param name="exception">Optional an exception.</param>
+        /// <param name="exception">The exception, or null.</param>
         /// <param name="isShownInTitlePanel">A true if a small part of the messege is
         /// shown in the title panel of the application window, else false.</param>
-        void Info(string message, Exception exception = null, bool isShownInTitlePanel = false);
+        void Info(string message, Exception exception, bool isShownInTitlePanel = false);
 
         /// <summary>
         /// Logs the information to the view log panel.
@@ -29,10 +29,10 @@ namespace Caldaria.WorkOrganizer.Common.Plugins
         /// Logs the warning to the view log panel.
         /// </summary>
         /// <param name="message">The message with the warning.</param>
-        /// <param name="exception">Optional an exception.</param>
+        /// <param name="exception">The exception, or null.</param>
         /// <param name="isShownInTitlePanel">A true if a small part of the messege is
         /// shown in the title panel of the application window, else false.</param>
-        void Warning(string message, Exception exception = null, bool isShownInTitlePanel = false);
+        void Warning(string message, Exception exception, bool isShownInTitlePanel = false);
 
         /// <summary>
         /// Logs the warning to the view log panel.
@@ -46,10 +46,10 @@ namespace Caldaria.WorkOrganizer.Common.Plugins
         /// Logs the error to the view log panel.
         /// </summary>
         /// <param name="message">The message with the error.</param>
-        /// <param name="exception">Optional an exception.</param>
+        /// <param name="exception">The exception, or null.</param>
         /// <param name="isShownInTitlePanel">A true if a small part of the messege is
         /// shown in the title panel of the application window, else false.</param>
-        void Error(string message, Exception exception = null, bool isShownInTitlePanel = false);
+        void Error(string message, Exception exception, bool isShownInTitlePanel = false);
 
         /// <summary>
         /// Logs the error to the view log panel.

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Xps.Packaging;
+using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
@@ -17,6 +19,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common
     /// </summary>
     public static class Helper
     {
+        /// <summary>
+        /// Each country with the display name of its culture (language and country), used as the
+        /// text of the country and language lists of the profile. The countries keep their enum
+        /// order; a culture the system does not know shows the country's enum name.
+        /// </summary>
+        public static readonly Dictionary<CountryType, string> CountryCultureInfo = new Dictionary<CountryType, string>
+        {
+            { CountryType.Default, "en" }, { CountryType.China, "zh-CN" }, { CountryType.Russia, "ru-RU" },
+            { CountryType.Germany, "de-DE" }, { CountryType.France, "fr-FR" }, { CountryType.Mexico, "es-MX" },
+            { CountryType.Poland, "pl-PL" }, { CountryType.UnitedKingdom, "en-GB" }, { CountryType.Spain, "es-ES" },
+            { CountryType.India, "hi-IN" }, { CountryType.Egypt, "ar-EG" }, { CountryType.Portugal, "pt-PT" },
+            { CountryType.Indonesia, "id-ID" }, { CountryType.Japan, "ja-JP" }, { CountryType.Somalia, "so-SO" },
+            { CountryType.Nigeria, "en-NG" }, { CountryType.Turkey, "tr-TR" }, { CountryType.Vietnam, "vi-VN" },
+            { CountryType.Korea, "ko-KR" }, { CountryType.Italy, "it-IT" }, { CountryType.Israel, "he-IL" },
+            { CountryType.Ukraine, "uk-UA" },
+        }.ToDictionary(item => item.Key, item => GetCultureDisplayName(item.Value, item.Key.ToString()));
+
+        private static string GetCultureDisplayName(string cultureName, string fallback)
+        {
+            try
+            {
+                return CultureInfo.GetCultureInfo(cultureName).DisplayName;
+            }
+            catch (CultureNotFoundException)
+            {
+                return fallback;
+            }
+        }
         /// <summary>
         /// The extensions (lower case, with the dot) that make a file of each type.
         /// </summary>

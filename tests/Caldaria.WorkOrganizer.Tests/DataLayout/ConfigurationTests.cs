@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
@@ -24,26 +25,22 @@ namespace Caldaria.WorkOrganizer.Tests.DataLayout
         public void Dispose() => Directory.Delete(_folder, true);
 
         [Fact]
-        public void WrittenConfigurationIsReadBackEqual()
+        public void WrittenSkinsConfigurationIsReadBackEqual()
         {
-            var configuration = _container.Resolve<IConfiguration<ApplicationConfiguration>>();
-            var file = Path.Combine(_folder, "Configuration.xml");
-            var written = new ApplicationConfiguration
-            {
-                PathToDatabase = "Database/CaldariaDatabase.db",
-                DatabaseConnectionType = DatabaseConnectionType.MySQL,
-                SynchronizationConfiguration = new SynchronizationConfiguration("127.0.0.1", 5001, 5002, false, true)
-            };
-            written.MigartionsUp.Add("1.0.0.1");
+            var configuration = _container.Resolve<IConfiguration<SkinsConfiguration>>();
+            var file = Path.Combine(_folder, "Skins.xml");
+            var written = new SkinsConfiguration();
+            var skin = new SkinConfiguration { SkinType = SkinType.Two, IsDefault = true };
+            skin.KeyValueDictionary = new Dictionary<string, string> { { "Title", "Caldaria" }, { "Color", "#FF112233" } };
+            written.Skins.Add(skin);
 
             configuration.Serialize(written, file);
             var read = configuration.Deserialize(file);
 
-            Assert.Equal(written.PathToDatabase, read.PathToDatabase);
-            Assert.Equal(DatabaseConnectionType.MySQL, read.DatabaseConnectionType);
-            Assert.Equal(new[] { "1.0.0.1" }, read.MigartionsUp);
-            Assert.Equal(5002, read.SynchronizationConfiguration.PortTx);
-            Assert.True(read.SynchronizationConfiguration.StandaloneModus);
+            var readSkin = Assert.Single(read.Skins);
+            Assert.Equal(SkinType.Two, readSkin.SkinType);
+            Assert.True(readSkin.IsDefault);
+            Assert.Equal(skin.KeyValueDictionary, readSkin.KeyValueDictionary);
         }
 
         [Fact]

@@ -26,5 +26,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         DocumentWasUnlocked = 7,
         [Description("Common.Enums.Notification")]
         Notification = 8,
+        Task = 9,
+        MonthReportUnlocked = 10,
     }
 }

@@ -20,5 +20,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         OrganisationAlarm = 4,
         [Description("Common.Enums.ProjectAlarm")]
         ProjectAlarm = 5,
+        ObservableObject = 6,
+        Both = 7,
     }
 }

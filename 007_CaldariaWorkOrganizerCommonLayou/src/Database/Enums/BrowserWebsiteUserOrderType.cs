@@ -8,12 +8,12 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
     public enum BrowserWebsiteUserOrderType
     {
         [Description("Browser.Enums.Normal")]
-        Normal = 0,
+        None = 0,
         [Description("Browser.Enums.Important")]
-        Important = 1,
+        Order1 = 1,
         [Description("Browser.Enums.VeryImportan")]
-        VeryImportan = 2,
+        Order2 = 2,
         [Description("Browser.Enums.MostImportant")]
-        MostImportant = 3,
+        Order3 = 3,
     }
 }

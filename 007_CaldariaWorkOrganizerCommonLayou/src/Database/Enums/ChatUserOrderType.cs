@@ -3,17 +3,19 @@ using System.ComponentModel;
 namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
 {
     /// <summary>
-    /// Ordered by rising importance, so sorting by the number sorts by importance.
+    /// Ordered by rising importance, so sorting by the number sorts by importance. Standard is a
+    /// user or room with no stored entry; Undefinied one that is stored but not pinned.
     /// </summary>
     public enum ChatUserOrderType
     {
+        Standard = -1,
         [Description("Chat.Enums.Normal")]
-        Normal = 0,
+        Undefinied = 0,
         [Description("Chat.Enums.Important")]
-        Important = 1,
+        First = 1,
         [Description("Chat.Enums.VeryImportan")]
-        VeryImportan = 2,
+        Second = 2,
         [Description("Chat.Enums.MostImportant")]
-        MostImportant = 3,
+        Third = 3,
     }
 }

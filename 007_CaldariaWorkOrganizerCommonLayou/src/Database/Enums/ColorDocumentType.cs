@@ -30,5 +30,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Green = 9,
         [Description("Binder.Enums.Gray")]
         Gray = 10,
+        LightGreen = 11,
     }
 }

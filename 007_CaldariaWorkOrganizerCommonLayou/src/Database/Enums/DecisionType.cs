@@ -27,5 +27,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Undefined = 11,
         Cancel = 12,
         NotDecidedYet = 13,
+        Unknown = 14,
     }
 }

@@ -15,5 +15,15 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         VeryHigh = 2,
         [Description("Common.Enums.Critical")]
         Critical = 3,
+        /// <summary>
+        /// No priority chosen, as in a rule that filters on none.
+        /// </summary>
+        [Description("Common.Enums.NotSet")]
+        NotSet = 4,
+        /// <summary>
+        /// Normal priority, as the rules filter offers it between Low and High.
+        /// </summary>
+        [Description("Common.Enums.Normal")]
+        Normal = 5,
     }
 }

@@ -17,6 +17,21 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         PathToApplicationsMainFolder,
         PathToFireEscapeFolder,
         PathToFirstAidFolder,
-        GetSourceIP
+        GetSourceIP,
+        // The names the system settings screens and the database change store their values under.
+        Binder,
+        BinderPath,
+        Calendar,
+        PersonalUrl,
+        WindowsSharedFolderEmailMainFolder,
+        BinderCompanyWebsite,
+        BinderIntranetWebsite,
+        BinderFireEscapePath,
+        BinderFirstAidPath,
+        EmailFolder,
+        BinderFiles,
+        ProjectFiles,
+        CalendarFolder,
+        ApplicationFolderPath
     }
 }

@@ -80,5 +80,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Settings.Permissions.UserSeeAdditionalMenuInProject_27")]
         UserSeeAdditionalMenuInProject,
         CanReadData,
+        Password_Manager,
     }
 }

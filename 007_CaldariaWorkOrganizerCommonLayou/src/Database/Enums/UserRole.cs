@@ -30,5 +30,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Tutor,
         User,
         MvcGuest,
+        Maintainer,
     }
 }

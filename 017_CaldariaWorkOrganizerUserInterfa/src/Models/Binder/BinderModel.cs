@@ -37,6 +37,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Binder
         private ICollection<User> _privateMembers;
         private ICollection<User> _publicMembers;
         private ICollection<User> _owners;
+        private bool _isProjectMember;
 
         public ICollection<User> PrivateEditors { get; set; } = new Collection<User>();
         public ICollection<User> PublicEditors { get; set; } = new Collection<User>();
@@ -277,6 +278,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Binder
         public void PropertyChangedTrigger(string propertyName)
         {
             this.OnPropertyChanged(propertyName);
+        }
+
+        /// <summary>
+        /// Whether the binder belongs to the project being edited, in the project's binder list.
+        /// </summary>
+        public bool IsProjectMember
+        {
+            get => _isProjectMember;
+            set
+            {
+                _isProjectMember = value;
+                OnPropertyChanged("IsProjectMember");
+            }
         }
 
         public ICollection<User> Owners

@@ -7,6 +7,8 @@ using System.Collections.ObjectModel;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 {
+    using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Address book entry: either a person with e-mail and phone or a group with a list of
     /// addresses; also tracks selection and meeting guests.

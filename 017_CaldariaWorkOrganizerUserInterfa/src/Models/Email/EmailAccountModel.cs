@@ -7,6 +7,8 @@ using System.Collections.ObjectModel;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 {
+    using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Editable e-mail account: SMTP and POP logins and servers, owning users, permissions and last
     /// sync time.

@@ -5,6 +5,8 @@ using System;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 {
+    using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
+
     /// <summary>
     /// One user's permission on an e-mail account.
     /// </summary>

@@ -5,6 +5,8 @@ using System;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 {
+    using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Editable signature row bound to the UI. Only Name, TextDescription and the default flags and
     /// type raise change notifications. ID, IsMember and Index are plain properties, so changing

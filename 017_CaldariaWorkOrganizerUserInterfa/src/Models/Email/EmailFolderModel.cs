@@ -7,6 +7,8 @@ using System.Collections.ObjectModel;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
 {
+    using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Node in the folder tree. Children starts empty. Parent and Children are plain properties, so
     /// callers must set both sides of a link, and replacing Children raises nothing.

@@ -3,6 +3,8 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel
 {
+    using User = CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Display model for a support label: shortened names, a combined tooltip and colour flags
     /// taken from Index.

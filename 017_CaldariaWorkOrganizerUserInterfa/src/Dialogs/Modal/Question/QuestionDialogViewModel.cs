@@ -10,7 +10,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question
     /// View model of the yes/no question dialog. The answer is the window's DialogResult, so
     /// ShowDialog returns true for yes and false for no.
     /// </summary>
-    public class QuestionDialogViewModel : BaseViewModel, IQuestionDialogViewModel
+    public class QuestionDialogViewModel : BaseViewModel, IQuestionDialogViewModel, MvvmDialogs.IModalDialogViewModel
     {
         private readonly Lazy<ICommand> _yesCommand;
         private readonly Lazy<ICommand> _noCommand;
@@ -45,6 +45,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question
             get { return _isDialogActive; }
         }
 
+        public bool? DialogResult { get; private set; }
+
         public ICommand YesCommand
         {
             get { return _yesCommand.Value; }
@@ -72,6 +74,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question
         {
             if (currentWindow is Window window)
             {
+                DialogResult = answer;
                 window.DialogResult = answer;
                 _isDialogActive = false;
             }

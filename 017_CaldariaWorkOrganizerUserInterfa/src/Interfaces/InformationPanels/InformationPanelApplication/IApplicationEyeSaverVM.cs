@@ -1,3 +1,5 @@
+using System.Windows.Input;
+
 namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelApplication
 {
     /// <summary>
@@ -5,6 +7,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.Info
     /// </summary>
     public interface IApplicationEyeSaverVM
     {
+        ICommand ViewLoadedCommand { get; }
+        ICommand ViewUnloadedCommand { get; }
         bool RefreshCurrentLooggedUser();
     }
 }

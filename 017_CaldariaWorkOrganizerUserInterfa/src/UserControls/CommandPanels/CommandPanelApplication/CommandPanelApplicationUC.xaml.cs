@@ -19,6 +19,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.CommandPanels.Comman
             // Assigned after InitializeComponent so the XAML elements exist before bindings
             // resolve against this view model.
             DataContext = commandPanelApplicationVM;
+            Loaded += (sender, e) => commandPanelApplicationVM.ViewLoadedCommand.Execute(null);
         }
     }
 }

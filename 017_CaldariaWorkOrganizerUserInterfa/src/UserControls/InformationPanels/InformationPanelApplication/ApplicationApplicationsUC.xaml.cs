@@ -13,6 +13,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = applicationApplicationsVM;
+            Loaded += (sender, e) => applicationApplicationsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => applicationApplicationsVM.ViewUnloadedCommand.Execute(this);
         }		
 	}
 }

@@ -14,6 +14,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = applicationEyeSaverVM;
+            Loaded += (sender, e) => applicationEyeSaverVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => applicationEyeSaverVM.ViewUnloadedCommand.Execute(this);
         }
 	}
 }

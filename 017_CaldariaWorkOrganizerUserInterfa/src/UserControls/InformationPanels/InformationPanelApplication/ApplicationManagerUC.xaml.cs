@@ -1,7 +1,7 @@
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelApplication
 {
     using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-    using Caldaria.WorkOrganizer.CommonLayout.Helpers.StringOperationHelper;
+    using static Caldaria.WorkOrganizer.CommonLayout.Helpers.StringOperationHelper;
     using Caldaria.WorkOrganizer.CommonLayout.Models;
     using Caldaria.WorkOrganizer.UserInterface.Common;
     using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewer;

@@ -13,6 +13,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = browserGeneralSettingsVM;
+            Loaded += (sender, e) => browserGeneralSettingsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => browserGeneralSettingsVM.ViewUnloadedCommand.Execute(this);
         }
     } 
 }

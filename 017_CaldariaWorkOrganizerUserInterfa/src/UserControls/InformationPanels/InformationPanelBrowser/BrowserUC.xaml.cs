@@ -13,6 +13,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // Set after InitializeComponent, so bindings declared in XAML resolve against this
             // view model.
             DataContext = iBrowserVM;
+            Loaded += (sender, e) => iBrowserVM?.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => iBrowserVM?.ViewUnloadedCommand.Execute(this);
         }
     } 
 }

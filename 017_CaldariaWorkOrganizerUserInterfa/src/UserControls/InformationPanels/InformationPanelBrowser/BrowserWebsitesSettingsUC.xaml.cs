@@ -14,6 +14,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // Bindings in the XAML for this view resolve against this view model once it is
             // assigned here.
             DataContext = browserWebsitesSettingsVM;
+            Loaded += (sender, e) => browserWebsitesSettingsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => browserWebsitesSettingsVM.ViewUnloadedCommand.Execute(this);
         }
     } 
 }

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelChat;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.ApplicationSettings;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat
 {
@@ -17,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             InitializeComponent();
             // Bindings in the layout read from this once the elements exist.
             DataContext = chatGeneralSettingsVM;
+            Loaded += (sender, e) => chatGeneralSettingsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => chatGeneralSettingsVM.ViewUnloadedCommand.Execute(this);
         }
 
 

@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             InitializeComponent();
             // Assigned after the layout loads so its bindings resolve.
             DataContext = chatRoomsSettingsVM;
+            Loaded += (sender, e) => chatRoomsSettingsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => chatRoomsSettingsVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

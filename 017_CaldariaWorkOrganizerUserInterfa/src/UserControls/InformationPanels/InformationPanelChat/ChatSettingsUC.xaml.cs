@@ -1,11 +1,7 @@
 using System.Windows.Controls;
-using Caldaria.WorkOrganizer.BusinessLayer.SessionData.SessionModels.EmailSessionModel;
-using Caldaria.WorkOrganizer.UserInterface.Common.Images;
 using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.AutocompleteComboBox;
-using Caldaria.WorkOrganizer.BusinessLayer.Managers.InformationPanels.InformationPanelEmail;
 using System.Windows;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelChat;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.ApplicationSettings;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat
 {
@@ -24,6 +20,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // Set only after InitializeComponent so the bindings declared in the layout find this
             // as their source.
             DataContext = chatSettingsVM;
+            Loaded += (sender, e) => chatSettingsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => chatSettingsVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

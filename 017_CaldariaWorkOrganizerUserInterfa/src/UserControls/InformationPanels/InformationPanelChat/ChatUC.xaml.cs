@@ -2,14 +2,9 @@ using Microsoft.Web.WebView2.Core;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Caldaria.WorkOrganizer.UserInterface.Common.Images;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelChat;
-using Caldaria.WorkOrganizer.BusinessLayer.SessionData.SessionModels.EmailSessionModel;
-using Caldaria.WorkOrganizer.BusinessLayer.Managers.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.AutocompleteComboBox;
 using System.Net.Mail;
-using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.QrCodeWindow;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.ApplicationSettings;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat
 {
@@ -27,6 +22,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // Assigned after the layout is built, so every binding in it resolves against this
             // view model.
             DataContext = chatVM;
+            Loaded += (sender, e) => chatVM?.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => chatVM?.ViewUnloadedCommand.Execute(this);
         }
     }
 }

@@ -2,7 +2,6 @@ using Caldaria.WorkOrganizer.BusinessLayout.Licence;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.Common.Common.Types;
-using Caldaria.WorkOrganizer.Common.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 using System;

@@ -1,4 +1,4 @@
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Command;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
@@ -13,10 +12,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Application;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Enums;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Requests;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelApplication;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.MainPanels;
 using Caldaria.WorkOrganizer.UserInterface.Models.Applikation;
 using System;
 using System.Collections.ObjectModel;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.WindowsAPICodePack.Shell;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Sessions.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;

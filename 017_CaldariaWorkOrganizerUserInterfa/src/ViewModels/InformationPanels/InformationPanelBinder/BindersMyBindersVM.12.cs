@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using CodeHollow.FeedReader;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using QRCoder;

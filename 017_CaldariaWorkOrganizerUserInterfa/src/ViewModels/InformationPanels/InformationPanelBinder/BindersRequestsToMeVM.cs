@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelMain;
 using MvvmDialogs;
 using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;

@@ -9,7 +9,6 @@ using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.UserInterface.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
@@ -623,7 +622,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         protected override void Refresh(RefreshType? refreshType = default)
         {
-            if (refreshType == RefreshType.NavigationPanelSizeChanged)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 var actualWidth = _applicationAgent.NavigationPanel.ActualWidth;
 

@@ -590,8 +590,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            // Only a change of the command panel size recomputes the column widths.
-            if (refreshType == RefreshType.CommandPanelSize)
+            // Only a change of the view size recomputes the column widths.
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.CommandWpf;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Helpers;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.Common.ChatInterfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
@@ -9,15 +8,11 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.UserInterface.Common.Constants.InformationPanels.Chat;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Common.Models.MVVMProperty;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelChat;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
 using Caldaria.WorkOrganizer.UserInterface.Models.Chat;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
-using Caldaria.WorkOrganizer.UserInterface.Models.UserPresence;
-using Caldaria.WorkOrganizer.UserInterface.User.UserWifiPresence;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -437,15 +432,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // without affecting others.
             switch (backgroundEmailBrush)
             {
-                // White maps to GhostWhite, while DefaultWhite and unknown values map to pure
-                // White.
-                case ChatBackgrounColorType.White:
+                // GhostWhite maps to GhostWhite, while White and unknown values map to pure
+                // White. The names are those the chat settings store.
+                case ChatBackgrounColorType.GhostWhite:
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.GhostWhite);
-                case ChatBackgrounColorType.DefaultWhite:
+                case ChatBackgrounColorType.White:
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
                 case ChatBackgrounColorType.AliceBlue:
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.AliceBlue);
-                case ChatBackgrounColorType.InformationalYellow:
+                case ChatBackgrounColorType.LightYellow:
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightYellow);
                 case ChatBackgrounColorType.OldLace:
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.OldLace);
@@ -459,17 +454,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Lavender);
                 case ChatBackgrounColorType.LavenderBlush:
                     return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LavenderBlush);
-                case ChatBackgrounColorType.RedPastell:
+                case ChatBackgrounColorType.Pink:
                     // The pastel colours have no named WPF constant and are parsed from hex
                     // strings on each call.
                     return (System.Windows.Media.SolidColorBrush)(new System.Windows.Media.BrushConverter().ConvertFrom("#ffb3ba"));
-                case ChatBackgrounColorType.OrangePastell:
+                case ChatBackgrounColorType.Orange:
                     return (System.Windows.Media.SolidColorBrush)(new System.Windows.Media.BrushConverter().ConvertFrom("#ffdfba"));
-                case ChatBackgrounColorType.YellowPastell:
+                case ChatBackgrounColorType.Yellow:
                     return (System.Windows.Media.SolidColorBrush)(new System.Windows.Media.BrushConverter().ConvertFrom("#ffffba"));
-                case ChatBackgrounColorType.GreenPastell:
+                case ChatBackgrounColorType.Green:
                     return (System.Windows.Media.SolidColorBrush)(new System.Windows.Media.BrushConverter().ConvertFrom("#baffc9"));
-                case ChatBackgrounColorType.BluePastell:
+                case ChatBackgrounColorType.Blue:
                     return (System.Windows.Media.SolidColorBrush)(new System.Windows.Media.BrushConverter().ConvertFrom("#bae1ff"));
                 // Any value not listed above, including values added to the enum later, falls back
                 // to white.

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Caldaria.WorkOrganizer.BusinessLayout.Chat;
 using Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;

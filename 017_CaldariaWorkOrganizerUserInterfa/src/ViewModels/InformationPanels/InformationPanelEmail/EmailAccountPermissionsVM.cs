@@ -590,8 +590,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            // Column widths are recalculated only on a full refresh.
-            if (refreshType == RefreshType.AllObjects)
+            // Column widths are recalculated only when the view size changes.
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
@@ -658,7 +658,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.ExtendedPanel1;
+            return PanelType.InformationPanel;
         }
 
         internal override string ReturnViewTitle()
@@ -685,7 +685,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _emailPermissionTypes =  sourceList;
             // A new entry defaults to VisibleOnlyForMe. If GetEnumValues does not list that
             // member, .Value on null throws, and ViewLoaded logs the error.
-            EmailAccountPermissionModel.EmailPermissionType = (EmailPermissionType)_emailPermissionTypes.FirstOrDefault(x=> (EmailPermissionType)x.Value == EmailPermissionType.VisibleOnlyForMe).Value;
+            EmailAccountPermissionModel.EmailPermissionType = (EmailPermissionType)_emailPermissionTypes.FirstOrDefault(x=> (EmailPermissionType)x.Value == EmailPermissionType.None).Value;
             OnPropertyChanged(nameof(EmailPermissionTypes));
         }
 

@@ -623,7 +623,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            if (refreshType == RefreshType.RefreshMainPanel)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
@@ -693,7 +693,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         internal override Caldaria.WorkOrganizer.Common.Enums.PanelType ReturnPatternPanelType()
         {
-            return Caldaria.WorkOrganizer.Common.Enums.PanelType.NavigationPanelLeft;
+            return Caldaria.WorkOrganizer.Common.Enums.PanelType.InformationPanel;
         }
 
         internal override string ReturnViewTitle()

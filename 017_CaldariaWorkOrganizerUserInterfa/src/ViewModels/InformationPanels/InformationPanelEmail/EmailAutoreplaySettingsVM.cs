@@ -420,7 +420,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Accounts come from currentUser, but ownership and write permission are checked
             // against CurrentLoggedUser. An account shows only if the logged-in user created it or
             // holds UserPermissionWrite on it, and the list is ordered by SMTP address.
-            var ss = currentUser.EmailAccounts?.Where(x => x.CreatedBy.ID == CurrentLoggedUser.ID || x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.UserPermissionWrite)).OrderBy(x=> x.EmailSmtp).ToList(); 
+            var ss = currentUser.EmailAccounts?.Where(x => x.CreatedBy.ID == CurrentLoggedUser.ID || x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.All)).OrderBy(x=> x.EmailSmtp).ToList(); 
             // When no account qualifies, the list is emptied in place and the current selection
             // stays as it was.
             if (ss != null && ss.Count > 0)
@@ -620,7 +620,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 };
                 // A default type other than FirstNone is first taken away from every listed
                 // signature that has it, so each default type ends up on at most one signature.
-                if (EmailAccountSignatureModel.EmailSignatureDefaultType != EmailSignatureDefaultType.FirstNone)
+                if (EmailAccountSignatureModel.EmailSignatureDefaultType != EmailSignatureDefaultType.None)
                 {
                     ResetAllDefaultSignatures(EmailAccountSignatureModel.EmailSignatureDefaultType);
                 }
@@ -643,7 +643,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     return;
                 }
-                if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType != EmailSignatureDefaultType.FirstNone)
+                if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType != EmailSignatureDefaultType.None)
                 {
                     ResetAllDefaultSignatures(SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType);
                 }
@@ -677,7 +677,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     foreach (var emailSignatureFromUi in emailSignatureFromUiList)
                     {
                         var emailSignature = _manageDatabase.GetEmailAccountSignatureAsync(emailSignatureFromUi.ID, false).Result;
-                        emailSignature.EmailSignatureDefaultType = EmailSignatureDefaultType.FirstNone;
+                        emailSignature.EmailSignatureDefaultType = EmailSignatureDefaultType.None;
                         _manageDatabase.UpdateEmailAccountSignatureAsync(emailSignature);
                     }
                 }
@@ -790,8 +790,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            // Column widths are calculated only when the form has loaded.
-            if (refreshType == RefreshType.FormLoaded)
+            // Column widths are calculated only when the view size changes.
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
@@ -860,7 +860,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.PanelInformationPanel;
+            return PanelType.InformationPanel;
         }
 
         internal override string ReturnViewTitle()
@@ -888,7 +888,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             _emailSignatureTypes?.Clear();
             _emailSignatureTypes = new ObservableCollection<EnumEnumerationMember>(Common.Helper.GetEnumValues(typeof(EmailSignatureDefaultType)));
-            EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)EmailSignatureTypes.FirstOrDefault(x=> (EmailSignatureDefaultType?)x.Value == EmailSignatureDefaultType.FirstNone).Value;
+            EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)EmailSignatureTypes.FirstOrDefault(x=> (EmailSignatureDefaultType?)x.Value == EmailSignatureDefaultType.None).Value;
             OnPropertyChanged("EmailSignatureTypes");
         }
 

@@ -71,7 +71,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
     /// CurrentLoggedUser's setter raises this property too, so bindings update when the user is
     /// reloaded.
     /// </summary>
-    public bool IsAdminOrService => CurrentLoggedUser.Role == UserRole.ADMIN || CurrentLoggedUser.Role == UserRole.SERVICE;
+    public bool IsAdminOrService => CurrentLoggedUser.Role == UserRole.Administrator || CurrentLoggedUser.Role == UserRole.Service;
 
     public User CurrentLoggedUser
     {
@@ -226,7 +226,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             // sequence, and because LINQ sorting is stable the last key wins and the earlier keys
             // only break ties: non-debtors come first, then non-customers, then non-public
             // contacts.
-            _emailAccountSignaturesModels = new ObservableCollection<ContactModel>(_emailAccountSignaturesModels.OrderBy(x => x.IsPublic).OrderBy(x => x.ContactType == ContactType.CUSTOMER).OrderBy(x => x.ContactType == ContactType.DEBITOR));
+            _emailAccountSignaturesModels = new ObservableCollection<ContactModel>(_emailAccountSignaturesModels.OrderBy(x => x.IsPublic).OrderBy(x => x.ContactType == ContactType.Person).OrderBy(x => x.ContactType == ContactType.Group));
             return _emailAccountSignaturesModels;
         }
     }
@@ -601,7 +601,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
         // Combines the user's own non-meeting contacts of any type with the public debtor and
         // customer contacts from the database.
         var contacts = CurrentLoggedUser.Contacts.Where(y => y.IsMeetingContact == false).Union(
-                _manageDatabase.GetContactsAsync().Result.Where(x => x.IsMeetingContact == false && x.IsPublic && (x.ContactType == ContactType.DEBITOR || x.ContactType == ContactType.CUSTOMER)))
+                _manageDatabase.GetContactsAsync().Result.Where(x => x.IsMeetingContact == false && x.IsPublic && (x.ContactType == ContactType.Group || x.ContactType == ContactType.Person)))
             .Distinct()
             .ToList();
 
@@ -706,7 +706,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
     internal override PanelType ReturnPatternPanelType()
     {
-        return PanelType.Model1;
+        return PanelType.InformationPanel;
     }
 
     internal override string ReturnViewTitle()
@@ -757,7 +757,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
         _emailContactDisplayTypes = columnTypes;
         // Sets the form's default type to CUSTOMER. This throws if ContactType has no CUSTOMER
         // member.
-        ContactModel.ContactType = (ContactType)_emailContactDisplayTypes.FirstOrDefault(x => (ContactType)x.Value == ContactType.CUSTOMER)!.Value!;
+        ContactModel.ContactType = (ContactType)_emailContactDisplayTypes.FirstOrDefault(x => (ContactType)x.Value == ContactType.Person)!.Value!;
 
         OnPropertyChanged("EmailContactDisplayTypes");
     }

@@ -220,7 +220,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _manageDatabase.UpdateUser(CurrentLoggedUser);
                 #endregion Update User Settings for File-Functions
 
-                _log.Info(LanguageEmailTranslator.Instance["Email.ThePathToEmailArchivCachePathDownloadPathWasChanged"], showPopUp: true);
+                _log.Info(LanguageEmailTranslator.Instance["Email.ThePathToEmailArchivCachePathDownloadPathWasChanged"], isShownInTitlePanel: true);
 
             }
             catch (Exception e)
@@ -228,7 +228,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Any exception from reading or writing the settings ends here and shows the
                 // failure popup. The textboxes keep what the user entered, so Save can be tried
                 // again.
-                _log.Error(LanguageEmailTranslator.Instance["Email.ThePathToEmailArchivCachePathDownloadPathWasNotChanged"], showPopUp: true);
+                _log.Error(LanguageEmailTranslator.Instance["Email.ThePathToEmailArchivCachePathDownloadPathWasNotChanged"], isShownInTitlePanel: true);
             }
             finally
             {
@@ -245,7 +245,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #region INTERNAL GET
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.EmailGeneralSettings;
+            return PanelType.InformationPanel;
         }
         #endregion INTERNAL GET
         #region PROTECTED COMMANDS
@@ -311,7 +311,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // The message carries the class and method name and the exception text, and it is
                 // shown to the user as a popup.
-                _log.Error(nameof(EmailGeneralSettingsVM) + "." + nameof(ViewLoaded) + " 1005202322121215784 " + ex.Message, showPopUp: true);
+                _log.Error(nameof(EmailGeneralSettingsVM) + "." + nameof(ViewLoaded) + " 1005202322121215784 " + ex.Message, isShownInTitlePanel: true);
             }
             finally
             {

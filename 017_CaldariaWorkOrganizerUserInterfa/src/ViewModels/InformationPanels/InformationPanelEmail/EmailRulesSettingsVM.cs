@@ -302,7 +302,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         /// <summary>
         /// Converts the picked brush into the stored enum. Null, white or any colour not listed
-        /// maps to Default. The comparison is by Color value, since the brushes are always new
+        /// maps to White. The comparison is by Color value, since the brushes are always new
         /// instances.
         /// </summary>
         private EmailBackgrounColorType GetBackGroundColor(SolidColorBrush newBackGroundColor)
@@ -311,7 +311,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (solidColorBrush == null || solidColorBrush.Color == new SolidColorBrush(Colors.White).Color)
             {
-                return EmailBackgrounColorType.Default;
+                return EmailBackgrounColorType.White;
             }
             else if (solidColorBrush.Color == new SolidColorBrush(Colors.LightYellow).Color)
                 return EmailBackgrounColorType.LightYellow;
@@ -343,19 +343,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#ffb3ba")).Color)
 
-                return EmailBackgrounColorType.LightRed;
+                return EmailBackgrounColorType.Red;
             // Light Colors
             else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#ffdfba")).Color)
-                return EmailBackgrounColorType.LightOrange;
+                return EmailBackgrounColorType.Orange;
             else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#ffffba")).Color)
                 return EmailBackgrounColorType.Yellow;
             else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#baffc9")).Color)
 
-                return EmailBackgrounColorType.LightGreen;
+                return EmailBackgrounColorType.Green;
 
             else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#bae1ff")).Color)
-                return EmailBackgrounColorType.LightBlue;
-            else return EmailBackgrounColorType.Default;
+                return EmailBackgrounColorType.SkyBlue;
+            else return EmailBackgrounColorType.White;
 
         }
         private void RefreshListOfInitialisesEmails()
@@ -651,7 +651,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void InitializeEmailFolders()
         {
             // Folders can be picked only when the rule targets the Inbox.
-            if (EmailFolderFilterType == EmailFolderType.Inbox)
+            if (EmailFolderFilterType == EmailFolderType.Emails)
             {
                 OnPropertyChanged("EmailFolders");
                 IsEmailFolderSelected = true;
@@ -1038,7 +1038,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // account already listed by ID is not added twice.
             var selectedEmailAccounts = currentUser.EmailAccounts?.Where(x =>
                     x.CreatedBy.ID == CurrentLoggedUser.ID ||
-                    x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.CanWrite)
+                    x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.All)
                     ).OrderBy(x => x.EmailSmtp).ToList();
             // With no such account, the list stays empty and nothing is selected.
             if (selectedEmailAccounts != null && selectedEmailAccounts.Count > 0)
@@ -1214,7 +1214,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 };
                 // Before inserting, other signatures of this account with the same default type
                 // are set back to NotSet in the database, so the new one takes that type over.
-                if(EmailAccountSignatureModel.EmailSignatureDefaultType!=EmailSignatureDefaultType.NotSet)
+                if(EmailAccountSignatureModel.EmailSignatureDefaultType!=EmailSignatureDefaultType.None)
                 {
                     // delete olded default as  by default for new
                     ResetAllDefaultSignatures(EmailAccountSignatureModel.EmailSignatureDefaultType);
@@ -1243,7 +1243,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Any other signature of this account that holds the same default type is set back
                 // to NotSet first. The edited record is then updated, so it ends up carrying the
                 // type even if it was among those reset.
-                if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType!= EmailSignatureDefaultType.NotSet)
+                if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType!= EmailSignatureDefaultType.None)
                 {
                     // delete olded default as  by default for new
                     ResetAllDefaultSignatures(SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType);
@@ -1280,7 +1280,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     foreach (var item in emailAccountSignatures)
                     {
                         EmailAccountSignature emailAccountSignature = _manageDatabase.GetEmailAccountSignatureAsync(item.ID, false).Result;
-                        emailAccountSignature.EmailSignatureDefaultType = EmailSignatureDefaultType.NotSet;
+                        emailAccountSignature.EmailSignatureDefaultType = EmailSignatureDefaultType.None;
                         _manageDatabase.UpdateEmailAccountSignatureAsync(emailAccountSignature);
                     }
                 }
@@ -1373,9 +1373,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            // Only a fast refresh recalculates the column widths. Other refresh types do nothing
+            // Only a change of the view size recalculates the column widths. Other refresh types do nothing
             // here.
-            if (refreshType == RefreshType.Fast)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
@@ -1617,7 +1617,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.Information;
+            return PanelType.InformationPanel;
         }
 
         internal override string ReturnViewTitle()
@@ -1652,7 +1652,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _emailSignatureTypes = newTaskTypes;
             // The editor starts at NotSet, which requires NotSet to be among the enum values
             // returned.
-            EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)_emailSignatureTypes.FirstOrDefault(x => (EmailSignatureDefaultType)x.Value == EmailSignatureDefaultType.NotSet).Value;
+            EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)_emailSignatureTypes.FirstOrDefault(x => (EmailSignatureDefaultType)x.Value == EmailSignatureDefaultType.None).Value;
             OnPropertyChanged("EmailSignatureTypes");
 
         }

@@ -373,7 +373,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var list = currentUser
                 .EmailAccounts?
                 .Where(x => x.CreatedBy.ID == CurrentLoggedUser.ID || 
-                (x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.AccountManagemnet)))
+                (x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.All)))
                 .OrderBy(x => x.EmailSmtp).ToList();
 
             if (list != null && list.Count > 0)
@@ -575,7 +575,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     var firstOrDefaultUser = _emailAccountSignaturesModels.FirstOrDefault(x => x.Name == EmailAccountSignatureModel.Name);
                     if (firstOrDefaultUser != null)
                     {
-                        _log.Error("The email account with the user " + EmailAccountSignatureModel.Name + " exist yet ", showMsgBox: true);
+                        _log.Error("The email account with the user " + EmailAccountSignatureModel.Name + " exist yet ", isShownInTitlePanel: true);
                         return;
                     }
 
@@ -590,7 +590,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         };
 
 
-                    if (EmailAccountSignatureModel.EmailSignatureDefaultType != EmailSignatureDefaultType.Undefined)
+                    if (EmailAccountSignatureModel.EmailSignatureDefaultType != EmailSignatureDefaultType.None)
                     {
                         ResetAllDefaultSignatures(EmailAccountSignatureModel.EmailSignatureDefaultType);
                     }
@@ -614,7 +614,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (emailAccountSignature == null)
                         return;
 
-                    if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType != EmailSignatureDefaultType.Undefined)
+                    if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType != EmailSignatureDefaultType.None)
                     {
                         ResetAllDefaultSignatures(SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType);
                     }
@@ -656,7 +656,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 foreach (var item in emailSignaturesByEmailSignatureDefaultType)
                 {
                     var item1 = _manageDatabase.GetEmailAccountSignatureAsync(item.ID, noTracking: false).Result;
-                    item1.EmailSignatureDefaultType = EmailSignatureDefaultType.Undefined;
+                    item1.EmailSignatureDefaultType = EmailSignatureDefaultType.None;
 
                     _manageDatabase.UpdateEmailAccountSignatureAsync(item1);
                 }
@@ -782,7 +782,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             switch (refreshType)
             {
-                case RefreshType.WindowsSizeChanged:
+                case RefreshType.RefreshViewSize:
                     WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                     WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                     break;
@@ -862,7 +862,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <returns></returns>
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.Navigation;
+            return PanelType.InformationPanel;
         }
 
         /// <summary>
@@ -896,7 +896,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             _emailSignatureTypes = new ObservableCollection<EnumEnumerationMember>(t);
 
-            EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)_emailSignatureTypes.FirstOrDefault(x => (EmailSignatureDefaultType)x.Value == EmailSignatureDefaultType.Undefined).Value;
+            EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)_emailSignatureTypes.FirstOrDefault(x => (EmailSignatureDefaultType)x.Value == EmailSignatureDefaultType.None).Value;
             OnPropertyChanged(nameof(EmailSignatureTypes));
         }
 

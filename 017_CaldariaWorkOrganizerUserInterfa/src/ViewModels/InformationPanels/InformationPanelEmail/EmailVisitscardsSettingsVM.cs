@@ -512,7 +512,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.InformationPanelTemplate;
+            return PanelType.InformationPanel;
         }
 
         internal override string ReturnViewTitle()

@@ -13,16 +13,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     using BusinessLayout.ObservableObject.Enums;
     using BusinessLayout.ObservableObject.Interfaces;
     using BusinessLayout.Synchronization.Interfaces;
-    using CommonLayout.AlarmService;
     using CommonLayout.Database.Enums;
     using CommonLayout.Database.Models;
     using CommonLayout.Helpers;
     using CommonLayout.Interfaces;
-    using CommonLayout.Log;
     using CommonLayout.Synchronization.Interface;
     using Common.Commands;
     using Caldaria.WorkOrganizer.Common.Enums;
-    using Common.Helpers;
     using Caldaria.WorkOrganizer.Common.Plugins;
     using Interfaces.InformationPanels.InformationPanelMain;
     using Caldaria.WorkOrganizer.UserInterface.Common;
@@ -35,7 +32,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     using MvvmDialogs;
     using Dialogs.Modal.Question;
     using Models.PresenceTiumeBooking;
-    using CommonLayout.Common.Models;
 
     /// <summary>
     /// The <see cref="AbsenceAbsenceVM" />.
@@ -558,7 +554,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Each flag setter sets SelectedPresenceType on any change, including a change to
                 // false. The button handlers therefore reset all flags first, then set one, so the
                 // pressed type wins.
-                SelectedPresenceType = PresenceType.Vacation1;
+                SelectedPresenceType = PresenceType.Vacation;
                 OnPropertyChanged(nameof(IsVacationButtonActive));
             }
         }
@@ -656,7 +652,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (value == _isNotPaidVacationButtonActive) return;
                 _isNotPaidVacationButtonActive = value;
-                SelectedPresenceType = PresenceType.NotPaidLeave;
+                SelectedPresenceType = PresenceType.NotPaidVacation;
                 OnPropertyChanged(nameof(IsNotPaidVacationButtonActive));
             }
         }
@@ -684,7 +680,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (value == _isBabyVacationButtonActive) return;
                 _isBabyVacationButtonActive = value;
-                SelectedPresenceType = PresenceType.SickChildWithoutMedicalClarification;
+                SelectedPresenceType = PresenceType.BabyVacation;
                 OnPropertyChanged(nameof(IsBabyVacationButtonActive));
             }
         }
@@ -698,7 +694,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (value == _isSickWithAcknowledgedButtonActive) return;
                 _isSickWithAcknowledgedButtonActive = value;
-                SelectedPresenceType = PresenceType.Sickness1;
+                SelectedPresenceType = PresenceType.SickWithAcknowledged;
                 OnPropertyChanged(nameof(IsSickWithAcknowledgedButtonActive));
             }
         }
@@ -712,7 +708,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (value == _isSickWithoutAcknowledgedButtonActive) return;
                 _isSickWithoutAcknowledgedButtonActive = value;
-                SelectedPresenceType = PresenceType.Sickness2;
+                SelectedPresenceType = PresenceType.SickWithoutAcknowledged;
                 OnPropertyChanged(nameof(IsSickWithoutAcknowledgedButtonActive));
             }
         }
@@ -1012,7 +1008,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     switch (originalDay.PresenceType)
                     {
-                        case PresenceType.Vacation1:
+                        case PresenceType.Vacation:
                             // A missing current-year report is created, then read back from
                             // CurrentUser.YearReports.
                             var yearReport = CurrentUser.YearReports.FirstOrDefault(x => x.Year == DateTime.Today.Year);
@@ -1053,7 +1049,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 _manageDatabase.UpdateUserYearReportAsync(yearReport2);
                             }
                             break;
-                        case PresenceType.Sickness2:
+                        case PresenceType.SickWithoutAcknowledged:
                             var yearReport3 = CurrentUser.YearReports.FirstOrDefault(x => x.Year == DateTime.Today.Year);
                             if (yearReport3 == null)
                             {
@@ -1090,7 +1086,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 _manageDatabase.UpdateUserYearReportAsync(yearReport4);
                             break;
                         case PresenceType.HomeOffice:
-                        case PresenceType.Sickness1:
+                        case PresenceType.SickWithAcknowledged:
                             break;
                     }
 
@@ -1105,7 +1101,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // for the whole batch.
             switch (SelectedAbsencesPresenceTimeBookingModels[0].PresenceType)
             {
-                case PresenceType.Vacation1:
+                case PresenceType.Vacation:
 
                     var yearReport = CurrentUser.YearReports.FirstOrDefault(x => x.Year == DateTime.Today.Year);
                     if (yearReport == null)
@@ -1202,7 +1198,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
 
                     break;
-                case PresenceType.Sickness2:
+                case PresenceType.SickWithoutAcknowledged:
                     var yearReport4 = CurrentUser.YearReports.FirstOrDefault(x => x.Year == DateTime.Today.Year);
                     if (yearReport4 == null)
                     {
@@ -1231,11 +1227,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     break;
 
                 case PresenceType.HomeOffice:
-                case PresenceType.Sickness1:
+                case PresenceType.SickWithAcknowledged:
                 case PresenceType.Work:
                 case PresenceType.BusinessTrip:
-                case PresenceType.SickChildWithoutMedicalClarification:
-                case PresenceType.NotPaidLeave:
+                case PresenceType.BabyVacation:
+                case PresenceType.NotPaidVacation:
                 case PresenceType.PaidLeave:
                 case PresenceType.AnotherAbsenceDay:
                     break;
@@ -1422,7 +1418,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // allowance is checked.
             switch (selectedDays[0].PresenceType)
             {
-                case PresenceType.Vacation1:
+                case PresenceType.Vacation:
 
                     var yearReport = CurrentUser.YearReports.FirstOrDefault(x => x.Year == DateTime.Today.Year);
                     if (yearReport == null)
@@ -1504,7 +1500,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
 
                     break;
-                case PresenceType.Sickness2:
+                case PresenceType.SickWithoutAcknowledged:
                     var yearReport4 = CurrentUser.YearReports.FirstOrDefault(x => x.Year == DateTime.Today.Year);
                     if (yearReport4 == null)
                     {
@@ -1530,7 +1526,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     break;
 
                 case PresenceType.HomeOffice:
-                case PresenceType.Sickness1:
+                case PresenceType.SickWithAcknowledged:
                     break;                
 
             }
@@ -2495,7 +2491,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         protected override void Refresh(RefreshType? refreshType = null)
         {
             // Only size refreshes are handled. Other refresh types are ignored.
-            if (refreshType == RefreshType.RefreshSize)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 this.WidthColumnEdit = GetWidthColumnEditTeam(this._applicationAgent.NavigationPanel.ActualWidth, this._applicationAgent.CurrentCommandPanelWidth);
                 this.WidthColumnManage = GetWidthColumnManageTeams(this._applicationAgent.NavigationPanel.ActualWidth, this._applicationAgent.CurrentCommandPanelWidth);
@@ -2515,7 +2511,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 this.WidthColumnManage = GetWidthColumnManageTeams(this._applicationAgent.NavigationPanel.ActualWidth, this._applicationAgent.CurrentCommandPanelWidth);               
                 // Opening the view always starts with vacation as the selected type.
                 IsVacationButtonActive = true;
-                SelectedPresenceType = PresenceType.Vacation1;
+                SelectedPresenceType = PresenceType.Vacation;
                 CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value).Result;
                 Mouse.OverrideCursor = null;                
                 // This must run before the month is loaded, because it sets the selected team

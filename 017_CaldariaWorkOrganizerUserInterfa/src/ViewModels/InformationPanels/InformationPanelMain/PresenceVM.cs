@@ -16,18 +16,14 @@ using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Database.EntityFramework;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Interface;
-using Caldaria.WorkOrganizer.Common.Interfaces.Localization;
-using Caldaria.WorkOrganizer.Common.Localization.Interface;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Common.SettingsChanged.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain;
 using Caldaria.WorkOrganizer.UserInterface.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
@@ -40,8 +36,6 @@ using System.IO;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Dialogs.NonModal.TextBoxInformationDialog;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.TextBoxInformationDialog;
 using System.Drawing.Printing;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelMain
@@ -728,10 +722,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 if (relevantPresenceTimeBooking != null)
                 {
-                    relevantPresenceTimeBooking.PresenceType = PresenceType.LockedDay;
+                    relevantPresenceTimeBooking.PresenceType = PresenceType.ClosedLockedDay;
                     relevantPresenceTimeBooking.WasPresent = false;
                     _manageDatabase.UpdatePresenceTimeBookingAsync(relevantPresenceTimeBooking, userID);
-                    model.PresenceType = PresenceType.LockedDay;
+                    model.PresenceType = PresenceType.ClosedLockedDay;
                     model.WasPresent = false;
                     InitializeUsers();
                 }
@@ -1397,9 +1391,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             return enumEnumerationMembers.FirstOrDefault(x => x.ID == user?.ID) == null
                 && (!userUpsenceTypeIsVisible &&
-                    (presenceType == PresenceType.Vacation || presenceType == PresenceType.Sickness ||
+                    (presenceType == PresenceType.Vacation || presenceType == PresenceType.Sick ||
                      presenceType == PresenceType.ChildSickness || presenceType == PresenceType.Part1 ||
-                     presenceType == PresenceType.Part2 || presenceType == PresenceType.VacationRequest ||
+                     presenceType == PresenceType.Part2 || presenceType == PresenceType.RequestVacation ||
                      presenceType == PresenceType.VacationQuarantine || presenceType == PresenceType.Job ||
                      presenceType == PresenceType.JobSickness));
         }
@@ -2016,7 +2010,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            if (refreshType == RefreshType.UpdateViewSize)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnEdit = GetWidthColumnEditTeam(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthColumnManage = GetWidthColumnManageTeams(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);

@@ -269,7 +269,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool IsWorkDayType(PresenceType presenceType)
         {
             if (presenceType == PresenceType.DatabaseCorrection ||
-                presenceType == PresenceType.IIlness ||
+                presenceType == PresenceType.Illness ||
                 presenceType == PresenceType.Officedomice ||
                 presenceType == PresenceType.Work ||
                  presenceType == PresenceType.RegularFreeDay)
@@ -303,7 +303,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (presenceTimeBookingModel != null && presenceTimeBookingModel.DateToday < DateTime.Today ){
                 if  (      presenceTimeBookingModel.PresenceType == PresenceType.RegularFreeDay ||
                     presenceTimeBookingModel.PresenceType == PresenceType.DatabaseCorrection ||
-                    presenceTimeBookingModel.PresenceType == PresenceType.IIlness ||
+                    presenceTimeBookingModel.PresenceType == PresenceType.Illness ||
                     presenceTimeBookingModel.PresenceType == PresenceType.Officedomice ||
                     presenceTimeBookingModel.PresenceType == PresenceType.Work)
                 {

@@ -1,30 +1,19 @@
 using Microsoft.Win32;
-using Caldaria.WorkOrganizer.BusinessLayout.BusinessLog.ManageExceptions;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums.UserUnits;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Plugins.Dialogs.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Plugins.Dialogs.Views;
 using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Interface;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
-using Caldaria.WorkOrganizer.UserInterface.Common.Controls.CaldariaUpDown;
-using Caldaria.WorkOrganizer.UserInterface.Common.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain;
 using Caldaria.WorkOrganizer.UserInterface.Models.PresenceTiumeBooking;
 using Caldaria.WorkOrganizer.UserInterface.Models.PresenceWorkttimeBooking;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
-using Caldaria.WorkOrganizer.UserInterface.Models.Users;
-using Caldaria.WorkOrganizer.UserInterface.SerializeClasses.AppSettingsInformation;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.NavigationPanels.NavigationPanelCommand;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBase;
-using Caldaria.WorkOrganizer.UserInterface.Wrappers.CustomWindows;
-using Caldaria.WorkOrganizer.UserInterface.Wrappers.Worktime;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -70,7 +59,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The negated chain is true when PresenceType is Feiertag, Urlaub, Krankheit or
             // HomeOffice, and Dienstreise is added by the final OR. So a free day with one of
             // these five types gets the extra tooltip note.
-            if (presenceTimeBookingModel.IsFreeDay && (!(presenceTimeBookingModel.PresenceType != PresenceType.Feiertag && presenceTimeBookingModel.PresenceType != PresenceType.Urlaub && presenceTimeBookingModel.PresenceType != PresenceType.Krankheit && presenceTimeBookingModel.PresenceType != PresenceType.HomeOffice) || presenceTimeBookingModel.PresenceType == PresenceType.Dienstreise))
+            if (presenceTimeBookingModel.IsFreeDay && (!(presenceTimeBookingModel.PresenceType != PresenceType.Holiday && presenceTimeBookingModel.PresenceType != PresenceType.Vacation && presenceTimeBookingModel.PresenceType != PresenceType.Sick && presenceTimeBookingModel.PresenceType != PresenceType.HomeOffice) || presenceTimeBookingModel.PresenceType == PresenceType.BusinessTrip))
             {
                 var holyDayButWorks = LanguageTranslator.Instance["Common.FreeDayButWorks"] ?? string.Empty;
                 // This check stops the note from being appended again when the same model passes
@@ -580,14 +569,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return CurrentBookingWorktimeTypeMember != null ? (BookingTimeType)CurrentBookingWorktimeTypeMember.Value : BookingTimeType.Arbeitszeit;
+                return CurrentBookingWorktimeTypeMember != null ? (BookingTimeType)CurrentBookingWorktimeTypeMember.Value : BookingTimeType.Work;
             }
             set
             {
                 if (CurrentBookingWorktimeTypeMember != null)
                     CurrentBookingWorktimeTypeMember = BookingWorktimeTypes.FirstOrDefault(x => (BookingTimeType)x.Value == value);
                 else
-                    CurrentBookingWorktimeTypeMember = BookingWorktimeTypes.FirstOrDefault(x => (BookingTimeType)x.Value == BookingTimeType.Arbeitszeit);
+                    CurrentBookingWorktimeTypeMember = BookingWorktimeTypes.FirstOrDefault(x => (BookingTimeType)x.Value == BookingTimeType.Work);
 
                 OnPropertyChanged(nameof(CurrentBookingWorktimeType));
                 OnPropertyChanged(nameof(CurrentBookingWorktimeTypeMember));
@@ -661,7 +650,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Arbeitszeit. Any binding that re-reads this property therefore discards an
                 // earlier choice.
                 var result = new ObservableCollection<EnumEnumerationMember>(Helper.GetEnumValues(typeof(BookingTimeType), false));
-                CurrentBookingWorktimeTypeMember = result.FirstOrDefault(x => (BookingTimeType)x.Value == BookingTimeType.Arbeitszeit);
+                CurrentBookingWorktimeTypeMember = result.FirstOrDefault(x => (BookingTimeType)x.Value == BookingTimeType.Work);
                 return result;
             }
         }
@@ -861,7 +850,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Only a size refresh recomputes the layout. Any exception is discarded, which
                 // leaves the previous widths and height in place.
-                if (refreshType == RefreshType.RefreshSize)
+                if (refreshType == RefreshType.RefreshViewSize)
                 {
                     WidthColumnEdit = GetWidthColumnEditTeam(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                     WidthColumnManage = GetWidthColumnManageTeams(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);

@@ -1,27 +1,18 @@
 using Caldaria.WorkOrganizer.BusinessLayout.Database;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Security.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
-using Caldaria.WorkOrganizer.Common.AttributeHandling;
-using Caldaria.WorkOrganizer.Common.Logging;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums.UserUnits;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Dtos;
-using Caldaria.WorkOrganizer.CommonLayout.Dtos.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Extensions;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
-using Caldaria.WorkOrganizer.UserInterface.Interfaces.Factories;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain;
 using Caldaria.WorkOrganizer.UserInterface.Models.PresenceTiumeBooking;
 using Caldaria.WorkOrganizer.UserInterface.Models.PresenceWorkttimeBooking;
-using Caldaria.WorkOrganizer.UserInterface.Plugins;
-using Caldaria.WorkOrganizer.UserInterface.Properties;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Others;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -610,7 +601,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                DefaultWorkSystem = WorkSystemType.Undefined;
+                DefaultWorkSystem = WorkSystemType.None;
             }
 
             if (SelectedUserPrimaryTeam != null)
@@ -804,7 +795,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         Type = presenceWorkTimeBooking.BookingTimeType,
                         Team = presenceWorkTimeBooking.Team,
                         Costtrager = presenceWorkTimeBooking.CosttragerId == null ? null : _manageDatabase.GetCosttragerAsync(presenceWorkTimeBooking.CosttragerId.GetValueOrDefault()).Result,
-                        WorkSystem = presenceWorkTimeBooking.WorkSystem == null ? WorkSystemType.Undefined : presenceWorkTimeBooking.WorkSystem.GetValueOrDefault()
+                        WorkSystem = presenceWorkTimeBooking.WorkSystem == null ? WorkSystemType.None : presenceWorkTimeBooking.WorkSystem.GetValueOrDefault()
                     });
                 }
             }

@@ -1,5 +1,4 @@
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Models;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
@@ -396,7 +395,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            if (refreshType == RefreshType.WindowResolution)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 // Only a change of window resolution recalculates the column widths. Other refresh
                 // types are ignored.

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using MvvmDialogs;
 using MvvmDialogs.Behaviors;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Commands;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
@@ -20,7 +19,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question;
-using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Team;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMaintain;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelMaintain;
@@ -1090,7 +1088,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         protected override void Refresh(RefreshType? refreshType = null)
         {
-            if (refreshType == RefreshType.CommandPanelIsChanged)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnEditTeam = GetWidthColumnEditTeam(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 WidthColumnManageTeams = GetWidthColumnManageTeams(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);

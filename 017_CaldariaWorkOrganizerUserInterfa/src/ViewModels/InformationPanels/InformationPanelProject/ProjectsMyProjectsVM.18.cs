@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using DocumentFormat.OpenXml;
 using MvvmDialogs;
 using System;

@@ -21,12 +21,8 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Dialogs;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
-using TaskDependency = Caldaria.WorkOrganizer.UserInterface.Models.Task.TaskDependency;
 using System.Windows;
-using ResponseAccess = Caldaria.WorkOrganizer.UserInterface.Models.JiraIntegration.ResponseAccess;
-using ActivityType = Caldaria.WorkOrganizer.CommonLayout.AzureDevOps.Types.ActivityType;
 using Task = System.Threading.Tasks.Task;
-using TaskType = Caldaria.WorkOrganizer.UserInterface.Common.Types.TaskType;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
@@ -35,9 +31,6 @@ using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.Inform
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
-using DocumentHistoryType = Caldaria.WorkOrganizer.UserInterface.Common.Statics.DocumentHistoryType;
-using ObjectType = Caldaria.WorkOrganizer.UserInterface.Common.Statics.ObjectType;
-using CorrectingTaskSelectionDispatcher = Caldaria.WorkOrganizer.BusinessLayout.Common.Statics.CorrectingTaskSelectionDispatcher;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {

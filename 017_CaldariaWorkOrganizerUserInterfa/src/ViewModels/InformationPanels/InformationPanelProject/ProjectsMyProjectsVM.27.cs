@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Autofac;
 using Newtonsoft.Json;

@@ -1,3 +1,4 @@
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using System;
 using System.Collections.Generic;
 using System.IO;

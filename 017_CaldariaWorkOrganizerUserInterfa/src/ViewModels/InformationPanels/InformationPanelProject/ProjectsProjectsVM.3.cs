@@ -189,9 +189,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             _binderColorTypes?.Clear();
             _binderColorTypes = new ObservableCollection<EnumEnumerationMember>(Helper.GetEnumValues(typeof(Database.Enums.ColorProjectType)));
-            // Azure is the default colour. This cast throws if Azure is missing from the values
+            // SkyBlue is the default colour. This cast throws if SkyBlue is missing from the values
             // returned by the helper.
-            this.BinderModel.ColorProjectType = (Database.Enums.ColorProjectType)_binderColorTypes.FirstOrDefault(x => (Database.Enums.ColorProjectType)x.Value == Database.Enums.ColorProjectType.Azure)?.Value;
+            this.BinderModel.ColorProjectType = (Database.Enums.ColorProjectType)_binderColorTypes.FirstOrDefault(x => (Database.Enums.ColorProjectType)x.Value == Database.Enums.ColorProjectType.SkyBlue)?.Value;
             this.OnPropertyChanged(nameof(this.BinderColorTypes));
         }
 
@@ -202,7 +202,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             _binderTypes?.Clear();
             _binderTypes = new ObservableCollection<EnumEnumerationMember>(Helper.GetEnumValues(typeof(Database.Enums.ProjectType)));
-            this.BinderModel.ProjectType = (Database.Enums.ProjectType)_binderTypes.FirstOrDefault(x => (Database.Enums.ProjectType)x.Value == Database.Enums.ProjectType.BusinessProject)?.Value;
+            this.BinderModel.ProjectType = (Database.Enums.ProjectType)_binderTypes.FirstOrDefault(x => (Database.Enums.ProjectType)x.Value == Database.Enums.ProjectType.Public)?.Value;
             this.OnPropertyChanged(nameof(this.BinderTypes));
         }
 
@@ -235,8 +235,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             BinderModel.IsArchived = false;
             BinderModel.Year = DateTime.Now.Year;
             BinderModel.UserCurrentTeam = this.BinderModel.UserCurrentTeam;
-            BinderModel.ColorProjectType = Database.Enums.ColorProjectType.Azure;
-            // This overrides the BusinessProject default set by InitializeBinderTypes with the
+            BinderModel.ColorProjectType = Database.Enums.ColorProjectType.SkyBlue;
+            // This overrides the Public default set by InitializeBinderTypes with the
             // enum's zero value.
             BinderModel.ProjectType = default(ProjectType);
 
@@ -371,7 +371,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             try
             {
-                int binderDirectoryIDtoDelete;
+                long binderDirectoryIDtoDelete;
 
                 // Members listed as both private and public are merged into one set, so each
                 // person gets one deletion alarm. The user doing the delete is skipped further
@@ -393,10 +393,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // binderDirectoryIDtoDelete, not by the deleted entity.
                 _manageDatabase.DeleteProjectAsync(model.ID).Wait();
 
-                // Tasks are matched through their ProjectDirectories list, since a task can belong
-                // to several projects. Any task whose list holds the deleted ID is removed,
-                // whatever other projects it also lists.
-                var tasks = _manageDatabase.GetTasksAsync(false).Result.Where(x => x.ProjectDirectories.FirstOrDefault(directory => directory.ID == binderDirectoryIDtoDelete) != null).ToList();
+                // Tasks, sprints, versions, reports, requests and histories each point to one
+                // project, so they are matched directly on its ID.
+                var tasks = _manageDatabase.GetTasksAsync(false).Result.Where(x => x.ProjectId == binderDirectoryIDtoDelete).ToList();
                 if (tasks != null && tasks.Count > 0)
                 {
                     foreach (var task in tasks)
@@ -414,9 +413,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                // Sprints, versions, reports, requests and histories each point to one
-                // ProjectDirectory, so they are matched directly on its ID.
-                var sprints = _manageDatabase.GetProjectSprintsAsync(false).Result.Where(x => x.ProjectDirectory.ID == binderDirectoryIDtoDelete).ToList();
+                var sprints = _manageDatabase.GetProjectSprintsAsync(false).Result.Where(x => x.ProjectId == binderDirectoryIDtoDelete).ToList();
                 if (sprints != null && sprints.Count > 0)
                 {
                     foreach (var sprint in sprints)
@@ -432,7 +429,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                var versions = _manageDatabase.GetProjectVersionsAsync(false).Result.Where(x => x.ProjectDirectory.ID == binderDirectoryIDtoDelete).ToList();
+                var versions = _manageDatabase.GetProjectVersionsAsync(false).Result.Where(x => x.ProjectId == binderDirectoryIDtoDelete).ToList();
                 if (versions != null && versions.Count > 0)
                 {
                     foreach (var version in versions)
@@ -448,7 +445,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                var reports = _manageDatabase.GetProjectReportsAsync(false).Result.Where(x => x.ProjectDirectory.ID == binderDirectoryIDtoDelete).ToList();
+                var reports = _manageDatabase.GetProjectReportsAsync(false).Result.Where(x => x.CurrentProjectId == binderDirectoryIDtoDelete).ToList();
                 if (reports != null && reports.Count > 0)
                 {
                     foreach (var report in reports)
@@ -464,7 +461,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                var requests = _manageDatabase.GetProjectRequestsAsync(false).Result.Where(x => x.ProjectDirectory.ID == binderDirectoryIDtoDelete).ToList();
+                var requests = _manageDatabase.GetProjectRequestsAsync(false).Result.Where(x => x.Project?.ID == binderDirectoryIDtoDelete).ToList();
                 if (requests != null && requests.Count > 0)
                 {
                     foreach (var request in requests)
@@ -480,7 +477,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                var histories = _manageDatabase.GetProjectHistorysAsync(false).Result.Where(x => x.ProjectDirectory.ID == binderDirectoryIDtoDelete).ToList();
+                var histories = _manageDatabase.GetProjectHistorysAsync(false).Result.Where(x => x.CurrentProjectId == binderDirectoryIDtoDelete).ToList();
                 if (histories != null && histories.Count > 0)
                 {
                     foreach (var history in histories)

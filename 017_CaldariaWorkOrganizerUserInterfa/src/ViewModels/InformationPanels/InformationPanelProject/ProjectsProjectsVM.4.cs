@@ -37,7 +37,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var binderModel = (obj as ProjectModel);
             // Blocks until the projects load. Includes are requested so the stored entity has its
             // follower and member collections loaded before they are replaced below.
-            var projects = _manageDatabase.GetProjectsAsync(withoutIncludes: false).Result;
+            var projects = _manageDatabase.GetProjectsAsync().Result;
             var projectDb = projects.FirstOrDefault(x => x.ID == binderModel.ID);
             // A null IsPublicBinder is treated as private, the same as false.
             if ((binderModel.IsPublicBinder.HasValue && binderModel.IsPublicBinder.Value))
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsAddBinderButtonSelected = false;
             IsEditBinderButtonSelected = false;
             var binderModel = (obj as ProjectModel);
-            var projects = _manageDatabase.GetProjectsAsync(withoutIncludes: false).Result;
+            var projects = _manageDatabase.GetProjectsAsync().Result;
             var projectDb = projects.FirstOrDefault(x => x.ID == binderModel.ID);
             // As with following, a null visibility flag takes the private path.
             if (binderModel.IsPublicBinder.HasValue && binderModel.IsPublicBinder.Value)
@@ -503,7 +503,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     // The stored entity is loaded with includes so that the mapping updates its
                     // related collections, not empty ones.
-                    var binderInDatabase = _manageDatabase.GetProjectAsync(BinderModel.ID, withoutIncludes: false).Result;
+                    var binderInDatabase = _manageDatabase.GetProjectAsync(BinderModel.ID).Result;
                     if (binderInDatabase != null)
                     {
                         binderInDatabase = MapUpdateBinder(binderInDatabase);

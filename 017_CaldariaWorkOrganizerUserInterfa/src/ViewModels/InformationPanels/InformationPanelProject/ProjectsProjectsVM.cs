@@ -5,6 +5,7 @@ using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
@@ -128,6 +129,47 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly Lazy<ICommand> _deletePublicEditorFromBinderCommand;
         private readonly Lazy<ICommand> _selectPicturePathCommand;
         private readonly ICommandPanelProjectVM _commandPanelProjectVM;
+        private ObservableCollection<EnumEnumerationMember> _userCurrentTeams;
+        private ObservableCollection<EnumEnumerationMember> _binderColorTypes;
+        private TeamItem _teamThreeRoot;
+        #endregion
+
+        #region Constructor
+        public ProjectsProjectsVM(IApplicationAgent applicationAgent, BusinessLayout.ObservableObject.Interfaces.IManageObservableObject manageObservableObject,
+            IManageDatabase manageDatabase, IManagePermissions managePermission, ILog log, IManageLicence manageLicence, IDialogService dialogService,
+            IManageAlarm manageAlarm, INavigationManager navigationManager, ICommandPanelProjectVM commandPanelProjectVM) : base(applicationAgent, manageObservableObject)
+        {
+            _applicationAgent = applicationAgent;
+            _manageDatabase = manageDatabase;
+            _managePermission = managePermission;
+            _log = log;
+            _manageLicence = manageLicence;
+            _dialogService = dialogService;
+            _manageAlarm = manageAlarm;
+            _navigationManager = navigationManager;
+            _commandPanelProjectVM = commandPanelProjectVM;
+
+            CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
+            BinderModel = new ProjectModel();
+
+            _addVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddVersionCommandExecute, () => true));
+            _cancelVersionCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(CancelCommandExecute, () => true));
+            _saveVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveVersionCommandExecute, () => true));
+            _deleteVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteVersionCommandExecute, () => true));
+            _editVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditVersionCommandExecute, () => true));
+            _goToButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(GoToButtonExecute, () => true));
+            _userFollowsOrUnfollowsBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(UserFollowsOrUnfollowsBinderCommandExecute, () => true));
+            _addOrRemoveUserFromBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddOrRemoveUserFromBinderCommandExecute, () => true));
+            _addBinderBookingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddBinderBookingCommandExecute, () => true));
+            _editBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditBinderCommandExecute, () => true));
+            _deleteBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteBinderCommandExecute, () => true));
+            _saveBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveBinderCommandExecute, () => true));
+            _cancelBinderCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(CancelBinderCommandExecute, () => true));
+            _findProjectsCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(FindProjectsCommandExecute, () => true));
+            _addPublicEditorToBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddPublicEditorToBinderCommandExecute, () => true));
+            _deletePublicEditorFromBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeletePublicEditorFromBinderCommandExecute, () => true));
+            _selectPicturePathCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(SelectPictureCommandExecute, () => true));
+        }
         #endregion
 
         #region Properties
@@ -535,6 +577,160 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             IsAddVersionButtonEnabled = false;
             IsEditVersionButtonEnabled = false;
+        }
+        #endregion
+
+        #region Initialize models
+        public bool TestUser { get; set; }
+
+        public ObservableCollection<UserModel> PublicMembersModels
+        {
+            get
+            {
+                if (_publicMembersCopyModels == null)
+                {
+                    _publicMembersCopyModels = new ObservableCollection<UserModel>();
+                }
+
+                // Filtered and sorted like OwnerModels: members first, then by last name.
+                _publicMembersModels = new ObservableCollection<UserModel>(
+                    _publicMembersCopyModels.Where(x => !x.IsInactive && (string.IsNullOrEmpty(FindPublicMemberTextBox) || (x.FirstName + " " + x.LastName + " " + x.FirstName).Contains(FindPublicMemberTextBox)))
+                        .OrderBy(x => x.LastName).OrderByDescending(x => x.IsMember));
+                return _publicMembersModels;
+            }
+        }
+
+        public ObservableCollection<UserModel> PublicEditorsModels
+        {
+            get
+            {
+                if (_publicEditorsCopyModels == null)
+                {
+                    _publicEditorsCopyModels = new ObservableCollection<UserModel>();
+                }
+
+                _publicEditorsModels = new ObservableCollection<UserModel>(
+                    _publicEditorsCopyModels.Where(x => !x.IsInactive && (string.IsNullOrEmpty(FindPublicEditorTextBox) || (x.FirstName + " " + x.LastName + " " + x.FirstName).Contains(FindPublicEditorTextBox)))
+                        .OrderBy(x => x.LastName).OrderByDescending(x => x.IsMember));
+                return _publicEditorsModels;
+            }
+        }
+
+        /// <summary>
+        /// Lists the projects of the selected teams (all teams when IsAllTeamsActive); archived
+        /// projects only while the archive filter is on.
+        /// </summary>
+        private void InitializeProjectModels()
+        {
+            _projectModels = new ObservableCollection<ProjectModel>();
+            foreach (DbProject project in _manageDatabase.GetProjectsAsync().Result)
+            {
+                if (project.IsArchived && !BinderIsArchivedFilter)
+                {
+                    continue;
+                }
+
+                if (!IsAllTeamsActive && SelectedTeamItems.Count > 0 && !SelectedTeamItems.Any(team => team.ID == project.TeamId))
+                {
+                    continue;
+                }
+
+                _projectModels.Add(GetBinder(project, project.ProjectType, project.GUID));
+            }
+
+            OnPropertyChanged(nameof(ProjectModels));
+        }
+
+        /// <summary>
+        /// Every user of the database as a pick list entry, IsMember set for those in the given
+        /// collection of the project.
+        /// </summary>
+        private ObservableCollection<UserModel> GetUserModels(ICollection<DbUser> projectUsers)
+        {
+            _usersFromDatabase = _manageDatabase.GetUsersAsync().Result.ToList();
+            return new ObservableCollection<UserModel>(_usersFromDatabase.Select(user => new UserModel
+            {
+                ID = user.ID,
+                FirstName = user.FirstName,
+                LastName = user.LastName,
+                Email = user.Email,
+                PhoneNumberOffice = user.PhoneNumberOffice,
+                PhoneNumberMobile = user.PhoneNumberMobile,
+                IsExternalEmployee = user.IsExternalEmployee,
+                IsInactive = user.IsInactive,
+                IsMember = projectUsers != null && projectUsers.Any(projectUser => projectUser.ID == user.ID),
+            }));
+        }
+
+        private void InitializeOwnerModels()
+        {
+            // Set before the copy list, so the OwnerModels getter does not replace the copy.
+            if (_ownerModels == null)
+            {
+                _ownerModels = new ObservableCollection<UserModel>();
+            }
+
+            _ownerCopyModels = GetUserModels(BinderModel?.Owners);
+            OnPropertyChanged(nameof(OwnerModels));
+        }
+
+        private void InitializePrivateMembersModels()
+        {
+            _privateMembersCopyModels = GetUserModels(BinderModel?.PrivateMembers);
+        }
+
+        private void InitializePrivateEditorsModels()
+        {
+            _privateEditorsCopyModels = GetUserModels(BinderModel?.PrivateEditors);
+        }
+
+        private void InitializePublicMembersModels()
+        {
+            _publicMembersCopyModels = GetUserModels(BinderModel?.PublicMembers);
+            OnPropertyChanged(nameof(PublicMembersModels));
+        }
+
+        private void InitializeBinderModels()
+        {
+            if (_binderModels == null)
+            {
+                _binderModels = new ObservableCollection<BinderModel>();
+            }
+
+            _binderssFromDatabase = _manageDatabase.GetBindersAsync().Result.ToList();
+            _bindersCopyModels = new ObservableCollection<BinderModel>(_binderssFromDatabase.Select(binder => new BinderModel
+            {
+                ID = binder.ID,
+                Name = binder.Name,
+                Index = binder.Index,
+                IsArchived = binder.IsArchived,
+                IsProjectMember = BinderModel?.Binders != null && BinderModel.Binders.Any(projectBinder => projectBinder.ID == binder.ID),
+            }));
+            OnPropertyChanged(nameof(BinderModels));
+        }
+
+        private void InitializeProjectSupportModels()
+        {
+            _supportLabelModels = new ObservableCollection<SupportLabelModel>((BinderModel?.SupportLabels ?? new List<DbSupportLabel>()).Select(label => new SupportLabelModel
+            {
+                ID = label.ID,
+                Name = label.Name,
+                Description = label.Description,
+                NeededInformnation = label.NeededInformnation,
+                PathToImage = label.PathToImage,
+                Responsible = label.Responsible,
+            }));
+            OnPropertyChanged(nameof(SupportLabelModels));
+        }
+
+        /// <summary>
+        /// The owners ticked in the owner list can be chosen as responsible of a support label.
+        /// </summary>
+        private void InitializeSupportResponsibleUsers()
+        {
+            var ownerIDs = _ownerCopyModels?.Where(owner => owner.IsMember).Select(owner => owner.ID).ToList() ?? new List<long>();
+            _supportResponsibleUsers = new ObservableCollection<EnumEnumerationMember>((_usersFromDatabase ?? new List<DbUser>()).Where(user => ownerIDs.Contains(user.ID))
+                .Select(user => new EnumEnumerationMember { ID = user.ID, Value = user, Description = user.FirstName + " " + user.LastName }));
         }
         #endregion
     }

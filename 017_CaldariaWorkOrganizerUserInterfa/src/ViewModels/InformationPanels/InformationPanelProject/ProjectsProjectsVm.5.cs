@@ -48,7 +48,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (IOException ex)
             {
-                _log.Error(ex.Message);
+                _log.Error(ex.Message, false);
                 return null;
             }
             return pathBinderDirectory;
@@ -67,7 +67,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderNameCanNotBeEmpty"]);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderNameCanNotBeEmpty"], false);
                 return null;
             }
 
@@ -80,7 +80,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             else
             {
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderWithTheIndexExistYet"]);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderWithTheIndexExistYet"], false);
                 return null;
             }
 
@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasnotAddedTheFieldTeamNameIsRequiredAskAdministratorIfYouAreInTeamYet"]);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasnotAddedTheFieldTeamNameIsRequiredAskAdministratorIfYouAreInTeamYet"], false);
                 return null;
             }
 
@@ -139,7 +139,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderNameCanNotBeEmpty"]);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderNameCanNotBeEmpty"], false);
                 return null;
             }
 
@@ -149,7 +149,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderWithTheIndexExistYet"]);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.TheBinderWithTheIndexExistYet"], false);
                 return null;
             }
 
@@ -159,7 +159,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasnotAddedTheFieldTeamNameIsRequiredAskAdministratorIfYouAreInTeamYet"]);
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewBinderWasnotAddedTheFieldTeamNameIsRequiredAskAdministratorIfYouAreInTeamYet"], false);
                 return null;
             }
 
@@ -439,7 +439,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             catch (Exception ex)
             {
-                _log.Error("ProjectsProjectVM.ViewLoaded 1005202318261 " + ex.Message);
+                _log.Error("ProjectsProjectVM.ViewLoaded 1005202318261 " + ex.Message, false);
             }
         }
 

@@ -26,7 +26,6 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem;
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.Common;
 using Microsoft.Win32;
 using MvvmDialogs;
 
@@ -208,7 +207,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                     }
 
-                    if (_manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MSSQL)
+                    if (_manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
                     {
                         try
                         {

@@ -21,7 +21,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Extensions;
-using Caldaria.WorkOrganizer.UserInterface.Common.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem;
@@ -724,7 +723,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       protected override void Refresh(RefreshType? refreshType = default)
       {
          // Only width refreshes are handled. Other refresh types leave the panel unchanged.
-         if (refreshType == RefreshType.ActualWidth)
+         if (refreshType == RefreshType.RefreshViewSize)
          {
             WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
             WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Common.ExceptionManager;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;

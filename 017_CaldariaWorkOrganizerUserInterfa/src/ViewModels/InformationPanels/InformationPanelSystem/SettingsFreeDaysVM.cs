@@ -411,7 +411,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Only a change in navigation panel size recalculates the columns; other refresh types
             // are ignored.
-            if (refreshType == RefreshType.NavigationPanelSizeChanged)
+            if (refreshType == RefreshType.RefreshViewSize)
             {
                 WidthColumnSecond = GetWidthColumnEditUser(_applicationAgent.NavigationPanel.ActualWidth,
                     _applicationAgent.CurrentCommandPanelWidth);

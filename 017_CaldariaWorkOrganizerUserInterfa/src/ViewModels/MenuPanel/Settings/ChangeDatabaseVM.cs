@@ -104,7 +104,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             try
             {
                 // Any connection type other than the default value stores the Entity Framework
-                // connection string and the type. Only the Local type also goes on to store the
+                // connection string and the type. Only the SQLite type also goes on to store the
                 // file paths below.
                 if (databasePath.DatabaseConnectionType != 0)
                 {
@@ -115,7 +115,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                     configuration.DatabaseConnectionType = databasePath.DatabaseConnectionType;
                     this._manageConfiguration.SetConfiguration(configuration);
                 }
-                if (databasePath.DatabaseConnectionType == DatabaseConnectionType.Local)
+                if (databasePath.DatabaseConnectionType == DatabaseConnectionType.SQLite)
                 {
                     // Stored paths are kept encrypted, so they are decrypted here to check the
                     // file and encrypted again with the same key before saving. Both directions

@@ -10,7 +10,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Extensions;
-using Caldaria.WorkOrganizer.UserInterface.Common.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.MenuPanel.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Models.Permission;
@@ -63,12 +62,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             // The save command always reports it can execute. Whether saving is offered is
             // controlled through IsSaveButtonEnabled instead.
             _savePermissionsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SavePermissionsCommandExecute, () => true));
-            SelectedUserRole = UserRole.Viewer;
+            SelectedUserRole = UserRole.Simple;
             IsInfoButtonSelected = false;
             _closeInfoCommand = new Lazy<ICommand>(() => new RelayCommand(CloseInfoCommandExecute, () => true));
             _infoButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(InfoButtonCommandExecute, () => true));
-            // This runs after SelectedUserRole is set, so it loads the Viewer permissions. The
-            // Viewer setter above has already loaded them once.
+            // This runs after SelectedUserRole is set, so it loads the Simple permissions. The
+            // Simple setter above has already loaded them once.
             InitializePermissions();
             _log = log;
         }
@@ -224,13 +223,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private void InitializeUserRoles()
         {
             _userRoles.Clear();
-            _userRoles.Add(new EnumerationMember {Value = UserRole.Viewer, Description = GetDescription(UserRole.Viewer)});
-            _userRoles.Add(new EnumerationMember { Value = UserRole.SimpleReporter, Description = GetDescription(UserRole.SimpleReporter) });
-            _userRoles.Add(new EnumerationMember {Value = UserRole.ReporterResolver, Description = GetDescription(UserRole.ReporterResolver) });
-            // Only a MasterAdmin gets the Admin role in the list and can edit Admin permissions.
-            if (_applicationAgent.CurrentUserRole == UserRole.MasterAdmin)
+            _userRoles.Add(new EnumerationMember {Value = UserRole.Simple, Description = GetDescription(UserRole.Simple)});
+            _userRoles.Add(new EnumerationMember { Value = UserRole.Advanced, Description = GetDescription(UserRole.Advanced) });
+            _userRoles.Add(new EnumerationMember {Value = UserRole.Proffesional, Description = GetDescription(UserRole.Proffesional) });
+            // Only a Service user gets the Administrator role in the list and can edit its permissions.
+            if (_applicationAgent.CurrentUserRole == UserRole.Service)
             {
-                _userRoles.Add(new EnumerationMember { Value = UserRole.Admin, Description = GetDescription(UserRole.Admin) });
+                _userRoles.Add(new EnumerationMember { Value = UserRole.Administrator, Description = GetDescription(UserRole.Administrator) });
             }
         }
 
@@ -328,8 +327,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             OnPropertyChanged(nameof(UserRoles));
 
             // refresh bindings
-            SelectedUserRole = UserRole.SimpleReporter;
-            SelectedUserRole = UserRole.Viewer;
+            SelectedUserRole = UserRole.Advanced;
+            SelectedUserRole = UserRole.Simple;
         }
 
         internal override string ReturnViewTitle()

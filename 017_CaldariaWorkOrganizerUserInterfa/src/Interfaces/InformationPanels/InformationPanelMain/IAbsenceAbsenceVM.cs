@@ -1,0 +1,9 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain
+{
+    /// <summary>
+    /// The user's absences of the main area, where a vacation or another absence is requested. The view binds to it as its data context.
+    /// </summary>
+    public interface IAbsenceAbsenceVM
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain
+{
+    /// <summary>
+    /// Presence time booking of the main area: come, go, breaks and the month and year reports. The view binds to it as its data context.
+    /// </summary>
+    public interface IPresenceVM
+    {
+    }
+}
