@@ -15,7 +15,11 @@ namespace Caldaria.WorkOrganizer.UserInterface
         {
             ContainerBuilder containerBuilder = new ContainerBuilder();
             BusinessLayout.Installer.Register(containerBuilder);
+            DataLayout.ChatDatabaseSQLite.Installer.Register(containerBuilder);
             DataLayout.Configuration.Installer.Register(containerBuilder);
+            DataLayout.DatabaseMsSQL.Installer.Register(containerBuilder);
+            DataLayout.DatabaseMySQL.Installer.Register(containerBuilder);
+            DataLayout.DatabaseSQLite.Installer.Register(containerBuilder);
             DataLayout.Log4net.Installer.Register(containerBuilder);
             DataLayout.Process.Installer.Register(containerBuilder);
             DataLayout.SimpleSynchonizationClient.Installer.Register(containerBuilder);

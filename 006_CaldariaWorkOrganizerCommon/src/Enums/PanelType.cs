@@ -5,7 +5,7 @@ namespace Caldaria.WorkOrganizer.Common.Enums
     /// <summary>
     /// Types of the panel a view belongs to.
     /// </summary>
-    public enum PanelType
+    public enum PanelType : long
     {
         /// <summary>
         /// Belongs to the command panel.
@@ -124,18 +124,6 @@ namespace Caldaria.WorkOrganizer.Common.Enums
         Worktime = 16777216,
 
         /// <summary>
-        /// Views of the chat, browser and application areas; they follow Worktime one by one.
-        /// </summary>
-        NavigationAndControl,
-        Side,
-        BaseUserControl,
-        PartialView,
-        MainPanel,
-        LinksDropDownPanel,
-        GeneralSettings,
-        Calendar,
-
-        /// <summary>
         /// A view of the first plain panel.
         /// </summary>
         Panel01 = 33554432,
@@ -144,5 +132,18 @@ namespace Caldaria.WorkOrganizer.Common.Enums
         /// A view shown in the content control of the information panel.
         /// </summary>
         ContentControlInformationPanel = 67108864,
+
+        /// <summary>
+        /// Views of the chat, browser and application areas. The flags go past 32 bits, so the
+        /// enum is a long.
+        /// </summary>
+        NavigationAndControl = 134217728,
+        Side = 268435456,
+        BaseUserControl = 536870912,
+        PartialView = 1073741824,
+        MainPanel = 2147483648,
+        LinksDropDownPanel = 4294967296,
+        GeneralSettings = 8589934592,
+        Calendar = 17179869184,
     }
 }

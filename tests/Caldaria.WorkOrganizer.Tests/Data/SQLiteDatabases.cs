@@ -21,9 +21,12 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         static SQLiteDatabases()
         {
             // Mono has no WPF, and EF looks at every type of CommonLayout, one of which holds a
-            // WPF UserControl: an empty type of that name lets Mono load it.
+            // WPF UserControl: an empty type of that name lets Mono load it. The application
+            // agent's interface names a WPF Window as well.
             AssemblyBuilder presentationFramework = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-            presentationFramework.DefineDynamicModule("PresentationFramework").DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
+            ModuleBuilder presentationFrameworkModule = presentationFramework.DefineDynamicModule("PresentationFramework");
+            presentationFrameworkModule.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
+            presentationFrameworkModule.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationFramework" ? presentationFramework : null;
         }
 

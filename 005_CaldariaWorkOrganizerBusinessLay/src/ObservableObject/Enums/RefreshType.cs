@@ -9,6 +9,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums
         ReloadView,
         RefreshViewSize,
         UserLoggedOut,
-        UserLoggedIn
+        UserLoggedIn,
+        HomePage
     }
 }

@@ -20,6 +20,14 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         OrganisationAlarm = 4,
         [Description("Common.Enums.ProjectAlarm")]
         ProjectAlarm = 5,
+        [Description("Common.Enums.OrganisationOrIt")]
+        OrganisationOrIt = 6,
+        [Description("Common.Enums.Idea")]
+        Idea = 7,
+        [Description("Common.Enums.Personal")]
+        Personal = 8,
+        [Description("Common.Enums.WriteText")]
+        WriteText = 9,
         ObservableObject = 6,
         Both = 7,
     }

@@ -16,5 +16,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         ReadTitleAndContent = 2,
         [Description("Email.Enums.AllPermissions")]
         AllPermissions = 3,
+        CREATOR = 4,
     }
 }

@@ -98,5 +98,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         OpinionPool = 68,
         FirstLastPage = 69,
         ZalnolorFile = 70,
+        MsuhAssign = 71,
+        MsuhDevice = 72,
+        MsuhUser = 73,
     }
 }

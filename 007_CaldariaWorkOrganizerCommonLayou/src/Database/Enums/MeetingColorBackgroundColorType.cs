@@ -48,5 +48,20 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         LavenderBlush = 18,
 
         Blue = 19,
+        CustomRed1 = 20,
+        CustomRed2 = 21,
+        CustomOrange = 22,
+        CustomGreen = 23,
+        CustomBlue = 24,
+        Aqua = 25,
+        Lime = 26,
+        Maroon = 27,
+        Purple = 28,
+        Fuchsia = 29,
+        Olive = 30,
+        Gold = 31,
+        Teal = 32,
+        Lightseagreen = 33,
+        Navy = 34,
     }
 }

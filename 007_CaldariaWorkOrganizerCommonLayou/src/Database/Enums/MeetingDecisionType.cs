@@ -18,5 +18,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Approved = 5,
         Positive = 6,
         Standard = 7,
+        Modified = 8,
     }
 }

@@ -13,5 +13,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         High = 1,
         [Description("Email.Enums.VeryHigh")]
         VeryHigh = 2,
+        None = 3,
     }
 }

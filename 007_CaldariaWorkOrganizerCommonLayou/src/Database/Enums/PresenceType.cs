@@ -99,5 +99,9 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         JobSickness = 69,
         ChildSickness = 70,
         VacationQuarantine = 71,
+        SevaBizIsk = 72,
+        CallOfDutyMilitare = 73,
+        OrganisationEtWork = 74,
+        Retirement = 75,
     }
 }

@@ -25,5 +25,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Rejected")]
         Rejected,
         ToAnswer = 8,
+        NoState = 9,
     }
 }

@@ -31,5 +31,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         User,
         MvcGuest,
         Maintainer,
+        Leader = 12,
     }
 }

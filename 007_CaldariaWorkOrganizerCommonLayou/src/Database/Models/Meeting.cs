@@ -85,6 +85,18 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         [Column("AllDay")]
         public bool AllDay { get; set; }
 
+        [Column("DeletedDate")]
+        public DateTime? DeletedDate { get; set; }
+
+        [Column("DeleteReason")]
+        public string DeleteReason { get; set; }
+
+        [Column("HasRecurringness")]
+        public bool HasRecurringness { get; set; }
+
+        [Column("IsDeletedRecurrence")]
+        public bool IsDeletedRecurrence { get; set; }
+
         /// <summary>
         /// Navigation property to the organizing user; it is virtual so it can load lazily.
         /// </summary>

@@ -63,7 +63,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             using (IDatabaseClient client = _databases.NewClient())
             {
                 Assert.Null(client.GetBinderAsync(binderId).Result);
-                Assert.Equal(2, client.GetUsersAsync().Result.Count);
+                Assert.NotNull(client.GetUserAsync(ownerId).Result);
+                Assert.NotNull(client.GetUserAsync(memberId).Result);
             }
         }
 

@@ -183,7 +183,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
 
             public Pop3Server(params MimeMessage[] messages)
             {
-                _messages = messages.Select(x => x.ToString()).ToArray();
+                _messages = messages.Select(x => x.ToString().Replace("\r\n", "\n")).ToArray();
             }
 
             public bool RejectPassword { get; set; }
@@ -208,7 +208,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                             break;
                         case "TOP":
                             string message = _messages[int.Parse(parts[1]) - 1];
-                            WriteMultiLine(writer, message.Substring(0, message.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 2));
+                            // The headers and the blank line that ends them.
+                            WriteMultiLine(writer, message.Substring(0, message.IndexOf("\n\n", StringComparison.Ordinal) + 2));
                             break;
                         case "QUIT":
                             writer.WriteLine("+OK bye");
@@ -223,7 +224,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             private static void WriteMultiLine(StreamWriter writer, string content)
             {
                 writer.WriteLine("+OK");
-                foreach (var line in content.Replace("\r\n", "\n").TrimEnd('\n').Split('\n'))
+                foreach (var line in (content.EndsWith("\n") ? content.Substring(0, content.Length - 1) : content).Split('\n'))
                 {
                     writer.WriteLine(line.StartsWith(".") ? "." + line : line);
                 }

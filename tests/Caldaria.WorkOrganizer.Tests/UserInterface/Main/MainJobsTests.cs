@@ -55,6 +55,39 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         }
 
         [Fact]
+        public void ComingOnADayWithoutPlannedWorkTimeBooksAFreeDayAndAUserWithoutTemplateIsRefused()
+        {
+            long userId = AddUser("worker");
+            long withoutTemplateId;
+            DateTime today = DateTime.Today;
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                var user = client.GetUserAsync(userId).Result;
+                user.WorkTimeTemplate.MondayWorkTime = user.WorkTimeTemplate.TuesdayWorkTime = user.WorkTimeTemplate.WednesdayWorkTime = user.WorkTimeTemplate.ThursdayWorkTime = 0;
+                user.WorkTimeTemplate.FridayWorkTime = user.WorkTimeTemplate.SaturdayWorkTime = user.WorkTimeTemplate.SundayWorkTime = 0;
+                Assert.True(client.UpdateUser(user));
+                var withoutTemplate = new User { Login = "new", FirstName = "new" };
+                Assert.True(client.AddUser(withoutTemplate));
+                withoutTemplateId = withoutTemplate.ID;
+            }
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                Assert.True(client.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, today).Result);
+                Assert.False(client.AddOrUpdatePresenceTimeBookingCurrentDateToday(withoutTemplateId, today).Result);
+            }
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                var booking = client.GetPresenceTimeBookingAsync(today, userId).Result;
+                Assert.Equal(PresenceType.FreeDay, booking.PresenceType);
+                Assert.False(booking.WasPresent);
+                Assert.Null(client.GetPresenceTimeBookingAsync(today, withoutTemplateId).Result);
+            }
+        }
+
+        [Fact]
         public void AWorkTimeBookingIsAddedToTheDayAndDeleted()
         {
             long userId = AddUser("worker");

@@ -3,8 +3,8 @@ using System.Resources;
 namespace Caldaria.WorkOrganizer.UserInterface.Common.Localization.Email
 {
     /// <summary>
-    /// Looks up the user interface texts of the e-mail area (Language/Email/Resource.resx) by their key, in the current UI culture. A key the
-    /// resources do not hold is returned as it is.
+    /// Looks up the user interface texts of the e-mail area (Language/Email/Resource.resx) by their
+    /// key, in the current UI culture. A key the resources do not hold is returned as it is.
     /// </summary>
     public sealed class LanguageEmailTranslator
     {

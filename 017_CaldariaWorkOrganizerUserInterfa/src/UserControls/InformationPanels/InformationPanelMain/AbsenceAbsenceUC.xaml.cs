@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = absenceAbsenceVM;
+            Loaded += (sender, e) => absenceAbsenceVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => absenceAbsenceVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

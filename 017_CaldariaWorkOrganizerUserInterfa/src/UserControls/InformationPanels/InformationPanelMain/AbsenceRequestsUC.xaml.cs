@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = absenceRequestsVM;
+            Loaded += (sender, e) => absenceRequestsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => absenceRequestsVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

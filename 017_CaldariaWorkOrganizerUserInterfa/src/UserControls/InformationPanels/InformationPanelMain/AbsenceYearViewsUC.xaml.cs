@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = absenceYearViewsVM;
+            Loaded += (sender, e) => absenceYearViewsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => absenceYearViewsVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = myProfileVM;
+            Loaded += (sender, e) => myProfileVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => myProfileVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

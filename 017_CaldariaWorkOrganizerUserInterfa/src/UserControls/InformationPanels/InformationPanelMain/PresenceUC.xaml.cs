@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = presenceVM;
+            Loaded += (sender, e) => presenceVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => presenceVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

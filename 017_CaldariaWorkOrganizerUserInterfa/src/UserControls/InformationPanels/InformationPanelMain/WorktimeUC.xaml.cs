@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = worktimeVM;
+            Loaded += (sender, e) => worktimeVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => worktimeVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

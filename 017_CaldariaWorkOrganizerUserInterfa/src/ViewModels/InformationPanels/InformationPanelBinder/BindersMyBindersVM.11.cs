@@ -1,7 +1,3 @@
-using Microsoft.WindowsAPICodePack.Internal;
-using MvvmDialogs;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,6 +8,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Cursors = System.Windows.Input.Cursors;
 using GalaSoft.MvvmLight.CommandWpf;
+using Microsoft.WindowsAPICodePack.Internal;
+using MvvmDialogs;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Common;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -26,6 +24,8 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder

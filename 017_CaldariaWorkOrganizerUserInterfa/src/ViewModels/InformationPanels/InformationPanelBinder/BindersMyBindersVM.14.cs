@@ -1,5 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Autofac;
 using Autofac.Core.Lifetime;
 using Microsoft.Win32;
@@ -10,6 +8,8 @@ using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,6 +10,8 @@ using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder;

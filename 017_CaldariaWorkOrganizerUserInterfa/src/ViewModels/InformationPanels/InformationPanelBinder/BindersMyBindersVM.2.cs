@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,6 +9,7 @@ using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Attachment = Caldaria.WorkOrganizer.CommonLayout.Database.Models.Attachment;
 using FileType = Caldaria.WorkOrganizer.CommonLayout.Database.Enums.FileType;
 

@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -15,6 +14,7 @@ using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.Informat
 using Caldaria.WorkOrganizer.UserInterface.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Verssion;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder
 {

@@ -1,5 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +14,8 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.Models.Verssion;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder.DialogWindows;
 using System.IO;

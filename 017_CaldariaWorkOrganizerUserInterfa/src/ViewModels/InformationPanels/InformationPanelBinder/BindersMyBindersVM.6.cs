@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +15,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Common;

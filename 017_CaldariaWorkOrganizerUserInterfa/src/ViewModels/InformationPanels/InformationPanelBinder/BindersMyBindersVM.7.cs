@@ -1,12 +1,12 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System.Windows.Input;
 using System.IO;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;

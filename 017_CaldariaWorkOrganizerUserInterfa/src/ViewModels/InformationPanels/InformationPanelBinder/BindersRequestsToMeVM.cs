@@ -1,6 +1,4 @@
-using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelMain;
 using MvvmDialogs;
-using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
@@ -8,9 +6,11 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
+using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelMain;
 using Caldaria.WorkOrganizer.Common.Enums;
 using System;
 using System.Collections.Generic;

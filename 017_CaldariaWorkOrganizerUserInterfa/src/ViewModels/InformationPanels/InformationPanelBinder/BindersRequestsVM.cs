@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using Autofac;
 using Autofac.Core;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
@@ -12,6 +11,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -427,7 +427,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             // OnlyMeetingNonReadable is checked first, so it wins when both
                             // restricting types are present for the same owner.
-                            if (calendarPermissionsWhichBelongsToUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.OnlyMeetingNonReadable))
+                            if (calendarPermissionsWhichBelongsToUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.None))
                             {
                                 // Guests see the subject; the description keeps its real value
                                 // because it is never overwritten in this branch.
@@ -441,7 +441,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     newMeetingModel.Description = "You have no permission to see the title and the content of the meeeting";
                                 }
                             }
-                            else if (calendarPermissionsWhichBelongsToUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.OnlyTitleMeetingReadable))
+                            else if (calendarPermissionsWhichBelongsToUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.ReadTitleNoContent))
                             {
                                 // Title-only access keeps the subject in both cases; non-guests
                                 // get the description replaced.

@@ -535,7 +535,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     Creator = currentUser,
                     User = currentUser,
-                    CalendarPermissionType = CalendarPermissionType.AccessRightFreeBusyTimeTextAndSubject
+                    CalendarPermissionType = CalendarPermissionType.ReadTitleAndContent
                 };
                 UserEmailAccountsList.Add(firstEnumerationMember);
                 // Reloads the user from the database so the permission list is current.
@@ -544,7 +544,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var userCalendarPermisions = currentUser
                     ?.CalendarPermissions
                     ?.Where(x => x.Creator.ID != CurrentLoggedUser.ID &&
-                                x.CalendarPermissionType == CalendarPermissionType.AccessRightFreeBusyTimeTextAndSubject)
+                                x.CalendarPermissionType == CalendarPermissionType.ReadTitleAndContent)
                     .OrderBy(x => x.ID)
                     .ToList();
 

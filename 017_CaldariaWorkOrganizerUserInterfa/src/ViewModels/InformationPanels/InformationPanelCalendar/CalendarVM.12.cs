@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // today or tomorrow, and has the selected calendar user as a guest who
                     // accepted or declined. The Accepted and Declined filter flags are applied
                     // later in ValidUserDecisionType.
-                    var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.ORGANIZATOR_SENT_TO_GUESTS || x.MessageType == MeetingMessageType.GUEST_ACCEPTED_TO_ORGANIZATOR) && (x.From.Date == dateTooday.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
+                    var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && (x.From.Date == dateTooday.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
 
                     // If no meeting falls today, tomorrow's meetings are not listed either. The
                     // list then stays empty.
@@ -118,7 +118,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // cleared above, and presence is recomputed below.
                 if (CurrentMeetingModel.MeetingSourceType != MeetingSourceType.ComesFromCalendarPLanning)
                 {
-                    results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.ORGANIZATOR_SENT_TO_GUESTS || x.MessageType == MeetingMessageType.GUEST_ACCEPTED_TO_ORGANIZATOR) && x.From.Date == dateTooday.Date && x.Guestsss.Count > 0 &&
+                    results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && x.From.Date == dateTooday.Date && x.Guestsss.Count > 0 &&
                                                   x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID)
                                                   .Count() > 0).ToList();
 
@@ -429,7 +429,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // NOONE or CREATOR in any matching row blocks viewing unless the
                             // logged user is a guest, even when other rows grant more. With no
                             // matching row at all, the same guest rule applies.
-                            if (calendarPermissionsOfAnotherUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.NOONE || x.CalendarPermissionType == CalendarPermissionType.CREATOR))
+                            if (calendarPermissionsOfAnotherUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.None || x.CalendarPermissionType == CalendarPermissionType.CREATOR))
                             {
                                 if (!UserIsGuestOfTheMeeting(meetingModel.Guests))
                                 {

@@ -73,7 +73,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
             }
         }
 
-        return PresenceType.NotDefined;
+        return PresenceType.NotSet;
     }
 
 
@@ -95,7 +95,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
             var planningUser = SelectedCalendarUser.Meetings.Where(boo).ToList();
 
             // Check if there are conflict.
-            if (meeting.MessageType == MeetingMessageType.CalendarEntryRequest)
+            if (meeting.MessageType == MeetingMessageType.NewMeeting)
             {
                 // Get all meetings where there is a conflict
                 var conflictDates = planningUser.Where(x => x.From >= CurrentMeetingModel.From && x.To <= CurrentMeetingModel.To || 

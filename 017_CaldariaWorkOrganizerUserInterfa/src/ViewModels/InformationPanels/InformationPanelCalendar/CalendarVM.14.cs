@@ -42,7 +42,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // list. Only the remaining types are copied, and only if their file exists
                         // on disk.
                         if (attachement.FileType != FileType.Document &&
-                           attachement.FileType != FileType.DocumentFolder &&
+                           attachement.FileType != FileType.Folder &&
                            attachement.FileType != FileType.FileExplorer &&
                            attachement.FileType != FileType.CalendarNotes &&
                            attachement.FileType != FileType.ExecutableFile &&
@@ -138,7 +138,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // copied.
                         if (File.Exists(fullFileName) ||
                           (CurrentAttachementToShow.FileType == FileType.Document ||
-                           CurrentAttachementToShow.FileType == FileType.DocumentFolder ||
+                           CurrentAttachementToShow.FileType == FileType.Folder ||
                            CurrentAttachementToShow.FileType == FileType.FileExplorer)
                           )
                         {
@@ -146,7 +146,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // Every other type must exist on disk and is placed on the clipboard
                             // as a single-file drop list.
                             if (CurrentAttachementToShow.FileType != FileType.Document &&
-                           CurrentAttachementToShow.FileType != FileType.DocumentFolder &&
+                           CurrentAttachementToShow.FileType != FileType.Folder &&
                            CurrentAttachementToShow.FileType != FileType.FileExplorer
                            )
                             {
@@ -155,7 +155,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 Clipboard.SetFileDropList(filesPath);
                             }
                             else if (CurrentAttachementToShow.FileType == FileType.Document ||
-                           CurrentAttachementToShow.FileType == FileType.DocumentFolder ||
+                           CurrentAttachementToShow.FileType == FileType.Folder ||
                            CurrentAttachementToShow.FileType == FileType.FileExplorer
                          )
                             {
@@ -687,11 +687,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // line of 3. Accepted, Declined and In progress count decision types only. Any
                 // other decision type appears in the totals but on none of those three lines.
                 MeetingGuestsToolTip = $"Guests count: {_listOfGuestsOfCurrentMeetingModels.Count} " + System.Environment.NewLine +
-                    $"Guests count without email guests : {(_listOfGuestsOfCurrentMeetingModels.Count - _listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.RemotelyEmailGuest).Count())} " + System.Environment.NewLine +
+                    $"Guests count without email guests : {(_listOfGuestsOfCurrentMeetingModels.Count - _listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.RemoteEmailUser).Count())} " + System.Environment.NewLine +
                     $"Accepted: {_listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.Accepted).Count()}" + System.Environment.NewLine +
                     $"Declined: {_listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.Declined).Count()}" + System.Environment.NewLine +
                     $"In progress: {_listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.InProgress).Count()}" + System.Environment.NewLine +
-                    $"Remote email guests count: {_listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.RemotelyEmailGuest).Count()}";
+                    $"Remote email guests count: {_listOfGuestsOfCurrentMeetingModels.Where(x => x.GuestMeetingDecisionType == GuestMeetingDecisionType.RemoteEmailUser).Count()}";
             }
 
 

@@ -271,7 +271,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // A project folder with no path gets a new, empty GUID-named directory
                         // inside the attachment folder. In this case Path stores the full absolute
                         // path, not a relative name.
-                        if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.projectFolder)
+                        if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.FolderCommander)
                         {
                             var temporaryFolder = Guid.NewGuid().ToString();
                             var wwwFolderPath = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, temporaryFolder ?? ""));
@@ -293,7 +293,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             }
 
                             attachment.Path = wwwFolderPath ?? "";
-                            attachment.FileType = FileType.projectFolder;
+                            attachment.FileType = FileType.FolderCommander;
 
                         }
                         else
@@ -356,7 +356,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
 
                                
-                                if (attachment.FileType == FileType.projectFolder)
+                                if (attachment.FileType == FileType.FolderCommander)
                                 {
                                     attachmentExtension = ".FolderCommander";
                                 }
@@ -583,7 +583,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     attachment.FileType = FileType.Foto;
                                 } 
 
-                                else if (Common.Helper.FileIs(attachmentExtension, FileType.asHTML))
+                                else if (Common.Helper.FileIs(attachmentExtension, FileType.HTML))
                                 {
                                     try
                                     {
@@ -592,7 +592,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         this._log.Warning("2805220846xasHTML" + exception.Message, true);
                                     }
-                                    attachment.FileType = FileType.asHTML;
+                                    attachment.FileType = FileType.HTML;
                                 } 
 
                                 else if (Common.Helper.FileIs(attachmentExtension, FileType.Music))
@@ -803,7 +803,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 taskToSaveInDb.Responsible = loggedUser;
                 taskToSaveInDb.Assignee = loggedUser;
                 taskToSaveInDb.LastUpdatedBy = loggedUser;
-                taskToSaveInDb.MainType = TaskMainType.Ticket;
+                taskToSaveInDb.MainType = TaskMainType.Support;
                 taskToSaveInDb.StructureType = TaskStructureType.Task;
                 taskToSaveInDb.OnlyInternUserCanSee = false;
                 taskToSaveInDb.TestIsRequired = false;

@@ -657,7 +657,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                }
             }
 
-            var userList = SelectedCalendarUser.CalendarPermissions.Where(x => x.User?.ID == SelectedCalendarUser.ID && x.CalendarPermissionType != CalendarPermissionType.Nothing).Select(x => x.Creator).ToList();
+            var userList = SelectedCalendarUser.CalendarPermissions.Where(x => x.User?.ID == SelectedCalendarUser.ID && x.CalendarPermissionType != CalendarPermissionType.None).Select(x => x.Creator).ToList();
             if (userList != null)
             {
                userIList = userIList.Union(userList).Distinct().ToList();
@@ -767,7 +767,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Only meetings and proposals are kept. They must start on or after the range start
             // date, end by the range end, and have an accepted guest entry for the shown person; a
             // meeting with no guests is never listed.
-            var meetingsOfSelectedCalendarPerson = _allMeetingsOfSelectedCalendarPersonCache.Where(x => (x.MessageType == MeetingMessageType.Meeting || x.MessageType == MeetingMessageType.Proposal)
+            var meetingsOfSelectedCalendarPerson = _allMeetingsOfSelectedCalendarPersonCache.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited)
              && (x.From.Date >= fromRangeDate.Date) && (x.To.Date <= toRangeDate && x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accepted && g.UserID == selectedCalendarPersonID).Count() > 0)).ToList();
             if (meetingsOfSelectedCalendarPerson != null && meetingsOfSelectedCalendarPerson.Count > 0)
             {

@@ -202,7 +202,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 				}
 				else
 				{
-					return PresenceType.NotDefined;
+					return PresenceType.NotSet;
 				}
 			}
 		}

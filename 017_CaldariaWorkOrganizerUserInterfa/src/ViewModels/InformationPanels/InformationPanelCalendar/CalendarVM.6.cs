@@ -444,7 +444,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (dialogResult == true)
                 {
                     var meetingItem = GetMeetingAsyncSave(CurrentMeetingModel.ID).Result;
-                    meetingItem.MessageType = MeetingMessageType.Delete;
+                    meetingItem.MessageType = MeetingMessageType.Removed;
                     // Both the stored entity and the in-memory guests are changed, so the editor
                     // matches what is written.
                     foreach (var guest in CurrentMeetingModel.Guests)

@@ -286,7 +286,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     if (changed)
                                     {
                                         //there was a change in meeting -> set MeetingMessageType to DecisionRequest
-                                        CurrentMeetingModel.MessageType = MeetingMessageType.DecisionRequest;
+                                        CurrentMeetingModel.MessageType = MeetingMessageType.MeetingEdited;
 
                                         if (userID == SelectedCalendarUser.ID.ToString())
                                         {

@@ -148,7 +148,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (Common.Helper.FileIs(ext, FileType.Excel)) { return FileType.Excel; }
             if (Common.Helper.FileIs(ext, FileType.PowerPoint)) { return FileType.PowerPoint; }
             if (Common.Helper.FileIs(ext, FileType.Image)) { return FileType.Image; }
-            if (Common.Helper.FileIs(ext, FileType.Web)) { return FileType.Web; }
+            if (Common.Helper.FileIs(ext, FileType.WWW)) { return FileType.WWW; }
             if (Common.Helper.FileIs(ext, FileType.MsuhAssign)) { return FileType.MsuhAssign; }
             if (Common.Helper.FileIs(ext, FileType.MsuhDevice)) { return FileType.MsuhDevice; }
             if (Common.Helper.FileIs(ext, FileType.MsuhUser)) { return FileType.MsuhUser; }
@@ -207,10 +207,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentMeetingModel = new MeetingModel();
                     CurrentMeetingModel.ResetChangesFromProperties();
                     CurrentMeetingModel.AddNewMeeting = true;
-                    CurrentMeetingModel.MessageType = MeetingMessageType.Meeting;
+                    CurrentMeetingModel.MessageType = MeetingMessageType.NewMeeting;
                     CurrentMeetingModel.Private = false;
                     CurrentMeetingModel.IsRemoteMeeting = false;
-                    CurrentMeetingModel.MeetingPriority = MeetingPriority.Normal;
+                    CurrentMeetingModel.MeetingPriority = MeetingPriority.Low;
                     CurrentMeetingModel.ReminderInMinutes = 15;
                     CurrentMeetingModel.IsBusinessTravel = false;
                     CurrentMeetingModel.CcListString = string.Empty;
@@ -470,11 +470,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         // Guest meetings are not filtered to the meeting's date,
                                         // whereas room meetings below are, so a guest's meetings
                                         // on any day mark minutes busy.
-                                        userFromDBMeetings = user.Meetings.Where(x => x.MessageType != MeetingMessageType.DeletedMeeting && x.ID != CurrentMeetingModel.ID).ToList();
+                                        userFromDBMeetings = user.Meetings.Where(x => x.MessageType != MeetingMessageType.Removed && x.ID != CurrentMeetingModel.ID).ToList();
                                     }
                                     else
                                     {
-                                        userFromDBMeetings = user.Meetings.Where(x => x.MessageType != MeetingMessageType.DeletedMeeting).ToList();
+                                        userFromDBMeetings = user.Meetings.Where(x => x.MessageType != MeetingMessageType.Removed).ToList();
                                     }
                                     // Dictionary.Add throws on a duplicate key; Distinct on the
                                     // token strings only guards against repeats if
@@ -505,11 +505,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     List<Meeting> roomFromDBMeetings = new List<Meeting>();
                                     if (IsEditTaskButtonEnabled)
                                     {
-                                        roomFromDBMeetings = dbRoom.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.DeletedMeeting && x.ID != CurrentMeetingModel.ID).ToList();
+                                        roomFromDBMeetings = dbRoom.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Removed && x.ID != CurrentMeetingModel.ID).ToList();
                                     }
                                     else
                                     {
-                                        roomFromDBMeetings = dbRoom.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.DeletedMeeting).ToList();
+                                        roomFromDBMeetings = dbRoom.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Removed).ToList();
                                     }
                                     userroomWithMeetings.Add(new FreeTimeUserRoom(roomID, false), GetMeetingsTable(roomFromDBMeetings));
                                 }

@@ -120,9 +120,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                         _listOfFGuestRoomModels.Add(new GuestRoomModel(string.Format("{0}.{1}_{2}", guestUser.LastName, guestUser.FirstName, guestUser.ID),
                                             isUser: true,
-                                            isFree: false,
-                                            isUpsenceTypeNotVisible: checkForUpsanceVisibility,
-                                            upsenceType: isUserPresent));
+                                            hasFreeAtThisTime: false,
+                                            upsanceTypeIsNotVisible: checkForUpsanceVisibility,
+                                            presenceType: isUserPresent));
                                     }
                                     else
                                     {
@@ -132,9 +132,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                         _listOfFGuestRoomModels.Add(new GuestRoomModel(string.Format("{0}.{1}_{2}", guestUser.LastName, guestUser.FirstName, guestUser.ID),
                                             isUser: true,
-                                            isFree: true,
-                                            isUpsenceTypeNotVisible: checkForUpsanceVisibility,
-                                            upsenceType: isUserPresent));
+                                            hasFreeAtThisTime: true,
+                                            upsanceTypeIsNotVisible: checkForUpsanceVisibility,
+                                            presenceType: isUserPresent));
                                     }
 
                                     // valid can only go from true to false. The loop still runs to
@@ -183,14 +183,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 switch (presenceType)
                 {
-                    case PresenceType.Working:
+                    case PresenceType.Work:
                     case PresenceType.Holiday:
                     case PresenceType.SevaBizIsk:
                     case PresenceType.CallOfDutyMilitare:
                     case PresenceType.OrganisationEtWork:
-                    case PresenceType.Sickness:
+                    case PresenceType.Sick:
                     case PresenceType.Retirement:
-                    case PresenceType.Other:
+                    case PresenceType.OtherAbsence:
                         {
                             return true;
                         }
@@ -251,13 +251,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // Only meetings on the same calendar day as the planned start
                                     // count, and only if they are not deleted and not in the state
                                     // AllGuestsDeclinedTheMeeting reports.
-                                    fromCorrectMeetings = room.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Delete && !AllGuestsDeclinedTheMeeting(x.Guestsss) 
+                                    fromCorrectMeetings = room.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Removed && !AllGuestsDeclinedTheMeeting(x.Guestsss) 
                                     && x.ID != CurrentMeetingModel.ID
                                     ).ToList();
                                 }
                                 else
                                 {
-                                    fromCorrectMeetings = room.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Delete && !AllGuestsDeclinedTheMeeting(x.Guestsss)).ToList();
+                                    fromCorrectMeetings = room.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Removed && !AllGuestsDeclinedTheMeeting(x.Guestsss)).ToList();
                                 }
                                 var roomIsFree = false;
 
@@ -294,17 +294,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // flagged as not visible.
                                     _listOfFGuestRoomModels.Add(new GuestRoomModel(string.Format("{0}_{1}",room.Name, room.ID), 
                                         isUser: false, 
-                                        isFree: false,
-                                        isUpsenceTypeNotVisible: true,
-                                        upsenceType: PresenceType.None));
+                                        hasFreeAtThisTime: false,
+                                        upsanceTypeIsNotVisible: true,
+                                        presenceType: PresenceType.NotSet));
                                 }
                                 else
                                 {
                                     _listOfFGuestRoomModels.Add(new GuestRoomModel(string.Format("{0}_{1}", room.Name, room.ID), 
                                         isUser: false, 
-                                        isFree: true,
-                                        isUpsenceTypeNotVisible: true,
-                                        upsenceType: PresenceType.None));
+                                        hasFreeAtThisTime: true,
+                                        upsanceTypeIsNotVisible: true,
+                                        presenceType: PresenceType.NotSet));
                                 }
 
                                 // As with guests, one busy room makes the result false, but all

@@ -74,7 +74,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 UserID = user.ID,
                 ID = user.ID,
-                ContactType = ContactType.User,
+                ContactType = ContactType.Person,
                 Name = user.FirstName + " " + user.LastName,
                 Email = user.Email,
                 Phone = user.PhoneNumberMobile + " " + user.PhoneNumberOffice,
@@ -360,7 +360,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Only single and master meetings on the planning date are kept, and only if this
                 // user is a guest who has accepted. A user who organised a meeting but is not an
                 // accepted guest of it does not see it here.
-                var meetingList = selectedPlanningUser.Meetings.Where(x => (x.MessageType == MeetingMessageType.SingleMeeting || x.MessageType == MeetingMessageType.MasterMeeting) && x.From.Date == _currentPlanningDate.Date 
+                var meetingList = selectedPlanningUser.Meetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && x.From.Date == _currentPlanningDate.Date 
                 && x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accepted && g.UserID == selectedPlanningUser.ID).Count() > 0).ToList();
                 if (meetingList != null && meetingList.Count > 0)
                 {

@@ -34,6 +34,8 @@ using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
 using Caldaria.WorkOrganizer.Common.ChatInterfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Interface;
+using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat;
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelChat
 {
@@ -49,6 +51,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly IManageChatDatabase _manageChatDatabase;
         private readonly IManageConfiguration _manageConfiguration;
         private readonly IManageProcess _manageProcess;
+        private readonly INavigationManager _navigationManager;
         private readonly ILog _log;
         private ChatUC _chatUC;
         private IList<User> _usersFromdatabase = new List<User>();
@@ -77,6 +80,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly Lazy<ICommand> _deleteChatUserFromFavoriteCommand;
         private readonly Lazy<ICommand> _deleteChatUserFromFavoriteProfilCommand;
         private readonly Lazy<ICommand> _addChatLinkTextCommand;
+        private readonly Lazy<ICommand> _chatSettingsCommand;
+        private readonly Lazy<ICommand> _chatGeneralSettingsCommand;
+        private readonly Lazy<ICommand> _chatRoomsSettingsCommand;
 
         public ChatVM(IApplicationAgent applicationAgent,
                       IManageObservableObject manageObservableObject,
@@ -85,6 +91,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                       IManageConfiguration manageConfiguration,
                       IManageProcess manageProcess,
                       IManageSynchronizationData manageSynchronizationData,
+                      INavigationManager navigationManager,
                       ILog log) : base(applicationAgent, manageObservableObject)
         {
             _applicationAgent = applicationAgent;
@@ -92,6 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _manageChatDatabase = manageChatDatabase;
             _manageConfiguration = manageConfiguration;
             _manageProcess = manageProcess;
+            _navigationManager = navigationManager;
             _log = log;
             CurrentLoggedUser = _manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
             _sendMessageCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnSendMessageCommandExecute));
@@ -105,6 +113,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _deleteChatUserFromFavoriteCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnDeleteChatUserFromFavoriteCommandExecute));
             _deleteChatUserFromFavoriteProfilCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnDeleteChatUserFromFavoriteProfilCommandExecute));
             _addChatLinkTextCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnAddChatLinkTextCommandExecute));
+            _chatSettingsCommand = new Lazy<ICommand>(() => new RelayCommand(() => _navigationManager.NavigateToRegion(RegionName.InformationPanelRegion, typeof(ChatSettingsUC), this)));
+            _chatGeneralSettingsCommand = new Lazy<ICommand>(() => new RelayCommand(() => _navigationManager.NavigateToRegion(RegionName.InformationPanelRegion, typeof(ChatGeneralSettingsUC), this)));
+            _chatRoomsSettingsCommand = new Lazy<ICommand>(() => new RelayCommand(() => _navigationManager.NavigateToRegion(RegionName.InformationPanelRegion, typeof(ChatRoomsSettingsUC), this)));
             manageSynchronizationData.Subscribe(this);
         }
 
@@ -155,6 +166,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand AddChatUSerTofavoriteProgfilCommand => _addChatUSerTofavoriteProgfilCommand.Value;
         public ICommand PinChatUserCommand => _pinChatUserCommand.Value;
         public ICommand AddChatLinkTextCommand => _addChatLinkTextCommand.Value;
+
+        /// <summary>
+        /// The chat settings, the general chat settings and the chat rooms are opened from the chat.
+        /// </summary>
+        public ICommand ChatSettingsCommand => _chatSettingsCommand.Value;
+        public ICommand ChatGeneralSettingsCommand => _chatGeneralSettingsCommand.Value;
+        public ICommand ChatRoomsSettingsCommand => _chatRoomsSettingsCommand.Value;
 
         public bool RefreshCurrentLooggedUser()
         {

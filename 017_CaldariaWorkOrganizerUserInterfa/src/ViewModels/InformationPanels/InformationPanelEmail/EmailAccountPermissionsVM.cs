@@ -683,7 +683,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The collection instance is replaced, so bindings must be told through the change
             // notification below.
             _emailPermissionTypes =  sourceList;
-            // A new entry defaults to VisibleOnlyForMe. If GetEnumValues does not list that
+            // A new entry defaults to None. If GetEnumValues does not list that
             // member, .Value on null throws, and ViewLoaded logs the error.
             EmailAccountPermissionModel.EmailPermissionType = (EmailPermissionType)_emailPermissionTypes.FirstOrDefault(x=> (EmailPermissionType)x.Value == EmailPermissionType.None).Value;
             OnPropertyChanged(nameof(EmailPermissionTypes));

@@ -618,7 +618,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     EmailAccountId = SelectedUserEmailAccount.ID,
                     GUID = Guid.NewGuid()
                 };
-                // A default type other than FirstNone is first taken away from every listed
+                // A default type other than None is first taken away from every listed
                 // signature that has it, so each default type ends up on at most one signature.
                 if (EmailAccountSignatureModel.EmailSignatureDefaultType != EmailSignatureDefaultType.None)
                 {
@@ -664,7 +664,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Only the stored records are reset to FirstNone. The in-memory models keep their old type
+        /// Only the stored records are reset to None. The in-memory models keep their old type
         /// until the list is rebuilt from the selected account.
         /// </summary>
         private void ResetAllDefaultSignatures(EmailSignatureDefaultType emailSignatureDefaultType)
@@ -881,7 +881,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// New signatures start with FirstNone. The cast needs that member to be among the enum
+        /// New signatures start with None. The cast needs that member to be among the enum
         /// values.
         /// </summary>
         private void InitializeEmailSignatureType()

@@ -755,7 +755,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             new ObservableCollection<EnumEnumerationMember>(
                 Helper.GetEnumValues(typeof(ContactType)));
         _emailContactDisplayTypes = columnTypes;
-        // Sets the form's default type to CUSTOMER. This throws if ContactType has no CUSTOMER
+        // Sets the form's default type to Person. This throws if the listed types hold no Person
         // member.
         ContactModel.ContactType = (ContactType)_emailContactDisplayTypes.FirstOrDefault(x => (ContactType)x.Value == ContactType.Person)!.Value!;
 

@@ -1213,7 +1213,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 };
                 // Before inserting, other signatures of this account with the same default type
-                // are set back to NotSet in the database, so the new one takes that type over.
+                // are set back to None in the database, so the new one takes that type over.
                 if(EmailAccountSignatureModel.EmailSignatureDefaultType!=EmailSignatureDefaultType.None)
                 {
                     // delete olded default as  by default for new
@@ -1241,7 +1241,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return;
                 }
                 // Any other signature of this account that holds the same default type is set back
-                // to NotSet first. The edited record is then updated, so it ends up carrying the
+                // to None first. The edited record is then updated, so it ends up carrying the
                 // type even if it was among those reset.
                 if (SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType!= EmailSignatureDefaultType.None)
                 {
@@ -1267,7 +1267,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Sets every loaded signature that holds the given default type back to NotSet in the
+        /// Sets every loaded signature that holds the given default type back to None in the
         /// database. The in-memory models keep their old value until they are reloaded.
         /// </summary>
         private void ResetAllDefaultSignatures(EmailSignatureDefaultType emailSignatureDefaultType)
@@ -1650,7 +1650,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             ObservableCollection<EnumEnumerationMember> newTaskTypes = new ObservableCollection<EnumEnumerationMember>(Helper.GetEnumValues(typeof(EmailSignatureDefaultType), false));
             _emailSignatureTypes = newTaskTypes;
-            // The editor starts at NotSet, which requires NotSet to be among the enum values
+            // The editor starts at None, which requires None to be among the enum values
             // returned.
             EmailAccountSignatureModel.EmailSignatureDefaultType = (EmailSignatureDefaultType)_emailSignatureTypes.FirstOrDefault(x => (EmailSignatureDefaultType)x.Value == EmailSignatureDefaultType.None).Value;
             OnPropertyChanged("EmailSignatureTypes");

@@ -609,7 +609,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 else if (IsEditButtonSelected)
                 {
-                    var emailAccountSignature = _manageDatabase.GetEmailAccountSignatureAsync(SelectedEmailAccountSignatureModelCache.ID, noTracking: false).Result;
+                    var emailAccountSignature = _manageDatabase.GetEmailAccountSignatureAsync(SelectedEmailAccountSignatureModelCache.ID, reload: false).Result;
 
                     if (emailAccountSignature == null)
                         return;
@@ -655,7 +655,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 foreach (var item in emailSignaturesByEmailSignatureDefaultType)
                 {
-                    var item1 = _manageDatabase.GetEmailAccountSignatureAsync(item.ID, noTracking: false).Result;
+                    var item1 = _manageDatabase.GetEmailAccountSignatureAsync(item.ID, reload: false).Result;
                     item1.EmailSignatureDefaultType = EmailSignatureDefaultType.None;
 
                     _manageDatabase.UpdateEmailAccountSignatureAsync(item1);

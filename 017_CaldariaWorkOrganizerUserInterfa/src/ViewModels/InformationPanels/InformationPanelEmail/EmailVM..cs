@@ -43,7 +43,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 meetings2 = meetings.Where(x => (x.MessageType == MeetingMessageType.GELESEN || x.MessageType == MeetingMessageType.UNGELESEN) 
                                                 && x.From.Date == dateTooday.Date 
                                                 && x.Guestsss.Count>0
-                                                && x.Guestsss.Where(g=>g.DecisionType==MeetingDecisionType.ACCEPTED && g.UserID==CurrentLoggedUser.ID).Count()>0).ToList();
+                                                && x.Guestsss.Where(g=>g.DecisionType==MeetingDecisionType.Accepted && g.UserID==CurrentLoggedUser.ID).Count()>0).ToList();
                 // Drops meetings that have already ended. The bound is inclusive: if To is 10:00
                 // and it is now 10:00, the meeting stays. Meetings that are still running also
                 // stay.
@@ -87,7 +87,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             meetings = CurrentLoggedUser.Meetings.Where(x => (x.MessageType == MeetingMessageType.GELESEN || x.MessageType == MeetingMessageType.UNGELESEN) 
                                                              && x.From.Date == dateTooday.Date
                                                              && x.Guestsss.Count > 0
-                                                             && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.ACCEPTED && g.UserID == CurrentLoggedUser.ID).Count() > 0).ToList();
+                                                             && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accepted && g.UserID == CurrentLoggedUser.ID).Count() > 0).ToList();
             var sortedList = meetings.ToList().Where(x => x.To >= DateTime.Now);
             if (sortedList != null)
             {

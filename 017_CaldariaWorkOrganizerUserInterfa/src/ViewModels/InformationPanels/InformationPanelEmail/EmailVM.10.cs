@@ -41,21 +41,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private EmailPriorityGetSentType GetEmailPriorityGetSentType(EmailPriority emailPriority)
         {
-            if(emailPriority == EmailPriority.LowPriority)
+            if(emailPriority == EmailPriority.Low)
             {
-                return EmailPriorityGetSentType.NotUrgent;
+                return EmailPriorityGetSentType.Normal;
             }
-            else if(emailPriority == EmailPriority.HighPriority)
+            else if(emailPriority == EmailPriority.High)
             {
-                return EmailPriorityGetSentType.Urgent;
+                return EmailPriorityGetSentType.High;
             }
-            else if(emailPriority == EmailPriority.NormalPriority)
+            else if(emailPriority == EmailPriority.Normal)
             {
                 return EmailPriorityGetSentType.Normal;
             }
             else
             {
-                return EmailPriorityGetSentType.NotUrgent;
+                return EmailPriorityGetSentType.Normal;
             }
         }
 
@@ -63,11 +63,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             switch(emailPriority)
             {
-                case EmailPriority.LowPriority:
+                case EmailPriority.Low:
                     return XMessagePriority.Lowest;
-                case EmailPriority.NormalPriority:
+                case EmailPriority.Normal:
                     return XMessagePriority.Normal;
-                case EmailPriority.HighPriority:
+                case EmailPriority.High:
                     return XMessagePriority.Highest;
                 default:
                     return XMessagePriority.Lowest;
@@ -78,11 +78,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             switch (emailPriority)
             {
-                case EmailPriority.LowPriority:
+                case EmailPriority.Low:
                     return MessagePriority.NonUrgent;
-                case EmailPriority.NormalPriority:
+                case EmailPriority.Normal:
                     return MessagePriority.Normal;
-                case EmailPriority.HighPriority:
+                case EmailPriority.High:
                     return MessagePriority.Urgent;
                 default:
                     return MessagePriority.NonUrgent;
@@ -94,11 +94,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             switch (emailPriority)
             {
-                case EmailPriority.LowPriority:
+                case EmailPriority.Low:
                     return MessageImportance.Normal;
-                case EmailPriority.NormalPriority:
+                case EmailPriority.Normal:
                     return MessageImportance.Low;
-                case EmailPriority.HighPriority:
+                case EmailPriority.High:
                     return MessageImportance.High;
                 default:
                     return MessageImportance.Normal;
@@ -408,13 +408,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     EnumEnumerationMember emailSignaturesItem2 = new EnumEnumerationMember();
                     var defaultString = "";
-                    if (signature.EmailSignatureDefaultType == EmailSignatureDefaultType.FirstSignatureBelowForReply)
+                    if (signature.EmailSignatureDefaultType == EmailSignatureDefaultType.IsFirstDefault)
                     {
                         defaultString = "(1)";
                     }
                     else
                     {
-                        if (signature.EmailSignatureDefaultType == EmailSignatureDefaultType.SecondSignatureAboveForReply)
+                        if (signature.EmailSignatureDefaultType == EmailSignatureDefaultType.IsSecondDefault)
                         {
                             defaultString = "(2)";
                         }
@@ -481,7 +481,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnFirstSignatureCommandExecute(object obj)
         {
-            var first = this.EmailSignatures.FirstOrDefault(x => x.Value != null && ((EmailAccountSignature)x.Value).EmailSignatureDefaultType == EmailSignatureDefaultType.FirstSignatureBelowForReply);
+            var first = this.EmailSignatures.FirstOrDefault(x => x.Value != null && ((EmailAccountSignature)x.Value).EmailSignatureDefaultType == EmailSignatureDefaultType.IsFirstDefault);
 
             if(first != null)
             {
@@ -497,7 +497,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnSecondSignatureCommandExecute(object obj)
         {
-            var second = this.EmailSignatures.FirstOrDefault(x => x.Value != null && ((EmailAccountSignature)x.Value).EmailSignatureDefaultType == EmailSignatureDefaultType.SecondSignatureAboveForReply);
+            var second = this.EmailSignatures.FirstOrDefault(x => x.Value != null && ((EmailAccountSignature)x.Value).EmailSignatureDefaultType == EmailSignatureDefaultType.IsSecondDefault);
 
             if (second != null)
             {

@@ -200,7 +200,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             attachment.FileType = FileType.ExcelFile;
                         }
 
-                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.Xps))
+                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.XPS))
                         {
                             try
                             {
@@ -209,7 +209,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2605220804xXPS" + ex.Message, true);
                             }
-                            attachment.FileType = FileType.Xps;
+                            attachment.FileType = FileType.XPS;
                         }
                         else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.PowerPoint))
                         {
@@ -257,7 +257,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             }
                             attachment.FileType = FileType.PortableDocumentFormat;
                         }
-                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.WebPage, attachment.WwwAddress))
+                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.WWW, attachment.WwwAddress))
                         {
                             try
                             {
@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2705221300xWWW" + ex.Message, true);
                             }
-                            attachment.FileType = FileType.WebPage;
+                            attachment.FileType = FileType.WWW;
                         }
                         else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.OnlyPathToFileWithoutCopy, attachment.WwwAddress))
                         {
@@ -301,7 +301,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             }
                             attachment.FileType = FileType.ExecutableFile;
                         }
-                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.Picture))
+                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.Image))
                         { //picture
                             try
                             {
@@ -310,9 +310,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2805220846xFoto" + ex.Message, true);
                             }
-                            attachment.FileType = FileType.Picture;
+                            attachment.FileType = FileType.Image;
                         }
-                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.Html))
+                        else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.HTML))
                         { //html
                             try
                             {
@@ -321,7 +321,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2805220846xasHTML" + ex.Message, true);
                             }
-                            attachment.FileType = FileType.Html;
+                            attachment.FileType = FileType.HTML;
                         }
                         else if (UserInterface.Common.Helper.FileIs(fileExtension, FileType.Music))
                         {  //audio

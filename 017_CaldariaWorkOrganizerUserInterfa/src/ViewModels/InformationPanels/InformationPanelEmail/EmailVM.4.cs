@@ -299,7 +299,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // filter.
             InitializeLastMonths();
             // The panel always opens on the main folder.
-            CurrentEmailFilter.EmailFolderType = EmailFolderType.MainFolder;
+            CurrentEmailFilter.EmailFolderType = EmailFolderType.Emails;
 
 
        
@@ -342,7 +342,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The rules folder filter starts on the main folder, matching the folder chosen for
             // the current filter.
-            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.MainFolder;
+            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.Emails;
 
             // The stored incoming rules can come back null; the check below replaces null with an
             // empty list, so later code can loop over the rules without a null check.

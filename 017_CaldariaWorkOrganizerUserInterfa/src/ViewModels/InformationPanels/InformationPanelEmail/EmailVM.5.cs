@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // permission on it.
                 if (SelectedUserEmailAccount != null)
                     UserCanEditMail = SelectedUserEmailAccount?.CreatedBy.ID == CurrentLoggedUser?.ID
-                        || (SelectedUserEmailAccount?.Permissions?.Count > 0 && SelectedUserEmailAccount.Permissions.Any(x => x != null && x.EmailPermissionType == CommonLayout.Database.Enums.EmailPermissionType.edit && x.User?.ID == CurrentLoggedUser.ID));
+                        || (SelectedUserEmailAccount?.Permissions?.Count > 0 && SelectedUserEmailAccount.Permissions.Any(x => x != null && x.EmailPermissionType == CommonLayout.Database.Enums.EmailPermissionType.All && x.User?.ID == CurrentLoggedUser.ID));
                 
                 return UserCanEditMail;
             }
@@ -581,24 +581,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             string fileExtension = Path.GetExtension(path);
             if (Helper.FileIs(fileExtension, FileType.Document))
                 return FileType.Document;
-            else if (Helper.FileIs(fileExtension, FileType.Spreadsheet))
-                return FileType.Spreadsheet;
+            else if (Helper.FileIs(fileExtension, FileType.Excel))
+                return FileType.Excel;
             else if (Helper.FileIs(fileExtension, FileType.Text))
                 return FileType.Text;
             else if (Helper.FileIs(fileExtension, FileType.Presentation))
                 return FileType.Presentation;
-            else if (Helper.FileIs(fileExtension, FileType.Zip))
-                return FileType.Zip;
-            else if (Helper.FileIs(fileExtension, FileType.Sound))
-                return FileType.Sound;
+            else if (Helper.FileIs(fileExtension, FileType.ArchiveFile))
+                return FileType.ArchiveFile;
+            else if (Helper.FileIs(fileExtension, FileType.Audio))
+                return FileType.Audio;
             else if (Helper.FileIs(fileExtension, FileType.Video))
                 return FileType.Video;
             else if (Helper.FileIs(fileExtension, FileType.Image))
                 return FileType.Image;
-            else if (Helper.FileIs(fileExtension, FileType.Eml))
-                return FileType.Eml;
-            else if (Helper.FileIs(fileExtension, FileType.Pdf))
-                return FileType.Pdf;
+            else if (Helper.FileIs(fileExtension, FileType.Email))
+                return FileType.Email;
+            else if (Helper.FileIs(fileExtension, FileType.PDF))
+                return FileType.PDF;
 
             return FileType.Other;
         }
@@ -719,7 +719,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     BackgroundEmailBrush = CommonLayout.Database.Enums.EmailBackgrounColorType.White, // default
                     HasAttachments = emailFromServer.FindAllAttachments().Any(x => x.ContentDisposition != null && !x.ContentDisposition.Inline), // default
                     HasAnyAttachments = emailFromServer.FindAllAttachments().Any(),
-                    EmailFolderType = EmailFolderType.Inbox, // default
+                    EmailFolderType = EmailFolderType.Emails, // default
                     CreatedDate = DateTime.Now,
 
                     References = emailFromServer.Headers.References,

@@ -638,7 +638,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
 
                 if (emailAcountPermission != null)
                 {
-                    if (emailAcountPermission.EmailPermissionType == EmailPermissionType.ReadAndWrite)
+                    if (emailAcountPermission.EmailPermissionType == EmailPermissionType.All)
                     {
                         return true;
                     }

@@ -141,7 +141,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The type and GUID must be on the filter before the list is built, because
                 // InitializeListWithEmailMessageModels selects messages by exactly these two
                 // values.
-                CurrentEmailFilter.EmailFolderType = EmailFolderType.Undefined;
+                CurrentEmailFilter.EmailFolderType = EmailFolderType.Folder;
                 this.CurrentEmailFilter.FolderGUID = this.CurrentEmailFolderModel.FolderGuid;
                 InitializeListWithEmailMessageModels();
             }
@@ -190,8 +190,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsButtonEmailsActive = true;
             NoSelectionForEmailsFolderModel();
             // The inbox uses the Normal type for both the list filter and the rules filter.
-            CurrentEmailFilter.EmailFolderType = EmailFolderType.Normal;
-            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.Normal;
+            CurrentEmailFilter.EmailFolderType = EmailFolderType.Emails;
+            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.Emails;
             InitializeListWithEmailMessageModels();
             InitializeEmailFilter();
             // Incoming rule filters are reloaded from the logged user's settings each time the
@@ -219,13 +219,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             NoSelectionForEmailsFolderModel();
             // The list build reads this filter type, so it must be set before
             // InitializeListWithEmailMessageModels runs.
-            CurrentEmailFilter.EmailFolderType = EmailFolderType.Archive;
+            CurrentEmailFilter.EmailFolderType = EmailFolderType.Archiv;
             InitializeListWithEmailMessageModels();
             ResetListWithEmailHstoryEtc();
             // Set again after the history reset, together with the rules filter type, so both end
             // on this folder.
-            CurrentEmailFilter.EmailFolderType = EmailFolderType.Archive;
-            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.Archive;
+            CurrentEmailFilter.EmailFolderType = EmailFolderType.Archiv;
+            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.Archiv;
         }
 
         private void OnSpamButtonCommandExecute(object obj)
@@ -291,11 +291,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             SetAllActiveCommandButtonsOnInactive();
             IsButtonNotSentActive = true;
             NoSelectionForEmailsFolderModel();
-            CurrentEmailFilter.EmailFolderType = EmailFolderType.Unsent;
+            CurrentEmailFilter.EmailFolderType = EmailFolderType.NotSent;
             InitializeListWithEmailMessageModels();
             ResetListWithEmailHstoryEtc();
-            CurrentEmailFilter.EmailFolderType = EmailFolderType.Unsent;
-            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.Unsent;
+            CurrentEmailFilter.EmailFolderType = EmailFolderType.NotSent;
+            CurrentEmailFilter.EmailRulesFolderFilterType = EmailFolderType.NotSent;
         }
 
         private void OnGeneralSettingsButtonCommandExecute(object obj)
@@ -439,7 +439,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         internal override PanelType ReturnPatternPanelType()
         {
-            return PanelType.InformationPanelEmail;
+            return PanelType.InformationPanel;
         }
 
         private void InitializeListWithEmailMessageModels()
@@ -459,11 +459,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // including Archive.
                     if (emailMessage.IsReallyArchived) continue;
                     // A message must sit in the same folder type as the current filter. A filter
-                    // of Undefined means a user folder chosen in the tree.
+                    // of Folder means a user folder chosen in the tree.
                     if (emailMessage.EmailFolderType != CurrentEmailFilter.EmailFolderType) continue;
-                    if (emailMessage.EmailFolderType == EmailFolderType.Undefined)
+                    if (emailMessage.EmailFolderType == EmailFolderType.Folder)
                     {
-                        // User folders all share the Undefined type, so they are told apart only
+                        // User folders all share the Folder type, so they are told apart only
                         // by GUID. It has to match the FolderGUID set on the filter.
                         if (emailMessage.FolderGUID != this.CurrentEmailFilter.FolderGUID) continue;
                     }
@@ -476,11 +476,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsFilterButtonEnabled = false;
             SetAllActiveCommandButtonsOnInactive();
             // Re-lights the one button that matches the folder just loaded, after all of them were
-            // cleared. Undefined lights none because a tree folder is shown instead. Any unlisted
+            // cleared. Folder lights none because a tree folder is shown instead. Any unlisted
             // type falls back to the inbox button.
             switch (CurrentEmailFilter.EmailFolderType)
             {
-                case EmailFolderType.Normal:
+                case EmailFolderType.Emails:
                     IsButtonEmailsActive = true;
                     break;
                 case EmailFolderType.Deleted:
@@ -492,16 +492,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 case EmailFolderType.Drafts:
                     IsButtonDraftActive = true;
                     break;
-                case EmailFolderType.Archive:
+                case EmailFolderType.Archiv:
                     IsButtonArchivActive = true;
                     break;
-                case EmailFolderType.Unsent:
+                case EmailFolderType.NotSent:
                     IsButtonNotSentActive = true;
                     break;
                 case EmailFolderType.Spam:
                     IsButtonSpamActive = true;
                     break;
-                case EmailFolderType.Undefined:
+                case EmailFolderType.Folder:
                 {
                     break;
                 }

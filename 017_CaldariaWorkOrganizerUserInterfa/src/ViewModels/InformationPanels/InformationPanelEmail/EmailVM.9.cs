@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             try
             {
                 ResetContactEmailButtons();
-                if(CurrentEmailMessageModel.EmailFolderType == EmailFolderType.DraftsEmail)
+                if(CurrentEmailMessageModel.EmailFolderType == EmailFolderType.Drafts)
                 {
                     OnResponseEmailForwardCommandExecute(null);
                     return;
@@ -81,7 +81,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 _emailUC.HtmlEmailEditor3422.DownloadPath = DownloadPath;
                 AbsolutePathToEmailBodyHtmlEditor = CurrentEmailMessageModel.AbsolutePathToEmailBodyDocumentViewer;
-                ResponseEmailProxyMessageModel.EmailPriority = EmailPriority.NoPriority;
+                ResponseEmailProxyMessageModel.EmailPriority = EmailPriority.NotSet;
                 ResponseEmailProxyMessageModel.Subject = CurrentEmailMessageModel.Subject;
                 var emaillList = new List<EmailAddress>();
                 // The sender is lowercased here and each new To entry is lowercased below, so the
@@ -129,7 +129,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Only a trashed message, which is an unsent copy stored by the send failure path,
                 // gets its attachments reattached. An ordinary reply to all carries no
                 // attachments.
-                if (CurrentEmailMessageModel.EmailFolderType == EmailFolderType.TrashedEmail)
+                if (CurrentEmailMessageModel.EmailFolderType == EmailFolderType.NotSent)
                 {
                     EmailAttachmentModels.Clear();
                     if (AtachmentModelsOfCurrentDocument != null && AtachmentModelsOfCurrentDocument.Count() > 0)
@@ -214,7 +214,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             _emailUC.HtmlEmailEditor3422.DownloadPath = DownloadPath;
             AbsolutePathToEmailBodyHtmlEditor = CurrentEmailMessageModel.AbsolutePathToEmailBodyDocumentViewer;
-            ResponseEmailProxyMessageModel.EmailPriority = EmailPriority.NoPriority;
+            ResponseEmailProxyMessageModel.EmailPriority = EmailPriority.NotSet;
             ResponseEmailProxyMessageModel.Subject = CurrentEmailMessageModel.Subject;
             var emaillList = new List<EmailAddress>();
             emaillList.Add(new EmailAddress(){ Email = CurrentEmailMessageModel.FromAddress});
@@ -397,7 +397,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // leaving both.
                 AddResponseOrNewEmailToDatabase(message);
                 if (ResponseEmailProxyMessageModel.IsNewEmail == false &&
-                    CurrentEmailMessageModel.EmailFolderType == EmailFolderType.TrashedEmail)
+                    CurrentEmailMessageModel.EmailFolderType == EmailFolderType.NotSent)
                 {
                     _manageDatabase.DeleteEmailMessageAsync(CurrentEmailMessageModel.ID);
                 }
@@ -425,7 +425,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var emailMessage = GetEmailMessage(message);
             if (wasNotSent)
             {
-                emailMessage.EmailFolderType = EmailFolderType.TrashedEmail;
+                emailMessage.EmailFolderType = EmailFolderType.NotSent;
                 emailMessage.EmailWasRead = false;
             }
             var taskAddEmailMessageDb = _manageDatabase.AddEmailMessageAsync(emailMessage);
@@ -590,12 +590,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 EmailAccountId = SelectedUserEmailAccount.ID,
                 EmailPriorityGetSentType = GetEmailPriorityGetSentType(ResponseEmailProxyMessageModel.EmailPriority),
                 GUID = Guid.NewGuid(),
-                BackgroundEmailBrush = EmailBackgrounColorType.None,
+                BackgroundEmailBrush = EmailBackgrounColorType.White,
                 HasAttachments = EmailAttachmentModels != null && EmailAttachmentModels.Count > 0,
                 HasAnyAttachments = emailFromServer.Attachments.Any(),
                 EmailFolderType = IsButtonEmailDraftActive
-                    ? EmailFolderType.DraftsEmail
-                    : EmailFolderType.SendEmail,
+                    ? EmailFolderType.Drafts
+                    : EmailFolderType.Sent,
                 CreatedDate = DateTime.Now,
                 References = new List<string>(),
                 ToList = GetEmaiklList(ResponseEmailProxyMessageModel.ToListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),

@@ -52,7 +52,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // and Distinct keep a contact that is both private-owned and public from appearing
             // twice.
             var contactsOfCurrentLoggedUser = currentLoggedUserSource.Contacts.Union(_manageDatabase.GetContactsAsync().Result.Where(x => x.IsPublic &&
-                (x.ContactType == ContactType.PERSONN || x.ContactType == ContactType.GROUP))).Distinct().ToList();
+                (x.ContactType == ContactType.Person || x.ContactType == ContactType.Group))).Distinct().ToList();
 
 
             if (contactsOfCurrentLoggedUser != null && contactsOfCurrentLoggedUser.Count > 0)
@@ -151,13 +151,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (CurrentEmailContactFilter.IsEmailFilterOnlyGroupActive)
             {
-                if (contact.ContactType == ContactType.GROUP)
+                if (contact.ContactType == ContactType.Group)
                     return true;
             }
 
             if (CurrentEmailContactFilter.IsEmailFilterOnlyPersonnActive)
             {
-                if (contact.ContactType == ContactType.PERSONN)
+                if (contact.ContactType == ContactType.Person)
                     return true;
             }
 
@@ -195,7 +195,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             ContactModel userModel = new ContactModel()
             {
-                ContactType = ContactType.PERSONN,
+                ContactType = ContactType.Person,
                 Name = user.FirstName + " " + user.LastName,
                 Email = user.Email,
                 Phone = user.PhoneNumberMobile + " " + user.PhoneNumberOffice,
@@ -225,7 +225,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Supervisors and administrators always see the real presence type, so the absence
             // reason is never hidden from them; this check runs before every other rule.
             if(CurrentLoggedUser?.Role == UserRole.SUPERVISOR
-                || CurrentLoggedUser?.Role == UserRole.ADMIN)
+                || CurrentLoggedUser?.Role == UserRole.Administrator)
             {
                 return false;
             }

@@ -364,12 +364,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         if (CurrentLoggedUser.ID != report.User.ID)
                         {
                             _manageAlarm.SendAlarmToUser(
-                                senderUser: report.User,
-                                receiverUser: report.User,
-                                alarmEventTypes: AlarmEventType.MonthReportUnlocked,
-                                fromControl: typeof(WorktimeUC),
-                                fromViewModel: typeof(CommandPanelMainVM),
-                                message: $"Month {report.Month} was unlocked",
+                                createdBy: report.User,
+                                user: report.User,
+                                alarmEventType: AlarmEventType.MonthReportUnlocked,
+                                affectedViewType: typeof(WorktimeUC),
+                                affectedCommandViewModelType: typeof(CommandPanelMainVM),
+                                description: $"Month {report.Month} was unlocked",
                                 alarmType: AlarmType.Both);
                         }
                 }

@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -19,6 +18,7 @@ using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Models;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder;
 using User = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;

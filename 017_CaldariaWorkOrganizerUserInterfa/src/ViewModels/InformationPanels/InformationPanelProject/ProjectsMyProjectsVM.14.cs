@@ -1,6 +1,3 @@
-using HtmlAgilityPack;
-using DocumentFormat.OpenXml.Bibliography;
-using Microsoft.Web.WebView2.Wpf;
 using System;
 using System.Linq;
 using System.Windows.Input;
@@ -11,6 +8,9 @@ using System.Data.OleDb;
 using System.Data.SqlTypes;
 
 using GalaSoft.MvvmLight.Command;
+using HtmlAgilityPack;
+using DocumentFormat.OpenXml.Bibliography;
+using Microsoft.Web.WebView2.Wpf;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;

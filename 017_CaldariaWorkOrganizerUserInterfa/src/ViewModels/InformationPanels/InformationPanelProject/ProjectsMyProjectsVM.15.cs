@@ -1,7 +1,7 @@
-using MvvmDialogs.ViewModels;
-using QRCoder;
 using GalaSoft.MvvmLight;
+using MvvmDialogs.ViewModels;
 using Newtonsoft.Json;
+using QRCoder;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;

@@ -1,6 +1,3 @@
-using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
-using DocumentFormat.OpenXml;
-using MvvmDialogs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -11,9 +8,11 @@ using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using DocumentFormat.OpenXml;
 using GalaSoft.MvvmLight.Command;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common;
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Common;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -32,6 +31,7 @@ using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.Inform
 using System.Windows.Interactivity;
 using System.IO;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
+using MvvmDialogs;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;

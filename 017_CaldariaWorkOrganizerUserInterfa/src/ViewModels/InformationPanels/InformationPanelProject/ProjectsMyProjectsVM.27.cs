@@ -1,9 +1,8 @@
-using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Autofac;
 using Newtonsoft.Json;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -13,6 +12,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using System;
 using System.Collections.ObjectModel;

@@ -1,8 +1,7 @@
-using MvvmDialogs;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Autofac;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Win32;
+using MvvmDialogs;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
@@ -20,6 +19,7 @@ using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanel
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;

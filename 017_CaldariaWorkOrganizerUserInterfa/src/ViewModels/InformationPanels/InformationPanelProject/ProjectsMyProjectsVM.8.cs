@@ -1,4 +1,3 @@
-using Microsoft.Web.WebView2.Wpf;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -15,6 +14,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Autofac;
 using GalaSoft.MvvmLight.Command;
+using Microsoft.Web.WebView2.Wpf;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;

@@ -1,6 +1,6 @@
 #nullable enable
-using MvvmDialogs;
 using Autofac;
+using MvvmDialogs;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;

@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using GalaSoft.MvvmLight.Command;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -10,6 +9,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Project;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;

@@ -1,4 +1,3 @@
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,6 +8,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Models;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 

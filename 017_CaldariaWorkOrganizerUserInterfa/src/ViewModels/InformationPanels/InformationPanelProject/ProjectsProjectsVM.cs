@@ -1,17 +1,16 @@
 using MvvmDialogs;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
@@ -26,6 +25,7 @@ using DbProject = Caldaria.WorkOrganizer.CommonLayout.Database.Models.Project;
 using DbSupportLabel = Caldaria.WorkOrganizer.CommonLayout.Database.Models.SupportLabel;
 using DbUser = Caldaria.WorkOrganizer.CommonLayout.Database.Models.User;
 using UserModel = Caldaria.WorkOrganizer.UserInterface.Models.User;
+using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {

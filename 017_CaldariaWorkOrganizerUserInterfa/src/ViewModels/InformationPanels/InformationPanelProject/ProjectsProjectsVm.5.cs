@@ -1,6 +1,3 @@
-using WindowsInput.Native;
-using WindowsInput;
-using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
@@ -14,6 +11,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Common;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject;
 using System.Linq;
 using System.Windows.Input;
@@ -22,6 +20,8 @@ using System.Windows.Controls;
 using System.Windows;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using System.Linq.Expressions;
+using WindowsInput.Native;
+using WindowsInput;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {
