@@ -38,6 +38,27 @@ namespace Caldaria.WorkOrganizer.Common.OperationHelper.Types
         }
 
         /// <summary>
+        /// Deletes the file at the path, or the files directly inside it when the path is a
+        /// directory. A path that does not exist has nothing to delete.
+        /// </summary>
+        public static void DeleteFilesOfDirectory(string path)
+        {
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+                return;
+            }
+
+            if (Directory.Exists(path))
+            {
+                foreach (string file in Directory.GetFiles(path))
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+
+        /// <summary>
         /// Copies each source file (key) to its destination (value), overwriting it, and reports
         /// the share of files copied so far in percent after each file.
         /// </summary>

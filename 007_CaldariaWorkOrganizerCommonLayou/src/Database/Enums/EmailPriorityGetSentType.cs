@@ -13,5 +13,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         High = 1,
         [Description("Email.Enums.Low")]
         Low = 2,
+        /// <summary>
+        /// Any importance, as the e-mail filter offers it when it does not filter on importance.
+        /// </summary>
+        [Description("Email.Enums.All")]
+        All = 3,
     }
 }

@@ -731,8 +731,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
             }
         }
 
-        private User _organizer;
-        public User Organizer { get { return _organizer; } set { _organizer = value;
+        private CommonLayout.Database.Models.User _organizer;
+        public CommonLayout.Database.Models.User Organizer { get { return _organizer; } set { _organizer = value;
                 OnPropertyChanged(nameof(Organizer));
                 OnPropertyChanged(nameof(OrganizerNameShortText));
                 OnPropertyChanged(nameof(OrganizerNameText));
@@ -1039,8 +1039,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
         }
 
 
-        private User _selectedCalendarUser;
-        public User SelectedCalendarUser
+        private CommonLayout.Database.Models.User _selectedCalendarUser;
+        public CommonLayout.Database.Models.User SelectedCalendarUser
         {
             get { return _selectedCalendarUser; }
             set { _selectedCalendarUser = value;

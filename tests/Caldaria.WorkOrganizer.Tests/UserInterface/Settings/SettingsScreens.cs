@@ -52,7 +52,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public TestDouble<IApplicationAgent> ApplicationAgent { get; } = new TestDouble<IApplicationAgent>();
 
         /// <summary>
-        /// The messages the view models log, by level.
+        /// The messages the view models log, each after its level.
         /// </summary>
         public List<string> Logged { get; } = new List<string>();
 
@@ -101,7 +101,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         {
             using (IDatabaseClient client = _databases.NewClient())
             {
-                Assert(client.AddUser(new CommonLayout.Database.Models.User { Login = login, FirstName = login, LastName = login, Role = role, CreatedDate = DateTime.Now }));
+                Xunit.Assert.True(client.AddUser(new CommonLayout.Database.Models.User { Login = login, FirstName = login, LastName = login, Role = role, CreatedDate = DateTime.Now }));
                 return System.Linq.Enumerable.First(client.GetUsersAsync().Result, user => user.Login == login).ID;
             }
         }
@@ -110,11 +110,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         {
             _businessLayout.Dispose();
             _databases.Dispose();
-        }
-
-        private static void Assert(bool condition)
-        {
-            Xunit.Assert.True(condition);
         }
 
         /// <summary>

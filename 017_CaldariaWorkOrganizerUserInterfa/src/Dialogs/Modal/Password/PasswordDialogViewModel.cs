@@ -10,7 +10,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
     /// View model of the password prompt. The dialog closes with true only when the entered
     /// password equals the expected one; otherwise it stays open and shows a notification.
     /// </summary>
-    public class PasswordDialogViewModel : BaseViewModel, IPasswordDialogViewModel
+    public class PasswordDialogViewModel : BaseViewModel, IPasswordDialogViewModel, MvvmDialogs.IModalDialogViewModel
     {
         private readonly string _expectedPassword;
         private readonly Lazy<ICommand> _loginCommand;
@@ -43,6 +43,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
             }
         }
 
+        public bool? DialogResult { get; private set; }
+
         public ICommand LoginCommand
         {
             get { return _loginCommand.Value; }
@@ -66,6 +68,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
 
             if (currentWindow is Window window)
             {
+                DialogResult = true;
                 window.DialogResult = true;
             }
         }

@@ -1,7 +1,7 @@
 namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem
 {
     /// <summary>
-    /// The skin and language of the application. The view binds to it as its data context.
+    /// The company logo and web address the application is personalised with. The view binds to it as its data context.
     /// </summary>
     public interface IPersonaliseVM
     {

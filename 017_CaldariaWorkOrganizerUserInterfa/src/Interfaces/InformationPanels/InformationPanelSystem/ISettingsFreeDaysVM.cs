@@ -1,7 +1,7 @@
 namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem
 {
     /// <summary>
-    /// System settings of the free days. The view binds to it as its data context.
+    /// System settings of the company free days. The view binds to it as its data context.
     /// </summary>
     public interface ISettingsFreeDaysVM
     {

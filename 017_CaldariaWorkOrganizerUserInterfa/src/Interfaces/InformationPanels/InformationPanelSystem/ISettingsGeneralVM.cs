@@ -1,7 +1,7 @@
 namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem
 {
     /// <summary>
-    /// System settings of the general area. The view binds to it as its data context.
+    /// System settings of the company web addresses and the fire escape and first aid folders. The view binds to it as its data context.
     /// </summary>
     public interface ISettingsGeneralVM
     {

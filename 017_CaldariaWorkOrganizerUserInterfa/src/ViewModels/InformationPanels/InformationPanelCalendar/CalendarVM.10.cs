@@ -425,7 +425,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         var calendarPermissionsWhichBelongsToUser = CurrentLoggedUser.CalendarPermissions?.Where(x => x.Creator.ID == userWhoOwnsCalendarID && x.User.ID == CurrentLoggedUser.ID).OrderBy(x => x.ID).ToList();
                         if (calendarPermissionsWhichBelongsToUser != null && calendarPermissionsWhichBelongsToUser.Count > 0)
                         {
-                            // OnlyMeetingNonReadable is checked first, so it wins when both
+                            // None is checked first, so it wins when both
                             // restricting types are present for the same owner.
                             if (calendarPermissionsWhichBelongsToUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.None))
                             {
@@ -463,7 +463,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         else
                         {
                             // With no permission entries at all, a non-guest is treated like
-                            // OnlyMeetingNonReadable.
+                            // None.
                             if (UserIsGuestOfTheMeeting(meeting.Guestsss))
                             {
                                 newMeetingModel.Subject = meeting.Subject;

@@ -426,7 +426,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         var calendarPermissionsOfAnotherUser = CurrentLoggedUser.CalendarPermissions?.Where(x => x.Creator.ID == userWhoOwnsCalendarID && x.User.ID == CurrentLoggedUser.ID).OrderBy(x => x.ID).ToList();
                         if (calendarPermissionsOfAnotherUser != null && calendarPermissionsOfAnotherUser.Count > 0)
                         {
-                            // NOONE or CREATOR in any matching row blocks viewing unless the
+                            // None or CREATOR in any matching row blocks viewing unless the
                             // logged user is a guest, even when other rows grant more. With no
                             // matching row at all, the same guest rule applies.
                             if (calendarPermissionsOfAnotherUser.Any(x => x.CalendarPermissionType == CalendarPermissionType.None || x.CalendarPermissionType == CalendarPermissionType.CREATOR))

@@ -683,7 +683,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 // All counts use the list as it stands after both loops, inside the lock. The
                 // second line subtracts the entries whose GuestMeetingDecisionType is
-                // RemotelyEmailGuest. For example, 5 entries with 2 of that type gives a second
+                // RemoteEmailUser. For example, 5 entries with 2 of that type gives a second
                 // line of 3. Accepted, Declined and In progress count decision types only. Any
                 // other decision type appears in the totals but on none of those three lines.
                 MeetingGuestsToolTip = $"Guests count: {_listOfGuestsOfCurrentMeetingModels.Count} " + System.Environment.NewLine +

@@ -6,6 +6,7 @@ using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.Common.Plugins;
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
@@ -697,7 +698,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             lock (_lock)
             {
                 var path = $"{taask.ID}/";
-                var pathSplit = path.Split('/').Reverse().ToList();
+                var pathSplit = Enumerable.Reverse(path.Split('/')).ToList();
                 var pathTostore = string.Empty;
                 foreach (var dir in pathSplit)
                 {

@@ -640,7 +640,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
       /// <summary>
       /// This marks as selected every member of the user's teams plus every creator of a calendar
-      /// permission that targets this user with any level other than Nothing. Union and Distinct
+      /// permission that targets this user with any level other than None. Union and Distinct
       /// use User equality.
       /// </summary>
       void SetTeamMembersWasSelectedToCalendarPersons()

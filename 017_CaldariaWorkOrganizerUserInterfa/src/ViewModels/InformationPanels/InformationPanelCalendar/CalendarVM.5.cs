@@ -13,6 +13,7 @@ using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
@@ -147,7 +148,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _roomsButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnRoomsButtonCommandExecute, () => true));
                 InitializeRepeatMeetingTypes();
                 _generalSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGeneralSettingsButtonCommandExecute, () => true));
-                _showCalendarPlanningViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnShowCalendarPlanningViewExecute, () => true));
+                _showCalendarPlanningViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGoToCalendarPlanningViewCommandExecute, () => true));
                 _selectCurrentDayForCurrenMeetingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectCurrentDayForCurrenMeetingsCommandExecute, () => true));
                 _acceptMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAcceptMeetingCommandExecute, () => true));
                 _rejectMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnRejectMeetingCommandExecute, () => true));
@@ -198,9 +199,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _downloadDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDownloadDocumentCommandExecute, () => true));
                 _uploadDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnUploadDocumentCommandExecute, () => true));
                 _editMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnEditMeetingCommandExecute, () => true));
-                _cancelEmailCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CancelEmailCommandExecute, () => true));
+                _cancelEmailCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnButtonCloseMeetingViewCommandExecute, () => true));
                 _deleteMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDeleteMeetingCommandExecute, () => true));
-                _returnToCalendarMainViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnReturnToCalendarMainViewCommandExecute, () => true));
+                _returnToCalendarMainViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnReturnToCalendarMainViewFromPlanningCommandExecute, () => true));
                 _buttonCloseMeetingViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnButtonCloseMeetingViewCommandExecute, () => true));
                 _exportMeetingsToTextFileCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnExportMeetingsToTextFileCommandExecute, () => true));
                 _selectedFreeTimeChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedFreeTimeChangedCommandExecute, () => true));
@@ -440,5 +441,315 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private EnumEnumerationMember _selectedUserBinderListItem;
         private Point _dragStartPoint;
         private bool _isRefreshEmailAlarmOn;
+        private string _allCelebretiansPersonsBirthdayEtcString = "";
+        private List<EnumEnumerationMember> UserCurrentChildrenIfLeader222 = new List<EnumEnumerationMember>();
+
+        #region Members the pieces call
+
+        /// <summary>
+        /// The calendar view's commands: day, week and own-calendar navigation, the calendar persons
+        /// list and its filters, and the way to the planning view.
+        /// </summary>
+        private void InitializeCaendarViewPartialConstructor()
+        {
+            _goToCalendarDayViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OngoToCalendarDayViewChangedCommandExecute, () => true));
+            _goToMyCalendarViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGoToMyCalendarViewCommandExecute, () => true));
+            _goToCurrentWeekViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGoToCurrentWeekViewCommandExecute, () => true));
+            _goToCalendarPlanningViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGoToCalendarPlanningViewCommandExecute, () => true));
+            _findCalendarPersons = new Lazy<ICommand>(() => new RelayCommand(FindCalendarPersonsCommandExecute, () => true));
+            _filterCalendarPersonCommand = new Lazy<ICommand>(() => new RelayCommand(FilterCalendarPersonsCommandExecute, () => true));
+            _selectCalendarPersonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectCalendarPersonCommandExecute, () => true));
+            _unselectCalendarPersonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnUnselectCalendarPersonCommandExecute, () => true));
+            _selectedCalendarPersonChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedCalendarPersonChangedCommandExecute, () => true));
+            _addSaveCalendarFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveTaskFilterCommandExecute, () => true));
+            _deleteCalendarFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskFilterCommandExecute, () => true));
+        }
+
+        private void InitializeCaendarPlanningViewPartialConstructor()
+        {
+            _goToCalendarDayViewFromPlanningViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnToCalendarDayViewFromPlanningViewCommanddExecute, () => true));
+            _returnToCalendarMainViewFromPlanningCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnReturnToCalendarMainViewFromPlanningCommandExecute, () => true));
+        }
+
+        /// <summary>
+        /// Every type and visibility filter of the contact list starts on, so all contacts and
+        /// rooms are listed until the user narrows them.
+        /// </summary>
+        private void InitializeCaendarFindContactsPartialConstructor()
+        {
+            CurrentEmailContactFilter = new EmailContactFilter
+            {
+                IsEmailFilterOnlyPersonnActive = true,
+                IsEmailFilterOnlyGroupActive = true,
+                IsPublicFilterActive = true,
+                IsPrivateFilterActive = true,
+                IsParallelFilterActive = true,
+                IsNotParallelFilterActive = true
+            };
+        }
+
+        private void InitializeCalendarAttachmentPartialConstructor()
+        {
+            EmailAttachmentModels.Clear();
+            AtachmentModelsOfCurrentDocument.Clear();
+        }
+
+        private void InitializeDocumentViewerPartialConstructor()
+        {
+            _selectedAttachmentModel = null;
+            CurrentAttachementToShow = null;
+            IsDocumentViewerEnabled = false;
+        }
+
+        /// <summary>
+        /// Members of the teams the user leads; their presence type stays visible to the user.
+        /// </summary>
+        private void InitialUserCurrentChildrenIfLeader222(User user)
+        {
+            UserCurrentChildrenIfLeader222 = (user?.TeamLeaderInTeams ?? new List<Team>())
+                .SelectMany(t => t.Members).Distinct()
+                .Select(x => new EnumEnumerationMember { ID = x.ID, Description = x.FirstName + " " + x.LastName, Value = x })
+                .ToList();
+        }
+
+        private void InitializeAllCelebretiansPersonsBirthdayEtcString()
+        {
+            string result = "";
+
+            var itemsWhereBirthday = _usersFromdatabaseCache.Where(x => x.InformaAboutMyBirthday && x.BirthadayDate.Date == DateTime.Today.Date).ToList();
+            itemsWhereBirthday.ForEach(x => result += x.LastName + " " + x.FirstName + System.Environment.NewLine);
+
+            AllCelebretiansPersonsBirthdayEtcString = result.Trim();
+        }
+
+        public string AllCelebretiansPersonsBirthdayEtcString
+        {
+            get
+            {
+                return _allCelebretiansPersonsBirthdayEtcString;
+            }
+            set
+            {
+                _allCelebretiansPersonsBirthdayEtcString = value;
+                OnPropertyChanged(nameof(AllCelebretiansPersonsBirthdayEtcString));
+            }
+        }
+
+        /// <summary>
+        /// Free when no meeting of the list overlaps the time from-to; meetings that only touch it
+        /// (one ends when the other starts) do not overlap.
+        /// </summary>
+        private bool IsFreeRoomOrGuest2(DateTime from, DateTime to, List<Meeting> meetings)
+        {
+            return !meetings.Any(m => m.From < to && m.To > from);
+        }
+
+        /// <summary>
+        /// The guests of the meetings overlapping from-to who have not declined: the places of a
+        /// shared room already taken at that time.
+        /// </summary>
+        private int CalculateUserCapacityOfRoom(DateTime from, DateTime to, List<Meeting> meetings)
+        {
+            return meetings.Where(m => m.From < to && m.To > from)
+                .Sum(m => m.Guestsss.Count(g => g.DecisionType != MeetingDecisionType.Declined));
+        }
+
+        /// <summary>
+        /// The selected calendar user's other meetings that they accepted and that are not
+        /// removed: the ones a newly accepted meeting can conflict with.
+        /// </summary>
+        private bool boo(Meeting meeting)
+        {
+            return meeting.ID != CurrentMeetingModel.ID && meeting.MessageType != MeetingMessageType.Removed
+                && meeting.Guestsss.Any(g => g.UserID == SelectedCalendarUser.ID && g.DecisionType == MeetingDecisionType.Accepted);
+        }
+
+        private void RefreshAddMeAsGAstButton()
+        {
+            var guestName = $"{SelectedCalendarUser.LastName.Replace(" ", ".")}.{SelectedCalendarUser.FirstName.Replace(" ", ".")}_{SelectedCalendarUser.ID}".Trim();
+            IsAddMeAsGastButtonActive = (CurrentMeetingModel.ToListString ?? "").Split(' ', ';').Any(x => x.Trim() == guestName);
+        }
+
+        /// <summary>
+        /// Rebuilds the task relation list from the current meeting's relations.
+        /// </summary>
+        private void InitializeAcceptanceCriteriaModels()
+        {
+            _emailTaskRelationModels = new System.Collections.ObjectModel.ObservableCollection<CalendarTaskRelationModel>(
+                (CurrentMeetingModel.TaskRelations ?? new List<TaskRelationOfMeeting>())
+                .Select(x => new CalendarTaskRelationModel { TaskID = x.TaskID, TaskName = x.TaskName }));
+            OnPropertyChanged(nameof(EmailTaskRelationModels));
+        }
+
+        /// <summary>
+        /// The stored attachments of the current meeting, each with its full path in the meeting's
+        /// attachment folder.
+        /// </summary>
+        private void InitializeAtachmentModelsOfCurrentDocument()
+        {
+            AtachmentModelsOfCurrentDocument.Clear();
+            foreach (var attachment in CurrentMeetingModel.Attachments ?? new List<AttachmentMeeting>())
+            {
+                var attachmentModel = new AttachmentEmailModel { ID = attachment.ID, Name = attachment.Name, FileType = attachment.FileType, Path = attachment.Path };
+                attachmentModel.AbsolutePath = GetAbsolutePathToEmailAttachmentDocumentViewer(CurrentMeetingModel, attachmentModel);
+                AtachmentModelsOfCurrentDocument.Add(attachmentModel);
+            }
+            OnPropertyChanged(nameof(AtachmentModelsOfCurrentDocument));
+        }
+
+        /// <summary>
+        /// The attachment's path (a GUID file name) inside the meeting's attachment folder, or null
+        /// when the meeting folder cannot be had.
+        /// </summary>
+        private string GetAbsolutePathToEmailAttachmentDocumentViewer(MeetingModel meetingModel, AttachmentEmailModel attachment)
+        {
+            var pathMeetingDirName = GetPathToCalendarMeetingDirectory(_applicationAgent.PathToCalendarMeetingMainDirectoryName(""), meetingModel.ID);
+            if (pathMeetingDirName == null || string.IsNullOrEmpty(attachment?.Path)) return null;
+
+            return System.IO.Path.Combine(pathMeetingDirName, CommonLayout.Constants.Constants.CALENDARMEETINGS_FOLDER_ATTACHMENTS, attachment.Path);
+        }
+
+        private void OnSelectedAttachmentOfCurrentDocumentChangedCommandExecute(object obj)
+        {
+            _selectedAttachmentModel = obj as AttachmentEmailModel;
+            CurrentAttachementToShow = _selectedAttachmentModel;
+            Mouse.OverrideCursor = null;
+        }
+
+        /// <summary>
+        /// The contacts and rooms for the meeting's guests and location: the address lists offered
+        /// while typing are read again from the database.
+        /// </summary>
+        private void FindEmailContactsRooms()
+        {
+            EmailAutocompleteList = GetEmailAutocompleteList();
+            OnPropertyChanged(nameof(EmailAutocompleteList));
+            EmailAutocompleteListGuests = GetEmailAutocompleteListGuests();
+            OnPropertyChanged(nameof(EmailAutocompleteListGuests));
+        }
+
+        private void OnButtonCloseMeetingViewCommandExecute(object obj)
+        {
+            SetAllActiveButtonsOnInactive();
+            IsCalendarMainContentActive = true;
+            Mouse.OverrideCursor = null;
+        }
+
+        private void OnGeneralSettingsButtonCommandExecute(object obj)
+        {
+            SetAllActiveButtonsOnInactive();
+            IsMainContentActive = true;
+            SetAllActiveCommandButtonsOnInactive();
+            IsButtonGeneralSettingsActive = true;
+            ICalendarGeneralSettingsVM centralHubVmNew = null;
+
+            if (_container != null)
+            {
+                centralHubVmNew = _container.Resolve<ICalendarGeneralSettingsVM>();
+            }
+
+            _emailUC.MainContentControl.Content = new CalendarGeneralSettingsUC(centralHubVmNew);
+        }
+
+        private void OnOpenCalendarCommandCommandExecute(object obj)
+        {
+            var calendarWindow = new Windows.CalendarWindow(_container);
+            calendarWindow.Show();
+        }
+
+        /// <summary>
+        /// Writes the listed meetings, one line each (from, to, subject, location), to a text file
+        /// in the download folder.
+        /// </summary>
+        private void OnExportMeetingsToTextFileCommandExecute(object obj)
+        {
+            var lines = ListWithEmailMessageModels.Select(x => $"{x.From:g}\t{x.To:g}\t{x.Subject}\t{x.BccListString}");
+            var fileName = System.IO.Path.Combine(DownloadPath, $"Meetings_{DateTime.Now:yyyyMMdd_HHmmss}.txt");
+            System.IO.File.WriteAllLines(fileName, lines);
+            _log.Info($"The meetings were exported to {fileName}", true);
+        }
+
+        private void OnMeetingDecisionTypeInProgressCommandExecute()
+        {
+            CurrentEmailFilter.IsMeetingDecisionTypeInProgress = !CurrentEmailFilter.IsMeetingDecisionTypeInProgress;
+            Mouse.OverrideCursor = null;
+        }
+
+        private void OnMeetingDecisionTypeDeclinedCommandExecute()
+        {
+            CurrentEmailFilter.IsMeetingDecisionTypeDeclined = !CurrentEmailFilter.IsMeetingDecisionTypeDeclined;
+            Mouse.OverrideCursor = null;
+        }
+
+        private void OnMeetingDecisionTypeAcceptedCommandExecute()
+        {
+            CurrentEmailFilter.IsMeetingDecisionTypeAccepted = !CurrentEmailFilter.IsMeetingDecisionTypeAccepted;
+            Mouse.OverrideCursor = null;
+        }
+
+        /// <summary>
+        /// Switches the attachment filter between off (null) and only meetings with attachments.
+        /// </summary>
+        private void OnEmailHasAttachmentsFilterCommandExecute()
+        {
+            CurrentEmailFilter.HasAttachments = CurrentEmailFilter.HasAttachments == null ? true : (bool?)null;
+            Mouse.OverrideCursor = null;
+        }
+
+        private void OnMeetingIsSendOnlyToMeFilterButtonCommandExecute()
+        {
+            CurrentEmailFilter.IsMeetingSendOnlyToMeButtonActive = !CurrentEmailFilter.IsMeetingSendOnlyToMeButtonActive;
+            Mouse.OverrideCursor = null;
+        }
+
+        private void OnMeetingIsPrivateFilterButtonCommandExecute()
+        {
+            CurrentEmailFilter.IsPrivateFilter = !CurrentEmailFilter.IsPrivateFilter;
+            Mouse.OverrideCursor = null;
+        }
+
+        private void OnSelectedUserIsOrganizerFilterButtonCommandExecute()
+        {
+            CurrentEmailFilter.SelectedUserIsOrganizer = !CurrentEmailFilter.SelectedUserIsOrganizer;
+            Mouse.OverrideCursor = null;
+        }
+
+        /// <summary>
+        /// Each click cycles the priority filter None (no filter), High, Low and back to None.
+        /// </summary>
+        private void EmailPriorityFilterbuttonCommandExecute(object obj)
+        {
+            if (CurrentEmailFilter.MeetingPriorityFilter == MeetingPriority.None)
+                CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.High;
+            else if (CurrentEmailFilter.MeetingPriorityFilter == MeetingPriority.High)
+                CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.Low;
+            else
+                CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.None;
+            Mouse.OverrideCursor = null;
+        }
+
+        /// <summary>
+        /// Each click cycles the current meeting's priority Low, High, VeryHigh and back to Low.
+        /// </summary>
+        private void EmailSetPriorityChangedCommandExecute(object obj)
+        {
+            if (CurrentMeetingModel.MeetingPriority == MeetingPriority.Low)
+                CurrentMeetingModel.MeetingPriority = MeetingPriority.High;
+            else if (CurrentMeetingModel.MeetingPriority == MeetingPriority.High)
+                CurrentMeetingModel.MeetingPriority = MeetingPriority.VeryHigh;
+            else
+                CurrentMeetingModel.MeetingPriority = MeetingPriority.Low;
+        }
+
+        /// <summary>
+        /// A contact passes when its type matches an active person or group filter.
+        /// </summary>
+        private bool ContactIsIsPersonOrGroup(ContactModel contact)
+        {
+            return (CurrentEmailContactFilter.IsEmailFilterOnlyGroupActive && contact.ContactType == ContactType.Group)
+                || (CurrentEmailContactFilter.IsEmailFilterOnlyPersonnActive && contact.ContactType == ContactType.Person);
+        }
+
+        #endregion
     }
 }

@@ -424,7 +424,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// After confirmation, the meeting is marked with MessageType Delete and updated, not
+        /// After confirmation, the meeting is marked with MessageType Removed and updated, not
         /// removed. The selected user's own guest entry becomes Accept and every other guest
         /// becomes Undefined.
         /// </summary>
@@ -485,7 +485,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private async System.Threading.Tasks.Task<Meeting> GetMeetingAsyncSave(long meetingID)
         {
-            return await _manageDatabaseMeetingContext.GetMeetingAsync(meetingID, saveDatabase: false);
+            return await _manageDatabaseMeetingContext.GetMeetingAsync(meetingID, reload: false);
         }
 
         /// <summary>

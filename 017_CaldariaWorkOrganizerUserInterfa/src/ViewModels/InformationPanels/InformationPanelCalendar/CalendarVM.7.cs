@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Mail;
 using System.Security.AccessControl;
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
@@ -285,7 +286,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // free, the owner keeps the earlier decision.
                                     if (changed)
                                     {
-                                        //there was a change in meeting -> set MeetingMessageType to DecisionRequest
+                                        //there was a change in meeting -> set MeetingMessageType to MeetingEdited
                                         CurrentMeetingModel.MessageType = MeetingMessageType.MeetingEdited;
 
                                         if (userID == SelectedCalendarUser.ID.ToString())

@@ -185,7 +185,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         public void LostFocusCurrentMeetingFromDate(object sender, RoutedEventArgs routedEventArgs)
         {
-            var dateTimePicker = sender as DateTimePicker;
+            var dateTimePicker = sender as Common.UserControls.DateTimePickerr.DatePicker;
             CurrentMeetingModel.PropertyChangedTrigger("To");
         }
 

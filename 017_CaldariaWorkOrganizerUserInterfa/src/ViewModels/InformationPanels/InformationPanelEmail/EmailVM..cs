@@ -38,9 +38,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // rethrows any failure wrapped in an AggregateException.
                 var meetings=_manageDatabase.GetMeetingsAsync(false).Result.ToList();
                 List<Meeting> meetings2 = new List<Meeting>();
-                // Keeps meetings that are read or unread and start today by calendar date, where
+                // Keeps meetings that are new or edited and start today by calendar date, where
                 // the logged-in user is a guest with an accepted decision.
-                meetings2 = meetings.Where(x => (x.MessageType == MeetingMessageType.GELESEN || x.MessageType == MeetingMessageType.UNGELESEN) 
+                meetings2 = meetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) 
                                                 && x.From.Date == dateTooday.Date 
                                                 && x.Guestsss.Count>0
                                                 && x.Guestsss.Where(g=>g.DecisionType==MeetingDecisionType.Accepted && g.UserID==CurrentLoggedUser.ID).Count()>0).ToList();
@@ -84,7 +84,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             DateTime dateTooday = DateTime.Today;
             User user = CurrentLoggedUser;
             List<Meeting> meetings = new List<Meeting>();
-            meetings = CurrentLoggedUser.Meetings.Where(x => (x.MessageType == MeetingMessageType.GELESEN || x.MessageType == MeetingMessageType.UNGELESEN) 
+            meetings = CurrentLoggedUser.Meetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) 
                                                              && x.From.Date == dateTooday.Date
                                                              && x.Guestsss.Count > 0
                                                              && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Accepted && g.UserID == CurrentLoggedUser.ID).Count() > 0).ToList();

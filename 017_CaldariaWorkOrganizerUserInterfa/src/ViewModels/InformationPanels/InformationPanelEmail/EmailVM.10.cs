@@ -43,7 +43,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if(emailPriority == EmailPriority.Low)
             {
-                return EmailPriorityGetSentType.Normal;
+                return EmailPriorityGetSentType.Low;
             }
             else if(emailPriority == EmailPriority.High)
             {
@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                return EmailPriorityGetSentType.Normal;
+                return EmailPriorityGetSentType.Low;
             }
         }
 
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (string.IsNullOrEmpty(responseEmailProxyMessageModel.ToListString?.Trim()))
             {
-                _log.Error("The field  To:   can not be empty", showMsgBox: true);
+                _log.Error("The field  To:   can not be empty", isShownInTitlePanel: true);
                 return false;
             }
             else
@@ -165,7 +165,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             else
                             {
                                 toStringifyAgain += " /*" + toEmail + "*/ ";
-                                _log.Error("The email TO: is wrong:" + toEmail + " ", showMsgBox: true);
+                                _log.Error("The email TO: is wrong:" + toEmail + " ", isShownInTitlePanel: true);
                                 emailOkFor_ToCcBcc = false;
                             }
                         }
@@ -193,7 +193,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             else
                             {
                                 ccStringifyAgain += " /*" + ccEmail + "*/ ";
-                                _log.Error("The email Cc: is wrong:" + ccEmail + " ", showMsgBox: true);
+                                _log.Error("The email Cc: is wrong:" + ccEmail + " ", isShownInTitlePanel: true);
                                 emailOkFor_ToCcBcc = false;
                             }
                         }
@@ -221,7 +221,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             else
                             {
                                 BccStringifyAgain += " /*" + bccEmail + "*/ ";
-                                _log.Error("The email Bcc: is wrong:" + bccEmail + " ", showMsgBox: true);
+                                _log.Error("The email Bcc: is wrong:" + bccEmail + " ", isShownInTitlePanel: true);
                                 emailOkFor_ToCcBcc = false;
                             }
                         }
@@ -234,7 +234,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (string.IsNullOrEmpty(responseEmailProxyMessageModel.Subject) || string.IsNullOrEmpty(responseEmailProxyMessageModel.Subject.Trim()))
             {
-                _log.Error("The field Subject:     can not be empty", showMsgBox: true);
+                _log.Error("The field Subject:     can not be empty", isShownInTitlePanel: true);
                 return false;
             }
 
@@ -371,7 +371,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     else if (!File.Exists(absolutePathToEmailBodyEmbededAttachmentsDocumentViewer ?? ""))
                     {
-                        _log.Error("201020221654 The email(path to email body): " + absolutePathToEmailBodyEmbededAttachmentsDocumentViewer + " does not exist", showMsgBox: true);
+                        _log.Error("201020221654 The email(path to email body): " + absolutePathToEmailBodyEmbededAttachmentsDocumentViewer + " does not exist", isShownInTitlePanel: true);
                         absolutePathToEmailBodyEmbededAttachmentsDocumentViewer = string.Empty;
                     }
                 }

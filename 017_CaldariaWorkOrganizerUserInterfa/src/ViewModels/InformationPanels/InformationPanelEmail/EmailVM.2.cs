@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -414,7 +415,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             string wayToTask = taask.ID.ToString() + "/"; ;
 
-            List<string> wordsReverse = wayToTask.Split('/').Reverse().ToList();
+            List<string> wordsReverse = Enumerable.Reverse(wayToTask.Split('/')).ToList();
 
             string wayToTaskReverse = string.Empty;
             foreach (string word in wordsReverse)
@@ -462,13 +463,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             newTask.SupportTaskComesFromoSupportDesk = true;
             newTask.CreatedDate = DateTime.Now;
             newTask.LastUpdatedDate = DateTime.Now;
-            newTask.StateType = TaskStateType.Nascent;
+            newTask.StateType = TaskStateType.Open;
             newTask.CreatedBy = currentUser;
             newTask.Responsible = currentUser;
             newTask.Assignee = currentUser;
             newTask.LastUpdatedBy = currentUser;
-            newTask.MainType = TaskMainType.BactlogTask;
-            newTask.StructureType = TaskStructureType.Primay;
+            newTask.MainType = TaskMainType.Task;
+            newTask.StructureType = TaskStructureType.MainTask;
             newTask.OnlyInternUserCanSee = false;
             newTask.TestIsRequired = false;
             newTask.OnlyProjectMembersCanSee = false;

@@ -713,7 +713,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     IsIncomingEmail = true,
                     EmailAccount = this.SelectedUserEmailAccount,
                     EmailAccountId = SelectedUserEmailAccount.ID,
-                    EmailPriority = EmailPriority.Wave_1, // default
+                    EmailPriority = EmailPriority.NotSet, // default
                     EmailPriorityGetSentType = GetEmailPriorityGetSentType(emailFromServer.Headers.Importance), // default
                     GUID = Guid.NewGuid(),
                     BackgroundEmailBrush = CommonLayout.Database.Enums.EmailBackgrounColorType.White, // default

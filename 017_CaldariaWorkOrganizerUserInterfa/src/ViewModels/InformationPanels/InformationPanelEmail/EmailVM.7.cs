@@ -546,16 +546,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void EmailPriorityFilterbuttonCommandExecute(object obj)
         {
            
-            // Each click cycles the priority Undefined, High, Low and back to Undefined. Any other
-            // value resets to Undefined.
-            if(CurrentEmailFilter.EmailPriority==EmailPriorityGetSentType.Undefined)
+            // Each click cycles the priority All, High, Low and back to All. Any other
+            // value resets to All.
+            if(CurrentEmailFilter.EmailPriority==EmailPriorityGetSentType.All)
                 CurrentEmailFilter.EmailPriority = EmailPriorityGetSentType.High;
             else if (CurrentEmailFilter.EmailPriority == EmailPriorityGetSentType.High)
                 CurrentEmailFilter.EmailPriority = EmailPriorityGetSentType.Low;
             else if (CurrentEmailFilter.EmailPriority == EmailPriorityGetSentType.Low)
-                CurrentEmailFilter.EmailPriority = EmailPriorityGetSentType.Undefined;
+                CurrentEmailFilter.EmailPriority = EmailPriorityGetSentType.All;
             else
-                CurrentEmailFilter.EmailPriority = EmailPriorityGetSentType.Undefined;
+                CurrentEmailFilter.EmailPriority = EmailPriorityGetSentType.All;
             
             // Raised by hand so the bound priority button refreshes after the change.
             CurrentEmailFilter.PropertyChangedTrigger("EmailPriority");

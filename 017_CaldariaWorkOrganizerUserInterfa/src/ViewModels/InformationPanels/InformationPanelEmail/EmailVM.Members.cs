@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Autofac;
@@ -9,18 +10,25 @@ using MvvmDialogs;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Email.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Enums;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Interface;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters.Enums;
+using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameters.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail
 {
@@ -48,90 +56,90 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
 
         #region Commands
-        private readonly Lazy<ICommand> _acountsSettingsCommand;
-        private readonly Lazy<ICommand> _addAcceptanceCriteriaCommand;
-        private readonly Lazy<ICommand> _addNewEmailFolderCommand;
-        private readonly Lazy<ICommand> _addNewEmailTaskCommand;
-        private readonly Lazy<ICommand> _addSaveTaskFilterCommand;
-        private readonly Lazy<ICommand> _archivButtonCommand;
-        private readonly Lazy<ICommand> _autoreplaySettingsCommand;
-        private readonly Lazy<ICommand> _cancelAcceptanceCriteriaCommand;
-        private readonly Lazy<ICommand> _cancelDocumentCommand;
-        private readonly Lazy<ICommand> _cancelEmailCommand;
-        private readonly Lazy<ICommand> _changeFocusButtonCommand;
-        private readonly Lazy<ICommand> _closeStateCommand;
-        private readonly Lazy<ICommand> _closeStateFilterCommand;
-        private readonly Lazy<ICommand> _closeTaskCommand;
-        private readonly Lazy<ICommand> _contactsButtonCommand;
-        private readonly Lazy<ICommand> _copyAllDocumentCommand;
-        private readonly Lazy<ICommand> _copyDocumentCommand;
-        private readonly Lazy<ICommand> _createCalendarMeetingFromEmailCommand;
-        private readonly Lazy<ICommand> _createNewEmailTaskCommand;
-        private readonly Lazy<ICommand> _deleteAcceptanceCriteriaCommand;
-        private readonly Lazy<ICommand> _deleteAllSelectedEmailsCommand;
-        private readonly Lazy<ICommand> _deleteDocumentItemCommand;
-        private readonly Lazy<ICommand> _deleteEmailCommand;
-        private readonly Lazy<ICommand> _deleteTaskFilterCommand;
-        private readonly Lazy<ICommand> _deletedButtonCommand;
-        private readonly Lazy<ICommand> _downDocumentItemCommand;
-        private readonly Lazy<ICommand> _downloadDocumentCommand;
-        private readonly Lazy<ICommand> _draftButtonCommand;
-        private readonly Lazy<ICommand> _editEmailFolderCommand;
-        private readonly Lazy<ICommand> _emailBCCbuttonCommand;
-        private readonly Lazy<ICommand> _emailCCbuttonCommand;
-        private readonly Lazy<ICommand> _emailDraftButtonCommand;
-        private readonly Lazy<ICommand> _emailHasAttachmentsFilterCommand;
-        private readonly Lazy<ICommand> _emailIsReadenFilterButtonCommand;
-        private readonly Lazy<ICommand> _emailIsSendOnlyToMeFilterButtonCommand;
-        private readonly Lazy<ICommand> _emailIsUnreadenFilterButtonCommand;
-        private readonly Lazy<ICommand> _emailPriorityChangedCommand;
-        private readonly Lazy<ICommand> _emailPriorityFilterbuttonCommand;
-        private readonly Lazy<ICommand> _emailSetPriorityChangedCommand;
-        private readonly Lazy<ICommand> _emailsButtonCommand;
-        private readonly Lazy<ICommand> _exportAllSelectedEmailsCommand;
-        private readonly Lazy<ICommand> _filterCommand;
-        private readonly Lazy<ICommand> _findDocumentsCommand;
-        private readonly Lazy<ICommand> _firstSignatureCommand;
-        private readonly Lazy<ICommand> _generalSettingsCommand;
-        private readonly Lazy<ICommand> _importAllSelectedEmailsCommand;
-        private readonly Lazy<ICommand> _inWorkStateCommand;
-        private readonly Lazy<ICommand> _inWorkStateFilterCommand;
-        private readonly Lazy<ICommand> _laterStateCommand;
-        private readonly Lazy<ICommand> _laterStateFilterCommand;
-        private readonly Lazy<ICommand> _moveEmailToArchivCommand;
-        private readonly Lazy<ICommand> _moveEmailToMailsFolderCommand;
-        private readonly Lazy<ICommand> _moveEmailToMainFolderCommand;
-        private readonly Lazy<ICommand> _moveEmailToSpamCommand;
-        private readonly Lazy<ICommand> _notSentButtonCommand;
-        private readonly Lazy<ICommand> _openEmailClientInWebBrowserCommand;
-        private readonly Lazy<ICommand> _openEmailCommand;
-        private readonly Lazy<ICommand> _openStateCommand;
-        private readonly Lazy<ICommand> _openStateFilterCommand;
-        private readonly Lazy<ICommand> _permissionSettingsCommand;
-        private readonly Lazy<ICommand> _printEmailContentCommand;
-        private readonly Lazy<ICommand> _refreshEmailsCommand;
-        private readonly Lazy<ICommand> _refreshMeetingsCommand;
-        private readonly Lazy<ICommand> _responseEmailCommand;
-        private readonly Lazy<ICommand> _responseEmailForwardCommand;
-        private readonly Lazy<ICommand> _responseOneEmailCommand;
-        private readonly Lazy<ICommand> _rulesSettingsCommand;
-        private readonly Lazy<ICommand> _saveAcceptanceCriteriaCommand;
-        private readonly Lazy<ICommand> _saveEmilFolderCommand;
-        private readonly Lazy<ICommand> _secondSignatureCommand;
-        private readonly Lazy<ICommand> _selectedEmailModelChangedCommand;
-        private readonly Lazy<ICommand> _selectedEmailTaskChangedCommand;
-        private readonly Lazy<ICommand> _selectedHistoryEmailChangedCommand;
-        private readonly Lazy<ICommand> _selectedTreeViewItemClickedCommand;
-        private readonly Lazy<ICommand> _sendEmailCommand;
-        private readonly Lazy<ICommand> _sendEmailToMyselfCommand;
-        private readonly Lazy<ICommand> _sentButtonCommand;
-        private readonly Lazy<ICommand> _signatureSettingsCommand;
-        private readonly Lazy<ICommand> _spamButtonCommand;
-        private readonly Lazy<ICommand> _switchEmailReadUnreadtCommand;
-        private readonly Lazy<ICommand> _switchTasksSortCommand;
-        private readonly Lazy<ICommand> _upDocumentItemCommand;
-        private readonly Lazy<ICommand> _visitscardsSettingsCommand;
-        private readonly Lazy<ICommand> _writeNewEmailCommand;
+        private Lazy<ICommand> _acountsSettingsCommand;
+        private Lazy<ICommand> _addAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _addNewEmailFolderCommand;
+        private Lazy<ICommand> _addNewEmailTaskCommand;
+        private Lazy<ICommand> _addSaveTaskFilterCommand;
+        private Lazy<ICommand> _archivButtonCommand;
+        private Lazy<ICommand> _autoreplaySettingsCommand;
+        private Lazy<ICommand> _cancelAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _cancelDocumentCommand;
+        private Lazy<ICommand> _cancelEmailCommand;
+        private Lazy<ICommand> _changeFocusButtonCommand;
+        private Lazy<ICommand> _closeStateCommand;
+        private Lazy<ICommand> _closeStateFilterCommand;
+        private Lazy<ICommand> _closeTaskCommand;
+        private Lazy<ICommand> _contactsButtonCommand;
+        private Lazy<ICommand> _copyAllDocumentCommand;
+        private Lazy<ICommand> _copyDocumentCommand;
+        private Lazy<ICommand> _createCalendarMeetingFromEmailCommand;
+        private Lazy<ICommand> _createNewEmailTaskCommand;
+        private Lazy<ICommand> _deleteAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _deleteAllSelectedEmailsCommand;
+        private Lazy<ICommand> _deleteDocumentItemCommand;
+        private Lazy<ICommand> _deleteEmailCommand;
+        private Lazy<ICommand> _deleteTaskFilterCommand;
+        private Lazy<ICommand> _deletedButtonCommand;
+        private Lazy<ICommand> _downDocumentItemCommand;
+        private Lazy<ICommand> _downloadDocumentCommand;
+        private Lazy<ICommand> _draftButtonCommand;
+        private Lazy<ICommand> _editEmailFolderCommand;
+        private Lazy<ICommand> _emailBCCbuttonCommand;
+        private Lazy<ICommand> _emailCCbuttonCommand;
+        private Lazy<ICommand> _emailDraftButtonCommand;
+        private Lazy<ICommand> _emailHasAttachmentsFilterCommand;
+        private Lazy<ICommand> _emailIsReadenFilterButtonCommand;
+        private Lazy<ICommand> _emailIsSendOnlyToMeFilterButtonCommand;
+        private Lazy<ICommand> _emailIsUnreadenFilterButtonCommand;
+        private Lazy<ICommand> _emailPriorityChangedCommand;
+        private Lazy<ICommand> _emailPriorityFilterbuttonCommand;
+        private Lazy<ICommand> _emailSetPriorityChangedCommand;
+        private Lazy<ICommand> _emailsButtonCommand;
+        private Lazy<ICommand> _exportAllSelectedEmailsCommand;
+        private Lazy<ICommand> _filterCommand;
+        private Lazy<ICommand> _findDocumentsCommand;
+        private Lazy<ICommand> _firstSignatureCommand;
+        private Lazy<ICommand> _generalSettingsCommand;
+        private Lazy<ICommand> _importAllSelectedEmailsCommand;
+        private Lazy<ICommand> _inWorkStateCommand;
+        private Lazy<ICommand> _inWorkStateFilterCommand;
+        private Lazy<ICommand> _laterStateCommand;
+        private Lazy<ICommand> _laterStateFilterCommand;
+        private Lazy<ICommand> _moveEmailToArchivCommand;
+        private Lazy<ICommand> _moveEmailToMailsFolderCommand;
+        private Lazy<ICommand> _moveEmailToMainFolderCommand;
+        private Lazy<ICommand> _moveEmailToSpamCommand;
+        private Lazy<ICommand> _notSentButtonCommand;
+        private Lazy<ICommand> _openEmailClientInWebBrowserCommand;
+        private Lazy<ICommand> _openEmailCommand;
+        private Lazy<ICommand> _openStateCommand;
+        private Lazy<ICommand> _openStateFilterCommand;
+        private Lazy<ICommand> _permissionSettingsCommand;
+        private Lazy<ICommand> _printEmailContentCommand;
+        private Lazy<ICommand> _refreshEmailsCommand;
+        private Lazy<ICommand> _refreshMeetingsCommand;
+        private Lazy<ICommand> _responseEmailCommand;
+        private Lazy<ICommand> _responseEmailForwardCommand;
+        private Lazy<ICommand> _responseOneEmailCommand;
+        private Lazy<ICommand> _rulesSettingsCommand;
+        private Lazy<ICommand> _saveAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _saveEmilFolderCommand;
+        private Lazy<ICommand> _secondSignatureCommand;
+        private Lazy<ICommand> _selectedEmailModelChangedCommand;
+        private Lazy<ICommand> _selectedEmailTaskChangedCommand;
+        private Lazy<ICommand> _selectedHistoryEmailChangedCommand;
+        private Lazy<ICommand> _selectedTreeViewItemClickedCommand;
+        private Lazy<ICommand> _sendEmailCommand;
+        private Lazy<ICommand> _sendEmailToMyselfCommand;
+        private Lazy<ICommand> _sentButtonCommand;
+        private Lazy<ICommand> _signatureSettingsCommand;
+        private Lazy<ICommand> _spamButtonCommand;
+        private Lazy<ICommand> _switchEmailReadUnreadtCommand;
+        private Lazy<ICommand> _switchTasksSortCommand;
+        private Lazy<ICommand> _upDocumentItemCommand;
+        private Lazy<ICommand> _visitscardsSettingsCommand;
+        private Lazy<ICommand> _writeNewEmailCommand;
         #endregion
 
         #region Fields
@@ -166,6 +174,357 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private EmailFolderModel _currentEmailFolderModel;
         private EmailMessageModel _currentEmailMessageModel;
         private int _progressBarValue;
+        #endregion
+
+
+        #region Data of the panel
+        public User CurrentLoggedUser
+        {
+            get { return _currentLoggedUser; }
+            set
+            {
+                _currentLoggedUser = value;
+                OnPropertyChanged(nameof(CurrentLoggedUser));
+            }
+        }
+
+        /// <summary>
+        /// The accounts of the logged user, as InitializeEmailAccounts lists them.
+        /// </summary>
+        public List<EnumEnumerationMember> UserEmailAccountsList
+        {
+            get { return _userEmailAccountsList; }
+            set
+            {
+                _userEmailAccountsList = value;
+                OnPropertyChanged(nameof(UserEmailAccountsList));
+            }
+        }
+
+        /// <summary>
+        /// Choosing an account shows its folders and mails and synchronises it with its server.
+        /// </summary>
+        public EmailAccount SelectedUserEmailAccount
+        {
+            get { return _selectedUserEmailAccount; }
+            set
+            {
+                _selectedUserEmailAccount = value;
+                OnPropertyChanged(nameof(SelectedUserEmailAccount));
+                OnPropertyChanged(nameof(UserCanEditMail));
+                InitialiseViewEmailsList(value);
+            }
+        }
+
+        /// <summary>
+        /// The account a new or answered mail is sent from.
+        /// </summary>
+        public EmailAccount SelectedFromEmailAccount
+        {
+            get { return _selectedFromEmailAccount; }
+            set
+            {
+                _selectedFromEmailAccount = value;
+                OnPropertyChanged(nameof(SelectedFromEmailAccount));
+            }
+        }
+
+        public EmailFilter CurrentEmailFilter
+        {
+            get { return _currentEmailFilter; }
+            set
+            {
+                _currentEmailFilter = value;
+                OnPropertyChanged(nameof(CurrentEmailFilter));
+            }
+        }
+
+        public EmailContactFilter CurrentEmailContactFilter { get; set; } = new EmailContactFilter();
+
+        public EmailFolderModel CurrentEmailFolderModel
+        {
+            get { return _currentEmailFolderModel; }
+            set
+            {
+                _currentEmailFolderModel = value;
+                OnPropertyChanged(nameof(CurrentEmailFolderModel));
+            }
+        }
+
+        public EmailFolderModel CurrentParentEmailFolderModel { get; set; }
+
+        public EmailMessageModel CurrentEmailMessageModel
+        {
+            get { return _currentEmailMessageModel; }
+            set
+            {
+                _currentEmailMessageModel = value;
+                OnPropertyChanged(nameof(CurrentEmailMessageModel));
+                OnPropertyChanged(nameof(CurrentEmailMessageModelExists));
+                OnPropertyChanged(nameof(TaskRelationExpanderIsAvailable));
+            }
+        }
+
+        /// <summary>
+        /// True when the current mail is one stored in the database.
+        /// </summary>
+        public bool CurrentEmailMessageModelExists => CurrentEmailMessageModel != null && CurrentEmailMessageModel.ID > 0;
+
+        /// <summary>
+        /// The mail being written, answered or forwarded.
+        /// </summary>
+        public EmailMessageModel ResponseEmailProxyMessageModel { get; set; }
+
+        public ObservableCollection<EmailMessageModel> ListWithEmailMessageModels => _listWithEmailMessageModels;
+
+        /// <summary>
+        /// The files attached to the mail being written.
+        /// </summary>
+        public ObservableCollection<EmailAttachmentModel> EmailAttachmentModels { get; } = new ObservableCollection<EmailAttachmentModel>();
+
+        /// <summary>
+        /// The attachments of the current mail.
+        /// </summary>
+        public ObservableCollection<Models.Attachment.AttachmentEmailModel> AtachmentModelsOfCurrentDocument { get; set; } = new ObservableCollection<Models.Attachment.AttachmentEmailModel>();
+
+        public string AbsolutePathToEmailBodyDocumentViewer
+        {
+            get { return _absolutePathToEmailBodyDocumentViewer; }
+            set
+            {
+                _absolutePathToEmailBodyDocumentViewer = value;
+                OnPropertyChanged(nameof(AbsolutePathToEmailBodyDocumentViewer));
+            }
+        }
+
+        public List<string> EmailAutocompleteList { get; set; }
+
+        public string FindRaportTextBox { get; set; }
+
+        /// <summary>
+        /// The contacts and colleagues found for the address fields.
+        /// </summary>
+        public ObservableCollection<ContactModel> FoundRaportsFilter { get; } = new ObservableCollection<ContactModel>();
+
+        public ObservableCollection<EnumEnumerationMember> LastMonths { get; } = new ObservableCollection<EnumEnumerationMember>();
+
+        /// <summary>
+        /// The colleagues the logged user leads; they see their absence reasons.
+        /// </summary>
+        public ObservableCollection<EnumEnumerationMember> UserCurrentChildrenIfLeader222 { get; } = new ObservableCollection<EnumEnumerationMember>();
+
+        public string CachePath { get; set; }
+
+        public string DownloadPath { get; set; }
+
+        public string ArchivPath { get; set; }
+
+        /// <summary>
+        /// Empty: the e-mail accounts keep their mails in the default main folder, as the other
+        /// pieces ask for it.
+        /// </summary>
+        private string EmailAccountsFolderName => string.Empty;
+
+        public int ProgressBarValue
+        {
+            get { return _progressBarValue; }
+            set
+            {
+                _progressBarValue = value;
+                OnPropertyChanged(nameof(ProgressBarValue));
+            }
+        }
+
+        /// <summary>
+        /// The disk space the mails of an account may take, in MB.
+        /// </summary>
+        public int MaxEmailSpaceSize { get; set; }
+
+        public StatisticEmailModel StatisticEmailModel { get; set; }
+        #endregion
+
+
+        #region View
+        /// <summary>
+        /// Takes the panel, attaches the synchronisation worker and lists the accounts of the
+        /// logged user; choosing the last active account then shows and synchronises its mails.
+        /// </summary>
+        protected override void ViewLoaded(object obj)
+        {
+            try
+            {
+                Mouse.OverrideCursor = Cursors.Wait;
+                _emailUC = obj as EmailUC;
+                _treeViewEmailFolders = _emailUC?.TreeViewEmailFolders;
+                CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
+
+                _backgroundWorker.WorkerReportsProgress = true;
+                // Added on every load and removed in ViewUnloaded, so each run is handled once.
+                _backgroundWorker.DoWork += BackgroundWorker_DoWork;
+                _backgroundWorker.ProgressChanged += BackgroundWorker_ProgressChanged;
+                _backgroundWorker.RunWorkerCompleted += BackgroundWorker_RunWorkerCompleted;
+
+                SetAllActiveButtonsOnInactive();
+                IsEmailMainContentActive = true;
+                InitializeListOfCalendarUserControlMeetings();
+                InitializeEmailAccounts(CurrentLoggedUser);
+
+                // A reply asked for from a task or a meeting opens the editor filled with its
+                // values; the parameter is used once.
+                if (_navigationManager.NavigationParameter is IMyEmailParameter data
+                    && (data.NaviagtionParameterType == NaviagtionParameterType.ResponseEmailFromTask
+                        || data.NaviagtionParameterType == NaviagtionParameterType.ResponseEmailFromCalendar))
+                {
+                    _navigationManager.NavigationParameter = null;
+                    OnWriteNewEmailCommandExecute(null);
+                    ResponseEmailProxyMessageModel.Subject = data.Subject;
+                    ResponseEmailProxyMessageModel.ToListString = data.ToEmail ?? "";
+                    ResponseEmailProxyMessageModel.PropertyChangedTrigger(nameof(ResponseEmailProxyMessageModel.ToListString));
+                    foreach (var attachmentPath in data.AttachmentPaths ?? new List<string>())
+                    {
+                        // Each entry holds the path, a space and the name shown.
+                        int separator = attachmentPath.IndexOf(' ');
+                        EmailAttachmentModels.Add(new EmailAttachmentModel()
+                        {
+                            Path = separator < 0 ? attachmentPath : attachmentPath.Substring(0, separator),
+                            Name = separator < 0 ? System.IO.Path.GetFileName(attachmentPath) : attachmentPath.Substring(separator + 1).Trim()
+                        });
+                    }
+
+                    OnPropertyChanged(nameof(EmailAttachmentModels));
+                    if (!string.IsNullOrEmpty(data.DescriptionSolution))
+                    {
+                        _emailUC?.HtmlEmailEditor3422.InsertNewLineWithText(data.DescriptionSolution.Replace(Environment.NewLine, "<br>"));
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                _log.Error("EmailVM.ViewLoaded " + exception.Message, true);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+            }
+        }
+
+        protected override void ViewUnloaded(object obj)
+        {
+            _backgroundWorker.DoWork -= BackgroundWorker_DoWork;
+            _backgroundWorker.ProgressChanged -= BackgroundWorker_ProgressChanged;
+            _backgroundWorker.RunWorkerCompleted -= BackgroundWorker_RunWorkerCompleted;
+        }
+
+        protected override void Refresh(RefreshType? refreshType = null)
+        {
+            if (refreshType == RefreshType.ReloadView)
+            {
+                ViewLoaded(_emailUC);
+            }
+        }
+
+        private void BackgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+            ProgressBarValue = e.ProgressPercentage;
+        }
+
+        /// <summary>
+        /// Runs on the UI thread once the fetched mails are stored: the list and the folders are
+        /// built again from the database.
+        /// </summary>
+        private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            IsProgressBarVisible = false;
+            BackGroundWorkerSyncCompleted();
+        }
+        #endregion
+
+        #region IEmailVM
+        /// <summary>
+        /// Returns false on any failure and leaves CurrentLoggedUser unchanged in that case.
+        /// </summary>
+        public bool RefreshCurrentLooggedUser()
+        {
+            try
+            {
+                CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Lists the accounts the user created or was given a permission on, ordered by address,
+        /// and selects the last active one. A null user leaves the lists empty.
+        /// </summary>
+        public void InitializeEmailAccounts(User currentUser)
+        {
+            _userEmailAccountsList = new List<EnumEnumerationMember>();
+            _userFromEmailAccountsList = new List<EnumEnumerationMember>();
+
+            var emailAccounts = currentUser?.EmailAccounts?
+                .Where(x => x.CreatedBy?.ID == currentUser.ID
+                    || (x.Permissions != null && x.Permissions.Any(y => y.User?.ID == currentUser.ID && y.EmailPermissionType != EmailPermissionType.None)))
+                .OrderBy(x => x.EmailSmtp)
+                .ToList() ?? new List<EmailAccount>();
+
+            foreach (var emailAccount in emailAccounts)
+            {
+                _userEmailAccountsList.Add(new EnumEnumerationMember() { ID = emailAccount.ID, Description = emailAccount.EmailSmtp ?? "", Value = emailAccount });
+                _userFromEmailAccountsList.Add(new EnumEnumerationMember() { ID = emailAccount.ID, Description = emailAccount.EmailSmtp ?? "", Value = emailAccount });
+            }
+
+            OnPropertyChanged(nameof(UserEmailAccountsList));
+
+            if (currentUser != null)
+            {
+                SelectLastActiveUserEmailAccount();
+            }
+        }
+
+        /// <summary>
+        /// Hands the selected account's servers and credentials to the e-mail client again.
+        /// </summary>
+        public void AdjustEmailClientConfiguration()
+        {
+            AdjustEmailClientConfiguration(SelectedUserEmailAccount);
+        }
+        #endregion
+
+        #region IDataSynchronizationObserver
+        public void SynchronizeData(IDataSynchronizationMainPacket synchronizationMainDataPacket)
+        {
+        }
+
+        public void SynchronizeData(IDataSynchronizationServerNotificationPacket synchronizationServerNotificationPacket)
+        {
+        }
+
+        /// <summary>
+        /// On each tick the server of the selected account is asked whether new mail waits; the
+        /// refresh alarm shows the answer. A failing server leaves the alarm as it was.
+        /// </summary>
+        public void SynchronizeData(IDataSynchronisationEmptyPacket dataSynchronizationEmptyPacket)
+        {
+            lock (_locker)
+            {
+                if (!_synchronisationIsAllowed || SelectedUserEmailAccount == null || _backgroundWorker.IsBusy)
+                {
+                    return;
+                }
+
+                try
+                {
+                    IsRefreshEmailAlarmOn = _manageEmailClient.NewEmailsExist();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
         #endregion
 
         #region State of the buttons and panels

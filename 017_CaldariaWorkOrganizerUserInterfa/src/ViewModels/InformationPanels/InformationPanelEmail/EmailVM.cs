@@ -224,7 +224,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Supervisors and administrators always see the real presence type, so the absence
             // reason is never hidden from them; this check runs before every other rule.
-            if(CurrentLoggedUser?.Role == UserRole.SUPERVISOR
+            if(CurrentLoggedUser?.Role == UserRole.Leader
                 || CurrentLoggedUser?.Role == UserRole.Administrator)
             {
                 return false;
@@ -250,15 +250,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // kinds hidden; any other presence type stays visible to everyone.
             if(!userUpsenceTypeIsVisible)
             {
-                if (presenceType == PresenceType.OF
-                || presenceType == PresenceType.DOCTOR
-                || presenceType == PresenceType.COURSE
-                || presenceType == PresenceType.MANAGEMENT_MEETING
-                || presenceType == PresenceType.TRAVEL
-                || presenceType == PresenceType.VALIDATION
-                || presenceType == PresenceType.ILLNESS
-                || presenceType == PresenceType.GLEIZTUNG
-                || presenceType == PresenceType.MILITARY_SERVICE)
+                if (presenceType == PresenceType.Vacation
+                || presenceType == PresenceType.Sick
+                || presenceType == PresenceType.SpecialLeave
+                || presenceType == PresenceType.Meeting
+                || presenceType == PresenceType.BusinessTrip
+                || presenceType == PresenceType.DayHasNotBeenConfirmed
+                || presenceType == PresenceType.Illness
+                || presenceType == PresenceType.OvertimeVacation
+                || presenceType == PresenceType.CallOfDutyMilitare)
                 {
                     return true;
                 }
@@ -324,7 +324,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (IsFreeDay(bookkingDate, user))
             {
-                return PresenceType.FREE_DAY;
+                return PresenceType.FreeDay;
             }
 
             return new PresenceType();

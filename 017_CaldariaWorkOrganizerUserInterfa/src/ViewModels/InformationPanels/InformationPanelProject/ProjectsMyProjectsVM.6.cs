@@ -1,6 +1,5 @@
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {
-    using global::Caldaria.WorkOrganizer.UserInterface.Models.Document;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -17,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     using global::Caldaria.WorkOrganizer.UserInterface.Common.Models;
     using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
     using global::Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+    using global::Caldaria.WorkOrganizer.UserInterface.Models.Document;
     using global::Caldaria.WorkOrganizer.UserInterface.Models.Project;
     using global::Caldaria.WorkOrganizer.UserInterface.Models.Task;
     using global::Caldaria.WorkOrganizer.UserInterface.Models.TaskRelation;

@@ -1,12 +1,12 @@
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {
-    using MvvmDialogs;
-    using MvvmDialogs.Enums;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
     using GalaSoft.MvvmLight.Messaging;
+    using MvvmDialogs;
+    using MvvmDialogs.Enums;
     using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
     using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
     using Caldaria.WorkOrganizer.Common.Plugins;
