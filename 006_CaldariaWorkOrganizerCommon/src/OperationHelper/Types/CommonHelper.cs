@@ -59,6 +59,19 @@ namespace Caldaria.WorkOrganizer.Common.OperationHelper.Types
         }
 
         /// <summary>
+        /// Copies every file and subfolder of the source directory into the target directory,
+        /// overwriting files that are already there.
+        /// </summary>
+        public static void Copy(string sourceDirectory, string targetDirectory)
+        {
+            foreach (string directory in Directory.GetDirectories(sourceDirectory, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(directory.Replace(sourceDirectory, targetDirectory));
+
+            foreach (string file in Directory.GetFiles(sourceDirectory, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(sourceDirectory, targetDirectory), true);
+        }
+
+        /// <summary>
         /// Copies each source file (key) to its destination (value), overwriting it, and reports
         /// the share of files copied so far in percent after each file.
         /// </summary>

@@ -13,5 +13,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Public = 1,
         [Description("Common.Enums.PrivateAndPublic")]
         PrivateAndPublic = 2,
+        Personal = 3,
+        PublicToRead = 4,
     }
 }

@@ -15,5 +15,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Team = 2,
         [Description("Common.Enums.General")]
         General = 3,
+        AllUsers = 4,
+        Normal = 5,
+        Visible = 6,
     }
 }

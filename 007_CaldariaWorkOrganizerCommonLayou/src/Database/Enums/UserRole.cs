@@ -32,5 +32,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         MvcGuest,
         Maintainer,
         Leader = 12,
+        SuperAdministrator = 13,
     }
 }

@@ -347,7 +347,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             //dodaj same id dokumentów
             string allIdsOfDocuments = ExpandItems(documetItemModel); //np: 1/23/
             //odwróc
-            var items = allIdsOfDocuments.Split('/').Reverse().ToList();
+            var items = allIdsOfDocuments.Split('/').AsEnumerable().Reverse().ToList();
             var itemsClean = string.Empty;
             foreach (var item in items)
             {
@@ -593,7 +593,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         CurrentAttachementToShow = null;
                         PathToDocumentCacheDocumentViewer =
                             GetPathToDocumentCache();
-                        FileTypeOfAttachmentDocumentViewer = FileType.Webpage;
+                        FileTypeOfAttachmentDocumentViewer = FileType.WebSite;
                         AbsolutePathToAttachmentDocumentViewer = "";
                         _log.Warning(
                             LanguageBinderTranslator.Instance[

@@ -387,7 +387,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 
                             } //end PDF
-                            else if (Helper.FileIs(extension, FileType.OnlyFilePathWithCopy, WwwAddress: this.CurrentAttachementToShow.WwwAddress))
+                            else if (Helper.FileIs(extension, FileType.OnlyFilePathWithCopy, this.CurrentAttachementToShow.WwwAddress))
                             {
                                 try
                                 {
@@ -414,7 +414,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 
                             } //end OnlyPath WWW.
-                            else if (Helper.FileIs(extension, FileType.OnlyWwwPathWithNoCopy, WwwAddress: this.CurrentAttachementToShow.WwwAddress))
+                            else if (Helper.FileIs(extension, FileType.OnlyWwwPathWithNoCopy, this.CurrentAttachementToShow.WwwAddress))
                             {
                                 try
                                 {
@@ -569,7 +569,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 }
                                 
                             } //end MATERRIAL STYLE LIST VIEW
-                            else if (Helper.FileIs(extension, FileType.VideoFile))
+                            else if (Helper.FileIs(extension, FileType.Video))
                             {
                                 try
                                 {

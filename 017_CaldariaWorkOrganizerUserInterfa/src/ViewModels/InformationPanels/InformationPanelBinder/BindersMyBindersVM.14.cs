@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             if (CurrentAttachementToShow.FileType != FileType.Link && CurrentAttachementToShow.FileType != FileType.Folder)
                             {
                                 // The file can not be empty when it is a file and not a link or folder
-                                if (CurrentAttachementToShow.FileType == FileType.Directory && CurrentLoggedUser.Role == UserRole.Admin)
+                                if (CurrentAttachementToShow.FileType == FileType.Folder && CurrentLoggedUser.Role == UserRole.Administrator)
                                 {
                                     // For a Directory attachment the path is taken as a file
                                     // inside the folder, so the parent folder's files are copied.

@@ -255,7 +255,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 ((IPanelLog)_log).Warning("2704221916iiiWordCouldNotBeConvertedToXps" + e.Message, true);
                             }
                         }
-                        else if (Helper.FileIs(extension, FileType.Pdf))
+                        else if (Helper.FileIs(extension, FileType.PDF))
                         {
                             // PDF attachments need no conversion. They go straight to the refresh,
                             // history and unlock steps.

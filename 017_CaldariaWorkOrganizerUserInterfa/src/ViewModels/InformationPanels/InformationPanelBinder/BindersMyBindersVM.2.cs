@@ -188,7 +188,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // save properties below report false.
                     this.CurrentAttachementToShow = null;
                     this.PathToDocumentCacheDocumentViewer = this.GetPathToDocumentCache();
-                    this.FileTypeOfAttachmentDocumentViewer = FileType.unknown;
+                    this.FileTypeOfAttachmentDocumentViewer = FileType.Unknown;
                     this.AbsolutePathToAttachmentDocumentViewer = string.Empty;
 
                     if (attachmentToShow != null)
@@ -221,7 +221,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             catch (Exception)
             {
                 this.AbsolutePathToAttachmentDocumentViewer = string.Empty;
-                this.FileTypeOfAttachmentDocumentViewer = FileType.unknown;
+                this.FileTypeOfAttachmentDocumentViewer = FileType.Unknown;
             }
         }
 
@@ -253,7 +253,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     this.CurrentAttachementToShow = null;
                     this.PathToDocumentCacheDocumentViewer = this.GetPathToDocumentCache();
-                    this.FileTypeOfAttachmentDocumentViewer = FileType.unknown;
+                    this.FileTypeOfAttachmentDocumentViewer = FileType.Unknown;
                     this.AbsolutePathToAttachmentDocumentViewer = string.Empty;
 
                     if (attachmentToShow != null)
@@ -275,7 +275,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             catch (Exception)
             {
                 this.AbsolutePathToAttachmentDocumentViewer = string.Empty;
-                this.FileTypeOfAttachmentDocumentViewer = FileType.unknown;
+                this.FileTypeOfAttachmentDocumentViewer = FileType.Unknown;
             }
         }
 
@@ -475,12 +475,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return _managePermissions.UserCanOpenAndEditDocumentDirectInBinder && CurrentAttachementToShow != null &&
                        !string.IsNullOrEmpty(this.AbsolutePathToAttachmentDocumentViewer)
                        && this.CurrentDocumentItemModel.UserCanEditDocument
-                       && ((this.CurrentAttachementToShow.FileType == FileType.document) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.powerpoint) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.excel) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.pdf)
+                       && ((this.CurrentAttachementToShow.FileType == FileType.Document) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PowerPoint) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Excel) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PDF)
                        ||
-                       (this.CurrentAttachementToShow.FileType == FileType.image)
+                       (this.CurrentAttachementToShow.FileType == FileType.Image)
                        );
             }
         }
@@ -501,11 +501,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 return CurrentAttachementToShow != null && !string.IsNullOrEmpty(this.AbsolutePathToAttachmentDocumentViewer)
                        && this.CurrentDocumentItemModel.UserCanEditDocument
-                       && ((this.CurrentAttachementToShow.FileType == FileType.document) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.powerpoint) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.excel) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.pdf) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.image) ||
+                       && ((this.CurrentAttachementToShow.FileType == FileType.Document) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PowerPoint) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Excel) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PDF) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Image) ||
                        (this.CurrentAttachementToShow.FileType == FileType.word2010) ||
                        (this.CurrentAttachementToShow.FileType == FileType.news));
             }
@@ -532,16 +532,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Opening needs only a loaded path and a type in the list. Edit rights are not
                 // checked here, and the list includes unknown.
                 return this.CurrentAttachementToShow != null && !string.IsNullOrEmpty(this.AbsolutePathToAttachmentDocumentViewer)
-                       && ((this.CurrentAttachementToShow.FileType == FileType.document) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.powerpoint) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.excel) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.pdf) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.image) ||
+                       && ((this.CurrentAttachementToShow.FileType == FileType.Document) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PowerPoint) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Excel) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PDF) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Image) ||
                        (this.CurrentAttachementToShow.FileType == FileType.word2010) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.link) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Link) ||
                        (this.CurrentAttachementToShow.FileType == FileType.Table) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.unknown) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.text) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Unknown) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Text) ||
                        (this.CurrentAttachementToShow.FileType == FileType.news) ||
                        (this.CurrentAttachementToShow.FileType == FileType.onlineword));
             }
@@ -557,18 +557,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Copying needs the same checks as opening, with FreeWriting added to the types.
                 return CurrentAttachementToShow != null && !string.IsNullOrEmpty(this.AbsolutePathToAttachmentDocumentViewer)
-                       && ((CurrentAttachementToShow.FileType == FileType.document) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.powerpoint) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.excel) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.pdf) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.image) ||
+                       && ((CurrentAttachementToShow.FileType == FileType.Document) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PowerPoint) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Excel) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.PDF) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Image) ||
                        (this.CurrentAttachementToShow.FileType == FileType.Table) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.link) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.unknown) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Link) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Unknown) ||
                        (this.CurrentAttachementToShow.FileType == FileType.word2010) ||
                        (this.CurrentAttachementToShow.FileType == FileType.FreeWriting) ||
                        (this.CurrentAttachementToShow.FileType == FileType.news) ||
-                       (this.CurrentAttachementToShow.FileType == FileType.text) ||
+                       (this.CurrentAttachementToShow.FileType == FileType.Text) ||
                        (this.CurrentAttachementToShow.FileType == FileType.onlineword));
             }
         }
@@ -622,7 +622,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (attachmentToShow == null)
             {
-                return FileType.unknown;
+                return FileType.Unknown;
             }
 
             return attachmentToShow.FileType;

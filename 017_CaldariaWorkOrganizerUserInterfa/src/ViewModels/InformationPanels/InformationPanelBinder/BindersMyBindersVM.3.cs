@@ -60,7 +60,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                     }
                 }
-                else if (SelectedBinderNow.BinderType == BinderType.Mixed)
+                else if (SelectedBinderNow.BinderType == BinderType.PrivateAndPublic)
                 {
                     if(SelectedBinderNow.IsPublicBinder == true)
                     {

@@ -301,7 +301,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private string GetPathToDocument222(DocumentItemModel documetItemModel)
         {
             string pathToDocumentString = ExpandItems222(documetItemModel);
-            List<string> pathToDocumentStringList = pathToDocumentString.Split('/').Reverse().ToList();
+            List<string> pathToDocumentStringList = pathToDocumentString.Split('/').AsEnumerable().Reverse().ToList();
             string finalPathOfDocument = string.Empty;
             foreach (string folder in pathToDocumentStringList)
             {

@@ -291,7 +291,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Attachment newAttachment = new Attachment()
                 {
                     Name = file.Name.Trim(),
-                    FileType = _dialogResult.OvertakeOnlyPathsToFiles == true ? FileType.Www : Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetFileType(Path.GetExtension(file.PathToFile), file.PathToFile),
+                    FileType = _dialogResult.OvertakeOnlyPathsToFiles == true ? FileType.WWW : Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetFileType(Path.GetExtension(file.PathToFile), file.PathToFile),
                     UpdateddBy = CurrentLoggedUser,
                     CreatedBy = CurrentLoggedUser,
                     CreatedDate = DateTime.Now,

@@ -163,9 +163,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // A new request is sent only when there is none, or when the earlier one
                         // ended in a decision other than Allow or NotDecidedYet. A pending or
                         // allowed request blocks a resend.
-                        if (tmp == null || (tmp != null && tmp.DecisionType != DecisionType.Allow && tmp.DecisionType != DecisionType.NotDecidedYet))
+                        if (tmp == null || (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet))
                         {
-                            if (tmp != null && tmp.DecisionType != DecisionType.Allow && tmp.DecisionType != DecisionType.NotDecidedYet)
+                            if (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet)
                             {
                                 _log.Warning("The decision was declined once yet but the request was send.", true);
                             }
@@ -329,9 +329,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     x.Binder.ID == binderModel.ID && 
                     x.IsPublicBinder == binderModel.IsPublicBinder );
 
-                    if (tmp == null || (tmp != null && tmp.DecisionType != DecisionType.Allow && tmp.DecisionType != DecisionType.NotDecidedYet))
+                    if (tmp == null || (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet))
                     {
-                        if (tmp != null && tmp.DecisionType != DecisionType.Allow && tmp.DecisionType != DecisionType.NotDecidedYet && tmp.IsPublicBinder == binderModel.IsPublicBinder)
+                        if (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet && tmp.IsPublicBinder == binderModel.IsPublicBinder)
                         {
                             _log.Warning("The decision was declined once yet but the request was send.", true);
                         }

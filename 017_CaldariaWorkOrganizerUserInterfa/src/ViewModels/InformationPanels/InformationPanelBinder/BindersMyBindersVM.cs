@@ -70,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						CurrentAttachmentModel.FileType = FileType.CalendarNotes;
 						attachment.FileType = FileType.CalendarNotes;
 					}
-					else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.TxtFileNotes)
+					else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.TxtFile)
 					{
 						var extension = ".xml";
 						var guid = Guid.NewGuid().ToString();
@@ -80,10 +80,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						StringOperationHelper.SerializeUseStreaming(model1, targetDestination,true);
 						File.SetAttributes(targetDestination, FileAttributes.Normal);
 						attachment.Path = guid + extension;
-						CurrentAttachmentModel.FileType = FileType.TxtFileNotes;
-						attachment.FileType = FileType.TxtFileNotes;
+						CurrentAttachmentModel.FileType = FileType.TxtFile;
+						attachment.FileType = FileType.TxtFile;
 					}
-					else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.OpinionPolls)
+					else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.OpinionPoll)
 					{
 						var extension = ".xml";
 						var guid = Guid.NewGuid().ToString();
@@ -94,8 +94,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						StringOperationHelper.SerializeUseStreaming(model1, targetDestination,true);
 						File.SetAttributes(targetDestination, FileAttributes.Normal);
 						attachment.Path = guid + extension;
-						CurrentAttachmentModel.FileType = FileType.OpinionPolls;
-						attachment.FileType = FileType.OpinionPolls;
+						CurrentAttachmentModel.FileType = FileType.OpinionPoll;
+						attachment.FileType = FileType.OpinionPoll;
 					}
 					else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.FolderCommander)
 					{
@@ -146,7 +146,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							// the attachment folder.
 							attachment.Path = guid + extension;
 							//Copy Html Images and all files in directory of the Html
-							if (attachment.FileType == FileType.Html)
+							if (attachment.FileType == FileType.HTML)
 							{
 								var string1 = Path.GetDirectoryName(sourceDestination);
 								var string2 = Path.GetDirectoryName(targetDestination);
@@ -168,7 +168,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						{
                             extension = ".CalendarNotes";
                    	    }
-						if (attachment.FileType == FileType.TxtFileNotes)
+						if (attachment.FileType == FileType.TxtFile)
 						{
                             extension = ".TxtFile";
 						}
@@ -246,7 +246,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							CurrentAttachmentModel.FileType =FileType.Excel;
 							attachment.FileType =FileType.Excel;
 						}
-						else if (Helper.FileIs(extension, FileType.Xps))
+						else if (Helper.FileIs(extension, FileType.XPS))
 						{
 							try
 							{
@@ -257,8 +257,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 								_log.Warning("2605220804XPS" + e.Message, true);
 							}
 
-							CurrentAttachmentModel.FileType = FileType.Xps;
-							attachment.FileType = FileType.Xps;
+							CurrentAttachmentModel.FileType = FileType.XPS;
+							attachment.FileType = FileType.XPS;
 						}
 						else if (Helper.FileIs(extension, FileType.PowerPoint))
 						{
@@ -323,7 +323,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							CurrentAttachmentModel.FileType = FileType.WWW;
 							attachment.FileType = FileType.WWW;
 						}
-						else if (Helper.FileIs(extension, FileType.QOnly, attachment.WwwAddress))
+						else if (Helper.FileIs(extension, FileType.OnlyPathToFileWithoutCopy, attachment.WwwAddress))
 						{
 							try
 							{
@@ -334,8 +334,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 								_log.Warning("2705221300qOnlyPathToFileWithoutCopy" + e.Message, true);
 							}
 
-							CurrentAttachmentModel.FileType = FileType.QOnly;
-							attachment.FileType = FileType.QOnly;
+							CurrentAttachmentModel.FileType = FileType.OnlyPathToFileWithoutCopy;
+							attachment.FileType = FileType.OnlyPathToFileWithoutCopy;
 						}
 						else if (Helper.FileIs(extension, FileType.FileExplorer))
 						{
@@ -379,7 +379,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							CurrentAttachmentModel.FileType = FileType.Photo;
 							attachment.FileType = FileType.Photo;
 						}
-						else if (Helper.FileIs(extension, FileType.Html))
+						else if (Helper.FileIs(extension, FileType.HTML))
 						{
 							try
 							{
@@ -390,8 +390,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 								_log.Warning("201020221537Html" + e.Message, true);
 							}
 
-							CurrentAttachmentModel.FileType = FileType.Html;
-							attachment.FileType = FileType.Html;
+							CurrentAttachmentModel.FileType = FileType.HTML;
+							attachment.FileType = FileType.HTML;
 						}
 						else if (Helper.FileIs(extension, FileType.Music))
 						{
@@ -435,7 +435,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							CurrentAttachmentModel.FileType = FileType.CalendarNotes;
 							attachment.FileType = FileType.CalendarNotes;
 						}
-						else if (Helper.FileIs(extension, FileType.TxtFileNotes))
+						else if (Helper.FileIs(extension, FileType.TxtFile))
 						{
 							try
 							{
@@ -446,8 +446,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 								_log.Warning("29052278781131CalendarNotes" + e.Message, true);
 							}
 
-							CurrentAttachmentModel.FileType = FileType.TxtFileNotes;
-							attachment.FileType = FileType.TxtFileNotes;
+							CurrentAttachmentModel.FileType = FileType.TxtFile;
+							attachment.FileType = FileType.TxtFile;
 						}
 						else if (Helper.FileIs(extension, FileType.FolderCommander))
 						{
@@ -603,7 +603,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 			string path = String.Empty;
 			if (attachment != null && !Path.IsPathRooted(attachment.Path) && !string.IsNullOrEmpty(attachment.Path))
 			{
-				if (attachment.FileType != FileType.WWW && attachment.FileType != FileType.QOnly && attachment.FileType != FileType.FileExplorer)
+				if (attachment.FileType != FileType.WWW && attachment.FileType != FileType.OnlyPathToFileWithoutCopy && attachment.FileType != FileType.FileExplorer)
 				{
 					var pathToMainBinder = _applicationAgent.PathToBindersMainDirectoryName();
 					var documentpath = GetPathToDocument(CurrentDocumentItemModel, CurrentDocumentItemModel.Children);
@@ -634,7 +634,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 				path = attachment.WwwAddress;
 			}
 
-			if (attachment.FileType == FileType.QOnly)
+			if (attachment.FileType == FileType.OnlyPathToFileWithoutCopy)
 			{
 				// The ":quotemarker:" token is removed from the stored address before it is
 				// returned.
@@ -667,7 +667,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 												Constants.BINDER_FOLDER_ATTACHMENTS, attachmentID.ToString());
 				// The folder is emptied and recreated, not removed, so the ID's folder still
 				// exists afterwards.
-				CommonHelper.DeleteContentOfDirectory(new DirectoryInfo(subfolderPath), recreate:true);
+				CommonHelper.DeleteContentOfDirectory(new DirectoryInfo(subfolderPath));
 			}
 		}
 
