@@ -63,5 +63,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Constants
         /// </summary>
         public static string ApplicationLogoFolder = "logo256px256px";
         public static string ApplicationLogoName = "application_logo.png";
+
+        /// <summary>
+        /// Marker that a stored reference address of an attachment may carry; it is removed before the path is used.
+        /// </summary>
+        public static string MIDDLE_TEXT = ":attachmentmarker:";
     }
 }

@@ -5,6 +5,11 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
     /// </summary>
     public class MonthType
     {
+        /// <summary>
+        /// Stands for every month (month number 0).
+        /// </summary>
+        public static readonly MonthType All = new MonthType { MonthNumber = 0, MonthName = "All" };
+
         public int MonthNumber { get; set; }
         public string MonthName { get; set; }
     }

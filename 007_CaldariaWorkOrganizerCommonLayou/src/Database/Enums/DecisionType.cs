@@ -28,5 +28,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Cancel = 12,
         NotDecidedYet = 13,
         Unknown = 14,
+        Allowed = 15,
+        OnHold = 16,
     }
 }

@@ -115,5 +115,13 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         OnlyWwwPathWithNoCopy = 85,
         OnlyFilePathWithCopy = 86,
         None = 87,
+        TELERIK_RADDIAGRAM = 88,
+        TELERIK_RADSPREADSHEET = 89,
+        TELERIK_RADFLOWDOCUMENTEDITOR = 90,
+        WEBP = 91,
+        Markdown = 92,
+        XamlDocument = 93,
+        Youtube = 94,
+        OnlyPathToDirectory = 95,
     }
 }

@@ -10,6 +10,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Read")]
         Read = 0,
         [Description("Common.Enums.Edit")]
-        Edit
+        Edit,
+        Observer = 2,
     }
 }

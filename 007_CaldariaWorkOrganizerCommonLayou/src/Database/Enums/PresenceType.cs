@@ -103,5 +103,18 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         CallOfDutyMilitare = 73,
         OrganisationEtWork = 74,
         Retirement = 75,
+        Compensation = 76,
+        DoctorialCertificate = 77,
+        DoctorialCertificateWithoutSupervision = 78,
+        Support = 79,
+        MorningSupport = 80,
+        AfternoonSupport = 81,
+        TravelHome = 82,
+        SpecialCompanyAssignment = 83,
+        CompanyAssignment = 84,
+        FieldAssignment = 85,
+        NightShift = 86,
+        HoldOn = 87,
+        FreeDayService = 88,
     }
 }

@@ -10,6 +10,9 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Private")]
         Private = 0,
         [Description("Common.Enums.Public")]
-        Public
+        Public,
+        Team = 2,
+        Unknown = 3,
+        Undefined = 4,
     }
 }

@@ -15,5 +15,9 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Support,
         Folder = 3,
         None = 4,
+        MainTask = 5,
+        Check = 6,
+        Activity = 7,
+        Meilenstein = 8,
     }
 }

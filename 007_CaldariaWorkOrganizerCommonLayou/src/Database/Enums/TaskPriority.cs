@@ -15,6 +15,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.VeryHigh")]
         VeryHigh,
         [Description("Common.Enums.Critical")]
-        Critical
+        Critical,
+        None = 4,
+        Normal = 5,
     }
 }

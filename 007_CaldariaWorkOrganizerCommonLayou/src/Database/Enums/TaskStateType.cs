@@ -26,5 +26,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Rejected,
         ToAnswer = 8,
         NoState = 9,
+        Waiting = 10,
+        PlaningState = 11,
+        IsDeleted = 12,
+        SprintIsFinished = 13,
+        Canceled = 14,
     }
 }

@@ -15,5 +15,9 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         SubTask,
         Root = 3,
         Parent = 4,
+        List = 5,
+        Node = 6,
+        Backlog = 7,
+        SavedTemplate = 8,
     }
 }

@@ -23,6 +23,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         [Description("Common.Enums.Test")]
         Test,
         [Description("Common.Enums.ChangeRequest")]
-        ChangeRequest
+        ChangeRequest,
+        Backlog = 8,
     }
 }

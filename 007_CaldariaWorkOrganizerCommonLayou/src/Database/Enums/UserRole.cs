@@ -33,5 +33,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Maintainer,
         Leader = 12,
         SuperAdministrator = 13,
+        Developer = 14,
     }
 }

@@ -93,6 +93,11 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         public virtual ICollection<User> PublicFollowers { get; set; }
 
         /// <summary>
+        /// The binders bound to this one; not stored.
+        /// </summary>
+        [NotMapped] public ICollection<Binder> BoundBinders { get; set; } = new HashSet<Binder>();
+
+        /// <summary>
         /// The nullable id lets a binder exist without a team. The same holds for document and
         /// project below.
         /// </summary>

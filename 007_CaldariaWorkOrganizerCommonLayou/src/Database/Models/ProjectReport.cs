@@ -119,6 +119,9 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         [Column("TasksInSprintWithStates")]
         public string TasksInSprintWithStates { get; set; }
 
+        [NotMapped]
+        public string TasksInSprint { get; set; }
+
         [Column("CurrentProjectId")]
         public long? CurrentProjectId { get; set; }
         [Column("CurrentProject")]

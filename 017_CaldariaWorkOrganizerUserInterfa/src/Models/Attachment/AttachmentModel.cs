@@ -9,6 +9,7 @@ using System.Windows;
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
 {
     using Verssion = CommonLayout.Database.Models.Verssion;
+    using User = CommonLayout.Database.Models.User;
 
     /// <summary>
     /// View model for one work-item attachment. Unlike the e-mail attachment, its tooltip combines

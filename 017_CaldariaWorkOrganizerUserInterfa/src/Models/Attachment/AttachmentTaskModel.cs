@@ -14,6 +14,8 @@ using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
 {
+    using User = CommonLayout.Database.Models.User;
+
     /// <summary>
     /// Attachment of a task as shown on screen. FileType decides which editing part is visible, and
     /// setting Path works FileType out again unless a fixed kind was already chosen.

@@ -1,6 +1,8 @@
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,6 +11,10 @@ using System.Linq;
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Binder
 {
     using User = CommonLayout.Database.Models.User;
+    using Binder = CommonLayout.Database.Models.Binder;
+    using Document = CommonLayout.Database.Models.Document;
+    using Attachment = CommonLayout.Database.Models.Attachment;
+    using Verssion = CommonLayout.Database.Models.Verssion;
 
     /// <summary>
     /// Display model for a binder. It tests membership and following for CurrentLoggedUser and sets
@@ -49,6 +55,61 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Binder
             _owners = new Collection<User>();
             _privateMembers = new Collection<User>();
             _publicMembers = new Collection<User>();
+        }
+
+        private readonly Binder _binder;
+        private readonly ILog _log;
+
+        /// <summary>
+        /// A model over a loaded binder, used to find documents of its tree.
+        /// </summary>
+        public BinderModel(Binder binder, ILog log) : this()
+        {
+            _binder = binder;
+            _log = log;
+            ID = binder?.ID ?? 0;
+            GUID = binder?.GUID ?? Guid.Empty;
+            Name = binder?.Name;
+            Index = binder?.Index;
+        }
+
+        /// <summary>
+        /// The document of the given GUID in the tree of the binder model's binder, as a tree item
+        /// with its comments, versions, attachments and history, or null when it is not found.
+        /// </summary>
+        public DocumentItemModel SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(Guid documentGuid, BinderModel binderModel)
+        {
+            var document = FindDocument(binderModel?._binder?.Document, documentGuid);
+            if (document == null)
+                return null;
+
+            return new DocumentItemModel
+            {
+                ID = document.ID,
+                Name = document.Name,
+                Index = document.Index,
+                Description = document.Description,
+                Binder = binderModel._binder,
+                CreatedDate = document.CreatedDate,
+                CreatedBy = document.CreatedBy,
+                LastUpdatedDate = document.LastUpdatedDate,
+                LastUpdatedBy = document.LastUpdatedBy,
+                Responsible = document.Responsible,
+                NotificationShowLevelType = document.NotificationShowLevelType,
+                VersionOfDocument = document.Version,
+                Versions = new ObservableCollection<Verssion>(document.Versions ?? new List<Verssion>()),
+                Attachments = new ObservableCollection<Attachment>(document.Attachments ?? new List<Attachment>()),
+                Histories = new ObservableCollection<DocumentHistory>(document.Histories ?? new List<DocumentHistory>()),
+                Comments = new ObservableCollection<DocumentComment>(document.Comments ?? new List<DocumentComment>())
+            };
+        }
+
+        private static Document FindDocument(Document document, Guid documentGuid)
+        {
+            if (document == null || document.GUID == documentGuid)
+                return document;
+
+            return document.Children?.Select(x => FindDocument(x, documentGuid)).FirstOrDefault(x => x != null);
         }
 
         public long ID { get; set; }

@@ -107,6 +107,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Document
 
         public long CountOfReallFoundedWords { get; set; }
 
+        public bool IsLockedDuringEditing { get; set; }
+
+        public bool IsLockedByUser => LockedBy != null;
+
+        public bool UserCanEditDocument { get; set; }
+
+        public string UsersAllowedToEditDocumentIDs { get; set; }
+
         public ObservableCollection<Verssion> Versions { get; set; }
 
         public ObservableCollection<Attachment> Attachments { get; set; }

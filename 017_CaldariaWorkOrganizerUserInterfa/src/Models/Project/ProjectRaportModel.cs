@@ -6,6 +6,8 @@ using System;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.Project;
 
+using User = CommonLayout.Database.Models.User;
+
 /// <summary>
 /// Summary of one sprint for a report. Only CreatedBy and CreatedDate raise change notices. The
 /// counters and other values are plain properties, so they must be filled before the view binds to
@@ -81,6 +83,7 @@ public class ProjectRaportModel : BaseViewModel
     public int CountOfAcceptedTasks { get; set; }
     public int CountOfRejectedTasks { get; set; }
     public string TasksInSprintWithStates { get; set; }
+    public string TasksInSprint { get; set; }
     public long? CurrentProjectId { get; set; }
     public CommonLayout.Database.Models.Project CurrentProject { get; set; }
 }

@@ -12,6 +12,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
     using ProjectSprint = CommonLayout.Database.Models.ProjectSprint;
     using ProjectVersion = CommonLayout.Database.Models.ProjectVersion;
     using SupportLabel = CommonLayout.Database.Models.SupportLabel;
+    using User = CommonLayout.Database.Models.User;
 
     /// <summary>
     /// View model for one task node. Most setters raise PropertyChanged for every computed property

@@ -3,6 +3,8 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Models.TaskComment
 {
+    using User = CommonLayout.Database.Models.User;
+
     public class TaskCommentModel : BaseViewModel
     {
         private User _who;

@@ -488,7 +488,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     var boundBinders = new List<string>();            
                     foreach (var boundBinderGUID in SelectedBinderNow.BoundBinders)
                     {
-                        boundBinders.Add(((BaseModel)boundBinderGUID).GUID);
+                        boundBinders.Add(((BaseModel)boundBinderGUID).GUID.ToString());
                     }
 
                     EnumEnumerationMember lastUpdatedByFilterEnumEnumerationMember = (EnumEnumerationMember)LastUpdatedByFilter;
@@ -501,7 +501,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // user's binder lists are loaded, so the search can be limited to binders
                         // the user belongs to.
                         lastUpdatedByFilterEnumEnumerationMemberStr = lastUpdatedByFilterEnumEnumerationMember.Value.ToString();
-                        usersModelReal = await _manageDatabase.GetBindersIdsFromUser(((User)lastUpdatedByFilterEnumEnumerationMember.Value).Username);
+                        usersModelReal = await _manageDatabase.GetBindersIdsFromUser(((User)lastUpdatedByFilterEnumEnumerationMember.Value).Login);
                     }
                     
                     EnumEnumerationMember resposiebleDocumentFilterEnumEnumerationMember = (EnumEnumerationMember)ResponsibleDocumentFilter;
@@ -514,7 +514,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             resposiebleDocumentFilterEnumEnumerationMember.Value.ToString();
                     }
 
-                    EnumEnumerationMember numberCommonKeyTypeFilterEnumEnumerationMember = (EnumEnumerationMember)NumberCommonKeyTypeFilter;
+                    EnumEnumerationMember numberCommonKeyTypeFilterEnumEnumerationMember = NumberCommonKeyTypeFilter == null ? null : new EnumEnumerationMember { Value = NumberCommonKeyTypeFilter.Value };
                     string numberCommonKeyTypeFilterEnumEnumerationMemberStr = null;
                     if (numberCommonKeyTypeFilterEnumEnumerationMember != null)
                     {
@@ -598,7 +598,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // user's binder list.
                     if (lastUpdatedByFilterEnumEnumerationMemberStr != null) 
                     {
-                        binderIDsReal = binderIDsReal.Where(x => x != ((BaseModel)SelectedBinderNow).GUID).ToList();
+                        binderIDsReal = binderIDsReal.Where(x => x != ((BaseModel)SelectedBinderNow).GUID.ToString()).ToList();
                     }
 
                     // Empty binder or user lists are passed as null rather than as an empty
@@ -644,7 +644,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         OnPropertyChanged(nameof(LastUpdatedDocumentsItemModels));
                     }
                     
-                    var myModifiedDocuments = modifiedSearchTestFilterResult.Where(x => x.Value.ResponsibleName == null && x.Value.LastUpdatedByName == CurrentLoggedUser.Username || x.Value.ResponsibleName == CurrentLoggedUser.Username && x.Value.LastUpdatedByName == CurrentLoggedUser.Username ||x.Value.ResponsibleName == CurrentLoggedUser.Username && x.Value.LastUpdatedByName == null).OrderByDescending(x => x.LastUpdatedDate).Take(10).ToList();
+                    var myModifiedDocuments = modifiedSearchTestFilterResult.Where(x => x.Value.ResponsibleName == null && x.Value.LastUpdatedByName == CurrentLoggedUser.Login || x.Value.ResponsibleName == CurrentLoggedUser.Login && x.Value.LastUpdatedByName == CurrentLoggedUser.Login ||x.Value.ResponsibleName == CurrentLoggedUser.Login && x.Value.LastUpdatedByName == null).OrderByDescending(x => x.LastUpdatedDate).Take(10).ToList();
                     
                     foreach (var modifiedDocument in myModifiedDocuments)
                     {

@@ -41,6 +41,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly IComponentContext _container;
         private readonly IManageEventManager _manageEventManager;
         private Lazy<ICommand> _addAttachmentCommand;
+        private Lazy<ICommand> _addNewDocumentCommand;
         private Lazy<ICommand> _addNewDocumentCommentCommand;
         private Lazy<ICommand> _addNewNewsCommand;
         private Lazy<ICommand> _addOrRemoveUserFromBinderCommand;
@@ -94,6 +95,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _versionComboBoxChangedCommand;
 
         private TreeView _treeViewDocuments;
+        private ObservableCollection<EnumEnumerationMember> _fileTypes;
+        private bool _isEditAttachmentButtonEnabled;
         private List<EnumEnumerationMember> _userBinderList;
         private Binder _selectedBinder;
         private string _historyOfDocument;
@@ -110,8 +113,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private ObservableCollection<EnumEnumerationMember> _numberCommonKeyTypesWithNullFilter;
         private ObservableCollection<EnumEnumerationMember> _notificationShowLevelTypes;
         private ObservableCollection<EnumEnumerationMember> _fontColorsTypes;
-        private ObservableCollection<EnumEnumerationMember> _documentYears;
-        private ObservableCollection<EnumEnumerationMember> _documentMonths;
+        private ObservableCollection<EnumEnumerationMember> _documentYears = new ObservableCollection<EnumEnumerationMember>();
+        private ObservableCollection<EnumEnumerationMember> _documentMonths = new ObservableCollection<EnumEnumerationMember>();
         private MonthType _documentMonthFilter;
         private YearType _documentYearFilter;
         private ObservableCollection<DocumentItemModel> _filteredDocumentItemModels;
@@ -144,7 +147,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private string _findTextBox;
         private EnumEnumerationMember _responsibleDocumentFilter;
         private EnumEnumerationMember _lastUpdatedByFilter;
-        private object _numberCommonKeyTypeFilter;
+        private NumberCommonKeyType? _numberCommonKeyTypeFilter;
         private bool _documentIsArchivedFilter;
         private bool _isDocumentOpenedDirectly;
         private bool _isEditDocumentationButtonEnabled;
@@ -187,6 +190,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         public bool DocumentHasGoComments => DocumentComments.Count > 0;
+
+        public ObservableCollection<EnumEnumerationMember> FileTypes
+        {
+            get { return _fileTypes; }
+            set { _fileTypes = value; OnPropertyChanged(nameof(FileTypes)); }
+        }
+
+        public bool IsEditAttachmentButtonEnabled
+        {
+            get { return _isEditAttachmentButtonEnabled; }
+            set { _isEditAttachmentButtonEnabled = value; OnPropertyChanged(nameof(IsEditAttachmentButtonEnabled)); }
+        }
 
         public CommonLayout.Database.Models.User CurrentLoggedUser
         {
@@ -338,7 +353,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             set { _lastUpdatedByFilter = value; OnPropertyChanged(nameof(LastUpdatedByFilter)); }
         }
 
-        public object NumberCommonKeyTypeFilter
+        public NumberCommonKeyType? NumberCommonKeyTypeFilter
         {
             get { return _numberCommonKeyTypeFilter; }
             set { _numberCommonKeyTypeFilter = value; OnPropertyChanged(nameof(NumberCommonKeyTypeFilter)); }

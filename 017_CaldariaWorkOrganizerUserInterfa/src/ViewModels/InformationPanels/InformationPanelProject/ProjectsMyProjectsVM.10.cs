@@ -220,7 +220,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // A task without an expected date, or one in Closed or Done state, always counts as in
             // time.
-            if (expectedFinishedDate != null && (stateType != TaskStateType.Closed && stateType != TaskStateType.Done))
+            if (expectedFinishedDate != null && (stateType != TaskStateType.Closed && stateType != TaskStateType.Closed))
             {
                 // Dates are compared by day, so a task due today is still in time.
                 if (DateTime.Today <= expectedFinishedDate?.Date)
@@ -420,7 +420,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 return true;
             }
-            else if (x.StateType == TaskStateType.Done && CurrentTaskFilter.IsAcceptStateFilterActive)
+            else if (x.StateType == TaskStateType.Closed && CurrentTaskFilter.IsAcceptStateFilterActive)
             {
                 return true;
             }
@@ -466,7 +466,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 return true;
             }
-            else if (x.MainType == TaskMainType.SupportTask && CurrentTaskFilter.IsSupportTaskFilterButtonActive)
+            else if (x.MainType == TaskMainType.Support && CurrentTaskFilter.IsSupportTaskFilterButtonActive)
             {
                 return true;
             }
@@ -480,7 +480,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool IsMainTypeOnlySupport(Taask x)
         {
             // Only support tasks can pass here, and only while the support-task button is active.
-            if (x.MainType == TaskMainType.SupportTask && CurrentTaskFilter.IsSupportTaskFilterButtonActive)
+            if (x.MainType == TaskMainType.Support && CurrentTaskFilter.IsSupportTaskFilterButtonActive)
             {
                 return true;
             }

@@ -1170,7 +1170,7 @@ if (CurrentTaskModel?.Watchers != null)
 }
 
 OnPropertyChanged(nameof(TaskWatcherModels));
-           if (CurrentTaskModel != null) CurrentTaskModel.PropertyChangedTrigger(nameof(TaskModel.UserWatchsTask));
+           if (CurrentTaskModel != null) CurrentTaskModel.PropertyChangedTrigger(nameof(Models.Task.TaskModel.UserWatchsTask));
 }
 #endregion // Watchers
 

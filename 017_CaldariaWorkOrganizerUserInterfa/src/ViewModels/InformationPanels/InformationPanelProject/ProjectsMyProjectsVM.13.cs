@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void AddUserToEditorsCommandExecute(object obj)
         {
             // Service users do not go through the request flow; they only get an info message.
-            if (CurrentLoggedUser.Role == UserRole.CaldariaServiceUser)
+            if (CurrentLoggedUser.Role == UserRole.Service)
             {
                 _log.Info("YouAreServiceYouDontHaveToRequestToBeEditorOfTheProject", true);
                 Mouse.OverrideCursor = null;

@@ -599,7 +599,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         int countOfAcceptedTasks,
         int countOfRejectedTasks)
         {
-            StaticticProgressBarModel = new name::StaticticProgressBarModel();
+            StaticticProgressBarModel = new StaticticProgressBarModel();
             StaticticProgressBarModel.CountOfAcceptedTasks = countOfAcceptedTasks;
             StaticticProgressBarModel.CountOfAnsweredTasks = countOfAnsweredTasks;
             StaticticProgressBarModel.CountOfClosedTasks = countOfClosedTasks;
@@ -680,7 +680,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 countOfOpenTasks++;
             }
-            else if (task.StateType == TaskStateType.InProgress)
+            else if (task.StateType == TaskStateType.InWork)
             {
                 countOfInWorkTasks++;
             }
@@ -742,7 +742,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 countOfOpenTasks++;
             }
-            else if (task.StateType == TaskStateType.InProgress)
+            else if (task.StateType == TaskStateType.InWork)
             {
                 countOfInWorkTasks++;
             }

@@ -33,27 +33,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             switch(effortType)
             {
-                case EffortType.Nothing_0:
+                case EffortType.Null_0:
                     return 0;
-                case EffortType.Simple_01_12:
+                case EffortType.XXXS_0125:
                     return 0.12;
-                case EffortType.Simple_02_25:
+                case EffortType.XXS_025:
                     return 0.25;
-                case EffortType.Simple_05:
+                case EffortType.XS_05:
                     return 0.5;
-                case EffortType.Simple_1:
+                case EffortType.S_1:
                     return 1;
-                case EffortType.Simple_2:
+                case EffortType.M_2:
                     return 2;
-                case EffortType.Simple_3:
+                case EffortType.L_3:
                     return 3;
-                case EffortType.Simple_5:
+                case EffortType.XL_5:
                     return 5;
-                case EffortType.Simple_8:
+                case EffortType.XXL_8:
                     return 8;
-                case EffortType.Simple_13:
+                case EffortType.XXXL_13:
                     return 13;
-                case EffortType.Simple_21:
+                case EffortType.XXXX_21:
                     return 21;
             }
 
@@ -73,7 +73,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if(selectedProjectNow != null)
             {
-                if (selectedProjectNow.ProjectType == ProjectType.Private_0)
+                if (selectedProjectNow.ProjectType == ProjectType.Private)
                 {
                     List<User> usersComplete = new List<User>();
 
@@ -106,7 +106,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                     }
                 }
-                else if (selectedProjectNow.ProjectType == ProjectType.Public_1)
+                else if (selectedProjectNow.ProjectType == ProjectType.Public)
                 {
                     List<User> usersComplete = new List<User>();
 
@@ -712,15 +712,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             CurrentTaskModel.Solution = string.Empty;
 
-            CurrentTaskModel.TaskType = TaskType.Task_0;
+            CurrentTaskModel.TaskType = TaskType.None;
 
             CurrentTaskModel.Tags = string.Empty;
 
-            CurrentTaskModel.FontColor = ColorProjectType.Black_10;
+            CurrentTaskModel.FontColor = ColorProjectType.Black;
 
-            CurrentTaskModel.EffortType = EffortType.Nothing_0;
+            CurrentTaskModel.EffortType = EffortType.Null_0;
 
-            CurrentTaskModel.Priority = TaskPriority.MustHave_0;
+            CurrentTaskModel.Priority = TaskPriority.Low;
 
             CurrentTaskModel.ExpectedFinishedDate = null;
 
@@ -732,7 +732,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             CurrentTaskModel.OnlyProjectMembersCanSee = false;
 
-            CurrentTaskModel.StateType = TaskStateType.Toi_do_0;
+            CurrentTaskModel.StateType = TaskStateType.Open;
 
             CurrentTaskModel.MainType = taskModelSelected.MainType;
 
@@ -756,17 +756,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (parentTaskItemModel != null)
             {
-                if(parentTaskItemModel.StructureType == TaskStructureType.Unknown_0)
+                if(parentTaskItemModel.StructureType == TaskStructureType.MainTask)
                 {
-                    return TaskStructureType.Topic_1;
+                    return TaskStructureType.Task;
                 }
-                else if(parentTaskItemModel.StructureType == TaskStructureType.Topic_1)
+                else if(parentTaskItemModel.StructureType == TaskStructureType.Task)
                 {
-                    return TaskStructureType.Description_2;
+                    return TaskStructureType.SubTask;
                 }
             }
 
-            return TaskStructureType.Unknown_0;
+            return TaskStructureType.MainTask;
         }
         #endregion
     }

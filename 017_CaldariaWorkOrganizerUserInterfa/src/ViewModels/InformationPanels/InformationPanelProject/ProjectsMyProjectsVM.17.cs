@@ -122,7 +122,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CurrentTaskModel.Tags = string.Empty;
 
                 CurrentTaskModel.FontColor = ColorProjectType.Black;
-                CurrentTaskModel.EffortType = EffortType.None;
+                CurrentTaskModel.EffortType = EffortType.Null_0;
                 // The active view decides the main type. Support gets TaskMainType.Support and is
                 // marked as coming from the support desk; every other view gets TaskMainType.Task.
                 // Only support turns the add-new-task button off.
@@ -154,7 +154,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 
                 CurrentTaskModel.TaskType = TaskType.Backlog;
-                CurrentTaskModel.Priority = TaskPriority.Normale;
+                CurrentTaskModel.Priority = TaskPriority.Normal;
                 CurrentTaskModel.ExpectedFinishedDate = null;
                 CurrentTaskModel.PriorityOrdinalPLanning = 0;
                 CurrentTaskModel.Tags = string.Empty;
@@ -461,7 +461,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         this.ResetSupportLabelModels();
                         this.StarySupportTaskTitle = string.Empty;
                         this.StarySupportTaskDescription = string.Empty;
-                        StarySupportTaskPriority = TaskPriority.Normale;
+                        StarySupportTaskPriority = TaskPriority.Normal;
                         this.ShowAddNewSupport = false;
 
                     }

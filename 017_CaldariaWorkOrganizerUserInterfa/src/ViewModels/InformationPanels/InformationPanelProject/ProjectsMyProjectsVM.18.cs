@@ -133,7 +133,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 ResetSupportLabelModels();
                 StarySupportTaskTitle = string.Empty;
                 StarySupportTaskDescription = string.Empty;
-                StarySupportTaskPriority = TaskPriority.Empty;
+                StarySupportTaskPriority = TaskPriority.None;
                 ShowAddNewSupport = false;
             }
 
@@ -766,7 +766,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Splitting "42/7/3/" gives "42", "7", "3" and a trailing empty part. Reversing puts
             // the root first, so the folder path runs from the root task down to this task.
             var pathParts = completePath.Split('/');
-            var reversedPathParts = pathParts.Reverse();
+            var reversedPathParts = Enumerable.Reverse(pathParts);
             var reversedPathPartsList = reversedPathParts.ToList();
 
             string taskPath = string.Empty;

@@ -88,7 +88,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // model, and the state always starts as Initial regardless of what the model holds.
             taskToSave.CreatedDate = DateTime.Now;
             taskToSave.LastUpdatedDate = DateTime.Now;
-            taskToSave.StateType = TaskStateType.Initial;
+            taskToSave.StateType = TaskStateType.Open;
             taskToSave.CreatedBy = newTaskItem.CreatedBy;
             taskToSave.Responsible = newTaskItem.Responsible;
             taskToSave.Assignee = newTaskItem.Assignee;
@@ -351,7 +351,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Admins and developers always see the absence reason, as does the user looking at
             // their own task and any user found among the leader's children list.
-            if (CurrentLoggedUser?.Role == UserRole.Admin || CurrentLoggedUser?.Role == UserRole.Developer)
+            if (CurrentLoggedUser?.Role == UserRole.Administrator || CurrentLoggedUser?.Role == UserRole.Developer)
             {
                 return false;
             }
@@ -370,11 +370,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // presence is one of the listed absence kinds; any other presence type stays visible.
             if (!userUpsenceTypeIsVisible)
             {
-                if (presenceType == PresenceType.Travel ||
+                if (presenceType == PresenceType.BusinessTrip ||
                     presenceType == PresenceType.TravelHome
                     || presenceType == PresenceType.SpecialCompanyAssignment
                     || presenceType == PresenceType.CompanyAssignment
-                    || presenceType == PresenceType.Absenta
+                    || presenceType == PresenceType.AbsenceDay
                     || presenceType == PresenceType.Holiday
                     || presenceType == PresenceType.FieldAssignment
                     || presenceType == PresenceType.NightShift

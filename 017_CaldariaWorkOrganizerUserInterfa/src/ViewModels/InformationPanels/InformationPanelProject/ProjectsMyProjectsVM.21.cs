@@ -714,7 +714,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               InitialiseTreeViewTeams();
 
               var taskModel = GetRootTaskMOdel(CurrentTaskModel);
-              ExpandDocumentItem(parentTaskModel: null, parentTaskItemControl: null, new List<TaskModel>() { taskModel }, CurrentTaskModel.ID);
+              ExpandDocumentItem(null, null, new List<TaskModel>() { taskModel }, CurrentTaskModel.ID);
             }
           }
 
@@ -751,7 +751,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     {
       if (IsTaskShowViewActive || IsPlanningViewActive)
       {
-        if (CurrentTaskModel.StateType == TaskStateType.Close)
+        if (CurrentTaskModel.StateType == TaskStateType.Closed)
         {
           _log.Error("The state of the task is CLOSED you can not change the tester", true);
         }

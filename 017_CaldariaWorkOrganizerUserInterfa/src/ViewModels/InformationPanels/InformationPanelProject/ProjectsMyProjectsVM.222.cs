@@ -431,7 +431,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         //CriticalPriorityFindTask
         private void CriticalPriorityCommandExecute(object obj)
         {
-            CurrentTaskModel.Priority = TaskPriority.CRITICAL;
+            CurrentTaskModel.Priority = TaskPriority.Critical;
             // The buttons are reset before one is set, so exactly one priority button is active
             // after any priority command.
             ResetAllPriorityButtons();
@@ -451,7 +451,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         //VeryHighPriorityFindTask
         private void VeryHighPriorityCommandExecute(object obj)
         {
-            CurrentTaskModel.Priority = TaskPriority.VERYHIGH;
+            CurrentTaskModel.Priority = TaskPriority.VeryHigh;
             ResetAllPriorityButtons();
             VeryHighPriorityActive = true;
         }
@@ -469,7 +469,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         //HighPriorityFindTask
         private void HighPriorityCommandExecute(object obj)
         {
-            CurrentTaskModel.Priority = TaskPriority.HIGH;
+            CurrentTaskModel.Priority = TaskPriority.High;
             ResetAllPriorityButtons();
             HighPriorityActive = true;
         }
@@ -487,7 +487,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         //LowPriorityFindTask
         private void LowPriorityCommandExecute(object obj)
         {
-            CurrentTaskModel.Priority = TaskPriority.LOW;
+            CurrentTaskModel.Priority = TaskPriority.Low;
             ResetAllPriorityButtons();
             LowPriorityActive = true;
         }

@@ -212,7 +212,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
 
 
-                        CurrentTaskModel.StateType = TaskStateType.Answer;
+                        CurrentTaskModel.StateType = TaskStateType.Answered;
 
                         CurrentTaskModel.LastUpdatedDate = DateTime.Now;
 
@@ -428,7 +428,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // The state is set only after every precondition has passed, so a rejected
                         // attempt leaves the task unchanged.
-                        CurrentTaskModel.StateType = TaskStateType.Close;
+                        CurrentTaskModel.StateType = TaskStateType.Closed;
 
                         CurrentTaskModel.LastUpdatedDate = DateTime.Now;
 

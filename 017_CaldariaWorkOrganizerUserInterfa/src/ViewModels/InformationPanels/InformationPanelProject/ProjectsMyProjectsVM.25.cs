@@ -192,7 +192,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return PresenceType.FreeDayService;
                 }
 
-                return PresenceType.WorkTime;
+                return PresenceType.Work;
             }
         }
 

@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var types = new ObservableCollection<EnumEnumerationMember>(Common.Helper.GetEnumValues(typeof(EffortType), false));
             _effortTypes = types;
             if (CurrentTaskModel != null)
-                CurrentTaskModel.EffortType = (EffortType)EffortTypes.FirstOrDefault(x => (EffortType)x.Value == EffortType.NONE).Value;
+                CurrentTaskModel.EffortType = (EffortType)EffortTypes.FirstOrDefault(x => (EffortType)x.Value == EffortType.Null_0).Value;
             OnPropertyChanged(nameof(EffortTypes));
         }
         #endregion
@@ -82,7 +82,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _priorityTypes = types;
             if (CurrentTaskModel != null)
                 CurrentTaskModel.Priority = (TaskPriority) PriorityTypes
-                    .FirstOrDefault(x => (TaskPriority)x.Value == TaskPriority.NONE).Value;
+                    .FirstOrDefault(x => (TaskPriority)x.Value == TaskPriority.None).Value;
             OnPropertyChanged(nameof(PriorityTypes));
         }
         #endregion
@@ -112,7 +112,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _taskTypes = types;
             if (CurrentTaskModel != null)
                 CurrentTaskModel.TaskType = (TaskType)TaskTypes
-                    .FirstOrDefault(x => (TaskType)x.Value == TaskType.NONE).Value;
+                    .FirstOrDefault(x => (TaskType)x.Value == TaskType.None).Value;
             OnPropertyChanged(nameof(TaskTypes));
         }
         #endregion
@@ -168,7 +168,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var types = new ObservableCollection<EnumEnumerationMember>(Common.Helper.GetEnumValues(typeof(TaskMainType), false));
             _taskMainTypes = types;
             if (CurrentTaskModel != null)
-                CurrentTaskModel.MainType = (TaskMainType)TaskMainTypes.FirstOrDefault(x =>(TaskMainType)x.Value == TaskMainType.BUSINESS).Value;
+                CurrentTaskModel.MainType = (TaskMainType)TaskMainTypes.FirstOrDefault(x =>(TaskMainType)x.Value == TaskMainType.Task).Value;
 
             OnPropertyChanged(nameof(TaskMainTypes));
         }
@@ -498,7 +498,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool IsMainTypeSupportAndTaskComesFromSupportDesk(Taask task)
         {
-            if (task.MainType == TaskMainType.SUPPORT && task.SupportTaskComesFromoSupportDesk)
+            if (task.MainType == TaskMainType.Support && task.SupportTaskComesFromoSupportDesk)
             {
                 return true;
             }

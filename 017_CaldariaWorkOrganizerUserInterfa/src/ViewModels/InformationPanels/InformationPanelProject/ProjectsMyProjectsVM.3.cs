@@ -236,7 +236,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Reference attachments keep the chosen file in WwwAddress; all other types use
                 // Path. The name is the file name including its extension.
-                if (CurrentAttachmentModel.FileType == FileType.Reference)
+                if (CurrentAttachmentModel.FileType == FileType.LinkToFile)
                 {
                     CurrentAttachmentModel.WwwAddress = dialog.FileName;
                     var fileName = Path.GetFileName(CurrentAttachmentModel.WwwAddress);
@@ -367,7 +367,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (IsAddAttachmentButtonEnabled)
                 {
 
-                    if (CurrentAttachmentModel.FileType == FileType.Web &&  !IsHttpAddress(CurrentAttachmentModel.WwwAddress))
+                    if (CurrentAttachmentModel.FileType == FileType.WWW &&  !IsHttpAddress(CurrentAttachmentModel.WwwAddress))
                     {
 
                         Mouse.OverrideCursor = null;
@@ -377,7 +377,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // For references, the file path is held in WwwAddress, not Path, as
                     // SelectAttachmentCommandExecute stores it.
-                    if (CurrentAttachmentModel.FileType == FileType.Reference && !FileExists(CurrentAttachmentModel.WwwAddress))
+                    if (CurrentAttachmentModel.FileType == FileType.LinkToFile && !FileExists(CurrentAttachmentModel.WwwAddress))
                     {
                         Mouse.OverrideCursor = null;                        
                         _log.Error("The file does not exists try again");
@@ -432,7 +432,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else if (IsEditAttachmentButtonEnabled)
                 {
-                    if (CurrentAttachmentModel.FileType == FileType.Web && !IsHttpAddress(CurrentAttachmentModel.WwwAddress))
+                    if (CurrentAttachmentModel.FileType == FileType.WWW && !IsHttpAddress(CurrentAttachmentModel.WwwAddress))
                     {
                         _log.Error("The address is not http conform e.g http://www.example.com Must start with http");
                         Mouse.OverrideCursor = null;
@@ -442,7 +442,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // On edit, a stored reference address can carry the ":attachmentmarker:"
                     // token. It is removed only for the existence check; the saved address keeps
                     // it.
-                    if (CurrentAttachmentModel.FileType == FileType.Reference && !FileExists(CurrentAttachmentModel.WwwAddress.Replace(":attachmentmarker:", "")))
+                    if (CurrentAttachmentModel.FileType == FileType.LinkToFile && !FileExists(CurrentAttachmentModel.WwwAddress.Replace(":attachmentmarker:", "")))
                     {
                         _log.Error("The file does not exists");
                         Mouse.OverrideCursor = null;

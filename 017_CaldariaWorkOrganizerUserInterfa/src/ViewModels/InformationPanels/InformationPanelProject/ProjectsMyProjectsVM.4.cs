@@ -47,7 +47,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         Constants.PROJECT_FOLDER_TASKS, pathToThisTask, Constants.PROJECT_FOLDER_ATTACHMENTS,
                         attachment.ID.ToString());
 
-                    if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.EmbeddedCalendarNotes)
+                    if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.CalendarNotes)
                     {
                         var extensionOfFile = ".xml";
                         var guid = Guid.NewGuid().ToString();
@@ -66,10 +66,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // onto the attachment folder.
                         attachment.Path = guid + extensionOfFile;
 
-                        CurrentAttachmentModel.FileType = FileType.EmbeddedCalendarNotes;
-                        attachment.FileType = FileType.EmbeddedCalendarNotes;
+                        CurrentAttachmentModel.FileType = FileType.CalendarNotes;
+                        attachment.FileType = FileType.CalendarNotes;
                     }
-                    else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.EmbeddedTextFile)
+                    else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.TxtFile)
                     {
                         var extensionOfFile = ".xml";
                         var guid = Guid.NewGuid().ToString();
@@ -84,10 +84,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         attachment.Path = guid + extensionOfFile;
 
-                        CurrentAttachmentModel.FileType = FileType.EmbeddedTextFile;
-                        attachment.FileType = FileType.EmbeddedTextFile;
+                        CurrentAttachmentModel.FileType = FileType.TxtFile;
+                        attachment.FileType = FileType.TxtFile;
                     }
-                    else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.EmbeddedOpinionPoll)
+                    else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.OpinionPoll)
                     {
                         var extensionOfFile = ".xml";
                         var guid = Guid.NewGuid().ToString();
@@ -102,10 +102,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         attachment.Path = guid + extensionOfFile;
 
-                        CurrentAttachmentModel.FileType = FileType.EmbeddedOpinionPoll;
-                        attachment.FileType = FileType.EmbeddedOpinionPoll;
+                        CurrentAttachmentModel.FileType = FileType.OpinionPoll;
+                        attachment.FileType = FileType.OpinionPoll;
                     }
-                    else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.EmbeddedFolderCommander)
+                    else if (string.IsNullOrEmpty(attachment.Path) && attachment.FileType == FileType.FolderCommander)
                     {
                         var guid = Guid.NewGuid().ToString();
                         var destination = Path.GetFullPath(Path.Combine(documentsFolderPath, guid));
@@ -127,8 +127,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // GetAbsoluteAttachmentPath returns it unchanged for this type.
                         attachment.Path = destination;
 
-                        CurrentAttachmentModel.FileType = FileType.EmbeddedFolderCommander;
-                        attachment.FileType = FileType.EmbeddedFolderCommander;
+                        CurrentAttachmentModel.FileType = FileType.FolderCommander;
+                        attachment.FileType = FileType.FolderCommander;
                     }
                     else if (Path.IsPathRooted(attachment.Path))
                     {
@@ -143,7 +143,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // File explorer and executable attachments are not copied and keep their
                         // absolute path, which GetAbsoluteAttachmentPath hands back unchanged. For
                         // them guid and destination stay empty.
-                        if (attachment.FileType != FileType.EmbeddedFileExplorer && attachment.FileType != FileType.Executable)
+                        if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.Executable)
                         {
                             extensionOfFile = Path.GetExtension(attachment.Path);
                             guid = Guid.NewGuid().ToString();
@@ -158,7 +158,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // For an HTML page the whole source folder is copied next to the copy,
                             // so files the page links to stay beside it. This runs after the
                             // folder was emptied, so it adds to the fresh copy.
-                            if (attachment.FileType == FileType.AsHTML)
+                            if (attachment.FileType == FileType.HTML)
                             {
                                 var sourcePath2 = Path.GetDirectoryName(sourcePath);
                                 var destinationPath2 = Path.GetDirectoryName(destination);
@@ -172,23 +172,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // Embedded types get a made-up extension so that FileIs sorts them by
                         // their type rather than by the extension of the chosen file.
-                        if (attachment.FileType == FileType.EmbeddedFileExplorer)
+                        if (attachment.FileType == FileType.FileExplorer)
                         {
                             extensionOfFileOther = ".FileExplorer";
                         }
-                        if(attachment.FileType == FileType.EmbeddedCalendarNotes)
+                        if(attachment.FileType == FileType.CalendarNotes)
                         {
                             extensionOfFileOther = ".CalendarNotes";
                         }
-                        if (attachment.FileType == FileType.EmbeddedTextFile)
+                        if (attachment.FileType == FileType.TxtFile)
                         {
                             extensionOfFileOther = ".TxtFile";
                         }
-                        if (attachment.FileType == FileType.EmbeddedOpinionPoll)
+                        if (attachment.FileType == FileType.OpinionPoll)
                         {
                             extensionOfFileOther = ".OpinionPoll";
                         }
-                        if (attachment.FileType == FileType.EmbeddedFolderCommander)
+                        if (attachment.FileType == FileType.FolderCommander)
                         {
                             extensionOfFileOther = ".FolderCommander";
                         }
@@ -262,7 +262,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CurrentAttachmentModel.FileType = FileType.Excel;
                             attachment.FileType = FileType.Excel;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.Xps))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.XPS))
                         {
                             try
                             {
@@ -271,8 +271,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2605220804xXPS" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.Xps;
-                            attachment.FileType = FileType.Xps;
+                            CurrentAttachmentModel.FileType = FileType.XPS;
+                            attachment.FileType = FileType.XPS;
                         }
                         else if (Helper.FileIs(extensionOfFileOther, FileType.PowerPoint))
                         {
@@ -341,7 +341,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CurrentAttachmentModel.FileType = FileType.OnlyPathToDirectory;
                             attachment.FileType = FileType.OnlyPathToDirectory;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.EmbeddedFileExplorer))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.FileExplorer))
                         {
                             try
                             {
@@ -350,8 +350,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2705221830xFileExplorer" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.EmbeddedFileExplorer;
-                            attachment.FileType = FileType.EmbeddedFileExplorer;
+                            CurrentAttachmentModel.FileType = FileType.FileExplorer;
+                            attachment.FileType = FileType.FileExplorer;
                         }
                         else if (Helper.FileIs(extensionOfFileOther, FileType.Executable))
                         {
@@ -377,7 +377,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CurrentAttachmentModel.FileType = FileType.Foto;
                             attachment.FileType = FileType.Foto;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.AsHTML))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.HTML))
                         {
                             try
                             {
@@ -386,8 +386,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("2805220846xasHTML" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.AsHTML;
-                            attachment.FileType = FileType.AsHTML;
+                            CurrentAttachmentModel.FileType = FileType.HTML;
+                            attachment.FileType = FileType.HTML;
                         }
                         else if (Helper.FileIs(extensionOfFileOther, FileType.Music))
                         {
@@ -413,7 +413,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CurrentAttachmentModel.FileType = FileType.Video;
                             attachment.FileType = FileType.Video;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.EmbeddedCalendarNotes))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.CalendarNotes))
                         {
                             try
                             {
@@ -422,10 +422,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("29052211315xCalendarNotes" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.EmbeddedCalendarNotes;
-                            attachment.FileType = FileType.EmbeddedCalendarNotes;
+                            CurrentAttachmentModel.FileType = FileType.CalendarNotes;
+                            attachment.FileType = FileType.CalendarNotes;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.EmbeddedTextFile))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.TxtFile))
                         {
                             try
                             {
@@ -434,10 +434,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("29052214441315xTxtFile" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.EmbeddedTextFile;
-                            attachment.FileType = FileType.EmbeddedTextFile;
+                            CurrentAttachmentModel.FileType = FileType.TxtFile;
+                            attachment.FileType = FileType.TxtFile;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.EmbeddedOpinionPoll))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.OpinionPoll))
                         {
                             try
                             {
@@ -446,10 +446,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("29052211311xOpinionPoll" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.EmbeddedOpinionPoll;
-                            attachment.FileType = FileType.EmbeddedOpinionPoll;
+                            CurrentAttachmentModel.FileType = FileType.OpinionPoll;
+                            attachment.FileType = FileType.OpinionPoll;
                         }
-                        else if (Helper.FileIs(extensionOfFileOther, FileType.EmbeddedFolderCommander))
+                        else if (Helper.FileIs(extensionOfFileOther, FileType.FolderCommander))
                         {
                             try
                             {
@@ -458,8 +458,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 _log.Warning("0306220852xFolderCommander" + exception.Message);
                             }
-                            CurrentAttachmentModel.FileType = FileType.EmbeddedFolderCommander;
-                            attachment.FileType = FileType.EmbeddedFolderCommander;
+                            CurrentAttachmentModel.FileType = FileType.FolderCommander;
+                            attachment.FileType = FileType.FolderCommander;
                         }
                     }
                 }
@@ -483,7 +483,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (attachment.FileType != FileType.OnlyPathToDirectory &&
                     attachment.FileType != FileType.WWW &&
-                    attachment.FileType != FileType.EmbeddedFileExplorer)
+                    attachment.FileType != FileType.FileExplorer)
                 {
                     var pathToThisProject = _applicationAgent.PathToProjectsMainDirectoryName();
                     var pathToThisTask = GetPathToTask(CurrentTaskModel, CurrentTaskModel.Children);
@@ -522,7 +522,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // the path is used.
                 path = attachment.WwwAddress.Replace(Constants.MIDDLE_TEXT, "");
             }
-            else if (attachment.FileType == FileType.EmbeddedFileExplorer)
+            else if (attachment.FileType == FileType.FileExplorer)
             {
                 path = attachment.Path;
             }
@@ -530,7 +530,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 path = attachment.Path;
             }
-            else if (attachment.FileType == FileType.EmbeddedFolderCommander)
+            else if (attachment.FileType == FileType.FolderCommander)
             {
                 path = attachment.Path;
             }

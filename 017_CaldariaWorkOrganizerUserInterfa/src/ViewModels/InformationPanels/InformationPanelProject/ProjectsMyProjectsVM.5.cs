@@ -153,8 +153,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             get => CurrentAttachementToShow != null && !string.IsNullOrEmpty(AbsolutePathToAttachmentDocumentViewer) && IsDocumentViewerEnabled &&
 (!(CurrentAttachementToShow.FileType != FileType.TELERIK_RADDIAGRAM
             && CurrentAttachementToShow.FileType != FileType.TELERIK_RADSPREADSHEET && CurrentAttachementToShow.FileType != FileType.TELERIK_RADFLOWDOCUMENTEDITOR
-            && CurrentAttachementToShow.FileType != FileType.IMAGE && CurrentAttachementToShow.FileType != FileType.HTML_SITE
-            && CurrentAttachementToShow.FileType != FileType.VIDEO) || CurrentAttachementToShow.FileType == FileType.AUDIO);
+            && CurrentAttachementToShow.FileType != FileType.Image && CurrentAttachementToShow.FileType != FileType.WebSite
+            && CurrentAttachementToShow.FileType != FileType.Video) || CurrentAttachementToShow.FileType == FileType.Audio);
         }
 
         public bool AttachmentCanBeOpen
@@ -164,9 +164,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             get => CurrentAttachementToShow != null && !string.IsNullOrEmpty(AbsolutePathToAttachmentDocumentViewer) && IsDocumentViewerEnabled &&
             (!(CurrentAttachementToShow.FileType != FileType.TELERIK_RADDIAGRAM
             && CurrentAttachementToShow.FileType != FileType.TELERIK_RADSPREADSHEET && CurrentAttachementToShow.FileType != FileType.TELERIK_RADFLOWDOCUMENTEDITOR
-            && CurrentAttachementToShow.FileType != FileType.IMAGE && CurrentAttachementToShow.FileType != FileType.HTML_SITE && CurrentAttachementToShow.FileType != FileType.DOC
-            && CurrentAttachementToShow.FileType != FileType.HTML_MAIL && CurrentAttachementToShow.FileType != FileType.WEBP
-             && CurrentAttachementToShow.FileType != FileType.VIDEO && CurrentAttachementToShow.FileType != FileType.AUDIO && CurrentAttachementToShow.FileType != FileType.DOCX) || CurrentAttachementToShow.FileType == FileType.EXCEL);
+            && CurrentAttachementToShow.FileType != FileType.Image && CurrentAttachementToShow.FileType != FileType.WebSite && CurrentAttachementToShow.FileType != FileType.Word
+            && CurrentAttachementToShow.FileType != FileType.Email && CurrentAttachementToShow.FileType != FileType.WEBP
+             && CurrentAttachementToShow.FileType != FileType.Video && CurrentAttachementToShow.FileType != FileType.Audio && CurrentAttachementToShow.FileType != FileType.Word) || CurrentAttachementToShow.FileType == FileType.Excel);
         }
 
         public bool UserSeeAdditionalMenuInProject => _managePermissions.UserSeeAdditionalMenuInProject;
@@ -177,9 +177,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public bool AttachmentCanBeCopied => CurrentAttachementToShow != null && !string.IsNullOrEmpty(AbsolutePathToAttachmentDocumentViewer) && IsDocumentViewerEnabled &&
              (!(CurrentAttachementToShow.FileType != FileType.TELERIK_RADDIAGRAM
             && CurrentAttachementToShow.FileType != FileType.TELERIK_RADSPREADSHEET && CurrentAttachementToShow.FileType != FileType.TELERIK_RADFLOWDOCUMENTEDITOR
-            && CurrentAttachementToShow.FileType != FileType.IMAGE && CurrentAttachementToShow.FileType != FileType.HTML_SITE && CurrentAttachementToShow.FileType != FileType.HTML_MAIL
-            && CurrentAttachementToShow.FileType != FileType.WEBP && CurrentAttachementToShow.FileType != FileType.TXT && CurrentAttachementToShow.FileType != FileType.DOC
-             && CurrentAttachementToShow.FileType != FileType.VIDEO && CurrentAttachementToShow.FileType != FileType.AUDIO && CurrentAttachementToShow.FileType != FileType.DOCX) || CurrentAttachementToShow.FileType == FileType.EXCEL);
+            && CurrentAttachementToShow.FileType != FileType.Image && CurrentAttachementToShow.FileType != FileType.WebSite && CurrentAttachementToShow.FileType != FileType.Email
+            && CurrentAttachementToShow.FileType != FileType.WEBP && CurrentAttachementToShow.FileType != FileType.TxtFile && CurrentAttachementToShow.FileType != FileType.Word
+             && CurrentAttachementToShow.FileType != FileType.Video && CurrentAttachementToShow.FileType != FileType.Audio && CurrentAttachementToShow.FileType != FileType.Word) || CurrentAttachementToShow.FileType == FileType.Excel);
 
         public bool UserCanCopyDocumentLink
         {
@@ -206,7 +206,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // A null attachment is treated as DOC.
             if (attachmentToShow == null)
             {
-                return FileType.DOC;
+                return FileType.Word;
             }
             else
             {
@@ -305,10 +305,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         x => (x.LastUpdatedDate?.Date > dateNowMin36Months
                         || x.CreatedDate?.Date > dateNowMin36Months)
                         && x.IsActive
-                        && x.MainType == TaskMainType.SUPPORT
+                        && x.MainType == TaskMainType.Support
                         && x.SupportTaskComesFromoSupportDesk
                         && x.SupportTaskIsVisibleForSupportDesk
-                        && (x.StateType == TaskStateType.WAITING || x.StateType == TaskStateType.INPROCESS));
+                        && (x.StateType == TaskStateType.Waiting || x.StateType == TaskStateType.InWork));
 
                     // Union drops duplicates by the task's equality, so a task that is reachable
                     // from two projects is cached once; tasksTemp is null when a project's Tasks

@@ -302,7 +302,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             this._taskRelationTypes = taskRelationTypes;
             if (this.CurrentTaskRelationModel != null)
-                this.CurrentTaskRelationModel.TaskRelationType = (TaskRelationType)this._taskRelationTypes.Where(x => (TaskRelationType)x.Value == TaskRelationType.Related).FirstOrDefault().Value;
+                this.CurrentTaskRelationModel.TaskRelationType = (TaskRelationType)this._taskRelationTypes.Where(x => (TaskRelationType)x.Value == TaskRelationType.InRelation).FirstOrDefault().Value;
             this.OnPropertyChanged("TaskRelationTypes");
         }
 

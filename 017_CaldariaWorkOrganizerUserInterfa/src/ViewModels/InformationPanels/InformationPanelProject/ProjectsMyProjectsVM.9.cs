@@ -62,14 +62,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // unplanned tasks rank ahead of planned ones.
                 tasks = tasks.Where(x => IsValid(x) && IsMainTypeOnlySupport(x) && IsSupportLabel(x) && x.SupportTaskComesFromoSupportDesk && IsLastMonth(x) && IsTaskState(x) && IsAssignee(x) && IsResponsible(x) && IsWatcher(x) && IsActivatedSinceBiggerThanCurrentDate(x.ActivatedDate) && IsTaskType(x)).OrderByDescending(x => x.CreatedDate).
                     OrderBy(x => x.TaskIsPlanned).
-                    OrderBy(x => x.StateType == TaskStateType.ToDo).
+                    OrderBy(x => x.StateType == TaskStateType.Open).
                     OrderBy(x => x.StateType == TaskStateType.Waiting).
-                    OrderBy(x => x.StateType == TaskStateType.WorkOnIt).
-                    OrderBy(x => x.StateType == TaskStateType.Processing).
-                    OrderBy(x => x.StateType == TaskStateType.Finished).
-                    OrderBy(x => x.StateType == TaskStateType.FinishedRejected).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.Closed).
+                    OrderBy(x => x.StateType == TaskStateType.Rejected).
                     OrderBy(x => x.StateType == TaskStateType.Canceled).
-                    OrderBy(x => x.StateType == TaskStateType.Deferred).
+                    OrderBy(x => x.StateType == TaskStateType.Later).
                     ToList();
             }
             else if (IsMyWorkspaceActive)
@@ -77,14 +77,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 tasks = tasks.Where(x => IsValid(x) && IsMainType(x) && IsSupportLabel(x) && IsLastMonth(x) && IsTaskState(x) && IsActivatedSinceBiggerThanCurrentDate(x.ActivatedDate) && IsAssigneeOrResponsibleOrWatcher(x) && CurrentLoggedUserIsAssigneeOrResponsibleOrWatcher_OrIsMAinTaskButAtLeastOneChildFullfilltsTheConstrain(x) && IsTaskType(x)).OrderByDescending(x => x.CreatedDate).
                     OrderBy(x => x.SupportTaskComesFromoSupportDesk == false).
                     OrderBy(x => x.TaskIsPlanned == false).
-                    OrderBy(x => x.StateType == TaskStateType.WorkOnIt).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
                     OrderBy(x => x.StateType == TaskStateType.Waiting).
-                    OrderBy(x => x.StateType == TaskStateType.Processing).
-                    OrderBy(x => x.StateType == TaskStateType.ToDo).
-                    OrderBy(x => x.StateType == TaskStateType.Finished).
-                    OrderBy(x => x.StateType == TaskStateType.FinishedRejected).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.Open).
+                    OrderBy(x => x.StateType == TaskStateType.Closed).
+                    OrderBy(x => x.StateType == TaskStateType.Rejected).
                     OrderBy(x => x.StateType == TaskStateType.Canceled).
-                    OrderBy(x => x.StateType == TaskStateType.Deferred).
+                    OrderBy(x => x.StateType == TaskStateType.Later).
                     ToList();
             }
             else if (IsMyPlaningActive)
@@ -94,14 +94,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // all ANDed, so a task must pass each one.
                 tasks = tasks.Where(x => IsValid(x) && IsMainType(x) && IsLastMonth(x) && IsTaskState(x) && IsActivatedSinceBiggerThanCurrentDate(x.ActivatedDate) && IsResponsible(x) && IsAssignee(x) && IsWatcher(x) && IsTaskType(x)).OrderBy(x => x.CreatedDate).
                     OrderBy(x => x.TaskIsPlanned).
-                    OrderBy(x => x.StateType == TaskStateType.ToDo).
+                    OrderBy(x => x.StateType == TaskStateType.Open).
                     OrderBy(x => x.StateType == TaskStateType.Waiting).
-                    OrderBy(x => x.StateType == TaskStateType.WorkOnIt).
-                    OrderBy(x => x.StateType == TaskStateType.Processing).
-                    OrderBy(x => x.StateType == TaskStateType.Finished).
-                    OrderBy(x => x.StateType == TaskStateType.FinishedRejected).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.Closed).
+                    OrderBy(x => x.StateType == TaskStateType.Rejected).
                     OrderBy(x => x.StateType == TaskStateType.Canceled).
-                    OrderBy(x => x.StateType == TaskStateType.Deferred).
+                    OrderBy(x => x.StateType == TaskStateType.Later).
                     ToList();
             }
             else
@@ -109,14 +109,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The default view excludes tasks that come from the support desk.
                 tasks = tasks.Where(x => IsValid(x) && IsMainType(x) && x.SupportTaskComesFromoSupportDesk == false && IsLastMonth(x) && IsTaskState(x) && IsActivatedSinceBiggerThanCurrentDate(x.ActivatedDate) && IsResponsible(x) && IsAssignee(x) && IsWatcher(x) && IsTaskType(x)).OrderByDescending(x => x.CreatedDate).
                     OrderBy(x => x.TaskIsPlanned).
-                    OrderBy(x => x.StateType == TaskStateType.ToDo).
+                    OrderBy(x => x.StateType == TaskStateType.Open).
                     OrderBy(x => x.StateType == TaskStateType.Waiting).
-                    OrderBy(x => x.StateType == TaskStateType.WorkOnIt).
-                    OrderBy(x => x.StateType == TaskStateType.Processing).
-                    OrderBy(x => x.StateType == TaskStateType.Finished).
-                    OrderBy(x => x.StateType == TaskStateType.FinishedRejected).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.InWork).
+                    OrderBy(x => x.StateType == TaskStateType.Closed).
+                    OrderBy(x => x.StateType == TaskStateType.Rejected).
                     OrderBy(x => x.StateType == TaskStateType.Canceled).
-                    OrderBy(x => x.StateType == TaskStateType.Deferred).
+                    OrderBy(x => x.StateType == TaskStateType.Later).
                     ToList();
             }
 

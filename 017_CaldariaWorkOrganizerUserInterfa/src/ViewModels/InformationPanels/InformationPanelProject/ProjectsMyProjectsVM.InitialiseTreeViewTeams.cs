@@ -87,8 +87,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // newest CreatedDate comes first.
                 tasks = tasks.Where(x =>
                 (
-                ((x.StateType != TaskStateType.Close)
-                || (x.StateType == TaskStateType.Close && x.MainType == TaskMainType.MainTask))
+                ((x.StateType != TaskStateType.Closed)
+                || (x.StateType == TaskStateType.Closed && x.MainType == TaskMainType.MainTask))
                 &&
                 (x.StateType != TaskStateType.IsDeleted
                 && x.StateType != TaskStateType.SprintIsFinished
@@ -99,12 +99,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 && x.SupportTaskComesFromoSupportDesk == true))
                     .OrderByDescending(x => x.CreatedDate)
                     .OrderBy(x => x.TaskIsPlanned == true)
-                    .OrderBy(x => x.StateType == TaskStateType.TaskOrIdeaState)
-                    .OrderBy(x => x.StateType == TaskStateType.WaitingState)
-                    .OrderBy(x => x.StateType == TaskStateType.PauseState)
+                    .OrderBy(x => x.StateType == TaskStateType.Open)
+                    .OrderBy(x => x.StateType == TaskStateType.Waiting)
+                    .OrderBy(x => x.StateType == TaskStateType.Later)
                     .OrderBy(x => x.StateType == TaskStateType.PlaningState)
-                    .OrderBy(x => x.StateType == TaskStateType.InProgressState)
-                    .OrderBy(x => x.StateType == TaskStateType.Close)
+                    .OrderBy(x => x.StateType == TaskStateType.InWork)
+                    .OrderBy(x => x.StateType == TaskStateType.Closed)
                     .OrderBy(x => x.StateType == TaskStateType.IsDeleted)
                     .OrderBy(x => x.StateType == TaskStateType.SprintIsFinished)
                     .ToList();
@@ -118,8 +118,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // newest date.
                 tasks = tasks.Where(x =>
                 (
-                ((x.StateType != TaskStateType.Close)
-                || (x.StateType == TaskStateType.Close && x.MainType == TaskMainType.MainTask))
+                ((x.StateType != TaskStateType.Closed)
+                || (x.StateType == TaskStateType.Closed && x.MainType == TaskMainType.MainTask))
                 &&
                 (x.StateType != TaskStateType.IsDeleted
                 && x.StateType != TaskStateType.SprintIsFinished
@@ -130,12 +130,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     .OrderByDescending(x => x.CreatedDate)
                     .OrderBy(x => x.SupportTaskComesFromoSupportDesk != true)
                     .OrderBy(x => x.TaskIsPlanned != true)
-                    .OrderBy(x => x.StateType == TaskStateType.PauseState)
-                    .OrderBy(x => x.StateType == TaskStateType.WaitingState)
+                    .OrderBy(x => x.StateType == TaskStateType.Later)
+                    .OrderBy(x => x.StateType == TaskStateType.Waiting)
                     .OrderBy(x => x.StateType == TaskStateType.PlaningState)
-                    .OrderBy(x => x.StateType == TaskStateType.TaskOrIdeaState)
-                    .OrderBy(x => x.StateType == TaskStateType.InProgressState)
-                    .OrderBy(x => x.StateType == TaskStateType.Close)
+                    .OrderBy(x => x.StateType == TaskStateType.Open)
+                    .OrderBy(x => x.StateType == TaskStateType.InWork)
+                    .OrderBy(x => x.StateType == TaskStateType.Closed)
                     .OrderBy(x => x.StateType == TaskStateType.IsDeleted)
                     .OrderBy(x => x.StateType == TaskStateType.SprintIsFinished)
                     .ToList();
@@ -151,8 +151,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // oldest CreatedDate comes first among ties.
                     tasks = tasks.Where(x =>
                     (
-                    ((x.StateType != TaskStateType.Close)
-                    || (x.StateType == TaskStateType.Close && x.MainType == TaskMainType.MainTask))
+                    ((x.StateType != TaskStateType.Closed)
+                    || (x.StateType == TaskStateType.Closed && x.MainType == TaskMainType.MainTask))
                     &&
                     (x.StateType != TaskStateType.IsDeleted
                     && x.StateType != TaskStateType.SprintIsFinished
@@ -161,12 +161,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     && IsActiveFalseOrAssigneAndResponsibleAreNullEmptyAndOnlyTaskOrIdea(x))))
                         .OrderBy(x => x.CreatedDate)
                         .OrderBy(x => x.TaskIsPlanned == true)
-                        .OrderBy(x => x.StateType == TaskStateType.TaskOrIdeaState)
-                        .OrderBy(x => x.StateType == TaskStateType.WaitingState)
-                        .OrderBy(x => x.StateType == TaskStateType.PauseState)
+                        .OrderBy(x => x.StateType == TaskStateType.Open)
+                        .OrderBy(x => x.StateType == TaskStateType.Waiting)
+                        .OrderBy(x => x.StateType == TaskStateType.Later)
                         .OrderBy(x => x.StateType == TaskStateType.PlaningState)
-                        .OrderBy(x => x.StateType == TaskStateType.InProgressState)
-                        .OrderBy(x => x.StateType == TaskStateType.Close)
+                        .OrderBy(x => x.StateType == TaskStateType.InWork)
+                        .OrderBy(x => x.StateType == TaskStateType.Closed)
                         .OrderBy(x => x.StateType == TaskStateType.IsDeleted)
                         .OrderBy(x => x.StateType == TaskStateType.SprintIsFinished)
                         .ToList();
@@ -177,8 +177,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // that, it matches the branch above.
                     tasks = tasks.Where(x =>
                     (
-                    ((x.StateType != TaskStateType.Close)
-                    || (x.StateType == TaskStateType.Close && x.MainType == TaskMainType.MainTask))
+                    ((x.StateType != TaskStateType.Closed)
+                    || (x.StateType == TaskStateType.Closed && x.MainType == TaskMainType.MainTask))
                     &&
                     (x.StateType != TaskStateType.IsDeleted
                     && x.StateType != TaskStateType.SprintIsFinished
@@ -188,12 +188,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     )))
                         .OrderByDescending(x => x.CreatedDate)
                         .OrderBy(x => x.TaskIsPlanned == true)
-                        .OrderBy(x => x.StateType == TaskStateType.TaskOrIdeaState)
-                        .OrderBy(x => x.StateType == TaskStateType.WaitingState)
-                        .OrderBy(x => x.StateType == TaskStateType.PauseState)
+                        .OrderBy(x => x.StateType == TaskStateType.Open)
+                        .OrderBy(x => x.StateType == TaskStateType.Waiting)
+                        .OrderBy(x => x.StateType == TaskStateType.Later)
                         .OrderBy(x => x.StateType == TaskStateType.PlaningState)
-                        .OrderBy(x => x.StateType == TaskStateType.InProgressState)
-                        .OrderBy(x => x.StateType == TaskStateType.Close)
+                        .OrderBy(x => x.StateType == TaskStateType.InWork)
+                        .OrderBy(x => x.StateType == TaskStateType.Closed)
                         .OrderBy(x => x.StateType == TaskStateType.IsDeleted)
                         .OrderBy(x => x.StateType == TaskStateType.SprintIsFinished)
                         .ToList();
@@ -205,8 +205,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // state order is the same as in support mode.
                 tasks = tasks.Where(x =>
                 (
-                ((x.StateType != TaskStateType.Close)
-                || (x.StateType == TaskStateType.Close && x.MainType == TaskMainType.MainTask))
+                ((x.StateType != TaskStateType.Closed)
+                || (x.StateType == TaskStateType.Closed && x.MainType == TaskMainType.MainTask))
                 &&
                 (x.StateType != TaskStateType.IsDeleted
                 && x.StateType != TaskStateType.SprintIsFinished
@@ -216,12 +216,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 && x.SupportTaskComesFromoSupportDesk != true))
                     .OrderByDescending(x => x.CreatedDate)
                     .OrderBy(x => x.TaskIsPlanned == true)
-                    .OrderBy(x => x.StateType == TaskStateType.TaskOrIdeaState)
-                    .OrderBy(x => x.StateType == TaskStateType.WaitingState)
-                    .OrderBy(x => x.StateType == TaskStateType.PauseState)
+                    .OrderBy(x => x.StateType == TaskStateType.Open)
+                    .OrderBy(x => x.StateType == TaskStateType.Waiting)
+                    .OrderBy(x => x.StateType == TaskStateType.Later)
                     .OrderBy(x => x.StateType == TaskStateType.PlaningState)
-                    .OrderBy(x => x.StateType == TaskStateType.InProgressState)
-                    .OrderBy(x => x.StateType == TaskStateType.Close)
+                    .OrderBy(x => x.StateType == TaskStateType.InWork)
+                    .OrderBy(x => x.StateType == TaskStateType.Closed)
                     .OrderBy(x => x.StateType == TaskStateType.IsDeleted)
                     .OrderBy(x => x.StateType == TaskStateType.SprintIsFinished)
                     .ToList();

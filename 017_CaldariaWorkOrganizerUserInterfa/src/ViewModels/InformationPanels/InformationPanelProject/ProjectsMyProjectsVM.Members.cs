@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
@@ -6,6 +7,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
+using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -618,6 +620,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
+        public StaticticProgressBarModel StaticticProgressBarModel
+        {
+            get => _staticticProgressBarModel;
+            set
+            {
+                _staticticProgressBarModel = value;
+                OnPropertyChanged(nameof(StaticticProgressBarModel));
+            }
+        }
+
+        /// <summary>
+        /// Refreshes the filter controls from the given filter, which is already CurrentTaskFilter.
+        /// </summary>
+        private void InitializeTaskFilter(TaskFilter taskFilter)
+        {
+            OnPropertyChanged(nameof(CurrentTaskFilter));
+        }
+
         public ProjectSprint CurrentProjectSprint => SelectedProjectNow?.Sprints?.FirstOrDefault(x => x != null && x.IsCurrenSprint);
 
         public ProjectSprint NextProjectSprint => SelectedProjectNow?.Sprints?.Where(x => x != null && CurrentProjectSprint != null && x.StartDate > CurrentProjectSprint.StartDate).OrderBy(x => x.StartDate).FirstOrDefault();
@@ -665,7 +685,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitializeCommentsPartialConstructor()
         {
-            DocumentHasGotNewComments = false;
+            _documentHasGotNewComments = false;
         }
 
         private void InitializeRelationsPartialConstructor()
@@ -719,13 +739,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void InitializeTaskSprints(Project project)
         {
             _taskSprints = (project?.Sprints ?? new List<ProjectSprint>()).Where(x => x != null).GroupBy(x => x.SprintName).ToDictionary(x => x.Key, x => (object)x.First());
-            OnPropertyChanged(nameof(TaskSprints));
         }
 
         private void InitializeTaskVersion(Project project)
         {
             _taskVersions = (project?.Versions ?? new List<ProjectVersion>()).Where(x => x != null).GroupBy(x => x.VersionName).ToDictionary(x => x.Key, x => (object)x.First());
-            OnPropertyChanged(nameof(TaskVersions));
         }
 
         private void InitializeSelectedTaskSprints()
@@ -743,7 +761,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void InitializeTaskSupportLabels()
         {
             _taskSupportLabels = (SelectedProjectNow?.SupportLabels ?? new List<SupportLabel>()).Where(x => x != null).GroupBy(x => x.Name).ToDictionary(x => x.Key, x => (object)x.First());
-            OnPropertyChanged(nameof(TaskSupportLabels));
         }
 
         private void InitializeAtachmentModelsOfCurrentDocument()
@@ -760,11 +777,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             _documentComments = new ObservableCollection<Models.TaskComment.TaskCommentModel>(
                 (CurrentTaskModel?.Comments ?? new ObservableCollection<TaskComment>()).Select(x => new Models.TaskComment.TaskCommentModel { ID = x.ID, What = x.What, When = x.When, Who = x.Who, Project = x.Project, CurrentTask = x.CurrentTask, CurrentLoggedUserID = CurrentLoggedUser.ID }));
-            DocumentHasGotNewComments = documentHasGotNewComments;
-            OnPropertyChanged(nameof(DocumentComments));
+            _documentHasGotNewComments = documentHasGotNewComments;
         }
 
-        private bool TaskHasGotSelectedPlanningSprint(Models.Task.TaskModel task)
+        private bool TaskHasGotSelectedPlanningSprint(Taask task)
         {
             return task?.Sprints?.Any(x => x?.ID == SelectedPlanningSprint?.ID) == true;
         }
@@ -777,7 +793,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void InitializePlannedTasksOfASelectedSprint()
         {
             CurrentSprintTaskItemModels = new ObservableCollection<Models.Task.TaskModel>(
-                GetAllTaskModels(_treeViewTasks?.Items.OfType<Models.Task.TaskModel>() ?? new List<Models.Task.TaskModel>()).Where(TaskHasGotSelectedPlanningSprint).OrderBy(x => x.PriorityOrdinalPLanning));
+                GetAllTaskModels(_treeViewTasks?.Items.OfType<Models.Task.TaskModel>() ?? new List<Models.Task.TaskModel>()).Where(x => x.Sprints?.Any(s => s?.ID == SelectedPlanningSprint?.ID) == true).OrderBy(x => x.PriorityOrdinalPLanning));
         }
 
         private void SelectItemInCurrentSprintTaskItemModels()
@@ -812,7 +828,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void SetSelectedPlanningSprintOfCurrentTask(bool add)
         {
-            if (CurrentTaskModel == null || SelectedPlanningSprint == null || TaskHasGotSelectedPlanningSprint(CurrentTaskModel) == add)
+            if (CurrentTaskModel == null || SelectedPlanningSprint == null || CurrentTaskModel.Sprints.Any(x => x?.ID == SelectedPlanningSprint.ID) == add)
             {
                 return;
             }
@@ -926,7 +942,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnSelectedLastTaskUpdatedChangedCommandExecute(object obj)
         {
-            OnSelectedTaskChangedCommandExecute(obj);
+            SelectedTreeViewItemClickedCommandExecute(obj);
         }
 
         private void OnSelectedProjectBinderChangedCommandExecute(object obj)

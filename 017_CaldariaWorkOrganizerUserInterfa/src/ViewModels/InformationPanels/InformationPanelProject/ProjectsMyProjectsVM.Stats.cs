@@ -564,9 +564,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.AfternoonSupport
                 || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.MorningSupport
                 || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.Work
-                || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.Sickness
+                || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.Sick
                 || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.Vacation
-                || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.Unpaid
+                || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.NotPaidVacation
                 || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.DoctorialCertificate
                 || selectedPresenceTimeBooking.PresenceType == Database.Enums.PresenceType.SpecialLeave
             ))
