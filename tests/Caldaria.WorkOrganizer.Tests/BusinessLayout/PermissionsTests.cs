@@ -12,9 +12,8 @@ using Xunit;
 namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
 {
     /// <summary>
-    /// ManagePermissions asks the application agent for the current role. IApplicationAgent has
-    /// WPF members (Window, UserControl), and Mono has no WPF to load them, so no agent can exist
-    /// there: these tests run on Windows and show as skipped, with that reason, under Mono.
+    /// ManagePermissions asks the application agent for the current role. IApplicationAgent names
+    /// WPF types; under Mono the test data's stand-in for PresentationFramework lets it load.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class PermissionsTests : IDisposable
@@ -24,6 +23,7 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
 
         public PermissionsTests()
         {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Data.SQLiteDatabases).TypeHandle);
             var applicationAgent = new TestDouble<IApplicationAgent>()
                 .Answer("get_CurrentUserRole", arguments => _currentUserRole);
             _businessLayout = new BusinessLayoutContainer(containerBuilder => containerBuilder.RegisterInstance(applicationAgent.Object));
@@ -34,7 +34,7 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
 
         public void Dispose() => _businessLayout.Dispose();
 
-        [WindowsTheory]
+        [Theory]
         [InlineData(UserRole.None, false, false)]
         [InlineData(UserRole.Simple, true, true)]
         [InlineData(UserRole.Proffesional, true, true)]
@@ -51,29 +51,13 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
             Assert.Equal(write, managePermissions.Write);
         }
 
-        [WindowsFact]
+        [Fact]
         public void WithoutAPermissionTableOnlyPresenceCollectionIsGranted()
         {
             var managePermissions = _businessLayout.Container.Resolve<IManagePermissions>();
             _currentUserRole = UserRole.Simple;
 
             Assert.True(managePermissions.CollectPresenceTimeBookingDataOfTheUser);
-        }
-    }
-
-    public sealed class WindowsFactAttribute : FactAttribute
-    {
-        public WindowsFactAttribute()
-        {
-            Skip = Type.GetType("Mono.Runtime") == null ? null : "IApplicationAgent's WPF members cannot be loaded under Mono";
-        }
-    }
-
-    public sealed class WindowsTheoryAttribute : TheoryAttribute
-    {
-        public WindowsTheoryAttribute()
-        {
-            Skip = Type.GetType("Mono.Runtime") == null ? null : "IApplicationAgent's WPF members cannot be loaded under Mono";
         }
     }
 }
