@@ -160,6 +160,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             get { return _permissionsCommand.Value; }
         }
 
+        public ICommand ChangePasswordCommand => new RelayParameterCommand(obj => OpenSettings(typeof(ChangePasswordUC)), () => true);
+        public ICommand ChangeDatabaseCommand => new RelayParameterCommand(obj => OpenSettings(typeof(ChangeDatabaseUC)), () => true);
+        public ICommand GeneralSettingsCommand => new RelayParameterCommand(obj => OpenSettings(typeof(GeneralSettingsUC)), () => true);
+
         public string ApplicatioVersion
         {
             get { return _applicationAgent.ApplicationVersion?.ToString(); }
