@@ -1,6 +1,7 @@
 using Caldaria.WorkOrganizer.Common.Plugins;
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Caldaria.WorkOrganizer.CommonLayout.Interfaces
 {
@@ -12,5 +13,6 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Interfaces
         List<Type> GetPluginTypes();
 
         List<IPlugger> GetPluginInstances();
+        IList<Assembly> LoadAllPluginAssemblies();
     }
 }

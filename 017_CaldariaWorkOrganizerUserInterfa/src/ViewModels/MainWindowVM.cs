@@ -1,24 +1,30 @@
 using System;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Login;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.Intro;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.Intro;
+using MvvmDialogs;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 {
     /// <summary>
     /// View model of the main window. It hands the panels their view models; when the window is
-    /// loaded it shows the intro in the information panel region, and when a user logs in it
-    /// opens the main area.
+    /// loaded it shows the intro in the information panel region and the login dialog, and when a
+    /// user logs in it opens the main area.
     /// </summary>
     internal class MainWindowVM : BaseViewModel, IMainWindowVM
     {
         private readonly INavigationManager _navigationManager;
         private readonly IManageEventManager _manageEventManager;
         private readonly IIntroVM _introVM;
+        private readonly IDialogService _dialogService;
+        private readonly IManageDatabase _manageDatabase;
+        private readonly IApplicationAgent _applicationAgent;
 
         public MainWindowVM(
             ITitlePanelVM titlePanelVM,
@@ -29,7 +35,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             IFooterPanelVM footerPanelVM,
             INavigationManager navigationManager,
             IManageEventManager manageEventManager,
-            IIntroVM introVM)
+            IIntroVM introVM,
+            IDialogService dialogService,
+            IManageDatabase manageDatabase,
+            IApplicationAgent applicationAgent)
         {
             TitlePanel = titlePanelVM;
             MenuPanel = menuPanelVM;
@@ -40,6 +49,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _navigationManager = navigationManager;
             _manageEventManager = manageEventManager;
             _introVM = introVM;
+            _dialogService = dialogService;
+            _manageDatabase = manageDatabase;
+            _applicationAgent = applicationAgent;
             _manageEventManager.UserLoggedIn += ManageEventManagerUserLoggedIn;
         }
 
@@ -57,6 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             CommandPanel.CommandPanelVisibility = false;
             _navigationManager.NavigateToRegion(RegionName.InformationPanelRegion, typeof(IntroUC));
             _manageEventManager.OnApplicationLoaded(EventArgs.Empty);
+            _dialogService.ShowCustomDialog<LoginDialog>(this, new LoginDialogViewModel(_manageDatabase, _applicationAgent, _manageEventManager));
         }
 
         public void WindowClosed()

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Permissions.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.Common.Plugins;
@@ -13,15 +15,20 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Skins;
+using Caldaria.WorkOrganizer.Common.CustomAboutInfo;
+using Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.AboutCustomInfo;
+using Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.AboutInfo;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.MenuPanel.Settings;
+using MvvmDialogs;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 {
     /// <summary>
     /// View model of the menu panel: the logged-in user and role, the clock, the language and the
-    /// skin, and the commands that open the user and permission settings. The user is taken from
-    /// the application agent when a user logs in and cleared when the user logs out.
+    /// skin, and the commands that open the user and permission settings and the about dialog.
+    /// The user is taken from the application agent when a user logs in and cleared when the
+    /// user logs out.
     /// </summary>
     internal class MenuPanelVM : BaseViewModel, IMenuPanelVM
     {
@@ -29,6 +36,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly INavigationManager _navigationManager;
         private readonly ICommandPanelVM _commandPanelVM;
         private readonly IManagePlugins _managePlugins;
+        private readonly IDialogService _dialogService;
+        private readonly IManageLicence _manageLicence;
         private readonly DispatcherTimer _clockTimer;
         private readonly Lazy<ICommand> _manaageUsersCommand;
         private readonly Lazy<ICommand> _permissionsCommand;
@@ -45,13 +54,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             INavigationManager navigationManager,
             ICommandPanelVM commandPanelVM,
             IManageEventManager manageEventManager,
-            IManagePlugins managePlugins)
+            IManagePlugins managePlugins,
+            IDialogService dialogService,
+            IManageLicence manageLicence)
         {
             _applicationAgent = applicationAgent;
             ManagePermissions = managePermissions;
             _navigationManager = navigationManager;
             _commandPanelVM = commandPanelVM;
             _managePlugins = managePlugins;
+            _dialogService = dialogService;
+            _manageLicence = manageLicence;
             _currentSkinType = SkinTranslator.Instance.CurrentSkinType;
             _manaageUsersCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ManageUsersUC)), () => true));
             _permissionsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(PermissionsUC)), () => true));
@@ -163,6 +176,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         public ICommand ChangePasswordCommand => new RelayParameterCommand(obj => OpenSettings(typeof(ChangePasswordUC)), () => true);
         public ICommand ChangeDatabaseCommand => new RelayParameterCommand(obj => OpenSettings(typeof(ChangeDatabaseUC)), () => true);
         public ICommand GeneralSettingsCommand => new RelayParameterCommand(obj => OpenSettings(typeof(GeneralSettingsUC)), () => true);
+        public ICommand AboutCommand => new RelayParameterCommand(obj => _dialogService.ShowCustom<AboutInfoDialog>(this, new AboutInfoDialogViewModel(_manageLicence.CurrentLicence, "About", ApplicatioVersion, _manageLicence.LicenceGrantedForCompany)), () => true);
+
+        /// <summary>
+        /// Shows the custom about of each plugin that gives one (ICustomAboutInfo).
+        /// </summary>
+        public ICommand CustomAboutCommand => new RelayParameterCommand(obj =>
+        {
+            foreach (Type type in _managePlugins.LoadAllPluginAssemblies().SelectMany(x => x.GetTypes()).Where(x => typeof(ICustomAboutInfo).IsAssignableFrom(x) && x.IsClass && !x.IsAbstract))
+            {
+                ICustomAboutInfo customAboutInfo = (ICustomAboutInfo)Activator.CreateInstance(type);
+                _dialogService.ShowCustom<AboutCustomInfoDialog>(this, new AboutCustomInfoDialogViewModel(_manageLicence.CurrentLicence, customAboutInfo.ReturnCustomAboutTitle(), customAboutInfo.ReturnCustomAboutInformationHtml(), _manageLicence.LicenceGrantedForCompany));
+            }
+        }, () => true);
 
         public string ApplicatioVersion
         {

@@ -232,6 +232,39 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             }
         }
 
+        [Fact]
+        public void ACostBearerIsAddedForATeamEditedAndDeleted()
+        {
+            long costtragerId;
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                var team = new Team { Name = "Controlling" };
+                client.AddTeam(team);
+                // The cost bearers view adds the form's values with the chosen teams.
+                var costtrager = new Costtrager { Number = 4711, Name = "Fleet", Description = "Cars", Inactive = false };
+                costtrager.Teams.Add(team);
+                costtragerId = client.AddCosttragerAsync(costtrager).Result;
+            }
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                var costtrager = client.GetCosttragerAsync(costtragerId).Result;
+                Assert.Equal("Controlling", costtrager.Teams.Single().Name);
+                costtrager.Name = "Fleet and trucks";
+                costtrager.Inactive = true;
+                Assert.True(client.UpdateCosttragerAsync(costtrager).Result);
+            }
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                var costtrager = client.GetCosttragersAsync().Result.Single(x => x.Number == 4711);
+                Assert.Equal("Fleet and trucks", costtrager.Name);
+                Assert.True(costtrager.Inactive);
+                Assert.True(client.DeleteCosttragerAsync(costtragerId).Result);
+                Assert.DoesNotContain(client.GetCosttragersAsync().Result, x => x.ID == costtragerId);
+            }
+        }
+
         private long AddUser(string login)
         {
             using (IDatabaseClient client = _databases.NewClient())

@@ -84,6 +84,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly Lazy<ICommand> _chatGeneralSettingsCommand;
         private readonly Lazy<ICommand> _chatRoomsSettingsCommand;
 
+        private readonly IManagePlugins _managePlugins;
+
         public ChatVM(IApplicationAgent applicationAgent,
                       IManageObservableObject manageObservableObject,
                       IManageDatabase manageDatabase,
@@ -92,8 +94,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                       IManageProcess manageProcess,
                       IManageSynchronizationData manageSynchronizationData,
                       INavigationManager navigationManager,
-                      ILog log) : base(applicationAgent, manageObservableObject)
+                      ILog log,
+                      IManagePlugins managePlugins) : base(applicationAgent, manageObservableObject)
         {
+            _managePlugins = managePlugins;
             _applicationAgent = applicationAgent;
             _manageDatabase = manageDatabase;
             _manageChatDatabase = manageChatDatabase;
@@ -286,22 +290,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The chat link plugins: each class of the assemblies in the Plugins folder beside the
-        /// program that implements IAddTextToChatMessage.
+        /// The chat link plugins: each class of the plugin assemblies that implements
+        /// IAddTextToChatMessage.
         /// </summary>
         private IEnumerable<IAddTextToChatMessage> GetChatLinks()
         {
-            string directory = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Plugins");
-            if (!Directory.Exists(directory))
-            {
-                return new List<IAddTextToChatMessage>();
-            }
-
-            return Directory.GetFiles(directory, "*.dll", SearchOption.AllDirectories)
-                            .SelectMany(file => Assembly.LoadFrom(file).GetTypes())
-                            .Where(type => typeof(IAddTextToChatMessage).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract)
-                            .Select(type => (IAddTextToChatMessage)Activator.CreateInstance(type))
-                            .ToList();
+            return _managePlugins.LoadAllPluginAssemblies()
+                                 .SelectMany(assembly => assembly.GetTypes())
+                                 .Where(type => typeof(IAddTextToChatMessage).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract)
+                                 .Select(type => (IAddTextToChatMessage)Activator.CreateInstance(type))
+                                 .ToList();
         }
 
         #region Data synchronization
