@@ -9,15 +9,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
     /// is empty), then adds the default rows. The versions are not used: no migration scripts are
     /// run for the SQLite database.
     /// </summary>
-    internal sealed class DatabaseSQLiteCreateDatabaseIfNotExistsInitializer : SqliteCreateDatabaseIfNotExists<DatabaseSQLiteContext>, IDatabaseInitializer<DatabaseSQLiteContext>
+    internal sealed class DatabaseSQLiteCreateDatabaseIfNotExistsInitializer : SqliteCreateDatabaseIfNotExists<DatabaseSQLiteContext>
     {
         public DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(DbModelBuilder modelBuilder, System.Version applicationVersion, System.Version databaseVersion) : base(modelBuilder)
         {
-        }
-
-        void IDatabaseInitializer<DatabaseSQLiteContext>.InitializeDatabase(DatabaseSQLiteContext context)
-        {
-            base.InitializeDatabase(context);
         }
 
         /// <summary>

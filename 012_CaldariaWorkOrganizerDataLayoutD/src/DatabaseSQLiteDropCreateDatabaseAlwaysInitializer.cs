@@ -8,15 +8,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
     /// Deletes the database file and creates it with every table of the model on each
     /// initialization, so all data is lost each time, then adds the users.
     /// </summary>
-    internal sealed class DatabaseSQLiteDropCreateDatabaseAlwaysInitializer : SqliteDropCreateDatabaseAlways<DatabaseSQLiteContext>, IDatabaseInitializer<DatabaseSQLiteContext>
+    internal sealed class DatabaseSQLiteDropCreateDatabaseAlwaysInitializer : SqliteDropCreateDatabaseAlways<DatabaseSQLiteContext>
     {
         public DatabaseSQLiteDropCreateDatabaseAlwaysInitializer(DbModelBuilder modelBuilder) : base(modelBuilder)
         {
-        }
-
-        void IDatabaseInitializer<DatabaseSQLiteContext>.InitializeDatabase(DatabaseSQLiteContext context)
-        {
-            base.InitializeDatabase(context);
         }
 
         /// <summary>

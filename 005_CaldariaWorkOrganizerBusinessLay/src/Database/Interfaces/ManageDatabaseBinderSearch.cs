@@ -45,8 +45,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
     {
         public static async Task<Binder> GetBinderAsync(this IManageDatabase manageDatabase, Guid binderGuid)
         {
-            var binder = (await manageDatabase.GetBindersAsync()).FirstOrDefault(x => x.GUID == binderGuid);
-            return binder == null ? null : await manageDatabase.GetBinderAsync(binder.ID);
+            return (await manageDatabase.GetBindersAsync()).FirstOrDefault(x => x.GUID == binderGuid);
         }
 
         public static async Task<BindersIdsFromUsers_Result> GetBindersIdsFromUser(this IManageDatabase manageDatabase, string login)
