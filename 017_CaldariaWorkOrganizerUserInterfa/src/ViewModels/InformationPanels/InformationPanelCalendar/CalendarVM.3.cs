@@ -729,7 +729,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                   ContactModel contactModel = GetContactModelFromUser(user);
                   contactModel.WasSelected = false;
 
-                  if (!ContactIsIsPersonOrGroup(contactModel))
+                  if (!InformationPanelEmail.EmailVM.ContactIsIsPersonOrGroup(CurrentEmailContactFilter, contactModel))
                   {
                      continue;
                   }

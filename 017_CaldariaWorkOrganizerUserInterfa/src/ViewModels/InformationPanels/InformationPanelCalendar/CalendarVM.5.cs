@@ -618,7 +618,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         /// <summary>
         /// The contacts and rooms for the meeting's guests and location: the address lists offered
-        /// while typing are read again from the database.
+        /// while typing are built again from the selected calendar user's stored lists.
         /// </summary>
         private void FindEmailContactsRooms()
         {
@@ -739,15 +739,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CurrentMeetingModel.MeetingPriority = MeetingPriority.VeryHigh;
             else
                 CurrentMeetingModel.MeetingPriority = MeetingPriority.Low;
-        }
-
-        /// <summary>
-        /// A contact passes when its type matches an active person or group filter.
-        /// </summary>
-        private bool ContactIsIsPersonOrGroup(ContactModel contact)
-        {
-            return (CurrentEmailContactFilter.IsEmailFilterOnlyGroupActive && contact.ContactType == ContactType.Group)
-                || (CurrentEmailContactFilter.IsEmailFilterOnlyPersonnActive && contact.ContactType == ContactType.Person);
         }
 
         #endregion

@@ -576,7 +576,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// TestDataWitNull, and null or any unlisted colour gives 0. Colours are compared by value
         /// because every call creates new brush instances.
         /// </summary>
-        private int GetIndex222(SolidColorBrush backgroundEmailBrush)
+        internal static int GetIndex222(SolidColorBrush backgroundEmailBrush)
         {
             SolidColorBrush solidColorBrush = backgroundEmailBrush as SolidColorBrush;
 

@@ -723,9 +723,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CreatedDate = DateTime.Now,
 
                     References = emailFromServer.Headers.References,
-                    ToList = GetToList(emailFromServer.Headers.To),
-                    CcList = GetCcList(emailFromServer.Headers.Cc),
-                    BccList = GetBccList(emailFromServer.Headers.Bcc),
+                    ToList = GetEmailAddresses(emailFromServer.Headers.To),
+                    CcList = GetEmailAddresses(emailFromServer.Headers.Cc),
+                    BccList = GetEmailAddresses(emailFromServer.Headers.Bcc),
 
                     IsReallyArchived = false, // default
                 };

@@ -360,83 +360,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The place of a background colour in the colour filter box.
-        /// </summary>
-        private int GetIndex222(SolidColorBrush backgroundEmailBrush)
-        {
-            SolidColorBrush solidColorBrush = backgroundEmailBrush as SolidColorBrush;
-
-            if (solidColorBrush == null || solidColorBrush.Color == new SolidColorBrush(Colors.WhiteSmoke).Color)
-            {
-                return 0;
-            }
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.White).Color)
-            { return 1; }
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.LightYellow).Color)
-                return 2;
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.AliceBlue).Color)
-
-                return 3;
-
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.OldLace).Color)
-
-                return 4;
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.Honeydew).Color)
-
-                return 5;
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.MistyRose).Color)
-
-                return 6;
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.Azure).Color)
-
-                return 7;
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.Lavender).Color)
-
-                return 8;
-            else if (solidColorBrush.Color == new SolidColorBrush(Colors.LavenderBlush).Color)
-
-                return 9;
-
-            else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#ffb3ba")).Color)
-
-                return 10;
-            // Light Colors
-            else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#ffdfba")).Color)
-                return 11;
-            else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#ffffba")).Color)
-                return 12;
-            else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#baffc9")).Color)
-                return 13;
-
-            else if (solidColorBrush.Color == ((SolidColorBrush)new BrushConverter().ConvertFrom("#bae1ff")).Color)
-                return 14;
-
-            else
-                return 0;
-        }
-
-        /// <summary>
         /// True when the mail went to the account's own address and to no one else.
         /// </summary>
         private bool GetEmailWasSentOnlyToMe(EmailAccount emailAccount, List<EmailAddress> toList)
         {
             return emailAccount != null && toList != null && toList.Count == 1
                 && string.Equals(toList[0].Email?.Trim(), emailAccount.EmailSmtp?.Trim(), StringComparison.OrdinalIgnoreCase);
-        }
-
-        private List<EmailAddress> GetToList(List<RfcMailAddress> rfcMailAddresses)
-        {
-            return GetEmailAddresses(rfcMailAddresses);
-        }
-
-        private List<EmailAddress> GetCcList(List<RfcMailAddress> rfcMailAddresses)
-        {
-            return GetEmailAddresses(rfcMailAddresses);
-        }
-
-        private List<EmailAddress> GetBccList(List<RfcMailAddress> rfcMailAddresses)
-        {
-            return GetEmailAddresses(rfcMailAddresses);
         }
 
         private static List<EmailAddress> GetEmailAddresses(List<RfcMailAddress> rfcMailAddresses)

@@ -73,7 +73,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // A contact is kept only if its type matches an active type filter; with both
                     // type filters off, nothing is listed.
-                    bool contactIsInPersonOrGroup = ContactIsIsPersonOrGroup(singleContactModel);
+                    bool contactIsInPersonOrGroup = ContactIsIsPersonOrGroup(CurrentEmailContactFilter, singleContactModel);
 
                     if (!contactIsInPersonOrGroup)
                     {
@@ -117,7 +117,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                        
                     ContactModel singleContactModel = GetContactModelFromUser(user);
 
-                    bool contactIsInPersonOrGroup = ContactIsIsPersonOrGroup(singleContactModel);
+                    bool contactIsInPersonOrGroup = ContactIsIsPersonOrGroup(CurrentEmailContactFilter, singleContactModel);
 
                     if (!contactIsInPersonOrGroup)
                     {
@@ -147,15 +147,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
 
         #region ContactIsIsPersonOrGroup
-        private bool ContactIsIsPersonOrGroup(ContactModel contact)
+        internal static bool ContactIsIsPersonOrGroup(EmailContactFilter filter, ContactModel contact)
         {
-            if (CurrentEmailContactFilter.IsEmailFilterOnlyGroupActive)
+            if (filter.IsEmailFilterOnlyGroupActive)
             {
                 if (contact.ContactType == ContactType.Group)
                     return true;
             }
 
-            if (CurrentEmailContactFilter.IsEmailFilterOnlyPersonnActive)
+            if (filter.IsEmailFilterOnlyPersonnActive)
             {
                 if (contact.ContactType == ContactType.Person)
                     return true;
