@@ -168,22 +168,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             long userId = AddUser("editor");
 
             // SaveCommandExecute of BinderSettingsVM.
-            using (IDatabaseClient client = _databases.NewClient())
+            UserSettings userSettings = UserSettingsSteps.SaveAndReadAgain(_databases, userId, settings =>
             {
-                var user = client.GetUserAsync(userId).Result;
-                UserSettings userSettings = user.GetUserSettings();
-                userSettings.BinderCachePath = "/tmp/binders/cache";
-                userSettings.BinderDownloadPath = "/tmp/binders/download";
-                Assert.True(user.SetUserSettings(userSettings));
-                Assert.True(client.UpdateUser(user));
-            }
+                settings.BinderCachePath = "/tmp/binders/cache";
+                settings.BinderDownloadPath = "/tmp/binders/download";
+            });
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                UserSettings userSettings = client.GetUserAsync(userId).Result.GetUserSettings();
-                Assert.Equal("/tmp/binders/cache", userSettings.BinderCachePath);
-                Assert.Equal("/tmp/binders/download", userSettings.BinderDownloadPath);
-            }
+            Assert.Equal("/tmp/binders/cache", userSettings.BinderCachePath);
+            Assert.Equal("/tmp/binders/download", userSettings.BinderDownloadPath);
         }
 
         [Fact]
@@ -253,6 +245,33 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             }
 
             return guid;
+        }
+    }
+
+    /// <summary>
+    /// The user-settings step the binder and project settings views share.
+    /// </summary>
+    internal static class UserSettingsSteps
+    {
+        /// <summary>
+        /// Changes the user's settings and stores them as a settings view's SaveCommandExecute
+        /// does, then reads them again on a new client.
+        /// </summary>
+        public static UserSettings SaveAndReadAgain(SQLiteDatabases databases, long userId, Action<UserSettings> change)
+        {
+            using (IDatabaseClient client = databases.NewClient())
+            {
+                var user = client.GetUserAsync(userId).Result;
+                UserSettings userSettings = user.GetUserSettings();
+                change(userSettings);
+                Assert.True(user.SetUserSettings(userSettings));
+                Assert.True(client.UpdateUser(user));
+            }
+
+            using (IDatabaseClient client = databases.NewClient())
+            {
+                return client.GetUserAsync(userId).Result.GetUserSettings();
+            }
         }
     }
 

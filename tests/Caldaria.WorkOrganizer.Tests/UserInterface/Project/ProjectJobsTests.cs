@@ -204,22 +204,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             long userId = AddUser("developer");
 
             // SaveCommandExecute of ProjectSettingsVM.
-            using (IDatabaseClient client = _databases.NewClient())
+            UserSettings userSettings = UserSettingsSteps.SaveAndReadAgain(_databases, userId, settings =>
             {
-                var user = client.GetUserAsync(userId).Result;
-                UserSettings userSettings = user.GetUserSettings();
-                userSettings.ProjectCachePath = "/tmp/projects/cache";
-                userSettings.ProjectDownloadPath = "/tmp/projects/download";
-                Assert.True(user.SetUserSettings(userSettings));
-                Assert.True(client.UpdateUser(user));
-            }
+                settings.ProjectCachePath = "/tmp/projects/cache";
+                settings.ProjectDownloadPath = "/tmp/projects/download";
+            });
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                UserSettings userSettings = client.GetUserAsync(userId).Result.GetUserSettings();
-                Assert.Equal("/tmp/projects/cache", userSettings.ProjectCachePath);
-                Assert.Equal("/tmp/projects/download", userSettings.ProjectDownloadPath);
-            }
+            Assert.Equal("/tmp/projects/cache", userSettings.ProjectCachePath);
+            Assert.Equal("/tmp/projects/download", userSettings.ProjectDownloadPath);
         }
 
         [Fact]

@@ -324,10 +324,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             await InitializeLastUpdatedBeMeDocumentsItemModels();
         }
 
-        private async Task OnDocumentDeletedAsync()
+        /// <summary>
+        /// A deleted document needs the same refresh as a saved one.
+        /// </summary>
+        private Task OnDocumentDeletedAsync()
         {
-            await InitializeLastUpdatedDocumentsAndMyItemModels();
-            await InitializeLastUpdatedBeMeDocumentsItemModels();
+            return OnDocumentSavedAsync();
         }
 
         private bool BinderTypeIsPrivateAndPublicAndBinderIsPublic(Binder binder)

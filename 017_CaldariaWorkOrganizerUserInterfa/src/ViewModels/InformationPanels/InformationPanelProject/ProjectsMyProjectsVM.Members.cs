@@ -736,31 +736,39 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return versions.Values.OfType<ProjectVersion>().ToList();
         }
 
+        /// <summary>
+        /// The items that are not null, keyed by name; of items sharing a name the first is kept.
+        /// </summary>
+        private static Dictionary<string, object> ToNameDictionary<T>(IEnumerable<T> items, Func<T, string> name) where T : class
+        {
+            return (items ?? Enumerable.Empty<T>()).Where(x => x != null).GroupBy(name).ToDictionary(x => x.Key, x => (object)x.First());
+        }
+
         private void InitializeTaskSprints(Project project)
         {
-            _taskSprints = (project?.Sprints ?? new List<ProjectSprint>()).Where(x => x != null).GroupBy(x => x.SprintName).ToDictionary(x => x.Key, x => (object)x.First());
+            _taskSprints = ToNameDictionary(project?.Sprints, x => x.SprintName);
         }
 
         private void InitializeTaskVersion(Project project)
         {
-            _taskVersions = (project?.Versions ?? new List<ProjectVersion>()).Where(x => x != null).GroupBy(x => x.VersionName).ToDictionary(x => x.Key, x => (object)x.First());
+            _taskVersions = ToNameDictionary(project?.Versions, x => x.VersionName);
         }
 
         private void InitializeSelectedTaskSprints()
         {
-            _selectedTaskSprints = (CurrentTaskModel?.Sprints ?? new ObservableCollection<ProjectSprint>()).Where(x => x != null).GroupBy(x => x.SprintName).ToDictionary(x => x.Key, x => (object)x.First());
+            _selectedTaskSprints = ToNameDictionary(CurrentTaskModel?.Sprints, x => x.SprintName);
             OnPropertyChanged(nameof(SelectedTaskSprints));
         }
 
         private void InitializeSelectedTaskVersion()
         {
-            _selectedTaskVersions = (CurrentTaskModel?.Versions ?? new ObservableCollection<ProjectVersion>()).Where(x => x != null).GroupBy(x => x.VersionName).ToDictionary(x => x.Key, x => (object)x.First());
+            _selectedTaskVersions = ToNameDictionary(CurrentTaskModel?.Versions, x => x.VersionName);
             OnPropertyChanged(nameof(SelectedTaskVersions));
         }
 
         private void InitializeTaskSupportLabels()
         {
-            _taskSupportLabels = (SelectedProjectNow?.SupportLabels ?? new List<SupportLabel>()).Where(x => x != null).GroupBy(x => x.Name).ToDictionary(x => x.Key, x => (object)x.First());
+            _taskSupportLabels = ToNameDictionary(SelectedProjectNow?.SupportLabels, x => x.Name);
         }
 
         private void InitializeAtachmentModelsOfCurrentDocument()
