@@ -39,7 +39,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             };
             _manageDatabase
                 .Answer("GetBindersAsync", arguments => Task.FromResult<IList<CommonLayout.Database.Models.Binder>>(new[] { _contracts, _offers }))
-                .Answer("GetBinderAsync", arguments => Task.FromResult((long)arguments[0] == _contracts.ID ? _contracts : _offers))
                 .Answer("GetUsersAsync", arguments => Task.FromResult<IList<User>>(new[] { _alice, _bob, _carol }))
                 .Answer("GetDocumentsAsync", arguments => Task.FromResult<IList<Document>>(documents));
         }
