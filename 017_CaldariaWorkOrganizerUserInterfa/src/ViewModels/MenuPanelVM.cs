@@ -41,6 +41,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly DispatcherTimer _clockTimer;
         private readonly Lazy<ICommand> _manaageUsersCommand;
         private readonly Lazy<ICommand> _permissionsCommand;
+        private readonly Lazy<ICommand> _changePasswordCommand;
+        private readonly Lazy<ICommand> _changeDatabaseCommand;
+        private readonly Lazy<ICommand> _generalSettingsCommand;
         private string _userName;
         private UserRole? _userRole;
         private string _currentTime;
@@ -68,6 +71,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _currentSkinType = SkinTranslator.Instance.CurrentSkinType;
             _manaageUsersCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ManageUsersUC)), () => true));
             _permissionsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(PermissionsUC)), () => true));
+            _changePasswordCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ChangePasswordUC)), () => true));
+            _changeDatabaseCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ChangeDatabaseUC)), () => true));
+            _generalSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(GeneralSettingsUC)), () => true));
 
             manageEventManager.UserLoggedIn += (sender, e) =>
             {
@@ -173,9 +179,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             get { return _permissionsCommand.Value; }
         }
 
-        public ICommand ChangePasswordCommand => new RelayParameterCommand(obj => OpenSettings(typeof(ChangePasswordUC)), () => true);
-        public ICommand ChangeDatabaseCommand => new RelayParameterCommand(obj => OpenSettings(typeof(ChangeDatabaseUC)), () => true);
-        public ICommand GeneralSettingsCommand => new RelayParameterCommand(obj => OpenSettings(typeof(GeneralSettingsUC)), () => true);
+        public ICommand ChangePasswordCommand
+        {
+            get { return _changePasswordCommand.Value; }
+        }
+
+        public ICommand ChangeDatabaseCommand
+        {
+            get { return _changeDatabaseCommand.Value; }
+        }
+
+        public ICommand GeneralSettingsCommand
+        {
+            get { return _generalSettingsCommand.Value; }
+        }
+
         public ICommand AboutCommand => new RelayParameterCommand(obj => _dialogService.ShowCustom<AboutInfoDialog>(this, new AboutInfoDialogViewModel(_manageLicence.CurrentLicence, "About", ApplicatioVersion, _manageLicence.LicenceGrantedForCompany)), () => true);
 
         /// <summary>

@@ -101,8 +101,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         {
             using (IDatabaseClient client = _databases.NewClient())
             {
-                Xunit.Assert.True(client.AddUser(new CommonLayout.Database.Models.User { Login = login, FirstName = login, LastName = login, Role = role, CreatedDate = DateTime.Now }));
-                return System.Linq.Enumerable.First(client.GetUsersAsync().Result, user => user.Login == login).ID;
+                var user = new CommonLayout.Database.Models.User { Login = login, FirstName = login, LastName = login, Role = role, CreatedDate = DateTime.Now };
+                Xunit.Assert.True(client.AddUser(user));
+                return user.ID;
             }
         }
 
