@@ -11,6 +11,7 @@ using GalaSoft.MvvmLight.Command;
 using OpenPop.Mime;
 using OpenPop.Mime.Header;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
+using Caldaria.WorkOrganizer.Common.OperationHelper.Types;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
@@ -867,7 +868,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     continue;
                 }
 
-                CopyDirectory(pathToEmailDirectory, Path.Combine(ArchivPath, emailMessageModel.ID.ToString()));
+                string archivedEmailDirectory = Path.Combine(ArchivPath, emailMessageModel.ID.ToString());
+                Directory.CreateDirectory(archivedEmailDirectory);
+                CommonHelper.Copy(pathToEmailDirectory, archivedEmailDirectory);
                 EmailMessage emailMessage = _manageDatabase.GetEmailMessageAsync(emailMessageModel.ID).Result;
                 emailMessage.IsReallyArchived = true;
                 _manageDatabase.UpdateEmailMessageAsync(emailMessage).Wait();
@@ -900,19 +903,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             InitializeListWithEmailMessageModels();
         }
 
-        private static void CopyDirectory(string sourceDirectory, string targetDirectory)
-        {
-            Directory.CreateDirectory(targetDirectory);
-            foreach (var file in Directory.GetFiles(sourceDirectory))
-            {
-                File.Copy(file, Path.Combine(targetDirectory, Path.GetFileName(file)), true);
-            }
-
-            foreach (var directory in Directory.GetDirectories(sourceDirectory))
-            {
-                CopyDirectory(directory, Path.Combine(targetDirectory, Path.GetFileName(directory)));
-            }
-        }
         #endregion
     }
 }
