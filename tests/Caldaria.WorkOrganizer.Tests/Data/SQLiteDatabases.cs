@@ -5,8 +5,10 @@ using System.Reflection.Emit;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
+using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.Data
 {
@@ -47,6 +49,19 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         public DatabaseConfiguration Configuration { get; }
 
         public IDatabaseClient NewClient() => _container.Resolve<Func<IDatabaseConfiguration, IDatabaseClient>>()(Configuration);
+
+        /// <summary>
+        /// Adds the user (by default one with the login as first name) and returns its new ID.
+        /// </summary>
+        public long AddUser(string login, User user = null)
+        {
+            using (IDatabaseClient client = NewClient())
+            {
+                user = user ?? new User { Login = login, FirstName = login };
+                Assert.True(client.AddUser(user));
+                return user.ID;
+            }
+        }
 
         public IChatDatabaseClient NewChatClient() => _container.Resolve<Func<IDatabaseConfiguration, IChatDatabaseClient>>()(Configuration);
 

@@ -27,8 +27,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void ABinderIsCreatedEditedAndDeletedWithItsResponsibles()
         {
-            long ownerId = AddUser("owner");
-            long memberId = AddUser("member");
+            long ownerId = _databases.AddUser("owner");
+            long memberId = _databases.AddUser("member");
             long binderId;
 
             using (IDatabaseClient client = _databases.NewClient())
@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void MyBindersKeepADocumentWithItsVersionAttachmentCommentAndHistory()
         {
-            long userId = AddUser("editor");
+            long userId = _databases.AddUser("editor");
             long binderId = AddBinder("Contracts", userId);
             long documentId;
 
@@ -105,8 +105,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void ARequestToAPrivateBinderIsGrantedByItsResponsible()
         {
-            long ownerId = AddUser("owner");
-            long requesterId = AddUser("requester");
+            long ownerId = _databases.AddUser("owner");
+            long requesterId = _databases.AddUser("requester");
             long binderId = AddBinder("Contracts", ownerId);
             Guid guid = AskForAccess(binderId, requesterId, ownerId);
 
@@ -136,8 +136,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void ARefusedRequestLeavesTheBinderClosed()
         {
-            long ownerId = AddUser("owner");
-            long requesterId = AddUser("requester");
+            long ownerId = _databases.AddUser("owner");
+            long requesterId = _databases.AddUser("requester");
             long binderId = AddBinder("Contracts", ownerId);
             Guid guid = AskForAccess(binderId, requesterId, ownerId);
 
@@ -165,7 +165,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void TheBinderSettingsKeepTheCacheAndDownloadPathsOnTheUser()
         {
-            long userId = AddUser("editor");
+            long userId = _databases.AddUser("editor");
 
             // SaveCommandExecute of BinderSettingsVM.
             UserSettings userSettings = UserSettingsSteps.SaveAndReadAgain(_databases, userId, settings =>
@@ -195,15 +195,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             Assert.True(Assert.Single(log.Infos).Item2);
         }
 
-        private long AddUser(string login)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = new User { Login = login, FirstName = login };
-                Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
 
         private long AddBinder(string name, long ownerId)
         {

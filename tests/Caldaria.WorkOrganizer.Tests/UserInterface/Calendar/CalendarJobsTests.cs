@@ -27,8 +27,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void AMeetingIsCreatedWithGuestsRoomAndReminderThenEditedMovedAndDeleted()
         {
-            long organizerId = AddUser("organizer");
-            long guestId = AddUser("guest");
+            long organizerId = _databases.AddUser("organizer");
+            long guestId = _databases.AddUser("guest");
             long roomId = AddRoom("Blue room");
             var from = new DateTime(2026, 3, 2, 9, 0, 0);
             long meetingId = AddMeeting("Planning", from, organizerId, guestId, roomId, reminderInMinutes: 15);
@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void AWeeklyRepeatedMeetingIsStoredOncePerWeek()
         {
-            long organizerId = AddUser("organizer");
+            long organizerId = _databases.AddUser("organizer");
             var from = new DateTime(2026, 3, 2, 9, 0, 0);
             const int repeatWeeklyCount = 2;
 
@@ -91,8 +91,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void AGuestsDecisionAndAnswerAreKeptForThatGuestOnly()
         {
-            long organizerId = AddUser("organizer");
-            long guestId = AddUser("guest");
+            long organizerId = _databases.AddUser("organizer");
+            long guestId = _databases.AddUser("guest");
             long meetingId = AddMeeting("Review", new DateTime(2026, 3, 2, 9, 0, 0), organizerId, guestId, null, reminderInMinutes: 0);
 
             using (IDatabaseClient client = _databases.NewClient())
@@ -118,7 +118,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void AMeetingAttachmentIsStoredWithItsRelativePathAndRemoved()
         {
-            long organizerId = AddUser("organizer");
+            long organizerId = _databases.AddUser("organizer");
             long meetingId = AddMeeting("Offer", new DateTime(2026, 3, 2, 9, 0, 0), organizerId, null, null, reminderInMinutes: 0);
             long attachmentId;
 
@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void TheThreeCalendarLinksAreAddedToTheMeetingDescriptionByTheirButtons()
         {
-            long organizerId = AddUser("organizer");
+            long organizerId = _databases.AddUser("organizer");
             long meetingId = AddMeeting("Remote", new DateTime(2026, 3, 2, 9, 0, 0), organizerId, null, null, reminderInMinutes: 0);
             var files = new[] { "CalendarLinkOne.txt", "CalendarLinkTwo.txt", "CalendarLinkTree.txt" };
             try
@@ -193,7 +193,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void CalendarNotesAndCalendarSettingsAreKeptWithTheUser()
         {
-            long userId = AddUser("planner");
+            long userId = _databases.AddUser("planner");
 
             using (IDatabaseClient client = _databases.NewClient())
             {
@@ -225,8 +225,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void ACalendarPermissionIsGrantedChangedAndWithdrawn()
         {
-            long creatorId = AddUser("creator");
-            long colleagueId = AddUser("colleague");
+            long creatorId = _databases.AddUser("creator");
+            long colleagueId = _databases.AddUser("colleague");
             long permissionId;
 
             using (IDatabaseClient client = _databases.NewClient())
@@ -267,7 +267,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void ContactsAndRoomsAreAddedChangedAndDeleted()
         {
-            long userId = AddUser("owner");
+            long userId = _databases.AddUser("owner");
             long contactId;
             long roomId = AddRoom("Blue room");
 
@@ -300,15 +300,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             }
         }
 
-        private long AddUser(string login)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = new User { Login = login, FirstName = login };
-                Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
 
         private long AddRoom(string name)
         {

@@ -108,7 +108,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         [Fact]
         public void TheSettingsScreensAndThePinsKeepTheirValuesInTheUserSettings()
         {
-            long userId = AddUser("settings");
+            long userId = _databases.AddUser("settings");
             using (IDatabaseClient client = _databases.NewClient())
             {
                 User user = client.GetUserAsync(userId).Result;
@@ -151,7 +151,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         [Fact]
         public void BrowserWebsitesAreKeptForTheirUserAndDeleted()
         {
-            long userId = AddUser("browser");
+            long userId = _databases.AddUser("browser");
             long websiteId;
             using (IDatabaseClient client = _databases.NewClient())
             {
@@ -200,8 +200,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         [Fact]
         public void ApplicationRequestsAreMineWhenIAskedAndToMeWhenCopiedForMeAndGoWithTheirCopies()
         {
-            long requesterId = AddUser("requester");
-            long responsibleId = AddUser("responsible");
+            long requesterId = _databases.AddUser("requester");
+            long responsibleId = _databases.AddUser("responsible");
             Guid guid = Guid.NewGuid();
             using (IDatabaseClient client = _databases.NewClient())
             {
@@ -260,14 +260,5 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             }
         }
 
-        private long AddUser(string login)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = new User { Login = login, FirstName = login };
-                Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
     }
 }

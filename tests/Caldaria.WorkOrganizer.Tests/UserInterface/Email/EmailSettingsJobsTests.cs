@@ -21,8 +21,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         [Fact]
         public void AnAccountIsSavedThenGetsASignatureAndAPermission()
         {
-            long ownerId = AddUser("anna");
-            long colleagueId = AddUser("bob");
+            long ownerId = _databases.AddUser("anna");
+            long colleagueId = _databases.AddUser("bob");
             long accountId;
             using (IDatabaseClient client = _databases.NewClient())
             {
@@ -73,7 +73,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         [Fact]
         public void AContactIsSavedForTheLoggedUser()
         {
-            long ownerId = AddUser("anna");
+            long ownerId = _databases.AddUser("anna");
             long contactId;
             using (IDatabaseClient client = _databases.NewClient())
             {
@@ -98,7 +98,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         [Fact]
         public void TheEmailFoldersOfTheGeneralSettingsAreStoredWithTheUser()
         {
-            long userId = AddUser("anna");
+            long userId = _databases.AddUser("anna");
             using (IDatabaseClient client = _databases.NewClient())
             {
                 // As EmailGeneralSettingsVM saves the three folders.
@@ -121,14 +121,5 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             }
         }
 
-        private long AddUser(string login)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = new User { Login = login, FirstName = login };
-                Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
     }
 }

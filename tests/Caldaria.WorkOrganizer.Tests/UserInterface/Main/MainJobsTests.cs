@@ -265,15 +265,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             }
         }
 
-        private long AddUser(string login)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                // Every day is a work day, so no booking falls on a free day.
-                var user = new User { Login = login, FirstName = login, WorkTimeTemplate = new WorkTimeUserTemaplate { MondayWorkTime = 480, TuesdayWorkTime = 480, WednesdayWorkTime = 480, ThursdayWorkTime = 480, FridayWorkTime = 480, SaturdayWorkTime = 480, SundayWorkTime = 480 } };
-                Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
+        private long AddUser(string login) =>
+            // Every day is a work day, so no booking falls on a free day.
+            _databases.AddUser(login, new User { Login = login, FirstName = login, WorkTimeTemplate = new WorkTimeUserTemaplate { MondayWorkTime = 480, TuesdayWorkTime = 480, WednesdayWorkTime = 480, ThursdayWorkTime = 480, FridayWorkTime = 480, SaturdayWorkTime = 480, SundayWorkTime = 480 } });
     }
 }

@@ -28,8 +28,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void AProjectIsCreatedEditedAndClosedWithItsTeamAndResponsibles()
         {
-            long ownerId = AddUser("owner");
-            long memberId = AddUser("member");
+            long ownerId = _databases.AddUser("owner");
+            long memberId = _databases.AddUser("member");
             long teamId;
             long projectId;
 
@@ -67,7 +67,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void MyProjectsKeepATaskWithItsRelationCommentAcceptanceCriterionAndHistory()
         {
-            long userId = AddUser("developer");
+            long userId = _databases.AddUser("developer");
             long projectId = AddProject("Website", userId);
             long taskId;
             long relatedTaskId;
@@ -105,7 +105,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void ATaskPlannedIntoASprintAndAVersionAppearsInThePlanningReport()
         {
-            long userId = AddUser("developer");
+            long userId = _databases.AddUser("developer");
             long projectId = AddProject("Website", userId);
             long sprintId;
             long versionId;
@@ -143,7 +143,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void ASupportTaskCarriesTheLabelOfItsProjectForTheHelpDesk()
         {
-            long userId = AddUser("support");
+            long userId = _databases.AddUser("support");
             long projectId = AddProject("Website", userId);
             long taskId;
 
@@ -166,9 +166,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void AProjectRequestIsGrantedOrRefusedByTheResponsible()
         {
-            long ownerId = AddUser("owner");
-            long requesterId = AddUser("requester");
-            long otherId = AddUser("other");
+            long ownerId = _databases.AddUser("owner");
+            long requesterId = _databases.AddUser("requester");
+            long otherId = _databases.AddUser("other");
             long projectId = AddProject("Website", ownerId);
             Guid granted = AskForAccess(projectId, requesterId, ownerId);
             Guid refused = AskForAccess(projectId, otherId, ownerId);
@@ -201,7 +201,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void TheProjectSettingsKeepTheCacheAndDownloadPathsOnTheUser()
         {
-            long userId = AddUser("developer");
+            long userId = _databases.AddUser("developer");
 
             // SaveCommandExecute of ProjectSettingsVM.
             UserSettings userSettings = UserSettingsSteps.SaveAndReadAgain(_databases, userId, settings =>
@@ -229,15 +229,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.True(Assert.Single(log.Infos).Item2);
         }
 
-        private long AddUser(string login)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = new User { Login = login, FirstName = login };
-                Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
 
         private long AddProject(string name, long ownerId)
         {
