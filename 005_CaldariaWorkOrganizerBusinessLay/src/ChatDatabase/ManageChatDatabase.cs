@@ -91,7 +91,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
         /// <summary>
         /// Key used to decrypt the stored database paths.
         /// </summary>
-        private static readonly int[] _pathEncryptionKey = { 0, 0, 0, 0, 0, 0 };
+        private static readonly int[] _pathEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         private readonly System.Func<IDatabaseConfiguration, IChatDatabaseClient> _databaseSQLiteFactory;
         private readonly System.Func<IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySqlactory;

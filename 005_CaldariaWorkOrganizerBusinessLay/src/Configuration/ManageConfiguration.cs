@@ -6,6 +6,7 @@ using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 
@@ -36,6 +37,12 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration
         /// The saved configuration, or a new one with its default values when none exists.
         /// </summary>
         private IApplicationConfiguration CurrentConfiguration => GetConfiguration() ?? new ApplicationConfiguration();
+
+        /// <summary>
+        /// The checksums that StringOperationHelper accepts: the default paths are kept encrypted
+        /// as ManageDatabase and ManageChatDatabase decrypt them.
+        /// </summary>
+        private static readonly int[] PathEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         #endregion
 
@@ -110,9 +117,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration
 
         #region Values of the configuration
 
-        public string PathToDatabase => CurrentConfiguration.PathToDatabase;
+        public string PathToDatabase => CurrentConfiguration.PathToDatabase ?? StringOperationHelper.EncryptPathToDatabase(new DatabaseConfiguration().PathToDatabase, PathEncryptionKey);
 
-        public string PathToChatDatabase => CurrentConfiguration.PathToChatDatabase;
+        public string PathToChatDatabase => CurrentConfiguration.PathToChatDatabase ?? StringOperationHelper.EncryptPathToDatabase(new DatabaseConfiguration().PathToChatDatabase, PathEncryptionKey);
 
         public string PathToCompanyLogo => CurrentConfiguration.PathToCompanyLogo;
 

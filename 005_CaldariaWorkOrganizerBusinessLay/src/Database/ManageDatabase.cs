@@ -31,7 +31,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.SQLite)
             {
                 _databaseSQLiteFactory = databaseSQLiteFactory;
-                _databaseConfiguration = new DatabaseConfiguration(StringOperationHelper.DecryptPathToDatabase(_manageConfiguration.PathToDatabase,new int[] { 111111, 222222, 333333, 444444, 555555, 666666 }),
+                _databaseConfiguration = new DatabaseConfiguration(StringOperationHelper.DecryptPathToDatabase(_manageConfiguration.PathToDatabase,new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }),
                     _manageConfiguration.DatabaseInitializer, _manageConfiguration.ApplicationVersion,
                     _manageConfiguration.DatabaseVersion, null, "",
                     "");
@@ -124,7 +124,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 
         public long? Login(string login, string password)
         {
-            return _databaseClient.Login(login.Trim(), password.Trim());
+            // The password is stored encrypted with the login, as ManageUsersVM and ChangePasswordVM write it.
+            return _databaseClient.Login(login.Trim(), StringOperationHelper.Encrypt(password.Trim(), login.Trim() + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }));
         }
 
        
@@ -1636,7 +1637,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
                                 string.IsNullOrEmpty(pluginUser.InitialPassword)
                                     ? pluginUser.Login
                                     : pluginUser.InitialPassword,
-                                pluginUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 111111, 222222, 333333, 444444, 555555, 666666 } ),
+                                pluginUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 } ),
 
                             Role = GetRole(pluginUser.Role),
                             Email = pluginUser.Email,

@@ -1,7 +1,9 @@
 using System;
+using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.BusinessLayout.Log.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout;
+using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 
 namespace Caldaria.WorkOrganizer.BusinessLayout.Log
 {
@@ -12,9 +14,13 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Log
 	{
 		private readonly ILog4net _log4net;
 
-		public ManageLog(ILog4net log4net)
+		/// <summary>
+		/// The log4net client writes into the database that the configuration names, as
+		/// ManageDatabase opens it.
+		/// </summary>
+		public ManageLog(Func<string, ILog4net> log4netFactory, IManageConfiguration manageConfiguration)
 		{
-			_log4net = log4net;
+			_log4net = log4netFactory(StringOperationHelper.DecryptPathToDatabase(manageConfiguration.PathToDatabase, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }));
 		}
 
 		public void Info(string message, Exception exception = null)

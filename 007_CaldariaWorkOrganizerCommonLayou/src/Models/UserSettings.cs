@@ -502,7 +502,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             {
                 // Decryption must use the same key as the matching setter, or the stored text
                 // cannot be read back.
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input = StringOperationHelper.DecryptWithDefaultPublicKey(this.WorkspaceFiltersSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -516,7 +516,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         public bool SetWorkspaceFiltersSettings<T>(List<T> WorkspaceFiltersSettings)
         {
             // This must stay the same as the key in GetWorkspaceFiltersSettings.
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.WorkspaceFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -663,7 +663,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input = StringOperationHelper.DecryptWithDefaultPublicKey(this.EmailFiltersSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -675,7 +675,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetEmailFiltersSettings<T>(List<T> WorkspaceFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.EmailFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -696,7 +696,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input  = StringOperationHelper.DecryptWithDefaultPublicKey(this.MenuAppsSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -708,7 +708,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetMenuAppsSettings<T>(List<T> WorkspaceFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.MenuAppsSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -725,7 +725,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input  = StringOperationHelper.DecryptWithDefaultPublicKey(this.FeedNewspaperSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -737,7 +737,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetFeedNewspaperSettings<T>(List<T> WorkspaceFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.FeedNewspaperSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -755,7 +755,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input = StringOperationHelper.DecryptWithDefaultPublicKey(this.EmailFilterIncomingRulesSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -767,7 +767,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetEmailFilterIncomingRulesSettings<T>(List<T> emailRulesFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.EmailFilterIncomingRulesSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(emailRulesFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -784,7 +784,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input = StringOperationHelper.DecryptWithDefaultPublicKey(this.CalendarFilterSelectedPersonsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -796,7 +796,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetCalendarFilterSelectedPersonsSettings<T>(List<T> emailRulesFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.CalendarFilterSelectedPersonsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(emailRulesFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -813,7 +813,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input  = StringOperationHelper.DecryptWithDefaultPublicKey(this.SupportFiltersSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -825,7 +825,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetSupportFiltersSettings<T>(List<T> supportFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.SupportFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(supportFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -842,7 +842,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input = StringOperationHelper.DecryptWithDefaultPublicKey(this.MyWorkspaceFiltersSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -854,7 +854,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetMyWorkspaceFiltersSettings<T>(List<T> myWorkspaceFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.MyWorkspaceFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(myWorkspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
@@ -871,7 +871,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             }
             else
             {
-                int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+                int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                 string input  = StringOperationHelper.DecryptWithDefaultPublicKey(this.MyPlanningFiltersSettingsJSON, key);
                 List<T> result = StringOperationHelper.DeserializeFromJSONString<List<T>>(input);
                 return result;
@@ -883,7 +883,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// </summary>
         public bool SetMyPlanningFiltersSettings<T>(List<T> myPlanningFiltersSettings)
         {
-            int[] key = new int[] { 0, 0, 0, 0, 0, 0 };
+            int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
             this.MyPlanningFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(myPlanningFiltersSettings, Formatting.Indented), key);
             return true;
         }

@@ -35,7 +35,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
                 return null;
             }
             else
-                return StringOperationHelper.DeserializeFromXmlString<T>(StringOperationHelper.DecryptWithDefaultPublicKey(CalenderNotesSettingsJSON, new int[] { 0, 0, 0, 0, 0, 0 }));
+                return StringOperationHelper.DeserializeFromXmlString<T>(StringOperationHelper.DecryptWithDefaultPublicKey(CalenderNotesSettingsJSON, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }));
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         /// </summary>
         public bool SetOpinionPollSettings<T>(T opinionPollSettings)
         {
-            CalenderNotesSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToXmlString<T>(opinionPollSettings, true), new int[] { 0, 0, 0, 0, 0, 0 });
+            CalenderNotesSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToXmlString<T>(opinionPollSettings, true), new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
             return true;
         }
     }

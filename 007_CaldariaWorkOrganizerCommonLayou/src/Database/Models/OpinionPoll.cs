@@ -48,7 +48,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
                 return null;
             }
             else
-            return StringOperationHelper.DeserializeFromXmlString<OpinionPollSetting>(StringOperationHelper.DecryptWithDefaultPublicKey(this.OpinionPollSettingsJSON, new int[] { 0, 0, 0, 0, 0, 0 }));
+            return StringOperationHelper.DeserializeFromXmlString<OpinionPollSetting>(StringOperationHelper.DecryptWithDefaultPublicKey(this.OpinionPollSettingsJSON, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }));
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         /// </summary>
         public bool SetOpinionPollSettings(OpinionPollSetting opinionPollSettings)
         {
-            this.OpinionPollSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToXmlString(opinionPollSettings, true), new int[] { 0, 0, 0, 0, 0, 0 });
+            this.OpinionPollSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToXmlString(opinionPollSettings, true), new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
             return true;
         }
 

@@ -14,7 +14,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         /// The key is passed to both EncryptWithDefaultPublicKey and DecryptWithDefaultPublicKey,
         /// so any change to it leaves previously stored PermissionSettings undecryptable.
         /// </summary>
-        private static readonly int[] SettingsKey = new int[] { 0, 0, 0, 0, 0, 0 };
+        private static readonly int[] SettingsKey = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         [Column("ID")]
         [Key]

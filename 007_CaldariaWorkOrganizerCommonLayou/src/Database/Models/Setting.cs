@@ -41,7 +41,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
 
             // Reverses SetSettings by decrypting first, then deserializing. Both sides pass
             // identical arguments to the crypto helpers.
-            return SettingsJSON.DecryptWithDefaultPublicKey(new int[] { 0, 0, 0, 0, 0, 0 }).DeserializeFromJSONString<Dictionary<SettingType, string>>();
+            return SettingsJSON.DecryptWithDefaultPublicKey(new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }).DeserializeFromJSONString<Dictionary<SettingType, string>>();
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         {
             // Serializes, then encrypts, so the indented form is what gets encrypted. Always
             // returns true.
-            SettingsJSON = settings.SerializeToJSONString(Formatting.Indented).EncryptWithDefaultPublicKey(new int[] { 0, 0, 0, 0, 0, 0 });
+            SettingsJSON = settings.SerializeToJSONString(Formatting.Indented).EncryptWithDefaultPublicKey(new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
 
             return true;
         }
@@ -77,7 +77,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
 
             // Nothing here records which T wrote the list, so read it with the element type used
             // in SetEmailAccountPreConfigurationSettings.
-            return EmailAccountPreConfigurationJSON.DecryptWithDefaultPublicKey(new int[] { 0, 0, 0, 0, 0, 0 }).DeserializeFromJSONString<List<T>>();
+            return EmailAccountPreConfigurationJSON.DecryptWithDefaultPublicKey(new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }).DeserializeFromJSONString<List<T>>();
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         /// </summary>
         public bool SetEmailAccountPreConfigurationSettings<T>(List<T> emailAccountPreConfigurations)
         {
-            EmailAccountPreConfigurationJSON = emailAccountPreConfigurations.SerializeToJSONString(Formatting.Indented).EncryptWithDefaultPublicKey(new int[] { 0, 0, 0, 0, 0, 0 });
+            EmailAccountPreConfigurationJSON = emailAccountPreConfigurations.SerializeToJSONString(Formatting.Indented).EncryptWithDefaultPublicKey(new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
 
             return true;
         }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Caldaria.WorkOrganizer.BusinessLayout.Log.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Navigation;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
@@ -19,7 +21,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
         public void LogMessagesMarkedForTheTitlePanelBecomeItsNotificationsNewestFirst()
         {
             var titlePanel = NewTitlePanelVM();
-            var log = new global::Caldaria.WorkOrganizer.UserInterface.Common.Log.Log(titlePanel);
+            var log = new global::Caldaria.WorkOrganizer.UserInterface.Common.Log.Log(titlePanel, new TestDouble<IManageLog>().Object);
 
             log.Info("saved", true);
             log.Error("not shown", false);

@@ -23,20 +23,18 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void ThePermissionsOfARoleReachTheStoreWhichTheHiddenKeyCloses()
+        public void ThePermissionsOfARoleAreStoredEncryptedAndReadBack()
         {
             // SavePermissionsCommandExecute of PermissionsVM replaces the map of the selected role
-            // and hands the whole map to SetPermission under key 1. The SQLite database holds no
-            // permissions row, so nothing is written.
-            var settings = Enum.GetValues(typeof(UserRole)).Cast<UserRole>().ToDictionary(role => role,
-                role => Enum.GetValues(typeof(UserPermission)).Cast<UserPermission>().ToDictionary(userPermission => userPermission, userPermission => userPermission == UserPermission.CanReadData));
+            // and hands the whole map to SetPermission under the seeded row's key.
+            Permission seeded = Assert.Single(_screens.ManageDatabase.GetPermissions());
+            var settings = seeded.GetPermissionSettings();
             settings[UserRole.Advanced][UserPermission.UserCanAddNewBinders] = true;
-            Assert.Empty(_screens.ManageDatabase.GetPermissions());
-            Assert.False(_screens.ManageDatabase.SetPermission(1L, settings));
+            Assert.True(_screens.ManageDatabase.SetPermission(seeded.ID, settings));
 
-            // A permissions row keeps its map encrypted with a key this build leaves as a
-            // placeholder, which the helper refuses.
-            Assert.Throws<Exception>(() => new Permission().SetPermissionSettings(settings));
+            Permission stored = Assert.Single(_screens.ManageDatabase.GetPermissions());
+            Assert.DoesNotContain("UserCanAddNewBinders", stored.PermissionSettingsJSON);
+            Assert.True(stored.GetPermissionSettings()[UserRole.Advanced][UserPermission.UserCanAddNewBinders]);
         }
 
         [Fact]

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
-using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
-using Caldaria.WorkOrganizer.CommonLayout.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.Data;
 
@@ -19,35 +14,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
 {
     /// <summary>
     /// The settings, system and maintain view models as the UI container makes them, on the
-    /// business layer's own managers over a SQLite file. ManageDatabase opens a SQLite file only
-    /// through a hidden path key, so it is configured for SQL Server here and its client hands
-    /// every call on to the SQLite client of the same database.
+    /// business layer's own managers of the program's default start.
     /// </summary>
     internal sealed class SettingsScreens : IDisposable
     {
-        private readonly SQLiteDatabases _databases = new SQLiteDatabases();
-        private readonly BusinessLayoutContainer _businessLayout;
+        private readonly ProgramStart _start = new ProgramStart();
 
         public SettingsScreens()
         {
-            _businessLayout = new BusinessLayoutContainer(containerBuilder =>
-                containerBuilder.Register(c => new Forward<IDatabaseClientMsSQL>(_databases.NewClient()).Object).As<IDatabaseClientMsSQL>());
-            _businessLayout.Configure(new ApplicationConfiguration
-            {
-                DatabaseConnectionType = DatabaseConnectionType.MsSQL,
-                DatabaseConnectionStringEntityFramework = "Server=127.0.0.1;Database=caldaria",
-                DatabaseVersion = new Version(1, 0, 0, 0)
-            });
-            ManageDatabase = _businessLayout.Container.Resolve<IManageDatabase>();
-            ManageConfiguration = _businessLayout.Container.Resolve<IManageConfiguration>();
             ApplicationAgent.Answer("get_CurrentUserRole", arguments => UserRole.Service);
         }
 
-        public IManageDatabase ManageDatabase { get; }
+        public IManageDatabase ManageDatabase => _start.ManageDatabase;
 
-        public IManageConfiguration ManageConfiguration { get; }
+        public IManageConfiguration ManageConfiguration => Container.Resolve<IManageConfiguration>();
 
-        public IContainer Container => _businessLayout.Container;
+        public IContainer Container => _start.Container;
 
         public TestDouble<IApplicationAgent> ApplicationAgent { get; } = new TestDouble<IApplicationAgent>();
 
@@ -55,8 +37,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         /// The messages the view models log, each after its level.
         /// </summary>
         public List<string> Logged { get; } = new List<string>();
-
-        public IDatabaseClient NewClient() => _databases.NewClient();
 
         /// <summary>
         /// Makes the view model named, handing it each constructor parameter by its type: the
@@ -97,50 +77,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
 
         public static void Set(object viewModel, string property, object value) => viewModel.GetType().GetProperty(property).SetValue(viewModel, value);
 
-        public long AddUser(string login, UserRole role = UserRole.Simple)
-        {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = new CommonLayout.Database.Models.User { Login = login, FirstName = login, LastName = login, Role = role, CreatedDate = DateTime.Now };
-                Xunit.Assert.True(client.AddUser(user));
-                return user.ID;
-            }
-        }
+        public long AddUser(string login, UserRole role = UserRole.Simple, string password = null) => _start.AddUser(login, password, role);
 
-        public void Dispose()
-        {
-            _businessLayout.Dispose();
-            _databases.Dispose();
-        }
+        public WorkOrganizer.BusinessLayout.Contracts.IDatabaseClient NewClient() => _start.NewClient();
 
-        /// <summary>
-        /// Hands each call of an interface on to the object given, which implements the interface
-        /// the member is declared in.
-        /// </summary>
-        private sealed class Forward<T> : RealProxy where T : class
-        {
-            private readonly object _target;
-
-            public Forward(object target) : base(typeof(T))
-            {
-                _target = target;
-            }
-
-            public T Object => (T)GetTransparentProxy();
-
-            public override IMessage Invoke(IMessage message)
-            {
-                var call = (IMethodCallMessage)message;
-                try
-                {
-                    object result = call.MethodBase.Invoke(_target, call.Args);
-                    return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
-                }
-                catch (TargetInvocationException e)
-                {
-                    return new ReturnMessage(e.InnerException, call);
-                }
-            }
-        }
+        public void Dispose() => _start.Dispose();
     }
 }

@@ -70,21 +70,20 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         }
 
         [Fact]
-        public void TheGeneralSettingsRowIsClosedByTheHiddenKey()
+        public void TheGeneralSettingsAreStoredEncryptedInTheSettingsRow()
         {
             // BackgroundWorker_DoWork of SettingsGeneralVM reads the first settings row and writes
-            // the company addresses and safety folders into it. The SQLite database holds no
-            // settings row, and a row keeps its map encrypted with a key this build leaves as a
-            // placeholder, which the helper refuses.
-            Assert.Empty(_screens.ManageDatabase.GetSettings());
-            var settings = new Dictionary<SettingType, string>
-            {
-                [SettingType.BinderCompanyWebsite] = "https://example.org",
-                [SettingType.BinderIntranetWebsite] = "https://intranet.example.org",
-                [SettingType.BinderFireEscapePath] = "/tmp/fire",
-                [SettingType.BinderFirstAidPath] = "/tmp/aid"
-            };
-            Assert.Throws<Exception>(() => new Setting().SetSettings(settings));
+            // the company addresses and safety folders into it.
+            Setting setting = _screens.ManageDatabase.GetSettings().First();
+            var settings = setting.GetSettings();
+            settings[SettingType.BinderCompanyWebsite] = "https://example.org";
+            settings[SettingType.BinderFireEscapePath] = "/tmp/fire";
+            Assert.True(_screens.ManageDatabase.UpdateSetting(setting.ID, settings));
+
+            Setting stored = _screens.ManageDatabase.GetSettings(true).First();
+            Assert.DoesNotContain("example.org", stored.SettingsJSON);
+            Assert.Equal("https://example.org", stored.GetSettings()[SettingType.BinderCompanyWebsite]);
+            Assert.Equal("/tmp/fire", stored.GetSettings()[SettingType.BinderFireEscapePath]);
         }
 
         [Fact]

@@ -255,7 +255,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             documentToUpdate.LastUpdatedBy = CurrentLoggedUser;
             documentToUpdate.NotificationShowLevelType = currentDocumentItemModel.NotificationShowLevelType;
             documentToUpdate.Password = currentDocumentItemModel.Password.EncryptWithDefaultPublicKey(
-                new int[] { 0, 0, 0, 0, 0, 0 });
+                new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
             return documentToUpdate;
         }
 

@@ -35,8 +35,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 {
     internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBindersVM
     {
-        // Placeholder values; the real key is provided by the deployment.
-        private static readonly int[] DocumentPasswordKeyPlaceholder = { 0, 0, 0, 0, 0, 0 };
+        // The checksums that StringOperationHelper accepts.
+        private static readonly int[] DocumentPasswordKeyPlaceholder = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         private DocumentItemModel GetTeamThree(DocumentItemModel _documentParent, DocumentItemModel _threeDocument, IList<Document> _documents)
         {

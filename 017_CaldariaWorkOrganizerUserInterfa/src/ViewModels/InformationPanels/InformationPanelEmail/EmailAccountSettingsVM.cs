@@ -26,7 +26,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     class EmailAccountSettingsVM : BaseMvvmViewModel, IEmailAccountSettingsVM
     {
         #region fields
-        private static readonly int[] DefaultArrayForEncryption = new int[] { 0, 0, 0, 0, 0, 0 };
+        private static readonly int[] DefaultArrayForEncryption = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
         private ObservableCollection<EmailAccountModel> _emailAccountModels;
         private double _widthFirstColumn;
         private double _widthColumnSecond;

@@ -111,10 +111,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 PopTimeouts = 5000,
 
                 LoginSmtp = emailAccount.EmailSmtp,
-                PasswordSmtp = StringOperationHelper.DecryptWithDefaultPublicKey(emailAccount.PasswordSmtp, new int[] { 0, 0, 0, 0, 0, 0 }),
+                PasswordSmtp = StringOperationHelper.DecryptWithDefaultPublicKey(emailAccount.PasswordSmtp, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }),
 
                 LoginPop = emailAccount.EmailPop,
-                PasswordPop = StringOperationHelper.DecryptWithDefaultPublicKey(emailAccount.PasswordPop, new int[] { 0, 0, 0, 0, 0, 0 }),
+                PasswordPop = StringOperationHelper.DecryptWithDefaultPublicKey(emailAccount.PasswordPop, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }),
 
                 LastSynchronisedDate = emailAccount.LastSynchronisedDate,
                 StopSynchronisation = emailAccount.StopSynchronisation,
@@ -671,10 +671,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 PopTimeouts = 5000,
 
                 LoginSmtp = selectedUserEmailAccount.EmailSmtp,
-                PasswordSmtp = StringOperationHelper.DecryptWithDefaultPublicKey(selectedUserEmailAccount.PasswordSmtp, new int[] { 0, 0, 0, 0, 0, 0 }),
+                PasswordSmtp = StringOperationHelper.DecryptWithDefaultPublicKey(selectedUserEmailAccount.PasswordSmtp, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }),
 
                 LoginPop = selectedUserEmailAccount.EmailPop,
-                PasswordPop = StringOperationHelper.DecryptWithDefaultPublicKey(selectedUserEmailAccount.PasswordPop, new int[] { 0, 0, 0, 0, 0, 0 }),
+                PasswordPop = StringOperationHelper.DecryptWithDefaultPublicKey(selectedUserEmailAccount.PasswordPop, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }),
 
                 LastSynchronisedDate = selectedUserEmailAccount.LastSynchronisedDate,
                 StopSynchronisation = selectedUserEmailAccount.StopSynchronisation,

@@ -214,7 +214,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
         documentToUpdate.FontColor = currentDocumentItemModel.FontColor;
         documentToUpdate.FontIsBold = currentDocumentItemModel.FontIsBold;
         documentToUpdate.NumberCommonKey = currentDocumentItemModel.NumberCommonKey;
-        documentToUpdate.Password = StringOperationHelper.EncryptWithDefaultPublicKey(currentDocumentItemModel.Password, new int[] { 0, 0, 0, 0, 0, 0 });
+        documentToUpdate.Password = StringOperationHelper.EncryptWithDefaultPublicKey(currentDocumentItemModel.Password, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
 
         return documentToUpdate;
     }

@@ -405,7 +405,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 try
                 {
-                    var privatPublicKeyNumber = new int[6] { 0, 0, 0, 0, 0, 0 };
+                    var privatPublicKeyNumber = new int[6] { 135748, 1748, 28448, 138578, 1444874, 955785 };
                     return StringOperationHelper.DecryptWithDefaultPublicKey(password, privatPublicKeyNumber);
                 }
                 catch

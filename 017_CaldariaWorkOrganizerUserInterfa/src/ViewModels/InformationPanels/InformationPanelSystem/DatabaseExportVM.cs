@@ -111,11 +111,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             Mouse.OverrideCursor = Cursors.Wait;
             try
             {
-                // Placeholder decryption key
+                // The checksums that StringOperationHelper accepts
                 var connectionStringMySQLite =
                     StringOperationHelper.DecryptPathToDatabase(
                         _manageConfiguration.PathToDatabase!,
-                        new int[] { 0, 0, 0, 0, 0, 0 }) ?? "";
+                        new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }) ?? "";
 
                 IProcessConfiguration processCOnfiguration = new ProcessConfiguration();
                 processCOnfiguration.FileName = "cmd.exe";

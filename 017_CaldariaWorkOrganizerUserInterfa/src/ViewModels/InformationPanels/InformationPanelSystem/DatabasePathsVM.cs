@@ -45,7 +45,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       /// written with one key cannot be read back with another, so the two sides must always pass
       /// the same array.
       /// </summary>
-      private static readonly int[] PathEncryptionKey = { 100001, 100002, 100003, 100004, 100005, 100006 };
+      private static readonly int[] PathEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
       private ObservableCollection<DatabasePathModel> _emailAccountPermissionModels;
       private double _widthFirstColumn;
       private double _widthColumnSecond;

@@ -31,7 +31,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         /// into the configuration. It must match the key used wherever these values were first
         /// written.
         /// </summary>
-        private static readonly int[] PathEncryptionKey = { 0, 0, 0, 0, 0, 0 };
+        private static readonly int[] PathEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         private readonly IApplicationAgent _applicationAgent;
         private readonly ILog _log;

@@ -79,7 +79,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         {
             User currentUser = _manageDatabnase.GetUser(_applicationAgent.CurrentUserID.Value);
 
-            string password = StringOperationHelper.Encrypt(NewPassword, currentUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 0, 0, 0, 0, 0, 0 });
+            string password = StringOperationHelper.Encrypt(NewPassword, currentUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
             currentUser.Password = password;
 
             bool isUpdated = _manageDatabnase.UpdateUser(currentUser);
@@ -91,7 +91,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         {
             User currentUser = _manageDatabnase.GetUser(_applicationAgent.CurrentUserID.Value);
 
-            if (StringOperationHelper.Decrypt(currentUser.Password, currentUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 0, 0, 0, 0, 0, 0 }) != OldPassword)
+            if (StringOperationHelper.Decrypt(currentUser.Password, currentUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }) != OldPassword)
                 return false;
 
             return true;

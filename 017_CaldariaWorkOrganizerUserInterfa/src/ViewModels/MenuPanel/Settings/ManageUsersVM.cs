@@ -25,7 +25,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         /// <summary>
         /// The key the password of a new user is encrypted with, the same as ChangePasswordVM uses.
         /// </summary>
-        private static readonly int[] PasswordEncryptionKey = { 0, 0, 0, 0, 0, 0 };
+        private static readonly int[] PasswordEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         private readonly IManageDatabase _manageDatabase;
         private readonly ILog _log;
