@@ -335,6 +335,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         public void BinderCommandExecute(IMyBindersParameter myBindersParameter = null)
         {
             _navigationManager.NavigationParameter = myBindersParameter as INavigationParameter;
+            if (myBindersParameter != null)
+            {
+                // The binder that the link names opens in my binders, not in the panel's last view.
+                _navigationManager.LastNavigationPathFromCommandPanelTypeWithLastClickedType[typeof(CommandPanels.CommandPanelBinder.CommandPanelBinderVM)] = typeof(UserControls.InformationPanels.InformationPanelBinder.BindersMyBindersUC);
+            }
             OpenCommandPanel(typeof(CommandPanelBinderUC));
             IsBinderButtonActive = true;
         }
@@ -347,6 +352,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         public void ProjectCommandExecute(IMyProjectsParameter myProjectsParameter = null)
         {
             _navigationManager.NavigationParameter = myProjectsParameter as INavigationParameter;
+            if (myProjectsParameter != null)
+            {
+                // The task or project that the link names opens in my projects, not in the panel's last view.
+                _navigationManager.LastNavigationPathFromCommandPanelTypeWithLastClickedType[typeof(CommandPanels.CommandPanelProject.CommandPanelProjectVM)] = typeof(UserControls.InformationPanels.InformationPanelProject.ProjectsMyProjectsUC);
+            }
             OpenCommandPanel(typeof(CommandPanelProjectUC));
             IsProjectButtonActive = true;
         }

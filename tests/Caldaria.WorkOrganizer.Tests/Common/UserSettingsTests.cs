@@ -20,12 +20,15 @@ namespace Caldaria.WorkOrganizer.Tests.Common
                 CommanderSelectedPathsList = new List<string> { @"C:\One", @"D:\Two" },
                 ScriptNameWithScriptValue = new Dictionary<string, string> { { "build", "make all" } }
             };
+            settings.SetWorkspaceFiltersSettings(new List<string> { "open tasks" });
+            Assert.DoesNotContain("open tasks", settings.WorkspaceFiltersSettingsJSON);
             user.SetUserSettings(settings);
 
             var loaded = user.GetUserSettings();
             Assert.Equal("de-DE", loaded.UserLanguage);
             Assert.Equal(new List<string> { @"C:\One", @"D:\Two" }, loaded.CommanderSelectedPathsList);
             Assert.Equal("make all", loaded.ScriptNameWithScriptValue["build"]);
+            Assert.Equal(new List<string> { "open tasks" }, loaded.GetWorkspaceFiltersSettings<string>());
         }
 
         [Fact]

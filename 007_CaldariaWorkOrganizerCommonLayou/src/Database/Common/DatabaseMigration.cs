@@ -32,6 +32,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Common
 
         private static IDictionary<Version, Version> ApplicationVersionDatabaseVersion = new Dictionary<Version, Version>()
         {
+            // A configuration that names no version (the first start) reads as 0.0.0.0.
+            {new System.Version(0, 0, 0, 0), new Version("0.0.0.0")},
             {new System.Version(0, 0, 0, 1), new Version("0.0.0.1")},
             {new System.Version(0, 0, 0, 2), new Version("0.0.0.2")},
             {new System.Version(0, 0, 0, 3), new Version("0.0.0.3")},

@@ -63,20 +63,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         }
 
         [Fact]
-        public void AChangedPasswordIsStoredOnTheUserButThePlaceholderKeyIsRefused()
+        public void APasswordIsChangedOnlyAfterTheOldOneIsChecked()
         {
-            // UpdateUser of ChangePasswordVM stores the encrypted text on the user.
-            long userId = _screens.AddUser("jdoe");
-            var user = _screens.ManageDatabase.GetUser(userId);
-            user.Password = "encrypted new password";
-            Assert.True(_screens.ManageDatabase.UpdateUser(user));
-            using (IDatabaseClient client = _screens.NewClient())
-            {
-                Assert.Equal("encrypted new password", client.GetUserAsync(userId).Result.Password);
-            }
+            // SaveCommandExecute of ChangePasswordVM checks the old password, then updates the
+            // user; its notifications read WPF resources, so its two steps run here.
+            long userId = _screens.AddUser("jdoe", password: "old secret");
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object changePassword = _screens.Create("MenuPanel.Settings.ChangePasswordVM");
+            SettingsScreens.Set(changePassword, "OldPassword", "wrong");
+            Assert.False((bool)SettingsScreens.Run(changePassword, "OldPasswordIsEqualToPasswordInDatabase"));
 
-            // The key the view model encrypts with is a placeholder, which the helper refuses.
-            Assert.Throws<Exception>(() => StringOperationHelper.Encrypt("new password", "jdoe" + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, 0, 0, 0, 0, 0, 0));
+            SettingsScreens.Set(changePassword, "OldPassword", "old secret");
+            SettingsScreens.Set(changePassword, "NewPassword", "new secret");
+            Assert.True((bool)SettingsScreens.Run(changePassword, "OldPasswordIsEqualToPasswordInDatabase"));
+            Assert.True((bool)SettingsScreens.Run(changePassword, "UpdateUser"));
+            Assert.Null(_screens.ManageDatabase.Login("jdoe", "old secret"));
+            Assert.Equal(userId, _screens.ManageDatabase.Login("jdoe", "new secret"));
         }
 
         [Fact]

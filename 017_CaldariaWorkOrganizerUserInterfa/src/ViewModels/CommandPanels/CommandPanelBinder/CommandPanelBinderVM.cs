@@ -2,6 +2,7 @@ using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Common.Localization.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.CommandPanels.CommandPanelBinder;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder;
@@ -24,5 +25,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.CommandPanels.CommandP
         public ICommand RequestsToMeCommand => NavigateCommand(typeof(BindersRequestsToMeUC));
         public ICommand NewsCommand => NavigateCommand(typeof(NewsUC));
         public ICommand SettingsCommand => NavigateCommand(typeof(BinderSettingsUC));
+
+        /// <summary>
+        /// The binder area's title is one of the binder texts.
+        /// </summary>
+        internal override string ReturnViewTitle() => LanguageBinderTranslator.Instance["CommandPanelBinder.BINDERS"];
     }
 }
