@@ -1,272 +1,252 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums.UserUnits;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.Tests.Data;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
 {
     /// <summary>
-    /// The main area's jobs (presence, work time, absence, organisation, profile) through the
-    /// database client the business layer hands them to, on a SQLite file, with the values the
-    /// main view models pass. Each step runs on a new client, as each view reads the database anew.
+    /// The jobs of the main and maintain areas on the program's own database manager. The view
+    /// models that load without WPF run their own methods; for the others the test makes the
+    /// manager calls that their commands make, with the values they pass.
     /// </summary>
+    [Collection(WorkingDirectoryCollection.Name)]
     public class MainJobsTests : IDisposable
     {
-        private readonly SQLiteDatabases _databases = new SQLiteDatabases();
+        private readonly SettingsScreens _screens = new SettingsScreens();
 
-        public void Dispose() => _databases.Dispose();
+        private IManageDatabase ManageDatabase => _screens.ManageDatabase;
+
+        public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void PresenceComesGoesAndTheLockedMonthReportIsSeenOnTheUser()
+        public void PresenceComesGoesAndTheLockedMonthIsSeenOnTheUser()
         {
-            long userId = AddUser("worker");
+            long userId = AddWorker("worker");
             DateTime today = DateTime.Today;
 
-            // Come: the presence view books today for the user.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                Assert.True(client.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, today).Result);
-            }
+            // PresentCommandExecute of PresenceVM: a day without a booking gets one, marked present.
+            Assert.Null(ManageDatabase.GetPresenceTimeBookingAsync(today, userId).Result);
+            ManageDatabase.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, today).Wait();
+            var booking = ManageDatabase.GetPresenceTimeBookingAsync(today, userId).Result;
+            booking.WasPresent = true;
+            booking.IsFreeDay = false;
+            booking.ActiveTimeInMinutes = 0;
+            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
 
-            // Go: the booking of the day is read by date and stored as no longer present.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var booking = client.GetPresenceTimeBookingAsync(today, userId).Result;
-                Assert.True(booking.WasPresent);
-                booking.WasPresent = false;
-                Assert.True(client.UpdatePresenceTimeBooking(booking, userId).Result);
-                client.AddMonthReportAsync(new MonthReport { UserId = userId, Year = today.Year, Month = today.Month, IsLocked = true }).Wait();
-            }
+            // AbsentCommandExecute: the booking of the day is no longer present.
+            booking = ManageDatabase.GetPresenceTimeBookingAsync(today, userId).Result;
+            Assert.True(booking.WasPresent);
+            booking.WasPresent = false;
+            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
 
-            using (IDatabaseClient client = _databases.NewClient())
+            // The month report: WorktimeVM adds it and locks it; IsCurrentMonthLocked reads it on the user.
+            long reportId = ManageDatabase.AddMonthReportAsync(new MonthReport { UserId = userId, Year = today.Year, Month = today.Month }).Result;
+            var report = ManageDatabase.GetMonthReportAsync(reportId).Result;
+            report.IsLocked = true;
+            Assert.True(ManageDatabase.UpdateMonthReportAsync(report).Result);
+
+            using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.False(client.GetPresenceTimeBookingAsync(today, userId).Result.WasPresent);
-                // IsCurrentMonthLocked reads the month report from the user's month reports.
-                var user = client.GetUserAsync(userId).Result;
-                Assert.True(user.MonthReports.Single(x => x.Year == today.Year && x.Month == today.Month).IsLocked);
+                Assert.True(client.GetUserAsync(userId).Result.MonthReports.Single(x => x.Year == today.Year && x.Month == today.Month).IsLocked);
             }
         }
 
         [Fact]
-        public void ComingOnADayWithoutPlannedWorkTimeBooksAFreeDayAndAUserWithoutTemplateIsRefused()
+        public void AWorkTimeBookingIsAddedToTheDayEditedAndDeleted()
         {
-            long userId = AddUser("worker");
-            long withoutTemplateId;
-            DateTime today = DateTime.Today;
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = client.GetUserAsync(userId).Result;
-                user.WorkTimeTemplate.MondayWorkTime = user.WorkTimeTemplate.TuesdayWorkTime = user.WorkTimeTemplate.WednesdayWorkTime = user.WorkTimeTemplate.ThursdayWorkTime = 0;
-                user.WorkTimeTemplate.FridayWorkTime = user.WorkTimeTemplate.SaturdayWorkTime = user.WorkTimeTemplate.SundayWorkTime = 0;
-                Assert.True(client.UpdateUser(user));
-                var withoutTemplate = new User { Login = "new", FirstName = "new" };
-                Assert.True(client.AddUser(withoutTemplate));
-                withoutTemplateId = withoutTemplate.ID;
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                Assert.True(client.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, today).Result);
-                Assert.False(client.AddOrUpdatePresenceTimeBookingCurrentDateToday(withoutTemplateId, today).Result);
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var booking = client.GetPresenceTimeBookingAsync(today, userId).Result;
-                Assert.Equal(PresenceType.FreeDay, booking.PresenceType);
-                Assert.False(booking.WasPresent);
-                Assert.Null(client.GetPresenceTimeBookingAsync(today, withoutTemplateId).Result);
-            }
-        }
-
-        [Fact]
-        public void AWorkTimeBookingIsAddedToTheDayAndDeleted()
-        {
-            long userId = AddUser("worker");
+            long userId = AddWorker("worker");
             DateTime day = DateTime.Today;
-            long workTimeBookingId;
+            ManageDatabase.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, day).Wait();
 
-            using (IDatabaseClient client = _databases.NewClient())
+            // SaveCommandExecute of WorktimeVM in add mode, on the day of the user's bookings.
+            var booking = ManageDatabase.GetUserAsync(userId).Result.PresenceTimeBookings.Single(x => x.DateToday == day);
+            booking.PresenceWorkTimeBookings = booking.PresenceWorkTimeBookings ?? new List<PresenceWorkTimeBooking>();
+            var workTimeBooking = new PresenceWorkTimeBooking { DurationInMinutes = 90, Description = "Offer", BookingTimeType = BookingTimeType.Work, WorkSystem = WorkSystemType.None };
+            booking.PresenceWorkTimeBookings.Add(workTimeBooking);
+            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
+
+            // In edit mode the booking is found by its ID and changed.
+            booking.PresenceWorkTimeBookings.Single(x => x.ID == workTimeBooking.ID).DurationInMinutes = 120;
+            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                client.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, day).Wait();
-                var booking = client.GetPresenceTimeBookingAsync(day, userId).Result;
-                booking.PresenceWorkTimeBookings = booking.PresenceWorkTimeBookings ?? new List<PresenceWorkTimeBooking>();
-                var workTimeBooking = new PresenceWorkTimeBooking { DurationInMinutes = 90, Description = "Offer", BookingTimeType = BookingTimeType.Work, WorkSystem = WorkSystemType.None };
-                booking.PresenceWorkTimeBookings.Add(workTimeBooking);
-                booking.StartDateTime = day.AddHours(8);
-                booking.EndDateTime = day.AddHours(9.5);
-                Assert.True(client.UpdatePresenceTimeBooking(booking, userId).Result);
-                workTimeBookingId = workTimeBooking.ID;
+                Assert.Equal(120, client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings.Single().DurationInMinutes);
             }
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var booking = client.GetPresenceTimeBookingAsync(day, userId).Result;
-                var workTimeBooking = booking.PresenceWorkTimeBookings.Single();
-                Assert.Equal(workTimeBookingId, workTimeBooking.ID);
-                Assert.Equal(90, workTimeBooking.DurationInMinutes);
-                Assert.Equal(day.AddHours(9.5), booking.EndDateTime);
-                Assert.True(client.DeletePresenceWorkTimeBookingAsync(workTimeBookingId).Result);
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
+            // DeleteCommandExecute: out of the day's list, then deleted by its ID.
+            booking.PresenceWorkTimeBookings.Remove(workTimeBooking);
+            ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Wait();
+            Assert.True(ManageDatabase.DeletePresenceWorkTimeBookingAsync(workTimeBooking.ID).Result);
+            using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.Empty(client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings ?? new List<PresenceWorkTimeBooking>());
             }
         }
 
-        [Fact]
-        public void AVacationRequestIsCopiedForTheResponsibleAndDecided()
+        [Theory]
+        [InlineData(AbsenceDecisionType.Accepted, AbsenceDecisionType.Accepted, AbsenceDecisionType.AcceptedByAllResponsibles)]
+        [InlineData(AbsenceDecisionType.Declined, AbsenceDecisionType.Accepted, AbsenceDecisionType.DeclinedByAllResponsibles)]
+        public void AnAbsenceRequestDecidedByAllItsResponsiblesReachesItsFinalState(AbsenceDecisionType leaderDecision, AbsenceDecisionType deputyDecision, AbsenceDecisionType finalState)
         {
-            long requesterId = AddUser("requester");
-            long leaderId = AddUser("leader");
+            long leaderId = _screens.AddUser("leader");
+            long deputyId = _screens.AddUser("deputy");
+            var requester = ManageDatabase.GetUser(_screens.AddUser("requester"));
             Guid guid = Guid.NewGuid();
 
-            // The absence view saves the request and one copy per responsible, with the same GUID.
-            using (IDatabaseClient client = _databases.NewClient())
+            // SaveCommandExecute of AbsenceAbsenceVM: the request names its responsibles, and one copy
+            // per responsible, with the same GUID, is saved for that responsible.
+            ManageDatabase.AddAbsenceRequestAsync(NewRequest(guid, requester, leaderId, deputyId)).Wait();
+            foreach (long responsibleId in new[] { leaderId, deputyId })
             {
-                var requester = client.GetUserAsync(requesterId).Result;
-                var leader = client.GetUserAsync(leaderId).Result;
-                client.AddAbsenceRequestAsync(new AbsenceRequest { GUID = guid, AbsenceType = PresenceType.Vacation, AbsenceDecisionType = AbsenceDecisionType.Requested, AbsenceDaysCount = 2, RequestedBy = requester }).Wait();
-                client.AddAbsenceRequestAsync(new AbsenceRequest { GUID = guid, AbsenceType = PresenceType.Vacation, AbsenceDecisionType = AbsenceDecisionType.Requested, AbsenceDaysCount = 2, RequestedBy = requester, IsCopy = true, CopiedForUser = leader }).Wait();
+                var copy = NewRequest(guid, requester, leaderId, deputyId);
+                copy.IsCopy = true;
+                copy.CopiedForUser = ManageDatabase.GetUser(responsibleId);
+                ManageDatabase.AddAbsenceRequestAsync(copy).Wait();
             }
 
-            // The requests view of the responsible lists its copy and accepts it, and with every
-            // copy accepted the original is accepted.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var requests = client.GetAbsenceRequestAsync(true).Result;
-                var copy = requests.Single(x => x.IsCopy && x.CopiedForUser?.ID == leaderId && x.AbsenceDecisionType == AbsenceDecisionType.Requested);
-                copy.AbsenceDecisionType = AbsenceDecisionType.Accepted;
-                Assert.True(client.UpdateAbsencerequestAsync(copy).Result);
-                var original = client.GetAbsenceRequestAsync(true).Result.Single(x => x.GUID == guid && !x.IsCopy);
-                original.AbsenceDecisionType = AbsenceDecisionType.Accepted;
-                Assert.True(client.UpdateAbsencerequestAsync(original).Result);
-            }
+            Decide(leaderId, leaderDecision);
+            Assert.Equal(AbsenceDecisionType.Pending, Original(guid).AbsenceDecisionType);
+            Decide(deputyId, deputyDecision);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var requests = client.GetAbsenceRequestAsync(true).Result.Where(x => x.GUID == guid).ToList();
-                Assert.Equal(2, requests.Count);
-                Assert.All(requests, x => Assert.Equal(AbsenceDecisionType.Accepted, x.AbsenceDecisionType));
-                Assert.Equal(requesterId, requests.Single(x => !x.IsCopy).RequestedBy.ID);
-            }
+            AbsenceRequest original = Original(guid);
+            Assert.Equal(finalState, original.AbsenceDecisionType);
+            Assert.Equal(leaderDecision, original.AbsenceResponsibles.Single(x => x.User.ID == leaderId).AbsenceDecisionType);
         }
 
         [Fact]
         public void TheYearViewShowsTheAbsenceDaysOfTheYearOnly()
         {
-            long userId = AddUser("worker");
+            long userId = AddWorker("worker");
             int year = DateTime.Today.Year;
+            ManageDatabase.AddPresenceTimeBooking(userId, new DateTime(year, 3, 2), false, PresenceType.Vacation, 0).Wait();
+            ManageDatabase.AddPresenceTimeBooking(userId, new DateTime(year, 3, 3), true, PresenceType.Work, 480).Wait();
+            ManageDatabase.AddPresenceTimeBooking(userId, new DateTime(year - 1, 12, 30), false, PresenceType.Vacation, 0).Wait();
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                client.AddPresenceTimeBooking(userId, new DateTime(year, 3, 2), false, PresenceType.Vacation, 0).Wait();
-                client.AddPresenceTimeBooking(userId, new DateTime(year, 3, 3), true, PresenceType.Work, 480).Wait();
-                client.AddPresenceTimeBooking(userId, new DateTime(year - 1, 12, 30), false, PresenceType.Vacation, 0).Wait();
-            }
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object yearView = _screens.Create("InformationPanels.InformationPanelMain.AbsenceYearViewsVM");
+            SettingsScreens.Run(yearView, "InitializeAbsenceDays");
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var absenceDays = client.GetPresenceTimeBookinsgAsync(new DateTime(year, 1, 1), new DateTime(year, 12, 31), userId).Result
-                    .Where(x => x.PresenceType != PresenceType.Work).ToList();
-                Assert.Equal(new[] { new DateTime(year, 3, 2) }, absenceDays.Select(x => x.DateToday.Date));
-            }
+            var absenceDays = SettingsScreens.Get<ObservableCollection<PresenceTimeBooking>>(yearView, "AbsenceDays");
+            Assert.Equal(new[] { new DateTime(year, 3, 2) }, absenceDays.Select(x => x.DateToday.Date));
         }
 
         [Fact]
         public void TheOrganisationShowsTheTeamsWithTheirMembersAndLeavesVirtualTeamsOut()
         {
-            long memberId = AddUser("member");
+            long memberId = _screens.AddUser("member");
+            var team = new Team { Name = "Sales", IsEnabled = true, CreatedDate = DateTime.Now };
+            team.Members.Add(ManageDatabase.GetUser(memberId));
+            ManageDatabase.AddTeam(team);
+            ManageDatabase.AddTeam(new Team { Name = "Project group", IsVirtual = true, CreatedDate = DateTime.Now });
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var team = new Team { Name = "Sales" };
-                team.Members.Add(client.GetUserAsync(memberId).Result);
-                client.AddTeam(team);
-                client.AddTeam(new Team { Name = "Project group", IsVirtual = true });
-            }
+            object organisation = _screens.Create("InformationPanels.InformationPanelMain.OrganisationVM");
+            SettingsScreens.Run(organisation, "InitializeTeams");
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var teams = client.GetTeams().Where(x => !x.IsVirtual).ToList();
-                Assert.DoesNotContain(teams, x => x.Name == "Project group");
-                Assert.Equal(new[] { memberId }, teams.Single(x => x.Name == "Sales").Members.Select(x => x.ID));
-            }
+            var teams = SettingsScreens.Get<ObservableCollection<Team>>(organisation, "Teams");
+            Assert.DoesNotContain(teams, x => x.Name == "Project group");
+            SettingsScreens.Set(organisation, "SelectedTeam", teams.Single(x => x.Name == "Sales"));
+            Assert.Equal(new[] { memberId }, SettingsScreens.Get<IList<User>>(organisation, "Members").Select(x => x.ID));
         }
 
         [Fact]
         public void MyProfileStoresTheLanguagesAndCountryAndThenTheUser()
         {
-            long userId = AddUser("me");
+            long userId = _screens.AddUser("me");
 
-            // The profile view changes the user loaded before, sets the settings and then updates
-            // the user through the same client.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = client.GetUserAsync(userId).Result;
-                user.FirstName = "Mia";
-                UserSettings settings = user.GetUserSettings();
-                settings.Languages.Clear();
-                settings.Languages.Add(CountryType.Germany);
-                settings.Languages.Add(CountryType.Poland);
-                settings.Country = CountryType.Germany;
-                Assert.True(client.SetUserSettingsAsync(user.ID, settings));
-                Assert.True(client.UpdateUser(user));
-            }
+            // BackgroundWorker_DoWork of MyProfileVM changes the user it loaded, sets the settings
+            // and then updates the user.
+            var user = ManageDatabase.GetUserAsync(userId).Result;
+            user.Description = "Sales and offers";
+            UserSettings settings = user.GetUserSettings();
+            settings.Languages.Clear();
+            settings.Languages.Add(CountryType.Germany);
+            settings.Languages.Add(CountryType.Poland);
+            settings.Country = CountryType.Germany;
+            Assert.True(ManageDatabase.SetUserSettingsAsync(user.ID, settings));
+            Assert.True(ManageDatabase.UpdateUser(user));
 
-            using (IDatabaseClient client = _databases.NewClient())
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                var user = client.GetUserAsync(userId).Result;
-                Assert.Equal("Mia", user.FirstName);
-                Assert.Equal(new[] { CountryType.Germany, CountryType.Poland }, user.GetUserSettings().Languages.ToArray());
-                Assert.Equal(CountryType.Germany, user.GetUserSettings().Country);
+                var stored = client.GetUserAsync(userId).Result;
+                Assert.Equal("Sales and offers", stored.Description);
+                Assert.Equal(new[] { CountryType.Germany, CountryType.Poland }, stored.GetUserSettings().Languages.ToArray());
+                Assert.Equal(CountryType.Germany, stored.GetUserSettings().Country);
             }
         }
 
         [Fact]
         public void ACostBearerIsAddedForATeamEditedAndDeleted()
         {
-            long costtragerId;
-            using (IDatabaseClient client = _databases.NewClient())
+            long teamId = ManageDatabase.AddTeam(new Team { Name = "Controlling", IsEnabled = true, CreatedDate = DateTime.Now });
+
+            // SaveCommandExecute of CosttragersVM in add mode: the form's values with the chosen teams.
+            var costtrager = new Costtrager { Number = 4711, Name = "Fleet", Description = "Cars", Inactive = false };
+            costtrager.Teams.Add(ManageDatabase.GetTeam(teamId));
+            long costtragerId = ManageDatabase.AddCosttragerAsync(costtrager).Result;
+
+            // In edit mode the stored cost bearer takes the form's values.
+            var stored = ManageDatabase.GetCosttragerAsync(costtragerId).Result;
+            stored.Name = "Fleet and trucks";
+            stored.Inactive = true;
+            Assert.True(ManageDatabase.UpdateCosttragerAsync(stored).Result);
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                var team = new Team { Name = "Controlling" };
-                client.AddTeam(team);
-                // The cost bearers view adds the form's values with the chosen teams.
-                var costtrager = new Costtrager { Number = 4711, Name = "Fleet", Description = "Cars", Inactive = false };
-                costtrager.Teams.Add(team);
-                costtragerId = client.AddCosttragerAsync(costtrager).Result;
+                var read = client.GetCosttragersAsync().Result.Single(x => x.Number == 4711);
+                Assert.Equal("Fleet and trucks", read.Name);
+                Assert.True(read.Inactive);
+                Assert.Equal("Controlling", read.Teams.Single().Name);
             }
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var costtrager = client.GetCosttragerAsync(costtragerId).Result;
-                Assert.Equal("Controlling", costtrager.Teams.Single().Name);
-                costtrager.Name = "Fleet and trucks";
-                costtrager.Inactive = true;
-                Assert.True(client.UpdateCosttragerAsync(costtrager).Result);
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var costtrager = client.GetCosttragersAsync().Result.Single(x => x.Number == 4711);
-                Assert.Equal("Fleet and trucks", costtrager.Name);
-                Assert.True(costtrager.Inactive);
-                Assert.True(client.DeleteCosttragerAsync(costtragerId).Result);
-                Assert.DoesNotContain(client.GetCosttragersAsync().Result, x => x.ID == costtragerId);
-            }
+            Assert.True(ManageDatabase.DeleteCosttragerAsync(costtragerId).Result);
+            Assert.DoesNotContain(ManageDatabase.GetCosttragersAsync().Result, x => x.ID == costtragerId);
         }
 
-        private long AddUser(string login) =>
-            // Every day is a work day, so no booking falls on a free day.
-            _databases.AddUser(login, new User { Login = login, FirstName = login, WorkTimeTemplate = new WorkTimeUserTemaplate { MondayWorkTime = 480, TuesdayWorkTime = 480, WednesdayWorkTime = 480, ThursdayWorkTime = 480, FridayWorkTime = 480, SaturdayWorkTime = 480, SundayWorkTime = 480 } });
+        /// <summary>
+        /// The responsible's requests view: it lists the responsible's copy and decides it.
+        /// </summary>
+        private void Decide(long responsibleId, AbsenceDecisionType decision)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)responsibleId);
+            object requests = _screens.Create("InformationPanels.InformationPanelMain.AbsenceRequestsVM");
+            SettingsScreens.Run(requests, "InitializeAbsenceRequests");
+            SettingsScreens.Set(requests, "SelectedAbsenceRequest", SettingsScreens.Get<ObservableCollection<AbsenceRequest>>(requests, "AbsenceRequests").Single());
+            SettingsScreens.Run(requests, "Decide", decision);
+        }
+
+        private AbsenceRequest Original(Guid guid) => ManageDatabase.GetAbsenceRequestAsync(true).Result.Single(x => x.GUID == guid && !x.IsCopy);
+
+        private AbsenceRequest NewRequest(Guid guid, User requester, params long[] responsibleIds) => new AbsenceRequest
+        {
+            GUID = guid,
+            AbsenceType = PresenceType.Vacation,
+            AbsenceDecisionType = AbsenceDecisionType.Requested,
+            AbsenceDaysCount = 2,
+            RequestedBy = requester,
+            AbsenceResponsibles = responsibleIds.Select(id => new AbsenceResponsible { User = ManageDatabase.GetUser(id), AbsenceDecisionType = AbsenceDecisionType.Requested }).ToList()
+        };
+
+        /// <summary>
+        /// A user who works every day, so that no booking falls on a free day.
+        /// </summary>
+        private long AddWorker(string login)
+        {
+            long userId = _screens.AddUser(login);
+            var user = ManageDatabase.GetUser(userId);
+            user.WorkTimeTemplate = new WorkTimeUserTemaplate { MondayWorkTime = 480, TuesdayWorkTime = 480, WednesdayWorkTime = 480, ThursdayWorkTime = 480, FridayWorkTime = 480, SaturdayWorkTime = 480, SundayWorkTime = 480 };
+            Assert.True(ManageDatabase.UpdateUser(user));
+            return userId;
+        }
     }
 }

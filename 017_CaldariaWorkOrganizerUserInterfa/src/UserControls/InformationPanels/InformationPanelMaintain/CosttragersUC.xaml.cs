@@ -15,6 +15,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = costtragersVM;
+            Loaded += (sender, e) => costtragersVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => costtragersVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         {
             InitializeComponent();
             DataContext = organisationVM;
+            Loaded += (sender, e) => organisationVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => organisationVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

@@ -77,9 +77,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Stores the decision on the user's copy. The original request is declined as soon as one
-        /// responsible declines, and accepted once every copy of it is accepted (accepted by one
-        /// until then).
+        /// Stores the decision on the user's copy and as the user's own decision among the
+        /// responsibles of the original request. Once every responsible has decided, the original
+        /// is accepted by all responsibles, or declined by all of them when one declined; until
+        /// then it is pending.
         /// </summary>
         internal void Decide(AbsenceDecisionType absenceDecisionType)
         {
@@ -93,12 +94,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 SelectedAbsenceRequest.UpdatedDate = DateTime.Now;
                 _manageDatabase.UpdateAbsencerequestAsync(SelectedAbsenceRequest).Wait();
 
-                var sameRequest = _manageDatabase.GetAbsenceRequestAsync(true).Result.Where(x => x.GUID == SelectedAbsenceRequest.GUID).ToList();
-                var original = sameRequest.FirstOrDefault(x => !x.IsCopy);
+                var original = _manageDatabase.GetAbsenceRequestAsync(true).Result.FirstOrDefault(x => x.GUID == SelectedAbsenceRequest.GUID && !x.IsCopy);
                 if (original != null)
                 {
-                    original.AbsenceDecisionType = absenceDecisionType == AbsenceDecisionType.Declined ? AbsenceDecisionType.Declined
-                        : sameRequest.Where(x => x.IsCopy).All(x => x.AbsenceDecisionType == AbsenceDecisionType.Accepted) ? AbsenceDecisionType.Accepted : AbsenceDecisionType.AcceptedByOne;
+                    var responsibles = original.AbsenceResponsibles;
+                    foreach (var responsible in responsibles.Where(x => x.User.ID == _applicationAgent.CurrentUserID))
+                    {
+                        responsible.AbsenceDecisionType = absenceDecisionType;
+                    }
+                    original.AbsenceDecisionType = responsibles.Any(x => x.AbsenceDecisionType != AbsenceDecisionType.Accepted && x.AbsenceDecisionType != AbsenceDecisionType.Declined) ? AbsenceDecisionType.Pending
+                        : responsibles.All(x => x.AbsenceDecisionType == AbsenceDecisionType.Accepted) ? AbsenceDecisionType.AcceptedByAllResponsibles : AbsenceDecisionType.DeclinedByAllResponsibles;
                     original.UpdatedDate = DateTime.Now;
                     _manageDatabase.UpdateAbsencerequestAsync(original).Wait();
                 }
