@@ -44,6 +44,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly Lazy<ICommand> _changePasswordCommand;
         private readonly Lazy<ICommand> _changeDatabaseCommand;
         private readonly Lazy<ICommand> _generalSettingsCommand;
+        private readonly Lazy<ICommand> _skinCommand;
+        private readonly Lazy<ICommand> _languageCommand;
         private string _userName;
         private UserRole? _userRole;
         private string _currentTime;
@@ -74,6 +76,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _changePasswordCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ChangePasswordUC)), () => true));
             _changeDatabaseCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ChangeDatabaseUC)), () => true));
             _generalSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(GeneralSettingsUC)), () => true));
+            // A skin or language menu item hands its SkinType or CountryType as the parameter.
+            _skinCommand = new Lazy<ICommand>(() => new RelayParameterCommand(skinType => CurrentSkinType = (SkinType)skinType, () => true));
+            _languageCommand = new Lazy<ICommand>(() => new RelayParameterCommand(countryType => CurrentLanguage = (CountryType)countryType, () => true));
 
             manageEventManager.UserLoggedIn += (sender, e) =>
             {
@@ -192,6 +197,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         public ICommand GeneralSettingsCommand
         {
             get { return _generalSettingsCommand.Value; }
+        }
+
+        public ICommand SkinCommand
+        {
+            get { return _skinCommand.Value; }
+        }
+
+        public ICommand LanguageCommand
+        {
+            get { return _languageCommand.Value; }
         }
 
         public ICommand AboutCommand => new RelayParameterCommand(obj => _dialogService.ShowCustom<AboutInfoDialog>(this, new AboutInfoDialogViewModel(_manageLicence.CurrentLicence, "About", ApplicatioVersion, _manageLicence.LicenceGrantedForCompany)), () => true);

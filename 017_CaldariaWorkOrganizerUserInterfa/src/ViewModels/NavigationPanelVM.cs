@@ -31,8 +31,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
     /// View model of the navigation panel. An area with a command panel is opened by placing its
     /// command panel in the command panel region; the command panel then shows its last view. The
     /// e-mail, calendar, chat, browser and alarm areas are placed straight into the information
-    /// panel region. Back and forward walk the navigation history of the navigation manager, and
-    /// every loaded plugin gets a navigation button that opens its view.
+    /// panel region. Back and forward walk the navigation history of the navigation manager. Each
+    /// area, the alarm and every loaded plugin get a navigation button that opens their view.
     /// </summary>
     internal class NavigationPanelVM : BaseViewModel, INavigationPanelVM
     {
@@ -60,6 +60,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly Lazy<ICommand> _backCommand;
         private readonly Lazy<ICommand> _forwardCommand;
         private readonly Lazy<ICommand> _alarmCommand;
+        /// <summary>
+        /// The buttons of the areas, by the name of the Is…ButtonActive value that shows their
+        /// state.
+        /// </summary>
+        private readonly Dictionary<string, INavigationButtonVM> _areaButtons = new Dictionary<string, INavigationButtonVM>();
 
         public NavigationPanelVM(INavigationManager navigationManager, ICommandPanelVM commandPanelVM, IManagePlugins managePlugins)
         {
@@ -72,6 +77,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             // GetPluginInstances answers null when loading the plugins failed.
             IEnumerable<IPlugger> pluggers = managePlugins.GetPluginInstances() ?? new List<IPlugger>();
             NavigationButtons = new ObservableCollection<INavigationButtonVM>();
+            // Each area opens through its entry point, the alarm through its command; the plugin
+            // buttons follow.
+            AddAreaButton("Main", new RelayParameterCommand(obj => MainCommandExecute()), nameof(IsMainButtonActive));
+            AddAreaButton("Binder", new RelayParameterCommand(obj => BinderCommandExecute()), nameof(IsBinderButtonActive));
+            AddAreaButton("Project", new RelayParameterCommand(obj => ProjectCommandExecute()), nameof(IsProjectButtonActive));
+            AddAreaButton("Calendar", new RelayParameterCommand(obj => CalendarCommandExecute()), nameof(IsCalendarButtonActive));
+            AddAreaButton("E-mail", new RelayParameterCommand(obj => EmailCommandExecute()), nameof(IsEmailButtonActive));
+            AddAreaButton("Chat", new RelayParameterCommand(obj => ChatCommandExecute()), nameof(IsChatButtonActive));
+            AddAreaButton("Browser", new RelayParameterCommand(obj => BrowserCommandExecute()), nameof(IsBrowserButtonActive));
+            AddAreaButton("Applications", new RelayParameterCommand(obj => ApplicationsCommandExecute()), nameof(IsApplicationButtonActive));
+            AddAreaButton("Maintain", new RelayParameterCommand(obj => MaintainCommandExecute()), nameof(IsMaintainButtonActive));
+            AddAreaButton("System", new RelayParameterCommand(obj => SystemCommandExecute()), nameof(IsSystemButtonActive));
+            AddAreaButton("Alarm", AlarmCommand, nameof(IsAlarmButtonActive));
             foreach (IPlugger plugger in pluggers.OrderBy(x => x.ButtonOrder))
             {
                 Type pluggerType = plugger.GetType();
@@ -290,6 +308,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         #endregion
 
         #region Methods
+        /// <summary>
+        /// An area's button shows the Is…ButtonActive value that it was added with.
+        /// </summary>
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName != null && _areaButtons.TryGetValue(propertyName, out INavigationButtonVM areaButton))
+            {
+                areaButton.IsButtonActive = (bool)GetType().GetProperty(propertyName).GetValue(this);
+            }
+        }
+
+        private void AddAreaButton(string content, ICommand command, string isButtonActiveName)
+        {
+            _areaButtons.Add(isButtonActiveName, new NavigationButtonVM(content, command, NavigationButtons.Count, null));
+            NavigationButtons.Add(_areaButtons[isButtonActiveName]);
+        }
+
         public void SetAllNavigationButtonsOnInactive(bool commandPanelInactive = true)
         {
             IsMainButtonActive = false;

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.Common.Enums;
 using Caldaria.WorkOrganizer.CommonLayout;
+using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 
@@ -18,6 +22,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private LightStatus _lightStatus = LightStatus.Green;
         private bool _isRestoreDownEnabled;
         private bool _isWindowsTaskBarHidden;
+        private readonly Lazy<ICommand> _mainWindowCloseCommand;
+        private readonly Lazy<ICommand> _mainWindowRestoreDownCommand;
+        private readonly Lazy<ICommand> _mainWindowMinimizeCommand;
+        private readonly Lazy<ICommand> _mainWindowShowHideWindowsTaskbarCommand;
+
+        /// <summary>
+        /// The window buttons act on the program's main window.
+        /// </summary>
+        public TitlePanelVM()
+        {
+            _mainWindowCloseCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => Application.Current.MainWindow.Close(), () => true));
+            _mainWindowRestoreDownCommand = new Lazy<ICommand>(() => new RelayParameterCommand(MainWindowRestoreDownCommandExecute, () => true));
+            _mainWindowMinimizeCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => Application.Current.MainWindow.WindowState = WindowState.Minimized, () => true));
+            _mainWindowShowHideWindowsTaskbarCommand = new Lazy<ICommand>(() => new RelayParameterCommand(MainWindowShowHideWindowsTaskbarCommandExecute, () => true));
+        }
 
         /// <summary>
         /// The newest notification comes first.
@@ -106,6 +125,36 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 _isWindowsTaskBarHidden = value;
                 OnPropertyChanged(nameof(IsWindowsTaskBarHidden));
             }
+        }
+
+        public ICommand MainWindowCloseCommand => _mainWindowCloseCommand.Value;
+        public ICommand MainWindowRestoreDownCommand => _mainWindowRestoreDownCommand.Value;
+        public ICommand MainWindowMinimizeCommand => _mainWindowMinimizeCommand.Value;
+        public ICommand MainWindowShowHideWindowsTaskbarCommand => _mainWindowShowHideWindowsTaskbarCommand.Value;
+
+        /// <summary>
+        /// A maximized window is restored down, any other is maximized; IsRestoreDownEnabled is
+        /// true for a restored window, as the drag move sets it.
+        /// </summary>
+        private void MainWindowRestoreDownCommandExecute(object obj)
+        {
+            Window window = Application.Current.MainWindow;
+            window.WindowState = window.WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
+            IsRestoreDownEnabled = window.WindowState == WindowState.Normal;
+        }
+
+        /// <summary>
+        /// A maximized window without a border covers the Windows taskbar; with its border it
+        /// leaves the taskbar shown. The window is maximized either way.
+        /// </summary>
+        private void MainWindowShowHideWindowsTaskbarCommandExecute(object obj)
+        {
+            Window window = Application.Current.MainWindow;
+            window.WindowState = WindowState.Normal;
+            window.WindowStyle = window.WindowStyle == WindowStyle.None ? WindowStyle.SingleBorderWindow : WindowStyle.None;
+            window.WindowState = WindowState.Maximized;
+            IsRestoreDownEnabled = false;
+            IsWindowsTaskBarHidden = window.WindowStyle == WindowStyle.None;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using System.Windows.Input;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
@@ -16,6 +15,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
         private readonly Lazy<ICommand> _loginCommand;
         private string _passwordByUser;
         private string _notification;
+        private bool? _dialogResult;
 
         public PasswordDialogViewModel(string expectedPassword)
         {
@@ -43,7 +43,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
             }
         }
 
-        public bool? DialogResult { get; private set; }
+        /// <summary>
+        /// Setting it raises PropertyChanged, on which the dialog service closes the dialog.
+        /// </summary>
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            private set
+            {
+                _dialogResult = value;
+                OnPropertyChanged(nameof(DialogResult));
+            }
+        }
 
         public ICommand LoginCommand
         {
@@ -58,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
             get { return string.Equals(PasswordByUser?.Trim(), _expectedPassword); }
         }
 
-        private void LoginCommandExecute(object currentWindow)
+        private void LoginCommandExecute(object parameter)
         {
             if (!PasswordIsCorrect)
             {
@@ -66,11 +77,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Password
                 return;
             }
 
-            if (currentWindow is Window window)
-            {
-                DialogResult = true;
-                window.DialogResult = true;
-            }
+            DialogResult = true;
         }
     }
 }

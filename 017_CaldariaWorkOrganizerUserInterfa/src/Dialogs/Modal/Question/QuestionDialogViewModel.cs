@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using System.Windows.Input;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.UserInterface.Common.Commands;
@@ -19,13 +18,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question
         private readonly string _headerText;
         private readonly string _questionText;
         private bool _isDialogActive;
+        private bool? _dialogResult;
 
         public QuestionDialogViewModel(string headerText, string questionText)
         {
             _headerText = headerText;
             _questionText = questionText;
-            _yesCommand = new Lazy<ICommand>(() => new RelayParameterCommand(currentWindow => Answer(currentWindow, true)));
-            _noCommand = new Lazy<ICommand>(() => new RelayParameterCommand(currentWindow => Answer(currentWindow, false)));
+            _yesCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => Answer(true)));
+            _noCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => Answer(false)));
             _viewLoadedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => _isDialogActive = true));
             _viewUnloadedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => _isDialogActive = false));
         }
@@ -45,7 +45,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question
             get { return _isDialogActive; }
         }
 
-        public bool? DialogResult { get; private set; }
+        /// <summary>
+        /// Setting it raises PropertyChanged, on which the dialog service closes the dialog.
+        /// </summary>
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            private set
+            {
+                _dialogResult = value;
+                OnPropertyChanged(nameof(DialogResult));
+            }
+        }
 
         public ICommand YesCommand
         {
@@ -70,14 +81,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.Modal.Question
         /// <summary>
         /// Setting DialogResult closes the modal window with the answer.
         /// </summary>
-        private void Answer(object currentWindow, bool answer)
+        private void Answer(bool answer)
         {
-            if (currentWindow is Window window)
-            {
-                DialogResult = answer;
-                window.DialogResult = answer;
-                _isDialogActive = false;
-            }
+            DialogResult = answer;
+            _isDialogActive = false;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Informations
     /// Excluded from coverage because it is pure view plumbing.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class InformationDialogViewModel : BaseViewModel, IInformationDialogViewModel
+    public class InformationDialogViewModel : BaseViewModel, IInformationDialogViewModel, IModalDialogViewModel
     {
         private readonly Lazy<ICommand> _okCommand;
         private readonly string _headerText;
@@ -88,6 +88,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Informations
                 if (value == _dialogResult)
                     return;
                 _dialogResult = value;
+                OnPropertyChanged(nameof(DialogResult));
             }
         }
 
