@@ -2,131 +2,133 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common.BinderInterface;
 using Caldaria.WorkOrganizer.Common.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.Data;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
 {
     /// <summary>
-    /// The binder jobs through the database client the business layer hands them to, on a SQLite
-    /// file, with the values the binder view models pass. Each step runs on a new client, as each
-    /// view reads the database anew.
+    /// The binder jobs through the one IManageDatabase of the program's start, called as the binder
+    /// view models call it and with the values they pass; what they store is read again on a data
+    /// layer client of its own.
     /// </summary>
+    [Collection(WorkingDirectoryCollection.Name)]
     public class BinderJobsTests : IDisposable
     {
-        private readonly SQLiteDatabases _databases = new SQLiteDatabases();
+        private readonly SettingsScreens _screens = new SettingsScreens();
 
-        public void Dispose() => _databases.Dispose();
+        private IManageDatabase ManageDatabase => _screens.ManageDatabase;
+
+        public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void ABinderIsCreatedEditedAndDeletedWithItsResponsibles()
+        public void AUserJoinsAndFollowsAPublicBinder()
         {
-            long ownerId = _databases.AddUser("owner");
-            long memberId = _databases.AddUser("member");
-            long binderId;
+            long ownerId = _screens.AddUser("owner");
+            long memberId = _screens.AddUser("member");
+            long binderId = AddBinder("Offers", ownerId, BinderType.Public);
+            User member = ManageDatabase.GetUserAsync(memberId, false).Result;
 
-            using (IDatabaseClient client = _databases.NewClient())
+            // AddOrRemoveUserFromBinderCommandExecute and UserFollowsOrUnfollowsBinderCommandExecute
+            // on a public binder: each reads the binders and updates the one shown.
+            CommonLayout.Database.Models.Binder binder = ManageDatabase.GetBindersAsync(false).Result.Single(x => x.ID == binderId);
+            binder.PublicMembers.Add(member);
+            Assert.True(ManageDatabase.UpdateBinderAsync(binder).Result);
+            binder = ManageDatabase.GetBindersAsync(false).Result.Single(x => x.ID == binderId);
+            binder.PublicFollowers.Add(member);
+            Assert.True(ManageDatabase.UpdateBinderAsync(binder).Result);
+
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                var binder = new CommonLayout.Database.Models.Binder { Name = "Contracts", Index = "1", BinderType = BinderType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
-                binder.Owners.Add(client.GetUserAsync(ownerId).Result);
-                binder.PrivateMembers.Add(client.GetUserAsync(ownerId).Result);
-                binder.PrivateMembers.Add(client.GetUserAsync(memberId).Result);
-                binderId = client.AddBinderAsync(binder).Result;
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var binder = client.GetBinderAsync(binderId).Result;
-                Assert.Equal(new[] { ownerId }, binder.Owners.Select(user => user.ID));
-                Assert.Equal(new[] { memberId, ownerId }, binder.PrivateMembers.Select(user => user.ID).OrderByDescending(id => id == memberId));
-
-                // Editing renames the binder and makes the member a second responsible.
-                binder.Name = "Agreements";
-                binder.Owners.Add(binder.PrivateMembers.Single(user => user.ID == memberId));
-                Assert.True(client.UpdateBinderAsync(binder).Result);
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var binder = client.GetBinderAsync(binderId).Result;
-                Assert.Equal("Agreements", binder.Name);
-                Assert.Equal(2, binder.Owners.Count);
-                Assert.True(client.DeleteBinderAsync(binderId).Result);
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                Assert.Null(client.GetBinderAsync(binderId).Result);
-                Assert.NotNull(client.GetUserAsync(ownerId).Result);
-                Assert.NotNull(client.GetUserAsync(memberId).Result);
+                var stored = client.GetBinderAsync(binderId).Result;
+                Assert.Equal(new[] { ownerId }, stored.Owners.Select(user => user.ID));
+                Assert.Equal(new[] { memberId }, stored.PublicMembers.Select(user => user.ID));
+                Assert.Equal(new[] { memberId }, stored.PublicFollowers.Select(user => user.ID));
             }
         }
 
         [Fact]
         public void MyBindersKeepADocumentWithItsVersionAttachmentCommentAndHistory()
         {
-            long userId = _databases.AddUser("editor");
-            long binderId = AddBinder("Contracts", userId);
-            long documentId;
+            long userId = _screens.AddUser("editor");
+            long binderId = AddBinder("Contracts", userId, BinderType.Private);
+            User user = ManageDatabase.GetUserAsync(userId, false).Result;
+            long documentId = AddDocument(binderId, user, string.Empty);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = client.GetUserAsync(userId).Result;
-                documentId = client.AddDocumentAsync(new Document
-                {
-                    Name = "Offer", Index = "1.1", Binder = client.GetBinderAsync(binderId).Result, IsEnabled = true,
-                    CreatedBy = user, LastUpdatedBy = user, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Version = string.Empty
-                }).Result;
-                var document = client.GetDocumentAsync(documentId, false).Result;
-                client.AddVersionAsync(new Verssion { VersionName = "1.0", Document = document }).Wait();
-                client.AddAttachmentAsync(new Attachment { Name = "offer.pdf", FileType = FileType.PDF, Path = "offer.pdf", IsEnabled = true, CreatedBy = user, UpdateddBy = user, CreatedDate = DateTime.Now, UpdatedDate = DateTime.Now, CurrentDocument = document }).Wait();
-                client.AddDocumentCommentAsync(new DocumentComment { Who = user, What = "Please check the prices", When = DateTime.Now, Binder = document.Binder, CurrentDocument = document }).Wait();
-                client.AddDocumentHistoryAsync(new DocumentHistory { Who = user, What = "In the document Offer (1.1) the attachment /offer.pdf/ was uploaded and refreshed ", When = DateTime.Now, Binder = document.Binder, CurrentDocument = document }).Wait();
-            }
+            // SaveVersionCommandExecute, SaveAttachmentCommandExecute, OnAddNewDocumentCommentCommandExecute
+            // and the history entry of the uploads, each on the document read again.
+            Document document = ManageDatabase.GetDocumentAsync(documentId, false).Result;
+            ManageDatabase.AddVersionAsync(new Verssion { VersionName = "1.0", Document = document }).Wait();
+            ManageDatabase.AddAttachmentAsync(new Attachment { Name = "offer.pdf", FileType = FileType.PDF, Path = "offer.pdf", IsEnabled = true, CreatedBy = user, UpdateddBy = user, CreatedDate = DateTime.Now, UpdatedDate = DateTime.Now, CurrentDocument = document }).Wait();
+            ManageDatabase.AddDocumentCommentAsync(new DocumentComment { Who = user, What = "Please check the prices", When = DateTime.Now, Binder = document.Binder, CurrentDocument = document }).Wait();
+            ManageDatabase.AddDocumentHistoryAsync(new DocumentHistory { Who = user, What = "In the document Offer (1.1) the attachment /offer.pdf/ was uploaded and refreshed ", When = DateTime.Now, Binder = document.Binder, CurrentDocument = document }).Wait();
 
-            using (IDatabaseClient client = _databases.NewClient())
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                var document = client.GetDocumentAsync(documentId, false).Result;
-                Assert.Equal("1.0", Assert.Single(document.Versions).VersionName);
-                Assert.Equal("offer.pdf", Assert.Single(document.Attachments).Name);
-                DocumentComment comment = Assert.Single(document.Comments);
+                var stored = client.GetDocumentAsync(documentId, false).Result;
+                Assert.Equal("1.0", Assert.Single(stored.Versions).VersionName);
+                Assert.Equal("offer.pdf", Assert.Single(stored.Attachments).Name);
+                DocumentComment comment = Assert.Single(stored.Comments);
                 Assert.Equal("Please check the prices", comment.What);
                 Assert.Equal(binderId, comment.Binder.ID);
-                Assert.Equal(userId, Assert.Single(document.Histories).Who.ID);
+                Assert.Equal(userId, Assert.Single(stored.Histories).Who.ID);
+            }
+        }
+
+        [Fact]
+        public void ADocumentPasswordIsStoredEncryptedAndReadBackAsTyped()
+        {
+            long userId = _screens.AddUser("editor");
+            User user = ManageDatabase.GetUserAsync(userId, false).Result;
+            long documentId = AddDocument(AddBinder("Contracts", userId, BinderType.Private), user, string.Empty);
+            int[] checksums = { 135748, 1748, 28448, 138578, 1444874, 955785 };
+
+            // MapUpdateDocument (BindersMyBindersVM.10) stores the typed password encrypted.
+            Document document = ManageDatabase.GetDocumentAsync(documentId, false).Result;
+            document.Password = "open sesame".EncryptWithDefaultPublicKey(checksums);
+            Assert.True(ManageDatabase.UpdateDocumentAsync(document).Result);
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                string stored = client.GetDocumentAsync(documentId, false).Result.Password;
+                Assert.NotEqual("open sesame", stored);
+                // GetDecryptedPassword (BindersMyBindersVM.9) as the document tree reads it.
+                Assert.Equal("open sesame", StringOperationHelper.DecryptWithDefaultPublicKey(stored, checksums));
             }
         }
 
         [Fact]
         public void ARequestToAPrivateBinderIsGrantedByItsResponsible()
         {
-            long ownerId = _databases.AddUser("owner");
-            long requesterId = _databases.AddUser("requester");
-            long binderId = AddBinder("Contracts", ownerId);
+            long ownerId = _screens.AddUser("owner");
+            long requesterId = _screens.AddUser("requester");
+            long binderId = AddBinder("Contracts", ownerId, BinderType.Private);
             Guid guid = AskForAccess(binderId, requesterId, ownerId);
 
             // AcceptCommandExecute: the responsible's answer on the copy and on the original, then
             // AcceptPermissionForUser makes the requester a private member.
-            using (IDatabaseClient client = _databases.NewClient())
+            foreach (var request in ManageDatabase.GetBinderRequestsAsync().Result.Where(request => request.GUID == guid))
             {
-                foreach (var request in client.GetBinderRequestsAsync().Result.Where(request => request.GUID == guid))
-                {
-                    request.BinderResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = DecisionType.Accepted;
-                    request.DecisionType = DecisionType.Accepted;
-                    Assert.True(client.UpdateBinderRequestAsync(request).Result);
-                }
-                var original = client.GetBinderRequestsAsync().Result.Single(request => request.GUID == guid && !request.IsCopy);
-                var binder = client.GetBinderAsync(original.Binder.ID).Result;
-                binder.PrivateMembers.Add(original.RequestedBy);
-                Assert.True(client.UpdateBinderAsync(binder).Result);
+                request.BinderResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = DecisionType.Accepted;
+                request.DecisionType = DecisionType.Accepted;
+                Assert.True(ManageDatabase.UpdateBinderRequestAsync(request).Result);
             }
+            var original = ManageDatabase.GetBinderRequestsAsync().Result.Single(request => request.GUID == guid && !request.IsCopy);
+            var binder = ManageDatabase.GetBinderAsync(original.Binder.ID).Result;
+            binder.PrivateMembers.Add(original.RequestedBy);
+            Assert.True(ManageDatabase.UpdateBinderAsync(binder).Result);
 
-            using (IDatabaseClient client = _databases.NewClient())
+            using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.All(client.GetBinderRequestsAsync().Result, request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
                 Assert.Contains(requesterId, client.GetBinderAsync(binderId).Result.PrivateMembers.Select(user => user.ID));
@@ -136,23 +138,20 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void ARefusedRequestLeavesTheBinderClosed()
         {
-            long ownerId = _databases.AddUser("owner");
-            long requesterId = _databases.AddUser("requester");
-            long binderId = AddBinder("Contracts", ownerId);
+            long ownerId = _screens.AddUser("owner");
+            long requesterId = _screens.AddUser("requester");
+            long binderId = AddBinder("Contracts", ownerId, BinderType.Private);
             Guid guid = AskForAccess(binderId, requesterId, ownerId);
 
             // DeclineCommandExecute marks the responsible's answer and the requests as NoDecision.
-            using (IDatabaseClient client = _databases.NewClient())
+            foreach (var request in ManageDatabase.GetBinderRequestsAsync().Result.Where(request => request.GUID == guid))
             {
-                foreach (var request in client.GetBinderRequestsAsync().Result.Where(request => request.GUID == guid))
-                {
-                    request.BinderResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = DecisionType.NoDecision;
-                    request.DecisionType = DecisionType.NoDecision;
-                    Assert.True(client.UpdateBinderRequestAsync(request).Result);
-                }
+                request.BinderResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = DecisionType.NoDecision;
+                request.DecisionType = DecisionType.NoDecision;
+                Assert.True(ManageDatabase.UpdateBinderRequestAsync(request).Result);
             }
 
-            using (IDatabaseClient client = _databases.NewClient())
+            using (IDatabaseClient client = _screens.NewClient())
             {
                 var requests = client.GetBinderRequestsAsync().Result;
                 Assert.Equal(2, requests.Count);
@@ -165,17 +164,53 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         [Fact]
         public void TheBinderSettingsKeepTheCacheAndDownloadPathsOnTheUser()
         {
-            long userId = _databases.AddUser("editor");
+            long userId = _screens.AddUser("editor");
 
-            // SaveCommandExecute of BinderSettingsVM.
-            UserSettings userSettings = UserSettingsSteps.SaveAndReadAgain(_databases, userId, settings =>
+            // SaveCommandExecute of BinderSettingsVM on the user its constructor reads.
+            User user = ManageDatabase.GetUserAsync(userId, false).Result;
+            UserSettings settings = user.GetUserSettings();
+            settings.BinderCachePath = "/tmp/binders/cache";
+            settings.BinderDownloadPath = "/tmp/binders/download";
+            Assert.True(user.SetUserSettings(settings));
+            Assert.True(ManageDatabase.UpdateUser(user));
+
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                settings.BinderCachePath = "/tmp/binders/cache";
-                settings.BinderDownloadPath = "/tmp/binders/download";
-            });
+                UserSettings stored = client.GetUserAsync(userId).Result.GetUserSettings();
+                Assert.Equal("/tmp/binders/cache", stored.BinderCachePath);
+                Assert.Equal("/tmp/binders/download", stored.BinderDownloadPath);
+            }
+        }
 
-            Assert.Equal("/tmp/binders/cache", userSettings.BinderCachePath);
-            Assert.Equal("/tmp/binders/download", userSettings.BinderDownloadPath);
+        [Fact]
+        public void TheBindersListShowsTheStoredBinders()
+        {
+            long ownerId = _screens.AddUser("owner");
+            AddBinder("Contracts", ownerId, BinderType.Private);
+            AddBinder("Offers", ownerId, BinderType.Public);
+            object bindersBinders = _screens.Create("InformationPanels.InformationPanelBinder.BindersBindersVM",
+                new TestDouble<WorkOrganizer.UserInterface.Common.Interfaces.INavigationManager>().Object,
+                new TestDouble<WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder.ICommandPanelBinderVM>().Object);
+
+            SettingsScreens.Run(bindersBinders, "ViewLoaded", (object)null);
+
+            Assert.Equal(new[] { "Contracts", "Offers" }, SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders").Select(binder => binder.Name).OrderBy(name => name));
+        }
+
+        [Fact]
+        public void TheNewsShowTheNewsOfTheBinders()
+        {
+            long userId = _screens.AddUser("editor");
+            User user = ManageDatabase.GetUserAsync(userId, false).Result;
+            // AddNewNewsCommandExecute of BindersMyBindersVM.
+            ManageDatabase.AddBinderNewAsync(new BinderNew { Name = "Offer / offer.pdf", BinderName = "Contracts", DocumentName = "Offer", Publisher = user, Responsible = user }).Wait();
+            object news = _screens.Create("InformationPanels.InformationPanelBinder.NewsVM");
+
+            SettingsScreens.Run(news, "ViewLoaded", (object)null);
+
+            BinderNew shown = Assert.Single(SettingsScreens.Get<IList<BinderNew>>(news, "BinderNews"));
+            Assert.Equal("Offer / offer.pdf", shown.Name);
+            Assert.Equal(userId, shown.Publisher.ID);
         }
 
         [Fact]
@@ -195,44 +230,52 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             Assert.True(Assert.Single(log.Infos).Item2);
         }
 
-
-        private long AddBinder(string name, long ownerId)
+        private long AddBinder(string name, long ownerId, BinderType binderType)
         {
-            using (IDatabaseClient client = _databases.NewClient())
+            User owner = ManageDatabase.GetUserAsync(ownerId, false).Result;
+            var binder = new CommonLayout.Database.Models.Binder { Name = name, BinderType = binderType, IsPublicBinder = binderType == BinderType.Public, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
+            binder.Owners.Add(owner);
+            if (binderType == BinderType.Private)
             {
-                var binder = new CommonLayout.Database.Models.Binder { Name = name, BinderType = BinderType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
-                binder.Owners.Add(client.GetUserAsync(ownerId).Result);
-                binder.PrivateMembers.Add(client.GetUserAsync(ownerId).Result);
-                return client.AddBinderAsync(binder).Result;
+                binder.PrivateMembers.Add(owner);
             }
+            return ManageDatabase.AddBinderAsync(binder).Result;
         }
 
         /// <summary>
-        /// The request to join a private binder as BindersMyBindersVM stores it: the requester's
-        /// original and one copy for the responsible, sharing one GUID.
+        /// A document as AddNewDocumentIntoDatabase stores it.
+        /// </summary>
+        private long AddDocument(long binderId, User user, string password)
+        {
+            return ManageDatabase.AddDocumentAsync(new Document
+            {
+                Name = "Offer", Index = "1.1", Binder = ManageDatabase.GetBinderAsync(binderId).Result, IsEnabled = true,
+                CreatedBy = user, LastUpdatedBy = user, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Version = string.Empty, Password = password
+            }).Result;
+        }
+
+        /// <summary>
+        /// The request to join a private binder as AddOrRemoveUserFromBinderCommandExecute stores
+        /// it: one copy for the responsible, then the requester's original, sharing one GUID.
         /// </summary>
         private Guid AskForAccess(long binderId, long requesterId, long ownerId)
         {
             Guid guid = Guid.NewGuid();
+            var binder = ManageDatabase.GetBindersAsync(false).Result.Single(x => x.ID == binderId);
+            User requester = ManageDatabase.GetUserAsync(requesterId, false).Result;
+            User owner = ManageDatabase.GetUserAsync(ownerId, false).Result;
 
-            using (IDatabaseClient client = _databases.NewClient())
+            foreach (bool isCopy in new[] { true, false })
             {
-                var binder = client.GetBinderAsync(binderId).Result;
-                var requester = client.GetUserAsync(requesterId).Result;
-                var owner = client.GetUserAsync(ownerId).Result;
-
-                foreach (bool isCopy in new[] { true, false })
+                var request = new BinderRequest
                 {
-                    var request = new BinderRequest
-                    {
-                        DecisionType = DecisionType.NotDecidedYet, IsCopy = isCopy, GUID = guid, RequestedBy = requester,
-                        UpdatedDate = DateTime.Now, Binder = binder, PermissionType = PermissionType.Read, CopiedForUser = isCopy ? owner : null
-                    };
-                    request.BelongsToUsers.Add(owner);
-                    request.BelongsToUsers.Add(requester);
-                    request.BinderResponsibles = new[] { new BinderResponsible { User = owner, DecisionType = DecisionType.NotDecidedYet } }.ToList();
-                    Assert.NotEqual(0, client.AddBinderRequestAsync(request).Result);
-                }
+                    DecisionType = DecisionType.NotDecidedYet, IsCopy = isCopy, GUID = guid, RequestedBy = requester,
+                    UpdatedDate = DateTime.Now, Binder = binder, PermissionType = PermissionType.Read, CopiedForUser = isCopy ? owner : null
+                };
+                request.BelongsToUsers.Add(owner);
+                request.BelongsToUsers.Add(requester);
+                request.BinderResponsibles = new List<BinderResponsible> { new BinderResponsible { User = owner, DecisionType = DecisionType.NotDecidedYet } };
+                Assert.NotEqual(0, ManageDatabase.AddBinderRequestAsync(request).Result);
             }
 
             return guid;

@@ -106,6 +106,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     this.OnPropertyChanged("CurrentShowAttachmentVerssion");
                     
                     this.InitializeAtachmentModelsOfCurrentDocument();
+                    this.InitializeVersionModels();
                 }
 
                 

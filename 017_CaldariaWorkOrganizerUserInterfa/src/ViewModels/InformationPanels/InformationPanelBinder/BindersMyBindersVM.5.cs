@@ -482,7 +482,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnImportFolderStructureCommandExecute(object obj)
         {
-            _log.Error("chuj", true);
+            PreviewMouseLeftButtonDown(null, null);
         }
 
         #endregion CommandMethodsExecutes

@@ -478,5 +478,254 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             get { return _documentComments; }
             set { _documentComments = value; OnPropertyChanged(nameof(DocumentComments)); }
         }
+
+        public ICommand AddAttachmentCommand
+        {
+            get { return _addAttachmentCommand.Value; }
+        }
+
+        public ICommand AddNewDocumentCommand
+        {
+            get { return _addNewDocumentCommand.Value; }
+        }
+
+        public ICommand AddNewDocumentCommentCommand
+        {
+            get { return _addNewDocumentCommentCommand.Value; }
+        }
+
+        public ICommand AddNewNewsCommand
+        {
+            get { return _addNewNewsCommand.Value; }
+        }
+
+        public ICommand AddOrRemoveUserFromBinderCommand
+        {
+            get { return _addOrRemoveUserFromBinderCommand.Value; }
+        }
+
+        public ICommand AddUserToEditorsCommand
+        {
+            get { return _addUserToEditorsCommand.Value; }
+        }
+
+        public ICommand AnswerDocumentCommentCommand
+        {
+            get { return _answerDocumentCommentCommand.Value; }
+        }
+
+        public ICommand CancelAttachmentCommand
+        {
+            get { return _cancelAttachmentCommand.Value; }
+        }
+
+        public ICommand CancelDocumentCommand
+        {
+            get { return _cancelDocumentCommand.Value; }
+        }
+
+        public ICommand ChangeFocusButtonCommand
+        {
+            get { return _changeFocusButtonCommand.Value; }
+        }
+
+        public ICommand ControlPasteFileExplorerPathCommand
+        {
+            get { return _controlPasteFileExplorerPathCommand.Value; }
+        }
+
+        public ICommand CopyAllDocumentCommand
+        {
+            get { return _copyAllDocumentCommand.Value; }
+        }
+
+        public ICommand CopyDocumentCommand
+        {
+            get { return _copyDocumentCommand.Value; }
+        }
+
+        public ICommand CopyLinkOfDocumentCommand
+        {
+            get { return _copyLinkOfDocumentCommand.Value; }
+        }
+
+        public ICommand DeleteAttachmentCommand
+        {
+            get { return _deleteAttachmentCommand.Value; }
+        }
+
+        public ICommand DeleteDocumentCommentCommand
+        {
+            get { return _deleteDocumentCommentCommand.Value; }
+        }
+
+        public ICommand DeleteDocumentItemCommand
+        {
+            get { return _deleteDocumentItemCommand.Value; }
+        }
+
+        public ICommand DocumentHistoryCommand
+        {
+            get { return _documentHistoryCommand.Value; }
+        }
+
+        public ICommand DownDocumentItemCommand
+        {
+            get { return _downDocumentItemCommand.Value; }
+        }
+
+        public ICommand DownloadDocumentCommand
+        {
+            get { return _downloadDocumentCommand.Value; }
+        }
+
+        public ICommand EditAttachmentCommand
+        {
+            get { return _editAttachmentCommand.Value; }
+        }
+
+        public ICommand EditDocumentCommand
+        {
+            get { return _editDocumentCommand.Value; }
+        }
+
+        public ICommand FilterCommand
+        {
+            get { return _filterCommand.Value; }
+        }
+
+        public ICommand FindDocumentsCommand
+        {
+            get { return _findDocumentsCommand.Value; }
+        }
+
+        public ICommand GoToBindersCommand
+        {
+            get { return _goToBindersCommand.Value; }
+        }
+
+        public ICommand HideOrShowBinderCommand
+        {
+            get { return _hideOrShowBinderCommand.Value; }
+        }
+
+        public ICommand ImportFolderStructureCommand
+        {
+            get { return _importFolderStructureCommand.Value; }
+        }
+
+        public ICommand LockUnlockDocumentCommand
+        {
+            get { return _lockUnlockDocumentCommand.Value; }
+        }
+
+        public ICommand OpenBinderInNewWindowCommand
+        {
+            get { return _openBinderInNewWindowCommand.Value; }
+        }
+
+        public ICommand OpenDirectDocumentCommand
+        {
+            get { return _openDirectDocumentCommand.Value; }
+        }
+
+        public ICommand OpenDocumentDirectCommand
+        {
+            get { return _openDocumentDirectCommand.Value; }
+        }
+
+        public ICommand RefreshBinderCommand
+        {
+            get { return _refreshBinderCommand.Value; }
+        }
+
+        public ICommand RefreshDocumentCommand
+        {
+            get { return _refreshDocumentCommand.Value; }
+        }
+
+        public ICommand RefreshDocumentCommentsCommand
+        {
+            get { return _refreshDocumentCommentsCommand.Value; }
+        }
+
+        public ICommand SaveAttachmentCommand
+        {
+            get { return _saveAttachmentCommand.Value; }
+        }
+
+        public ICommand SaveDocumentCommand
+        {
+            get { return _saveDocumentCommand.Value; }
+        }
+
+        public ICommand SaveDocumentDirectCommand
+        {
+            get { return _saveDocumentDirectCommand.Value; }
+        }
+
+        public ICommand SelectAttachmentFileExplorerPathCommand
+        {
+            get { return _selectAttachmentFileExplorerPathCommand.Value; }
+        }
+
+        public ICommand SelectAttachmentPathCommand
+        {
+            get { return _selectAttachmentPathCommand.Value; }
+        }
+
+        public ICommand SelectedAttachmentOfCurrentDocumentChangedCommand
+        {
+            get { return _selectedAttachmentOfCurrentDocumentChangedCommand.Value; }
+        }
+
+        public ICommand SelectedTreeViewItemClickedCommand
+        {
+            get { return _selectedTreeViewItemClickedCommand.Value; }
+        }
+
+        public ICommand SelectedTreeViewItemClickedPreviewCommand
+        {
+            get { return _selectedTreeViewItemClickedPreviewCommand.Value; }
+        }
+
+        public ICommand ShowAdditionalMenuInBinderCommand
+        {
+            get { return _showAdditionalMenuInBinderCommand.Value; }
+        }
+
+        public ICommand SwitchAddingOrderAscOrDescCommand
+        {
+            get { return _switchAddingOrderAscOrDescCommand.Value; }
+        }
+
+        public ICommand UpDocumentItemCommand
+        {
+            get { return _upDocumentItemCommand.Value; }
+        }
+
+        public ICommand UploadDocumentCommand
+        {
+            get { return _uploadDocumentCommand.Value; }
+        }
+
+        public ICommand UserFollowsOrUnfollowsBinderCommand
+        {
+            get { return _userFollowsOrUnfollowsBinderCommand.Value; }
+        }
+
+        public ICommand VersionComboBoxChangedCommand
+        {
+            get { return _versionComboBoxChangedCommand.Value; }
+        }
+
+        /// <summary>
+        /// The comment the user is writing; an answer puts the quoted author in front of it.
+        /// </summary>
+        public string CommentText
+        {
+            get { return commentText; }
+            set { commentText = value; OnPropertyChanged(nameof(CommentText)); }
+        }
     }
 }

@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void OnAnswerDocumentCommentCommandExecute(object obj)
         {
             if (obj is DocumentComment comment)
-                commentText = "@" + comment.Who?.FirstName + " " + comment.Who?.LastName + ": ";
+                CommentText = "@" + comment.Who?.FirstName + " " + comment.Who?.LastName + ": ";
         }
 
         private void OnDeleteDocumentCommentCommandCommandExecute(object obj)

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.ObservableObject.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Localization;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
@@ -11,8 +14,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     /// </summary>
     internal class NewsVM : BaseMvvmViewModel, INewsVM
     {
-        public NewsVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject) : base(applicationAgent, manageObservableObject)
+        private readonly IManageDatabase _manageDatabase;
+        private IList<BinderNew> _binderNews = new List<BinderNew>();
+
+        public NewsVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject, IManageDatabase manageDatabase) : base(applicationAgent, manageObservableObject)
         {
+            _manageDatabase = manageDatabase;
+        }
+
+        public IList<BinderNew> BinderNews
+        {
+            get { return _binderNews; }
+            set { _binderNews = value; OnPropertyChanged(nameof(BinderNews)); }
         }
 
         protected override void Refresh(BusinessLayout.ObservableObject.Enums.RefreshType? refreshType = null)
@@ -21,6 +34,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         protected override void ViewLoaded(object obj)
         {
+            BinderNews = _manageDatabase.GetBinderNewsAsync().Result;
         }
 
         protected override void ViewUnloaded(object obj)
