@@ -63,7 +63,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             long userId = _screens.AddUser("editor");
             long binderId = AddBinder("Contracts", userId, BinderType.Private);
             User user = ManageDatabase.GetUserAsync(userId, false).Result;
-            long documentId = AddDocument(binderId, user, string.Empty);
+            long documentId = AddDocument(binderId, user);
 
             // SaveVersionCommandExecute, SaveAttachmentCommandExecute, OnAddNewDocumentCommentCommandExecute
             // and the history entry of the uploads, each on the document read again.
@@ -90,7 +90,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         {
             long userId = _screens.AddUser("editor");
             User user = ManageDatabase.GetUserAsync(userId, false).Result;
-            long documentId = AddDocument(AddBinder("Contracts", userId, BinderType.Private), user, string.Empty);
+            long documentId = AddDocument(AddBinder("Contracts", userId, BinderType.Private), user);
             int[] checksums = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
             // MapUpdateDocument (BindersMyBindersVM.10) stores the typed password encrypted.
@@ -245,12 +245,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         /// <summary>
         /// A document as AddNewDocumentIntoDatabase stores it.
         /// </summary>
-        private long AddDocument(long binderId, User user, string password)
+        private long AddDocument(long binderId, User user)
         {
             return ManageDatabase.AddDocumentAsync(new Document
             {
                 Name = "Offer", Index = "1.1", Binder = ManageDatabase.GetBinderAsync(binderId).Result, IsEnabled = true,
-                CreatedBy = user, LastUpdatedBy = user, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Version = string.Empty, Password = password
+                CreatedBy = user, LastUpdatedBy = user, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Version = string.Empty
             }).Result;
         }
 

@@ -440,7 +440,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             documentToSave.CreatedBy = CurrentLoggedUser;
             documentToSave.LastUpdatedBy = CurrentLoggedUser;
             documentToSave.NotificationShowLevelType = newdocumentItem.NotificationShowLevelType;
-            documentToSave.Password = newdocumentItem.Password;
+            documentToSave.Password = newdocumentItem.Password.EncryptWithDefaultPublicKey(DocumentPasswordKeyPlaceholder);
             var newDocumentId = _manageDatabase.AddDocumentAsync(documentToSave).Result;
 
             currentParentDocument.Children.Add(documentToSave);
