@@ -364,7 +364,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         internal override string ReturnViewTitle()
         {
-            return LanguageTranslator.Instance["Chat.Title.NaviagtionPanelMaintain"];
+            return LanguageTranslator.Instance["Chat.ViewTitle.NaviagtionPanelChat"];
         }
         #endregion
     }
