@@ -9,35 +9,43 @@ using System.Text;
 using System.Threading;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Email.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.Tests.Data;
 using MimeKit;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
 {
     /// <summary>
-    /// Receiving and sending mail through the business layer's e-mail client, configured with the
-    /// values the e-mail view model passes, against a POP3 and an SMTP server on 127.0.0.1 that
+    /// Receiving and sending mail through the e-mail client of the program's start, configured as
+    /// the e-mail view model configures it, against a POP3 and an SMTP server on 127.0.0.1 that
     /// each test starts itself (the view model needs WPF).
     /// </summary>
     public class EmailClientJobsTests
     {
         [Fact]
-        public void NewMailIsReceivedOverPop3WithItsAttachmentAndNotAgainAfterTheStopMarker()
+        public void NewMailIsReceivedWithTheStoredPasswordAndNotAgainAfterTheStopMarker()
         {
             var older = NewMessage("Older", "first", null);
             var newer = NewMessage("Report", "see attachment", "report.txt");
             using (var pop3 = new Pop3Server(older, newer))
-            using (var business = new BusinessLayoutContainer())
+            using (var start = new ProgramStart())
             {
-                var client = business.Container.Resolve<IManageEmailClient>();
-                // As EmailVM.InitialiseViewEmailsList configures the client for an account that was
-                // never synchronised.
+                // An account saved by the account settings (its POP3 SSL switched off, as the edit
+                // saves it) and listed by EmailVM, which hands the client its decrypted passwords in
+                // InitialiseViewEmailsList.
+                long ownerId = start.AddUser("anna");
+                long accountId = EmailAccountOfTheSettings.Save(start.ManageDatabase, ownerId, "127.0.0.1", pop3.Port, "secret");
+                EmailAccount account = EmailAccountOfTheSettings.Read(start.ManageDatabase, ownerId, accountId);
+                Assert.NotEqual("secret", account.PasswordPop);
+                var client = start.Container.Resolve<IManageEmailClient>();
                 client.SetEmailClientConfiguration(new EmailClientConfiguration()
                 {
-                    PopServerName = "127.0.0.1", PopServerPort = pop3.Port, PopSslEnabled = false, PopTimeouts = 5000,
-                    LoginPop = "anna@example.org", PasswordPop = "secret", StopSynchronisation = null
+                    PopServerName = account.PopServer, PopServerPort = account.PopServerPort, PopSslEnabled = account.PopServerSslIsEnabled, PopTimeouts = 5000,
+                    LoginPop = account.EmailPop, PasswordPop = StringOperationHelper.DecryptWithDefaultPublicKey(account.PasswordPop, EmailAccountOfTheSettings.Checksums),
+                    StopSynchronisation = account.StopSynchronisation
                 });
 
                 Assert.True(client.NewEmailsExist());
@@ -47,7 +55,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 var attachment = messages[0].FindAllAttachments().Single();
                 Assert.Equal("report.txt", attachment.FileName);
                 Assert.Equal("attached text", Encoding.UTF8.GetString(attachment.Body));
-                Assert.Contains("USER anna@example.org", pop3.Commands);
+                Assert.Contains("PASS secret", pop3.Commands);
 
                 // EmailVM's background worker stores this marker from the first message fetched.
                 var lastEmail = messages[0];
@@ -63,9 +71,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         public void MailWithSignatureIsSentOverSmtp()
         {
             using (var smtp = new SmtpServer())
-            using (var business = new BusinessLayoutContainer())
+            using (var start = new ProgramStart())
             {
-                var client = business.Container.Resolve<IManageEmailClient>();
+                var client = start.Container.Resolve<IManageEmailClient>();
                 client.SetEmailClientConfiguration(new EmailClientConfiguration()
                 {
                     SmtpServerName = "127.0.0.1", SmtpServerPort = smtp.Port, SmtpSslEnabled = false,
@@ -94,9 +102,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         public void AWrongPop3PasswordFailsTheFetch()
         {
             using (var pop3 = new Pop3Server(NewMessage("Any", "text", null)) { RejectPassword = true })
-            using (var business = new BusinessLayoutContainer())
+            using (var start = new ProgramStart())
             {
-                var client = business.Container.Resolve<IManageEmailClient>();
+                var client = start.Container.Resolve<IManageEmailClient>();
                 client.SetEmailClientConfiguration(new EmailClientConfiguration()
                 {
                     PopServerName = "127.0.0.1", PopServerPort = pop3.Port, PopTimeouts = 5000, LoginPop = "anna@example.org", PasswordPop = "wrong"

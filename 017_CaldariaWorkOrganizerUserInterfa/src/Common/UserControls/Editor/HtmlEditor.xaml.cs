@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor
@@ -7,9 +8,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor
     /// </summary>
     public partial class HtmlEditor : UserControl
     {
+        /// <summary>
+        /// The page the editor opens, as the view model's AbsolutePathToEmailBodyHtmlEditor gives it:
+        /// the body file of the mail answered or forwarded, or a blank page for a new mail.
+        /// </summary>
+        public static readonly DependencyProperty HtmlPathProperty = DependencyProperty.Register(nameof(HtmlPath), typeof(string), typeof(HtmlEditor),
+            new PropertyMetadata(null, (target, e) => ((HtmlEditor)target).webBrowserEditor.newWb(string.IsNullOrEmpty((string)e.NewValue) ? "about:blank" : (string)e.NewValue)));
+
         public HtmlEditor()
         {
             InitializeComponent();
+        }
+
+        public string HtmlPath
+        {
+            get { return (string)GetValue(HtmlPathProperty); }
+            set { SetValue(HtmlPathProperty, value); }
         }
 
         /// <summary>

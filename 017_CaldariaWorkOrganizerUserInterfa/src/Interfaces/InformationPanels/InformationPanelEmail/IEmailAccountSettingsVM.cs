@@ -1,3 +1,5 @@
+using System.Windows.Input;
+
 namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail
 {
     /// <summary>
@@ -5,5 +7,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.Info
     /// </summary>
     public interface IEmailAccountSettingsVM
     {
+        ICommand ViewLoadedCommand { get; }
+        ICommand ViewUnloadedCommand { get; }
     }
 }

@@ -18,6 +18,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // Assigned only after the layout is loaded, so every binding in it picks up this view
             // model as its source.
             DataContext = emailAccountPermissionsVM;
+            Loaded += (sender, e) => emailAccountPermissionsVM.ViewLoadedCommand.Execute(this);
+            Unloaded += (sender, e) => emailAccountPermissionsVM.ViewUnloadedCommand.Execute(this);
         }
     }
 }

@@ -23,6 +23,7 @@ using Caldaria.WorkOrganizer.UserInterface.Common.Navigation.NavigationParameter
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
+using Caldaria.WorkOrganizer.UserInterface.Windows;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail
 {
@@ -688,7 +689,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnOpenEmailCommandCommandExecute(object obj)
         {
-            OnEmailClientInWebBrowserCommandExecute(obj);
+            new EmailWindow(_container).Show();
         }
 
         /// <summary>

@@ -142,6 +142,82 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _writeNewEmailCommand;
         #endregion
 
+        #region Commands the view binds
+        public ICommand AcountsSettingsCommand => _acountsSettingsCommand.Value;
+        public ICommand AddNewEmailFolderCommand => _addNewEmailFolderCommand.Value;
+        public ICommand ArchivButtonCommand => _archivButtonCommand.Value;
+        public ICommand AutoreplaySettingsCommand => _autoreplaySettingsCommand.Value;
+        public ICommand CancelDocumentCommand => _cancelDocumentCommand.Value;
+        public ICommand CancelEmailCommand => _cancelEmailCommand.Value;
+        public ICommand ChangeFocusButtonCommand => _changeFocusButtonCommand.Value;
+        public ICommand CloseStateCommand => _closeStateCommand.Value;
+        public ICommand CloseStateFilterCommand => _closeStateFilterCommand.Value;
+        public ICommand CloseTaskCommand => _closeTaskCommand.Value;
+        public ICommand ContactsButtonCommand => _contactsButtonCommand.Value;
+        public ICommand CopyAllDocumentCommand => _copyAllDocumentCommand.Value;
+        public ICommand CopyDocumentCommand => _copyDocumentCommand.Value;
+        public ICommand CreateCalendarMeetingFromEmailCommand => _createCalendarMeetingFromEmailCommand.Value;
+        public ICommand DeleteAllSelectedEmailsCommand => _deleteAllSelectedEmailsCommand.Value;
+        public ICommand DeleteDocumentItemCommand => _deleteDocumentItemCommand.Value;
+        public ICommand DeleteEmailCommand => _deleteEmailCommand.Value;
+        public ICommand DeletedButtonCommand => _deletedButtonCommand.Value;
+        public ICommand DownDocumentItemCommand => _downDocumentItemCommand.Value;
+        public ICommand DownloadDocumentCommand => _downloadDocumentCommand.Value;
+        public ICommand DraftButtonCommand => _draftButtonCommand.Value;
+        public ICommand EditEmailFolderCommand => _editEmailFolderCommand.Value;
+        public ICommand EmailBCCbuttonCommand => _emailBCCbuttonCommand.Value;
+        public ICommand EmailCCbuttonCommand => _emailCCbuttonCommand.Value;
+        public ICommand EmailDraftButtonCommand => _emailDraftButtonCommand.Value;
+        public ICommand EmailHasAttachmentsFilterCommand => _emailHasAttachmentsFilterCommand.Value;
+        public ICommand EmailIsReadenFilterButtonCommand => _emailIsReadenFilterButtonCommand.Value;
+        public ICommand EmailIsSendOnlyToMeFilterButtonCommand => _emailIsSendOnlyToMeFilterButtonCommand.Value;
+        public ICommand EmailIsUnreadenFilterButtonCommand => _emailIsUnreadenFilterButtonCommand.Value;
+        public ICommand EmailPriorityChangedCommand => _emailPriorityChangedCommand.Value;
+        public ICommand EmailPriorityFilterbuttonCommand => _emailPriorityFilterbuttonCommand.Value;
+        public ICommand EmailSetPriorityChangedCommand => _emailSetPriorityChangedCommand.Value;
+        public ICommand EmailsButtonCommand => _emailsButtonCommand.Value;
+        public ICommand ExportAllSelectedEmailsCommand => _exportAllSelectedEmailsCommand.Value;
+        public ICommand FilterCommand => _filterCommand.Value;
+        public ICommand FindDocumentsCommand => _findDocumentsCommand.Value;
+        public ICommand FirstSignatureCommand => _firstSignatureCommand.Value;
+        public ICommand GeneralSettingsCommand => _generalSettingsCommand.Value;
+        public ICommand ImportAllSelectedEmailsCommand => _importAllSelectedEmailsCommand.Value;
+        public ICommand InWorkStateCommand => _inWorkStateCommand.Value;
+        public ICommand InWorkStateFilterCommand => _inWorkStateFilterCommand.Value;
+        public ICommand LaterStateCommand => _laterStateCommand.Value;
+        public ICommand LaterStateFilterCommand => _laterStateFilterCommand.Value;
+        public ICommand MoveEmailToArchivCommand => _moveEmailToArchivCommand.Value;
+        public ICommand MoveEmailToMailsFolderCommand => _moveEmailToMailsFolderCommand.Value;
+        public ICommand MoveEmailToMainFolderCommand => _moveEmailToMainFolderCommand.Value;
+        public ICommand MoveEmailToSpamCommand => _moveEmailToSpamCommand.Value;
+        public ICommand NotSentButtonCommand => _notSentButtonCommand.Value;
+        public ICommand OpenEmailClientInWebBrowserCommand => _openEmailClientInWebBrowserCommand.Value;
+        public ICommand OpenEmailCommand => _openEmailCommand.Value;
+        public ICommand OpenStateCommand => _openStateCommand.Value;
+        public ICommand OpenStateFilterCommand => _openStateFilterCommand.Value;
+        public ICommand PermissionSettingsCommand => _permissionSettingsCommand.Value;
+        public ICommand PrintEmailContentCommand => _printEmailContentCommand.Value;
+        public ICommand RefreshEmailsCommand => _refreshEmailsCommand.Value;
+        public ICommand RefreshMeetingsCommand => _refreshMeetingsCommand.Value;
+        public ICommand ResponseEmailCommand => _responseEmailCommand.Value;
+        public ICommand ResponseEmailForwardCommand => _responseEmailForwardCommand.Value;
+        public ICommand ResponseOneEmailCommand => _responseOneEmailCommand.Value;
+        public ICommand RulesSettingsCommand => _rulesSettingsCommand.Value;
+        public ICommand SaveEmilFolderCommand => _saveEmilFolderCommand.Value;
+        public ICommand SecondSignatureCommand => _secondSignatureCommand.Value;
+        public ICommand SelectedEmailModelChangedCommand => _selectedEmailModelChangedCommand.Value;
+        public ICommand SelectedHistoryEmailChangedCommand => _selectedHistoryEmailChangedCommand.Value;
+        public ICommand SelectedTreeViewItemClickedCommand => _selectedTreeViewItemClickedCommand.Value;
+        public ICommand SentButtonCommand => _sentButtonCommand.Value;
+        public ICommand SignatureSettingsCommand => _signatureSettingsCommand.Value;
+        public ICommand SpamButtonCommand => _spamButtonCommand.Value;
+        public ICommand SwitchEmailReadUnreadtCommand => _switchEmailReadUnreadtCommand.Value;
+        public ICommand SwitchTasksSortCommand => _switchTasksSortCommand.Value;
+        public ICommand UpDocumentItemCommand => _upDocumentItemCommand.Value;
+        public ICommand VisitscardsSettingsCommand => _visitscardsSettingsCommand.Value;
+        public ICommand WriteNewEmailCommand => _writeNewEmailCommand.Value;
+        #endregion
+
         #region Fields
         private bool _isAddAcceptanceCriteriaButtonEnabled;
         private bool _isAddNewEmailTaskButtonEnabled;
@@ -217,7 +293,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The account a new or answered mail is sent from.
+        /// The account a new or answered mail is sent from; its signatures are offered.
         /// </summary>
         public EmailAccount SelectedFromEmailAccount
         {
@@ -226,6 +302,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 _selectedFromEmailAccount = value;
                 OnPropertyChanged(nameof(SelectedFromEmailAccount));
+                InitializeSignatures();
             }
         }
 
