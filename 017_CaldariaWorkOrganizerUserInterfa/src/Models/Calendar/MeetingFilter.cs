@@ -16,7 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
         private bool _isMeetingSendOnlyToMeButtonActive;
         private bool _isPrivateFilter;
         private bool _selectedUserIsOrganizer;
-        private MeetingPriority _meetingPriorityFilter;
+        private MeetingPriority _meetingPriorityFilter = MeetingPriority.None;
         private DateTime? _emailYoungerThanDateTime;
         private string _findTextMeetingCreatorBox;
         private string _findTextMeetingLocationBox;

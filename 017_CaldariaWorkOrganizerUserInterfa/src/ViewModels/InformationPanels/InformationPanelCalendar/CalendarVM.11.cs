@@ -360,7 +360,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentEmailFilter.IsMeetingSendOnlyToMeButtonActive = false;
             CurrentEmailFilter.IsPrivateFilter = false;
             CurrentEmailFilter.SelectedUserIsOrganizer = false;
-            CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.Low;
+            CurrentEmailFilter.MeetingPriorityFilter = MeetingPriority.None;
             CurrentEmailFilter.IsOpenStateFilterActive = false;
             CurrentEmailFilter.IsInWorkStateFilterActive = false;
             CurrentEmailFilter.IsLatrerStateFilterActive = false;

@@ -179,6 +179,100 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand ReturnToCalendarMainViewFromPlanningCommand => _returnToCalendarMainViewFromPlanningCommand.Value;
 
+        public ICommand AcceptMeetingCommand => _acceptMeetingCommand?.Value;
+
+        public ICommand AddNewMeetingCommand => _addNewMeetingCommand?.Value;
+
+        public ICommand ButtonCloseMeetingViewCommand => _buttonCloseMeetingViewCommand?.Value;
+
+        public ICommand CalendarAddFirstLinkToMeetingDescriptionCommand => _calendarAddFirstLinkToMeetingDescriptionCommand?.Value;
+
+        public ICommand CalendarAddSecondLinkToMeetingDescriptionCommand => _calendarAddSecondLinkToMeetingDescriptionCommand?.Value;
+
+        public ICommand CalendarAddThirdLinkToMeetingDescriptionCommand => _calendarAddThirdLinkToMeetingDescriptionCommand?.Value;
+
+        public ICommand CancelEmailCommand => _cancelEmailCommand?.Value;
+
+        public ICommand CloseTaskCommand => _closeTaskCommand?.Value;
+
+        public ICommand CopyAllDocumentCommand => _copyAllDocumentCommand?.Value;
+
+        public ICommand CopyDocumentCommand => _copyDocumentCommand?.Value;
+
+        public ICommand DeleteMeetingCommand => _deleteMeetingCommand?.Value;
+
+        public ICommand DownloadDocumentCommand => _downloadDocumentCommand?.Value;
+
+        public ICommand EditMeetingCommand => _editMeetingCommand?.Value;
+
+        public ICommand ExportMeetingsToTextFileCommand => _exportMeetingsToTextFileCommand?.Value;
+
+        public ICommand FilterCommand => _filterCommand?.Value;
+
+        public ICommand FindDocumentsCommand => _findDocumentsCommand?.Value;
+
+        public ICommand GeneralSettingsCommand => _generalSettingsCommand?.Value;
+
+        public ICommand GoToCalendarViewCommand => _goToCalendarViewCommand?.Value;
+
+        public ICommand LockUnlockDocumentCommand => _lockUnlockDocumentCommand?.Value;
+
+        public ICommand MeetingDecisionTypeAcceptedCommand => _meetingDecisionTypeAcceptedCommand?.Value;
+
+        public ICommand MeetingDecisionTypeAcceptedFilterCommand => _meetingDecisionTypeAcceptedFilterCommand?.Value;
+
+        public ICommand MeetingDecisionTypeDeclinedCommand => _meetingDecisionTypeDeclinedCommand?.Value;
+
+        public ICommand MeetingDecisionTypeDeclinedFilterCommand => _meetingDecisionTypeDeclinedFilterCommand?.Value;
+
+        public ICommand MeetingDecisionTypeHistoryFilterCommand => _meetingDecisionTypeHistoryFilterCommand?.Value;
+
+        public ICommand MeetingDecisionTypeInProgressCommand => _meetingDecisionTypeInProgressCommand?.Value;
+
+        public ICommand MeetingHasAttachmentsFilterCommand => _meetingHasAttachmentsFilterCommand?.Value;
+
+        public ICommand MeetingIsPrivateFilterButtonCommand => _meetingIsPrivateFilterButtonCommand?.Value;
+
+        public ICommand MeetingIsSendOnlyToMeFilterButtonCommand => _meetingIsSendOnlyToMeFilterButtonCommand?.Value;
+
+        public ICommand MeetingPriorityFilterbuttonCommand => _meetingPriorityFilterbuttonCommand?.Value;
+
+        public ICommand MeetingSetPriorityChangedCommand => _meetingSetPriorityChangedCommand?.Value;
+
+        public ICommand NoMeetingReminderCommand => _noMeetingReminderCommand?.Value;
+
+        public ICommand OpenCalendarCommand => _openCalendarCommand?.Value;
+
+        public ICommand PermissionSettingsCommand => _permissionSettingsCommand?.Value;
+
+        public ICommand PrintEmailContentCommand => _printEmailContentCommand?.Value;
+
+        public ICommand RefreshEmailsCommand => _refreshEmailsCommand?.Value;
+
+        public ICommand RejectMeetingCommand => _rejectMeetingCommand?.Value;
+
+        public ICommand RemoteMeetingCommand => _remoteMeetingCommand?.Value;
+
+        public ICommand ReturnToCalendarMainViewCommand => _returnToCalendarMainViewCommand?.Value;
+
+        public ICommand SelectCurrentDayForCurrenMeetingsCommand => _selectCurrentDayForCurrenMeetingsCommand?.Value;
+
+        public ICommand SelectedEmailModelChangedCommand => _selectedEmailModelChangedCommand?.Value;
+
+        public ICommand SelectedFreeTimeChangedCommand => _selectedFreeTimeChangedCommand?.Value;
+
+        public ICommand SelectedRightEmailModelChangedCommand => _selectedRightEmailModelChangedCommand?.Value;
+
+        public ICommand SelectedUserIsOrganizerFilterButtonCommand => _selectedUserIsOrganizerFilterButtonCommand?.Value;
+
+        public ICommand SendEmailCommand => _sendEmailCommand?.Value;
+
+        public ICommand ShowCalendarPlanningViewCommand => _showCalendarPlanningViewCommand?.Value;
+
+        public ICommand SwitchTasksSortCommand => _switchTasksSortCommand?.Value;
+
+        public ICommand UploadDocumentCommand => _uploadDocumentCommand?.Value;
+
         private void OnToCalendarDayViewFromPlanningViewCommanddExecute(object meetingObject)
         {
             lock (_lock)

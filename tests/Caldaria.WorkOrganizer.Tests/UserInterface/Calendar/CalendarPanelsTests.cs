@@ -1,0 +1,141 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.Serialization;
+using System.Windows.Input;
+using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Models;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Xunit;
+
+namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
+{
+    /// <summary>
+    /// The calendar's notes, rooms and contacts panels through their own view models, on the
+    /// program's default start, and the calendar's meeting filter.
+    /// </summary>
+    [Collection(WorkingDirectoryCollection.Name)]
+    public class CalendarPanelsTests : IDisposable
+    {
+        private readonly SettingsScreens _screens = new SettingsScreens();
+
+        static CalendarPanelsTests()
+        {
+            // Mono has no WPF: the e-mail filter that the meeting filter extends holds a brush of
+            // PresentationCore, so an empty type of that name lets Mono load the filter.
+            AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
+            presentationCore.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? presentationCore : null;
+        }
+
+        public void Dispose() => _screens.Dispose();
+
+        [Fact]
+        public void ANoteIsAddedEditedWithItsEncryptedDateAndTextAndDeleted()
+        {
+            object notes = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarNotesVM");
+            Execute(notes, "AddCommand");
+            var note = SettingsScreens.Get<CalenderNote>(notes, "SelectedRecord");
+            note.Name = "Flowers";
+            SettingsScreens.Set(notes, "Date", new DateTime(2026, 3, 2));
+            SettingsScreens.Set(notes, "Description", "Order flowers");
+            Execute(notes, "SaveCommand");
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                CalenderNote stored = Assert.Single(client.GetCalenderNotesAsync().Result);
+                Assert.Equal("Flowers", stored.Name);
+                Assert.DoesNotContain("Order flowers", stored.CalenderNotesSettingsJSON);
+                Assert.Equal("Order flowers", stored.GetOpinionPollSettings<CalendarNote>().Description);
+            }
+            // A panel opened again shows the stored date and text of the selected note.
+            object reopened = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarNotesVM");
+            SettingsScreens.Set(reopened, "SelectedRecord", Assert.Single(SettingsScreens.Get<ObservableCollection<CalenderNote>>(reopened, "Records")));
+            Assert.Equal(new DateTime(2026, 3, 2), SettingsScreens.Get<DateTime>(reopened, "Date"));
+            Assert.Equal("Order flowers", SettingsScreens.Get<string>(reopened, "Description"));
+
+            Execute(reopened, "DeleteCommand");
+            Assert.Empty(SettingsScreens.Get<ObservableCollection<CalenderNote>>(reopened, "Records"));
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Empty(client.GetCalenderNotesAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void ARoomIsAddedEditedAndDeleted()
+        {
+            object rooms = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarRoomsVM");
+            Execute(rooms, "AddCommand");
+            var room = SettingsScreens.Get<Room>(rooms, "SelectedRecord");
+            room.Name = "Blue room";
+            room.Capacity = 12;
+            room.CanBookParallel = true;
+            Execute(rooms, "SaveCommand");
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Room stored = Assert.Single(client.GetRoomsAsync().Result);
+                Assert.Equal("Blue room", stored.Name);
+                Assert.Equal(12, stored.Capacity);
+                Assert.True(stored.CanBookParallel);
+            }
+            Execute(rooms, "DeleteCommand");
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Empty(client.GetRoomsAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void AContactOfTheUserIsAddedEditedAndDeletedAndOthersPrivateOnesStayHidden()
+        {
+            long userId = _screens.AddUser("planner");
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            _screens.ManageDatabase.AddContactAsync(new Contact { Name = "Private of another", IsMeetingContact = true, CurrentUserId = userId + 1 }).Wait();
+
+            object contacts = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarContactsVM");
+            Execute(contacts, "AddCommand");
+            var contact = Assert.Single(SettingsScreens.Get<ObservableCollection<Contact>>(contacts, "Records"));
+            Assert.Same(contact, SettingsScreens.Get<Contact>(contacts, "SelectedRecord"));
+            contact.Name = "Supplier";
+            contact.Email = "supplier@example.org";
+            Execute(contacts, "SaveCommand");
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Contact stored = client.GetContactsAsync().Result.Single(x => x.Name == "Supplier");
+                Assert.Equal("supplier@example.org", stored.Email);
+                Assert.Equal(userId, stored.CurrentUserId);
+                Assert.True(stored.IsMeetingContact);
+            }
+            Execute(contacts, "DeleteCommand");
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal(new[] { "Private of another" }, client.GetContactsAsync().Result.Select(x => x.Name));
+            }
+        }
+
+        [Fact]
+        public void TheDefaultMeetingFilterKeepsAHighMeetingAfterItsStartAndAfterItsReset()
+        {
+            // CalendarVM needs WPF to be made: its filter methods run on an instance without its
+            // constructor, with the filter the constructor makes.
+            Type calendarVM = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar.CalendarVM", true);
+            object calendar = FormatterServices.GetUninitializedObject(calendarVM);
+            SettingsScreens.Set(calendar, "CurrentEmailFilter", new WorkOrganizer.UserInterface.Models.Calendar.MeetingFilter());
+            var highMeeting = new Meeting { MeetingPriority = MeetingPriority.High };
+
+            Assert.True((bool)SettingsScreens.Run(calendar, "EmailPriorityIsValid", highMeeting));
+            SettingsScreens.Run(calendar, "InitializeEmailFilter");
+            Assert.True((bool)SettingsScreens.Run(calendar, "EmailPriorityIsValid", highMeeting));
+        }
+
+        private static void Execute(object viewModel, string command) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(null);
+    }
+}
