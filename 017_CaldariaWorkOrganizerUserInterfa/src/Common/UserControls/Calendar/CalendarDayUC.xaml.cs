@@ -287,7 +287,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
         }
         /// <summary>
-        /// Lays out meeting blocks in the nine-hour band. Only Standard meetings whose From falls
+        /// Lays out meeting blocks in the nine-hour band. Only accepted meetings whose From falls
         /// on the tile's date are considered. The scale is 0.4 px per minute, so 24 px per hour
         /// matches one label row, and nine rows fill the 216-px band. Meetings must not be null.
         /// </summary>
@@ -296,7 +296,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             var meetings = new ObservableCollection<MeetingModel>();
             supekUC.MeetingsListBoxName.ItemsSource = meetings;
 
-            var calculateMeetings = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Standard && x.From.Date == supekUC.DateTime.Date);
+            var calculateMeetings = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Accepted && x.From.Date == supekUC.DateTime.Date);
 
 
             var hourStart = 0;
@@ -684,8 +684,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
 
         /// <summary>
-        /// Tag is bound to the meeting's From, so the command receives the meeting start as its
-        /// parameter.
+        /// Tag is bound to the meeting, so the command receives the meeting as its parameter.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {

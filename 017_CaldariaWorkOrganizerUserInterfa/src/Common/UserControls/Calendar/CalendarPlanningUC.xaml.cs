@@ -279,7 +279,7 @@ public partial class CalendarPlanningUC : UserControl
     // Meetings must be non-null. Only accepted meetings that start on the shown date are drawn, so
     // one that began the day before is left out. The list keeps its given order and is not sorted
     // by start.
-    var onlyPositiveAndInDay = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Positive && x.From.Date == supekUC.DateTime.Date);
+    var onlyPositiveAndInDay = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Accepted && x.From.Date == supekUC.DateTime.Date);
     var list = onlyPositiveAndInDay.ToList();
 
     double width = 0;

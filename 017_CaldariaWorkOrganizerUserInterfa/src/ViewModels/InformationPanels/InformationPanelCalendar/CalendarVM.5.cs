@@ -448,7 +448,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         /// <summary>
         /// The calendar view's commands: day, week and own-calendar navigation, the calendar persons
-        /// list and its filters, and the way to the planning view.
+        /// list and its filters, and the way to the planning view; and the filter whose name the
+        /// view edits before saving the selected persons under it.
         /// </summary>
         private void InitializeCaendarViewPartialConstructor()
         {
@@ -463,6 +464,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _selectedCalendarPersonChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedCalendarPersonChangedCommandExecute, () => true));
             _addSaveCalendarFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveTaskFilterCommandExecute, () => true));
             _deleteCalendarFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskFilterCommandExecute, () => true));
+            CalendarFilter = new CalendarFilter();
         }
 
         private void InitializeCaendarPlanningViewPartialConstructor()
