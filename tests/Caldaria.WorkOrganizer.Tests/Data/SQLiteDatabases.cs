@@ -30,6 +30,11 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             presentationFrameworkModule.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
             presentationFrameworkModule.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationFramework" ? presentationFramework : null;
+            // The e-mail filter that the calendar's meeting filter extends holds a brush of
+            // PresentationCore.
+            AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
+            presentationCore.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? presentationCore : null;
         }
 
         public SQLiteDatabases()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.Serialization;
 using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
@@ -23,15 +22,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
     public class CalendarPanelsTests : IDisposable
     {
         private readonly SettingsScreens _screens = new SettingsScreens();
-
-        static CalendarPanelsTests()
-        {
-            // Mono has no WPF: the e-mail filter that the meeting filter extends holds a brush of
-            // PresentationCore, so an empty type of that name lets Mono load the filter.
-            AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-            presentationCore.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? presentationCore : null;
-        }
 
         public void Dispose() => _screens.Dispose();
 
