@@ -690,6 +690,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitializeRelationsPartialConstructor()
         {
+            _addTAskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddVersionCommandExecute, () => true));
+            _saveTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveVersionCommandExecute, () => true));
+            _cancelTaskRelationCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandExecute, () => true));
+            _editTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditVersionCommandExecute, () => true));
+            _deleteTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteVersionCommandExecute, () => true));
         }
 
         private void InitializeAcceptanceCriteriAPartialConstructor()

@@ -271,6 +271,66 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             get { return _editVersionCommand.Value; }
         }
 
+        public ICommand AddBinderBookingCommand
+        {
+            get { return _addBinderBookingCommand.Value; }
+        }
+
+        public ICommand AddOrRemoveUserFromBinderCommand
+        {
+            get { return _addOrRemoveUserFromBinderCommand.Value; }
+        }
+
+        public ICommand AddPublicEditorToBinderCommand
+        {
+            get { return _addPublicEditorToBinderCommand.Value; }
+        }
+
+        public ICommand CancelBinderCommand
+        {
+            get { return _cancelBinderCommand.Value; }
+        }
+
+        public ICommand DeleteBinderCommand
+        {
+            get { return _deleteBinderCommand.Value; }
+        }
+
+        public ICommand DeletePublicEditorFromBinderCommand
+        {
+            get { return _deletePublicEditorFromBinderCommand.Value; }
+        }
+
+        public ICommand EditBinderCommand
+        {
+            get { return _editBinderCommand.Value; }
+        }
+
+        public ICommand FindProjectsCommand
+        {
+            get { return _findProjectsCommand.Value; }
+        }
+
+        public ICommand GoToButtonCommand
+        {
+            get { return _goToButtonCommand.Value; }
+        }
+
+        public ICommand SaveBinderCommand
+        {
+            get { return _saveBinderCommand.Value; }
+        }
+
+        public ICommand SelectPicturePathCommand
+        {
+            get { return _selectPicturePathCommand.Value; }
+        }
+
+        public ICommand UserFollowsOrUnfollowsBinderCommand
+        {
+            get { return _userFollowsOrUnfollowsBinderCommand.Value; }
+        }
+
         public ObservableCollection<EnumEnumerationMember> SupportResponsibleUsers
         {
             get
