@@ -1,217 +1,231 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
-using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
+using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.Common.ProjectInterface;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.Tests.Data;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Binder;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Models.ProjectRequestModel;
+using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 {
     /// <summary>
-    /// The project jobs through the database client the business layer hands them to, on a SQLite
-    /// file, with the values the project view models pass. Each step runs on a new client, as each
-    /// view reads the database anew.
+    /// The project jobs on the program's start, through the one IManageDatabase that the project
+    /// view models share, with the values they pass; the view models that load without WPF run
+    /// themselves.
     /// </summary>
+    [Collection(WorkingDirectoryCollection.Name)]
     public class ProjectJobsTests : IDisposable
     {
-        private readonly SQLiteDatabases _databases = new SQLiteDatabases();
+        private readonly SettingsScreens _screens = new SettingsScreens();
 
-        public void Dispose() => _databases.Dispose();
+        private IManageDatabase Manager => _screens.ManageDatabase;
+
+        public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void AProjectIsCreatedEditedAndClosedWithItsTeamAndResponsibles()
+        public void AProjectIsCreatedEditedAndDeletedWithItsTeamOwnersAndMembers()
         {
-            long ownerId = _databases.AddUser("owner");
-            long memberId = _databases.AddUser("member");
-            long teamId;
-            long projectId;
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User member = Manager.GetUserAsync(_screens.AddUser("member")).Result;
+            long teamId = Manager.AddTeam(new Team { Name = "Development" });
 
             // MapAddBinder of ProjectsProjectsVM: the team, the creator as owner, the members.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                teamId = client.AddTeam(new Team { Name = "Development" });
-                var owner = client.GetUserAsync(ownerId).Result;
-                var project = new CommonLayout.Database.Models.Project { Name = "Website", Index = "P1", GUID = Guid.NewGuid(), CreatedBy = owner, Team = client.GetTeam(teamId), ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Year = DateTime.Now.Year };
-                project.Owners.Add(owner);
-                project.PrivateMembers.Add(owner);
-                project.PrivateMembers.Add(client.GetUserAsync(memberId).Result);
-                projectId = client.AddProjectAsync(project).Result;
-            }
+            var project = new CommonLayout.Database.Models.Project { Name = "Website", Index = "P1", GUID = Guid.NewGuid(), CreatedBy = owner, Team = Manager.GetTeam(teamId), ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Year = DateTime.Now.Year };
+            project.Owners.Add(owner);
+            project.PrivateMembers.Add(owner);
+            project.PrivateMembers.Add(member);
+            long projectId = Manager.AddProjectAsync(project).Result;
 
-            // Editing makes the member a responsible too; closing archives the project.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var project = client.GetProjectAsync(projectId).Result;
-                Assert.Equal(teamId, project.TeamId);
-                Assert.Equal(new[] { ownerId }, project.Owners.Select(user => user.ID));
-                project.Owners.Add(project.PrivateMembers.Single(user => user.ID == memberId));
-                project.IsArchived = true;
-                Assert.True(client.UpdateProjectAsync(project).Result);
-            }
+            // MapUpdateBinder: the member becomes an owner too, and the project is archived.
+            project = Manager.GetProjectAsync(projectId).Result;
+            project.Owners.Add(member);
+            project.IsArchived = true;
+            Assert.True(Manager.UpdateProjectAsync(project).Result);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var project = client.GetProjectAsync(projectId).Result;
-                Assert.True(project.IsArchived);
-                Assert.Equal(new[] { memberId, ownerId }, project.Owners.Select(user => user.ID).OrderByDescending(id => id == memberId));
-            }
+            project = Manager.GetProjectAsync(projectId, true).Result;
+            Assert.Equal(teamId, project.TeamId);
+            Assert.True(project.IsArchived);
+            Assert.Equal(new[] { owner.ID, member.ID }.OrderBy(id => id), project.Owners.Select(user => user.ID).OrderBy(id => id));
+
+            // DeleteBinderCommandExecute.
+            Manager.DeleteProjectAsync(projectId).Wait();
+            Assert.DoesNotContain(projectId, Manager.GetProjectsAsync(true).Result.Select(stored => stored.ID));
         }
 
         [Fact]
-        public void MyProjectsKeepATaskWithItsRelationCommentAcceptanceCriterionAndHistory()
+        public void MyProjectsKeepATaskWithItsCommentAcceptanceCriterionAndHistory()
         {
-            long userId = _databases.AddUser("developer");
-            long projectId = AddProject("Website", userId);
-            long taskId;
-            long relatedTaskId;
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", user);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var user = client.GetUserAsync(userId).Result;
-                var project = client.GetProjectAsync(projectId).Result;
-                taskId = client.AddTaskAsync(new Taask { Name = "Login page", Index = "1", Project = project, CreatedBy = user, CreatedDate = DateTime.Now }).Result;
-                relatedTaskId = client.AddTaskAsync(new Taask { Name = "Session store", Index = "2", Project = project, CreatedBy = user, CreatedDate = DateTime.Now }).Result;
-                var task = client.GetTaskAsync(taskId).Result;
-                var relatedTask = client.GetTaskAsync(relatedTaskId).Result;
+            // AddNewTaskToDatabase of ProjectsMyProjectsVM: a new task starts open.
+            long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Index = "1", Project = project, CreatedBy = user, LastUpdatedBy = user, StateType = TaskStateType.Open, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Result;
+            Taask task = Manager.GetTaskAsync(taskId).Result;
+            Manager.AddTaskCommentAsync(new TaskComment { Who = user, What = "Started", When = DateTime.Now, Project = project, CurrentTask = task }).Wait();
+            Manager.AddTaskAcceptanceCriteriaAsync(new TaskAcceptanceCriteria { AcceptanceCriteria = "A wrong password is refused", CurrentTask = Manager.GetTaskAsync(taskId, false).Result }).Wait();
+            Manager.AddTaskHistoryAsync(new TaskHistory { Who = user, What = "The task was created", When = DateTime.Now, CurrentTask = task }).Wait();
 
-                // SaveTaskRelationCommandExecute stores the relation once from each side.
-                Guid guid = Guid.NewGuid();
-                client.AddTaskRelationAsync(new TaskRelation { RelationTask = relatedTask, TaskRelationType = TaskRelationType.Blocks, Description = "needs the store", CurrentTaskId = taskId, GUID = guid }).Wait();
-                client.AddTaskRelationAsync(new TaskRelation { RelationTask = task, TaskRelationType = TaskRelationType.Blocks, Description = "needs the store", CurrentTaskId = relatedTaskId, GUID = guid }).Wait();
-                client.AddTaskCommentAsync(new TaskComment { Who = user, What = "Started", When = DateTime.Now, Project = project, CurrentTask = task }).Wait();
-                client.AddTaskAcceptanceCriteriaAsync(new TaskAcceptanceCriteria { AcceptanceCriteria = "A wrong password is refused", CurrentTask = task }).Wait();
-                client.AddTaskHistoryAsync(new TaskHistory { Who = user, What = "The task was created", When = DateTime.Now, CurrentTask = task }).Wait();
-            }
+            task = Manager.GetTaskAsync(taskId, true).Result;
+            Assert.Equal(TaskStateType.Open, task.StateType);
+            Assert.Equal("Started", Assert.Single(Manager.GetTaskCommentsAsync(true).Result.Where(comment => comment.CurrentTask.ID == taskId)).What);
+            Assert.Equal("A wrong password is refused", Assert.Single(Manager.GetTaskAcceptanceCriteriasAsync(true).Result.Where(criterion => criterion.CurrentTask.ID == taskId)).AcceptanceCriteria);
+            Assert.Equal(user.ID, Assert.Single(Manager.GetTaskHistorysAsync(true).Result.Where(history => history.CurrentTask.ID == taskId)).Who.ID);
+        }
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var task = client.GetTaskAsync(taskId).Result;
-                Assert.Equal(relatedTaskId, Assert.Single(task.TaskRelations).RelationTask.ID);
-                Assert.Equal(taskId, Assert.Single(client.GetTaskAsync(relatedTaskId).Result.TaskRelations).RelationTask.ID);
-                Assert.Equal("Started", Assert.Single(task.Comments).What);
-                Assert.Equal("A wrong password is refused", Assert.Single(task.AcceptanceCriterias).AcceptanceCriteria);
-                Assert.Equal(userId, Assert.Single(task.History).Who.ID);
-                Assert.Equal(2, client.GetProjectAsync(projectId).Result.Tasks.Count);
-            }
+        [Fact]
+        public void ARelationBetweenTwoTasksIsAddedFromBothSidesAndRemoved()
+        {
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", user);
+            long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Project = project, CreatedBy = user, CreatedDate = DateTime.Now }).Result;
+            long relatedTaskId = Manager.AddTaskAsync(new Taask { Name = "Session store", Project = project, CreatedBy = user, CreatedDate = DateTime.Now }).Result;
+            // The task is open, as CurrentTaskModel's is, so the stored relation knows its task.
+            Manager.GetTaskAsync(taskId, false).Wait();
+
+            // SaveVersionCommandExecute of the relations: the relation and its mirror share a GUID.
+            Guid guid = Guid.NewGuid();
+            Taask relatedTask = Manager.GetTaskAsync(relatedTaskId, false).Result;
+            var relation = new TaskRelation { RelationTask = relatedTask, TaskRelationType = TaskRelationType.Blocks, Description = "needs the store", CurrentTaskId = taskId, GUID = guid };
+            long relationId = Manager.AddTaskRelationAsync(relation).Result;
+            Manager.AddTaskRelationAsync(new TaskRelation { RelationTask = relation.CurrentTask, TaskRelationType = TaskRelationType.Blocks, Description = "needs the store", CurrentTaskId = relatedTaskId, GUID = guid }).Wait();
+
+            Assert.Equal(relatedTaskId, Assert.Single(Manager.GetTaskAsync(taskId, true).Result.TaskRelations).RelationTask.ID);
+            Assert.Equal(taskId, Assert.Single(Manager.GetTaskAsync(relatedTaskId, true).Result.TaskRelations).RelationTask.ID);
+
+            // DeleteVersionCommandExecute of the relations: the mirror is found through the GUID.
+            TaskRelation stored = Manager.GetTaskRelationAsync(relationId, false).Result;
+            TaskRelation mirror = stored.RelationTask.TaskRelations.Single(x => x.GUID == stored.GUID);
+            Manager.DeleteTaskRelationAsync(relationId).Wait();
+            Manager.DeleteTaskRelationAsync(mirror.ID).Wait();
+
+            Assert.Empty(Manager.GetTaskAsync(taskId, true).Result.TaskRelations);
+            Assert.Empty(Manager.GetTaskAsync(relatedTaskId, true).Result.TaskRelations);
         }
 
         [Fact]
         public void ATaskPlannedIntoASprintAndAVersionAppearsInThePlanningReport()
         {
-            long userId = _databases.AddUser("developer");
-            long projectId = AddProject("Website", userId);
-            long sprintId;
-            long versionId;
-            long taskId;
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", user);
+            long sprintId = Manager.AddProjectSprintAsync(new ProjectSprint { SprintName = "Sprint 1", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(14), DurationInDays = 14, IsCurrenSprint = true, Project = project }).Result;
+            long versionId = Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0", Description = "First release", Project = project, IsActive = true }).Result;
+            var task = new Taask { Name = "Login page", Project = project, TaskIsPlanned = true, Effort = 8, CreatedDate = DateTime.Now };
+            task.Sprints.Add(Manager.GetProjectSprintAsync(sprintId).Result);
+            task.Versions.Add(Manager.GetProjectVersionAsync(versionId).Result);
+            long taskId = Manager.AddTaskAsync(task).Result;
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var project = client.GetProjectAsync(projectId).Result;
-                sprintId = client.AddProjectSprintAsync(new ProjectSprint { SprintName = "Sprint 1", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(14), DurationInDays = 14, IsCurrenSprint = true, Project = project }).Result;
-                versionId = client.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0", Description = "First release", Project = project, IsActive = true }).Result;
-                var task = new Taask { Name = "Login page", Index = "1", Project = project, TaskIsPlanned = true, Effort = 8, CreatedDate = DateTime.Now };
-                task.Sprints.Add(client.GetProjectSprintAsync(sprintId).Result);
-                task.Versions.Add(client.GetProjectVersionAsync(versionId).Result);
-                taskId = client.AddTaskAsync(task).Result;
-            }
+            // SaveRaportOfSelectedSprintCommandExecute of ProjectsMyProjectsVM.
+            ProjectSprint sprint = Manager.GetProjectSprintAsync(sprintId, true).Result;
+            Assert.Equal(taskId, Assert.Single(sprint.BelongsToTasks).ID);
+            Assert.Equal(taskId, Assert.Single(Manager.GetProjectVersionAsync(versionId, true).Result.BelongsToTasks).ID);
+            Manager.AddProjectReportAsync(new ProjectReport { Name = "Sprint 1", Sprint = sprint, CreatedBy = user, CreatedDate = DateTime.Now, CurrentProject = project, CurrentProjectId = project.ID, CountOfPlannedTasks = sprint.BelongsToTasks.Count(planned => planned.TaskIsPlanned), EffortOfTasks = sprint.BelongsToTasks.Sum(planned => planned.Effort) }).Wait();
 
-            // The planning report (ProjectsMyProjectsVM.Stats) counts the sprint's planned tasks.
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var sprint = client.GetProjectSprintAsync(sprintId).Result;
-                Assert.Equal(taskId, Assert.Single(sprint.BelongsToTasks).ID);
-                Assert.Equal(taskId, Assert.Single(client.GetProjectVersionAsync(versionId).Result.BelongsToTasks).ID);
-                client.AddProjectReportAsync(new ProjectReport { Name = "Sprint 1", Sprint = sprint, CreatedDate = DateTime.Now, CurrentProjectId = projectId, CountOfPlannedTasks = sprint.BelongsToTasks.Count(task => task.TaskIsPlanned), EffortOfTasks = sprint.BelongsToTasks.Sum(task => task.Effort) }).Wait();
-            }
-
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var report = Assert.Single(client.GetProjectReportsAsync().Result);
-                Assert.Equal(1, report.CountOfPlannedTasks);
-                Assert.Equal(8, report.EffortOfTasks);
-                Assert.Equal(projectId, report.CurrentProjectId);
-            }
+            ProjectReport report = Assert.Single(Manager.GetProjectReportsAsync(true).Result);
+            Assert.Equal(1, report.CountOfPlannedTasks);
+            Assert.Equal(8, report.EffortOfTasks);
+            Assert.Equal(project.ID, report.CurrentProjectId);
         }
 
         [Fact]
         public void ASupportTaskCarriesTheLabelOfItsProjectForTheHelpDesk()
         {
-            long userId = _databases.AddUser("support");
-            long projectId = AddProject("Website", userId);
-            long taskId;
+            User user = Manager.GetUserAsync(_screens.AddUser("support")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", user);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var project = client.GetProjectAsync(projectId).Result;
-                long labelId = client.AddSupportLabelAsync(new SupportLabel { Name = "Login", Description = "Login problems", Responsible = client.GetUserAsync(userId).Result, Project = project }).Result;
-                taskId = client.AddTaskAsync(new Taask { Name = "Cannot log in", Project = project, SupportLabel = client.GetSupportLabelAsync(labelId).Result, SupportTaskComesFromoSupportDesk = true, SupportTaskIsVisibleForSupportDesk = true, CreatedDate = DateTime.Now }).Result;
-            }
+            // SaveVersionCommandExecute of ProjectsProjectsVM stores the label on its project.
+            long labelId = Manager.AddSupportLabelAsync(new SupportLabel { Name = "Login", Description = "Login problems", Responsible = user, Project = Manager.GetProjectAsync(project.ID, false).Result }).Result;
+            long taskId = Manager.AddTaskAsync(new Taask { Name = "Cannot log in", Project = project, MainType = TaskMainType.Support, SupportLabel = Manager.GetSupportLabelAsync(labelId, false).Result, SupportTaskComesFromoSupportDesk = true, SupportTaskIsVisibleForSupportDesk = true, CreatedDate = DateTime.Now }).Result;
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var task = client.GetTaskAsync(taskId).Result;
-                Assert.Equal("Login", task.SupportLabel.Name);
-                Assert.Equal(userId, task.SupportLabel.Responsible.ID);
-                Assert.True(task.SupportTaskIsVisibleForSupportDesk);
-            }
+            Taask task = Manager.GetTaskAsync(taskId, true).Result;
+            Assert.Equal("Login", task.SupportLabel.Name);
+            Assert.Equal(user.ID, task.SupportLabel.Responsible.ID);
+            Assert.Contains(labelId, Manager.GetProjectAsync(project.ID, true).Result.SupportLabels.Select(label => label.ID));
         }
 
         [Fact]
-        public void AProjectRequestIsGrantedOrRefusedByTheResponsible()
+        public void TheResponsibleAcceptsOneProjectRequestDeclinesAnotherAndDeletesIt()
         {
-            long ownerId = _databases.AddUser("owner");
-            long requesterId = _databases.AddUser("requester");
-            long otherId = _databases.AddUser("other");
-            long projectId = AddProject("Website", ownerId);
-            Guid granted = AskForAccess(projectId, requesterId, ownerId);
-            Guid refused = AskForAccess(projectId, otherId, ownerId);
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User requester = Manager.GetUserAsync(_screens.AddUser("requester")).Result;
+            User other = Manager.GetUserAsync(_screens.AddUser("other")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
+            Guid granted = AskForAccess(project, requester, owner);
+            Guid refused = AskForAccess(project, other, owner);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                foreach (var request in client.GetProjectRequestsAsync().Result)
-                {
-                    DecisionType decision = request.GUID == granted ? DecisionType.Accepted : DecisionType.Declined;
-                    request.ProjectResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = decision;
-                    request.DecisionType = decision;
-                    Assert.True(client.UpdateProjectRequestAsync(request).Result);
-                }
-                var project = client.GetProjectAsync(projectId).Result;
-                project.PrivateMembers.Add(client.GetUserAsync(requesterId).Result);
-                Assert.True(client.UpdateProjectAsync(project).Result);
-            }
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)owner.ID);
+            object requestsToMe = _screens.Create("InformationPanels.InformationPanelProject.ProjectsRequestsToMeVM", new TestDouble<IManageAlarm>().Object);
+            SettingsScreens.Run(requestsToMe, "ViewLoaded", new object[] { null });
+            var models = SettingsScreens.Get<ObservableCollection<ProjectRequestModel>>(requestsToMe, "ProjectRequestModels");
+            Assert.Equal(2, models.Count);
 
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var requests = client.GetProjectRequestsAsync().Result;
-                Assert.All(requests.Where(request => request.GUID == granted), request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
-                Assert.All(requests.Where(request => request.GUID == refused), request => Assert.Equal(DecisionType.Declined, request.DecisionType));
-                var members = client.GetProjectAsync(projectId).Result.PrivateMembers.Select(user => user.ID).ToList();
-                Assert.Contains(requesterId, members);
-                Assert.DoesNotContain(otherId, members);
-            }
+            SettingsScreens.Run(requestsToMe, "Decide", models.Single(model => model.GUID == granted), DecisionType.Accepted);
+            SettingsScreens.Run(requestsToMe, "Decide", models.Single(model => model.GUID == refused), DecisionType.Declined);
+
+            IList<ProjectRequest> requests = Manager.GetProjectRequestsAsync(true).Result;
+            Assert.All(requests.Where(request => request.GUID == granted), request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
+            Assert.All(requests.Where(request => request.GUID == refused), request => Assert.Equal(DecisionType.Declined, request.DecisionType));
+            List<long> members = Manager.GetProjectAsync(project.ID, true).Result.PrivateMembers.Select(user => user.ID).ToList();
+            Assert.Contains(requester.ID, members);
+            Assert.DoesNotContain(other.ID, members);
+
+            SettingsScreens.Run(requestsToMe, "DeleteCommandExecute", models.Single(model => model.GUID == refused));
+            Assert.Equal(granted, Assert.Single(models).GUID);
+            Assert.DoesNotContain(Manager.GetProjectRequestsAsync(true).Result, request => request.GUID == refused && request.IsCopy);
+        }
+
+        [Fact]
+        public void TheOwnerAddsASprintToAProjectAndDeletesIt()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)owner.ID);
+            object sprints = _screens.Create("InformationPanels.InformationPanelProject.ProjectSprintsVM");
+            SettingsScreens.Run(sprints, "ViewLoaded", new object[] { null });
+
+            SettingsScreens.Set(sprints, "SelectedProject", Assert.Single(SettingsScreens.Get<IList<CommonLayout.Database.Models.Project>>(sprints, "Projects")));
+            var sprint = SettingsScreens.Get<ProjectSprintModel>(sprints, "CurrentSprintModel");
+            sprint.SprintName = "Sprint 1";
+            sprint.DurationInDays = 14;
+            sprint.IsCurrenSprint = true;
+            SettingsScreens.Run(sprints, "SaveSprintCommandExecute");
+
+            ProjectSprint stored = Assert.Single(Manager.GetProjectSprintsAsync(true).Result);
+            Assert.Equal(project.ID, stored.ProjectId);
+            Assert.Equal(DateTime.Today.AddDays(14), stored.EndDate);
+            Assert.True(stored.IsCurrenSprint);
+
+            SettingsScreens.Set(sprints, "CurrentSprintModel", Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectSprintModel>>(sprints, "SprintModels")));
+            SettingsScreens.Run(sprints, "DeleteSprintCommandExecute");
+            Assert.Empty(Manager.GetProjectSprintsAsync(true).Result);
         }
 
         [Fact]
         public void TheProjectSettingsKeepTheCacheAndDownloadPathsOnTheUser()
         {
-            long userId = _databases.AddUser("developer");
+            long userId = _screens.AddUser("developer");
 
             // SaveCommandExecute of ProjectSettingsVM.
-            UserSettings userSettings = UserSettingsSteps.SaveAndReadAgain(_databases, userId, settings =>
-            {
-                settings.ProjectCachePath = "/tmp/projects/cache";
-                settings.ProjectDownloadPath = "/tmp/projects/download";
-            });
+            User user = Manager.GetUserAsync(userId, false).Result;
+            UserSettings settings = user.GetUserSettings();
+            settings.ProjectCachePath = "/tmp/projects/cache";
+            settings.ProjectDownloadPath = "/tmp/projects/download";
+            Assert.True(user.SetUserSettings(settings));
+            Assert.True(Manager.UpdateUser(user));
 
-            Assert.Equal("/tmp/projects/cache", userSettings.ProjectCachePath);
-            Assert.Equal("/tmp/projects/download", userSettings.ProjectDownloadPath);
+            settings = Manager.GetUserAsync(userId, true).Result.GetUserSettings();
+            Assert.Equal("/tmp/projects/cache", settings.ProjectCachePath);
+            Assert.Equal("/tmp/projects/download", settings.ProjectDownloadPath);
         }
 
         [Fact]
@@ -229,43 +243,32 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.True(Assert.Single(log.Infos).Item2);
         }
 
-
-        private long AddProject(string name, long ownerId)
+        private CommonLayout.Database.Models.Project AddProject(string name, User owner)
         {
-            using (IDatabaseClient client = _databases.NewClient())
-            {
-                var project = new CommonLayout.Database.Models.Project { Name = name, ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
-                project.Owners.Add(client.GetUserAsync(ownerId).Result);
-                project.PrivateMembers.Add(client.GetUserAsync(ownerId).Result);
-                return client.AddProjectAsync(project).Result;
-            }
+            var project = new CommonLayout.Database.Models.Project { Name = name, ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
+            project.Owners.Add(owner);
+            project.PrivateMembers.Add(owner);
+            return Manager.GetProjectAsync(Manager.AddProjectAsync(project).Result, false).Result;
         }
 
         /// <summary>
-        /// The request to join a project as ProjectsMyProjectsVM stores it: the requester's
-        /// original and one copy for the responsible, sharing one GUID.
+        /// The request to join a private project as AddOrRemoveUserFromBinderCommandExecute of
+        /// ProjectsProjectsVM stores it: a copy for the owner, then the requester's original, with
+        /// one GUID.
         /// </summary>
-        private Guid AskForAccess(long projectId, long requesterId, long ownerId)
+        private Guid AskForAccess(CommonLayout.Database.Models.Project project, User requester, User owner)
         {
             Guid guid = Guid.NewGuid();
-
-            using (IDatabaseClient client = _databases.NewClient())
+            foreach (bool isCopy in new[] { true, false })
             {
-                var project = client.GetProjectAsync(projectId).Result;
-                var requester = client.GetUserAsync(requesterId).Result;
-                var owner = client.GetUserAsync(ownerId).Result;
-
-                foreach (bool isCopy in new[] { true, false })
+                var request = new ProjectRequest
                 {
-                    var request = new ProjectRequest
-                    {
-                        DecisionType = DecisionType.NotDecidedYet, IsCopy = isCopy, GUID = guid, RequestedBy = requester, UpdatedDate = DateTime.Now,
-                        Project = project, PermissionType = PermissionType.Read, CopiedForUser = isCopy ? owner : null,
-                        BelongsToUsers = new List<User> { owner, requester },
-                        ProjectResponsibles = new List<ProjectResponsible> { new ProjectResponsible { User = owner, DecisionType = DecisionType.NotDecidedYet } }
-                    };
-                    Assert.NotEqual(0, client.AddProjectRequestAsync(request).Result);
-                }
+                    DecisionType = DecisionType.Unknown, IsCopy = isCopy, GUID = guid, RequestedBy = requester, UpdatedDate = DateTime.Now,
+                    Project = project, PermissionType = PermissionType.Read, IsPublicProject = false, CopiedForUser = isCopy ? owner : null,
+                    BelongsToUsers = new List<User> { owner, requester },
+                    ProjectResponsibles = new List<ProjectResponsible> { new ProjectResponsible { User = owner, DecisionType = DecisionType.Unknown } }
+                };
+                Assert.NotEqual(0, Manager.AddProjectRequestAsync(request).Result);
             }
 
             return guid;
