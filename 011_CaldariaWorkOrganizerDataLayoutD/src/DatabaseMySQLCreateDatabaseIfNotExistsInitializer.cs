@@ -49,7 +49,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 Seed(context);
                 // Migration comes after seeding, so scripts run against a database that already
                 // holds the default rows.
-                Migrate(context);
+                Migrate(context, _applicationVersion, _databaseVersion);
             }
 
             base.InitializeDatabase(context);
@@ -404,16 +404,19 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Runs upgrade scripts when the application version is newer than the database version,
         /// and downgrade scripts when it is older. File names must start with a version before the
-        /// first underscore, for example "1.2.0_add_table.sql" parses as 1.2.0.
+        /// first underscore, for example "1.2.0_add_table.sql" parses as 1.2.0. The SQLite
+        /// initializer migrates its database through it as well. The application version is
+        /// looked up only where a migration folder exists, so a start without one never needs it.
         /// </summary>
-        private void Migrate(DbContext context)
+        internal static void Migrate(DbContext context, System.Version applicationVersion, System.Version databaseVersion)
         {
             //Migration
-            System.Version currentApplicationVersion = DatabaseMigration.GetCurrentDatabaseVersion(_applicationVersion);
+            System.Version currentApplicationVersion;
             ApplicationConfiguration applicationConfiguration;
             if (Directory.Exists("migrations/up/"))
             {
-                if (currentApplicationVersion > _databaseVersion)
+                currentApplicationVersion = DatabaseMigration.GetCurrentDatabaseVersion(applicationVersion);
+                if (currentApplicationVersion > databaseVersion)
                 {
                     applicationConfiguration = StringOperationHelper.DeserializeFromXmlFile<ApplicationConfiguration>(APPLICATION_CONFIGURATION_PATH);
                     // An upgrade invalidates the record of applied downgrades.
@@ -437,7 +440,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         {
                             continue;
                         }
-                        if (migrationVersion <= _databaseVersion)
+                        if (migrationVersion <= databaseVersion)
                         {
                             continue;
                         }
@@ -457,7 +460,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
             if (Directory.Exists("migrations/down/"))
             {
-                if (currentApplicationVersion < _databaseVersion)
+                currentApplicationVersion = DatabaseMigration.GetCurrentDatabaseVersion(applicationVersion);
+                if (currentApplicationVersion < databaseVersion)
                 {
                     applicationConfiguration = StringOperationHelper.DeserializeFromXmlFile<ApplicationConfiguration>(APPLICATION_CONFIGURATION_PATH);
                     // A downgrade invalidates the record of applied upgrades.
@@ -477,7 +481,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         {
                             continue;
                         }
-                        if (migrationVersion >= _databaseVersion)
+                        if (migrationVersion >= databaseVersion)
                         {
                             continue;
                         }

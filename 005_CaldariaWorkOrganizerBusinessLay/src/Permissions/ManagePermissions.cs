@@ -162,44 +162,20 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
                 // missing or partial configuration grants this permission instead of failing.
                 try
                 {
-                    // The local names are shifted one step against the roles. "simple" holds the
-                    // None setting, "advanced" the Simple setting, "professional" the Advanced
-                    // setting and "administrator" the Professional setting. GetUserPermission maps
-                    // them back by position, so role and value line up.
-                    bool simple = _permissionSettings[UserRole.None][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
-                    bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
-                    bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
-                    bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
-                    bool service = _permissionSettings[UserRole.Service][UserPermission.CollectPresenceTimeBookingDataOfTheUser];
-
-                    // Service is passed before administrator, matching the parameter order of
-                    // GetUserPermission rather than the order the locals are declared in.
-                    return GetUserPermission(simple, advanced, professional, service, administrator);
+                    return GetUserPermission(UserPermission.CollectPresenceTimeBookingDataOfTheUser);
                 }
                 catch { return true; }
             }
         }
 
         /// <summary>
-        /// Same pattern as every property below. All five role entries are read even though only
-        /// one is returned, so a missing entry for any role throws, even one that is not the
-        /// current role.
+        /// Same pattern as every property below: the current role's own entry decides.
         /// </summary>
         public bool UserCanManageUsers
         {
             get
             {
-                // Reads the None-role entry into "simple"; the shifted naming described above
-                // applies here and in all later properties.
-                bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageUsers];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageUsers];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageUsers];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CanManageUsers];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageUsers];
-
-                // For example, when the current role is Advanced, the value returned is the one
-                // stored for UserRole.Advanced, which sits in the local named "professional".
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.CanManageUsers);
             }
         }
 
@@ -207,14 +183,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UpsenceTypeIsVisible];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UpsenceTypeIsVisible];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UpsenceTypeIsVisible];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UpsenceTypeIsVisible];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UpsenceTypeIsVisible];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UpsenceTypeIsVisible);
             }
         }
 
@@ -222,14 +191,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanSavePassword];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanSavePassword];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanSavePassword];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanSavePassword];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanSavePassword];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanSavePassword);
             }
         }
 
@@ -237,14 +199,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanStartProgramDirectlyINContainer];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanStartProgramDirectlyINContainer];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanStartProgramDirectlyINContainer];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanStartProgramDirectlyINContainer];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanStartProgramDirectlyINContainer];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanStartProgramDirectlyINContainer);
             }
         }
 
@@ -252,14 +207,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.CanChangePermissions];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanChangePermissions];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanChangePermissions];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CanChangePermissions];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.CanChangePermissions];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.CanChangePermissions);
             }
         }
 
@@ -267,14 +215,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageOrganisation];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageOrganisation];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageOrganisation];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageOrganisation];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageOrganisation];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanManageOrganisation);
             }
         }
 
@@ -282,14 +223,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageCosttragers];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageCosttragers];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageCosttragers];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageCosttragers];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageCosttragers];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanManageCosttragers);
             }
         }
 
@@ -299,14 +233,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.CanManageApplicationMainWindowControlButtons];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.CanManageApplicationMainWindowControlButtons];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.CanManageApplicationMainWindowControlButtons];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.CanManageApplicationMainWindowControlButtons];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.CanManageApplicationMainWindowControlButtons];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.CanManageApplicationMainWindowControlButtons);
             }
         }
 
@@ -314,14 +241,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.DelayAutoLogoffEnabled];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.DelayAutoLogoffEnabled];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.DelayAutoLogoffEnabled];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.DelayAutoLogoffEnabled];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.DelayAutoLogoffEnabled];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.DelayAutoLogoffEnabled);
             }
         }
 
@@ -329,14 +249,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageSkins];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageSkins];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageSkins];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageSkins];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageSkins];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanManageSkins);
             }
         }
 
@@ -344,14 +257,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageSystem];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageSystem];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageSystem];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageSystem];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageSystem];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanManageSystem);
             }
         }
 
@@ -359,14 +265,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanManageMaintain];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanManageMaintain];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanManageMaintain];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanManageMaintain];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanManageMaintain];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanManageMaintain);
             }
         }
 
@@ -378,14 +277,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanAddNewBinders];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanAddNewBinders];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanAddNewBinders];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanAddNewBinders];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanAddNewBinders];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanAddNewBinders);
             }
         }
 
@@ -393,14 +285,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanAddNewProjects];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanAddNewProjects];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanAddNewProjects];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanAddNewProjects];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanAddNewProjects];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanAddNewProjects);
             }
         }
 
@@ -408,14 +293,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserCanOpenAndEditDocumentDirectInBinder];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserCanOpenAndEditDocumentDirectInBinder);
             }
         }
 
@@ -423,14 +301,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowMiniHelpButtonfFromMenuPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowMiniHelpButtonfFromMenuPanel);
             }
         }
 
@@ -438,14 +309,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserSeeAdditionalMenuInBinder];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserSeeAdditionalMenuInBinder];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserSeeAdditionalMenuInBinder];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserSeeAdditionalMenuInBinder];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserSeeAdditionalMenuInBinder];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserSeeAdditionalMenuInBinder);
             }
         }
         #endregion
@@ -456,14 +320,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.UserSeeAdditionalMenuInProject];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.UserSeeAdditionalMenuInProject];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.UserSeeAdditionalMenuInProject];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.UserSeeAdditionalMenuInProject];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.UserSeeAdditionalMenuInProject];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.UserSeeAdditionalMenuInProject);
             }
         }
         #endregion
@@ -474,14 +331,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowMainModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowMainModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowMainModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowMainModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowMainModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowMainModuleInNavaigationPanel);
             }
         }
 
@@ -489,14 +339,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowBinderModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowBinderModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowBinderModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowBinderModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowBinderModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowBinderModuleInNavaigationPanel);
             }
         }
 
@@ -504,14 +347,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowProjectModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowProjectModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowProjectModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowProjectModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowProjectModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowProjectModuleInNavaigationPanel);
             }
         }
 
@@ -519,14 +355,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowEmailModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowEmailModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowEmailModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowEmailModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowEmailModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowEmailModuleInNavaigationPanel);
             }
         }
 
@@ -534,14 +363,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowCalendarModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowCalendarModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowCalendarModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowCalendarModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowCalendarModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowCalendarModuleInNavaigationPanel);
             }
         }
 
@@ -549,14 +371,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowApplicationModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowApplicationModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowApplicationModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowApplicationModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowApplicationModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowApplicationModuleInNavaigationPanel);
             }
         }
 
@@ -564,14 +379,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowWebBrowserModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowWebBrowserModuleInNavaigationPanel);
             }
         }
 
@@ -579,43 +387,29 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Permissions
         {
             get
             {
-                bool simple = _permissionSettings[UserRole.None][UserPermission.ShowChatModuleInNavaigationPanel];
-                bool advanced = _permissionSettings[UserRole.Simple][UserPermission.ShowChatModuleInNavaigationPanel];
-                bool professional = _permissionSettings[UserRole.Advanced][UserPermission.ShowChatModuleInNavaigationPanel];
-                bool administrator = _permissionSettings[UserRole.Proffesional][UserPermission.ShowChatModuleInNavaigationPanel];
-                bool service = _permissionSettings[UserRole.Service][UserPermission.ShowChatModuleInNavaigationPanel];
-
-
-                return GetUserPermission(simple, advanced, professional, service, administrator);
+                return GetUserPermission(UserPermission.ShowChatModuleInNavaigationPanel);
             }
         }
 
         #endregion
 
         /// <summary>
-        /// Selects one of the five values by the current role. Parameters are positional: a caller
-        /// must pass None, Simple, Advanced, Service and Professional settings in that order.
-        /// Swapping the last two would hand Service users the Professional setting.
+        /// The current role's own entry of the table: the roles that the permissions screen edits
+        /// and Service read their row; None and any other role are denied, whatever the table
+        /// holds.
         /// </summary>
-        private bool GetUserPermission(bool _simple, bool _advanced, bool _professional, bool _service, bool _administrator)
+        private bool GetUserPermission(UserPermission userPermission)
         {
-            // The role is read again here rather than passed in, so a role change between reading
-            // the table and this call is reflected in the choice.
             UserRole currentUserRole = GetCurrentRole();
 
             switch (currentUserRole)
             {
-                case UserRole.None:
-                    return _simple;
                 case UserRole.Simple:
-                    return _advanced;
                 case UserRole.Advanced:
-                    return _professional;
-                case UserRole.Service:
-                    return _service;
                 case UserRole.Proffesional:
-                    return _administrator;
-                // A role value outside the five named ones is denied, whatever the table holds.
+                case UserRole.Administrator:
+                case UserRole.Service:
+                    return _permissionSettings[currentUserRole][userPermission];
                 default:
                     return false;
             }
