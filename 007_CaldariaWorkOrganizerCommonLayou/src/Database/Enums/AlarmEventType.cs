@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
 {
     /// <summary>
-    /// Stored as integers, so add new events at the end with the next number, here 10, rather than
+    /// Stored as integers, so add new events at the end with the next number, here 12, rather than
     /// inserting them in the middle.
     /// </summary>
     public enum AlarmEventType
@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Notification = 8,
         [Description("Common.Enums.TemporaryAlarm")]
         TemporaryAlarm = 9,
-        Task = 9,
         MonthReportUnlocked = 10,
+        Task = 11,
     }
 }

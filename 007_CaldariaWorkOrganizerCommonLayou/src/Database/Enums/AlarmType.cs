@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Personal = 8,
         [Description("Common.Enums.WriteText")]
         WriteText = 9,
-        ObservableObject = 6,
-        Both = 7,
+        ObservableObject = 10,
+        Both = 11,
     }
 }
