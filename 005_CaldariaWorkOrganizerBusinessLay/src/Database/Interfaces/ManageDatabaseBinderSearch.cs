@@ -77,8 +77,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// The documents changed in the given month and year (MonthType.All, YearType.All: any),
         /// limited to the given binders and to changes by the given users (comma-separated; null:
-        /// any), with the archived state ("True"/"False"), responsible and number key given as
-        /// text. The parameters the callers pass as null only and the membership flags take no
+        /// any), with the archived state ("True"/"False"), the responsible's ID and the number key
+        /// given as text. The parameters the callers pass as null only and the membership flags take no
         /// part in the search.
         /// </summary>
         public static async Task<IList<ModifiedSearchTestFilter_Result>> GetModifiedSearchTestFilterResult(this IManageDatabase manageDatabase,
@@ -95,7 +95,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
                     && (isArchived == null || x.IsArchived.ToString() == isArchived)
                     && (binders == null || binders.Contains(x.Binder.GUID.ToString()))
                     && (users == null || users.Contains(x.LastUpdatedBy?.Login))
-                    && (responsible == null || x.Responsible?.ToString() == responsible)
+                    && (responsible == null || x.Responsible?.ID.ToString() == responsible)
                     && (numberCommonKey == null || ((int?)x.NumberCommonKey)?.ToString() == numberCommonKey))
                 .Select(x => new ModifiedSearchTestFilter_Result
                 {

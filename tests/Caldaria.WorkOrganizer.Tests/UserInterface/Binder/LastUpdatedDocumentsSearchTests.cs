@@ -33,8 +33,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
 
             var documents = new List<Document>
             {
-                new Document { GUID = Guid.NewGuid(), Binder = _contracts, LastUpdatedBy = _bob, LastUpdatedDate = DateTime.Now },
-                new Document { GUID = Guid.NewGuid(), Binder = _offers, LastUpdatedBy = _carol, LastUpdatedDate = DateTime.Now },
+                new Document { GUID = Guid.NewGuid(), Binder = _contracts, LastUpdatedBy = _bob, LastUpdatedDate = DateTime.Now, Responsible = _alice },
+                new Document { GUID = Guid.NewGuid(), Binder = _offers, LastUpdatedBy = _carol, LastUpdatedDate = DateTime.Now, Responsible = _carol },
                 new Document { GUID = Guid.NewGuid(), Binder = _contracts, LastUpdatedBy = _alice, LastUpdatedDate = DateTime.Now, IsArchived = true }
             };
             _manageDatabase
@@ -55,6 +55,16 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             var row = Assert.Single(found);
             Assert.Equal(_contracts.GUID, row.Value.BinderGUID);
             Assert.Equal("bob", row.Value.LastUpdatedByName);
+        }
+
+        [Fact]
+        public void TheResponsibleFilterKeepsOnlyTheDocumentsOfThatUser()
+        {
+            // BindersMyBindersVM passes the ID of the responsible that the filter names.
+            var found = _manageDatabase.Object.GetModifiedSearchTestFilterResult(MonthType.All, YearType.All, "False", null,
+                null, null, null, _carol.ID.ToString(), null, null, "0", "0").Result;
+
+            Assert.Equal(_offers.GUID, Assert.Single(found).Value.BinderGUID);
         }
 
         [Fact]

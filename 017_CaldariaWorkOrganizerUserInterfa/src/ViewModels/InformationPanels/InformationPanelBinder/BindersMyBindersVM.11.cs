@@ -511,7 +511,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (resposiebleDocumentFilterEnumEnumerationMember != null)
                     {
                         resposiebleDocumentFilterEnumEnumerationMemberStr =
-                            resposiebleDocumentFilterEnumEnumerationMember.Value.ToString();
+                            resposiebleDocumentFilterEnumEnumerationMember.ID.ToString();
                     }
 
                     EnumEnumerationMember numberCommonKeyTypeFilterEnumEnumerationMember = NumberCommonKeyTypeFilter == null ? null : new EnumEnumerationMember { Value = NumberCommonKeyTypeFilter.Value };
