@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.Common.Synchronisation.Models.Packets.Events;
+using Caldaria.WorkOrganizer.Common.Synchronization.Models.Packets;
 using Caldaria.WorkOrganizer.CommonLayout;
 using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Interface;
@@ -12,8 +13,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Synchronization
 {
     /// <summary>
     /// Connects the synchronization client, keeps one packet per PacketType and, while the
-    /// synchronization runs, hands the kept packets to the observers each time the client reports
-    /// a changed packet.
+    /// synchronization runs, keeps each packet that the client reports and hands it to the
+    /// observers.
     /// </summary>
     internal class ManageSynchronizationData : BaseClass, IManageSynchronizationData, IManageDataSynchronizationObservable
     {
@@ -145,10 +146,16 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Synchronization
             }
         }
 
+        /// <summary>
+        /// The client reports empty packets only; a packet of another kind has no form that the
+        /// observers read.
+        /// </summary>
         private void SynchronizationClientPacketChanged(object sender, PacketEventArgs e)
         {
-            foreach (var packet in _packets.Values.ToList())
+            if (e.Packet is PacketEmpty)
             {
+                var packet = new DataSynchronizationEmptyPacket();
+                UpdatePacket(packet);
                 Notify(packet);
             }
         }

@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Common.Enums;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
@@ -15,7 +18,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
     /// <summary>
     /// View model of the main window. It hands the panels their view models; when the window is
     /// loaded it shows the intro in the information panel region and the login dialog, and when a
-    /// user logs in it opens the main area.
+    /// user logs in it sets the main folders, starts the synchronization and opens the main area.
     /// </summary>
     internal class MainWindowVM : BaseViewModel, IMainWindowVM
     {
@@ -25,6 +28,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly IDialogService _dialogService;
         private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
+        private readonly IManageSynchronizationData _manageSynchronizationData;
 
         public MainWindowVM(
             ITitlePanelVM titlePanelVM,
@@ -38,7 +42,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             IIntroVM introVM,
             IDialogService dialogService,
             IManageDatabase manageDatabase,
-            IApplicationAgent applicationAgent)
+            IApplicationAgent applicationAgent,
+            IManageSynchronizationData manageSynchronizationData)
         {
             TitlePanel = titlePanelVM;
             MenuPanel = menuPanelVM;
@@ -52,6 +57,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _dialogService = dialogService;
             _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
+            _manageSynchronizationData = manageSynchronizationData;
             _manageEventManager.UserLoggedIn += ManageEventManagerUserLoggedIn;
         }
 
@@ -79,12 +85,35 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         }
 
         /// <summary>
-        /// The intro ends and the main area opens for the user who logged in.
+        /// The intro ends and the main area opens for the user who logged in. Before, the main
+        /// folders are set from the system settings, and the synchronization client that the
+        /// configuration chooses is connected and started, so the view models that the main area
+        /// opens are synchronized.
         /// </summary>
         private void ManageEventManagerUserLoggedIn(object sender, EventArgs e)
         {
             _introVM.ProgressRingVisible = false;
+            SetMainFolders();
+            _manageSynchronizationData.ConnectSynchronizationClient();
+            _manageSynchronizationData.StartSynchronization();
             NavigationPanel.MainCommandExecute();
+        }
+
+        /// <summary>
+        /// The folders that the system settings screens store; a folder left empty is the program
+        /// folder, which those screens show for it.
+        /// </summary>
+        private void SetMainFolders()
+        {
+            var settings = _manageDatabase.GetSettings().First().GetSettings();
+            string MainFolder(SettingType settingType) =>
+                settings.TryGetValue(settingType, out string folder) && !string.IsNullOrEmpty(folder) ? folder : _applicationAgent.CurrentExecutingDirectory;
+
+            _applicationAgent.PathToBinderMainFolder = MainFolder(SettingType.Binder);
+            _applicationAgent.PathToProjectMainFolder = MainFolder(SettingType.BinderPath);
+            _applicationAgent.PathToEmailAccountMainFolder = MainFolder(SettingType.WindowsSharedFolderEmailMainFolder);
+            _applicationAgent.PathToCalendarMeetingMainFolder = MainFolder(SettingType.Calendar);
+            _applicationAgent.PathToApplicationsMainFolder = MainFolder(SettingType.PersonalUrl);
         }
     }
 }
