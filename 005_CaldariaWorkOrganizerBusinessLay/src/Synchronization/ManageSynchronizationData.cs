@@ -12,9 +12,8 @@ using Caldaria.WorkOrganizer.CommonLayout.Synchronization.Interface;
 namespace Caldaria.WorkOrganizer.BusinessLayout.Synchronization
 {
     /// <summary>
-    /// Connects the synchronization client, keeps one packet per PacketType and, while the
-    /// synchronization runs, keeps each packet that the client reports and hands it to the
-    /// observers.
+    /// Connects the synchronization client and, while the synchronization runs, keeps each packet
+    /// that the client reports (one per PacketType) and hands it to the observers.
     /// </summary>
     internal class ManageSynchronizationData : BaseClass, IManageSynchronizationData, IManageDataSynchronizationObservable
     {

@@ -85,10 +85,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         }
 
         /// <summary>
-        /// The intro ends and the main area opens for the user who logged in. Before, the main
-        /// folders are set from the system settings, and the synchronization client that the
-        /// configuration chooses is connected and started, so the view models that the main area
-        /// opens are synchronized.
+        /// For the user who logged in, the main folders are set from the system settings and the
+        /// synchronization client that the configuration chooses is connected and started; then
+        /// the intro ends and the main area opens, whose view models the synchronization reaches.
         /// </summary>
         private void ManageEventManagerUserLoggedIn(object sender, EventArgs e)
         {
