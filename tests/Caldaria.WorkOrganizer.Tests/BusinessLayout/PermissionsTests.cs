@@ -23,7 +23,6 @@ namespace Caldaria.WorkOrganizer.Tests.BusinessLayout
 
         public PermissionsTests()
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Data.SQLiteDatabases).TypeHandle);
             var applicationAgent = new TestDouble<IApplicationAgent>()
                 .Answer("get_CurrentUserRole", arguments => _currentUserRole);
             _businessLayout = new BusinessLayoutContainer(containerBuilder => containerBuilder.RegisterInstance(applicationAgent.Object));

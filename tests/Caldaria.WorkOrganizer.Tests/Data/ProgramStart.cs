@@ -1,7 +1,6 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
@@ -23,12 +22,6 @@ namespace Caldaria.WorkOrganizer.Tests.Data
     public sealed class ProgramStart : IDisposable
     {
         private readonly string _previousWorkingDirectory = Environment.CurrentDirectory;
-
-        static ProgramStart()
-        {
-            // Lets Mono load the types of CommonLayout and of the agent that name WPF types.
-            RuntimeHelpers.RunClassConstructor(typeof(SQLiteDatabases).TypeHandle);
-        }
 
         /// <summary>
         /// Entity Framework creates the tables of a connection string once a process, so each start
