@@ -42,6 +42,14 @@ namespace Caldaria.WorkOrganizer.UserInterface
             Installer.Register(containerBuilder);
             Container = containerBuilder.Build();
 
+            // The first start writes the default configuration, which the settings screens read
+            // and change; its paths answer the default database paths.
+            IManageConfiguration manageConfiguration = Container.Resolve<IManageConfiguration>();
+            if (!manageConfiguration.ConfigurationExist())
+            {
+                manageConfiguration.SetConfiguration(new CommonLayout.Models.ApplicationConfiguration());
+            }
+
             // The skin bindings read SkinTranslator.Instance, which takes the skins configuration
             // from the SkinTranslator the container makes; the configured default skin is shown.
             Container.Resolve<SkinTranslator>();
