@@ -64,7 +64,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
-        public void MyProjectsKeepATaskWithItsCommentAcceptanceCriterionAndHistory()
+        public void MyProjectsKeepATaskWithItsAcceptanceCriterionAndHistoryAndPostAndDeleteItsComment()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
             CommonLayout.Database.Models.Project project = AddProject("Website", user);
@@ -72,15 +72,23 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             // AddNewTaskToDatabase of ProjectsMyProjectsVM: a new task starts open.
             long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Index = "1", Project = project, CreatedBy = user, LastUpdatedBy = user, StateType = TaskStateType.Open, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Result;
             Taask task = Manager.GetTaskAsync(taskId).Result;
-            Manager.AddTaskCommentAsync(new TaskComment { Who = user, What = "Started", When = DateTime.Now, Project = project, CurrentTask = task }).Wait();
+            // OnAddNewDocumentCommentCommandExecute, with the members-only toggle on.
+            long commentId = Manager.AddTaskCommentAsync(new TaskComment { Who = user, What = "Started", When = DateTime.Now, Project = project, CurrentTask = task, OnlyProjectMembersCanSee = true }).Result;
             Manager.AddTaskAcceptanceCriteriaAsync(new TaskAcceptanceCriteria { AcceptanceCriteria = "A wrong password is refused", CurrentTask = Manager.GetTaskAsync(taskId, false).Result }).Wait();
             Manager.AddTaskHistoryAsync(new TaskHistory { Who = user, What = "The task was created", When = DateTime.Now, CurrentTask = task }).Wait();
 
             task = Manager.GetTaskAsync(taskId, true).Result;
             Assert.Equal(TaskStateType.Open, task.StateType);
-            Assert.Equal("Started", Assert.Single(Manager.GetTaskCommentsAsync(true).Result.Where(comment => comment.CurrentTask.ID == taskId)).What);
+            TaskComment comment = Assert.Single(Manager.GetTaskCommentsAsync(true).Result.Where(stored => stored.CurrentTask.ID == taskId));
+            Assert.Equal(commentId, comment.ID);
+            Assert.Equal("Started", comment.What);
+            Assert.True(comment.OnlyProjectMembersCanSee);
             Assert.Equal("A wrong password is refused", Assert.Single(Manager.GetTaskAcceptanceCriteriasAsync(true).Result.Where(criterion => criterion.CurrentTask.ID == taskId)).AcceptanceCriteria);
             Assert.Equal(user.ID, Assert.Single(Manager.GetTaskHistorysAsync(true).Result.Where(history => history.CurrentTask.ID == taskId)).Who.ID);
+
+            // OnDeleteDocumentCommentCommandExecute; OnRefreshDocumentCommentsCommandExecute reads the task again.
+            Manager.DeleteTaskCommentAsync(commentId).Wait();
+            Assert.Empty(Manager.GetTaskAsync(taskId, true).Result.Comments);
         }
 
         [Fact]

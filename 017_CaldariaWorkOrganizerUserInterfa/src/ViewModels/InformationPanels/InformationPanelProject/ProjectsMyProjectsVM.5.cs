@@ -244,6 +244,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand AcceptStateFilterCommand => _acceptStateFilterCommand.Value;
         public ICommand ActiveInactiveTasksCommand => _activeInactiveTasksCommand.Value;
         public ICommand AddNewDocumentCommand => _addNewDocumentCommand.Value;
+        public ICommand AddNewDocumentCommentCommand => _addNewDocumentCommentCommand.Value;
         public ICommand AddNewTaskCommand => _addNewTaskCommand.Value;
         public ICommand AddOrRemoveUserFromBinderCommand => _addOrRemoveUserFromBinderCommand.Value;
         public ICommand AddRemoceNextSprintToTaskCommand => _addRemoceNextSprintToTaskCommand.Value;
@@ -252,6 +253,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand AddSaveTaskFilterCommand => _addSaveTaskFilterCommand.Value;
         public ICommand AddTaskToPlanningToSelectedSprintCommand => _addTaskToPlanningToSelectedSprintCommand.Value;
         public ICommand AddUserToEditorsCommand => _addUserToEditorsCommand.Value;
+        public ICommand AnswerDocumentCommentCommand => _answerDocumentCommentCommand.Value;
         public ICommand AnswerStateFilterCommand => _answerStateFilterCommand.Value;
         public ICommand AsnswerStateCommand => _asnswerStateCommand.Value;
         public ICommand AssigneTaskToMeCommand => _assigneTaskToMeCommand.Value;
@@ -266,6 +268,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand CloseTaskCommand => _closeTaskCommand.Value;
         public ICommand CopyDocumentCommand => _copyDocumentCommand.Value;
         public ICommand CopyLinkOfDocumentCommand => _copyLinkOfDocumentCommand.Value;
+        public ICommand DeleteDocumentCommentCommand => _deleteDocumentCommentCommand.Value;
         public ICommand DeleteDocumentItemCommand => _deleteDocumentItemCommand.Value;
         public ICommand DeleteTaskFilterCommand => _deleteTaskFilterCommand.Value;
         public ICommand DocumentHistoryCommand => _documentHistoryCommand.Value;
@@ -287,6 +290,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand LaterStateFilterCommand => _laterStateFilterCommand.Value;
         public ICommand LockUnlockDocumentCommand => _lockUnlockDocumentCommand.Value;
         public ICommand ManuallySortIsActiveCommand => _manuallySortIsActiveCommand.Value;
+        public ICommand OnlyInternalUsersEmplyeeCanSeeTheCommentCommand => _onlyInternalUsersEmplyeeCanSeeTheCommentCommand.Value;
+        public ICommand OnlyProjectMembersCanSeeTheCommentCommand => _onlyProjectMembersCanSeeTheCommentCommand.Value;
         public ICommand OpenDocumentDirectCommand => _openDocumentDirectCommand.Value;
         public ICommand OpenStateCommand => _openStateCommand.Value;
         public ICommand OpenStateFilterCommand => _openStateFilterCommand.Value;
@@ -294,6 +299,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand QuestionStateCommand => _questionStateCommand.Value;
         public ICommand QuestionStateFilterCommand => _questionStateFilterCommand.Value;
         public ICommand RefreshDocumentCommand => _refreshDocumentCommand.Value;
+        public ICommand RefreshDocumentCommentsCommand => _refreshDocumentCommentsCommand.Value;
         public ICommand RefreshLatUpdatedTasksCommand => _refreshLatUpdatedTasksCommand.Value;
         public ICommand RefreshTasksCommand => _refreshTasksCommand.Value;
         public ICommand RejectedStateCommand => _rejectedStateCommand.Value;
@@ -330,6 +336,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand UploadDocumentCommand => _uploadDocumentCommand.Value;
         public ICommand UserFollowsOrUnfollowsBinderCommand => _userFollowsOrUnfollowsBinderCommand.Value;
         public ICommand VersionComboBoxChangedCommand => _versionComboBoxChangedCommand.Value;
+
+        /// <summary>
+        /// The comment the user is writing; an answer puts the quoted author in front of it.
+        /// </summary>
+        public string CommentText
+        {
+            get { return commentText; }
+            set { commentText = value; OnPropertyChanged(nameof(CommentText)); }
+        }
 
         public ObservableCollection<TaskModel> LastUpdatedDocumentsItemModels222
         {

@@ -685,6 +685,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitializeCommentsPartialConstructor()
         {
+            _addNewDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAddNewDocumentCommentCommandExecute, () => true));
+            _refreshDocumentCommentsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnRefreshDocumentCommentsCommandExecute, () => true));
+            _deleteDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDeleteDocumentCommentCommandExecute, () => true));
+            _answerDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAnswerDocumentCommentCommandExecute, () => true));
+            _onlyProjectMembersCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectMembersCanSeeTheComment = !_onlyProjectMembersCanSeeTheComment, () => true));
+            _onlyInternalUsersEmplyeeCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectInternalUsersCanSeeTheComment = !_onlyProjectInternalUsersCanSeeTheComment, () => true));
             _documentHasGotNewComments = false;
         }
 
@@ -791,6 +797,57 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _documentComments = new ObservableCollection<Models.TaskComment.TaskCommentModel>(
                 (CurrentTaskModel?.Comments ?? new ObservableCollection<TaskComment>()).Select(x => new Models.TaskComment.TaskCommentModel { ID = x.ID, What = x.What, When = x.When, Who = x.Who, Project = x.Project, CurrentTask = x.CurrentTask, CurrentLoggedUserID = CurrentLoggedUser.ID }));
             _documentHasGotNewComments = documentHasGotNewComments;
+        }
+
+        /// <summary>
+        /// The comment text comes as the command parameter, else from CommentText; the two
+        /// visibility toggles are stored with it.
+        /// </summary>
+        private void OnAddNewDocumentCommentCommandExecute(object obj)
+        {
+            var text = obj as string ?? commentText;
+            if (string.IsNullOrWhiteSpace(text) || CurrentTaskModel == null)
+                return;
+
+            var comment = new TaskComment
+            {
+                Who = CurrentLoggedUser,
+                What = text,
+                When = DateTime.Now,
+                Project = CurrentTaskModel.Project,
+                CurrentTask = _manageDatabase.GetTaskAsync(CurrentTaskModel.ID).Result,
+                OnlyProjectMembersCanSee = _onlyProjectMembersCanSeeTheComment,
+                OnlyInternUserCanSee = _onlyProjectInternalUsersCanSeeTheComment
+            };
+            comment.ID = _manageDatabase.AddTaskCommentAsync(comment).Result;
+            CurrentTaskModel.Comments.Add(comment);
+            InitializeDocumentComments(true);
+        }
+
+        private void OnAnswerDocumentCommentCommandExecute(object obj)
+        {
+            if (obj is TaskComment comment)
+                CommentText = "@" + comment.Who?.FirstName + " " + comment.Who?.LastName + ": ";
+        }
+
+        private void OnDeleteDocumentCommentCommandExecute(object obj)
+        {
+            if (!(obj is TaskComment comment))
+                return;
+
+            _manageDatabase.DeleteTaskCommentAsync(comment.ID).Wait();
+            CurrentTaskModel?.Comments.Remove(comment);
+            InitializeDocumentComments(_documentHasGotNewComments);
+        }
+
+        /// <summary>
+        /// Reads the task again, so that the comments of other users show.
+        /// </summary>
+        private void OnRefreshDocumentCommentsCommandExecute(object obj)
+        {
+            RefreshCurrenTaskModel();
+            InitializeDocumentComments(false);
+            OnPropertyChanged(nameof(CurrentTaskModel));
         }
 
         private bool TaskHasGotSelectedPlanningSprint(Taask task)
