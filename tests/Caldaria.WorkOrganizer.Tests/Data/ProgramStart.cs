@@ -10,13 +10,15 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.Data
 {
     /// <summary>
-    /// The program's start as App makes it: one container from every part's Installer but the
-    /// user interface's, in a new temporary working directory. The tests run one at a time
+    /// The program's start as App makes it: one container from every part's Installer, with the
+    /// application agent that the test hands in, in a new temporary working directory. The tests run one at a time
     /// (xunit.runner.json), so each start may own the working directory.
     /// </summary>
     public sealed class ProgramStart : IDisposable
@@ -28,11 +30,15 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         /// but the default one keeps its databases in its own folder, which Configuration.xml names
         /// as the database settings write it.
         /// </summary>
-        public ProgramStart(bool withConfiguration = true)
+        public ProgramStart(bool withConfiguration = true, IApplicationAgent applicationAgent = null)
         {
             Directory.CreateDirectory(Folder);
             Environment.CurrentDirectory = Folder;
             var containerBuilder = new ContainerBuilder();
+            if (applicationAgent != null)
+            {
+                containerBuilder.RegisterInstance(applicationAgent).As<IApplicationAgent>();
+            }
             WorkOrganizer.BusinessLayout.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.ChatDatabaseSQLite.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.Configuration.Installer.Register(containerBuilder);
@@ -43,6 +49,10 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             WorkOrganizer.DataLayout.Process.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.SimpleSynchonizationClient.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.SynchronizationClient.Installer.Register(containerBuilder);
+            WorkOrganizer.UserInterface.Installer.Register(containerBuilder);
+            // The navigation manager keeps its regions and history in static fields, which the
+            // program fills once a process; each start here shares one that navigates nowhere.
+            containerBuilder.RegisterInstance(new TestDouble<INavigationManager>().Object).As<INavigationManager>();
             Container = containerBuilder.Build();
             if (withConfiguration)
             {

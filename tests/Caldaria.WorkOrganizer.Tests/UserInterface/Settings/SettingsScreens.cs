@@ -18,11 +18,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
     /// </summary>
     internal sealed class SettingsScreens : IDisposable
     {
-        private readonly ProgramStart _start = new ProgramStart();
+        private readonly ProgramStart _start;
 
         public SettingsScreens()
         {
             ApplicationAgent.Answer("get_CurrentUserRole", arguments => UserRole.Service);
+            _start = new ProgramStart(applicationAgent: ApplicationAgent.Object);
         }
 
         public IManageDatabase ManageDatabase => _start.ManageDatabase;
