@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelApplication;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelApplication;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelApplication
@@ -12,6 +13,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public FeedNewspaperUC(IFeedNewspaperVM feedNewspaperVM)
         {
             InitializeComponent();
+            AreaSeekWWW.KeyDown += ((FeedNewspaperVM)feedNewspaperVM).AreaSeekWWW_KeyDown;
+            AreaSeekWWW.MouseRightButtonUp += ((FeedNewspaperVM)feedNewspaperVM).AreaSeekWWW_MouseRightButtonUp;
+            AreaSeekWWW.PreviewMouseDoubleClick += ((FeedNewspaperVM)feedNewspaperVM).AreaSeekWWW_PreviewMouseDoubleClick;
+            FilterName.GotFocus += ((FeedNewspaperVM)feedNewspaperVM).GotFocusFilterName;
             DataContext = feedNewspaperVM;
             Loaded += (sender, e) => feedNewspaperVM.ViewLoadedCommand.Execute(this);
             Unloaded += (sender, e) => feedNewspaperVM.ViewUnloadedCommand.Execute(this);

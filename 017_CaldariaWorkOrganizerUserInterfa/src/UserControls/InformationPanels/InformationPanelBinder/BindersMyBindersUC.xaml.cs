@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelBinder;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBinder;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder
 {
@@ -11,6 +12,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public BindersMyBindersUC(IBindersMyBindersVM bindersMyBindersVM)
         {
             InitializeComponent();
+            ExportStructureButton.PreviewMouseLeftButtonDown += ((BindersMyBindersVM)bindersMyBindersVM).PreviewMouseLeftButtonDownExportStructure;
+            FindTextBoxName.GotFocus += ((BindersMyBindersVM)bindersMyBindersVM).GotFocus;
+            TreeViewDocuments.SelectedItemChanged += ((BindersMyBindersVM)bindersMyBindersVM).SelectedItemChanged;
+            AttachmentsListBox.DragEnter += ((BindersMyBindersVM)bindersMyBindersVM).TextBox_DragEnter;
+            AttachmentsListBox.Drop += ((BindersMyBindersVM)bindersMyBindersVM).TextBox_Drop;
             // Every binding in this view's XAML takes this view model as its source once it is set
             // here.
             DataContext = bindersMyBindersVM;

@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelBrowser;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBrowser
 {
@@ -10,6 +11,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public BrowserUC(IBrowserVM iBrowserVM)
         {
             InitializeComponent();
+            AreaSeekWWW.KeyDown += ((BrowserVM)iBrowserVM).AreaSeekWWW_KeyDown;
+            AreaSeekWWW.MouseRightButtonUp += ((BrowserVM)iBrowserVM).AreaSeekWWW_MouseRightButtonUp;
+            AreaSeekWWW.PreviewMouseDoubleClick += ((BrowserVM)iBrowserVM).AreaSeekWWW_PreviewMouseDoubleClick;
             // Set after InitializeComponent, so bindings declared in XAML resolve against this
             // view model.
             DataContext = iBrowserVM;

@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelCalendar
 {
@@ -14,6 +15,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 		{
 			// Build the main calendar layout before binding it.
 			InitializeComponent();
+			FindTextBoxName.GotFocus += ((CalendarVM)calendarVM).GotFocus;
+			CurrentMeetingFromDate.LostFocus += ((CalendarVM)calendarVM).LostFocusCurrentMeetingFromDate;
+			MeetingsGrid.PreviewMouseLeftButtonDown += ((CalendarVM)calendarVM).List_PreviewMouseLeftButtonDown;
+			MeetingsGrid.PreviewMouseMove += ((CalendarVM)calendarVM).ListBox_PreviewMouseMove;
 			// The injected calendar view model is the binding source for the whole panel.
 			this.DataContext = calendarVM;
 		}

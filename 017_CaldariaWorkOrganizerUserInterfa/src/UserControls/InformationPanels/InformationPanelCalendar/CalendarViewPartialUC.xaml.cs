@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelCalendar;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelCalendar
 {
@@ -14,6 +15,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 		{
 			// Build the calendar view layout first.
 			InitializeComponent();
+			FindCalendarPersonTextBox.GotFocus += ((CalendarVM)calendarVM).GotFocusFinCalendarPerson;
+			FilterName.GotFocus += ((CalendarVM)calendarVM).GotFocusFilterName;
 			// This panel also binds to ICalendarVM, so it reflects the same state as the other
 			// calendar panels when they share an instance.
 			this.DataContext = calendarVM;

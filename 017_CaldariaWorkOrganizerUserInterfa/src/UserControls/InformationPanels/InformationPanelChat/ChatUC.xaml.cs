@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelChat;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelChat;
 using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.AutocompleteComboBox;
 using System.Net.Mail;
 
@@ -19,6 +20,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ChatUC(IChatVM chatVM)
         {
             InitializeComponent();
+            MessageToSendInput.KeyDown += ((ChatVM)chatVM).MessageToSendInput_KeyDown;
+            MessageToSendInput.MouseRightButtonUp += ((ChatVM)chatVM).MessageToSendInput_MouseRightButtonUp;
+            MessageToSendInput.PreviewMouseDoubleClick += ((ChatVM)chatVM).MessageToSendInput_PreviewMouseDoubleClick;
+            FindUserInput.KeyDown += ((ChatVM)chatVM).FindUserInput_KeyDown;
+            FindUserInput.MouseRightButtonUp += ((ChatVM)chatVM).FindUserInput_MouseRightButtonUp;
+            FindUserInput.PreviewMouseDoubleClick += ((ChatVM)chatVM).FindUserInput_PreviewMouseDoubleClick;
             // Assigned after the layout is built, so every binding in it resolves against this
             // view model.
             DataContext = chatVM;

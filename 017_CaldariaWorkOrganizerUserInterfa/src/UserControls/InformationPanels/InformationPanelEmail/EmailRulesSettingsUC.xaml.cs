@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail
 {
@@ -15,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public EmailRulesSettingsUC(IEmailRulesSettingsVM emailRulesSettingsVM)
         {
             InitializeComponent();
+            FilterName.GotFocus += ((EmailRulesSettingsVM)emailRulesSettingsVM).GotFocusFilterName;
             // Assigned only after the layout is loaded, so every binding in it picks up this view
             // model as its source.
             DataContext = emailRulesSettingsVM;

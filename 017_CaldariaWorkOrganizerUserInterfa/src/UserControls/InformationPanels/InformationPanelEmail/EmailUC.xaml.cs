@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelEmail;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelEmail;
 using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.AutocompleteComboBox;
 using System.Net.Mail;
 
@@ -20,6 +21,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public EmailUC(IEmailVM emailVM)
         {
             InitializeComponent();
+            FilterName.GotFocus += ((EmailVM)emailVM).GotFocusFilterName;
             // Set after InitializeComponent so the bindings declared in the layout resolve against
             // this view model once the elements exist.
             DataContext = emailVM;

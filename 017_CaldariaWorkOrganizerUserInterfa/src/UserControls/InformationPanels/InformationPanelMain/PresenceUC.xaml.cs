@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMain;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelMain;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelMain
 {
@@ -15,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public PresenceUC(IPresenceVM presenceVM)
         {
             InitializeComponent();
+            TreeViewTeams.SelectedItemChanged += ((PresenceVM)presenceVM).SelectedItemChanged;
             DataContext = presenceVM;
             Loaded += (sender, e) => presenceVM.ViewLoadedCommand.Execute(this);
             Unloaded += (sender, e) => presenceVM.ViewUnloadedCommand.Execute(this);

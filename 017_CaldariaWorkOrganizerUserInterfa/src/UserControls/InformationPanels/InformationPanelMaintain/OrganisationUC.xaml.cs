@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelMaintain;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelMaintain;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelMaintain
 {
@@ -15,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public OrganisationUC(IOrganisationVM organisationVM)
         {
             InitializeComponent();
+            TreeViewTeams.SelectedItemChanged += ((OrganisationVM)organisationVM).SelectedItemChanged;
             DataContext = organisationVM;
             Loaded += (sender, e) => organisationVM.ViewLoadedCommand.Execute(this);
             Unloaded += (sender, e) => organisationVM.ViewUnloadedCommand.Execute(this);

@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject
@@ -18,6 +19,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // The dashboard layout from the XAML is built before the data context is assigned, so
             // its bindings resolve once the view model is set.
             InitializeComponent();
+            TreeViewDocuments.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).SelectedItemChanged;
             // The dashboard binds to the my-projects view model passed in here, not to a separate
             // dashboard view model.
             DataContext = projectsMyProjectsVM;

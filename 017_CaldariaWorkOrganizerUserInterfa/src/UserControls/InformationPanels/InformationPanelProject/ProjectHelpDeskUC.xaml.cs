@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject
@@ -15,6 +16,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ProjectHelpDeskUC(IProjectsMyProjectsVM projectsMyProjectsVM)
         {
             InitializeComponent();
+            TreeViewTeams222.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).SelectedItemChanged222;
+            FindProjectTextBox.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocus222;
+            SupportTITLE.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusSupportTITLETextChanged;
+            SupportTITLE.LostFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).LostFocusSupportTITLE;
+            FindSupport.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusFindSupport;
 
             // Every binding in the XAML resolves against this view model, which child controls
             // inherit unless they set their own.

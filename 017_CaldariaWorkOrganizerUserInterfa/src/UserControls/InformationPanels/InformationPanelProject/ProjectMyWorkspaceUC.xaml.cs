@@ -2,6 +2,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 {
 
     using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+    using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject;
     using System.Windows;
     using System.Windows.Controls;
 
@@ -14,6 +15,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ProjectMyWorkspaceUC(IProjectsMyProjectsVM projectsMyProjectsVM)
         {
             InitializeComponent();
+            TreeViewDocuments.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).SelectedItemChanged;
             // Assigned after InitializeComponent, so bindings resolve against the shared project
             // view model.
             DataContext = projectsMyProjectsVM;

@@ -2,6 +2,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 {
 
     using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+    using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject;
 
     using System.Windows;
     using System.Windows.Controls;
@@ -15,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ProjectPlanningReportUC(IProjectsMyProjectsVM projectsMyProjectsVM)
         {
             InitializeComponent();
+            FindRaport.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusFindRaport;
             // Set after InitializeComponent; child bindings inherit this context.
             DataContext = projectsMyProjectsVM;
         }

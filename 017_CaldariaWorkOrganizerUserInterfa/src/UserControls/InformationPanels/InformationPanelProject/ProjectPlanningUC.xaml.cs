@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject
@@ -15,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ProjectPlanningUC(IProjectsMyProjectsVM projectsMyProjectsVM)
         {
             this.InitializeComponent();
+            TreeViewDocuments.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).SelectedItemChanged;
             // Set after InitializeComponent, so every binding in the loaded layout resolves
             // against this view model.
             DataContext = projectsMyProjectsVM;

@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelProject;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject
@@ -12,6 +13,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ProjectsMyProjectsUC(IProjectsMyProjectsVM projectsMyProjectsVM)
         {
             InitializeComponent();
+            FindTasksTextBox.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocus;
+            FilterName.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusFilterName;
+            TreeViewDocuments.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).SelectedItemChanged;
+            AttachmentListView.DragEnter += ((ProjectsMyProjectsVM)projectsMyProjectsVM).TextBox_DragEnter;
+            AttachmentListView.Drop += ((ProjectsMyProjectsVM)projectsMyProjectsVM).TextBox_Drop;
             DataContext = projectsMyProjectsVM;
         }
     }

@@ -16,6 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public LicenceUC(ILicenceVM licenceVM)
         {
             InitializeComponent();
+            HyperLink.Click += licenceVM.ShowHyperLink;
             this.DataContext = licenceVM;
         }
     }

@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.InformationPanelSystem;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelSystem;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,6 +17,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public SettingsEmailUC(ISettingsEmailVM settingsEmailVM)
         {
             InitializeComponent();
+            FilterName.GotFocus += ((SettingsEmailVM)settingsEmailVM).GotFocusFilterName;
             this.DataContext = settingsEmailVM;
         }
     }

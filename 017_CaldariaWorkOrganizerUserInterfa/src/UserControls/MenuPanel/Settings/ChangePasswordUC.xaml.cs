@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.MenuPanel.Settings;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings;
 using System.Windows.Controls;
 
 namespace Caldaria.WorkOrganizer.UserInterface.UserControls.MenuPanel.Settings
@@ -14,6 +15,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.MenuPanel.Settings
 		public ChangePasswordUC(IChangePasswordVM changePasswordVM)
 		{
 			InitializeComponent();
+			OldPasswordBox.PasswordChanged += ((ChangePasswordVM)changePasswordVM).OldPasswordChanged;
+			NewPasswordBox.PasswordChanged += ((ChangePasswordVM)changePasswordVM).NewPasswordChanged;
+			RepeatNewPasswordBox.PasswordChanged += ((ChangePasswordVM)changePasswordVM).RepeatNewPasswordChanged;
 			// All bindings in this view resolve against the password view model.
 			DataContext = changePasswordVM;
 		}

@@ -1,4 +1,5 @@
 using Caldaria.WorkOrganizer.UserInterface.Interfaces.MenuPanel.Settings;
+using Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,6 +17,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.MenuPanel.Settings
         public GeneralSettingsUC(IGeneralSettingsVM generalSettingsVM)
         {
             InitializeComponent();
+            FilterName.GotFocus += ((GeneralSettingsVM)generalSettingsVM).GotFocusFilterName;
             DataContext = generalSettingsVM;
         }
     }
