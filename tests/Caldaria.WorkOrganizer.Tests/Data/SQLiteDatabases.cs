@@ -40,9 +40,23 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineType(presentationFrameworkModule, "System.Windows.Controls.UserControl", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Window", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
-            Type itemsControl = DefineType(presentationFrameworkModule, "System.Windows.Controls.ItemsControl", control);
+            TypeBuilder itemsControlShape = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemsControl", TypeAttributes.Public, control);
+            DefineProperty(itemsControlShape, "Items", DefineType(presentationFrameworkModule, "System.Windows.Controls.ItemCollection", typeof(System.Collections.ArrayList)));
+            Type itemsControl = itemsControlShape.CreateType();
             DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", itemsControl);
-            DefineType(presentationFrameworkModule, "System.Windows.Controls.TreeView", itemsControl);
+            // The types of the named elements of a view that a test loads its view model with.
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListBox", itemsControl);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.TextBox", control);
+            TypeBuilder treeView = presentationFrameworkModule.DefineType("System.Windows.Controls.TreeView", TypeAttributes.Public, itemsControl);
+            DefineProperty(treeView, "SelectedItem", typeof(object));
+            treeView.CreateType();
+            // The team tree's check box; a view whose template hooks an event is a style connector.
+            TypeBuilder toggleButton = presentationFrameworkModule.DefineType("System.Windows.Controls.Primitives.ToggleButton", TypeAttributes.Public, contentControlType);
+            DefineProperty(toggleButton, "IsChecked", typeof(bool?));
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.CheckBox", toggleButton.CreateType());
+            TypeBuilder styleConnector = presentationFrameworkModule.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            styleConnector.DefineMethod("Connect", MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot, null, new[] { typeof(int), typeof(object) });
+            styleConnector.CreateType();
             presentationFrameworkModule.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType)).CreateType();
             TypeBuilder application = presentationFrameworkModule.DefineType("System.Windows.Application", TypeAttributes.Public);
             DefineProperty(application, "Current", application, true);
@@ -53,6 +67,8 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationCoreModule = presentationCore.DefineDynamicModule("PresentationCore");
             presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
+            // The event handlers of the view models take the routed event's arguments.
+            DefineType(presentationCoreModule, "System.Windows.RoutedEventArgs", typeof(EventArgs));
             // The program's assembly names its content files with an attribute of PresentationCore,
             // which the resource manager reads.
             TypeBuilder contentFileAttribute = presentationCoreModule.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));

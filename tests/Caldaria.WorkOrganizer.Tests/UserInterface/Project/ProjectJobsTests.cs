@@ -64,6 +64,33 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
+        public void ChoosingATeamInTheTeamTreeKeepsOnlyItsProjects()
+        {
+            long userId = _screens.AddUser("planner");
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            long rootId = Manager.GetTeams().First().ID;
+            foreach (string name in new[] { "Development", "Sales" })
+            {
+                long teamId = Manager.AddTeam(new Team { Name = name, Parent = Manager.GetTeam(rootId), IsEnabled = true, CreatedDate = DateTime.Now });
+                Manager.AddProjectAsync(new CommonLayout.Database.Models.Project { Name = name + " project", Team = Manager.GetTeam(teamId), GUID = Guid.NewGuid(), ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Wait();
+            }
+            object projects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsProjectsVM");
+            IEnumerable<string> Shown() => SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.Project.ProjectModel>>(projects, "ProjectModels").Select(project => project.Name);
+            // The view reads the user's teams, which it binds, before it is loaded.
+            SettingsScreens.Get<object>(projects, "UserCurrentTeams");
+            object tree = _screens.LoadTeamTree(projects, "InformationPanelProject.ProjectsProjectsUC");
+            Assert.Equal(2, Shown().Count());
+
+            // The check box of the tree's item template, handed on to its TeamItem as the view does.
+            var root = (WorkOrganizer.UserInterface.Models.Team.TeamItem)Assert.Single((System.Collections.IList)tree.GetType().GetProperty("Items").GetValue(tree));
+            object checkBox = SettingsScreens.StandIn("System.Windows.Controls.CheckBox");
+            checkBox.GetType().GetProperty("IsChecked").SetValue(checkBox, true);
+            SettingsScreens.Raise(root.TeamItems.Single(team => team.Name == "Development"), "SelectedItemChanged", checkBox);
+
+            Assert.Equal(new[] { "Development project" }, Shown());
+        }
+
+        [Fact]
         public void MyProjectsKeepATaskWithItsAcceptanceCriterionAndHistoryAndPostAndDeleteItsComment()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;

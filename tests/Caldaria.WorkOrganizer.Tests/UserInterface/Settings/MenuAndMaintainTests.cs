@@ -38,27 +38,41 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         }
 
         [Fact]
-        public void AChildTeamMakesItsParentADepartment()
+        public void ATeamAddedBelowTheChosenTeamMakesItADepartmentAndTheChosenNewTeamGetsTheMember()
         {
-            // AddNewTeamIntoDatabase of the maintain OrganisationVM.
             long leaderId = _screens.AddUser("leader");
-            long parentId = _screens.ManageDatabase.AddTeam(new Team { Name = "Company", IsEnabled = true, CreatedDate = DateTime.Now, TeamLeader = _screens.ManageDatabase.GetUser(leaderId) });
+            long memberId = _screens.AddUser("member");
+            long salesId = _screens.ManageDatabase.AddTeam(new Team { Name = "Sales", Parent = _screens.ManageDatabase.GetTeams().First(), IsEnabled = true, CreatedDate = DateTime.Now, TeamLeader = _screens.ManageDatabase.GetUser(leaderId) });
+            object organisation = _screens.Create("InformationPanels.InformationPanelMaintain.OrganisationVM");
+            void Execute(string command, object parameter = null) => SettingsScreens.Get<System.Windows.Input.ICommand>(organisation, command).Execute(parameter);
+            object tree = _screens.LoadTeamTree(organisation, "InformationPanelMaintain.OrganisationUC");
+            void Choose(object team)
+            {
+                // The tree view's SelectedItemChanged, which the view hooks to the view model.
+                tree.GetType().GetProperty("SelectedItem").SetValue(tree, team);
+                SettingsScreens.Raise(organisation, "SelectedItemChanged", tree);
+            }
 
-            var parentTeam = _screens.ManageDatabase.GetTeam(parentId);
-            var newTeam = new Team { Parent = parentTeam, CreatedDate = DateTime.Now, Name = "Sales", IsEnabled = true, IsVirtual = false };
-            long teamId = _screens.ManageDatabase.AddTeam(newTeam);
-            parentTeam.Children.Add(newTeam);
-            parentTeam.IsDepartment = true;
-            parentTeam.Director = parentTeam.TeamLeader;
-            parentTeam.ViceDirector = parentTeam.TeamDeputy;
-            Assert.True(_screens.ManageDatabase.UpdateTeam(parentTeam));
+            var root = (WorkOrganizer.UserInterface.Models.Team.TeamItem)Assert.Single((System.Collections.IList)tree.GetType().GetProperty("Items").GetValue(tree));
+            var sales = Assert.Single(root.TeamItems);
+            Choose(sales);
+            Assert.Equal("Sales", SettingsScreens.Get<string>(organisation, "SelectedTeamItem"));
+            Execute("AddNewTeamCommand", sales);
+            SettingsScreens.Set(organisation, "TeamName", "North");
+            Execute("SaveTeamCommand");
+            var north = Assert.Single(sales.TeamItems);
+            Choose(north);
+            Execute("ManageTeamCommand");
+            SettingsScreens.Set(organisation, "SelectedUser", SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.User>>(organisation, "Users").Single(user => user.ID == memberId));
+            Execute("AddUserCommand");
 
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Team parent = client.GetTeam(parentId);
+                Team parent = client.GetTeam(salesId);
                 Assert.True(parent.IsDepartment);
                 Assert.Equal(leaderId, parent.DirectorId);
-                Assert.Equal(parentId, client.GetTeam(teamId).ParentTeamId);
+                Assert.Equal(salesId, client.GetTeam(north.ID).ParentTeamId);
+                Assert.Equal(new[] { memberId }, client.GetTeam(north.ID).Members.Select(user => user.ID));
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Input;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
@@ -77,6 +79,34 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public static T Get<T>(object viewModel, string property) => (T)viewModel.GetType().GetProperty(property).GetValue(viewModel);
 
         public static void Set(object viewModel, string property, object value) => viewModel.GetType().GetProperty(property).SetValue(viewModel, value);
+
+        /// <summary>
+        /// A WPF stand-in of the test data (Data/SQLiteDatabases.cs), made by its name.
+        /// </summary>
+        public static object StandIn(string type) => Activator.CreateInstance(Type.GetType(type + ", PresentationFramework", true));
+
+        /// <summary>
+        /// Runs the view model's load command as the named view's Loaded does, in a stand-in
+        /// navigation panel, with the view made without its XAML and holding a stand-in tree view as
+        /// its TreeViewTeams; returns that tree.
+        /// </summary>
+        public object LoadTeamTree(object viewModel, string view)
+        {
+            Type viewType = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels." + view, true);
+            object shown = FormatterServices.GetUninitializedObject(viewType);
+            object tree = StandIn("System.Windows.Controls.TreeView");
+            tree.GetType().GetProperty("Items").SetValue(tree, StandIn("System.Windows.Controls.ItemCollection"));
+            viewType.GetField("TreeViewTeams", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(shown, tree);
+            ApplicationAgent.Answer("get_NavigationPanel", arguments => StandIn("System.Windows.Controls.UserControl"));
+            Get<ICommand>(viewModel, "ViewLoadedCommand").Execute(shown);
+            return tree;
+        }
+
+        /// <summary>
+        /// Calls the event handler as its control raises the routed event: the control as the
+        /// sender, and the event's arguments.
+        /// </summary>
+        public static void Raise(object handlerOwner, string handler, object control) => handlerOwner.GetType().GetMethod(handler).Invoke(handlerOwner, new[] { control, Activator.CreateInstance(Type.GetType("System.Windows.RoutedEventArgs, PresentationCore", true)) });
 
         public long AddUser(string login, UserRole role = UserRole.Simple, string password = null) => _start.AddUser(login, password, role);
 
