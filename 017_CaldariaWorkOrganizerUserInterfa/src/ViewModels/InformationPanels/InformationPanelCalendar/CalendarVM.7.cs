@@ -287,7 +287,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     if (changed)
                                     {
                                         //there was a change in meeting -> set MeetingMessageType to MeetingEdited
-                                        CurrentMeetingModel.MessageType = MeetingMessageType.MeetingEdited;
+                                        CurrentMeetingModel.MessageType = meetingToUpdate.MessageType = MeetingMessageType.MeetingEdited;
 
                                         if (userID == SelectedCalendarUser.ID.ToString())
                                         {
