@@ -38,11 +38,18 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineProperty(contentControl, "Content", typeof(object));
             Type contentControlType = contentControl.CreateType();
             DefineType(presentationFrameworkModule, "System.Windows.Controls.UserControl", contentControlType);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.Button", contentControlType);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.TextBox", control);
+            DefineType(presentationFrameworkModule, "System.Windows.Interop.HwndHost", control.BaseType);
             DefineType(presentationFrameworkModule, "System.Windows.Window", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
             Type itemsControl = DefineType(presentationFrameworkModule, "System.Windows.Controls.ItemsControl", control);
             DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", itemsControl);
             DefineType(presentationFrameworkModule, "System.Windows.Controls.TreeView", itemsControl);
+            TypeBuilder selector = presentationFrameworkModule.DefineType("System.Windows.Controls.Primitives.Selector", TypeAttributes.Public, itemsControl);
+            DefineProperty(selector, "SelectedIndex", typeof(int));
+            Type selectorType = selector.CreateType();
+            Array.ForEach(new[] { "DataGrid", "ListBox", "ComboBox" }, name => DefineType(presentationFrameworkModule, "System.Windows.Controls." + name, selectorType));
             presentationFrameworkModule.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType)).CreateType();
             TypeBuilder application = presentationFrameworkModule.DefineType("System.Windows.Application", TypeAttributes.Public);
             DefineProperty(application, "Current", application, true);
@@ -52,7 +59,22 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             // PresentationCore; the view models set the wait cursor while they work.
             AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationCoreModule = presentationCore.DefineDynamicModule("PresentationCore");
-            presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
+            // The calendar's meetings and the chat's settings show their colours as brushes.
+            // All colours are one empty value, so any two are equal.
+            TypeBuilder colorBuilder = presentationCoreModule.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType));
+            ILGenerator equality = colorBuilder.DefineMethod("op_Equality", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, typeof(bool), new Type[] { colorBuilder, colorBuilder }).GetILGenerator();
+            equality.Emit(OpCodes.Ldc_I4_1);
+            equality.Emit(OpCodes.Ret);
+            Type color = colorBuilder.CreateType();
+            TypeBuilder colors = presentationCoreModule.DefineType("System.Windows.Media.Colors", TypeAttributes.Public);
+            Array.ForEach("AliceBlue Azure Black GhostWhite Gray Green Honeydew Lavender LavenderBlush LightYellow MistyRose OldLace Orange Red SteelBlue White WhiteSmoke Yellow".Split(' '), name => DefineProperty(colors, name, color, true));
+            colors.CreateType();
+            TypeBuilder solidColorBrush = presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public);
+            solidColorBrush.DefineDefaultConstructor(MethodAttributes.Public);
+            solidColorBrush.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { color }).GetILGenerator().Emit(OpCodes.Ret);
+            DefineProperty(solidColorBrush, "Color", color);
+            solidColorBrush.CreateType();
+            DefineType(presentationCoreModule, "System.Windows.Media.BrushConverter", typeof(System.ComponentModel.TypeConverter));
             // The program's assembly names its content files with an attribute of PresentationCore,
             // which the resource manager reads.
             TypeBuilder contentFileAttribute = presentationCoreModule.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
@@ -60,6 +82,12 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             ConstructorBuilder contentFileConstructor = contentFileAttribute.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) });
             contentFileConstructor.GetILGenerator().Emit(OpCodes.Ret);
             contentFileAttribute.CreateType();
+            // The chat keeps the focus in its send area.
+            TypeBuilder uiElement = presentationCoreModule.DefineType("System.Windows.UIElement", TypeAttributes.Public);
+            ILGenerator focus = uiElement.DefineMethod("Focus", MethodAttributes.Public, typeof(bool), Type.EmptyTypes).GetILGenerator();
+            focus.Emit(OpCodes.Ldc_I4_1);
+            focus.Emit(OpCodes.Ret);
+            uiElement.CreateType();
             Type cursor = DefineType(presentationCoreModule, "System.Windows.Input.Cursor", typeof(object));
             TypeBuilder mouse = presentationCoreModule.DefineType("System.Windows.Input.Mouse", TypeAttributes.Public);
             DefineProperty(mouse, "OverrideCursor", cursor, true);

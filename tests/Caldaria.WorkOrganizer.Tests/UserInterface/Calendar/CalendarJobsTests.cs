@@ -1,255 +1,247 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.Common.CalendarInterfaces;
-using Caldaria.WorkOrganizer.Common.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
-using Caldaria.WorkOrganizer.Tests.Data;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
+using Caldaria.WorkOrganizer.UserInterface.Models.Email;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
 {
     /// <summary>
-    /// The calendar jobs on the program's default start, through the database manager that the
-    /// calendar view models share, with the values they hand it (the calendar view model needs
-    /// WPF). What was stored is read back through a data layer client of its own.
+    /// The calendar's meetings, links, settings and permissions through the calendar's view models
+    /// on the program's default start, read back through a data layer client of their own.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class CalendarJobsTests : IDisposable
     {
-        private readonly ProgramStart _start = new ProgramStart();
+        private readonly SettingsScreens _screens = new SettingsScreens();
 
-        public void Dispose() => _start.Dispose();
+        /// <summary>
+        /// The user answers yes to the question that deleting a meeting asks.
+        /// </summary>
+        private readonly TestDouble<MvvmDialogs.IDialogService> _dialogs = new TestDouble<MvvmDialogs.IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
 
-        private IManageDatabase ManageDatabase => _start.ManageDatabase;
+        public CalendarJobsTests()
+        {
+            // App's own answers: the common lock, and the meetings' folders under the working directory.
+            object commonLock = new object();
+            _screens.ApplicationAgent.Answer("get_CommonLock", arguments => commonLock);
+            _screens.ApplicationAgent.Answer("PathToCalendarMeetingMainDirectoryName", arguments => Constants.CALENDARMEETING_FOLDER_NAME);
+            _screens.ApplicationAgent.Answer("CalendarMeetingFolderName", arguments => Constants.CALENDARMEETING_FOLDER__NAME + arguments[0]);
+        }
+
+        /// <summary>
+        /// A data layer client of its own for each reading, open until the test ends for the
+        /// meetings' lazily loaded guests, rooms and attachments.
+        /// </summary>
+        private readonly List<IDatabaseClient> _clients = new List<IDatabaseClient>();
+
+        public void Dispose()
+        {
+            _clients.ForEach(client => client.Dispose());
+            _screens.Dispose();
+        }
 
         [Fact]
-        public void AMeetingWithGuestsRoomAndReminderIsAddedEditedMovedAndDeleted()
+        public void AMeetingWithAGuestARoomAndAnAttachmentIsAddedMovedAndDeleted()
         {
-            long ownerId = _start.AddUser("owner");
-            long guestId = _start.AddUser("guest");
-            long roomId = ManageDatabase.AddRoomAsync(new Room { Name = "Blue room", Capacity = 6 }).Result;
-            var from = new DateTime(2026, 3, 2, 9, 0, 0);
-            long meetingId = AddMeeting("Planning", from, ownerId, guestId, roomId, 15);
+            long ownerId = _screens.AddUser("owner");
+            long guestId = _screens.AddUser("guest");
+            long roomId = _screens.ManageDatabase.AddRoomAsync(new Room { Name = "Blue", Capacity = 6 }).Result;
+            File.WriteAllText("offer.pdf", "offer");
+            object calendar = Calendar(ownerId);
+            MeetingModel meeting = NewMeeting(calendar, "Planning", DateTime.Today.AddHours(9));
+            meeting.ToListString += $" guest.guest_{guestId}";
+            meeting.BccListString = $"Blue_{roomId}";
+            meeting.ReminderInMinutes = 30;
+            // A new row of the attachments grid.
+            SettingsScreens.Get<ObservableCollection<EmailAttachmentModel>>(calendar, "EmailAttachmentModels").Add(new EmailAttachmentModel { Path = Path.GetFullPath("offer.pdf"), IsNewAttachment = true });
+            Execute(calendar, "SendEmailCommand");
 
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                var meeting = client.GetMeetingAsync(meetingId).Result;
-                Assert.Equal(ownerId, meeting.Organizer.ID);
-                Assert.Equal(new[] { roomId }, meeting.Rooms.Select(room => room.ID));
-                Assert.Equal(MeetingDecisionType.Accepted, meeting.Guestsss.Single(guest => guest.UserID == ownerId).DecisionType);
-                Assert.Equal(MeetingDecisionType.InProgress, meeting.Guestsss.Single(guest => guest.UserID == guestId).DecisionType);
-                Assert.All(meeting.Guestsss, guest => Assert.Equal(15, guest.ReminderInMinutes));
-            }
+            Meeting stored = StoredMeetings().Single();
+            Assert.Equal(ownerId, stored.Organizer.ID);
+            Assert.Equal(new[] { roomId }, stored.Rooms.Select(room => room.ID));
+            Assert.Equal(MeetingDecisionType.Accepted, stored.Guestsss.Single(guest => guest.UserID == ownerId).DecisionType);
+            Assert.Equal(MeetingDecisionType.InProgress, stored.Guestsss.Single(guest => guest.UserID == guestId).DecisionType);
+            Assert.All(stored.Guestsss, guest => Assert.Equal(30, guest.ReminderInMinutes));
+            AttachmentMeeting attachment = Assert.Single(stored.Attachments);
+            Assert.Equal("offer.pdf", attachment.Name);
+            Assert.True(File.Exists(Path.Combine(Constants.CALENDARMEETING_FOLDER_NAME, Constants.CALENDARMEETING_FOLDER__NAME + stored.ID, Constants.CALENDARMEETINGS_FOLDER_ATTACHMENTS, attachment.Path)));
 
-            // MapUpdateMeeting: a new time marks the meeting edited and asks the guest again.
-            var edited = ManageDatabase.GetMeetingAsync(meetingId).Result;
-            edited.Subject = "Sprint planning";
-            edited.ReminderInMinutes = 30;
-            edited.From = from.AddDays(1);
-            edited.To = from.AddDays(1).AddHours(1);
-            edited.MessageType = MeetingMessageType.MeetingEdited;
-            Assert.True(ManageDatabase.UpdateMeetingAsync(edited).Result);
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                var meeting = client.GetMeetingAsync(meetingId).Result;
-                Assert.Equal("Sprint planning", meeting.Subject);
-                Assert.Equal(30, meeting.ReminderInMinutes);
-                Assert.Equal(from.AddDays(1), meeting.From);
-                Assert.Equal(MeetingMessageType.MeetingEdited, meeting.MessageType);
-            }
+            // The meeting of the day list is opened, moved by an hour without its attachment.
+            Execute(calendar, "SelectedRightEmailModelChangedCommand", SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListOfCurrentDayPLusOneMeetingModels").Single());
+            Execute(calendar, "EditMeetingCommand");
+            meeting = SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel");
+            meeting.From = meeting.From.AddHours(1);
+            meeting.To = meeting.To.AddHours(1);
+            SettingsScreens.Get<ObservableCollection<EmailAttachmentModel>>(calendar, "EmailAttachmentModels").Clear();
+            Execute(calendar, "SendEmailCommand");
+            stored = StoredMeetings().Single();
+            Assert.Equal(DateTime.Today.AddHours(10), stored.From);
+            Assert.Equal(MeetingMessageType.MeetingEdited, stored.MessageType);
+            Assert.Empty(stored.Attachments);
 
-            // OnDeleteMeetingCommandExecute keeps the meeting and marks it removed.
-            var removed = ManageDatabase.GetMeetingAsync(meetingId).Result;
-            removed.MessageType = MeetingMessageType.Removed;
-            Assert.True(ManageDatabase.UpdateMeetingAsync(removed).Result);
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                Assert.Equal(MeetingMessageType.Removed, client.GetMeetingAsync(meetingId).Result.MessageType);
-            }
+            Execute(calendar, "DeleteMeetingCommand");
+            Assert.Equal(MeetingMessageType.Removed, StoredMeetings().Single().MessageType);
         }
 
         [Fact]
         public void AWeeklyRepeatedMeetingIsStoredOncePerWeek()
         {
-            long ownerId = _start.AddUser("owner");
-            var from = new DateTime(2026, 3, 2, 9, 0, 0);
-            // RepeatWeeklyCount 2 in add mode: the meeting and one copy a week later, twice.
-            for (int recurrence = 0; recurrence < 3; recurrence++)
-            {
-                AddMeeting("Weekly", from.AddDays(7 * recurrence), ownerId, null, null, 0);
-            }
+            object calendar = Calendar(_screens.AddUser("owner"));
+            MeetingModel meeting = NewMeeting(calendar, "Weekly", DateTime.Today.AddHours(9));
+            meeting.RepeatMeetingType = RepeatMeetingType.Weekly;
+            meeting.RepeatWeeklyCount = 2;
+            Execute(calendar, "SendEmailCommand");
 
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                var starts = client.GetMeetingsAsync().Result.Select(meeting => meeting.From).OrderBy(start => start);
-                Assert.Equal(new[] { from, from.AddDays(7), from.AddDays(14) }, starts);
-            }
+            Assert.Equal(new[] { 0, 7, 14 }, StoredMeetings().Select(stored => (stored.From - DateTime.Today.AddHours(9)).Days).OrderBy(days => days));
         }
 
         [Fact]
-        public void AGuestsDecisionAndAnswerAreKeptForThatGuestOnly()
+        public void AGuestsDeclineAndAnswerAreKeptForThatGuestOnly()
         {
-            long ownerId = _start.AddUser("owner");
-            long guestId = _start.AddUser("guest");
-            long meetingId = AddMeeting("Review", new DateTime(2026, 3, 2, 9, 0, 0), ownerId, guestId, null, 0);
+            long ownerId = _screens.AddUser("owner");
+            long guestId = _screens.AddUser("guest");
+            object calendar = Calendar(ownerId);
+            NewMeeting(calendar, "Review", DateTime.Today.AddHours(9)).ToListString += $" guest.guest_{guestId}";
+            Execute(calendar, "SendEmailCommand");
 
-            // OnRejectMeetingCommandExecute writes the guest list of the meeting model back.
-            var meeting = ManageDatabase.GetMeetingAsync(meetingId).Result;
-            var guests = meeting.Guestsss.ToList();
-            guests.Single(g => g.UserID == guestId).DecisionType = MeetingDecisionType.Declined;
-            guests.Single(g => g.UserID == guestId).AnswerToOrganizator = "On leave";
-            meeting.Guestsss = guests;
-            Assert.True(ManageDatabase.UpdateMeetingAsync(meeting).Result);
-
-            using (IDatabaseClient client = _start.NewClient())
+            // The guest's calendar lists the meeting still to decide on once its worker has read it.
+            calendar = Calendar(guestId);
+            ObservableCollection<MeetingModel> undecided = null;
+            for (int attempt = 0; attempt < 50 && (undecided == null || undecided.Count == 0); attempt++)
             {
-                var stored = client.GetMeetingAsync(meetingId).Result.Guestsss;
-                Assert.Equal("On leave", stored.Single(g => g.UserID == guestId).AnswerToOrganizator);
-                Assert.Equal(MeetingDecisionType.Declined, stored.Single(g => g.UserID == guestId).DecisionType);
-                Assert.Equal(MeetingDecisionType.Accepted, stored.Single(g => g.UserID == ownerId).DecisionType);
+                System.Threading.Thread.Sleep(100);
+                undecided = SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListWithEmailMessageModels");
             }
+            Execute(calendar, "SelectedEmailModelChangedCommand", Assert.Single(undecided));
+            SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel").AnswerToOrganizator = "On leave";
+            Execute(calendar, "RejectMeetingCommand");
+
+            ICollection<GuestMeeting> guests = StoredMeetings().Single().Guestsss;
+            Assert.Equal("On leave", guests.Single(guest => guest.UserID == guestId).AnswerToOrganizator);
+            Assert.Equal(MeetingDecisionType.Declined, guests.Single(guest => guest.UserID == guestId).DecisionType);
+            Assert.Equal(MeetingDecisionType.Accepted, guests.Single(guest => guest.UserID == ownerId).DecisionType);
         }
 
         [Fact]
-        public void AMeetingAttachmentIsStoredWithItsRelativePathAndRemoved()
+        public void TheCalendarLinksAreAddedToTheMeetingDescriptionByTheirButtons()
         {
-            long ownerId = _start.AddUser("owner");
-            long meetingId = AddMeeting("Offer", new DateTime(2026, 3, 2, 9, 0, 0), ownerId, null, null, 0);
+            // The plugin of the program's Common/CalendarAssemblies reads its links from the working directory.
+            File.WriteAllText("CalendarLinkOne.txt", " https://meet.example/1");
+            File.WriteAllText("CalendarLinkTree.txt", " https://meet.example/3");
+            object calendar = Calendar(_screens.AddUser("owner"));
+            NewMeeting(calendar, "Remote", DateTime.Today.AddHours(9)).Description = "Agenda";
+            Execute(calendar, "CalendarAddThirdLinkToMeetingDescriptionCommand");
+            Execute(calendar, "CalendarAddFirstLinkToMeetingDescriptionCommand");
+            Execute(calendar, "SendEmailCommand");
 
-            // The view model copies the file as GUID plus extension and keeps only that name.
-            var meeting = ManageDatabase.GetMeetingAsync(meetingId).Result;
-            meeting.Attachments.Add(new AttachmentMeeting { Name = "offer.pdf", FileType = FileType.PDF, Path = "3f2a.pdf", CreatedDate = DateTime.Now, CurrentMeetingId = meetingId });
-            Assert.True(ManageDatabase.UpdateMeetingAsync(meeting).Result);
-            long attachmentId;
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                var attachment = Assert.Single(client.GetMeetingAsync(meetingId).Result.Attachments);
-                Assert.Equal("3f2a.pdf", attachment.Path);
-                attachmentId = attachment.ID;
-            }
-
-            // UpdateCopyMeetingAttachmentsToFolderAndWriteRelativePathToDatabase drops a removed one.
-            Assert.True(ManageDatabase.DeleteAttachmentMeetingAsync(attachmentId).Result);
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                Assert.Empty(client.GetMeetingAsync(meetingId).Result.Attachments);
-            }
+            Assert.Equal("Agenda https://meet.example/3 https://meet.example/1", StoredMeetings().Single().Description);
         }
 
         [Fact]
-        public void TheThreeCalendarLinksAreAddedToTheMeetingDescriptionByTheirButtons()
+        public void TheCalendarsFoldersAndDeclinedFilterAreKeptInTheUsersSettings()
         {
-            long ownerId = _start.AddUser("owner");
-            long meetingId = AddMeeting("Remote", new DateTime(2026, 3, 2, 9, 0, 0), ownerId, null, null, 0);
-            var files = new[] { "CalendarLinkOne.txt", "CalendarLinkTwo.txt", "CalendarLinkTree.txt" };
-            for (int i = 0; i < files.Length; i++)
-            {
-                File.WriteAllText(files[i], " https://meet.example/" + (i + 1));
-            }
+            long userId = _screens.AddUser("planner");
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object settings = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarGeneralSettingsVM");
+            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Set(settings, "CachePathTextBox", "/tmp/cache");
+            SettingsScreens.Set(settings, "DownloadPathTextBox", "/tmp/downloads");
+            Execute(settings, "SaveCommand");
+            Execute(Calendar(userId), "MeetingDecisionTypeDeclinedFilterCommand");
 
-            // As the view model does: every class of the plugin assembly that implements the
-            // interface is made, and the one of the pressed button adds its text.
-            var links = typeof(CalendarLink.CalendarLinkOne).Assembly.GetTypes()
-                .Where(t => typeof(IAddTextToCalendarMeetingDescription).IsAssignableFrom(t) && t.IsClass)
-                .Select(t => (IAddTextToCalendarMeetingDescription)Activator.CreateInstance(t)).ToList();
-            var meeting = ManageDatabase.GetMeetingAsync(meetingId).Result;
-            foreach (var button in new[] { CalendarMeetingLinkButtonType.ButtonNumberThree, CalendarMeetingLinkButtonType.ButtonNumberOne })
-            {
-                meeting.Description += links.First(link => link.ButtonNumber == button).ReturnTextToCalendarMeetingDescription();
-            }
-            Assert.True(ManageDatabase.UpdateMeetingAsync(meeting).Result);
-
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                Assert.Equal("Agenda https://meet.example/3 https://meet.example/1", client.GetMeetingAsync(meetingId).Result.Description);
-            }
+            object calendar = Calendar(userId);
+            Assert.Equal("/tmp/cache", SettingsScreens.Get<string>(calendar, "CachePath"));
+            Assert.Equal("/tmp/downloads", SettingsScreens.Get<string>(calendar, "DownloadPath"));
+            Assert.True(SettingsScreens.Get<bool>(calendar, "IsMeetingDecisionTypeFilterDeclined"));
         }
 
         [Fact]
-        public void TheCalendarSettingsAreKeptInTheUsersSettings()
+        public void ACalendarPermissionOpensTheCreatorsCalendarToTheColleagueUntilItIsDeleted()
         {
-            // SaveCommandExecute of CalendarGeneralSettingsVM; the decision filters of CalendarVM.
-            long userId = _start.AddUser("planner");
-            var user = ManageDatabase.GetUser(userId);
-            var settings = user.GetUserSettings();
-            settings.CalendarDownloadPath = "/tmp/downloads";
-            settings.CalendarCachePath = "/tmp/cache";
-            settings.IsMeetingDecisionTypeFilterDeclined = true;
-            user.SetUserSettings(settings);
-            Assert.True(ManageDatabase.UpdateUser(user));
+            long creatorId = _screens.AddUser("creator");
+            long colleagueId = _screens.AddUser("colleague");
+            // AddCommand and SaveCommand mark and scroll the rows of the permissions' ListView
+            // (ItemsControl.Items, ItemContainerGenerator), which Mono has not: the permission is
+            // granted as SaveCommand adds it.
+            var permission = new CalendarPermission { User = _screens.ManageDatabase.GetUser(colleagueId), CalendarPermissionType = CalendarPermissionType.ReadTitleAndContent, Creator = _screens.ManageDatabase.GetUser(creatorId), GUID = Guid.NewGuid() };
+            permission.BelongsToUsers.Add(permission.Creator);
+            permission.BelongsToUsers.Add(permission.User);
+            _screens.ManageDatabase.AddCalendarPermissionAsync(permission).Wait();
+            Assert.Contains("creator creator", SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
 
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                var stored = client.GetUserAsync(userId).Result.GetUserSettings();
-                Assert.Equal("/tmp/downloads", stored.CalendarDownloadPath);
-                Assert.Equal("/tmp/cache", stored.CalendarCachePath);
-                Assert.True(stored.IsMeetingDecisionTypeFilterDeclined);
-            }
-        }
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)creatorId);
+            _screens.ApplicationAgent.Answer("get_NavigationPanel", arguments => Activator.CreateInstance(typeof(IApplicationAgent).GetProperty("NavigationPanel").PropertyType));
+            object permissions = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarPermissionsVM");
+            Execute(permissions, "ViewLoadedCommand");
+            var rows = SettingsScreens.Get<ObservableCollection<CalendarPermissionModel>>(permissions, "EmailAccountPermissionModels");
+            SettingsScreens.Set(permissions, "SelectedCalendarPermissionModel", Assert.Single(rows));
+            Execute(permissions, "DeleteCommand");
 
-        [Fact]
-        public void ACalendarPermissionIsGrantedChangedAndWithdrawn()
-        {
-            long creatorId = _start.AddUser("creator");
-            long colleagueId = _start.AddUser("colleague");
-            var creator = ManageDatabase.GetUser(creatorId);
-            var colleague = ManageDatabase.GetUser(colleagueId);
-
-            // SaveCommandExecute of CalendarPermissionsVM, in add mode and then in edit mode.
-            var permission = new CalendarPermission { User = colleague, CalendarPermissionType = CalendarPermissionType.ReadTitleNoContent, Creator = creator, GUID = Guid.NewGuid() };
-            permission.BelongsToUsers.Add(creator);
-            permission.BelongsToUsers.Add(colleague);
-            long permissionId = ManageDatabase.AddCalendarPermissionAsync(permission).Result;
-            var stored = ManageDatabase.GetCalendarPermissionAsync(permissionId).Result;
-            stored.CalendarPermissionType = CalendarPermissionType.AllPermissions;
-            Assert.True(ManageDatabase.UpdateCalendarPermissionAsync(stored).Result);
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                var permissionOfCreator = Assert.Single(client.GetUserAsync(creatorId).Result.CalendarPermissions, x => x.Creator.ID == creatorId);
-                Assert.Equal(colleagueId, permissionOfCreator.User.ID);
-                Assert.Equal(CalendarPermissionType.AllPermissions, permissionOfCreator.CalendarPermissionType);
-            }
-
-            Assert.True(ManageDatabase.DeleteCalendarPermissionAsync(permissionId).Result);
-            using (IDatabaseClient client = _start.NewClient())
-            {
-                Assert.Empty(client.GetUserAsync(colleagueId).Result.CalendarPermissions);
-            }
+            Assert.Equal(new[] { "colleague colleague" }, SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
         }
 
         /// <summary>
-        /// A meeting as AddNewMeetingIntoDatabase adds it for its owner: the owner, free at that
-        /// time, accepted, the guest asked, both with the meeting's reminder and as its users, and
-        /// the picked room; then saved once more.
+        /// The view that the calendar's load command hands its view model, made without its XAML
+        /// (which needs WPF), with the named controls that the view model reads.
         /// </summary>
-        private long AddMeeting(string subject, DateTime from, long ownerId, long? guestId, long? roomId, int reminderInMinutes)
+        internal static object View(string view, params string[] controls)
         {
-            var owner = ManageDatabase.GetUser(ownerId);
-            var meeting = new Meeting
+            Type type = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels." + view, true);
+            object userControl = FormatterServices.GetUninitializedObject(type);
+            foreach (string control in controls)
             {
-                Subject = subject, Description = "Agenda", From = from, To = from.AddHours(1), Organizer = owner,
-                MessageType = MeetingMessageType.NewMeeting, MeetingPriority = MeetingPriority.Low, ReminderInMinutes = reminderInMinutes
-            };
-            meeting.Guestsss.Add(new GuestMeeting { UserID = ownerId, ReminderInMinutes = reminderInMinutes, DecisionType = MeetingDecisionType.Accepted });
-            meeting.BelongsToUsers.Add(owner);
-            if (guestId.HasValue)
-            {
-                meeting.Guestsss.Add(new GuestMeeting { UserID = guestId.Value, ReminderInMinutes = reminderInMinutes, DecisionType = MeetingDecisionType.InProgress });
-                meeting.BelongsToUsers.Add(ManageDatabase.GetUser(guestId.Value));
+                FieldInfo field = type.GetField(control, BindingFlags.Instance | BindingFlags.NonPublic);
+                field.SetValue(userControl, Activator.CreateInstance(field.FieldType));
             }
-            if (roomId.HasValue)
-            {
-                meeting.Rooms.Add(ManageDatabase.GetRoomAsync(roomId.Value).Result);
-            }
-            long meetingId = ManageDatabase.AddMeetingAsync(meeting).Result;
-            ManageDatabase.UpdateMeetingAsync(meeting).Wait();
-            return meetingId;
+            return userControl;
+        }
+
+        internal static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
+
+        /// <summary>
+        /// The user's calendar, loaded in its view.
+        /// </summary>
+        private object Calendar(long userId)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object calendar = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarVM", _dialogs.Object);
+            Execute(calendar, "ViewLoadedCommand", View("InformationPanelCalendar.CalendarUC", "LiveBoxColorMeeting"));
+            return calendar;
+        }
+
+        /// <summary>
+        /// A meeting of an hour that the calendar's New button opens, with its subject and time.
+        /// </summary>
+        private static MeetingModel NewMeeting(object calendar, string subject, DateTime from)
+        {
+            Execute(calendar, "AddNewMeetingCommand");
+            MeetingModel meeting = SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel");
+            meeting.Subject = subject;
+            meeting.From = from;
+            meeting.To = from.AddHours(1);
+            return meeting;
+        }
+
+        private List<Meeting> StoredMeetings()
+        {
+            IDatabaseClient client = _screens.NewClient();
+            _clients.Add(client);
+            return client.GetMeetingsAsync().Result.ToList();
         }
     }
 }

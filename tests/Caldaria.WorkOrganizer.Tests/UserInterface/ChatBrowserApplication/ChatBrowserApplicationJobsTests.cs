@@ -7,22 +7,35 @@ using Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Models.Applikation;
+using Caldaria.WorkOrganizer.UserInterface.Models.Browser;
+using Caldaria.WorkOrganizer.UserInterface.Models.Chat;
 using Xunit;
+using static Caldaria.WorkOrganizer.Tests.UserInterface.Calendar.CalendarJobsTests;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
 {
     /// <summary>
-    /// The chat, browser and application jobs on the program's start: through the view model
-    /// where it loads without WPF, else through the managers it calls, with the values it passes.
+    /// The chat, browser and application jobs through their view models on the program's start.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class ChatBrowserApplicationJobsTests : IDisposable
     {
         private readonly SettingsScreens _screens = new SettingsScreens();
+
+        public ChatBrowserApplicationJobsTests()
+        {
+            // App's own answers: the common lock; the chat finds its users' images beside the
+            // program; the settings lists size their columns by the navigation panel.
+            object commonLock = new object();
+            _screens.ApplicationAgent.Answer("get_CommonLock", arguments => commonLock);
+            _screens.ApplicationAgent.Answer("get_CurrentExecutingDirectory", arguments => Environment.CurrentDirectory);
+            _screens.ApplicationAgent.Answer("get_NavigationPanel", arguments => Activator.CreateInstance(typeof(IApplicationAgent).GetProperty("NavigationPanel").PropertyType));
+        }
 
         public void Dispose() => _screens.Dispose();
 
@@ -31,105 +44,157 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         private object CreateAs(long userId, string viewModel, params object[] others)
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
-            return _screens.Create(viewModel, others);
+            return _screens.Create("InformationPanels." + viewModel, others);
+        }
+
+        /// <summary>
+        /// The user's chat, loaded in its view with the send button and message box it focuses.
+        /// </summary>
+        private object Chat(long userId)
+        {
+            object chat = CreateAs(userId, "InformationPanelChat.ChatVM");
+            Execute(chat, "ViewLoadedCommand", View("InformationPanelChat.ChatUC", "SendMessage", "MessageToSendInput"));
+            return chat;
+        }
+
+        private static ChatMessageModel Select(object chat, Func<ChatMessageModel, bool> userOrRoom)
+        {
+            ChatMessageModel selected = SettingsScreens.Get<ObservableCollection<ChatMessageModel>>(chat, "ListWithChatMessageUserModels").Single(userOrRoom);
+            SettingsScreens.Set(chat, "CurrentSelectedChatUser", selected);
+            return selected;
         }
 
         [Fact]
-        public void ChatMessagesOfAConversationAndOfARoomAreKeptEncryptedUnderTheirCommonKey()
+        public void AMessageToAUserIsKeptEncryptedUnderTheKeyOfBothAndShownToThemAndTheUserIsPinned()
         {
-            // ChatVM sends a direct message to the other user under the key of both IDs, a room
-            // message to receiver 0 under the room's key, and shows them by key.
-            ManageChatDatabase.AddChatMessageAsync(new ChatMessage { Message = StringOperationHelper.EncryptChatString("Hello Bob"), SenderID = 7, ReceiverID = 3, CommonKey = "3_7", CreatedDate = DateTime.Now }).Wait();
-            ManageChatDatabase.AddChatMessageAsync(new ChatMessage { Message = StringOperationHelper.EncryptChatString("Hello team"), SenderID = 7, ReceiverID = 0, CommonKey = "team", IsChatRoom = true, CreatedDate = DateTime.Now }).Wait();
+            long aliceId = _screens.AddUser("alice");
+            long bobId = _screens.AddUser("bob");
+            object chat = Chat(aliceId);
+            ChatMessageModel bob = Select(chat, user => user.SenderID == bobId);
+            SettingsScreens.Set(chat, "MessageToSend", "Hello Bob");
+            Execute(chat, "SendMessageCommand");
+            // A user never pinned is Standard: the pin button steps it to Normal, then Important.
+            Execute(chat, "PinChatUserCommand", bob);
+            Execute(chat, "PinChatUserCommand", bob);
 
-            var messages = ManageChatDatabase.GetChatMessagesAsync(true).Result;
-            ChatMessage direct = messages.Single(x => x.CommonKey == "3_7");
-            Assert.Equal("Hello Bob", StringOperationHelper.DecryptChatString(direct.Message));
-            Assert.NotEqual("Hello Bob", direct.Message);
-            Assert.True(messages.Single(x => x.CommonKey == "team").IsChatRoom);
+            ChatMessage stored = ManageChatDatabase.GetChatMessagesAsync(true).Result.Single();
+            Assert.Equal($"{aliceId}_{bobId}", stored.CommonKey);
+            Assert.Equal("Hello Bob", StringOperationHelper.DecryptChatString(stored.Message));
+            object bobsChat = Chat(bobId);
+            Select(bobsChat, user => user.SenderID == aliceId);
+            Assert.Equal(new[] { "Hello Bob" }, SettingsScreens.Get<ObservableCollection<ChatMessageModel>>(bobsChat, "ChatMessageModels").Select(message => message.Message));
+            Assert.Equal(ChatUserOrderType.First, _screens.ManageDatabase.GetUser(aliceId).GetUserSettings().PinnedAddedToFavoritesChatUsers.Single(pin => pin.ChatUserID == bobId).ChatUserOrderType);
         }
 
         [Fact]
-        public void ChatRoomsAreAddedRenamedAndDeletedByTheirCreator()
+        public void AChatRoomTakesMessagesIsAFavoriteAndIsDeletedByItsCreator()
         {
-            // ChatRoomsSettingsVM stores the key encrypted and the creator, by whom it counts rooms.
-            long roomId = ManageChatDatabase.AddChatRoomAsync(new ChatRoom { Name = "Team", CommonKey = "team".EncryptChatFileName(), CreatedDate = DateTime.Now, CreatorUserID = 7, GUID = Guid.NewGuid() }).Result;
-            Assert.Single(ManageChatDatabase.GetChatRoomsAsync(false).Result, x => x.CreatorUserID == 7);
+            long creatorId = _screens.AddUser("creator");
+            // AddCommand and SaveCommand of ChatRoomsSettingsVM mark and scroll the rows of the
+            // rooms' ListView (ItemsControl.Items, ItemContainerGenerator), which Mono has not:
+            // the room is stored as SaveCommand adds it.
+            ManageChatDatabase.AddChatRoomAsync(new ChatRoom { Name = "Team", CommonKey = "team".EncryptChatFileName(), CreatedDate = DateTime.Now, CreatorUserID = creatorId, GUID = Guid.NewGuid() }).Wait();
+            object chat = Chat(creatorId);
+            ChatMessageModel team = Select(chat, room => room.IsChatRoom);
+            SettingsScreens.Set(chat, "MessageToSend", "Hello team");
+            Execute(chat, "SendMessageCommand");
+            Execute(chat, "AddChatUSerTofavoriteCommand", team);
 
-            ChatRoom chatRoom = ManageChatDatabase.GetChatRoomAsync(roomId, false).Result;
-            chatRoom.Name = "Developers";
-            Assert.True(ManageChatDatabase.UpdateChatRoomAsync(chatRoom).Result);
-            Assert.Equal("Developers", ManageChatDatabase.GetChatRoomAsync(roomId, true).Result.Name);
-            Assert.Equal("team", ManageChatDatabase.GetChatRoomAsync(roomId, false).Result.CommonKey.DecryptChatFileName());
+            ChatMessage stored = ManageChatDatabase.GetChatMessagesAsync(true).Result.Single();
+            Assert.True(stored.IsChatRoom);
+            Assert.Equal(0, stored.ReceiverID);
+            Assert.Equal("team", stored.CommonKey.DecryptChatFileName());
+            Assert.True(_screens.ManageDatabase.GetUser(creatorId).GetUserSettings().PinnedAddedToFavoritesChatUsers.Single(pin => pin.IsChatRoom).ChatUserAddedToFavorite);
 
-            Assert.True(ManageChatDatabase.DeleteChatRoomAsync(roomId).Result);
+            object rooms = CreateAs(creatorId, "InformationPanelChat.ChatRoomsSettingsVM");
+            Execute(rooms, "ViewLoadedCommand");
+            SettingsScreens.Set(rooms, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "EmailAccountPermissionModels").Single());
+            Execute(rooms, "DeleteCommand");
             Assert.Empty(ManageChatDatabase.GetChatRoomsAsync(true).Result);
         }
 
         [Fact]
-        public void TheSettingsScreensAndThePinsKeepTheirValuesInTheUserSettings()
+        public void TheChatBrowserAndApplicationSettingsScreensKeepTheirValuesInTheUsersSettings()
         {
             long userId = _screens.AddUser("settings");
-            User user = _screens.ManageDatabase.GetUser(userId);
-            UserSettings settings = user.GetUserSettings();
-            // Chat settings, chat general settings, browser general settings, eye saver and
-            // application settings each write their fields and UpdateUser; ChatVM pins a user and
-            // marks a room as favorite; BrowserVM pins a website.
-            settings.UserChatBackgrounColorType = ChatBackgrounColorType.Lavender;
-            settings.ChatDownloadPath = "/tmp/chat";
-            settings.BrowserHomeWebsite = "https://home.example";
-            settings.ApplicationEyeSaverDealInMinutes = 20;
-            settings.ApplicationDownloadPath = "/tmp/applications";
-            settings.PinnedAddedToFavoritesChatUsers = new[] { new PinnedChatUser(3, ChatUserOrderType.First, true), new PinnedChatUser(0, ChatUserOrderType.Undefinied, true, true, "team") }.ToList();
-            settings.PinnedBrowserWebsiteList = new[] { new PinnedBrowserWebsite(5, BrowserWebsiteUserOrderType.Order2) }.ToList();
-            user.SetUserSettings(settings);
-            Assert.True(_screens.ManageDatabase.UpdateUser(user));
-
-            using (var client = _screens.NewClient())
+            // The chat's colours (TestData) make some of their brushes with WPF's BrushConverter,
+            // which the stand-ins have not: a brush of the stand-ins is picked.
+            object brush = Activator.CreateInstance(typeof(WorkOrganizer.UserInterface.Models.Calendar.MeetingModel).GetProperty("BackgroundEmailBrush").PropertyType);
+            var screens = new Dictionary<string, object[]>
             {
-                settings = client.GetUserAsync(userId, true).Result.GetUserSettings();
+                ["InformationPanelChat.ChatSettingsVM"] = new object[] { "ChatEmojiTextBox", ":-)", "UserChatLinkOneTextBox", "https://one.example", "CurrentBackgroundChatBrush", brush },
+                ["InformationPanelChat.ChatGeneralSettingsVM"] = new object[] { "DownloadPathTextBox", "/tmp/chat" },
+                ["InformationPanelBrowser.BrowserGeneralSettingsVM"] = new object[] { "HomeWebsiteTextBox", "https://home.example" },
+                ["InformationPanelApplication.ApplicationEyeSaverVM"] = new object[] { "ApplicationEyeSaverDealInMinutes", 20 },
+                ["InformationPanelApplication.ApplicationSettingsVM"] = new object[] { "DownloadPathTextBox", "/tmp/applications" },
+            };
+            foreach (KeyValuePair<string, object[]> screen in screens)
+            {
+                object settingsScreen = CreateAs(userId, screen.Key);
+                Execute(settingsScreen, "ViewLoadedCommand");
+                for (int value = 0; value < screen.Value.Length; value += 2)
+                {
+                    SettingsScreens.Set(settingsScreen, (string)screen.Value[value], screen.Value[value + 1]);
+                }
+                Execute(settingsScreen, "SaveCommand");
             }
-            Assert.Equal(ChatBackgrounColorType.Lavender, settings.UserChatBackgrounColorType);
+
+            UserSettings settings = _screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings();
+            Assert.Equal(":-)", settings.UserChatEmoji);
+            Assert.Equal("https://one.example", settings.UserChatLinkOne);
             Assert.Equal("/tmp/chat", settings.ChatDownloadPath);
             Assert.Equal("https://home.example", settings.BrowserHomeWebsite);
             Assert.Equal(20, settings.ApplicationEyeSaverDealInMinutes);
             Assert.Equal("/tmp/applications", settings.ApplicationDownloadPath);
-            Assert.Equal(ChatUserOrderType.First, settings.PinnedAddedToFavoritesChatUsers.Single(x => x.ChatUserID == 3).ChatUserOrderType);
-            Assert.True(settings.PinnedAddedToFavoritesChatUsers.Single(x => x.IsChatRoom && x.CommonKey == "team").ChatUserAddedToFavorite);
-            Assert.Equal(BrowserWebsiteUserOrderType.Order2, settings.PinnedBrowserWebsiteList.Single(x => x.BrowserWebsiteID == 5).BrowserWebsiteUserOrderType);
         }
 
         [Fact]
-        public void BrowserWebsitesAreKeptForTheirUserAndDeleted()
+        public void TheUsersOwnWebsiteIsPinnedAndDeletedInTheBrowserAndAPublicOneInItsSettings()
         {
             long userId = _screens.AddUser("browser");
-            // BrowserVM saves the shown page under the typed name and lists the user's own links.
-            long websiteId = _screens.ManageDatabase.AddBrowserWebsiteAsync(new BrowserWebsite { Name = "Example", WebUrl = "https://example.org/", UpdatedDate = DateTime.Now, CurrentUserId = userId, GUID = Guid.NewGuid() }).Result;
-            Assert.Equal("https://example.org/", _screens.ManageDatabase.GetUserAsync(userId, true).Result.BrowserWebsites.Single().WebUrl);
+            // BrowserVM's SaveWebBrowserUrlCommand stores the page that its WebView2 shows
+            // (WebView2.Source), and BrowserWebsitesSettingsVM's SaveCommand scrolls its ListView
+            // (ItemsControl.Items), which Mono has not: the websites are stored as they store them.
+            foreach (bool isPublic in new[] { false, true })
+            {
+                _screens.ManageDatabase.AddBrowserWebsiteAsync(new BrowserWebsite { Name = isPublic ? "Public" : "Own", WebUrl = "https://example.org/", IsPublic = isPublic, UpdatedDate = DateTime.Now, CurrentUserId = userId, GUID = Guid.NewGuid() }).Wait();
+            }
+            object browser = CreateAs(userId, "InformationPanelBrowser.BrowserVM");
+            Execute(browser, "ViewLoadedCommand");
+            BrowserWebsiteModel own = SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(browser, "ListWithEmailMessageModels").Single(website => !website.IsPublic);
+            Execute(browser, "CommandPinnOrder", own);
+            Assert.Equal(BrowserWebsiteUserOrderType.Order1, _screens.ManageDatabase.GetUser(userId).GetUserSettings().PinnedBrowserWebsiteList.Single(pin => pin.BrowserWebsiteID == own.ID).BrowserWebsiteUserOrderType);
+            Execute(browser, "DeleteLinkCommand", own);
 
-            Assert.True(_screens.ManageDatabase.DeleteBrowserWebsiteAsync(websiteId).Result);
+            object websites = CreateAs(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM");
+            Execute(websites, "ViewLoadedCommand");
+            SettingsScreens.Set(websites, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(websites, "EmailAccountPermissionModels").Single());
+            Execute(websites, "DeleteCommand");
             Assert.Empty(_screens.ManageDatabase.GetBrowserWebsitesAsync(true).Result);
         }
 
         [Fact]
         public void ApplicationsAreAddedEditedStartedAndDeleted()
         {
-            object applications = _screens.Create("InformationPanels.InformationPanelApplication.ApplicationApplicationsVM");
+            object applications = CreateAs(_screens.AddUser("user"), "InformationPanelApplication.ApplicationApplicationsVM");
+            Execute(applications, "ViewLoadedCommand");
+            // AddCommand and EditCommand open ApplicationEditViewPartialUC, whose XAML needs WPF
+            // (Application.LoadComponent): the edit view's fields are set as they set them.
             SettingsScreens.Set(applications, "EditedApplication", new Applikation { Name = "Shell", ExecutableFileName = "/bin/true" });
-            SettingsScreens.Run(applications, "SaveCommandExecute");
+            Execute(applications, "SaveCommand");
             Applikation shell = SettingsScreens.Get<ObservableCollection<Applikation>>(applications, "Applications").Single();
             SettingsScreens.Set(applications, "SelectedApplication", shell);
-            SettingsScreens.Run(applications, "StartCommandExecute");
+            Execute(applications, "StartCommand");
             Assert.DoesNotContain("Warning: The application can not be started", _screens.Logged);
 
-            // The edit view holds a copy of the selected application; Save writes it back.
             SettingsScreens.Set(applications, "EditedApplication", new Applikation { ID = shell.ID, Name = "Shell", ExecutableFileName = "/no/such/program" });
-            SettingsScreens.Run(applications, "SaveCommandExecute");
+            Execute(applications, "SaveCommand");
             Assert.Equal("/no/such/program", _screens.ManageDatabase.GetApplicationAsync(shell.ID, true).Result.ExecutableFileName);
-            SettingsScreens.Run(applications, "StartCommandExecute");
+            SettingsScreens.Set(applications, "SelectedApplication", SettingsScreens.Get<ObservableCollection<Applikation>>(applications, "Applications").Single());
+            Execute(applications, "StartCommand");
             Assert.Contains("Warning: The application can not be started", _screens.Logged);
 
-            SettingsScreens.Run(applications, "DeleteCommandExecute");
+            Execute(applications, "DeleteCommand");
             Assert.Empty(_screens.ManageDatabase.GetApplicationsAsync(true).Result);
         }
 
@@ -137,17 +202,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         public void DeletingMyUndecidedApplicationRequestDeletesItsCopies()
         {
             long requesterId = _screens.AddUser("requester");
-            long responsibleId = _screens.AddUser("responsible");
-            AddApplicationRequestWithCopy(requesterId, responsibleId);
-
-            // ApplicationMyRequestsVM: the copies of an undecided request go with it, by the GUID.
-            var requests = _screens.ManageDatabase.GetApplicationRequestsAsync(false).Result;
-            ApplicationRequest mine = requests.Single(x => x.RequestedBy.ID == requesterId && !x.IsCopy);
-            foreach (ApplicationRequest copy in requests.Where(x => x.GUID == mine.GUID && x.IsCopy).ToList())
-            {
-                Assert.True(_screens.ManageDatabase.DeleteApplicationRequestAsync(copy.ID).Result);
-            }
-            Assert.True(_screens.ManageDatabase.DeleteApplicationRequestAsync(mine.ID).Result);
+            AddApplicationRequestWithCopy(requesterId, _screens.AddUser("responsible"));
+            object myRequests = CreateAs(requesterId, "InformationPanelApplication.ApplicationMyRequestsVM");
+            // The view's list binds the requests before the view loads.
+            SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels");
+            Execute(myRequests, "ViewLoadedCommand");
+            Execute(myRequests, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels").Single());
 
             Assert.Empty(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result);
         }
@@ -155,19 +215,17 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         [Fact]
         public void AnApplicationRequestToMeIsAcceptedWithItsOriginalAndDeleted()
         {
-            long requesterId = _screens.AddUser("requester");
             long responsibleId = _screens.AddUser("responsible");
-            Guid guid = AddApplicationRequestWithCopy(requesterId, responsibleId);
-            object requestsToMe = CreateAs(responsibleId, "InformationPanels.InformationPanelApplication.ApplicationRequestsToMeVM");
-
-            SettingsScreens.Run(requestsToMe, "InitializeApplicationRequestModels");
+            Guid guid = AddApplicationRequestWithCopy(_screens.AddUser("requester"), responsibleId);
+            object requestsToMe = CreateAs(responsibleId, "InformationPanelApplication.ApplicationRequestsToMeVM");
+            Execute(requestsToMe, "ViewLoadedCommand");
             ApplicationRequestModel copy = SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(requestsToMe, "ApplicationRequestModels").Single();
             Assert.Equal("Shell", copy.Name);
 
-            SettingsScreens.Run(requestsToMe, "AcceptCommandExecute", copy);
+            Execute(requestsToMe, "AcceptCommand", copy);
             Assert.All(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result, request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
 
-            SettingsScreens.Run(requestsToMe, "DeleteCommandExecute", copy);
+            Execute(requestsToMe, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(requestsToMe, "ApplicationRequestModels").Single());
             Assert.Single(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result, request => request.GUID == guid && !request.IsCopy);
         }
 
@@ -175,20 +233,24 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         public void APasswordIsSeenByItsMemberOnly()
         {
             long ownerId = _screens.AddUser("owner");
-            object passwords = CreateAs(ownerId, "InformationPanels.InformationPanelApplication.ApplicationPasswordsVM");
-            SettingsScreens.Set(passwords, "EditedPassword", new PasswordKey { Name = "Mail", Login = "bob", Password = "secret" });
-            SettingsScreens.Run(passwords, "SaveCommandExecute");
+            object passwords = CreateAs(ownerId, "InformationPanelApplication.ApplicationPasswordsVM");
+            Execute(passwords, "AddCommand");
+            PasswordKey edited = SettingsScreens.Get<PasswordKey>(passwords, "EditedPassword");
+            edited.Name = "Mail";
+            edited.Login = "bob";
+            edited.Password = "secret";
+            Execute(passwords, "SaveCommand");
             PasswordKey mail = SettingsScreens.Get<ObservableCollection<PasswordKey>>(passwords, "Passwords").Single();
             Assert.Equal("owner owner", _screens.ManageDatabase.GetPasswordAsync(mail.ID, true).Result.LastUpdatedDateByUser);
 
-            object otherPasswords = CreateAs(_screens.AddUser("other"), "InformationPanels.InformationPanelApplication.ApplicationPasswordsVM");
-            SettingsScreens.Run(otherPasswords, "LoadPasswords");
+            object otherPasswords = CreateAs(_screens.AddUser("other"), "InformationPanelApplication.ApplicationPasswordsVM");
+            Execute(otherPasswords, "ViewLoadedCommand");
             Assert.Empty(SettingsScreens.Get<ObservableCollection<PasswordKey>>(otherPasswords, "Passwords"));
         }
 
         /// <summary>
         /// A request for an application with its copy for the one responsible, as the requests
-        /// are stored.
+        /// are stored (no screen of the program makes one).
         /// </summary>
         private Guid AddApplicationRequestWithCopy(long requesterId, long responsibleId)
         {
@@ -198,8 +260,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             User responsible = _screens.ManageDatabase.GetUser(responsibleId);
             foreach (bool isCopy in new[] { false, true })
             {
-                var request = new ApplicationRequest { RequestedBy = requester, Applikation = application, DecisionType = DecisionType.Unknown, GUID = guid, IsCopy = isCopy, CopiedForUser = isCopy ? responsible : null };
+                var request = new ApplicationRequest { RequestedBy = requester, Applikation = application, DecisionType = DecisionType.Unknown, GUID = guid, IsCopy = isCopy, CopiedForUser = isCopy ? responsible : null, UpdatedDate = DateTime.Now };
                 request.ApplicationResponsibles = new List<ApplicationResponsible> { new ApplicationResponsible { User = responsible, DecisionType = DecisionType.Unknown } };
+                request.BelongsToUsers.Add(isCopy ? responsible : requester);
                 _screens.ManageDatabase.AddApplicationRequestAsync(request).Wait();
             }
             return guid;
