@@ -100,7 +100,11 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
 
         public string SavedLogin { get; set; }
 
-        public SynchronizationConfiguration SynchronizationConfiguration { get; set; } = new SynchronizationConfiguration();
+        /// <summary>
+        /// The first start synchronizes on this machine (the standalone modus); a server's setting
+        /// read from the file replaces it.
+        /// </summary>
+        public SynchronizationConfiguration SynchronizationConfiguration { get; set; } = new SynchronizationConfiguration { StandaloneModus = true };
 
         public LastActivePathsConfiguration LastActivePathsConfiguration { get; set; } = new LastActivePathsConfiguration();
 

@@ -4,9 +4,12 @@ using System.IO;
 using System.Linq;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase.Interfaces;
+using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Log.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Enums;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.Data;
@@ -18,12 +21,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
     public class ProgramStartTests
     {
         [Fact]
-        public void TheFirstStartCreatesBothDatabasesWhereTheDefaultPathsPoint()
+        public void TheFirstStartWritesTheDefaultConfigurationReadsTheShippedSkinsAndCreatesBothDatabases()
         {
-            using (var start = new ProgramStart(withConfiguration: false))
+            using (var start = new ProgramStart(withConfiguration: false, applicationAgent: new TestDouble<IApplicationAgent>().Object))
             {
-                Assert.False(File.Exists("Configuration.xml"));
+                // The steps of App.OnStartup after its container, in its order: App itself is a WPF
+                // Application that shows a MainWindow, which Mono cannot load.
+                var manageConfiguration = start.Container.Resolve<IManageConfiguration>();
+                Assert.False(manageConfiguration.ConfigurationExist());
+                manageConfiguration.SetConfiguration(new ApplicationConfiguration());
+                var manageSkinsConfiguration = start.Container.Resolve<IManageSkinsConfiguration>();
+                Assert.Equal(SkinType.One, manageSkinsConfiguration.DefaultSkinType);
+                Assert.NotEmpty(manageSkinsConfiguration.GetString("BarBackground", SkinType.One));
+                IMainWindowVM mainWindowVM = start.Container.Resolve<IMainWindowVM>();
+                Assert.All(typeof(IMainWindowVM).GetProperties(), part => Assert.NotNull(part.GetValue(mainWindowVM)));
 
+                Assert.True(manageConfiguration.SynchronizationConfiguration.StandaloneModus);
                 // The seeded administrator, permission table and settings row.
                 Assert.Contains("admin", start.ManageDatabase.GetUsers().Select(user => user.Login));
                 Assert.Single(start.ManageDatabase.GetPermissions());

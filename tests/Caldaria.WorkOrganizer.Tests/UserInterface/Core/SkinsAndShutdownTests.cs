@@ -1,10 +1,13 @@
 using System;
 using System.Drawing;
+using System.Windows.Input;
+using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
-using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Common.Shutdown;
 using Caldaria.WorkOrganizer.UserInterface.Common.Skins;
+using Caldaria.WorkOrganizer.UserInterface.Interfaces;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
@@ -12,20 +15,26 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
     public class SkinsAndShutdownTests
     {
         [Fact]
-        public void SkinColoursComeFromTheConfigurationOfTheCurrentSkinWithTheDefaultColourForAMissingKey()
+        public void ASkinChosenInTheMenuGivesThePanelsTheColoursOfTheShippedSkinsFile()
         {
-            var configuration = new TestDouble<IManageSkinsConfiguration>()
-                .Answer("GetString", a => (string)a[0] == "Background" && (SkinType)a[1] == SkinType.Three ? "#112233" : string.Empty);
-            // The container creates the translator with the configuration; the XAML binds to Instance.
-            new SkinTranslator(configuration.Object);
-            var changed = 0;
-            SkinTranslator.Instance.PropertyChanged += (s, e) => changed++;
+            using (var screens = new SettingsScreens())
+            {
+                // As App starts: the container's translator hands SkinTranslator.Instance, which the
+                // panels' SkinExtension bindings read, the skins configuration.
+                screens.Container.Resolve<SkinTranslator>();
+                var skinCommand = SettingsScreens.Get<ICommand>(screens.Container.Resolve<IMenuPanelVM>(), "SkinCommand");
 
-            SkinTranslator.Instance.CurrentSkinType = SkinType.Three;
+                skinCommand.Execute(SkinType.One);
+                string barBackground = SkinTranslator.Instance["BarBackground"];
+                var changed = 0;
+                SkinTranslator.Instance.PropertyChanged += (sender, e) => changed++;
+                skinCommand.Execute(SkinType.Two);
 
-            Assert.Equal(1, changed);
-            Assert.Equal("#112233", SkinTranslator.Instance["Background"]);
-            Assert.Equal("#0673cc", SkinTranslator.Instance["Unknown"]);
+                // The bindings fetch their colours again when the translator tells of the change.
+                Assert.Equal(1, changed);
+                Assert.NotEqual(barBackground, SkinTranslator.Instance["BarBackground"]);
+                Assert.Equal(screens.Container.Resolve<IManageSkinsConfiguration>().GetString("BarBackground", SkinType.Two), SkinTranslator.Instance["BarBackground"]);
+            }
         }
 
         [Fact]

@@ -44,9 +44,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
         {
             using (var screens = new SettingsScreens())
             {
-                var configuration = screens.ManageConfiguration.GetConfiguration();
-                configuration.SynchronizationConfiguration.StandaloneModus = true;
-                screens.ManageConfiguration.SetConfiguration(configuration);
                 var manageSynchronizationData = screens.Container.Resolve<IManageSynchronizationData>();
                 var observer = new Observer();
                 manageSynchronizationData.Subscribe(observer);
