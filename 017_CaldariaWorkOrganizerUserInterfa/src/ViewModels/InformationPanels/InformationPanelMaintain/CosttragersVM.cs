@@ -530,7 +530,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void RemoveTeamFormCosttragerCommandExecute(object obj)
         {
             Team team = _manageDatabase.GetTeam(SelectedTeamModel.ID);
-            SelectedCosttragerModelCache.Teams.Remove(team);
+            CosttragerModel.Teams.Remove(team);
             InitializeTeamModels();
         }
 

@@ -120,9 +120,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       private void SetDefaultPathCommandExecute()
       {
          // These are relative paths, and only the form model is changed. Nothing is stored until
-         // Save.
-         CalendarPermissionModel.PathToDatabase = "Database\\CaldariaDatabase.db";
-         CalendarPermissionModel.PathToChatDatabase = "ChatDatabase\\CaldariaChatDatabase.db";
+         // Save. They are the program's default paths.
+         var defaultPaths = new CommonLayout.Models.DatabaseConfiguration();
+         CalendarPermissionModel.PathToDatabase = defaultPaths.PathToDatabase;
+         CalendarPermissionModel.PathToChatDatabase = defaultPaths.PathToChatDatabase;
       }
 
       #endregion Constructors
