@@ -67,6 +67,8 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             TypeBuilder cursors = presentationCoreModule.DefineType("System.Windows.Input.Cursors", TypeAttributes.Public);
             DefineProperty(cursors, "Wait", cursor, true);
             cursors.CreateType();
+            // The licence view model's hyperlink handler takes the routed event's arguments.
+            DefineType(presentationCoreModule, "System.Windows.RoutedEventArgs", typeof(EventArgs));
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? presentationCore : null;
         }
 

@@ -186,33 +186,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             }
         }
 
-        [Fact]
-        public void ACostBearerIsAddedForATeamEditedAndDeleted()
-        {
-            long teamId = ManageDatabase.AddTeam(new Team { Name = "Controlling", IsEnabled = true, CreatedDate = DateTime.Now });
-
-            // SaveCommandExecute of CosttragersVM in add mode: the form's values with the chosen teams.
-            var costtrager = new Costtrager { Number = 4711, Name = "Fleet", Description = "Cars", Inactive = false };
-            costtrager.Teams.Add(ManageDatabase.GetTeam(teamId));
-            long costtragerId = ManageDatabase.AddCosttragerAsync(costtrager).Result;
-
-            // In edit mode the stored cost bearer takes the form's values.
-            var stored = ManageDatabase.GetCosttragerAsync(costtragerId).Result;
-            stored.Name = "Fleet and trucks";
-            stored.Inactive = true;
-            Assert.True(ManageDatabase.UpdateCosttragerAsync(stored).Result);
-            using (IDatabaseClient client = _screens.NewClient())
-            {
-                var read = client.GetCosttragersAsync().Result.Single(x => x.Number == 4711);
-                Assert.Equal("Fleet and trucks", read.Name);
-                Assert.True(read.Inactive);
-                Assert.Equal("Controlling", read.Teams.Single().Name);
-            }
-
-            Assert.True(ManageDatabase.DeleteCosttragerAsync(costtragerId).Result);
-            Assert.DoesNotContain(ManageDatabase.GetCosttragersAsync().Result, x => x.ID == costtragerId);
-        }
-
         /// <summary>
         /// The responsible's requests view: it lists the responsible's copy and decides it.
         /// </summary>

@@ -1,19 +1,27 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
+using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
+using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.UserInterface.Models.Costtrager;
+using Caldaria.WorkOrganizer.UserInterface.Models.DatabaseSettings;
+using Caldaria.WorkOrganizer.UserInterface.Models.Team;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
 {
     /// <summary>
-    /// The jobs of the settings menu and of the maintain panel, with the values their view models
-    /// hand the business layer's managers over a SQLite file.
+    /// The jobs of the settings menu and of the maintain panel through their view models, on the
+    /// business layer's managers over a SQLite file.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class MenuAndMaintainTests : IDisposable
@@ -25,12 +33,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         [Fact]
         public void ThePermissionsOfARoleAreStoredEncryptedAndReadBack()
         {
-            // SavePermissionsCommandExecute of PermissionsVM replaces the map of the selected role
-            // and hands the whole map to SetPermission under the seeded row's key.
-            Permission seeded = Assert.Single(_screens.ManageDatabase.GetPermissions());
-            var settings = seeded.GetPermissionSettings();
-            settings[UserRole.Advanced][UserPermission.UserCanAddNewBinders] = true;
-            Assert.True(_screens.ManageDatabase.SetPermission(seeded.ID, settings));
+            object permissions = _screens.Create("MenuPanel.Settings.PermissionsVM");
+            SettingsScreens.Set(permissions, "SelectedUserRole", UserRole.Advanced);
+            SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Models.Permission.Permission>>(permissions, "Permissions")
+                .Single(permission => permission.UserPermission == UserPermission.UserCanAddNewBinders).IsPermissionEnabled = true;
+            SettingsScreens.Get<ICommand>(permissions, "SavePermissionsCommand").Execute(null);
 
             Permission stored = Assert.Single(_screens.ManageDatabase.GetPermissions());
             Assert.DoesNotContain("UserCanAddNewBinders", stored.PermissionSettingsJSON);
@@ -65,72 +72,110 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         [Fact]
         public void APasswordIsChangedOnlyAfterTheOldOneIsChecked()
         {
-            // SaveCommandExecute of ChangePasswordVM checks the old password, then updates the
-            // user; its notifications read WPF resources, so its two steps run here.
             long userId = _screens.AddUser("jdoe", password: "old secret");
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object changePassword = _screens.Create("MenuPanel.Settings.ChangePasswordVM");
             SettingsScreens.Set(changePassword, "OldPassword", "wrong");
-            Assert.False((bool)SettingsScreens.Run(changePassword, "OldPasswordIsEqualToPasswordInDatabase"));
+            SettingsScreens.Set(changePassword, "NewPassword", "new secret");
+            SettingsScreens.Set(changePassword, "RepeatNewPassword", "new secret");
+            SettingsScreens.Get<ICommand>(changePassword, "SaveCommand").Execute(null);
+            Assert.Null(_screens.ManageDatabase.Login("jdoe", "new secret"));
 
             SettingsScreens.Set(changePassword, "OldPassword", "old secret");
-            SettingsScreens.Set(changePassword, "NewPassword", "new secret");
-            Assert.True((bool)SettingsScreens.Run(changePassword, "OldPasswordIsEqualToPasswordInDatabase"));
-            Assert.True((bool)SettingsScreens.Run(changePassword, "UpdateUser"));
+            SettingsScreens.Get<ICommand>(changePassword, "SaveCommand").Execute(null);
             Assert.Null(_screens.ManageDatabase.Login("jdoe", "old secret"));
             Assert.Equal(userId, _screens.ManageDatabase.Login("jdoe", "new secret"));
         }
 
         [Fact]
-        public void ChangingTheDatabaseOffersTheActiveRecordsAndSwitchesTheConfiguration()
+        public void ChangingTheDatabaseOffersTheActiveRecordsAndSwitchesToTheDefaultPaths()
         {
             long userId = _screens.AddUser("admin", UserRole.Service);
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
-            _screens.ManageDatabase.AddDatabasePathAsync(new DatabasePath { Name = "Head office", DatabaseConnectionType = DatabaseConnectionType.MsSQL, ConnectionStringEntityFramework = StringOperationHelper.EncryptString("Server=127.0.0.1;Database=head"), CreatedDate = DateTime.Now }).Wait();
+            // The record that the database paths' "use the default paths" makes, beside an inactive one.
+            object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
+            SettingsScreens.ExecuteUpToItsListView(databasePaths, "AddCommand");
+            SettingsScreens.Get<ICommand>(databasePaths, "SetDefaultPathCommand").Execute(null);
+            SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").Name = "Default";
+            SettingsScreens.ExecuteUpToItsListView(databasePaths, "SaveCommand");
             _screens.ManageDatabase.AddDatabasePathAsync(new DatabasePath { Name = "Archive", Inactive = true, CreatedDate = DateTime.Now }).Wait();
+            // The first start's databases where the default paths point (under Mono the Windows
+            // paths name files of the working directory).
+            var defaultPaths = new DatabaseConfiguration();
+            File.Create(defaultPaths.PathToDatabase).Dispose();
+            File.Create(defaultPaths.PathToChatDatabase).Dispose();
 
             object changeDatabase = _screens.Create("MenuPanel.Settings.ChangeDatabaseVM");
-            var offered = SettingsScreens.Get<System.Collections.ObjectModel.ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(changeDatabase, "ScriptNameWithScripts");
-            var headOffice = (DatabasePath)Assert.Single(offered).Value;
-            Assert.Equal("Head office", headOffice.Name);
+            var offered = SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(changeDatabase, "ScriptNameWithScripts");
+            var defaultRecord = (DatabasePath)Assert.Single(offered).Value;
+            SettingsScreens.Set(changeDatabase, "SelectedScriptNameWithScript", defaultRecord);
+            SettingsScreens.Get<ICommand>(changeDatabase, "SaveCommand").Execute(null);
 
-            // SaveNewDatabasePathToApplicationConfiguration for a server record: its connection
-            // and type go to the configuration, its name to the configuration and the user.
-            var configuration = _screens.ManageConfiguration.GetConfiguration();
-            configuration.DatabaseConnectionStringEntityFramework = headOffice.ConnectionStringEntityFramework;
-            configuration.DatabaseConnectionType = headOffice.DatabaseConnectionType;
-            configuration.LastSelcetedDatabasePathName = headOffice.Name;
-            _screens.ManageConfiguration.SetConfiguration(configuration);
-            var admin = _screens.ManageDatabase.GetUserAsync(userId).Result;
-            var userSettings = admin.GetUserSettings();
-            userSettings.LastSelcetedDatabasePathID = headOffice.ID;
-            userSettings.LastSelcetedDatabasePathName = headOffice.Name;
-            admin.SetUserSettings(userSettings);
-            Assert.True(_screens.ManageDatabase.UpdateUser(admin));
-
-            Assert.Equal(DatabaseConnectionType.MsSQL, _screens.ManageConfiguration.DatabaseConnectionType);
-            Assert.Equal("Server=127.0.0.1;Database=head", StringOperationHelper.DecryptString(_screens.ManageConfiguration.DatabaseConnectionStringEntityFramework));
-            Assert.Equal("Head office", _screens.ManageConfiguration.LastSelcetedDatabasePathName);
-            Assert.Equal(headOffice.ID, _screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings().LastSelcetedDatabasePathID);
+            Assert.DoesNotContain(_screens.Logged, message => message.StartsWith("Error"));
+            int[] checksums = { 135748, 1748, 28448, 138578, 1444874, 955785 };
+            Assert.Equal(defaultPaths.PathToDatabase, StringOperationHelper.DecryptPathToDatabase(_screens.ManageConfiguration.PathToDatabase, checksums));
+            Assert.Equal(defaultPaths.PathToChatDatabase, StringOperationHelper.DecryptPathToDatabase(_screens.ManageConfiguration.PathToChatDatabase, checksums));
+            Assert.Equal("Default", _screens.ManageConfiguration.LastSelcetedDatabasePathName);
+            Assert.Equal(defaultRecord.ID, _screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings().LastSelcetedDatabasePathID);
         }
 
         [Fact]
         public void TheAutostartChoiceIsKeptInTheUsersSettings()
         {
-            // SaveCommandExecute of the menu's GeneralSettingsVM rereads the user and stores the
-            // changed autostart flag in the user's settings.
             long userId = _screens.AddUser("jdoe");
-            var user = _screens.ManageDatabase.GetUserAsync(userId, false).Result;
-            var userSettings = user.GetUserSettings();
-            Assert.False(userSettings.ApplicationAutostartIsOn);
-            userSettings.ApplicationAutostartIsOn = true;
-            user.SetUserSettings(userSettings);
-            Assert.True(_screens.ManageDatabase.UpdateUser(user));
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object generalSettings = _screens.Create("MenuPanel.Settings.GeneralSettingsVM");
 
+            // The check box saves the choice as it changes; switching it off again removes the
+            // startup entry that switching it on wrote.
+            SettingsScreens.Set(generalSettings, "ApplicationAutostartIsOn", true);
+            Assert.True(_screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings().ApplicationAutostartIsOn);
+            SettingsScreens.Set(generalSettings, "ApplicationAutostartIsOn", false);
+            Assert.False(_screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings().ApplicationAutostartIsOn);
+        }
+
+        [Fact]
+        public void ACostBearerIsAddedForATeamEditedAndDeleted()
+        {
+            long teamId = _screens.ManageDatabase.AddTeam(new Team { Name = "Controlling", IsEnabled = true, CreatedDate = DateTime.Now });
+            long removedTeamId = _screens.ManageDatabase.AddTeam(new Team { Name = "Sales", IsEnabled = true, CreatedDate = DateTime.Now });
+            // The view's navigation panel, whose width the view model reads as the view loads.
+            _screens.ApplicationAgent.Answer("get_NavigationPanel", arguments => Activator.CreateInstance(typeof(IApplicationAgent).GetProperty("NavigationPanel").PropertyType));
+            object costtragers = _screens.Create("InformationPanels.InformationPanelMaintain.CosttragersVM", new TestDouble<MvvmDialogs.IDialogService>().Object);
+            SettingsScreens.Get<ICommand>(costtragers, "ViewLoadedCommand").Execute(null);
+            void ChangeTeam(long id, string command)
+            {
+                SettingsScreens.Set(costtragers, "SelectedTeamModel", SettingsScreens.Get<IEnumerable<TeamItem>>(costtragers, "TeamModels").Single(team => team.ID == id));
+                SettingsScreens.Get<ICommand>(costtragers, command).Execute(null);
+            }
+
+            SettingsScreens.ExecuteUpToItsListView(costtragers, "AddCosttragerCommand");
+            var form = SettingsScreens.Get<CosttragerModel>(costtragers, "CosttragerModel");
+            form.Number = 4711;
+            form.Name = "Fleet";
+            ChangeTeam(teamId, "AddTeamToCosttragerCommand");
+            ChangeTeam(removedTeamId, "AddTeamToCosttragerCommand");
+            ChangeTeam(removedTeamId, "RemoveTeamFormCosttragerCommand");
+            SettingsScreens.ExecuteUpToItsListView(costtragers, "SaveCommand");
+            Assert.Equal("Controlling", Assert.Single(Assert.Single(_screens.ManageDatabase.GetCosttragersAsync().Result).Teams).Name);
+
+            SettingsScreens.Set(costtragers, "SelectedCosttragerModel", Assert.Single(SettingsScreens.Get<IEnumerable<CosttragerModel>>(costtragers, "CosttragerModels")));
+            SettingsScreens.ExecuteUpToItsListView(costtragers, "EditCommand");
+            form = SettingsScreens.Get<CosttragerModel>(costtragers, "CosttragerModel");
+            form.Name = "Fleet and trucks";
+            form.Inactive = true;
+            SettingsScreens.ExecuteUpToItsListView(costtragers, "SaveCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Assert.True(client.GetUserAsync(userId).Result.GetUserSettings().ApplicationAutostartIsOn);
+                var read = Assert.Single(client.GetCosttragersAsync().Result);
+                Assert.Equal("Fleet and trucks", read.Name);
+                Assert.True(read.Inactive);
+                Assert.Equal("Controlling", Assert.Single(read.Teams).Name);
             }
+
+            SettingsScreens.Get<ICommand>(costtragers, "DeleteCommand").Execute(null);
+            Assert.Empty(_screens.ManageDatabase.GetCosttragersAsync().Result);
         }
+
     }
 }

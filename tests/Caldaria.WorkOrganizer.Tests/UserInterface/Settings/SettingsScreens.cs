@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Windows.Input;
 using Autofac;
 using Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
@@ -9,6 +10,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.Data;
+using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
 {
@@ -77,6 +79,17 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public static T Get<T>(object viewModel, string property) => (T)viewModel.GetType().GetProperty(property).GetValue(viewModel);
 
         public static void Set(object viewModel, string property, object value) => viewModel.GetType().GetProperty(property).SetValue(viewModel, value);
+
+        /// <summary>
+        /// Runs a command of a screen that lists its records in a ListView. The command ends by
+        /// marking the record's row, a ListViewItem, which Mono cannot load: what it stores is
+        /// stored by then, and that is the only failure let through.
+        /// </summary>
+        public static void ExecuteUpToItsListView(object viewModel, string command)
+        {
+            Exception exception = Record.Exception(() => Get<ICommand>(viewModel, command).Execute(null));
+            Assert.True(exception == null || exception is TypeLoadException && exception.Message.Contains("ListViewItem"), exception?.ToString());
+        }
 
         public long AddUser(string login, UserRole role = UserRole.Simple, string password = null) => _start.AddUser(login, password, role);
 

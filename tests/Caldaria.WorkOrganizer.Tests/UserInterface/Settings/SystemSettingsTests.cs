@@ -2,13 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Caldaria.WorkOrganizer.BusinessLayout.Licence;
-using Caldaria.WorkOrganizer.BusinessLayout.Licence.Enums;
+using System.Threading;
+using System.Windows.Input;
+using Caldaria.WorkOrganizer.BusinessLayout.Licence.Interfaces;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Helpers;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.UserInterface.Models.DatabaseSettings;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
@@ -27,26 +29,25 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         [Fact]
         public void TheDatabaseSettingsSwitchTheConnectionToMySqlWithAnEncryptedConnectionString()
         {
-            // SaveCommandExecute of DatabaseSettingsVM.
-            var configuration = _screens.ManageConfiguration.GetConfiguration();
-            configuration.DatabaseConnectionType = DatabaseConnectionType.MySQL;
-            configuration.DatabaseConnectionStringEntityFramework = StringOperationHelper.EncryptString("Server=127.0.0.1;Database=caldaria;Uid=caldaria");
-            _screens.ManageConfiguration.SetConfiguration(configuration);
+            object databaseSettings = _screens.Create("InformationPanels.InformationPanelSystem.DatabaseSettingsVM");
+            SettingsScreens.Set(databaseSettings, "SelectedDatabaseConnectionType", DatabaseConnectionType.MySQL);
+            SettingsScreens.Set(databaseSettings, "ConnectionString", "Server=127.0.0.1;Database=caldaria;Uid=caldaria");
+            SettingsScreens.Get<ICommand>(databaseSettings, "SaveCommand").Execute(null);
 
             Assert.Equal(DatabaseConnectionType.MySQL, _screens.ManageConfiguration.DatabaseConnectionType);
             Assert.NotEqual("Server=127.0.0.1;Database=caldaria;Uid=caldaria", _screens.ManageConfiguration.DatabaseConnectionStringEntityFramework);
-            // What InitializeSettings shows the next time.
-            Assert.Equal("Server=127.0.0.1;Database=caldaria;Uid=caldaria", StringOperationHelper.DecryptString(_screens.ManageConfiguration.DatabaseConnectionStringEntityFramework));
+            // What the view shows the next time.
+            object reopened = _screens.Create("InformationPanels.InformationPanelSystem.DatabaseSettingsVM");
+            Assert.Equal("Server=127.0.0.1;Database=caldaria;Uid=caldaria", SettingsScreens.Get<string>(reopened, "ConnectionString"));
         }
 
         [Fact]
         public void PersonaliseKeepsTheCompanyLogoAndAddressInTheConfiguration()
         {
-            // SaveCommandExecute of PersonaliseVM.
-            var configuration = _screens.ManageConfiguration.GetConfiguration();
-            configuration.PathToCompanyLogo = "/tmp/logo.png";
-            configuration.CompanyUri = "https://example.org";
-            _screens.ManageConfiguration.SetConfiguration(configuration);
+            object personalise = _screens.Create("InformationPanels.InformationPanelSystem.PersonaliseVM");
+            SettingsScreens.Set(personalise, "PathToCompanyLogo", "/tmp/logo.png");
+            SettingsScreens.Set(personalise, "CompanyUri", "https://example.org");
+            SettingsScreens.Get<ICommand>(personalise, "SaveCommand").Execute(null);
 
             Assert.Equal("/tmp/logo.png", _screens.ManageConfiguration.PathToCompanyLogo);
             Assert.Equal("https://example.org", _screens.ManageConfiguration.CompanyUri);
@@ -55,11 +56,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         [Fact]
         public void TheWorkTimeTemplateIsSavedAsTheDefault()
         {
-            // ViewLoaded and SaveCommandExecute of SettingsWorkTimeTemplateVM.
-            WorkTimeTemplate template = _screens.ManageDatabase.GetDefaultWorkTimeTemplateAsync().Result;
-            template.MondayWorkTime = 420;
-            template.FridayPause = 45;
-            Assert.True(_screens.ManageDatabase.UpdateDefaultWorkTimeTemplateAsync(template).Result);
+            object workTimeTemplate = _screens.Create("InformationPanels.InformationPanelSystem.SettingsWorkTimeTemplateVM");
+            SettingsScreens.Get<ICommand>(workTimeTemplate, "ViewLoadedCommand").Execute(null);
+            SettingsScreens.Set(workTimeTemplate, "MondayWorkTime", 420);
+            SettingsScreens.Set(workTimeTemplate, "FridayPause", 45);
+            SettingsScreens.Get<ICommand>(workTimeTemplate, "SaveCommand").Execute(null);
 
             using (var client = _screens.NewClient())
             {
@@ -72,14 +73,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         [Fact]
         public void TheGeneralSettingsAreStoredEncryptedInTheSettingsRow()
         {
-            // BackgroundWorker_DoWork of SettingsGeneralVM reads the first settings row and writes
-            // the company addresses and safety folders into it.
-            Setting setting = _screens.ManageDatabase.GetSettings().First();
-            var settings = setting.GetSettings();
-            settings[SettingType.BinderCompanyWebsite] = "https://example.org";
-            settings[SettingType.BinderFireEscapePath] = "/tmp/fire";
-            Assert.True(_screens.ManageDatabase.UpdateSetting(setting.ID, settings));
+            object settingsGeneral = _screens.Create("InformationPanels.InformationPanelSystem.SettingsGeneralVM");
+            SettingsScreens.Get<ICommand>(settingsGeneral, "ViewLoadedCommand").Execute(null);
+            SettingsScreens.Set(settingsGeneral, "CompanyWebsiteTextBox", "https://example.org");
+            SettingsScreens.Set(settingsGeneral, "FireEscapeFolderPAthTextBox", "/tmp/fire");
+            SettingsScreens.Get<ICommand>(settingsGeneral, "SaveCommand").Execute(null);
 
+            // The view model's background worker stores the row, then reports its last step.
+            Assert.True(SpinWait.SpinUntil(() => SettingsScreens.Get<double>(settingsGeneral, "ProgressBarValue") == 95, TimeSpan.FromSeconds(10)));
             Setting stored = _screens.ManageDatabase.GetSettings(true).First();
             Assert.DoesNotContain("example.org", stored.SettingsJSON);
             Assert.Equal("https://example.org", stored.GetSettings()[SettingType.BinderCompanyWebsite]);
@@ -94,68 +95,77 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             object databaseExport = _screens.Create("InformationPanels.InformationPanelSystem.DatabaseExportVM", new TestDouble<MvvmDialogs.IDialogService>().Object, new TestDouble<WorkOrganizer.BusinessLayout.Process.Interfaces.IManageProcess>().Object);
             SettingsScreens.Set(databaseExport, "ScriptName", "Users");
             SettingsScreens.Set(databaseExport, "Description", "SELECT Login FROM Users");
-            SettingsScreens.Run(databaseExport, "SaveCommandExecute");
+            SettingsScreens.Get<ICommand>(databaseExport, "SaveCommand").Execute(null);
 
             Assert.Equal("SELECT Login FROM Users", _screens.ManageDatabase.GetUser(userId).GetUserSettings().ScriptNameWithScriptValue["Users"]);
             Assert.Contains("Users", SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(databaseExport, "ScriptNameWithScripts").Select(member => member.Value));
 
-            SettingsScreens.Run(databaseExport, "DeleteCommandExecute");
+            SettingsScreens.Get<ICommand>(databaseExport, "DeleteCommand").Execute(null);
             Assert.False(_screens.ManageDatabase.GetUser(userId).GetUserSettings().ScriptNameWithScriptValue.ContainsKey("Users"));
         }
 
         [Fact]
         public void FreeDaysAreAddedMovedAndDeleted()
         {
-            // SaveCommandExecute of SettingsFreeDaysVM, whose list view keeps it from running here.
-            var freeDay = new FreeDay { FreeDayDate = new DateTime(2027, 12, 24), Description = "Christmas Eve" };
-            long freeDayId = _screens.ManageDatabase.AddFreeDayAsync(freeDay).Result;
+            object freeDays = _screens.Create("InformationPanels.InformationPanelSystem.SettingsFreeDaysVM");
+            SettingsScreens.ExecuteUpToItsListView(freeDays, "AddFreeDayCommand");
+            SettingsScreens.Set(freeDays, "SelectedFreeDayDate", new DateTime(2027, 12, 24));
+            SettingsScreens.Set(freeDays, "Description", "Christmas Eve");
+            SettingsScreens.ExecuteUpToItsListView(freeDays, "SaveCommand");
+            Assert.Equal("Christmas Eve", Assert.Single(_screens.ManageDatabase.GetFreeDaysAsync().Result).Description);
 
-            FreeDay stored = _screens.ManageDatabase.GetFreeDayAsync(freeDayId).Result;
-            stored.FreeDayDate = new DateTime(2027, 12, 31);
-            stored.Description = "New Year's Eve";
-            Assert.True(_screens.ManageDatabase.UpdateFreeDayAsync(stored).Result);
-            Assert.Equal(new DateTime(2027, 12, 31), Assert.Single(_screens.ManageDatabase.GetFreeDaysAsync().Result).FreeDayDate);
+            SettingsScreens.Set(freeDays, "SelectedFreeDayModel", Assert.Single(SettingsScreens.Get<IEnumerable<object>>(freeDays, "FreeDayModels")));
+            SettingsScreens.ExecuteUpToItsListView(freeDays, "EditCommand");
+            SettingsScreens.Set(freeDays, "SelectedFreeDayDate", new DateTime(2027, 12, 31));
+            SettingsScreens.Set(freeDays, "Description", "New Year's Eve");
+            SettingsScreens.ExecuteUpToItsListView(freeDays, "SaveCommand");
+            FreeDay stored = Assert.Single(_screens.ManageDatabase.GetFreeDaysAsync().Result);
+            Assert.Equal(new DateTime(2027, 12, 31), stored.FreeDayDate);
+            Assert.Equal("New Year's Eve", stored.Description);
 
-            Assert.True(_screens.ManageDatabase.DeleteFreeDayAsync(freeDayId).Result);
+            SettingsScreens.Get<ICommand>(freeDays, "DeleteCommand").Execute(null);
             Assert.Empty(_screens.ManageDatabase.GetFreeDaysAsync().Result);
         }
 
         [Fact]
         public void ADatabasePathIsKeptWithItsConnection()
         {
-            // SaveCommandExecute of DatabasePathsVM for a MySQL record, whose list view keeps it
-            // from running here.
-            long databasePathId = _screens.ManageDatabase.AddDatabasePathAsync(new DatabasePath
-            {
-                Name = "Branch office",
-                DatabaseConnectionType = DatabaseConnectionType.MySQL,
-                ConnectionStringEntityFramework = StringOperationHelper.EncryptString("Server=127.0.0.1;Database=branch"),
-                CreatedDate = DateTime.Now
-            }).Result;
+            long userId = _screens.AddUser("admin", UserRole.Service);
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
+            SettingsScreens.ExecuteUpToItsListView(databasePaths, "AddCommand");
+            var form = SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel");
+            form.Name = "Branch office";
+            form.SelecteDatabaseConnectionType = DatabaseConnectionType.MySQL;
+            form.ConnectionStringEntityFramework = "Server=127.0.0.1;Database=branch";
+            SettingsScreens.ExecuteUpToItsListView(databasePaths, "SaveCommand");
 
-            DatabasePath stored = _screens.ManageDatabase.GetDatabasePathAsync(databasePathId, true).Result;
-            stored.Inactive = true;
-            Assert.True(_screens.ManageDatabase.UpdateDatabasePathAsync(stored).Result);
-
-            stored = _screens.ManageDatabase.GetDatabasePathAsync(databasePathId, true).Result;
+            DatabasePath stored = Assert.Single(_screens.ManageDatabase.GetDatabasePathsAsync(true).Result);
             Assert.Equal(DatabaseConnectionType.MySQL, stored.DatabaseConnectionType);
             Assert.Equal("Server=127.0.0.1;Database=branch", StringOperationHelper.DecryptString(stored.ConnectionStringEntityFramework));
-            Assert.True(stored.Inactive);
-            Assert.True(_screens.ManageDatabase.DeleteDatabasePathAsync(databasePathId).Result);
+
+            SettingsScreens.Set(databasePaths, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<DatabasePathModel>>(databasePaths, "EmailAccountPermissionModels")));
+            SettingsScreens.ExecuteUpToItsListView(databasePaths, "EditCommand");
+            SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").IsInactive = true;
+            SettingsScreens.ExecuteUpToItsListView(databasePaths, "SaveCommand");
+            Assert.True(_screens.ManageDatabase.GetDatabasePathAsync(stored.ID, true).Result.Inactive);
+
+            SettingsScreens.Get<ICommand>(databasePaths, "DeleteCommand").Execute(null);
             Assert.Empty(_screens.ManageDatabase.GetDatabasePathsAsync(true).Result);
         }
 
         [Fact]
-        public void TheLicenceViewShowsNoProductWithoutAKey()
+        public void TheLicenceViewShowsTheNumbersOfItsLicence()
         {
-            // What LicenceVM reads from the licence manager the container gives it.
-            var licence = new ManageLicence(_screens.ManageDatabase);
+            var licence = new TestDouble<IManageLicence>()
+                .Answer("get_LicenceFinishDate", arguments => (DateTime?)new DateTime(2027, 6, 30))
+                .Answer("get_LeaftDaysToFinishLicence", arguments => 30L)
+                .Answer("get_UsersAllowedToUseCount", arguments => 12L);
+            object licenceView = _screens.Create("InformationPanels.InformationPanelSystem.LicenceVM", new TestDouble<MvvmDialogs.IDialogService>().Object, licence.Object);
 
-            Assert.False(licence.UnlockLicenceKey());
-            Assert.Equal((long)LicenceType.NoLicence, licence.CurrentLicence);
-            Assert.Equal(0, licence.UsersAllowedToUseCount);
-            Assert.Null(licence.GetEncryptedFingerPrintToGeneratewNeLicenceKey());
-            Assert.Equal(0, _screens.ManageDatabase.MaxCountOfAllowesLicenceUsers);
+            Assert.Equal("End date of licence: " + new DateTime(2027, 6, 30), SettingsScreens.Get<string>(licenceView, "EndDateOFLicence"));
+            Assert.Equal("Licence will end in 30 days", SettingsScreens.Get<string>(licenceView, "LicenceWillEndInXDays"));
+            Assert.Equal("12 users can use the application", SettingsScreens.Get<string>(licenceView, "XusersCanUseTheApplication"));
         }
     }
 }
