@@ -87,7 +87,8 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineProperty(solidColorBrush, "Color", color);
             solidColorBrush.CreateType();
             DefineType(presentationCoreModule, "System.Windows.Media.BrushConverter", typeof(System.ComponentModel.TypeConverter));
-            // The event handlers of the view models take the routed event's arguments.
+            // The event handlers of the view models (the licence's link among them) take the routed
+            // event's arguments.
             DefineType(presentationCoreModule, "System.Windows.RoutedEventArgs", typeof(EventArgs));
             // The program's assembly names its content files with an attribute of PresentationCore,
             // which the resource manager reads.

@@ -11,6 +11,7 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.Data;
+using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
 {
@@ -107,6 +108,17 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         /// sender, and the event's arguments.
         /// </summary>
         public static void Raise(object handlerOwner, string handler, object control) => handlerOwner.GetType().GetMethod(handler).Invoke(handlerOwner, new[] { control, Activator.CreateInstance(Type.GetType("System.Windows.RoutedEventArgs, PresentationCore", true)) });
+
+        /// <summary>
+        /// Runs a command of a screen that lists its records in a ListView. The command ends by
+        /// marking the record's row, a ListViewItem, which Mono cannot load: what it stores is
+        /// stored by then, and that is the only failure let through.
+        /// </summary>
+        public static void ExecuteUpToItsListView(object viewModel, string command)
+        {
+            Exception exception = Record.Exception(() => Get<ICommand>(viewModel, command).Execute(null));
+            Assert.True(exception == null || exception is TypeLoadException && exception.Message.Contains("ListViewItem"), exception?.ToString());
+        }
 
         public long AddUser(string login, UserRole role = UserRole.Simple, string password = null) => _start.AddUser(login, password, role);
 
