@@ -3,7 +3,8 @@ using System.ComponentModel;
 namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
 {
     /// <summary>
-    /// MainTask is zero; the order runs from the top level down to SubTask at 2.
+    /// MainTask is zero; the order runs from the top level down to SubTask at 2. Root, List, Node,
+    /// Backlog and SavedTemplate are other names of the top level, Parent of the level below it.
     /// </summary>
     public enum TaskStructureType
     {
@@ -13,11 +14,17 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
         Task,
         [Description("Common.Enums.SubTask")]
         SubTask,
-        Root = 3,
-        Parent = 4,
-        List = 5,
-        Node = 6,
-        Backlog = 7,
-        SavedTemplate = 8,
+        [Description("Common.Enums.MainTask")]
+        Root = MainTask,
+        [Description("Common.Enums.Task")]
+        Parent = Task,
+        [Description("Common.Enums.MainTask")]
+        List = MainTask,
+        [Description("Common.Enums.MainTask")]
+        Node = MainTask,
+        [Description("Common.Enums.MainTask")]
+        Backlog = MainTask,
+        [Description("Common.Enums.MainTask")]
+        SavedTemplate = MainTask,
     }
 }

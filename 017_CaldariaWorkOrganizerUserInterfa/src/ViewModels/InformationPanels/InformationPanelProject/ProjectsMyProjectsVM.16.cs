@@ -736,8 +736,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             CurrentTaskModel.MainType = taskModelSelected.MainType;
 
-            // The structure type goes one step deeper than the parent's: Unknown gives Topic, and
-            // Topic gives Description. A Description parent, or any other type, gives Unknown.
+            // The structure type goes one step deeper than the parent's: MainTask gives Task, and
+            // Task gives SubTask. A SubTask parent gives MainTask.
             CurrentTaskModel.StructureType = GetStructureType(taskModelSelected);
 
             CurrentTaskModel.TaskBelongsToMyProjects = GetIfTaskBelongsToMyProjects(SelectedProjectNow);

@@ -161,7 +161,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
                 // Depends on MainType set just above, so it must stay after the view branch.
-                // Support gives Backlog and Task gives SavedTemplate.
+                // Every main type gives a top-level task, MainTask.
                 CurrentTaskModel.StructureType = GetStructureType(CurrentTaskModel.MainType);
 
                 CurrentTaskModel.OnlyInternUserCanSee = false;
@@ -269,16 +269,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             InitializeSelectedTaskSprints();
         }
         /// <summary>
-        /// None and Support map to Backlog. Every other main type maps to SavedTemplate.
+        /// None and Support map to a top-level task (Backlog), and so does every other main type
+        /// (SavedTemplate): both are MainTask.
         /// </summary>
         private TaskStructureType GetStructureType(TaskMainType mainType)
         {
             if (mainType == TaskMainType.None || mainType == TaskMainType.Support)
             {
-                return TaskStructureType.Backlog;
+                return TaskStructureType.MainTask;
             }
 
-            return TaskStructureType.SavedTemplate;
+            return TaskStructureType.MainTask;
         }
         /// <summary>
         /// Opens an existing task for editing. An edit already in progress blocks this so unsaved
