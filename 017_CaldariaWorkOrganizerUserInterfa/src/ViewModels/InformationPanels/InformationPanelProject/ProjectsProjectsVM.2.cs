@@ -28,6 +28,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 IdNumber = project.ID,
                 GUID = guid,
                 ProjectType = projectType,
+                IsPublicBinder = projectType == ProjectType.Public,
                 Name = project.Name,
                 Index = project.Index,
                 Email = project.Email,
