@@ -611,7 +611,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             try
             {
                 ResetAllActiveVersionsButtons();
-                _manageDatabase.DeleteVersionAsync(Convert.ToInt64(CurrentSupportLabelModel.ID));
+                _manageDatabase.DeleteSupportLabelAsync(Convert.ToInt64(CurrentSupportLabelModel.ID));
                 _log.Info("The version /" + CurrentSupportLabelModel.Name + "/ was deleted", true);
                 if (BinderModel != null)
                 {
@@ -657,6 +657,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _publicMembersCopyModels.Where(x => !x.IsInactive && (string.IsNullOrEmpty(FindPublicMemberTextBox) || (x.FirstName + " " + x.LastName + " " + x.FirstName).Contains(FindPublicMemberTextBox)))
                         .OrderBy(x => x.LastName).OrderByDescending(x => x.IsMember));
                 return _publicMembersModels;
+            }
+        }
+
+        /// <summary>
+        /// The private members' picker, filtered and sorted like PublicMembersModels.
+        /// </summary>
+        public ObservableCollection<UserModel> PrivateMembersModels
+        {
+            get
+            {
+                if (_privateMembersCopyModels == null)
+                {
+                    _privateMembersCopyModels = new ObservableCollection<UserModel>();
+                }
+
+                _privateMembersModels = new ObservableCollection<UserModel>(
+                    _privateMembersCopyModels.Where(x => !x.IsInactive && (string.IsNullOrEmpty(FindPrivateMemberTextBox) || (x.FirstName + " " + x.LastName + " " + x.FirstName).Contains(FindPrivateMemberTextBox)))
+                        .OrderBy(x => x.LastName).OrderByDescending(x => x.IsMember));
+                return _privateMembersModels;
             }
         }
 
@@ -737,6 +756,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void InitializePrivateMembersModels()
         {
             _privateMembersCopyModels = GetUserModels(BinderModel?.PrivateMembers);
+            OnPropertyChanged(nameof(PrivateMembersModels));
         }
 
         private void InitializePrivateEditorsModels()
