@@ -927,7 +927,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Swaps the planning order of the task with its neighbour in the sprint list.
+        /// Swaps the planning order of the task with its neighbour in the sprint list and stores
+        /// the new order of the sprint's tasks.
         /// </summary>
         private void MovePlanningTaskItem(Models.Task.TaskModel task, int direction)
         {
@@ -940,6 +941,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             for (int i = 0; i < CurrentSprintTaskItemModels.Count; i++)
             {
                 CurrentSprintTaskItemModels[i].PriorityOrdinalPLanning = i + 1;
+                Taask storedTask = _manageDatabase.GetTaskAsync(CurrentSprintTaskItemModels[i].ID, false).Result;
+                storedTask.PriorityOrdinalPLanning = i + 1;
+                _manageDatabase.UpdateTaskAsync(storedTask);
             }
         }
 
