@@ -40,9 +40,32 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineType(presentationFrameworkModule, "System.Windows.Controls.UserControl", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Window", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
-            Type itemsControl = DefineType(presentationFrameworkModule, "System.Windows.Controls.ItemsControl", control);
+            // An items control holds its items from the start: a list that a view refreshes and
+            // sorts live, as the project view models fill their task trees.
+            TypeBuilder collectionView = presentationFrameworkModule.DefineType("System.Windows.Data.CollectionView", TypeAttributes.Public, typeof(System.Collections.ArrayList));
+            collectionView.DefineMethod("Refresh", MethodAttributes.Public, null, Type.EmptyTypes).GetILGenerator().Emit(OpCodes.Ret);
+            TypeBuilder itemCollection = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemCollection", TypeAttributes.Public, collectionView.CreateType());
+            DefineProperty(itemCollection, "IsLiveSorting", typeof(bool?));
+            Type itemCollectionType = itemCollection.CreateType();
+            TypeBuilder itemsControlBuilder = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemsControl", TypeAttributes.Public, control);
+            FieldBuilder items = DefineProperty(itemsControlBuilder, "Items", itemCollectionType);
+            ILGenerator constructor = itemsControlBuilder.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator();
+            constructor.Emit(OpCodes.Ldarg_0);
+            constructor.Emit(OpCodes.Call, control.GetConstructor(Type.EmptyTypes));
+            constructor.Emit(OpCodes.Ldarg_0);
+            constructor.Emit(OpCodes.Newobj, itemCollectionType.GetConstructor(Type.EmptyTypes));
+            constructor.Emit(OpCodes.Stfld, items);
+            constructor.Emit(OpCodes.Ret);
+            Type itemsControl = itemsControlBuilder.CreateType();
             DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", itemsControl);
-            DefineType(presentationFrameworkModule, "System.Windows.Controls.TreeView", itemsControl);
+            TypeBuilder treeView = presentationFrameworkModule.DefineType("System.Windows.Controls.TreeView", TypeAttributes.Public, itemsControl);
+            DefineProperty(treeView, "SelectedItem", typeof(object));
+            treeView.CreateType();
+            // The named elements of the project views, which a view model's type checks load.
+            foreach (string element in new[] { "Controls.Button", "Controls.ComboBox", "Controls.ListBox", "Controls.DataGrid", "Controls.TextBox", "Controls.RichTextBox", "Controls.Label", "Controls.Image", "Controls.Border", "Controls.Grid", "Controls.DockPanel", "Controls.StackPanel", "Controls.ColumnDefinition", "Controls.Primitives.Popup", "Shapes.Rectangle" })
+            {
+                DefineType(presentationFrameworkModule, "System.Windows." + element, control);
+            }
             presentationFrameworkModule.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType)).CreateType();
             TypeBuilder application = presentationFrameworkModule.DefineType("System.Windows.Application", TypeAttributes.Public);
             DefineProperty(application, "Current", application, true);
@@ -76,7 +99,7 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         /// A property over a field of its own, static where asked: a static one that nothing sets
         /// answers null.
         /// </summary>
-        private static void DefineProperty(TypeBuilder type, string name, Type propertyType, bool isStatic = false)
+        private static FieldBuilder DefineProperty(TypeBuilder type, string name, Type propertyType, bool isStatic = false)
         {
             FieldBuilder field = type.DefineField("_" + name, propertyType, isStatic ? FieldAttributes.Private | FieldAttributes.Static : FieldAttributes.Private);
             MethodAttributes attributes = MethodAttributes.Public | MethodAttributes.SpecialName | MethodAttributes.HideBySig | (isStatic ? MethodAttributes.Static : 0);
@@ -108,6 +131,7 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             PropertyBuilder property = type.DefineProperty(name, PropertyAttributes.None, propertyType, null);
             property.SetGetMethod(getter);
             property.SetSetMethod(setter);
+            return field;
         }
 
         public SQLiteDatabases()

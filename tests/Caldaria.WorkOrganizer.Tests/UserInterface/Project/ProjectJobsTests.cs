@@ -1,7 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
@@ -13,9 +18,14 @@ using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Binder;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectRequestModel;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
+using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
+using Caldaria.WorkOrganizer.UserInterface.Models.Task;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject;
 using Xunit;
+using UserModel = Caldaria.WorkOrganizer.UserInterface.Models.User;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 {
@@ -251,11 +261,177 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.True(Assert.Single(log.Infos).Item2);
         }
 
-        private CommonLayout.Database.Models.Project AddProject(string name, User owner)
+        [Fact]
+        public void TwoTopLevelTasksShowInTheTaskTreeAndOneIsEditedAndDeleted()
         {
-            var project = new CommonLayout.Database.Models.Project { Name = name, ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            AddProject("Website", owner);
+            object view = View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(owner, view);
+
+            foreach (TaskMainType mainType in new[] { TaskMainType.Task, TaskMainType.Check })
+            {
+                SettingsScreens.Get<ICommand>(myProjects, "AddNewTaskCommand").Execute(null);
+                var added = SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel");
+                added.Name = mainType.ToString();
+                added.MainType = mainType;
+                SettingsScreens.Get<ICommand>(myProjects, "SaveDocumentCommand").Execute(null);
+            }
+            IList tree = Items(view, "TreeViewDocuments");
+            Assert.Equal(new[] { "Check", "Task" }, tree.Cast<TaskModel>().Select(task => task.Name).OrderBy(name => name));
+
+            long checkId = tree.Cast<TaskModel>().Single(task => task.Name == "Check").ID;
+            SettingsScreens.Get<ICommand>(myProjects, "EditDocumentCommand").Execute(tree.Cast<TaskModel>().Single(task => task.ID == checkId));
+            SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel").Name = "Release check";
+            SettingsScreens.Get<ICommand>(myProjects, "SaveDocumentCommand").Execute(null);
+            Assert.Equal("Release check", Manager.GetTaskAsync(checkId, true).Result.Name);
+
+            SettingsScreens.Get<ICommand>(myProjects, "DeleteDocumentItemCommand").Execute(tree.Cast<TaskModel>().Single(task => task.ID == checkId));
+            Assert.Equal("Task", Assert.Single(tree.Cast<TaskModel>()).Name);
+            Assert.True(SpinWait.SpinUntil(() => Manager.GetTasksAsync(true).Result.Select(task => task.Name).SequenceEqual(new[] { "Task" }), 5000));
+        }
+
+        [Fact]
+        public void AUserFollowsAndLeavesAPublicProject()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User member = Manager.GetUserAsync(_screens.AddUser("member")).Result;
+            long projectId = AddProject("Website", owner, ProjectType.Public, member).ID;
+            object projects = ShowProjects(member);
+            ProjectModel website = SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId);
+
+            SettingsScreens.Get<ICommand>(projects, "UserFollowsOrUnfollowsBinderCommand").Execute(website);
+            Assert.Equal(new[] { member.ID }, Manager.GetProjectAsync(projectId, true).Result.PublicFollowers.Select(user => user.ID));
+
+            SettingsScreens.Get<ICommand>(projects, "AddOrRemoveUserFromBinderCommand").Execute(website);
+            Assert.Equal(new[] { owner.ID }, Manager.GetProjectAsync(projectId, true).Result.PublicMembers.Select(user => user.ID));
+        }
+
+        [Fact]
+        public void TheOwnerAddsAPrivateMemberToAPrivateProject()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User member = Manager.GetUserAsync(_screens.AddUser("member")).Result;
+            long projectId = AddProject("Website", owner).ID;
+            object projects = ShowProjects(owner);
+
+            SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+            SettingsScreens.Get<ObservableCollection<UserModel>>(projects, "PrivateMembersModels").Single(user => user.ID == member.ID).IsMember = true;
+            SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
+
+            Assert.Equal(new[] { owner.ID, member.ID }.OrderBy(id => id), Manager.GetProjectAsync(projectId, true).Result.PrivateMembers.Select(user => user.ID).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void ATaskMovedInASprintKeepsItsPlaceWhenTheProjectIsShownAgain()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
+            ProjectSprint sprint = Manager.GetProjectSprintAsync(Manager.AddProjectSprintAsync(new ProjectSprint { SprintName = "Sprint 1", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(14), IsCurrenSprint = true, Project = project }).Result).Result;
+            foreach (string name in new[] { "Login", "Logout" })
+            {
+                var task = new Taask { Name = name, Project = project, MainType = TaskMainType.Task, IsActive = true, PriorityOrdinalPLanning = name.Length, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
+                task.Sprints.Add(sprint);
+                Manager.AddTaskAsync(task).Wait();
+            }
+
+            object planning = ShowMyProjects(owner, View(typeof(ProjectPlanningUC)));
+            SettingsScreens.Get<ICommand>(planning, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
+            var sprintTasks = SettingsScreens.Get<ObservableCollection<TaskModel>>(planning, "CurrentSprintTaskItemModels");
+            Assert.Equal(new[] { "Login", "Logout" }, sprintTasks.Select(task => task.Name));
+            SettingsScreens.Get<ICommand>(planning, "UpPlanningTaksItemCommand").Execute(sprintTasks.Single(task => task.Name == "Logout"));
+
+            object shownAgain = ShowMyProjects(owner, View(typeof(ProjectPlanningUC)));
+            SettingsScreens.Get<ICommand>(shownAgain, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
+            Assert.Equal(new[] { "Logout", "Login" }, SettingsScreens.Get<ObservableCollection<TaskModel>>(shownAgain, "CurrentSprintTaskItemModels").Select(task => task.Name));
+            Assert.Equal(new[] { "Logout", "Login" }, Manager.GetTasksAsync(true).Result.OrderBy(task => task.PriorityOrdinalPLanning).Select(task => task.Name));
+        }
+
+        [Fact]
+        public void DeletingASupportLabelRemovesItAndLeavesTheDocumentVersions()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            long projectId = AddProject("Website", owner).ID;
+            long labelId = Manager.AddSupportLabelAsync(new SupportLabel { Name = "Login", Responsible = owner, Project = Manager.GetProjectAsync(projectId, false).Result }).Result;
+            long versionId = Manager.AddVersionAsync(new Verssion { VersionName = "1.0" }).Result;
+            object projects = ShowProjects(owner);
+
+            SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+            SettingsScreens.Get<ICommand>(projects, "DeleteVersionCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels")));
+
+            Assert.DoesNotContain(labelId, Manager.GetSupportLabelAsync(true).Result.Select(label => label.ID));
+            Assert.Contains(versionId, Manager.GetVersionAsync(true).Result.Select(version => version.ID));
+        }
+
+        /// <summary>
+        /// The user signs in: the application agent answers his ID, the shared lock and the
+        /// folders as App answers them.
+        /// </summary>
+        private void SignIn(User user)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)user.ID).Answer("get_CommonLock", arguments => _screens)
+                .Answer("PathToBindersMainDirectoryName", arguments => Environment.CurrentDirectory).Answer("PathToProjectsMainDirectoryName", arguments => Environment.CurrentDirectory)
+                .Answer("ProjectFolderName", arguments => "Project" + arguments[0]);
+        }
+
+        /// <summary>
+        /// The user's projects as the view of the type given shows them, a question answered yes.
+        /// </summary>
+        private object ShowMyProjects(User user, object view)
+        {
+            SignIn(user);
+            var dialogs = new TestDouble<MvvmDialogs.IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
+            object myProjects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsMyProjectsVM", dialogs.Object);
+            SettingsScreens.Get<ICommand>(myProjects, "ViewLoadedCommand").Execute(view);
+            return myProjects;
+        }
+
+        /// <summary>
+        /// The projects view; its team picker and editors' list read their lists before the view
+        /// is loaded, as the bindings do.
+        /// </summary>
+        private object ShowProjects(User user)
+        {
+            SignIn(user);
+            object projects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsProjectsVM");
+            SettingsScreens.Get<object>(projects, "UserCurrentTeams");
+            SettingsScreens.Get<object>(projects, "PublicEditorsModels");
+            SettingsScreens.Get<ICommand>(projects, "ViewLoadedCommand").Execute(View(typeof(ProjectsProjectsUC)));
+            return projects;
+        }
+
+        /// <summary>
+        /// A view as its view model reads it: the named elements are WPF stand-ins, the XAML is
+        /// not loaded (Mono has no WPF).
+        /// </summary>
+        private static object View(Type viewType)
+        {
+            object view = FormatterServices.GetUninitializedObject(viewType);
+            foreach (FieldInfo element in viewType.GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(field => field.FieldType.Assembly.GetName().Name == "PresentationFramework"))
+            {
+                element.SetValue(view, Activator.CreateInstance(element.FieldType));
+            }
+            return view;
+        }
+
+        private static IList Items(object view, string element)
+        {
+            object control = view.GetType().GetField(element, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            return (IList)control.GetType().GetProperty("Items").GetValue(control);
+        }
+
+        /// <summary>
+        /// A project of the company's first team, the owner and the other users given its members
+        /// of the project's type.
+        /// </summary>
+        private CommonLayout.Database.Models.Project AddProject(string name, User owner, ProjectType projectType = ProjectType.Private, params User[] members)
+        {
+            var project = new CommonLayout.Database.Models.Project { Name = name, ProjectType = projectType, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Team = Manager.GetTeams().First() };
             project.Owners.Add(owner);
-            project.PrivateMembers.Add(owner);
+            foreach (User member in new[] { owner }.Concat(members))
+            {
+                (projectType == ProjectType.Public ? project.PublicMembers : project.PrivateMembers).Add(member);
+            }
             return Manager.GetProjectAsync(Manager.AddProjectAsync(project).Result, false).Result;
         }
 
