@@ -96,7 +96,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             Type viewType = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels." + view, true);
             object shown = FormatterServices.GetUninitializedObject(viewType);
             object tree = StandIn("System.Windows.Controls.TreeView");
-            tree.GetType().GetProperty("Items").SetValue(tree, StandIn("System.Windows.Controls.ItemCollection"));
             viewType.GetField("TreeViewTeams", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(shown, tree);
             ApplicationAgent.Answer("get_NavigationPanel", arguments => StandIn("System.Windows.Controls.UserControl"));
             Get<ICommand>(viewModel, "ViewLoadedCommand").Execute(shown);
