@@ -594,7 +594,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
       // The default responsible is the entry whose description is "*".
       CurrentTaskFilter.ResponsibleFilter =
-        _responsibleDocumentUsers.Where(x => x != null && x.Value != null && x.Value is User && x.Description == "*")
+        ResponsibleDocumentUsers.Where(x => x != null && x.Value != null && x.Value is User && x.Description == "*")
           .FirstOrDefault()?.Value as User;
 
       CurrentTaskFilter.SprintFilter = null;
