@@ -43,6 +43,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly Lazy<ICommand> _deleteCommand;
         private readonly Lazy<ICommand> _editCommand;
         private readonly Lazy<ICommand> _myWorktimeCommand;
+        private readonly Lazy<ICommand> _myTeamCommand;
+        private readonly Lazy<ICommand> _meCommand;
+        private readonly Lazy<ICommand> _monthReportCommand;
         private readonly Lazy<ICommand> _previousCalendarArrowCommand;
         private readonly Lazy<ICommand> _previousCommand;
         private readonly Lazy<ICommand> _nextCommand;
@@ -141,6 +144,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _deleteCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteCommandExecute, () => true));
                 _editCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditCommandExecute, () => true));
                 _myWorktimeCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ManageMyWorktimeCommandExecute, () => true));
+                _myTeamCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ManageMyTeamCommandExecute, () => true));
+                _meCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ManageMeCommandExecute, () => true));
+                _monthReportCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ManageMonthReportCommandExecute, () => true));
                 _previousCalendarArrowCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ManagePreviousCalendarArrowCommandExecute, () => true));
                 _previousCommand = new Lazy<ICommand>(() => new RelayParameterCommand(PreviousCommandExecute, () => true));
                 _nextCommand = new Lazy<ICommand>(() => new RelayParameterCommand(NextCommandExecute, () => true));
@@ -170,6 +176,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         #region Commands
         public ICommand MyWorktimeCommand { get { return _myWorktimeCommand.Value; } }
+        public ICommand MyTeamCommand { get { return _myTeamCommand.Value; } }
+        public ICommand MeCommand { get { return _meCommand.Value; } }
+        public ICommand MonthReportCommand { get { return _monthReportCommand.Value; } }
         public ICommand PreviousCalendarArrowCommand { get { return _previousCalendarArrowCommand.Value; } }
         public ICommand PreviousCommand { get { return _previousCommand.Value; } }
         public ICommand NextCommand { get { return _nextCommand.Value; } }
@@ -193,6 +202,46 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsMainButtonForMyWorktimeGroupBoxVisible = true;
             InitializeUsers();
             InitializeWorktimeBookingDiagrams();
+        }
+
+        /// <summary>
+        /// Opens the work time of the members of the first team that the user leads, deputises or
+        /// confirms for, day by day; the day, month and year commands switch the range.
+        /// </summary>
+        private void ManageMyTeamCommandExecute(object obj)
+        {
+            SetAllActiveButtonsOnInactive();
+            InitializeCurrentTeamsFromUserWhereUSerIsLeaderOrDeputy();
+            IsMyTeamButtonActive = true;
+            IsMainButtonGroupBoxVisible = true;
+            MyTeamDayEnabledCommandExecute(null);
+        }
+
+        /// <summary>
+        /// Opens the logged-in user's own work time day by day, with the same range commands as the
+        /// team.
+        /// </summary>
+        private void ManageMeCommandExecute(object obj)
+        {
+            SetAllActiveButtonsOnInactive();
+            IsMeButtonActive = true;
+            IsMainButtonGroupBoxVisible = true;
+            MyTeamDayEnabledCommandExecute(null);
+        }
+
+        /// <summary>
+        /// Opens the month reports of the current year of the members of the user's team;
+        /// FindTextBox with the find command narrows them by name, and choosing a month locks or
+        /// unlocks its report.
+        /// </summary>
+        private void ManageMonthReportCommandExecute(object obj)
+        {
+            PrefixInYear = 0;
+            SetAllActiveButtonsOnInactive();
+            InitializeCurrentTeamsFromUserWhereUSerIsLeaderOrDeputy();
+            IsMonthReportButtonActive = true;
+            IsMonthReportGroupBoxVisible = true;
+            InitializeUsers();
         }
         #endregion Commands
 
