@@ -875,7 +875,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 ManageMyWorktimeCommandExecute(null);
                 InitializePresenceWorktimeBookingOfOneDayModels();
                 OnPropertyChanged(nameof(IsCurrentMonthLocked));
-                if (!IsCurrentMonthReportLocked)
+                if (IsCurrentMonthReportLocked)
                 {
                     _log.Warning(LanguageTranslator.Instance["Worktime.TheMonthIsLockedYouCanNOtBookTimeOnItContactYourDeputy"],true);
                 }

@@ -93,7 +93,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // shown.
                 OnPropertyChanged(nameof(IsCurrentMonthLocked));
 
-                if (!IsCurrentMonthReportLocked && !IsMonthReportButtonActive)
+                if (IsCurrentMonthReportLocked && !IsMonthReportButtonActive)
                 {
                     _log.Warning(LanguageTranslator.Instance["Worktime.TheMonthIsLockedYouCanNOtBookTimeOnItContactYourDeputy"]);
                 }
