@@ -1469,9 +1469,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 userID = SelectedUserCurrentChildrenIfLeader.ID;
             }
             IsMyPresenceButtonActive = true;
-            // A working day qualifies when it is today or earlier, of a working or unset type, not
-            // free, and in an unlocked month. If no booking is stored, nothing is written.
-            if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.DateToday <= DateTime.Today && (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet) && !IsFreeDay(SelectedPresenceTimeBookingModel.DateToday, SelectedPresenceTimeBookingModel, userID) && !IsCurrentMonthLocked)
+            // A working day qualifies when it is today or earlier, of a working or unset type (or
+            // the Neutral that coming to work books), not free, and in an unlocked month. If no
+            // booking is stored, nothing is written.
+            if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.DateToday <= DateTime.Today && (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.Neutral) && !IsFreeDay(SelectedPresenceTimeBookingModel.DateToday, SelectedPresenceTimeBookingModel, userID) && !IsCurrentMonthLocked)
             {
                 var currentPresenceTimeBoking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
                 if (currentPresenceTimeBoking != null)
@@ -1554,10 +1555,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 userID = SelectedUserCurrentChildrenIfLeader.ID;
             }
             IsMyPresenceButtonActive = true;
-            // The day must be today or earlier, of a working or unset type, not yet present, a
-            // work day by Helper.IsWorkDay, and in an unlocked month.
+            // The day must be today or earlier, of a working or unset type (or the Neutral that
+            // coming to work books), not yet present, a work day by Helper.IsWorkDay, and in an
+            // unlocked month.
             if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.DateToday <= DateTime.Today && 
-                (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet) && SelectedPresenceTimeBookingModel.WasPresent != true && Helper.IsWorkDay(SelectedPresenceTimeBookingModel) && !IsCurrentMonthLocked)
+                (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.Neutral) && SelectedPresenceTimeBookingModel.WasPresent != true && Helper.IsWorkDay(SelectedPresenceTimeBookingModel) && !IsCurrentMonthLocked)
             {
                 var currentPresenceTimeBoking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
                 if (currentPresenceTimeBoking != null)
