@@ -16,11 +16,13 @@ using Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.Informat
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelMain
 {
     /// <summary>
-    /// The year view of the logged-in user's absences: every booked day of the shown year that is
-    /// not a work day, stepping a year back or forth.
+    /// The year view of the logged-in user's absences: every booked day of the shown year with one
+    /// of the absence types that the absence view books, stepping a year back or forth.
     /// </summary>
     internal class AbsenceYearViewsVM : BaseMvvmViewModel, IAbsenceYearViewsVM
     {
+        private static readonly PresenceType[] _absenceTypes = { PresenceType.Vacation, PresenceType.HalfDayVacation, PresenceType.HomeOffice, PresenceType.HalfDayVacationHomeOffice, PresenceType.OvertimeVacation, PresenceType.BusinessTrip,
+            PresenceType.AnotherAbsenceDay, PresenceType.NotPaidVacation, PresenceType.BabyVacation, PresenceType.SickWithAcknowledged, PresenceType.SickWithoutAcknowledged, PresenceType.PaidLeave };
         private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
         private readonly ILog _log;
@@ -68,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 AbsenceDays.Clear();
                 var bookings = _manageDatabase.GetPresenceTimeBookinsgAsync(new DateTime(Year, 1, 1), new DateTime(Year, 12, 31), _applicationAgent.CurrentUserID.Value).Result;
-                foreach (var booking in bookings.Where(x => x.PresenceType != PresenceType.Work).OrderBy(x => x.DateToday))
+                foreach (var booking in bookings.Where(x => _absenceTypes.Contains(x.PresenceType)).OrderBy(x => x.DateToday))
                 {
                     AbsenceDays.Add(booking);
                 }
