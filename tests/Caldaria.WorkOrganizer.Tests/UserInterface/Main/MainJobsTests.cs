@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
@@ -11,148 +13,153 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Models.PresenceTiumeBooking;
+using Caldaria.WorkOrganizer.UserInterface.Models.PresenceWorkttimeBooking;
+using MvvmDialogs;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
 {
     /// <summary>
-    /// The jobs of the main and maintain areas on the program's own database manager. The view
-    /// models that load without WPF run their own methods; for the others the test makes the
-    /// manager calls that their commands make, with the values they pass.
+    /// The jobs of the main area, each through the view model that its view binds, made as the
+    /// UI's Installer makes it, with the commands and properties that the view binds; the results
+    /// are read back through the database or the view model. Presence is booked on the weekdays of
+    /// last month, which are always in the past.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class MainJobsTests : IDisposable
     {
         private readonly SettingsScreens _screens = new SettingsScreens();
 
+        public MainJobsTests()
+        {
+            // The panels that the view models measure, and the folder that user images are found
+            // from.
+            object panel = Activator.CreateInstance(Type.GetType("System.Windows.Controls.UserControl, PresentationFramework", true));
+            _screens.ApplicationAgent.Answer("get_NavigationPanel", arguments => panel).Answer("get_InformationPanel", arguments => panel)
+                .Answer("get_CurrentExecutingDirectory", arguments => Environment.CurrentDirectory);
+        }
+
         private IManageDatabase ManageDatabase => _screens.ManageDatabase;
 
         public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void PresenceComesGoesAndTheLockedMonthIsSeenOnTheUser()
+        public void PresenceComesAndGoesOnADayOfTheUser()
         {
             long userId = AddWorker("worker");
-            DateTime today = DateTime.Today;
+            DateTime day = LastMonthsWeekdays()[0];
 
-            // PresentCommandExecute of PresenceVM: a day without a booking gets one, marked present.
-            Assert.Null(ManageDatabase.GetPresenceTimeBookingAsync(today, userId).Result);
-            ManageDatabase.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, today).Wait();
-            var booking = ManageDatabase.GetPresenceTimeBookingAsync(today, userId).Result;
-            booking.WasPresent = true;
-            booking.IsFreeDay = false;
-            booking.ActiveTimeInMinutes = 0;
-            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
+            object presence = Present(userId, day);
+            Assert.True(ManageDatabase.GetPresenceTimeBookingAsync(day, userId).Result.WasPresent);
 
-            // AbsentCommandExecute: the booking of the day is no longer present.
-            booking = ManageDatabase.GetPresenceTimeBookingAsync(today, userId).Result;
-            Assert.True(booking.WasPresent);
-            booking.WasPresent = false;
-            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
-
-            // The month report: WorktimeVM adds it and locks it; IsCurrentMonthLocked reads it on the user.
-            long reportId = ManageDatabase.AddMonthReportAsync(new MonthReport { UserId = userId, Year = today.Year, Month = today.Month }).Result;
-            var report = ManageDatabase.GetMonthReportAsync(reportId).Result;
-            report.IsLocked = true;
-            Assert.True(ManageDatabase.UpdateMonthReportAsync(report).Result);
-
+            SelectDay(presence, "PresenceTimeBookingModelstest", day);
+            Run(presence, "AbsentCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Assert.False(client.GetPresenceTimeBookingAsync(today, userId).Result.WasPresent);
-                Assert.True(client.GetUserAsync(userId).Result.MonthReports.Single(x => x.Year == today.Year && x.Month == today.Month).IsLocked);
+                Assert.False(client.GetPresenceTimeBookingAsync(day, userId).Result.WasPresent);
             }
         }
 
         [Fact]
-        public void AWorkTimeBookingIsAddedToTheDayEditedAndDeleted()
+        public void TheDayGetsItsWorkTimeBookingsAndOneIsDeleted()
         {
             long userId = AddWorker("worker");
-            DateTime day = DateTime.Today;
-            ManageDatabase.AddOrUpdatePresenceTimeBookingCurrentDateToday(userId, day).Wait();
+            DateTime day = LastMonthsWeekdays()[0];
+            Present(userId, day);
+            object worktime = MyWorktime(userId, day);
+            // Last month's report is not locked, so no warning tells the user it is.
+            Assert.Empty(_screens.Logged);
 
-            // SaveCommandExecute of WorktimeVM in add mode, on the day of the user's bookings.
-            var booking = ManageDatabase.GetUserAsync(userId).Result.PresenceTimeBookings.Single(x => x.DateToday == day);
-            booking.PresenceWorkTimeBookings = booking.PresenceWorkTimeBookings ?? new List<PresenceWorkTimeBooking>();
-            var workTimeBooking = new PresenceWorkTimeBooking { DurationInMinutes = 90, Description = "Offer", BookingTimeType = BookingTimeType.Work, WorkSystem = WorkSystemType.None };
-            booking.PresenceWorkTimeBookings.Add(workTimeBooking);
-            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
-
-            // In edit mode the booking is found by its ID and changed.
-            booking.PresenceWorkTimeBookings.Single(x => x.ID == workTimeBooking.ID).DurationInMinutes = 120;
-            Assert.True(ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Result);
+            AddWorkTime(worktime);
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Assert.Equal(120, client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings.Single().DurationInMinutes);
+                Assert.Equal(480, client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings.Single(x => x.BookingTimeType == BookingTimeType.Work).DurationInMinutes);
             }
 
-            // DeleteCommandExecute: out of the day's list, then deleted by its ID.
-            booking.PresenceWorkTimeBookings.Remove(workTimeBooking);
-            ManageDatabase.UpdatePresenceTimeBookingAsync(booking, userId).Wait();
-            Assert.True(ManageDatabase.DeletePresenceWorkTimeBookingAsync(workTimeBooking.ID).Result);
+            SettingsScreens.Set(worktime, "SelectedPresenceWorktimeBookingModel", SettingsScreens.Get<ObservableCollection<PresenceWorktimeBookingModel>>(worktime, "PresenceWorktimeBookingOfOneDayModels").Single(x => x.Type == BookingTimeType.Work));
+            Run(worktime, "DeleteCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Assert.Empty(client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings ?? new List<PresenceWorkTimeBooking>());
+                Assert.Equal(BookingTimeType.Pause, Assert.Single(client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings).BookingTimeType);
+            }
+        }
+
+        [Fact]
+        public void ALeadersMonthReportViewFindsAMemberByNameAndLocksTheMembersMonth()
+        {
+            long leaderId = _screens.AddUser("leader");
+            long annaId = AddWorker("anna");
+            AddTeam("Sales", leaderId, null, annaId, AddWorker("bert"));
+            DateTime day = LastMonthsWeekdays()[0];
+            Present(annaId, day);
+            AddWorkTime(MyWorktime(annaId, day));
+
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)leaderId);
+            object worktime = _screens.Create("InformationPanels.InformationPanelMain.WorktimeVM");
+            Run(worktime, "MonthReportCommand");
+            if (day.Year < DateTime.Today.Year)
+            {
+                // In January last month's reports are those of the year before.
+                Run(worktime, "PreviousCalendarArrowCommand");
+            }
+            SettingsScreens.Set(worktime, "FindTextBox", "ann");
+            Run(worktime, "FindUsersCommand");
+
+            var anna = SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.User>>(worktime, "Users").Single();
+            Assert.Equal(annaId, anna.ID);
+            PresenceTimeBookingMonthReportModel month = anna.PresenceTimeBookingMonthReportModels.Single(x => x.Date.Month == day.Month);
+            Assert.False(month.IsLocked);
+            SettingsScreens.Set(worktime, "SelectedPresenceTimeBookingMonthReportModel", month);
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.True(client.GetUserAsync(annaId).Result.MonthReports.Single(x => x.Year == day.Year && x.Month == day.Month).IsLocked);
             }
         }
 
         [Theory]
-        [InlineData(AbsenceDecisionType.Accepted, AbsenceDecisionType.Accepted, AbsenceDecisionType.AcceptedByAllResponsibles)]
-        [InlineData(AbsenceDecisionType.Declined, AbsenceDecisionType.Accepted, AbsenceDecisionType.DeclinedByAllResponsibles)]
-        public void AnAbsenceRequestDecidedByAllItsResponsiblesReachesItsFinalState(AbsenceDecisionType leaderDecision, AbsenceDecisionType deputyDecision, AbsenceDecisionType finalState)
+        [InlineData("AcceptCommand", AbsenceDecisionType.AcceptedByAllResponsibles)]
+        [InlineData("DeclineCommand", AbsenceDecisionType.DeclinedByAllResponsibles)]
+        public void AnAbsenceRequestDecidedByAllItsResponsiblesReachesItsFinalState(string leaderDecision, AbsenceDecisionType finalState)
         {
             long leaderId = _screens.AddUser("leader");
             long deputyId = _screens.AddUser("deputy");
-            var requester = ManageDatabase.GetUser(_screens.AddUser("requester"));
-            Guid guid = Guid.NewGuid();
+            long requesterId = AddWorker("requester");
+            AddTeam("Sales", leaderId, deputyId, requesterId);
 
-            // SaveCommandExecute of AbsenceAbsenceVM: the request names its responsibles, and one copy
-            // per responsible, with the same GUID, is saved for that responsible.
-            ManageDatabase.AddAbsenceRequestAsync(NewRequest(guid, requester, leaderId, deputyId)).Wait();
-            foreach (long responsibleId in new[] { leaderId, deputyId })
-            {
-                var copy = NewRequest(guid, requester, leaderId, deputyId);
-                copy.IsCopy = true;
-                copy.CopiedForUser = ManageDatabase.GetUser(responsibleId);
-                ManageDatabase.AddAbsenceRequestAsync(copy).Wait();
-            }
+            Run(Absence(requesterId, LastMonthsWeekdays()[0]), "SaveCommand");
 
             Decide(leaderId, leaderDecision);
-            Assert.Equal(AbsenceDecisionType.Pending, Original(guid).AbsenceDecisionType);
-            Decide(deputyId, deputyDecision);
-
-            AbsenceRequest original = Original(guid);
-            Assert.Equal(finalState, original.AbsenceDecisionType);
-            Assert.Equal(leaderDecision, original.AbsenceResponsibles.Single(x => x.User.ID == leaderId).AbsenceDecisionType);
+            Assert.Equal(AbsenceDecisionType.Pending, Original(requesterId).AbsenceDecisionType);
+            Decide(deputyId, "AcceptCommand");
+            Assert.Equal(finalState, Original(requesterId).AbsenceDecisionType);
         }
 
         [Fact]
-        public void TheYearViewShowsTheAbsenceDaysOfTheYearOnly()
+        public void TheYearViewListsTheVacationButNotTheWorkedDays()
         {
             long userId = AddWorker("worker");
-            int year = DateTime.Today.Year;
-            ManageDatabase.AddPresenceTimeBooking(userId, new DateTime(year, 3, 2), false, PresenceType.Vacation, 0).Wait();
-            ManageDatabase.AddPresenceTimeBooking(userId, new DateTime(year, 3, 3), true, PresenceType.Work, 480).Wait();
-            ManageDatabase.AddPresenceTimeBooking(userId, new DateTime(year - 1, 12, 30), false, PresenceType.Vacation, 0).Wait();
+            DateTime[] days = LastMonthsWeekdays();
+            Present(userId, days[0], days[1]);
+            Run(Absence(userId, days[2]), "FastSaveCommand");
 
-            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object yearView = _screens.Create("InformationPanels.InformationPanelMain.AbsenceYearViewsVM");
-            SettingsScreens.Run(yearView, "InitializeAbsenceDays");
+            SettingsScreens.Set(yearView, "Year", days[2].Year);
+            Run(yearView, "ViewLoadedCommand");
 
             var absenceDays = SettingsScreens.Get<ObservableCollection<PresenceTimeBooking>>(yearView, "AbsenceDays");
-            Assert.Equal(new[] { new DateTime(year, 3, 2) }, absenceDays.Select(x => x.DateToday.Date));
+            Assert.Equal(new[] { (days[2], PresenceType.Vacation) }, absenceDays.Select(x => (x.DateToday, x.PresenceType)));
         }
 
         [Fact]
         public void TheOrganisationShowsTheTeamsWithTheirMembersAndLeavesVirtualTeamsOut()
         {
             long memberId = _screens.AddUser("member");
-            var team = new Team { Name = "Sales", IsEnabled = true, CreatedDate = DateTime.Now };
-            team.Members.Add(ManageDatabase.GetUser(memberId));
-            ManageDatabase.AddTeam(team);
+            AddTeam("Sales", null, null, memberId);
             ManageDatabase.AddTeam(new Team { Name = "Project group", IsVirtual = true, CreatedDate = DateTime.Now });
 
             object organisation = _screens.Create("InformationPanels.InformationPanelMain.OrganisationVM");
-            SettingsScreens.Run(organisation, "InitializeTeams");
+            Run(organisation, "ViewLoadedCommand");
 
             var teams = SettingsScreens.Get<ObservableCollection<Team>>(organisation, "Teams");
             Assert.DoesNotContain(teams, x => x.Name == "Project group");
@@ -164,26 +171,27 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         public void MyProfileStoresTheLanguagesAndCountryAndThenTheUser()
         {
             long userId = _screens.AddUser("me");
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object profile = _screens.Create("InformationPanels.InformationPanelMain.MyProfileVM");
+            Run(profile, "ViewLoadedCommand");
 
-            // BackgroundWorker_DoWork of MyProfileVM changes the user it loaded, sets the settings
-            // and then updates the user.
-            var user = ManageDatabase.GetUserAsync(userId).Result;
-            user.Description = "Sales and offers";
-            UserSettings settings = user.GetUserSettings();
-            settings.Languages.Clear();
-            settings.Languages.Add(CountryType.Germany);
-            settings.Languages.Add(CountryType.Poland);
-            settings.Country = CountryType.Germany;
-            Assert.True(ManageDatabase.SetUserSettingsAsync(user.ID, settings));
-            Assert.True(ManageDatabase.UpdateUser(user));
+            SettingsScreens.Set(profile, "Description", "Sales and offers");
+            SettingsScreens.Set(profile, "SelectedCountry", CountryType.Germany);
+            SettingsScreens.Set(profile, "SelectedLanguages", new Dictionary<string, object> { { "de", CountryType.Germany }, { "pl", CountryType.Poland } });
+            Run(profile, "SaveCommand");
 
-            using (IDatabaseClient client = _screens.NewClient())
+            // The profile is saved by a background worker.
+            User stored = null;
+            for (int i = 0; i < 100 && stored?.Description == null; i++, Thread.Sleep(50))
             {
-                var stored = client.GetUserAsync(userId).Result;
-                Assert.Equal("Sales and offers", stored.Description);
-                Assert.Equal(new[] { CountryType.Germany, CountryType.Poland }, stored.GetUserSettings().Languages.ToArray());
-                Assert.Equal(CountryType.Germany, stored.GetUserSettings().Country);
+                using (IDatabaseClient client = _screens.NewClient())
+                {
+                    stored = client.GetUserAsync(userId).Result;
+                }
             }
+            Assert.Equal("Sales and offers", stored.Description);
+            Assert.Equal(new[] { CountryType.Germany, CountryType.Poland }, stored.GetUserSettings().Languages.ToArray());
+            Assert.Equal(CountryType.Germany, stored.GetUserSettings().Country);
         }
 
         [Fact]
@@ -216,34 +224,102 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         /// <summary>
         /// The responsible's requests view: it lists the responsible's copy and decides it.
         /// </summary>
-        private void Decide(long responsibleId, AbsenceDecisionType decision)
+        private void Decide(long responsibleId, string decision)
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)responsibleId);
             object requests = _screens.Create("InformationPanels.InformationPanelMain.AbsenceRequestsVM");
-            SettingsScreens.Run(requests, "InitializeAbsenceRequests");
+            Run(requests, "ViewLoadedCommand");
             SettingsScreens.Set(requests, "SelectedAbsenceRequest", SettingsScreens.Get<ObservableCollection<AbsenceRequest>>(requests, "AbsenceRequests").Single());
-            SettingsScreens.Run(requests, "Decide", decision);
+            Run(requests, decision);
         }
 
-        private AbsenceRequest Original(Guid guid) => ManageDatabase.GetAbsenceRequestAsync(true).Result.Single(x => x.GUID == guid && !x.IsCopy);
-
-        private AbsenceRequest NewRequest(Guid guid, User requester, params long[] responsibleIds) => new AbsenceRequest
-        {
-            GUID = guid,
-            AbsenceType = PresenceType.Vacation,
-            AbsenceDecisionType = AbsenceDecisionType.Requested,
-            AbsenceDaysCount = 2,
-            RequestedBy = requester,
-            AbsenceResponsibles = responsibleIds.Select(id => new AbsenceResponsible { User = ManageDatabase.GetUser(id), AbsenceDecisionType = AbsenceDecisionType.Requested }).ToList()
-        };
+        private AbsenceRequest Original(long requesterId) => ManageDatabase.GetAbsenceRequestAsync(true).Result.Single(x => x.RequestedBy.ID == requesterId && !x.IsCopy);
 
         /// <summary>
-        /// A user who works every day, so that no booking falls on a free day.
+        /// The user's presence view on last month, where the user comes to work on the days given.
+        /// </summary>
+        private object Present(long userId, params DateTime[] days)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object presence = _screens.Create("InformationPanels.InformationPanelMain.PresenceVM");
+            Run(presence, "PreviousCalendarArrowCommand");
+            foreach (DateTime day in days)
+            {
+                SelectDay(presence, "PresenceTimeBookingModelstest", day);
+                Run(presence, "PresentCommand");
+            }
+            return presence;
+        }
+
+        /// <summary>
+        /// The user's own work time on the day of last month.
+        /// </summary>
+        private object MyWorktime(long userId, DateTime day)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object worktime = _screens.Create("InformationPanels.InformationPanelMain.WorktimeVM");
+            Run(worktime, "MyWorktimeCommand");
+            Run(worktime, "PreviousCalendarArrowCommand");
+            SelectDay(worktime, "PresenceTimeBookingModelsMonthDays", day);
+            return worktime;
+        }
+
+        /// <summary>
+        /// What AddPresenceWorktimeBookingCommand does to a day without work time: it books the
+        /// day's work and pause of the user's template and writes the month report. The command
+        /// itself, and SaveCommand after it, stop under Mono where they mark and scroll the list of
+        /// bookings (ItemsControl.Items, ItemContainerGenerator, ListBox.ScrollIntoView), which the
+        /// WPF stand-ins do not have.
+        /// </summary>
+        private static void AddWorkTime(object worktime) => SettingsScreens.Run(worktime, "IfNoWorktimeBokkingsExistAddDefaultItems");
+
+        /// <summary>
+        /// The user's absence view on last month with the vacation chosen and the day selected.
+        /// </summary>
+        private object Absence(long userId, DateTime day)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            var dialogs = new TestDouble<IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
+            object absence = _screens.Create("InformationPanels.InformationPanelMain.AbsenceAbsenceVM", dialogs.Object);
+            Run(absence, "ViewLoadedCommand");
+            Run(absence, "PreviousCalendarArrowCommand");
+            Run(absence, "VacationButtonCommand");
+            Run(absence, "SelectedDayCommand", SettingsScreens.Get<ObservableCollection<PresenceTimeBookingModel>>(absence, "PresenceTimeBookingModelsMonthDays").Single(x => x.IsVisible && x.DateToday == day));
+            return absence;
+        }
+
+        private static void SelectDay(object viewModel, string days, DateTime day) =>
+            SettingsScreens.Set(viewModel, "SelectedPresenceTimeBookingModel", SettingsScreens.Get<ObservableCollection<PresenceTimeBookingModel>>(viewModel, days).Single(x => x.IsVisible && x.DateToday == day));
+
+        private static void Run(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
+
+        /// <summary>
+        /// The first three weekdays of last month.
+        /// </summary>
+        private static DateTime[] LastMonthsWeekdays()
+        {
+            DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
+            return Enumerable.Range(0, 7).Select(x => first.AddDays(x)).Where(x => x.DayOfWeek != DayOfWeek.Saturday && x.DayOfWeek != DayOfWeek.Sunday).Take(3).ToArray();
+        }
+
+        private void AddTeam(string name, long? leaderId, long? deputyId, params long[] memberIds)
+        {
+            var team = new Team { Name = name, IsEnabled = true, CreatedDate = DateTime.Now, TeamLeaderId = leaderId, TeamDeputyId = deputyId };
+            foreach (long memberId in memberIds)
+            {
+                team.Members.Add(ManageDatabase.GetUser(memberId));
+            }
+            ManageDatabase.AddTeam(team);
+        }
+
+        /// <summary>
+        /// A user who works every day and has vacation left, so that no booking falls on a free day.
         /// </summary>
         private long AddWorker(string login)
         {
             long userId = _screens.AddUser(login);
             var user = ManageDatabase.GetUser(userId);
+            user.VacationDaysCountInCurrentYear = 30;
             user.WorkTimeTemplate = new WorkTimeUserTemaplate { MondayWorkTime = 480, TuesdayWorkTime = 480, WednesdayWorkTime = 480, ThursdayWorkTime = 480, FridayWorkTime = 480, SaturdayWorkTime = 480, SundayWorkTime = 480 };
             Assert.True(ManageDatabase.UpdateUser(user));
             return userId;
