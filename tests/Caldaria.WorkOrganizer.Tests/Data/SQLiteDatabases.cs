@@ -42,6 +42,7 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
             Type itemsControl = DefineType(presentationFrameworkModule, "System.Windows.Controls.ItemsControl", control);
             DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", itemsControl);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.DataGrid", itemsControl);
             DefineType(presentationFrameworkModule, "System.Windows.Controls.TreeView", itemsControl);
             presentationFrameworkModule.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType)).CreateType();
             TypeBuilder application = presentationFrameworkModule.DefineType("System.Windows.Application", TypeAttributes.Public);
