@@ -33,16 +33,59 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineProperty(frameworkElement, "DataContext", typeof(object));
             DefineProperty(frameworkElement, "ActualWidth", typeof(double));
             DefineProperty(frameworkElement, "ActualHeight", typeof(double));
-            Type control = DefineType(presentationFrameworkModule, "System.Windows.Controls.Control", frameworkElement.CreateType());
+            Type frameworkElementType = frameworkElement.CreateType();
+            Type control = DefineType(presentationFrameworkModule, "System.Windows.Controls.Control", frameworkElementType);
+            DefineType(presentationFrameworkModule, "System.Windows.Interop.HwndHost", frameworkElementType);
             TypeBuilder contentControl = presentationFrameworkModule.DefineType("System.Windows.Controls.ContentControl", TypeAttributes.Public, control);
             DefineProperty(contentControl, "Content", typeof(object));
             Type contentControlType = contentControl.CreateType();
             DefineType(presentationFrameworkModule, "System.Windows.Controls.UserControl", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Window", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
-            Type itemsControl = DefineType(presentationFrameworkModule, "System.Windows.Controls.ItemsControl", control);
-            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", itemsControl);
-            DefineType(presentationFrameworkModule, "System.Windows.Controls.TreeView", itemsControl);
+            // An items control holds an empty collection of items, which the view models walk.
+            TypeBuilder collectionView = presentationFrameworkModule.DefineType("System.Windows.Data.CollectionView", TypeAttributes.Public, typeof(System.Collections.ArrayList));
+            DefineMethod(collectionView, "Refresh", typeof(void));
+            DefineMethod(collectionView, "GetItemAt", typeof(object), typeof(int));
+            TypeBuilder itemCollection = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemCollection", TypeAttributes.Public, collectionView.CreateType());
+            DefineProperty(itemCollection, "IsLiveSorting", typeof(bool?));
+            Type itemCollectionType = itemCollection.CreateType();
+            TypeBuilder generator = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemContainerGenerator", TypeAttributes.Public);
+            DefineMethod(generator, "ContainerFromIndex", typeof(System.Windows.DependencyObject), typeof(int));
+            DefineMethod(generator, "ContainerFromItem", typeof(System.Windows.DependencyObject), typeof(object));
+            TypeBuilder itemsControlBuilder = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemsControl", TypeAttributes.Public, control);
+            DefineProperty(itemsControlBuilder, "ItemContainerGenerator", generator.CreateType());
+            DefineProperty(itemsControlBuilder, "ItemsSource", typeof(System.Collections.IEnumerable));
+            FieldBuilder items = DefineProperty(itemsControlBuilder, "Items", itemCollectionType);
+            ILGenerator il = itemsControlBuilder.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, control.GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Newobj, itemCollectionType.GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Stfld, items);
+            il.Emit(OpCodes.Ret);
+            Type itemsControl = itemsControlBuilder.CreateType();
+            TypeBuilder selector = presentationFrameworkModule.DefineType("System.Windows.Controls.Primitives.Selector", TypeAttributes.Public, itemsControl);
+            DefineProperty(selector, "SelectedItem", typeof(object));
+            DefineProperty(selector, "SelectedIndex", typeof(int));
+            Type selectorType = selector.CreateType();
+            TypeBuilder listBox = presentationFrameworkModule.DefineType("System.Windows.Controls.ListBox", TypeAttributes.Public, selectorType);
+            DefineMethod(listBox, "ScrollIntoView", typeof(void), typeof(object));
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", listBox.CreateType());
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListViewItem", contentControlType);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.DataGrid", selectorType);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ComboBox", selectorType);
+            TypeBuilder treeView = presentationFrameworkModule.DefineType("System.Windows.Controls.TreeView", TypeAttributes.Public, itemsControl);
+            DefineProperty(treeView, "SelectedItem", typeof(object));
+            treeView.CreateType();
+            TypeBuilder expander = presentationFrameworkModule.DefineType("System.Windows.Controls.Expander", TypeAttributes.Public, contentControlType);
+            DefineProperty(expander, "IsExpanded", typeof(bool));
+            expander.CreateType();
+            // The named elements of the binder and e-mail views and of the document viewer.
+            foreach (string name in new[] { "Border", "Button", "Canvas", "DockPanel", "DocumentViewer", "Grid", "GroupBox", "Image", "Label", "RichTextBox", "TextBlock", "TextBox", "WebBrowser" })
+            {
+                DefineType(presentationFrameworkModule, "System.Windows.Controls." + name, control);
+            }
+            DefineType(presentationFrameworkModule, "System.Windows.Media.Animation.BeginStoryboard", typeof(object));
             presentationFrameworkModule.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType)).CreateType();
             TypeBuilder application = presentationFrameworkModule.DefineType("System.Windows.Application", TypeAttributes.Public);
             DefineProperty(application, "Current", application, true);
@@ -53,6 +96,14 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationCoreModule = presentationCore.DefineDynamicModule("PresentationCore");
             presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
+            TypeBuilder uiElement = presentationCoreModule.DefineType("System.Windows.UIElement", TypeAttributes.Public);
+            DefineProperty(uiElement, "AllowDrop", typeof(bool));
+            DefineProperty(uiElement, "IsEnabled", typeof(bool));
+            DefineMethod(uiElement, "Focus", typeof(bool));
+            uiElement.CreateType();
+            TypeBuilder brushConverter = presentationCoreModule.DefineType("System.Windows.Media.BrushConverter", TypeAttributes.Public, typeof(System.ComponentModel.TypeConverter));
+            DefineMethod(brushConverter, "ConvertFrom", typeof(object), typeof(System.ComponentModel.ITypeDescriptorContext), typeof(System.Globalization.CultureInfo), typeof(object));
+            brushConverter.CreateType();
             // The program's assembly names its content files with an attribute of PresentationCore,
             // which the resource manager reads.
             TypeBuilder contentFileAttribute = presentationCoreModule.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
@@ -68,15 +119,32 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineProperty(cursors, "Wait", cursor, true);
             cursors.CreateType();
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? presentationCore : null;
+            // The binder converts office attachments to XPS documents of ReachFramework.
+            AssemblyBuilder reachFramework = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("ReachFramework"), AssemblyBuilderAccess.Run);
+            DefineType(reachFramework.DefineDynamicModule("ReachFramework"), "System.Windows.Xps.Packaging.XpsDocument", typeof(object));
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "ReachFramework" ? reachFramework : null;
         }
 
         private static Type DefineType(ModuleBuilder module, string name, Type parent) => module.DefineType(name, TypeAttributes.Public, parent).CreateType();
 
         /// <summary>
+        /// A method that does nothing and answers the default of its type.
+        /// </summary>
+        private static void DefineMethod(TypeBuilder type, string name, Type returnType, params Type[] parameters)
+        {
+            ILGenerator il = type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig, returnType, parameters).GetILGenerator();
+            if (returnType != typeof(void))
+            {
+                il.Emit(OpCodes.Ldloc, il.DeclareLocal(returnType));
+            }
+            il.Emit(OpCodes.Ret);
+        }
+
+        /// <summary>
         /// A property over a field of its own, static where asked: a static one that nothing sets
         /// answers null.
         /// </summary>
-        private static void DefineProperty(TypeBuilder type, string name, Type propertyType, bool isStatic = false)
+        private static FieldBuilder DefineProperty(TypeBuilder type, string name, Type propertyType, bool isStatic = false)
         {
             FieldBuilder field = type.DefineField("_" + name, propertyType, isStatic ? FieldAttributes.Private | FieldAttributes.Static : FieldAttributes.Private);
             MethodAttributes attributes = MethodAttributes.Public | MethodAttributes.SpecialName | MethodAttributes.HideBySig | (isStatic ? MethodAttributes.Static : 0);
@@ -108,6 +176,7 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             PropertyBuilder property = type.DefineProperty(name, PropertyAttributes.None, propertyType, null);
             property.SetGetMethod(getter);
             property.SetSetMethod(setter);
+            return field;
         }
 
         public SQLiteDatabases()

@@ -1,310 +1,280 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
-using Caldaria.WorkOrganizer.Common.BinderInterface;
-using Caldaria.WorkOrganizer.Common.Models;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Helpers;
-using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
-using Caldaria.WorkOrganizer.Tests.Data;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
+using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
+using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
+using Caldaria.WorkOrganizer.UserInterface.Models.Document;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
 {
     /// <summary>
-    /// The binder jobs through the one IManageDatabase of the program's start, called as the binder
-    /// view models call it and with the values they pass; what they store is read again on a data
-    /// layer client of its own.
+    /// The binder jobs through the binder view models as the UI container makes them: each test
+    /// runs the commands and properties that the views bind and reads the result back on a data
+    /// layer client of its own or through the view models. No view model adds binders, so each
+    /// test writes its binder through the data layer, as ProgramStart.AddUser writes users.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class BinderJobsTests : IDisposable
     {
         private readonly SettingsScreens _screens = new SettingsScreens();
+        private readonly TestDouble<INavigationManager> _navigationManager = new TestDouble<INavigationManager>();
+        private readonly object _commonLock = new object();
+        private object _navigationParameter;
 
-        private IManageDatabase ManageDatabase => _screens.ManageDatabase;
+        public BinderJobsTests()
+        {
+            _screens.ApplicationAgent.Answer("get_CommonLock", arguments => _commonLock)
+                .Answer("PathToBindersMainDirectoryName", arguments => Path.Combine(Environment.CurrentDirectory, "Binders"))
+                .Answer("BinderFolderName", arguments => "Binder" + arguments[0]);
+            _navigationManager.Answer("set_NavigationParameter", arguments => { _navigationParameter = arguments[0]; return null; })
+                .Answer("get_NavigationParameter", arguments => _navigationParameter);
+        }
 
         public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void AUserJoinsAndFollowsAPublicBinder()
+        public void APublicBinderOpenedFromTheBindersListIsJoinedAndFollowed()
         {
             long ownerId = _screens.AddUser("owner");
             long memberId = _screens.AddUser("member");
             long binderId = AddBinder("Offers", ownerId, BinderType.Public);
-            User member = ManageDatabase.GetUserAsync(memberId, false).Result;
+            AddBinder("Contracts", ownerId, BinderType.Private);
 
-            // AddOrRemoveUserFromBinderCommandExecute and UserFollowsOrUnfollowsBinderCommandExecute
-            // on a public binder: each reads the binders and updates the one shown.
-            CommonLayout.Database.Models.Binder binder = ManageDatabase.GetBindersAsync(false).Result.Single(x => x.ID == binderId);
-            binder.PublicMembers.Add(member);
-            Assert.True(ManageDatabase.UpdateBinderAsync(binder).Result);
-            binder = ManageDatabase.GetBindersAsync(false).Result.Single(x => x.ID == binderId);
-            binder.PublicFollowers.Add(member);
-            Assert.True(ManageDatabase.UpdateBinderAsync(binder).Result);
+            object bindersBinders = Create("BindersBindersVM", memberId);
+            Execute(bindersBinders, "ViewLoadedCommand");
+            var binders = SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders");
+            Assert.Equal(new[] { "Contracts", "Offers" }, binders.Select(binder => binder.Name).OrderBy(name => name));
+            Execute(bindersBinders, "OpenBinderCommand", binders.Single(binder => binder.ID == binderId));
+            object myBinders = MyBinders(memberId);
+            Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
+            Execute(myBinders, "UserFollowsOrUnfollowsBinderCommand", myBinders);
 
             using (IDatabaseClient client = _screens.NewClient())
             {
                 var stored = client.GetBinderAsync(binderId).Result;
-                Assert.Equal(new[] { ownerId }, stored.Owners.Select(user => user.ID));
                 Assert.Equal(new[] { memberId }, stored.PublicMembers.Select(user => user.ID));
                 Assert.Equal(new[] { memberId }, stored.PublicFollowers.Select(user => user.ID));
             }
         }
 
         [Fact]
-        public void MyBindersKeepADocumentWithItsVersionAttachmentCommentAndHistory()
+        public void ARequestToJoinAPrivateBinderIsAcceptedOrDeclinedByItsOwner()
         {
-            long userId = _screens.AddUser("editor");
-            long binderId = AddBinder("Contracts", userId, BinderType.Private);
-            User user = ManageDatabase.GetUserAsync(userId, false).Result;
-            long documentId = AddDocument(binderId, user);
+            long ownerId = _screens.AddUser("owner");
+            long binderId = AddBinder("Contracts", ownerId, BinderType.Private);
+            var requesterIds = new[] { _screens.AddUser("anna"), _screens.AddUser("bob") };
+            foreach (long requesterId in requesterIds)
+            {
+                object bindersBinders = Create("BindersBindersVM", requesterId);
+                Execute(bindersBinders, "ViewLoadedCommand");
+                Execute(bindersBinders, "OpenBinderCommand", SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders").Single());
+                object myBinders = MyBinders(requesterId);
+                Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
+            }
 
-            // SaveVersionCommandExecute, SaveAttachmentCommandExecute, OnAddNewDocumentCommentCommandExecute
-            // and the history entry of the uploads, each on the document read again.
-            Document document = ManageDatabase.GetDocumentAsync(documentId, false).Result;
-            ManageDatabase.AddVersionAsync(new Verssion { VersionName = "1.0", Document = document }).Wait();
-            ManageDatabase.AddAttachmentAsync(new Attachment { Name = "offer.pdf", FileType = FileType.PDF, Path = "offer.pdf", IsEnabled = true, CreatedBy = user, UpdateddBy = user, CreatedDate = DateTime.Now, UpdatedDate = DateTime.Now, CurrentDocument = document }).Wait();
-            ManageDatabase.AddDocumentCommentAsync(new DocumentComment { Who = user, What = "Please check the prices", When = DateTime.Now, Binder = document.Binder, CurrentDocument = document }).Wait();
-            ManageDatabase.AddDocumentHistoryAsync(new DocumentHistory { Who = user, What = "In the document Offer (1.1) the attachment /offer.pdf/ was uploaded and refreshed ", When = DateTime.Now, Binder = document.Binder, CurrentDocument = document }).Wait();
+            object requestsToMe = Create("BindersRequestsToMeVM", ownerId);
+            var requests = Requests(requestsToMe);
+            Assert.Equal(2, requests.Count);
+            Execute(requestsToMe, "AcceptCommand", requests.Single(request => request.RequestedByUser.ID == requesterIds[0]));
+            Execute(requestsToMe, "DeclineCommand", requests.Single(request => request.RequestedByUser.ID == requesterIds[1]));
 
             using (IDatabaseClient client = _screens.NewClient())
             {
-                var stored = client.GetDocumentAsync(documentId, false).Result;
+                Assert.Equal(new[] { ownerId, requesterIds[0] }, client.GetBinderAsync(binderId).Result.PrivateMembers.Select(user => user.ID).OrderBy(id => id));
+            }
+            // The requesters' own lists of requests show the owner's answers.
+            Assert.Equal(new[] { DecisionType.Accepted, DecisionType.NoDecision },
+                requesterIds.Select(requesterId => Assert.Single(Requests(Create("BindersRequestsVM", requesterId))).DecisionType).ToArray());
+        }
+
+        [Fact]
+        public void ADocumentIsKeptWithItsPasswordVersionAttachmentAndCommentAndItsAttachmentIsPublishedAsNews()
+        {
+            long userId = _screens.AddUser("editor");
+            AddBinder("Contracts", userId, BinderType.Private);
+            object myBinders = MyBinders(userId);
+            DocumentItemModel document = AddDocument(myBinders, "Offer", "open sesame");
+
+            Execute(myBinders, "AddFVersionCommand", new ListView());
+            SettingsScreens.Get<dynamic>(myBinders, "CurrentVersionModel").VersionName = "1.0";
+            Execute(myBinders, "SaveVersionCommand", new ListView());
+            string file = Path.Combine(Environment.CurrentDirectory, "offer.pdf");
+            File.WriteAllText(file, "the offer");
+            Execute(myBinders, "AddAttachmentCommand");
+            var attachment = SettingsScreens.Get<AttachmentModel>(myBinders, "CurrentAttachmentModel");
+            attachment.Name = "offer.pdf";
+            attachment.FileType = FileType.PDF;
+            attachment.Path = file;
+            Execute(myBinders, "SaveAttachmentCommand");
+            SettingsScreens.Set(myBinders, "CommentText", "Please check the prices");
+            Execute(myBinders, "AddNewDocumentCommentCommand");
+            Execute(myBinders, "SelectedTreeViewItemClickedCommand", SettingsScreens.Get<DocumentItemModel>(myBinders, "CurrentDocumentItemModel"));
+            AttachmentModel shown = SettingsScreens.Get<IEnumerable<AttachmentModel>>(myBinders, "AtachmentModelsOfCurrentDocument").Single();
+            Assert.Equal("the offer", File.ReadAllText(shown.AbsolutePath));
+            Execute(myBinders, "SelectedAttachmentOfCurrentDocumentChangedCommand", shown);
+            Execute(myBinders, "AddNewNewsCommand");
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                var stored = client.GetDocumentAsync(document.ID, false).Result;
+                Assert.NotEqual("open sesame", stored.Password);
                 Assert.Equal("1.0", Assert.Single(stored.Versions).VersionName);
                 Assert.Equal("offer.pdf", Assert.Single(stored.Attachments).Name);
-                DocumentComment comment = Assert.Single(stored.Comments);
-                Assert.Equal("Please check the prices", comment.What);
-                Assert.Equal(binderId, comment.Binder.ID);
-                Assert.Equal(userId, Assert.Single(stored.Histories).Who.ID);
+                Assert.Equal("Please check the prices", Assert.Single(stored.Comments).What);
             }
+            // The document tree shows the password as it was typed.
+            Assert.Equal("open sesame", SettingsScreens.Get<DocumentItemModel>(MyBinders(userId), "RootDocumentItemModel").Children.Single().Password);
+            object news = Create("NewsVM", userId);
+            Execute(news, "ViewLoadedCommand");
+            Assert.Equal("Offer / offer.pdf", Assert.Single(SettingsScreens.Get<IList<BinderNew>>(news, "BinderNews")).Name);
         }
 
         [Fact]
-        public void ADocumentPasswordIsStoredEncryptedAndReadBackAsTyped()
+        public void TheLastUpdatedDocumentsShowTheDocumentsSavedInMyBinders()
         {
             long userId = _screens.AddUser("editor");
-            User user = ManageDatabase.GetUserAsync(userId, false).Result;
-            long documentId = AddDocument(AddBinder("Contracts", userId, BinderType.Private), user);
-            int[] checksums = { 135748, 1748, 28448, 138578, 1444874, 955785 };
+            AddBinder("Contracts", userId, BinderType.Private);
+            object myBinders = MyBinders(userId);
 
-            // MapUpdateDocument (BindersMyBindersVM.10) stores the typed password encrypted.
-            Document document = ManageDatabase.GetDocumentAsync(documentId, false).Result;
-            document.Password = "open sesame".EncryptWithDefaultPublicKey(checksums);
-            Assert.True(ManageDatabase.UpdateDocumentAsync(document).Result);
-
-            using (IDatabaseClient client = _screens.NewClient())
+            foreach (string name in new[] { "Offer", "Invoice" })
             {
-                string stored = client.GetDocumentAsync(documentId, false).Result.Password;
-                Assert.NotEqual("open sesame", stored);
-                // GetDecryptedPassword (BindersMyBindersVM.9) as the document tree reads it.
-                Assert.Equal("open sesame", StringOperationHelper.DecryptWithDefaultPublicKey(stored, checksums));
+                AddDocument(myBinders, name, string.Empty);
             }
+
+            Assert.Equal(new[] { "Invoice", "Offer" }, LastUpdatedDocuments(myBinders).Distinct().OrderBy(name => name));
         }
 
         [Fact]
-        public void ARequestToAPrivateBinderIsGrantedByItsResponsible()
-        {
-            long ownerId = _screens.AddUser("owner");
-            long requesterId = _screens.AddUser("requester");
-            long binderId = AddBinder("Contracts", ownerId, BinderType.Private);
-            Guid guid = AskForAccess(binderId, requesterId, ownerId);
-
-            // AcceptCommandExecute: the responsible's answer on the copy and on the original, then
-            // AcceptPermissionForUser makes the requester a private member.
-            foreach (var request in ManageDatabase.GetBinderRequestsAsync().Result.Where(request => request.GUID == guid))
-            {
-                request.BinderResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = DecisionType.Accepted;
-                request.DecisionType = DecisionType.Accepted;
-                Assert.True(ManageDatabase.UpdateBinderRequestAsync(request).Result);
-            }
-            var original = ManageDatabase.GetBinderRequestsAsync().Result.Single(request => request.GUID == guid && !request.IsCopy);
-            var binder = ManageDatabase.GetBinderAsync(original.Binder.ID).Result;
-            binder.PrivateMembers.Add(original.RequestedBy);
-            Assert.True(ManageDatabase.UpdateBinderAsync(binder).Result);
-
-            using (IDatabaseClient client = _screens.NewClient())
-            {
-                Assert.All(client.GetBinderRequestsAsync().Result, request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
-                Assert.Contains(requesterId, client.GetBinderAsync(binderId).Result.PrivateMembers.Select(user => user.ID));
-            }
-        }
-
-        [Fact]
-        public void ARefusedRequestLeavesTheBinderClosed()
-        {
-            long ownerId = _screens.AddUser("owner");
-            long requesterId = _screens.AddUser("requester");
-            long binderId = AddBinder("Contracts", ownerId, BinderType.Private);
-            Guid guid = AskForAccess(binderId, requesterId, ownerId);
-
-            // DeclineCommandExecute marks the responsible's answer and the requests as NoDecision.
-            foreach (var request in ManageDatabase.GetBinderRequestsAsync().Result.Where(request => request.GUID == guid))
-            {
-                request.BinderResponsibles.Single(responsible => responsible.User.ID == ownerId).DecisionType = DecisionType.NoDecision;
-                request.DecisionType = DecisionType.NoDecision;
-                Assert.True(ManageDatabase.UpdateBinderRequestAsync(request).Result);
-            }
-
-            using (IDatabaseClient client = _screens.NewClient())
-            {
-                var requests = client.GetBinderRequestsAsync().Result;
-                Assert.Equal(2, requests.Count);
-                Assert.All(requests, request => Assert.Equal(DecisionType.NoDecision, request.DecisionType));
-                Assert.Equal(ownerId, requests.Single(request => request.IsCopy).CopiedForUser.ID);
-                Assert.DoesNotContain(requesterId, client.GetBinderAsync(binderId).Result.PrivateMembers.Select(user => user.ID));
-            }
-        }
-
-        [Fact]
-        public void TheBinderSettingsKeepTheCacheAndDownloadPathsOnTheUser()
+        public void TheBinderSettingsKeepTheCacheAndDownloadPaths()
         {
             long userId = _screens.AddUser("editor");
+            object settings = Create("BinderSettingsVM", userId);
+            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Set(settings, "CachePathTextBox", "/tmp/binders/cache");
+            SettingsScreens.Set(settings, "DownloadPathTextBox", "/tmp/binders/download");
+            Execute(settings, "SaveCommand");
 
-            // SaveCommandExecute of BinderSettingsVM on the user its constructor reads.
-            User user = ManageDatabase.GetUserAsync(userId, false).Result;
-            UserSettings settings = user.GetUserSettings();
-            settings.BinderCachePath = "/tmp/binders/cache";
-            settings.BinderDownloadPath = "/tmp/binders/download";
-            Assert.True(user.SetUserSettings(settings));
-            Assert.True(ManageDatabase.UpdateUser(user));
+            settings = Create("BinderSettingsVM", userId);
+            Execute(settings, "ViewLoadedCommand");
+            Assert.Equal("/tmp/binders/cache", SettingsScreens.Get<string>(settings, "CachePathTextBox"));
+            Assert.Equal("/tmp/binders/download", SettingsScreens.Get<string>(settings, "DownloadPathTextBox"));
+        }
 
-            using (IDatabaseClient client = _screens.NewClient())
+        [Fact]
+        public void TheAdditionalMenuOfABinderShowsTheBinderMenuPlugin()
+        {
+            long userId = _screens.AddUser("editor");
+            AddBinder("Contracts", userId, BinderType.Private);
+
+            Execute(MyBinders(userId), "ShowAdditionalMenuInBinderCommand");
+
+            Assert.Contains(_screens.Logged, message => message.StartsWith("Info: ") && message.Contains("reserved for developers"));
+        }
+
+        private object Create(string viewModel, long userId)
+        {
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            return _screens.Create("InformationPanels.InformationPanelBinder." + viewModel, _navigationManager.Object);
+        }
+
+        /// <summary>
+        /// My binders as its view shows it: the view reads the responsible users it binds, then
+        /// runs the load command. Opened from the binders list, it reads the last updated
+        /// documents in the background, on the database context that the next command uses; the
+        /// test waits for that task, as a user waits for the list.
+        /// </summary>
+        private object MyBinders(long userId)
+        {
+            object myBinders = Create("BindersMyBindersVM", userId);
+            SettingsScreens.Get<object>(myBinders, "DocumentResponsibleUsers");
+            FieldInfo lastUpdatedDocumentsTask = Field(myBinders, "_lastUpdatedDocumentsTask");
+            lastUpdatedDocumentsTask.SetValue(null, null);
+            Execute(myBinders, "ViewLoadedCommand");
+            WaitUntil(() => _navigationParameter == null || ((Task)lastUpdatedDocumentsTask.GetValue(null))?.IsCompleted == true);
+            return myBinders;
+        }
+
+        /// <summary>
+        /// A new document below the root of the binder's tree, saved with its name, index and
+        /// password. Saving refreshes the last updated documents in the background, which the
+        /// view model marks as finished in a flag (its ViewUnloaded waits for it too); the test
+        /// waits for it before the next command.
+        /// </summary>
+        private static DocumentItemModel AddDocument(object myBinders, string name, string password)
+        {
+            Execute(myBinders, "AddNewDocumentCommand", SettingsScreens.Get<DocumentItemModel>(myBinders, "RootDocumentItemModel"));
+            var document = SettingsScreens.Get<DocumentItemModel>(myBinders, "CurrentDocumentItemModel");
+            document.Name = name;
+            document.Index = name;
+            document.Password = password;
+            FieldInfo refreshFinished = Field(myBinders, "_lastUpdatedDocumentsTaskFinished");
+            refreshFinished.SetValue(null, false);
+            Execute(myBinders, "SaveDocumentCommand");
+            WaitUntil(() => (bool)refreshFinished.GetValue(null));
+            return document;
+        }
+
+        /// <summary>
+        /// The requests as a requests view shows them: it binds the list, then runs the load command.
+        /// </summary>
+        private static ObservableCollection<BinderRequestModel> Requests(object requests)
+        {
+            SettingsScreens.Get<object>(requests, "BinderRequestModels");
+            Execute(requests, "ViewLoadedCommand");
+            return SettingsScreens.Get<ObservableCollection<BinderRequestModel>>(requests, "BinderRequestModels");
+        }
+
+        private static FieldInfo Field(object viewModel, string name) => viewModel.GetType().GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            var stopwatch = Stopwatch.StartNew();
+            while (!condition() && stopwatch.ElapsedMilliseconds < 10000)
             {
-                UserSettings stored = client.GetUserAsync(userId).Result.GetUserSettings();
-                Assert.Equal("/tmp/binders/cache", stored.BinderCachePath);
-                Assert.Equal("/tmp/binders/download", stored.BinderDownloadPath);
+                Thread.Sleep(20);
             }
         }
 
-        [Fact]
-        public void TheBindersListShowsTheStoredBinders()
-        {
-            long ownerId = _screens.AddUser("owner");
-            AddBinder("Contracts", ownerId, BinderType.Private);
-            AddBinder("Offers", ownerId, BinderType.Public);
-            object bindersBinders = _screens.Create("InformationPanels.InformationPanelBinder.BindersBindersVM",
-                new TestDouble<WorkOrganizer.UserInterface.Common.Interfaces.INavigationManager>().Object,
-                new TestDouble<WorkOrganizer.UserInterface.Interfaces.CommandPanels.CommandPanelBinder.ICommandPanelBinderVM>().Object);
+        private static string[] LastUpdatedDocuments(object myBinders) =>
+            SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, "LastUpdatedDocumentsItemModels").Select(document => document.Name).ToArray();
 
-            SettingsScreens.Run(bindersBinders, "ViewLoaded", (object)null);
+        private static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
 
-            Assert.Equal(new[] { "Contracts", "Offers" }, SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders").Select(binder => binder.Name).OrderBy(name => name));
-        }
-
-        [Fact]
-        public void TheNewsShowTheNewsOfTheBinders()
-        {
-            long userId = _screens.AddUser("editor");
-            User user = ManageDatabase.GetUserAsync(userId, false).Result;
-            // AddNewNewsCommandExecute of BindersMyBindersVM.
-            ManageDatabase.AddBinderNewAsync(new BinderNew { Name = "Offer / offer.pdf", BinderName = "Contracts", DocumentName = "Offer", Publisher = user, Responsible = user }).Wait();
-            object news = _screens.Create("InformationPanels.InformationPanelBinder.NewsVM");
-
-            SettingsScreens.Run(news, "ViewLoaded", (object)null);
-
-            BinderNew shown = Assert.Single(SettingsScreens.Get<IList<BinderNew>>(news, "BinderNews"));
-            Assert.Equal("Offer / offer.pdf", shown.Name);
-            Assert.Equal(userId, shown.Publisher.ID);
-        }
-
-        [Fact]
-        public void TheBinderMenuPluginShowsItsMenuFromABinder()
-        {
-            // BindersMyBindersVM takes the first plugin class that shows a menu in a binder and
-            // hands it the log, the user and the binder's data before ShowMenu.
-            Type pluginType = typeof(global::BinderMenu.BinderMenu).Assembly.GetTypes().First(type => typeof(IShowAdditionalMenuInBinder).IsAssignableFrom(type) && type.IsClass);
-            var plugin = (IShowAdditionalMenuInBinder)Activator.CreateInstance(pluginType);
-            var log = new RecordingLog();
-            plugin.Log = log;
-            plugin.CurrentLoggedUser = new PluginUser { UserID = 7, Login = "editor", Teams = new List<IPluginTeam>() };
-            plugin.DataFromBinderAsJson = "BinderID:3;";
-
-            plugin.ShowMenu();
-
-            Assert.True(Assert.Single(log.Infos).Item2);
-        }
-
+        /// <summary>
+        /// A binder with its owner (a private member too of a private binder) and the root "*" of
+        /// its document tree.
+        /// </summary>
         private long AddBinder(string name, long ownerId, BinderType binderType)
         {
-            User owner = ManageDatabase.GetUserAsync(ownerId, false).Result;
-            var binder = new CommonLayout.Database.Models.Binder { Name = name, BinderType = binderType, IsPublicBinder = binderType == BinderType.Public, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
-            binder.Owners.Add(owner);
-            if (binderType == BinderType.Private)
+            using (IDatabaseClient client = _screens.NewClient())
             {
-                binder.PrivateMembers.Add(owner);
-            }
-            return ManageDatabase.AddBinderAsync(binder).Result;
-        }
-
-        /// <summary>
-        /// A document as AddNewDocumentIntoDatabase stores it.
-        /// </summary>
-        private long AddDocument(long binderId, User user)
-        {
-            return ManageDatabase.AddDocumentAsync(new Document
-            {
-                Name = "Offer", Index = "1.1", Binder = ManageDatabase.GetBinderAsync(binderId).Result, IsEnabled = true,
-                CreatedBy = user, LastUpdatedBy = user, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Version = string.Empty
-            }).Result;
-        }
-
-        /// <summary>
-        /// The request to join a private binder as AddOrRemoveUserFromBinderCommandExecute stores
-        /// it: one copy for the responsible, then the requester's original, sharing one GUID.
-        /// </summary>
-        private Guid AskForAccess(long binderId, long requesterId, long ownerId)
-        {
-            Guid guid = Guid.NewGuid();
-            var binder = ManageDatabase.GetBindersAsync(false).Result.Single(x => x.ID == binderId);
-            User requester = ManageDatabase.GetUserAsync(requesterId, false).Result;
-            User owner = ManageDatabase.GetUserAsync(ownerId, false).Result;
-
-            foreach (bool isCopy in new[] { true, false })
-            {
-                var request = new BinderRequest
+                User owner = client.GetUserAsync(ownerId).Result;
+                var binder = new CommonLayout.Database.Models.Binder { Name = name, GUID = Guid.NewGuid(), BinderType = binderType, IsPublicBinder = binderType == BinderType.Public, LastUpdatedDate = DateTime.Now };
+                binder.Owners.Add(owner);
+                if (binderType == BinderType.Private)
                 {
-                    DecisionType = DecisionType.NotDecidedYet, IsCopy = isCopy, GUID = guid, RequestedBy = requester,
-                    UpdatedDate = DateTime.Now, Binder = binder, PermissionType = PermissionType.Read, CopiedForUser = isCopy ? owner : null
-                };
-                request.BelongsToUsers.Add(owner);
-                request.BelongsToUsers.Add(requester);
-                request.BinderResponsibles = new List<BinderResponsible> { new BinderResponsible { User = owner, DecisionType = DecisionType.NotDecidedYet } };
-                Assert.NotEqual(0, ManageDatabase.AddBinderRequestAsync(request).Result);
-            }
-
-            return guid;
-        }
-    }
-
-    /// <summary>
-    /// The user-settings step the binder and project settings views share.
-    /// </summary>
-    internal static class UserSettingsSteps
-    {
-        /// <summary>
-        /// Changes the user's settings and stores them as a settings view's SaveCommandExecute
-        /// does, then reads them again on a new client.
-        /// </summary>
-        public static UserSettings SaveAndReadAgain(SQLiteDatabases databases, long userId, Action<UserSettings> change)
-        {
-            using (IDatabaseClient client = databases.NewClient())
-            {
-                var user = client.GetUserAsync(userId).Result;
-                UserSettings userSettings = user.GetUserSettings();
-                change(userSettings);
-                Assert.True(user.SetUserSettings(userSettings));
-                Assert.True(client.UpdateUser(user));
-            }
-
-            using (IDatabaseClient client = databases.NewClient())
-            {
-                return client.GetUserAsync(userId).Result.GetUserSettings();
+                    binder.PrivateMembers.Add(owner);
+                }
+                long binderId = client.AddBinderAsync(binder).Result;
+                binder.Document = new Document { Name = "*", GUID = Guid.NewGuid(), Binder = binder, IsEnabled = true, CreatedDate = DateTime.Now };
+                Assert.True(client.UpdateBinderAsync(binder).Result);
+                return binderId;
             }
         }
     }

@@ -417,6 +417,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var currentParentDocument =
                 _manageDatabase.GetDocumentAsync((long)currentParentDocumentItemModel.ID).Result;
             var documentToSave = new Document();
+            documentToSave.GUID = Guid.NewGuid();
             documentToSave.Binder = SelectedBinderNow;
             documentToSave.Parent = currentParentDocument;
             documentToSave.IsVirtual = newdocumentItem.IsVirtual;

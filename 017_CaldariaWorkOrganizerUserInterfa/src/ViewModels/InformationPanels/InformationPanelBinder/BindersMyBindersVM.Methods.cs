@@ -321,6 +321,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private async Task OnDocumentSavedAsync()
         {
             await InitializeLastUpdatedDocumentsAndMyItemModels();
+            await _lastUpdatedDocumentsTask;
             await InitializeLastUpdatedBeMeDocumentsItemModels();
         }
 
