@@ -28,11 +28,13 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             AssemblyBuilder presentationFramework = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationFrameworkModule = presentationFramework.DefineDynamicModule("PresentationFramework");
             // The view models under test read and write these members of their views and panels;
-            // each is an empty shape: an auto property, or a static one that answers null.
+            // each is an empty shape: an auto property, a static one that answers null, or a
+            // method that answers the default of its type.
             TypeBuilder frameworkElement = presentationFrameworkModule.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public);
             DefineProperty(frameworkElement, "DataContext", typeof(object));
             DefineProperty(frameworkElement, "ActualWidth", typeof(double));
             DefineProperty(frameworkElement, "ActualHeight", typeof(double));
+            DefineMethod(frameworkElement, "BringIntoView", typeof(void));
             Type frameworkElementType = frameworkElement.CreateType();
             Type control = DefineType(presentationFrameworkModule, "System.Windows.Controls.Control", frameworkElementType);
             DefineType(presentationFrameworkModule, "System.Windows.Interop.HwndHost", frameworkElementType);
@@ -95,7 +97,20 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             // PresentationCore; the view models set the wait cursor while they work.
             AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationCoreModule = presentationCore.DefineDynamicModule("PresentationCore");
-            presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public).CreateType();
+            TypeBuilder color = presentationCoreModule.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType));
+            DefineMethod(color, "op_Equality", typeof(bool), true, color, color);
+            Type colorType = color.CreateType();
+            TypeBuilder colors = presentationCoreModule.DefineType("System.Windows.Media.Colors", TypeAttributes.Public);
+            foreach (string name in new[] { "AliceBlue", "Azure", "GhostWhite", "Honeydew", "Lavender", "LavenderBlush", "LightYellow", "MistyRose", "OldLace", "White", "WhiteSmoke" })
+            {
+                DefineProperty(colors, name, colorType, true);
+            }
+            colors.CreateType();
+            TypeBuilder solidColorBrush = presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public);
+            DefineProperty(solidColorBrush, "Color", colorType);
+            solidColorBrush.DefineDefaultConstructor(MethodAttributes.Public);
+            solidColorBrush.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { colorType }).GetILGenerator().Emit(OpCodes.Ret);
+            solidColorBrush.CreateType();
             TypeBuilder uiElement = presentationCoreModule.DefineType("System.Windows.UIElement", TypeAttributes.Public);
             DefineProperty(uiElement, "AllowDrop", typeof(bool));
             DefineProperty(uiElement, "IsEnabled", typeof(bool));
@@ -130,9 +145,11 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         /// <summary>
         /// A method that does nothing and answers the default of its type.
         /// </summary>
-        private static void DefineMethod(TypeBuilder type, string name, Type returnType, params Type[] parameters)
+        private static void DefineMethod(TypeBuilder type, string name, Type returnType, params Type[] parameters) => DefineMethod(type, name, returnType, false, parameters);
+
+        private static void DefineMethod(TypeBuilder type, string name, Type returnType, bool isStatic, params Type[] parameters)
         {
-            ILGenerator il = type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig, returnType, parameters).GetILGenerator();
+            ILGenerator il = type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.HideBySig | (isStatic ? MethodAttributes.Static : MethodAttributes.Virtual), returnType, parameters).GetILGenerator();
             if (returnType != typeof(void))
             {
                 il.Emit(OpCodes.Ldloc, il.DeclareLocal(returnType));

@@ -1,116 +1,192 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
-using Autofac;
-using Caldaria.WorkOrganizer.BusinessLayout.Email.Interfaces;
-using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Helpers;
-using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.Tests.Data;
+using System.Windows.Controls;
+using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor;
+using Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor.Frontend;
+using Caldaria.WorkOrganizer.UserInterface.Models.Email;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelEmail;
 using MimeKit;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
 {
     /// <summary>
-    /// Receiving and sending mail through the e-mail client of the program's start, configured as
-    /// the e-mail view model configures it, against a POP3 and an SMTP server on 127.0.0.1 that
-    /// each test starts itself (the view model needs WPF).
+    /// Receiving, answering and sending mail through EmailVM as the UI container makes it,
+    /// against a POP3 and an SMTP server on 127.0.0.1 that each test starts itself. EmailVM works
+    /// on its view's named elements, and EmailUC builds them from its XAML, which Mono cannot
+    /// load: the view model gets an EmailUC made without its constructor that holds the elements
+    /// it reads, the folder tree, the attachment expander and the HTML editor, whose MSHTML
+    /// document is the test's. The WebView2 that shows a mail's body cannot start here, so opening
+    /// a mail ends with a NullReferenceException at its last line (the navigation of that
+    /// WebView2), after the mail and its attachments are shown.
     /// </summary>
-    public class EmailClientJobsTests
+    [Collection(WorkingDirectoryCollection.Name)]
+    public class EmailClientJobsTests : IDisposable
     {
+        private readonly SettingsScreens _screens = EmailSettingsJobsTests.Screens();
+        private readonly HtmlDocument _editorDocument = new HtmlDocument();
+
+        public void Dispose() => _screens.Dispose();
+
         [Fact]
-        public void NewMailIsReceivedWithTheStoredPasswordAndNotAgainAfterTheStopMarker()
+        public void NewMailIsReceivedWithTheStoredPasswordAndNotAgain()
         {
-            var older = NewMessage("Older", "first", null);
-            var newer = NewMessage("Report", "see attachment", "report.txt");
-            using (var pop3 = new Pop3Server(older, newer))
-            using (var start = new ProgramStart())
+            using (var pop3 = new Pop3Server(NewMessage("Older", "first", null), NewMessage("Report", "see attachment", "report.txt")))
             {
-                // An account saved by the account settings (its POP3 SSL switched off, as the edit
-                // saves it) and listed by EmailVM, which hands the client its decrypted passwords in
-                // InitialiseViewEmailsList.
-                long ownerId = start.AddUser("anna");
-                long accountId = EmailAccountOfTheSettings.Save(start.ManageDatabase, ownerId, "127.0.0.1", pop3.Port, "secret");
-                EmailAccount account = EmailAccountOfTheSettings.Read(start.ManageDatabase, ownerId, accountId);
-                Assert.NotEqual("secret", account.PasswordPop);
-                var client = start.Container.Resolve<IManageEmailClient>();
-                client.SetEmailClientConfiguration(new EmailClientConfiguration()
-                {
-                    PopServerName = account.PopServer, PopServerPort = account.PopServerPort, PopSslEnabled = account.PopServerSslIsEnabled, PopTimeouts = 5000,
-                    LoginPop = account.EmailPop, PasswordPop = StringOperationHelper.DecryptWithDefaultPublicKey(account.PasswordPop, EmailAccountOfTheSettings.Checksums),
-                    StopSynchronisation = account.StopSynchronisation
-                });
+                long userId = _screens.AddUser("anna");
+                EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, 25, "secret");
+                object email = Email(userId);
 
-                Assert.True(client.NewEmailsExist());
-                var messages = client.GetEmails(new BackgroundWorker() { WorkerReportsProgress = true });
-
-                Assert.Equal(new[] { "Report", "Older" }, messages.Select(x => x.ToMailMessage().Subject));
-                var attachment = messages[0].FindAllAttachments().Single();
-                Assert.Equal("report.txt", attachment.FileName);
-                Assert.Equal("attached text", Encoding.UTF8.GetString(attachment.Body));
+                Assert.Equal(new[] { "Older", "Report" }, Mails(email, 2).Select(mail => mail.Subject).OrderBy(subject => subject));
                 Assert.Contains("PASS secret", pop3.Commands);
-
-                // EmailVM's background worker stores this marker from the first message fetched.
-                var lastEmail = messages[0];
-                var configuration = client.GetEmailClientConfiguration();
-                ((EmailClientConfiguration)configuration).StopSynchronisation = lastEmail.Headers.Date + lastEmail.Headers.MessageId + lastEmail.Headers.From.Address;
-
-                Assert.False(client.NewEmailsExist());
-                Assert.Empty(client.GetEmails(new BackgroundWorker()));
+                EmailSettingsJobsTests.Execute(email, "RefreshEmailsCommand");
+                Assert.Equal(2, Mails(email, 2).Count);
+                Assert.Equal(2, pop3.Commands.Count(command => command.StartsWith("RETR")));
             }
         }
 
         [Fact]
-        public void MailWithSignatureIsSentOverSmtp()
-        {
-            using (var smtp = new SmtpServer())
-            using (var start = new ProgramStart())
-            {
-                var client = start.Container.Resolve<IManageEmailClient>();
-                client.SetEmailClientConfiguration(new EmailClientConfiguration()
-                {
-                    SmtpServerName = "127.0.0.1", SmtpServerPort = smtp.Port, SmtpSslEnabled = false,
-                    LoginSmtp = "anna@example.org", PasswordSmtp = "secret"
-                });
-
-                // Built the way EmailVM.OnSendEmailCommandExecute builds it; the signature is put
-                // into the body the way EmailVM.InsertSignature does.
-                string signature = "Anna Berg" + Environment.NewLine + "Caldaria";
-                var message = new MimeMessage();
-                message.From.Add(new MailboxAddress("", "anna@example.org"));
-                message.To.Add(new MailboxAddress("", "bob@example.org"));
-                message.Subject = "Offer";
-                message.Body = new TextPart("html") { Text = "<p>Hello Bob</p><br>" + signature.Replace(Environment.NewLine, "<br>") };
-
-                client.SendMessage(message);
-
-                Assert.Contains("RCPT TO:<bob@example.org>", smtp.Commands);
-                var received = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
-                Assert.Equal("Offer", received.Subject);
-                Assert.Contains("Anna Berg<br>Caldaria", received.HtmlBody);
-            }
-        }
-
-        [Fact]
-        public void AWrongPop3PasswordFailsTheFetch()
+        public void AWrongPop3PasswordIsReportedAndNoMailListed()
         {
             using (var pop3 = new Pop3Server(NewMessage("Any", "text", null)) { RejectPassword = true })
-            using (var start = new ProgramStart())
             {
-                var client = start.Container.Resolve<IManageEmailClient>();
-                client.SetEmailClientConfiguration(new EmailClientConfiguration()
-                {
-                    PopServerName = "127.0.0.1", PopServerPort = pop3.Port, PopTimeouts = 5000, LoginPop = "anna@example.org", PasswordPop = "wrong"
-                });
+                long userId = _screens.AddUser("anna");
+                EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, 25, "wrong");
 
-                Assert.ThrowsAny<Exception>(() => client.NewEmailsExist());
+                Assert.Empty(Mails(Email(userId), 0));
+                Assert.Contains(_screens.Logged, message => message.StartsWith("Error: Check internet connection"));
+            }
+        }
+
+        [Fact]
+        public void ANewMailIsSentWithTheFirstSignatureOfItsAccount()
+        {
+            using (var pop3 = new Pop3Server())
+            using (var smtp = new SmtpServer())
+            {
+                long userId = _screens.AddUser("anna");
+                EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, smtp.Port, "secret");
+                object signatures = EmailSettingsJobsTests.Create(_screens, "EmailSignatureSettingsVM", userId);
+                EmailSettingsJobsTests.Execute(signatures, "ViewLoadedCommand");
+                EmailSettingsJobsTests.Execute(signatures, "AddCommand", new ListView());
+                var signature = SettingsScreens.Get<EmailAccountSignatureModel>(signatures, "EmailAccountSignatureModel");
+                signature.Name = "Short";
+                signature.TextDescription = "Anna Berg" + Environment.NewLine + "Caldaria";
+                signature.EmailSignatureDefaultType = EmailSignatureDefaultType.IsFirstDefault;
+                EmailSettingsJobsTests.Execute(signatures, "SaveCommand", new ListView());
+
+                object email = Email(userId);
+                EmailSettingsJobsTests.Execute(email, "WriteNewEmailCommand");
+                var mail = SettingsScreens.Get<EmailMessageModel>(email, "ResponseEmailProxyMessageModel");
+                mail.ToListString = "bob@example.org";
+                mail.Subject = "Offer";
+                _editorDocument.innerHTML = "<p>Hello Bob</p>";
+                EmailSettingsJobsTests.Execute(email, "FirstSignatureCommand");
+                EmailSettingsJobsTests.Execute(email, "SendEmailCommand");
+
+                Assert.Contains("RCPT TO:<bob@example.org>", smtp.Commands);
+                var sent = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
+                Assert.Equal("Offer", sent.Subject);
+                Assert.Contains("<p>Hello Bob</p><br>Anna Berg<br>Caldaria", sent.HtmlBody);
+            }
+        }
+
+        [Fact]
+        public void AReceivedMailIsForwardedWithItsAttachment()
+        {
+            using (var pop3 = new Pop3Server(NewMessage("Report", "see attachment", "report.txt")))
+            using (var smtp = new SmtpServer())
+            {
+                long userId = _screens.AddUser("anna");
+                EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, smtp.Port, "secret");
+                object email = Email(userId);
+
+                Assert.Throws<NullReferenceException>(() => EmailSettingsJobsTests.Execute(email, "SelectedEmailModelChangedCommand", Assert.Single(Mails(email, 1))));
+                EmailSettingsJobsTests.Execute(email, "ResponseEmailForwardCommand");
+                SettingsScreens.Set(email, "SelectedFromEmailAccount", SettingsScreens.Get<List<EnumEnumerationMember>>(email, "UserEmailAccountsList").Single().Value);
+                SettingsScreens.Get<EmailMessageModel>(email, "ResponseEmailProxyMessageModel").ToListString = "bob@example.org";
+                _editorDocument.innerHTML = "<p>Here it is</p>";
+                EmailSettingsJobsTests.Execute(email, "SendEmailCommand");
+
+                Assert.Contains("RCPT TO:<bob@example.org>", smtp.Commands);
+                var sent = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
+                Assert.Equal("Report", sent.Subject);
+                var attachment = (MimePart)Assert.Single(sent.Attachments);
+                Assert.StartsWith("report", attachment.FileName);
+                Assert.Equal("attached text", new StreamReader(attachment.Content.Open()).ReadToEnd());
+            }
+        }
+
+        /// <summary>
+        /// The e-mail view model on its view, loaded: it lists the accounts of the user and
+        /// fetches the new mail of the first one in the background.
+        /// </summary>
+        private object Email(long userId)
+        {
+            object email = EmailSettingsJobsTests.Create(_screens, "EmailVM", userId);
+            var editor = (HtmlEditor)FormatterServices.GetUninitializedObject(typeof(HtmlEditor));
+            editor.webBrowserEditor = (WpfWebBrowser)FormatterServices.GetUninitializedObject(typeof(WpfWebBrowser));
+            editor.webBrowserEditor.htmlDocument = _editorDocument;
+            var view = (EmailUC)FormatterServices.GetUninitializedObject(typeof(EmailUC));
+            foreach (var element in new Dictionary<string, object> { ["TreeViewEmailFolders"] = new TreeView(), ["EmailAttachmentExpander342"] = new Expander(), ["HtmlEmailEditor3422"] = editor })
+            {
+                typeof(EmailUC).GetField(element.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, element.Value);
+            }
+            EmailSettingsJobsTests.Execute(email, "ViewLoadedCommand", view);
+            return email;
+        }
+
+        /// <summary>
+        /// The mails listed, once the fetch in the background has stored and listed as many.
+        /// </summary>
+        private static ObservableCollection<EmailMessageModel> Mails(object email, int count)
+        {
+            var stopwatch = Stopwatch.StartNew();
+            while (SettingsScreens.Get<ObservableCollection<EmailMessageModel>>(email, "ListWithEmailMessageModels").Count < count && stopwatch.ElapsedMilliseconds < 10000)
+            {
+                Thread.Sleep(20);
+            }
+            return SettingsScreens.Get<ObservableCollection<EmailMessageModel>>(email, "ListWithEmailMessageModels");
+        }
+
+        /// <summary>
+        /// The MSHTML document of the e-mail editor: its root element holds the body written, and
+        /// its selection's text range pastes at the end.
+        /// </summary>
+        public sealed class HtmlDocument : mshtml.HTMLDocument, mshtml.IHTMLElement, mshtml.IHTMLSelectionObject
+        {
+            public string designMode { get; set; }
+
+            public mshtml.IHTMLSelectionObject selection => this;
+
+            public mshtml.IHTMLElement documentElement => this;
+
+            public string innerHTML { get; set; }
+
+            public object createRange() => this;
+
+            public void pasteHTML(string html) => innerHTML += html;
+
+            public void clear()
+            {
+            }
+
+            public void focus()
+            {
             }
         }
 

@@ -1,138 +1,166 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
-using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
+using System.Windows.Controls;
+using System.Windows.Input;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
-using Caldaria.WorkOrganizer.CommonLayout.Models;
-using Caldaria.WorkOrganizer.Tests.Data;
+using Caldaria.WorkOrganizer.Tests.BusinessLayout;
+using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Models.Email;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
 {
     /// <summary>
-    /// The e-mail settings jobs through the database manager of the program's start, called as
-    /// their view models call it and with the values they pass (the view models need WPF).
+    /// The e-mail settings jobs through their view models as the UI container makes them, each
+    /// run with the commands and properties that its view binds and read back through a view model
+    /// loaded anew or the database.
     /// </summary>
+    [Collection(WorkingDirectoryCollection.Name)]
     public class EmailSettingsJobsTests : IDisposable
     {
-        private readonly ProgramStart _start = new ProgramStart();
+        private readonly SettingsScreens _screens = Screens();
 
-        private IManageDatabase ManageDatabase => _start.ManageDatabase;
-
-        public void Dispose() => _start.Dispose();
+        public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void AnAccountGetsASignatureAndAPermissionThatTheMailClientReads()
+        public void AnAccountIsSavedAsTypedWithItsPasswordsEncrypted()
         {
-            long ownerId = _start.AddUser("anna");
-            long colleagueId = _start.AddUser("bob");
-            long accountId = EmailAccountOfTheSettings.Save(ManageDatabase, ownerId, "pop.example.org", 995, "secret");
-            EmailAccount account = ManageDatabase.GetEmailAccountAsync(accountId).Result;
+            long userId = _screens.AddUser("anna");
+            AddAccount(_screens, userId, 110, 25, "secret");
 
-            // As EmailSignatureSettingsVM and EmailAccountPermissionsVM save them.
-            ManageDatabase.AddEmailAccountSignatureAsync(new EmailAccountSignature()
-            {
-                Name = "Short", Text = "Anna Berg", EmailSignatureDefaultType = EmailSignatureDefaultType.IsFirstDefault,
-                EmailAccount = account, EmailAccountId = account.ID, GUID = Guid.NewGuid()
-            }).Wait();
-            ManageDatabase.AddEmailAccountPermissionAsync(new EmailAccountPermission()
-            {
-                User = ManageDatabase.GetUserAsync(colleagueId).Result, EmailPermissionType = EmailPermissionType.Read,
-                EmailAccount = account, EmailAccountId = account.ID, GUID = Guid.NewGuid()
-            }).Wait();
-
-            // EmailVM.InitializeSignatures offers the signatures of the account the mail is sent from.
-            EmailAccount listed = EmailAccountOfTheSettings.Read(ManageDatabase, ownerId, accountId);
-            var signature = Assert.Single(listed.Signatures);
-            Assert.Equal("Anna Berg", signature.Text);
-            Assert.Equal(EmailSignatureDefaultType.IsFirstDefault, signature.EmailSignatureDefaultType);
-            var permission = Assert.Single(listed.Permissions);
-            Assert.Equal(colleagueId, permission.User.ID);
-            Assert.Equal(EmailPermissionType.Read, permission.EmailPermissionType);
+            EmailAccountModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<EmailAccountModel>>(Create(_screens, "EmailAccountSettingsVM", userId), "EmailAccountModels"));
+            Assert.Equal("secret", shown.PasswordPop);
+            Assert.Equal(110, shown.PopServerPort);
+            Assert.False(shown.PopServerSslIsEnabled);
+            Assert.False(shown.SmtpServerSslIsEnabled);
+            Assert.NotEqual("secret", _screens.ManageDatabase.GetEmailAccountAsync(shown.ID).Result.PasswordSmtp);
         }
 
         [Fact]
-        public void AContactIsSavedForTheLoggedUser()
+        public void AColleagueWithAReadPermissionSeesTheAccountButWritesNoMailFromIt()
         {
-            long ownerId = _start.AddUser("anna");
-            // As EmailContactsVM saves a new contact.
-            long contactId = ManageDatabase.AddContactAsync(new Contact()
-            {
-                ContactType = ContactType.Group, Name = "Suppliers", Email = "orders@example.org", Phone = "+41 44 000 00 00",
-                IsPublic = true, Emails = "a@example.org;b@example.org", Description = "all suppliers", CurrentUserId = ownerId, GUID = Guid.NewGuid()
-            }).Result;
+            long ownerId = _screens.AddUser("anna");
+            long colleagueId = _screens.AddUser("bob");
+            AddAccount(_screens, ownerId, 110, 25, "secret");
+            object permissions = Create(_screens, "EmailAccountPermissionsVM", ownerId);
+            Execute(permissions, "ViewLoadedCommand");
+            Execute(permissions, "AddCommand", new ListView());
+            var permission = SettingsScreens.Get<EmailAccountPermissionModel>(permissions, "EmailAccountPermissionModel");
+            permission.User = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(permissions, "SystemUsers").Single(user => ((User)user.Value).ID == colleagueId).Value;
+            permission.EmailPermissionType = EmailPermissionType.Read;
+            Execute(permissions, "SaveCommand", new ListView());
 
-            // EmailContactsVM lists the public groups and persons.
-            Contact contact = ManageDatabase.GetContactsAsync(true).Result.Single(x => x.ID == contactId);
-            Assert.Equal("Suppliers", contact.Name);
-            Assert.Equal(ContactType.Group, contact.ContactType);
-            Assert.Equal("a@example.org;b@example.org", contact.Emails);
+            object email = Create(_screens, "EmailVM", colleagueId);
+            Execute(email, "ViewLoadedCommand");
+            Assert.Equal("anna@example.org", Assert.Single(SettingsScreens.Get<List<EnumEnumerationMember>>(email, "UserEmailAccountsList")).Description);
+            Assert.False(SettingsScreens.Get<bool>(email, "UserCanEditMail"));
         }
 
         [Fact]
-        public void TheEmailFoldersOfTheGeneralSettingsAreStoredWithTheUser()
+        public void AContactIsSavedAndListedAgain()
         {
-            long userId = _start.AddUser("anna");
-            // As EmailGeneralSettingsVM saves the three folders; EmailVM reads them when it is created.
-            UserSettings settings = SaveUserSettings(userId, userSettings =>
-            {
-                userSettings.EmailArchivPath = "/mail/archiv";
-                userSettings.EmailDownloadPath = "/mail/download";
-                userSettings.EmailCachePath = "/mail/cache";
-            });
+            long userId = _screens.AddUser("anna");
+            object contacts = Create(_screens, "EmailContactsVM", userId);
+            // The view binds the owners before it loads.
+            SettingsScreens.Get<object>(contacts, "OwnerModels");
+            Execute(contacts, "ViewLoadedCommand");
+            Execute(contacts, "AddCommand", new ListView());
+            var contact = SettingsScreens.Get<ContactModel>(contacts, "ContactModel");
+            contact.ContactType = ContactType.Group;
+            contact.Name = "Suppliers";
+            contact.Email = "orders@example.org";
+            contact.Emails = "a@example.org;b@example.org";
+            contact.IsPublic = true;
+            Execute(contacts, "SaveCommand", new ListView());
 
-            Assert.Equal("/mail/archiv", settings.EmailArchivPath);
-            Assert.Equal("/mail/download", settings.EmailDownloadPath);
-            Assert.Equal("/mail/cache", settings.EmailCachePath);
+            contacts = Create(_screens, "EmailContactsVM", userId);
+            Execute(contacts, "ViewLoadedCommand");
+            ContactModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<ContactModel>>(contacts, "EmailAccountSignaturesModels"));
+            Assert.Equal("Suppliers", shown.Name);
+            Assert.Equal(ContactType.Group, shown.ContactType);
+            Assert.Equal(new[] { "a@example.org", "b@example.org" }, shown.Emails.Split(new[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         [Fact]
-        public void ARuleIsKeptEncryptedInTheUserSettingsAndReadBackForTheIncomingMail()
+        public void TheEmailFoldersOfTheGeneralSettingsAreKept()
         {
-            long userId = _start.AddUser("anna");
-            // As EmailRulesSettingsVM.AddSaveTaskFilterCommandExecute saves a rule; EmailVM reads
-            // the rules when it is created and applies them to each fetched mail.
-            UserSettings settings = SaveUserSettings(userId, userSettings => userSettings.SetEmailFilterIncomingRulesSettings(new List<Rule>()
-            {
-                new Rule() { FilterName = "Newsletters", FindTextEmailFromBox = "news@example.org", EmailRulesFolderFilterType = EmailFolderType.Spam, EmailAccountID = 7 }
-            }));
+            long userId = _screens.AddUser("anna");
+            object settings = Create(_screens, "EmailGeneralSettingsVM", userId);
+            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Set(settings, "PathToEmailArchivTextBox", "/mail/archiv");
+            SettingsScreens.Set(settings, "DownloadPathTextBox", "/mail/download");
+            SettingsScreens.Set(settings, "CachePathTextBox", "/mail/cache");
+            Execute(settings, "SaveCommand");
 
-            Assert.DoesNotContain("news@example.org", settings.EmailFilterIncomingRulesSettingsJSON);
-            Rule rule = Assert.Single(settings.GetEmailFilterIncomingRulesSettings<Rule>());
-            Assert.Equal("Newsletters", rule.FilterName);
-            Assert.Equal("news@example.org", rule.FindTextEmailFromBox);
-            Assert.Equal(EmailFolderType.Spam, rule.EmailRulesFolderFilterType);
-            Assert.Equal(7, rule.EmailAccountID);
+            settings = Create(_screens, "EmailGeneralSettingsVM", userId);
+            Execute(settings, "ViewLoadedCommand");
+            Assert.Equal("/mail/archiv", SettingsScreens.Get<string>(settings, "PathToEmailArchivTextBox"));
+            Assert.Equal("/mail/download", SettingsScreens.Get<string>(settings, "DownloadPathTextBox"));
+            Assert.Equal("/mail/cache", SettingsScreens.Get<string>(settings, "CachePathTextBox"));
+        }
+
+        [Fact]
+        public void ARuleIsKeptEncryptedInTheUserSettingsAndListedAgain()
+        {
+            long userId = _screens.AddUser("anna");
+            AddAccount(_screens, userId, 110, 25, "secret");
+            object rules = Create(_screens, "EmailRulesSettingsVM", userId);
+            Execute(rules, "ViewLoadedCommand");
+            dynamic rule = SettingsScreens.Get<object>(rules, "CurrentEmailRulesFilter");
+            rule.FilterName = "Newsletters";
+            rule.FindTextEmailFromBox = "news@example.org";
+            Execute(rules, "AddSaveTaskFilterCommand");
+
+            Assert.DoesNotContain("news@example.org", _screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings().EmailFilterIncomingRulesSettingsJSON);
+            rules = Create(_screens, "EmailRulesSettingsVM", userId);
+            Execute(rules, "ViewLoadedCommand");
+            Assert.Equal("Newsletters", Assert.Single(SettingsScreens.Get<ObservableCollection<EmailFilterModel>>(rules, "EmailRuleFiltersModels")).FilterName);
         }
 
         /// <summary>
-        /// As the settings view models save the user's settings: changed, put back on the user and
-        /// written through UpdateUser. Returns them as they are read anew.
+        /// The program's start for the e-mail view models: the application agent answers the
+        /// common lock, the folders of the e-mail accounts under the working directory and a
+        /// navigation panel.
         /// </summary>
-        private UserSettings SaveUserSettings(long userId, Action<UserSettings> change)
+        internal static SettingsScreens Screens()
         {
-            User user = ManageDatabase.GetUserAsync(userId).Result;
-            UserSettings userSettings = user.GetUserSettings();
-            change(userSettings);
-            user.SetUserSettings(userSettings);
-            Assert.True(ManageDatabase.UpdateUser(user));
-            return ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings();
+            var screens = new SettingsScreens();
+            object commonLock = new object();
+            screens.ApplicationAgent.Answer("get_CommonLock", arguments => commonLock)
+                .Answer("get_NavigationPanel", arguments => new UserControl())
+                .Answer("PathToEmailAccountsMainDirectoryName", arguments => Path.Combine(Environment.CurrentDirectory, (string)arguments[0] ?? "", "EmailAccounts"))
+                .Answer("EmailAccountFolderName", arguments => "ea" + arguments[0]);
+            return screens;
         }
 
-        /// <summary>
-        /// The members of the e-mail filter that a rule sets and the incoming mail reads (the
-        /// filter's own type holds a WPF brush, which Mono can't load).
-        /// </summary>
-        private sealed class Rule
+        internal static object Create(SettingsScreens screens, string viewModel, long userId)
         {
-            public string FilterName { get; set; }
+            screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            return screens.Create("InformationPanels.InformationPanelEmail." + viewModel);
+        }
 
-            public string FindTextEmailFromBox { get; set; }
+        internal static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
 
-            public EmailFolderType? EmailRulesFolderFilterType { get; set; }
-
-            public long EmailAccountID { get; set; }
+        /// <summary>
+        /// Adds an account of the user in the account settings, with POP3 and SMTP on 127.0.0.1
+        /// and SSL off, as typed into its view.
+        /// </summary>
+        internal static void AddAccount(SettingsScreens screens, long userId, int popServerPort, int smtpServerPort, string password)
+        {
+            object settings = Create(screens, "EmailAccountSettingsVM", userId);
+            Execute(settings, "AddCommand", new ListView());
+            var account = SettingsScreens.Get<EmailAccountModel>(settings, "EmailAccountModel");
+            account.EmailSmtp = account.EmailPop = "anna@example.org";
+            account.PasswordSmtp = account.PasswordPop = password;
+            account.SmtpServer = account.PopServer = "127.0.0.1";
+            account.SmtpServerPort = smtpServerPort;
+            account.PopServerPort = popServerPort;
+            Execute(settings, "SaveCommand", new ListView());
         }
     }
 }

@@ -474,10 +474,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CreatedDate = DateTime.Now,
                     SmtpServer = EmailAccountModel.SmtpServer,
                     SmtpServerPort = EmailAccountModel.SmtpServerPort,
-                    SmtpServerSslIsEnabled = true,
+                    SmtpServerSslIsEnabled = EmailAccountModel.SmtpServerSslIsEnabled,
                     PopServer = EmailAccountModel.PopServer,
                     PopServerPort = EmailAccountModel.PopServerPort,
-                    PopServerSslIsEnabled = true,
+                    PopServerSslIsEnabled = EmailAccountModel.PopServerSslIsEnabled,
                     GUID = Guid.NewGuid()
                 };
                 emailAccount.BelongsToUsers.Add(CurrentLoggedUser);

@@ -641,12 +641,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 : Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(AbsolutePathToEmailBodyDocumentViewer)), Constants.EMAILACCOUNTS_FOLDER_ATTACHMENTS);
             foreach (var attachment in emailMessageModel.Attachments ?? new List<AttachmentEmail>())
             {
+                string path = pathToAttachments == null ? attachment.Path : Path.Combine(pathToAttachments, attachment.Path);
                 AtachmentModelsOfCurrentDocument.Add(new AttachmentEmailModel()
                 {
                     Name = attachment.Name,
                     Inline = attachment.Inline,
                     FileType = attachment.FileType,
-                    Path = pathToAttachments == null ? attachment.Path : Path.Combine(pathToAttachments, attachment.Path)
+                    Path = path,
+                    AbsolutePath = path
                 });
             }
             OnPropertyChanged(nameof(AtachmentModelsOfCurrentDocument));
