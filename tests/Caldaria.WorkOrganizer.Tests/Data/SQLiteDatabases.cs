@@ -28,42 +28,21 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             AssemblyBuilder presentationFramework = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationFrameworkModule = presentationFramework.DefineDynamicModule("PresentationFramework");
             // The view models under test read and write these members of their views and panels;
-            // each is an empty shape: an auto property, or a static one that answers null.
+            // each is an empty shape: an auto property, a static one that answers null, or a
+            // method that answers the default of its type.
             TypeBuilder frameworkElement = presentationFrameworkModule.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public);
             DefineProperty(frameworkElement, "DataContext", typeof(object));
             DefineProperty(frameworkElement, "ActualWidth", typeof(double));
             DefineProperty(frameworkElement, "ActualHeight", typeof(double));
-            Type control = DefineType(presentationFrameworkModule, "System.Windows.Controls.Control", frameworkElement.CreateType());
+            DefineMethod(frameworkElement, "BringIntoView", typeof(void));
+            Type frameworkElementType = frameworkElement.CreateType();
+            Type control = DefineType(presentationFrameworkModule, "System.Windows.Controls.Control", frameworkElementType);
+            DefineType(presentationFrameworkModule, "System.Windows.Interop.HwndHost", frameworkElementType);
             TypeBuilder contentControl = presentationFrameworkModule.DefineType("System.Windows.Controls.ContentControl", TypeAttributes.Public, control);
             DefineProperty(contentControl, "Content", typeof(object));
             Type contentControlType = contentControl.CreateType();
             DefineType(presentationFrameworkModule, "System.Windows.Controls.UserControl", contentControlType);
             DefineType(presentationFrameworkModule, "System.Windows.Controls.Button", contentControlType);
-            DefineType(presentationFrameworkModule, "System.Windows.Controls.TextBox", control);
-            DefineType(presentationFrameworkModule, "System.Windows.Interop.HwndHost", control.BaseType);
-            DefineType(presentationFrameworkModule, "System.Windows.Window", contentControlType);
-            DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
-            // An items control holds its items from the start: a list that a view refreshes and
-            // sorts live, as the project view models fill their task trees.
-            TypeBuilder collectionView = presentationFrameworkModule.DefineType("System.Windows.Data.CollectionView", TypeAttributes.Public, typeof(System.Collections.ArrayList));
-            collectionView.DefineMethod("Refresh", MethodAttributes.Public, null, Type.EmptyTypes).GetILGenerator().Emit(OpCodes.Ret);
-            TypeBuilder itemCollection = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemCollection", TypeAttributes.Public, collectionView.CreateType());
-            DefineProperty(itemCollection, "IsLiveSorting", typeof(bool?));
-            Type itemCollectionType = itemCollection.CreateType();
-            TypeBuilder itemsControlBuilder = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemsControl", TypeAttributes.Public, control);
-            FieldBuilder items = DefineProperty(itemsControlBuilder, "Items", itemCollectionType);
-            ILGenerator constructor = itemsControlBuilder.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator();
-            constructor.Emit(OpCodes.Ldarg_0);
-            constructor.Emit(OpCodes.Call, control.GetConstructor(Type.EmptyTypes));
-            constructor.Emit(OpCodes.Ldarg_0);
-            constructor.Emit(OpCodes.Newobj, itemCollectionType.GetConstructor(Type.EmptyTypes));
-            constructor.Emit(OpCodes.Stfld, items);
-            constructor.Emit(OpCodes.Ret);
-            Type itemsControl = itemsControlBuilder.CreateType();
-            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", itemsControl);
-            TypeBuilder treeView = presentationFrameworkModule.DefineType("System.Windows.Controls.TreeView", TypeAttributes.Public, itemsControl);
-            DefineProperty(treeView, "SelectedItem", typeof(object));
-            treeView.CreateType();
             // The team tree's check box; a view whose template hooks an event is a style connector.
             TypeBuilder toggleButton = presentationFrameworkModule.DefineType("System.Windows.Controls.Primitives.ToggleButton", TypeAttributes.Public, contentControlType);
             DefineProperty(toggleButton, "IsChecked", typeof(bool?));
@@ -71,43 +50,95 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             TypeBuilder styleConnector = presentationFrameworkModule.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
             styleConnector.DefineMethod("Connect", MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot, null, new[] { typeof(int), typeof(object) });
             styleConnector.CreateType();
+            DefineType(presentationFrameworkModule, "System.Windows.Window", contentControlType);
+            DefineType(presentationFrameworkModule, "System.Windows.Shapes.Path", control);
+            // An items control holds an empty collection of items, which the view models walk, and
+            // a generator that has made no row yet.
+            TypeBuilder collectionView = presentationFrameworkModule.DefineType("System.Windows.Data.CollectionView", TypeAttributes.Public, typeof(System.Collections.ArrayList));
+            DefineMethod(collectionView, "Refresh", typeof(void));
+            DefineMethod(collectionView, "GetItemAt", typeof(object), typeof(int));
+            TypeBuilder itemCollection = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemCollection", TypeAttributes.Public, collectionView.CreateType());
+            DefineProperty(itemCollection, "IsLiveSorting", typeof(bool?));
+            Type itemCollectionType = itemCollection.CreateType();
+            TypeBuilder generator = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemContainerGenerator", TypeAttributes.Public);
+            DefineMethod(generator, "ContainerFromIndex", typeof(System.Windows.DependencyObject), typeof(int));
+            DefineMethod(generator, "ContainerFromItem", typeof(System.Windows.DependencyObject), typeof(object));
+            TypeBuilder itemsControlBuilder = presentationFrameworkModule.DefineType("System.Windows.Controls.ItemsControl", TypeAttributes.Public, control);
+            Type generatorType = generator.CreateType();
+            FieldBuilder itemContainerGenerator = DefineProperty(itemsControlBuilder, "ItemContainerGenerator", generatorType);
+            DefineProperty(itemsControlBuilder, "ItemsSource", typeof(System.Collections.IEnumerable));
+            FieldBuilder items = DefineProperty(itemsControlBuilder, "Items", itemCollectionType);
+            ILGenerator il = itemsControlBuilder.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, control.GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Newobj, itemCollectionType.GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Stfld, items);
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Newobj, generatorType.GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Stfld, itemContainerGenerator);
+            il.Emit(OpCodes.Ret);
+            Type itemsControl = itemsControlBuilder.CreateType();
             TypeBuilder selector = presentationFrameworkModule.DefineType("System.Windows.Controls.Primitives.Selector", TypeAttributes.Public, itemsControl);
+            DefineProperty(selector, "SelectedItem", typeof(object));
             DefineProperty(selector, "SelectedIndex", typeof(int));
             Type selectorType = selector.CreateType();
-            Array.ForEach(new[] { "DataGrid", "ListBox", "ComboBox" }, name => DefineType(presentationFrameworkModule, "System.Windows.Controls." + name, selectorType));
-            // The named elements of the project views, which a view model's type checks load.
-            foreach (string element in new[] { "Controls.RichTextBox", "Controls.Label", "Controls.Image", "Controls.Border", "Controls.Grid", "Controls.DockPanel", "Controls.StackPanel", "Controls.ColumnDefinition", "Controls.Primitives.Popup", "Shapes.Rectangle" })
+            TypeBuilder listBox = presentationFrameworkModule.DefineType("System.Windows.Controls.ListBox", TypeAttributes.Public, selectorType);
+            DefineMethod(listBox, "ScrollIntoView", typeof(void), typeof(object));
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListView", listBox.CreateType());
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ListViewItem", contentControlType);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.DataGrid", selectorType);
+            DefineType(presentationFrameworkModule, "System.Windows.Controls.ComboBox", selectorType);
+            TypeBuilder treeView = presentationFrameworkModule.DefineType("System.Windows.Controls.TreeView", TypeAttributes.Public, itemsControl);
+            DefineProperty(treeView, "SelectedItem", typeof(object));
+            treeView.CreateType();
+            TypeBuilder expander = presentationFrameworkModule.DefineType("System.Windows.Controls.Expander", TypeAttributes.Public, contentControlType);
+            DefineProperty(expander, "IsExpanded", typeof(bool));
+            expander.CreateType();
+            // The named elements of the views that the tests load their view models with, and of
+            // the document viewer.
+            foreach (string name in new[] { "Controls.Border", "Controls.Canvas", "Controls.ColumnDefinition", "Controls.DockPanel", "Controls.DocumentViewer", "Controls.Grid", "Controls.GroupBox", "Controls.Image", "Controls.Label", "Controls.Primitives.Popup", "Controls.RichTextBox", "Controls.StackPanel", "Controls.TextBlock", "Controls.TextBox", "Controls.WebBrowser", "Shapes.Rectangle" })
             {
-                DefineType(presentationFrameworkModule, "System.Windows." + element, control);
+                DefineType(presentationFrameworkModule, "System.Windows." + name, control);
             }
+            DefineType(presentationFrameworkModule, "System.Windows.Media.Animation.BeginStoryboard", typeof(object));
             presentationFrameworkModule.DefineType("System.Windows.Thickness", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType)).CreateType();
             TypeBuilder application = presentationFrameworkModule.DefineType("System.Windows.Application", TypeAttributes.Public);
             DefineProperty(application, "Current", application, true);
             application.CreateType();
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationFramework" ? presentationFramework : null;
-            // The e-mail filter that the calendar's meeting filter extends holds a brush of
-            // PresentationCore; the view models set the wait cursor while they work.
+            // The calendar's meetings, the chat's settings and the e-mail filter show their colours
+            // as brushes (all colours are one empty value, so any two are equal); the view models
+            // set the wait cursor while they work.
             AssemblyBuilder presentationCore = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
             ModuleBuilder presentationCoreModule = presentationCore.DefineDynamicModule("PresentationCore");
-            // The calendar's meetings and the chat's settings show their colours as brushes.
-            // All colours are one empty value, so any two are equal.
-            TypeBuilder colorBuilder = presentationCoreModule.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType));
-            ILGenerator equality = colorBuilder.DefineMethod("op_Equality", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, typeof(bool), new Type[] { colorBuilder, colorBuilder }).GetILGenerator();
+            TypeBuilder color = presentationCoreModule.DefineType("System.Windows.Media.Color", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.SequentialLayout, typeof(ValueType));
+            ILGenerator equality = color.DefineMethod("op_Equality", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, typeof(bool), new Type[] { color, color }).GetILGenerator();
             equality.Emit(OpCodes.Ldc_I4_1);
             equality.Emit(OpCodes.Ret);
-            Type color = colorBuilder.CreateType();
+            Type colorType = color.CreateType();
             TypeBuilder colors = presentationCoreModule.DefineType("System.Windows.Media.Colors", TypeAttributes.Public);
-            Array.ForEach("AliceBlue Azure Black GhostWhite Gray Green Honeydew Lavender LavenderBlush LightYellow MistyRose OldLace Orange Red SteelBlue White WhiteSmoke Yellow".Split(' '), name => DefineProperty(colors, name, color, true));
+            foreach (string name in "AliceBlue Azure Black GhostWhite Gray Green Honeydew Lavender LavenderBlush LightYellow MistyRose OldLace Orange Red SteelBlue White WhiteSmoke Yellow".Split(' '))
+            {
+                DefineProperty(colors, name, colorType, true);
+            }
             colors.CreateType();
             TypeBuilder solidColorBrush = presentationCoreModule.DefineType("System.Windows.Media.SolidColorBrush", TypeAttributes.Public);
+            DefineProperty(solidColorBrush, "Color", colorType);
             solidColorBrush.DefineDefaultConstructor(MethodAttributes.Public);
-            solidColorBrush.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { color }).GetILGenerator().Emit(OpCodes.Ret);
-            DefineProperty(solidColorBrush, "Color", color);
+            solidColorBrush.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { colorType }).GetILGenerator().Emit(OpCodes.Ret);
             solidColorBrush.CreateType();
-            DefineType(presentationCoreModule, "System.Windows.Media.BrushConverter", typeof(System.ComponentModel.TypeConverter));
             // The event handlers of the view models (the licence's link among them) take the routed
             // event's arguments.
             DefineType(presentationCoreModule, "System.Windows.RoutedEventArgs", typeof(EventArgs));
+            TypeBuilder uiElement = presentationCoreModule.DefineType("System.Windows.UIElement", TypeAttributes.Public);
+            DefineProperty(uiElement, "AllowDrop", typeof(bool));
+            DefineProperty(uiElement, "IsEnabled", typeof(bool));
+            DefineMethod(uiElement, "Focus", typeof(bool));
+            uiElement.CreateType();
+            TypeBuilder brushConverter = presentationCoreModule.DefineType("System.Windows.Media.BrushConverter", TypeAttributes.Public, typeof(System.ComponentModel.TypeConverter));
+            DefineMethod(brushConverter, "ConvertFrom", typeof(object), typeof(System.ComponentModel.ITypeDescriptorContext), typeof(System.Globalization.CultureInfo), typeof(object));
+            brushConverter.CreateType();
             // The program's assembly names its content files with an attribute of PresentationCore,
             // which the resource manager reads.
             TypeBuilder contentFileAttribute = presentationCoreModule.DefineType("System.Windows.Resources.AssemblyAssociatedContentFileAttribute", TypeAttributes.Public, typeof(Attribute));
@@ -115,12 +146,6 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             ConstructorBuilder contentFileConstructor = contentFileAttribute.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) });
             contentFileConstructor.GetILGenerator().Emit(OpCodes.Ret);
             contentFileAttribute.CreateType();
-            // The chat keeps the focus in its send area.
-            TypeBuilder uiElement = presentationCoreModule.DefineType("System.Windows.UIElement", TypeAttributes.Public);
-            ILGenerator focus = uiElement.DefineMethod("Focus", MethodAttributes.Public, typeof(bool), Type.EmptyTypes).GetILGenerator();
-            focus.Emit(OpCodes.Ldc_I4_1);
-            focus.Emit(OpCodes.Ret);
-            uiElement.CreateType();
             Type cursor = DefineType(presentationCoreModule, "System.Windows.Input.Cursor", typeof(object));
             TypeBuilder mouse = presentationCoreModule.DefineType("System.Windows.Input.Mouse", TypeAttributes.Public);
             DefineProperty(mouse, "OverrideCursor", cursor, true);
@@ -129,9 +154,26 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             DefineProperty(cursors, "Wait", cursor, true);
             cursors.CreateType();
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "PresentationCore" ? presentationCore : null;
+            // The binder converts office attachments to XPS documents of ReachFramework.
+            AssemblyBuilder reachFramework = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("ReachFramework"), AssemblyBuilderAccess.Run);
+            DefineType(reachFramework.DefineDynamicModule("ReachFramework"), "System.Windows.Xps.Packaging.XpsDocument", typeof(object));
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "ReachFramework" ? reachFramework : null;
         }
 
         private static Type DefineType(ModuleBuilder module, string name, Type parent) => module.DefineType(name, TypeAttributes.Public, parent).CreateType();
+
+        /// <summary>
+        /// A method that does nothing and answers the default of its type.
+        /// </summary>
+        private static void DefineMethod(TypeBuilder type, string name, Type returnType, params Type[] parameters)
+        {
+            ILGenerator il = type.DefineMethod(name, MethodAttributes.Public | MethodAttributes.HideBySig | MethodAttributes.Virtual, returnType, parameters).GetILGenerator();
+            if (returnType != typeof(void))
+            {
+                il.Emit(OpCodes.Ldloc, il.DeclareLocal(returnType));
+            }
+            il.Emit(OpCodes.Ret);
+        }
 
         /// <summary>
         /// A property over a field of its own, static where asked: a static one that nothing sets

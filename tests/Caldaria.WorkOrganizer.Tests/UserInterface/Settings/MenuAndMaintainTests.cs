@@ -108,10 +108,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             // The record that the database paths' "use the default paths" makes, beside an inactive one.
             object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
-            SettingsScreens.ExecuteUpToItsListView(databasePaths, "AddCommand");
+            SettingsScreens.ExecuteWithItsListView(databasePaths, "AddCommand");
             SettingsScreens.Get<ICommand>(databasePaths, "SetDefaultPathCommand").Execute(null);
             SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").Name = "Default";
-            SettingsScreens.ExecuteUpToItsListView(databasePaths, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(databasePaths, "SaveCommand");
             _screens.ManageDatabase.AddDatabasePathAsync(new DatabasePath { Name = "Archive", Inactive = true, CreatedDate = DateTime.Now }).Wait();
             // The first start's databases where the default paths point (under Mono the Windows
             // paths name files of the working directory).
@@ -163,22 +163,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
                 SettingsScreens.Get<ICommand>(costtragers, command).Execute(null);
             }
 
-            SettingsScreens.ExecuteUpToItsListView(costtragers, "AddCosttragerCommand");
+            SettingsScreens.ExecuteWithItsListView(costtragers, "AddCosttragerCommand");
             var form = SettingsScreens.Get<CosttragerModel>(costtragers, "CosttragerModel");
             form.Number = 4711;
             form.Name = "Fleet";
             ChangeTeam(teamId, "AddTeamToCosttragerCommand");
             ChangeTeam(removedTeamId, "AddTeamToCosttragerCommand");
             ChangeTeam(removedTeamId, "RemoveTeamFormCosttragerCommand");
-            SettingsScreens.ExecuteUpToItsListView(costtragers, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(costtragers, "SaveCommand");
             Assert.Equal("Controlling", Assert.Single(Assert.Single(_screens.ManageDatabase.GetCosttragersAsync().Result).Teams).Name);
 
             SettingsScreens.Set(costtragers, "SelectedCosttragerModel", Assert.Single(SettingsScreens.Get<IEnumerable<CosttragerModel>>(costtragers, "CosttragerModels")));
-            SettingsScreens.ExecuteUpToItsListView(costtragers, "EditCommand");
+            SettingsScreens.ExecuteWithItsListView(costtragers, "EditCommand");
             form = SettingsScreens.Get<CosttragerModel>(costtragers, "CosttragerModel");
             form.Name = "Fleet and trucks";
             form.Inactive = true;
-            SettingsScreens.ExecuteUpToItsListView(costtragers, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(costtragers, "SaveCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
                 var read = Assert.Single(client.GetCosttragersAsync().Result);

@@ -11,7 +11,6 @@ using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Interfaces;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.Data;
-using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
 {
@@ -109,15 +108,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public static void Raise(object handlerOwner, string handler, object control) => handlerOwner.GetType().GetMethod(handler).Invoke(handlerOwner, new[] { control, Activator.CreateInstance(Type.GetType("System.Windows.RoutedEventArgs, PresentationCore", true)) });
 
         /// <summary>
-        /// Runs a command of a screen that lists its records in a ListView. The command ends by
-        /// marking the record's row, a ListViewItem, which Mono cannot load: what it stores is
-        /// stored by then, and that is the only failure let through.
+        /// Runs a command of a screen that lists its records in a ListView, with the view's list
+        /// (a stand-in) as the command's parameter, as the view hands it on.
         /// </summary>
-        public static void ExecuteUpToItsListView(object viewModel, string command)
-        {
-            Exception exception = Record.Exception(() => Get<ICommand>(viewModel, command).Execute(null));
-            Assert.True(exception == null || exception is TypeLoadException && exception.Message.Contains("ListViewItem"), exception?.ToString());
-        }
+        public static void ExecuteWithItsListView(object viewModel, string command) => Get<ICommand>(viewModel, command).Execute(StandIn("System.Windows.Controls.ListView"));
 
         public long AddUser(string login, UserRole role = UserRole.Simple, string password = null) => _start.AddUser(login, password, role);
 

@@ -108,17 +108,17 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public void FreeDaysAreAddedMovedAndDeleted()
         {
             object freeDays = _screens.Create("InformationPanels.InformationPanelSystem.SettingsFreeDaysVM");
-            SettingsScreens.ExecuteUpToItsListView(freeDays, "AddFreeDayCommand");
+            SettingsScreens.ExecuteWithItsListView(freeDays, "AddFreeDayCommand");
             SettingsScreens.Set(freeDays, "SelectedFreeDayDate", new DateTime(2027, 12, 24));
             SettingsScreens.Set(freeDays, "Description", "Christmas Eve");
-            SettingsScreens.ExecuteUpToItsListView(freeDays, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(freeDays, "SaveCommand");
             Assert.Equal("Christmas Eve", Assert.Single(_screens.ManageDatabase.GetFreeDaysAsync().Result).Description);
 
             SettingsScreens.Set(freeDays, "SelectedFreeDayModel", Assert.Single(SettingsScreens.Get<IEnumerable<object>>(freeDays, "FreeDayModels")));
-            SettingsScreens.ExecuteUpToItsListView(freeDays, "EditCommand");
+            SettingsScreens.ExecuteWithItsListView(freeDays, "EditCommand");
             SettingsScreens.Set(freeDays, "SelectedFreeDayDate", new DateTime(2027, 12, 31));
             SettingsScreens.Set(freeDays, "Description", "New Year's Eve");
-            SettingsScreens.ExecuteUpToItsListView(freeDays, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(freeDays, "SaveCommand");
             FreeDay stored = Assert.Single(_screens.ManageDatabase.GetFreeDaysAsync().Result);
             Assert.Equal(new DateTime(2027, 12, 31), stored.FreeDayDate);
             Assert.Equal("New Year's Eve", stored.Description);
@@ -133,21 +133,21 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             long userId = _screens.AddUser("admin", UserRole.Service);
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
-            SettingsScreens.ExecuteUpToItsListView(databasePaths, "AddCommand");
+            SettingsScreens.ExecuteWithItsListView(databasePaths, "AddCommand");
             var form = SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel");
             form.Name = "Branch office";
             form.SelecteDatabaseConnectionType = DatabaseConnectionType.MySQL;
             form.ConnectionStringEntityFramework = "Server=127.0.0.1;Database=branch";
-            SettingsScreens.ExecuteUpToItsListView(databasePaths, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(databasePaths, "SaveCommand");
 
             DatabasePath stored = Assert.Single(_screens.ManageDatabase.GetDatabasePathsAsync(true).Result);
             Assert.Equal(DatabaseConnectionType.MySQL, stored.DatabaseConnectionType);
             Assert.Equal("Server=127.0.0.1;Database=branch", StringOperationHelper.DecryptString(stored.ConnectionStringEntityFramework));
 
             SettingsScreens.Set(databasePaths, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<DatabasePathModel>>(databasePaths, "EmailAccountPermissionModels")));
-            SettingsScreens.ExecuteUpToItsListView(databasePaths, "EditCommand");
+            SettingsScreens.ExecuteWithItsListView(databasePaths, "EditCommand");
             SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").IsInactive = true;
-            SettingsScreens.ExecuteUpToItsListView(databasePaths, "SaveCommand");
+            SettingsScreens.ExecuteWithItsListView(databasePaths, "SaveCommand");
             Assert.True(_screens.ManageDatabase.GetDatabasePathAsync(stored.ID, true).Result.Inactive);
 
             SettingsScreens.Get<ICommand>(databasePaths, "DeleteCommand").Execute(null);
