@@ -212,7 +212,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
 
                 if (
                     IsThreeViewActiveListViewInactive == true && (MainType == TaskMainType.Task ||
-                     MainType == TaskMainType.None) && StructureType == TaskStructureType.MainTask)
+                     MainType == TaskMainType.None) && StructureType == TaskStructureType.Root)
                 {
                     return true;
                 }
@@ -246,7 +246,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         {
             get
             {
-                if (StructureType == TaskStructureType.MainTask)
+                if (StructureType == TaskStructureType.Root)
                 {
                     return false;
                 }
@@ -263,7 +263,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         {
             get
             {
-                if (StructureType == TaskStructureType.Task && MainType == TaskMainType.Folder)
+                if (StructureType == TaskStructureType.Parent && MainType == TaskMainType.Folder)
                 {
                     return false;
                 }
@@ -309,8 +309,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                 else
                 {
                     // A task that is not a main task never keeps the value passed in. It copies
-                    // the root's flag instead. If Parent is null but StructureType is neither MainTask
-                    // nor Task, the root found is this model itself, so the flag stays as it
+                    // the root's flag instead. If Parent is null but StructureType is neither Root
+                    // nor Parent, the root found is this model itself, so the flag stays as it
                     // was. Set Parent and StructureType before this property.
                     var rooTaskModel =GetRootTaskMOdel(this);
                     _taskIsPlanned = rooTaskModel.TaskIsPlanned;
@@ -1127,8 +1127,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             get
             {
                 if (UserCanEditTask &&
-                    (StructureType == TaskStructureType.MainTask ||
-                     StructureType == TaskStructureType.Task
+                    (StructureType == TaskStructureType.Root ||
+                     StructureType == TaskStructureType.Parent
                     ))
                 {
                     return true;
@@ -2084,14 +2084,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
 
         /// <summary>
         /// IsMainTask and IsNotMainTask are exact opposites. A model is a main task only when it
-        /// has no Parent and its StructureType is MainTask or Task.
+        /// has no Parent and its StructureType is Root or Parent.
         /// </summary>
         public bool IsMainTask
         {
             get
             {
-                return Parent == null && (StructureType == TaskStructureType.MainTask ||
-                                          StructureType == TaskStructureType.Task
+                return Parent == null && (StructureType == TaskStructureType.Root ||
+                                          StructureType == TaskStructureType.Parent
                 );
             }
         }
@@ -2100,8 +2100,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         {
             get
             {
-                return Parent != null || (StructureType != TaskStructureType.MainTask &&
-                       StructureType != TaskStructureType.Task);
+                return Parent != null || (StructureType != TaskStructureType.Root &&
+                       StructureType != TaskStructureType.Parent);
             }
         }
 

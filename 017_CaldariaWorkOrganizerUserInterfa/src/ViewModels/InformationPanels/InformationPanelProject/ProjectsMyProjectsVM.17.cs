@@ -161,7 +161,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
                 // Depends on MainType set just above, so it must stay after the view branch.
-                // Every main type gives a top-level task, MainTask.
+                // Support gives Backlog and Task gives SavedTemplate.
                 CurrentTaskModel.StructureType = GetStructureType(CurrentTaskModel.MainType);
 
                 CurrentTaskModel.OnlyInternUserCanSee = false;
@@ -269,17 +269,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             InitializeSelectedTaskSprints();
         }
         /// <summary>
-        /// None and Support map to a top-level task (Backlog), and so does every other main type
-        /// (SavedTemplate): both are MainTask.
+        /// None and Support map to Backlog. Every other main type maps to SavedTemplate.
         /// </summary>
         private TaskStructureType GetStructureType(TaskMainType mainType)
         {
             if (mainType == TaskMainType.None || mainType == TaskMainType.Support)
             {
-                return TaskStructureType.MainTask;
+                return TaskStructureType.Backlog;
             }
 
-            return TaskStructureType.MainTask;
+            return TaskStructureType.SavedTemplate;
         }
         /// <summary>
         /// Opens an existing task for editing. An edit already in progress blocks this so unsaved

@@ -107,19 +107,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             taskToSave.OnlyProjectMembersCanSee = newTaskItem.OnlyProjectMembersCanSee;
             taskToSave.MainType = newTaskItem.MainType;
 
-            // A root task is a main task: Check (a List), Activity and Meilenstein (a Node) and any
-            // other main type, which leaves StructureType at its default, MainTask. A child task
-            // takes its structure from the parent instead.
+            // A root task gets its structure from its main type: Check becomes List, Activity and
+            // Meilenstein become Node. Any other main type leaves StructureType at its default. A
+            // child task takes its structure from the parent instead.
             if (currentParentTaskItemModel == null)
             {
                 if (taskToSave.MainType == TaskMainType.Check)
                 {
-                    taskToSave.StructureType = TaskStructureType.MainTask;  
+                    taskToSave.StructureType = TaskStructureType.List;  
                 }
 
                 if (taskToSave.MainType == TaskMainType.Activity || taskToSave.MainType == TaskMainType.Meilenstein)
                 {
-                     taskToSave.StructureType = TaskStructureType.MainTask;
+                     taskToSave.StructureType = TaskStructureType.Node;
                 }
             }
             else
