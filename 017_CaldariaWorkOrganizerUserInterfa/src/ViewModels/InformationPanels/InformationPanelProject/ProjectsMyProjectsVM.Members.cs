@@ -712,8 +712,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _deleteAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteAcceptanceCriteriaCommandExecute, () => true));
         }
 
+        /// <summary>
+        /// The help desk shows its support tasks in its own task tree and chooses the team in its
+        /// own team tree (SelectedItemChanged222).
+        /// </summary>
         private void InitializeHelpDeskPartialConstructor()
         {
+            _treeViewTasks = _projectHelpDeskUC.TreeViewDocuments;
+            _treeViewTasks.Items.IsLiveSorting = true;
+            _treeViewTeams222 = _projectHelpDeskUC.TreeViewTeams222;
+            InitialiseTreeViewTeams222();
+            _treeViewTaskStructure = _projectHelpDeskUC.TreeViewTaskStructure;
+            _treeViewTaskStructure.Items.IsLiveSorting = true;
         }
 
         private void InitializePlanningReportPartialConstructor()
