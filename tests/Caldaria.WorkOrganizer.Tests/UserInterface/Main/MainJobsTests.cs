@@ -62,7 +62,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         }
 
         [Fact]
-        public void TheDayGetsItsWorkTimeBookingsAndOneIsDeleted()
+        public void TheDayGetsItsWorkTimeBookingsOneTypedInEditedAndOneDeleted()
         {
             long userId = AddWorker("worker");
             DateTime day = LastMonthsWeekdays()[0];
@@ -71,17 +71,29 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             // Last month's report is not locked, so no warning tells the user it is.
             Assert.Empty(_screens.Logged);
 
+            // Add books the work and pause of the user's template on the day, then the booking
+            // typed into the form is saved, edited and saved again.
             AddWorkTime(worktime);
+            SettingsScreens.Set(worktime, "CurrentBookingWorktimeType", BookingTimeType.Meeting);
+            SettingsScreens.Set(worktime, "CurrentWorkTime", 90);
+            SettingsScreens.Set(worktime, "Description", "Customer call");
+            SettingsScreens.ExecuteWithItsListView(worktime, "SaveCommand");
+            SettingsScreens.Set(worktime, "SelectedPresenceWorktimeBookingModel", Booking(worktime, BookingTimeType.Meeting));
+            SettingsScreens.ExecuteWithItsListView(worktime, "EditCommand");
+            SettingsScreens.Set(worktime, "CurrentWorkTime", 120);
+            SettingsScreens.ExecuteWithItsListView(worktime, "SaveCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Assert.Equal(480, client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings.Single(x => x.BookingTimeType == BookingTimeType.Work).DurationInMinutes);
+                var bookings = client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings;
+                Assert.Equal(480, bookings.Single(x => x.BookingTimeType == BookingTimeType.Work).DurationInMinutes);
+                Assert.Equal((120L, "Customer call"), bookings.Where(x => x.BookingTimeType == BookingTimeType.Meeting).Select(x => (x.DurationInMinutes, x.Description)).Single());
             }
 
-            SettingsScreens.Set(worktime, "SelectedPresenceWorktimeBookingModel", SettingsScreens.Get<ObservableCollection<PresenceWorktimeBookingModel>>(worktime, "PresenceWorktimeBookingOfOneDayModels").Single(x => x.Type == BookingTimeType.Work));
+            SettingsScreens.Set(worktime, "SelectedPresenceWorktimeBookingModel", Booking(worktime, BookingTimeType.Work));
             Run(worktime, "DeleteCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
-                Assert.Equal(BookingTimeType.Pause, Assert.Single(client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings).BookingTimeType);
+                Assert.Equal(new[] { BookingTimeType.Pause, BookingTimeType.Meeting }, client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings.Select(x => x.BookingTimeType).OrderBy(x => x).ToArray());
             }
         }
 
@@ -238,13 +250,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         }
 
         /// <summary>
-        /// What AddPresenceWorktimeBookingCommand does to a day without work time: it books the
-        /// day's work and pause of the user's template and writes the month report. The command
-        /// itself, and SaveCommand after it, stop under Mono where they mark and scroll the list of
-        /// bookings (ItemsControl.Items, ItemContainerGenerator, ListBox.ScrollIntoView), which the
-        /// WPF stand-ins do not have.
+        /// Add on a day without work time books the day's work and pause of the user's template.
         /// </summary>
-        private static void AddWorkTime(object worktime) => SettingsScreens.Run(worktime, "IfNoWorktimeBokkingsExistAddDefaultItems");
+        private static void AddWorkTime(object worktime) => SettingsScreens.ExecuteWithItsListView(worktime, "AddPresenceWorktimeBookingCommand");
+
+        private static PresenceWorktimeBookingModel Booking(object worktime, BookingTimeType type) =>
+            SettingsScreens.Get<ObservableCollection<PresenceWorktimeBookingModel>>(worktime, "PresenceWorktimeBookingOfOneDayModels").Single(x => x.Type == type);
 
         /// <summary>
         /// The user's absence view on last month with the vacation chosen and the day selected.
