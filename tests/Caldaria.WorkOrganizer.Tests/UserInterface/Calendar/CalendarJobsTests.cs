@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Serialization;
 using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
@@ -16,6 +14,7 @@ using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Calendar;
 using Caldaria.WorkOrganizer.UserInterface.Models.Email;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelCalendar;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
@@ -175,40 +174,21 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         {
             long creatorId = _screens.AddUser("creator");
             long colleagueId = _screens.AddUser("colleague");
-            // AddCommand and SaveCommand mark and scroll the rows of the permissions' ListView
-            // (ItemsControl.Items, ItemContainerGenerator), which Mono has not: the permission is
-            // granted as SaveCommand adds it.
-            var permission = new CalendarPermission { User = _screens.ManageDatabase.GetUser(colleagueId), CalendarPermissionType = CalendarPermissionType.ReadTitleAndContent, Creator = _screens.ManageDatabase.GetUser(creatorId), GUID = Guid.NewGuid() };
-            permission.BelongsToUsers.Add(permission.Creator);
-            permission.BelongsToUsers.Add(permission.User);
-            _screens.ManageDatabase.AddCalendarPermissionAsync(permission).Wait();
-            Assert.Contains("creator creator", SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
-
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)creatorId);
             _screens.ApplicationAgent.Answer("get_NavigationPanel", arguments => Activator.CreateInstance(typeof(IApplicationAgent).GetProperty("NavigationPanel").PropertyType));
             object permissions = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarPermissionsVM");
             Execute(permissions, "ViewLoadedCommand");
-            var rows = SettingsScreens.Get<ObservableCollection<CalendarPermissionModel>>(permissions, "EmailAccountPermissionModels");
-            SettingsScreens.Set(permissions, "SelectedCalendarPermissionModel", Assert.Single(rows));
+            SettingsScreens.ExecuteWithItsListView(permissions, "AddCommand");
+            var permission = SettingsScreens.Get<CalendarPermissionModel>(permissions, "CalendarPermissionModel");
+            permission.User = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(permissions, "SystemUsers").Single(user => user.ID == colleagueId).Value;
+            permission.CalendarPermissionType = CalendarPermissionType.ReadTitleAndContent;
+            SettingsScreens.ExecuteWithItsListView(permissions, "SaveCommand");
+            Assert.Contains("creator creator", SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
+
+            SettingsScreens.Set(permissions, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<CalendarPermissionModel>>(permissions, "EmailAccountPermissionModels")));
             Execute(permissions, "DeleteCommand");
 
             Assert.Equal(new[] { "colleague colleague" }, SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
-        }
-
-        /// <summary>
-        /// The view that the calendar's load command hands its view model, made without its XAML
-        /// (which needs WPF), with the named controls that the view model reads.
-        /// </summary>
-        internal static object View(string view, params string[] controls)
-        {
-            Type type = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels." + view, true);
-            object userControl = FormatterServices.GetUninitializedObject(type);
-            foreach (string control in controls)
-            {
-                FieldInfo field = type.GetField(control, BindingFlags.Instance | BindingFlags.NonPublic);
-                field.SetValue(userControl, Activator.CreateInstance(field.FieldType));
-            }
-            return userControl;
         }
 
         internal static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
@@ -220,7 +200,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object calendar = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarVM", _dialogs.Object);
-            Execute(calendar, "ViewLoadedCommand", View("InformationPanelCalendar.CalendarUC", "LiveBoxColorMeeting"));
+            Execute(calendar, "ViewLoadedCommand", SettingsScreens.View(typeof(CalendarUC)));
             return calendar;
         }
 

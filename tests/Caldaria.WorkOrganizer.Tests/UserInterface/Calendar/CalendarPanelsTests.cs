@@ -1,8 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Serialization;
 using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -114,11 +112,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         [Fact]
         public void TheDefaultMeetingFilterKeepsAHighMeetingAfterItsStartAndAfterItsReset()
         {
-            // CalendarVM needs WPF to be made: its filter methods run on an instance without its
-            // constructor, with the filter the constructor makes.
-            Type calendarVM = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelCalendar.CalendarVM", true);
-            object calendar = FormatterServices.GetUninitializedObject(calendarVM);
-            SettingsScreens.Set(calendar, "CurrentEmailFilter", new WorkOrganizer.UserInterface.Models.Calendar.MeetingFilter());
+            object calendar = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarVM");
             var highMeeting = new Meeting { MeetingPriority = MeetingPriority.High };
 
             Assert.True((bool)SettingsScreens.Run(calendar, "EmailPriorityIsValid", highMeeting));

@@ -14,6 +14,7 @@ using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Models.Applikation;
 using Caldaria.WorkOrganizer.UserInterface.Models.Browser;
 using Caldaria.WorkOrganizer.UserInterface.Models.Chat;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat;
 using Xunit;
 using static Caldaria.WorkOrganizer.Tests.UserInterface.Calendar.CalendarJobsTests;
 
@@ -48,13 +49,27 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         }
 
         /// <summary>
-        /// The user's chat, loaded in its view with the send button and message box it focuses.
+        /// The user's chat, loaded in its view.
         /// </summary>
         private object Chat(long userId)
         {
             object chat = CreateAs(userId, "InformationPanelChat.ChatVM");
-            Execute(chat, "ViewLoadedCommand", View("InformationPanelChat.ChatUC", "SendMessage", "MessageToSendInput"));
+            Execute(chat, "ViewLoadedCommand", SettingsScreens.View(typeof(ChatUC)));
             return chat;
+        }
+
+        /// <summary>
+        /// A settings screen of a list, loaded, after its Add and Save buttons stored a record with
+        /// the form filled in by the test.
+        /// </summary>
+        private object AddInSettings<TModel>(long userId, string viewModel, Action<TModel> fill)
+        {
+            object screen = CreateAs(userId, viewModel);
+            Execute(screen, "ViewLoadedCommand");
+            SettingsScreens.ExecuteWithItsListView(screen, "AddCommand");
+            fill(SettingsScreens.Get<TModel>(screen, "CalendarPermissionModel"));
+            SettingsScreens.ExecuteWithItsListView(screen, "SaveCommand");
+            return screen;
         }
 
         private static ChatMessageModel Select(object chat, Func<ChatMessageModel, bool> userOrRoom)
@@ -90,10 +105,13 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         public void AChatRoomTakesMessagesIsAFavoriteAndIsDeletedByItsCreator()
         {
             long creatorId = _screens.AddUser("creator");
-            // AddCommand and SaveCommand of ChatRoomsSettingsVM mark and scroll the rows of the
-            // rooms' ListView (ItemsControl.Items, ItemContainerGenerator), which Mono has not:
-            // the room is stored as SaveCommand adds it.
-            ManageChatDatabase.AddChatRoomAsync(new ChatRoom { Name = "Team", CommonKey = "team".EncryptChatFileName(), CreatedDate = DateTime.Now, CreatorUserID = creatorId, GUID = Guid.NewGuid() }).Wait();
+            object rooms = AddInSettings<ChatRoomModel>(creatorId, "InformationPanelChat.ChatRoomsSettingsVM", room => { room.Name = "Team"; room.CommonKey = "team"; });
+            // The room is renamed: the list's row is chosen, edited and saved.
+            SettingsScreens.Set(rooms, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "EmailAccountPermissionModels").Single());
+            SettingsScreens.ExecuteWithItsListView(rooms, "EditCommand");
+            SettingsScreens.Get<ChatRoomModel>(rooms, "CalendarPermissionModel").Name = "Team North";
+            SettingsScreens.ExecuteWithItsListView(rooms, "SaveCommand");
+            Assert.Equal("Team North", ManageChatDatabase.GetChatRoomsAsync(true).Result.Single().Name);
             object chat = Chat(creatorId);
             ChatMessageModel team = Select(chat, room => room.IsChatRoom);
             SettingsScreens.Set(chat, "MessageToSend", "Hello team");
@@ -106,8 +124,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             Assert.Equal("team", stored.CommonKey.DecryptChatFileName());
             Assert.True(_screens.ManageDatabase.GetUser(creatorId).GetUserSettings().PinnedAddedToFavoritesChatUsers.Single(pin => pin.IsChatRoom).ChatUserAddedToFavorite);
 
-            object rooms = CreateAs(creatorId, "InformationPanelChat.ChatRoomsSettingsVM");
-            Execute(rooms, "ViewLoadedCommand");
             SettingsScreens.Set(rooms, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "EmailAccountPermissionModels").Single());
             Execute(rooms, "DeleteCommand");
             Assert.Empty(ManageChatDatabase.GetChatRoomsAsync(true).Result);
@@ -151,14 +167,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         [Fact]
         public void TheUsersOwnWebsiteIsPinnedAndDeletedInTheBrowserAndAPublicOneInItsSettings()
         {
-            long userId = _screens.AddUser("browser");
+            long userId = _screens.AddUser("browser", UserRole.Administrator);
             // BrowserVM's SaveWebBrowserUrlCommand stores the page that its WebView2 shows
-            // (WebView2.Source), and BrowserWebsitesSettingsVM's SaveCommand scrolls its ListView
-            // (ItemsControl.Items), which Mono has not: the websites are stored as they store them.
-            foreach (bool isPublic in new[] { false, true })
-            {
-                _screens.ManageDatabase.AddBrowserWebsiteAsync(new BrowserWebsite { Name = isPublic ? "Public" : "Own", WebUrl = "https://example.org/", IsPublic = isPublic, UpdatedDate = DateTime.Now, CurrentUserId = userId, GUID = Guid.NewGuid() }).Wait();
-            }
+            // (WebView2.Source), which Mono has not: the user's own website is stored as it stores it.
+            _screens.ManageDatabase.AddBrowserWebsiteAsync(new BrowserWebsite { Name = "Own", WebUrl = "https://example.org/", UpdatedDate = DateTime.Now, CurrentUserId = userId, GUID = Guid.NewGuid() }).Wait();
+            // An administrator adds a public website in the browser's settings.
+            object websites = AddInSettings<BrowserWebsiteModel>(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM", website => { website.Name = "Public"; website.WebUrl = "https://example.org/"; });
             object browser = CreateAs(userId, "InformationPanelBrowser.BrowserVM");
             Execute(browser, "ViewLoadedCommand");
             BrowserWebsiteModel own = SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(browser, "ListWithEmailMessageModels").Single(website => !website.IsPublic);
@@ -166,8 +180,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             Assert.Equal(BrowserWebsiteUserOrderType.Order1, _screens.ManageDatabase.GetUser(userId).GetUserSettings().PinnedBrowserWebsiteList.Single(pin => pin.BrowserWebsiteID == own.ID).BrowserWebsiteUserOrderType);
             Execute(browser, "DeleteLinkCommand", own);
 
-            object websites = CreateAs(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM");
-            Execute(websites, "ViewLoadedCommand");
             SettingsScreens.Set(websites, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(websites, "EmailAccountPermissionModels").Single());
             Execute(websites, "DeleteCommand");
             Assert.Empty(_screens.ManageDatabase.GetBrowserWebsitesAsync(true).Result);

@@ -7,10 +7,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
-using System.Windows.Controls;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
@@ -28,11 +26,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
     /// Receiving, answering and sending mail through EmailVM as the UI container makes it,
     /// against a POP3 and an SMTP server on 127.0.0.1 that each test starts itself. EmailVM works
     /// on its view's named elements, and EmailUC builds them from its XAML, which Mono cannot
-    /// load: the view model gets an EmailUC made without its constructor that holds the elements
-    /// it reads, the folder tree, the attachment expander and the HTML editor, whose MSHTML
-    /// document is the test's. The WebView2 that shows a mail's body cannot start here, so opening
-    /// a mail ends with a NullReferenceException at its last line (the navigation of that
-    /// WebView2), after the mail and its attachments are shown.
+    /// load: the view model gets an EmailUC made without its XAML, its named elements stand-ins
+    /// and its HTML editor one whose MSHTML document is the test's. The WebView2 that shows a
+    /// mail's body cannot start here, so opening a mail ends with a NullReferenceException at its
+    /// last line (the navigation of that WebView2), after the mail and its attachments are shown.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class EmailClientJobsTests : IDisposable
@@ -82,12 +79,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, smtp.Port, "secret");
                 object signatures = EmailSettingsJobsTests.Create(_screens, "EmailSignatureSettingsVM", userId);
                 EmailSettingsJobsTests.Execute(signatures, "ViewLoadedCommand");
-                EmailSettingsJobsTests.Execute(signatures, "AddCommand", new ListView());
+                SettingsScreens.ExecuteWithItsListView(signatures, "AddCommand");
                 var signature = SettingsScreens.Get<EmailAccountSignatureModel>(signatures, "EmailAccountSignatureModel");
                 signature.Name = "Short";
                 signature.TextDescription = "Anna Berg" + Environment.NewLine + "Caldaria";
                 signature.EmailSignatureDefaultType = EmailSignatureDefaultType.IsFirstDefault;
-                EmailSettingsJobsTests.Execute(signatures, "SaveCommand", new ListView());
+                SettingsScreens.ExecuteWithItsListView(signatures, "SaveCommand");
 
                 object email = Email(userId);
                 EmailSettingsJobsTests.Execute(email, "WriteNewEmailCommand");
@@ -138,14 +135,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         private object Email(long userId)
         {
             object email = EmailSettingsJobsTests.Create(_screens, "EmailVM", userId);
-            var editor = (HtmlEditor)FormatterServices.GetUninitializedObject(typeof(HtmlEditor));
-            editor.webBrowserEditor = (WpfWebBrowser)FormatterServices.GetUninitializedObject(typeof(WpfWebBrowser));
+            var editor = (HtmlEditor)SettingsScreens.View(typeof(HtmlEditor));
+            editor.webBrowserEditor = (WpfWebBrowser)SettingsScreens.View(typeof(WpfWebBrowser));
             editor.webBrowserEditor.htmlDocument = _editorDocument;
-            var view = (EmailUC)FormatterServices.GetUninitializedObject(typeof(EmailUC));
-            foreach (var element in new Dictionary<string, object> { ["TreeViewEmailFolders"] = new TreeView(), ["EmailAttachmentExpander342"] = new Expander(), ["HtmlEmailEditor3422"] = editor })
-            {
-                typeof(EmailUC).GetField(element.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, element.Value);
-            }
+            object view = SettingsScreens.View(typeof(EmailUC));
+            typeof(EmailUC).GetField("HtmlEmailEditor3422", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, editor);
             EmailSettingsJobsTests.Execute(email, "ViewLoadedCommand", view);
             return email;
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
@@ -88,7 +87,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             IEnumerable<string> Shown() => SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.Project.ProjectModel>>(projects, "ProjectModels").Select(project => project.Name);
             // The view reads the user's teams, which it binds, before it is loaded.
             SettingsScreens.Get<object>(projects, "UserCurrentTeams");
-            object tree = _screens.LoadTeamTree(projects, "InformationPanelProject.ProjectsProjectsUC");
+            object tree = _screens.LoadTeamTree(projects, typeof(ProjectsProjectsUC));
             Assert.Equal(2, Shown().Count());
 
             // The check box of the tree's item template, handed on to its TeamItem as the view does.
@@ -293,7 +292,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         {
             User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
             AddProject("Website", owner);
-            object view = View(typeof(ProjectsMyProjectsUC));
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
             object myProjects = ShowMyProjects(owner, view);
 
             foreach (TaskMainType mainType in new[] { TaskMainType.Task, TaskMainType.Check })
@@ -362,13 +361,13 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
                 Manager.AddTaskAsync(task).Wait();
             }
 
-            object planning = ShowMyProjects(owner, View(typeof(ProjectPlanningUC)));
+            object planning = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectPlanningUC)));
             SettingsScreens.Get<ICommand>(planning, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
             var sprintTasks = SettingsScreens.Get<ObservableCollection<TaskModel>>(planning, "CurrentSprintTaskItemModels");
             Assert.Equal(new[] { "Login", "Logout" }, sprintTasks.Select(task => task.Name));
             SettingsScreens.Get<ICommand>(planning, "UpPlanningTaksItemCommand").Execute(sprintTasks.Single(task => task.Name == "Logout"));
 
-            object shownAgain = ShowMyProjects(owner, View(typeof(ProjectPlanningUC)));
+            object shownAgain = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectPlanningUC)));
             SettingsScreens.Get<ICommand>(shownAgain, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
             Assert.Equal(new[] { "Logout", "Login" }, SettingsScreens.Get<ObservableCollection<TaskModel>>(shownAgain, "CurrentSprintTaskItemModels").Select(task => task.Name));
             Assert.Equal(new[] { "Logout", "Login" }, Manager.GetTasksAsync(true).Result.OrderBy(task => task.PriorityOrdinalPLanning).Select(task => task.Name));
@@ -423,22 +422,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             object projects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsProjectsVM");
             SettingsScreens.Get<object>(projects, "UserCurrentTeams");
             SettingsScreens.Get<object>(projects, "PublicEditorsModels");
-            SettingsScreens.Get<ICommand>(projects, "ViewLoadedCommand").Execute(View(typeof(ProjectsProjectsUC)));
+            SettingsScreens.Get<ICommand>(projects, "ViewLoadedCommand").Execute(SettingsScreens.View(typeof(ProjectsProjectsUC)));
             return projects;
-        }
-
-        /// <summary>
-        /// A view as its view model reads it: the named elements are WPF stand-ins, the XAML is
-        /// not loaded (Mono has no WPF).
-        /// </summary>
-        private static object View(Type viewType)
-        {
-            object view = FormatterServices.GetUninitializedObject(viewType);
-            foreach (FieldInfo element in viewType.GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(field => field.FieldType.Assembly.GetName().Name == "PresentationFramework"))
-            {
-                element.SetValue(view, Activator.CreateInstance(element.FieldType));
-            }
-            return view;
         }
 
         private static IList Items(object view, string element)

@@ -15,6 +15,7 @@ using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.UserInterface.Models.Costtrager;
 using Caldaria.WorkOrganizer.UserInterface.Models.DatabaseSettings;
 using Caldaria.WorkOrganizer.UserInterface.Models.Team;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelMaintain;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
@@ -52,7 +53,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             long salesId = _screens.ManageDatabase.AddTeam(new Team { Name = "Sales", Parent = _screens.ManageDatabase.GetTeams().First(), IsEnabled = true, CreatedDate = DateTime.Now, TeamLeader = _screens.ManageDatabase.GetUser(leaderId) });
             object organisation = _screens.Create("InformationPanels.InformationPanelMaintain.OrganisationVM");
             void Execute(string command, object parameter = null) => SettingsScreens.Get<System.Windows.Input.ICommand>(organisation, command).Execute(parameter);
-            object tree = _screens.LoadTeamTree(organisation, "InformationPanelMaintain.OrganisationUC");
+            object tree = _screens.LoadTeamTree(organisation, typeof(OrganisationUC));
             void Choose(object team)
             {
                 // The tree view's SelectedItemChanged, which the view hooks to the view model.

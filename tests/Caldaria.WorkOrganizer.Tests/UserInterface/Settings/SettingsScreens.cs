@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Input;
@@ -86,19 +87,29 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public static object StandIn(string type) => Activator.CreateInstance(Type.GetType(type + ", PresentationFramework", true));
 
         /// <summary>
-        /// Runs the view model's load command as the named view's Loaded does, in a stand-in
-        /// navigation panel, with the view made without its XAML and holding a stand-in tree view as
-        /// its TreeViewTeams; returns that tree.
+        /// A view as its view model reads it: made without its XAML (which needs WPF), each named
+        /// element of a PresentationFramework type a stand-in.
         /// </summary>
-        public object LoadTeamTree(object viewModel, string view)
+        public static object View(Type viewType)
         {
-            Type viewType = typeof(WorkOrganizer.UserInterface.Common.HelperAutostart).Assembly.GetType("Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels." + view, true);
             object shown = FormatterServices.GetUninitializedObject(viewType);
-            object tree = StandIn("System.Windows.Controls.TreeView");
-            viewType.GetField("TreeViewTeams", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(shown, tree);
+            foreach (FieldInfo element in viewType.GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(field => field.FieldType.Assembly.GetName().Name == "PresentationFramework"))
+            {
+                element.SetValue(shown, Activator.CreateInstance(element.FieldType));
+            }
+            return shown;
+        }
+
+        /// <summary>
+        /// Runs the view model's load command as its view's Loaded does, in a stand-in navigation
+        /// panel; returns the view's tree of teams, TreeViewTeams.
+        /// </summary>
+        public object LoadTeamTree(object viewModel, Type view)
+        {
+            object shown = View(view);
             ApplicationAgent.Answer("get_NavigationPanel", arguments => StandIn("System.Windows.Controls.UserControl"));
             Get<ICommand>(viewModel, "ViewLoadedCommand").Execute(shown);
-            return tree;
+            return shown.GetType().GetField("TreeViewTeams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shown);
         }
 
         /// <summary>
