@@ -32,6 +32,9 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         /// </summary>
         public ProgramStart(bool withConfiguration = true, IApplicationAgent applicationAgent = null)
         {
+            // The user interface's Installer names WPF types: their stand-ins come first, in a new
+            // application domain too, where the module initializer has not run.
+            WpfStandIns.Register();
             Directory.CreateDirectory(Folder);
             Environment.CurrentDirectory = Folder;
             var containerBuilder = new ContainerBuilder();
