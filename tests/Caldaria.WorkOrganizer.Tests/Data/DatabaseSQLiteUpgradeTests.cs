@@ -30,6 +30,13 @@ namespace Caldaria.WorkOrganizer.Tests.Data
 
             try
             {
+                // This process starts the program in its own domain first, as the other tests do:
+                // Mono keeps for each assembly the WPF stand-ins that it found first, and every
+                // domain finds this domain's.
+                using (var start = new ProgramStart())
+                {
+                    Assert.NotEmpty(start.ManageDatabase.GetTeams());
+                }
                 // The first start creates the database; the second finds it and migrates it; the
                 // third finds the version that the second recorded.
                 Start(folder);

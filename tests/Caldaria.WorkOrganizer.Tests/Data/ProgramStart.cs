@@ -17,8 +17,10 @@ using Xunit;
 namespace Caldaria.WorkOrganizer.Tests.Data
 {
     /// <summary>
-    /// The program's start as App makes it: one container from every part's Installer, with the
-    /// application agent that the test hands in, in a new temporary working directory. The tests run one at a time
+    /// The program's start as App makes it: one container from every part's Installer, in a new
+    /// temporary working directory; the user interface's Installer with the application agent
+    /// that the test hands in, else the parts below the user interface alone (a new application
+    /// domain of a test loads no WPF type). The tests run one at a time
     /// (xunit.runner.json), so each start may own the working directory.
     /// </summary>
     public sealed class ProgramStart : IDisposable
@@ -32,16 +34,9 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         /// </summary>
         public ProgramStart(bool withConfiguration = true, IApplicationAgent applicationAgent = null)
         {
-            // The user interface's Installer names WPF types: their stand-ins come first, in a new
-            // application domain too, where the module initializer has not run.
-            WpfStandIns.Register();
             Directory.CreateDirectory(Folder);
             Environment.CurrentDirectory = Folder;
             var containerBuilder = new ContainerBuilder();
-            if (applicationAgent != null)
-            {
-                containerBuilder.RegisterInstance(applicationAgent).As<IApplicationAgent>();
-            }
             WorkOrganizer.BusinessLayout.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.ChatDatabaseSQLite.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.Configuration.Installer.Register(containerBuilder);
@@ -52,10 +47,14 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             WorkOrganizer.DataLayout.Process.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.SimpleSynchonizationClient.Installer.Register(containerBuilder);
             WorkOrganizer.DataLayout.SynchronizationClient.Installer.Register(containerBuilder);
-            WorkOrganizer.UserInterface.Installer.Register(containerBuilder);
-            // The navigation manager keeps its regions and history in static fields, which the
-            // program fills once a process; each start here shares one that navigates nowhere.
-            containerBuilder.RegisterInstance(new TestDouble<INavigationManager>().Object).As<INavigationManager>();
+            if (applicationAgent != null)
+            {
+                containerBuilder.RegisterInstance(applicationAgent).As<IApplicationAgent>();
+                WorkOrganizer.UserInterface.Installer.Register(containerBuilder);
+                // The navigation manager keeps its regions and history in static fields, which the
+                // program fills once a process; each start here shares one that navigates nowhere.
+                containerBuilder.RegisterInstance(new TestDouble<INavigationManager>().Object).As<INavigationManager>();
+            }
             Container = containerBuilder.Build();
             if (withConfiguration)
             {
