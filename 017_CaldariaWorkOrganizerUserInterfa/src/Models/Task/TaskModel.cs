@@ -159,8 +159,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         {
             Children = new ObservableCollection<TaskModel>();
             // Versions and Sprints go through their setters, which keep the new collection only
-            // when IsMainTask holds at this point. Comments is not created here and stays null
-            // until it is assigned.
+            // when IsMainTask holds at this point.
             Versions = new ObservableCollection<ProjectVersion>();
             Sprints = new ObservableCollection<ProjectSprint>();
             Attachments = new ObservableCollection<AttachmentTask>();
@@ -168,6 +167,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             Watchers = new ObservableCollection<User>();
             TaskRelations = new ObservableCollection<CommonLayout.Database.Models.TaskRelation>();
             TaskAcceptanceCriterias = new ObservableCollection<TaskAcceptanceCriteria>();
+            Comments = new ObservableCollection<CommonLayout.Database.Models.TaskComment>();
         }
 
         #region System

@@ -17,11 +17,13 @@ using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Binder;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
+using Caldaria.WorkOrganizer.UserInterface.Common.Models;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectRequestModel;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
 using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
+using Caldaria.WorkOrganizer.UserInterface.Models.TaskRelation;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelProject;
 using Xunit;
 using UserModel = Caldaria.WorkOrganizer.UserInterface.Models.User;
@@ -29,47 +31,49 @@ using UserModel = Caldaria.WorkOrganizer.UserInterface.Models.User;
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 {
     /// <summary>
-    /// The project jobs on the program's start, through the one IManageDatabase that the project
-    /// view models share, with the values they pass; the view models that load without WPF run
-    /// themselves.
+    /// The project jobs on the program's start, each run through the view models that its views
+    /// bind, made as the container makes them; what a job starts from is written through
+    /// IManageDatabase, and its result is read back there or from the view model.
     /// </summary>
     [Collection(WorkingDirectoryCollection.Name)]
     public class ProjectJobsTests : IDisposable
     {
         private readonly SettingsScreens _screens = new SettingsScreens();
 
+        /// <summary>
+        /// The dialogs of the project screens: each question is answered yes.
+        /// </summary>
+        private readonly TestDouble<MvvmDialogs.IDialogService> _dialogs = new TestDouble<MvvmDialogs.IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
+
         private IManageDatabase Manager => _screens.ManageDatabase;
 
         public void Dispose() => _screens.Dispose();
 
         [Fact]
-        public void AProjectIsCreatedEditedAndDeletedWithItsTeamOwnersAndMembers()
+        public void AProjectIsCreatedWithItsTeamOwnerAndMembersAndDeleted()
         {
             User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
             User member = Manager.GetUserAsync(_screens.AddUser("member")).Result;
-            long teamId = Manager.AddTeam(new Team { Name = "Development" });
+            var team = new Team { Name = "Development", IsEnabled = true, CreatedDate = DateTime.Now };
+            team.Members.Add(owner);
+            long teamId = Manager.AddTeam(team);
+            object projects = ShowProjects(owner);
 
-            // MapAddBinder of ProjectsProjectsVM: the team, the creator as owner, the members.
-            var project = new CommonLayout.Database.Models.Project { Name = "Website", Index = "P1", GUID = Guid.NewGuid(), CreatedBy = owner, Team = Manager.GetTeam(teamId), ProjectType = ProjectType.Private, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Year = DateTime.Now.Year };
-            project.Owners.Add(owner);
-            project.PrivateMembers.Add(owner);
-            project.PrivateMembers.Add(member);
-            long projectId = Manager.AddProjectAsync(project).Result;
+            SettingsScreens.Get<ICommand>(projects, "AddBinderBookingCommand").Execute(null);
+            var model = SettingsScreens.Get<ProjectModel>(projects, "BinderModel");
+            model.Name = "Website";
+            model.Index = "P1";
+            model.ProjectType = ProjectType.Private;
+            SettingsScreens.Get<ObservableCollection<UserModel>>(projects, "PrivateMembersModels").Single(user => user.ID == member.ID).IsMember = true;
+            SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
 
-            // MapUpdateBinder: the member becomes an owner too, and the project is archived.
-            project = Manager.GetProjectAsync(projectId).Result;
-            project.Owners.Add(member);
-            project.IsArchived = true;
-            Assert.True(Manager.UpdateProjectAsync(project).Result);
+            CommonLayout.Database.Models.Project project = Assert.Single(Manager.GetProjectsAsync(true).Result);
+            Assert.Equal(("Website", "P1", teamId), (project.Name, project.Index, project.TeamId));
+            Assert.Equal(new[] { owner.ID }, project.Owners.Select(user => user.ID));
+            Assert.Equal(new[] { owner.ID, member.ID }.OrderBy(id => id), project.PrivateMembers.Select(user => user.ID).OrderBy(id => id));
 
-            project = Manager.GetProjectAsync(projectId, true).Result;
-            Assert.Equal(teamId, project.TeamId);
-            Assert.True(project.IsArchived);
-            Assert.Equal(new[] { owner.ID, member.ID }.OrderBy(id => id), project.Owners.Select(user => user.ID).OrderBy(id => id));
-
-            // DeleteBinderCommandExecute.
-            Manager.DeleteProjectAsync(projectId).Wait();
-            Assert.DoesNotContain(projectId, Manager.GetProjectsAsync(true).Result.Select(stored => stored.ID));
+            SettingsScreens.Get<ICommand>(projects, "DeleteBinderCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels")));
+            Assert.Empty(Manager.GetProjectsAsync(true).Result);
         }
 
         [Fact]
@@ -103,98 +107,121 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         public void MyProjectsKeepATaskWithItsAcceptanceCriterionAndHistoryAndPostAndDeleteItsComment()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
-            CommonLayout.Database.Models.Project project = AddProject("Website", user);
+            AddProject("Website", user);
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(user, view);
+            AddTask(myProjects, "Login page", TaskMainType.Task);
+            var task = (TaskModel)Assert.Single(Items(view, "TreeViewDocuments"));
+            SettingsScreens.Get<ICommand>(myProjects, "SelectedTreeViewItemClickedCommand").Execute(task);
 
-            // AddNewTaskToDatabase of ProjectsMyProjectsVM: a new task starts open.
-            long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Index = "1", Project = project, CreatedBy = user, LastUpdatedBy = user, StateType = TaskStateType.Open, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Result;
-            Taask task = Manager.GetTaskAsync(taskId).Result;
-            // OnAddNewDocumentCommentCommandExecute, with the members-only toggle on.
-            long commentId = Manager.AddTaskCommentAsync(new TaskComment { Who = user, What = "Started", When = DateTime.Now, Project = project, CurrentTask = task, OnlyProjectMembersCanSee = true }).Result;
-            Manager.AddTaskAcceptanceCriteriaAsync(new TaskAcceptanceCriteria { AcceptanceCriteria = "A wrong password is refused", CurrentTask = Manager.GetTaskAsync(taskId, false).Result }).Wait();
-            Manager.AddTaskHistoryAsync(new TaskHistory { Who = user, What = "The task was created", When = DateTime.Now, CurrentTask = task }).Wait();
+            SettingsScreens.ExecuteWithItsListView(myProjects, "AddAcceptanceCriteriaCommand");
+            SettingsScreens.Get<TaskAcceptanceCriteriaModel>(myProjects, "CurrentAcceptanceCriteriaModel").AcceptanceCriteriaName = "A wrong password is refused";
+            SettingsScreens.ExecuteWithItsListView(myProjects, "SaveAcceptanceCriteriaCommand");
+            SettingsScreens.Get<ICommand>(myProjects, "QuestionStateCommand").Execute(null);
+            SettingsScreens.Get<ICommand>(myProjects, "DocumentHistoryCommand").Execute(null);
+            SettingsScreens.Set(myProjects, "CommentText", "Started");
+            SettingsScreens.Get<ICommand>(myProjects, "OnlyProjectMembersCanSeeTheCommentCommand").Execute(null);
+            SettingsScreens.Get<ICommand>(myProjects, "AddNewDocumentCommentCommand").Execute(null);
 
-            task = Manager.GetTaskAsync(taskId, true).Result;
-            Assert.Equal(TaskStateType.Open, task.StateType);
-            TaskComment comment = Assert.Single(Manager.GetTaskCommentsAsync(true).Result.Where(stored => stored.CurrentTask.ID == taskId));
-            Assert.Equal(commentId, comment.ID);
-            Assert.Equal("Started", comment.What);
-            Assert.True(comment.OnlyProjectMembersCanSee);
-            Assert.Equal("A wrong password is refused", Assert.Single(Manager.GetTaskAcceptanceCriteriasAsync(true).Result.Where(criterion => criterion.CurrentTask.ID == taskId)).AcceptanceCriteria);
-            Assert.Equal(user.ID, Assert.Single(Manager.GetTaskHistorysAsync(true).Result.Where(history => history.CurrentTask.ID == taskId)).Who.ID);
+            Taask stored = Manager.GetTaskAsync(task.ID, true).Result;
+            Assert.Equal(TaskStateType.Question, stored.StateType);
+            Assert.Equal("A wrong password is refused", Assert.Single(stored.AcceptanceCriterias).AcceptanceCriteria);
+            Assert.Contains(stored.History, history => history.Who.ID == user.ID && history.What.Contains("Question"));
+            Assert.Contains("Question", SettingsScreens.Get<string>(myProjects, "HistoryOfDocument"));
+            TaskComment comment = Assert.Single(stored.Comments);
+            Assert.Equal(("Started", true), (comment.What, comment.OnlyProjectMembersCanSee));
 
-            // OnDeleteDocumentCommentCommandExecute; OnRefreshDocumentCommentsCommandExecute reads the task again.
-            Manager.DeleteTaskCommentAsync(commentId).Wait();
-            Assert.Empty(Manager.GetTaskAsync(taskId, true).Result.Comments);
+            // The comments' grid shows the open task's comments.
+            SettingsScreens.Get<ICommand>(myProjects, "DeleteDocumentCommentCommand").Execute(Assert.Single(SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel").Comments));
+            Assert.Empty(Manager.GetTaskAsync(task.ID, true).Result.Comments);
         }
 
         [Fact]
         public void ARelationBetweenTwoTasksIsAddedFromBothSidesAndRemoved()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
-            CommonLayout.Database.Models.Project project = AddProject("Website", user);
-            long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Project = project, CreatedBy = user, CreatedDate = DateTime.Now }).Result;
-            long relatedTaskId = Manager.AddTaskAsync(new Taask { Name = "Session store", Project = project, CreatedBy = user, CreatedDate = DateTime.Now }).Result;
-            // The task is open, as CurrentTaskModel's is, so the stored relation knows its task.
-            Manager.GetTaskAsync(taskId, false).Wait();
+            AddProject("Website", user);
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(user, view);
+            AddTask(myProjects, "Login page", TaskMainType.Task);
+            AddTask(myProjects, "Session store", TaskMainType.Task);
+            List<TaskModel> tasks = Items(view, "TreeViewDocuments").Cast<TaskModel>().OrderBy(task => task.Name).ToList();
+            long taskId = tasks[0].ID, relatedTaskId = tasks[1].ID;
+            SettingsScreens.Get<ICommand>(myProjects, "SelectedTreeViewItemClickedCommand").Execute(tasks[0]);
 
-            // SaveVersionCommandExecute of the relations: the relation and its mirror share a GUID.
-            Guid guid = Guid.NewGuid();
-            Taask relatedTask = Manager.GetTaskAsync(relatedTaskId, false).Result;
-            var relation = new TaskRelation { RelationTask = relatedTask, TaskRelationType = TaskRelationType.Blocks, Description = "needs the store", CurrentTaskId = taskId, GUID = guid };
-            long relationId = Manager.AddTaskRelationAsync(relation).Result;
-            Manager.AddTaskRelationAsync(new TaskRelation { RelationTask = relation.CurrentTask, TaskRelationType = TaskRelationType.Blocks, Description = "needs the store", CurrentTaskId = relatedTaskId, GUID = guid }).Wait();
+            SettingsScreens.ExecuteWithItsListView(myProjects, "AddTAskRelationCommand");
+            var relation = SettingsScreens.Get<TaskRelationModel>(myProjects, "CurrentTaskRelationModel");
+            relation.RelationTaskId = relatedTaskId.ToString();
+            relation.TaskRelationType = TaskRelationType.Blocks;
+            relation.Description = "needs the store";
+            SettingsScreens.ExecuteWithItsListView(myProjects, "SaveTaskRelationCommand");
 
-            Assert.Equal(relatedTaskId, Assert.Single(Manager.GetTaskAsync(taskId, true).Result.TaskRelations).RelationTask.ID);
-            Assert.Equal(taskId, Assert.Single(Manager.GetTaskAsync(relatedTaskId, true).Result.TaskRelations).RelationTask.ID);
+            IEnumerable<long> Related(long id) => Manager.GetTaskAsync(id, true).Result.TaskRelations.Select(stored => stored.RelationTask.ID);
+            Assert.True(SpinWait.SpinUntil(() => Related(relatedTaskId).SequenceEqual(new[] { taskId }), 5000));
+            Assert.Equal(new[] { relatedTaskId }, Related(taskId));
 
-            // DeleteVersionCommandExecute of the relations: the mirror is found through the GUID.
-            TaskRelation stored = Manager.GetTaskRelationAsync(relationId, false).Result;
-            TaskRelation mirror = stored.RelationTask.TaskRelations.Single(x => x.GUID == stored.GUID);
-            Manager.DeleteTaskRelationAsync(relationId).Wait();
-            Manager.DeleteTaskRelationAsync(mirror.ID).Wait();
-
-            Assert.Empty(Manager.GetTaskAsync(taskId, true).Result.TaskRelations);
-            Assert.Empty(Manager.GetTaskAsync(relatedTaskId, true).Result.TaskRelations);
+            SettingsScreens.Get<ICommand>(myProjects, "DeleteTaskRelationCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<TaskRelationModel>>(myProjects, "TAskRelationModels")));
+            Assert.True(SpinWait.SpinUntil(() => !Related(taskId).Any() && !Related(relatedTaskId).Any(), 5000));
         }
 
         [Fact]
-        public void ATaskPlannedIntoASprintAndAVersionAppearsInThePlanningReport()
+        public void ATaskPlannedIntoTheCurrentSprintAppearsInTheSprintsReport()
         {
-            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
-            CommonLayout.Database.Models.Project project = AddProject("Website", user);
-            long sprintId = Manager.AddProjectSprintAsync(new ProjectSprint { SprintName = "Sprint 1", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(14), DurationInDays = 14, IsCurrenSprint = true, Project = project }).Result;
-            long versionId = Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0", Description = "First release", Project = project, IsActive = true }).Result;
-            var task = new Taask { Name = "Login page", Project = project, TaskIsPlanned = true, Effort = 8, CreatedDate = DateTime.Now };
-            task.Sprints.Add(Manager.GetProjectSprintAsync(sprintId).Result);
-            task.Versions.Add(Manager.GetProjectVersionAsync(versionId).Result);
-            long taskId = Manager.AddTaskAsync(task).Result;
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
+            Manager.AddProjectSprintAsync(new ProjectSprint { SprintName = "Sprint 1", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(14), IsCurrenSprint = true, Project = project }).Wait();
+            long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Project = project, MainType = TaskMainType.Task, IsActive = true, TaskIsPlanned = true, EffortType = EffortType.XXL_8, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Result;
 
-            // SaveRaportOfSelectedSprintCommandExecute of ProjectsMyProjectsVM.
-            ProjectSprint sprint = Manager.GetProjectSprintAsync(sprintId, true).Result;
-            Assert.Equal(taskId, Assert.Single(sprint.BelongsToTasks).ID);
-            Assert.Equal(taskId, Assert.Single(Manager.GetProjectVersionAsync(versionId, true).Result.BelongsToTasks).ID);
-            Manager.AddProjectReportAsync(new ProjectReport { Name = "Sprint 1", Sprint = sprint, CreatedBy = user, CreatedDate = DateTime.Now, CurrentProject = project, CurrentProjectId = project.ID, CountOfPlannedTasks = sprint.BelongsToTasks.Count(planned => planned.TaskIsPlanned), EffortOfTasks = sprint.BelongsToTasks.Sum(planned => planned.Effort) }).Wait();
+            object planningView = SettingsScreens.View(typeof(ProjectPlanningUC));
+            object planning = ShowMyProjects(owner, planningView);
+            SettingsScreens.Get<ICommand>(planning, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
+            SettingsScreens.Get<ICommand>(planning, "SelectedTreeViewItemClickedCommand").Execute(Assert.Single(Items(planningView, "TreeViewDocuments")));
+            SettingsScreens.Get<ICommand>(planning, "AddTaskToPlanningToSelectedSprintCommand").Execute(null);
+            Assert.Equal("Sprint 1", Assert.Single(Manager.GetTaskAsync(taskId, true).Result.Sprints).SprintName);
 
-            ProjectReport report = Assert.Single(Manager.GetProjectReportsAsync(true).Result);
-            Assert.Equal(1, report.CountOfPlannedTasks);
-            Assert.Equal(8, report.EffortOfTasks);
-            Assert.Equal(project.ID, report.CurrentProjectId);
+            object dashboard = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectDashboardUC)));
+            SettingsScreens.Get<ICommand>(dashboard, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
+            SettingsScreens.Set(dashboard, "RaportNameForSelectedSprint", "Sprint 1 report");
+            SettingsScreens.Get<ICommand>(dashboard, "SaveRaportOfSelectedSprintCommand").Execute(null);
+            Assert.True(SpinWait.SpinUntil(() => Manager.GetProjectReportsAsync(true).Result.Count == 1, 5000));
+
+            object reports = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectPlanningReportUC)));
+            SettingsScreens.Get<ICommand>(reports, "FindRaportsCommand").Execute(null);
+            ProjectRaportModel report = Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectRaportModel>>(reports, "FoundRaportsFilter"));
+            Assert.Equal(("Sprint 1 report", 1, 8.0), (report.Name, report.CountOfPlannedTasks, report.EffortOfTasks));
         }
 
         [Fact]
         public void ASupportTaskCarriesTheLabelOfItsProjectForTheHelpDesk()
         {
-            User user = Manager.GetUserAsync(_screens.AddUser("support")).Result;
-            CommonLayout.Database.Models.Project project = AddProject("Website", user);
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User member = Manager.GetUserAsync(_screens.AddUser("member")).Result;
+            long projectId = AddProject("Website", owner, ProjectType.Private, member).ID;
+            // The owner enables the support of the project and gives it a label on the projects view.
+            object projects = ShowProjects(owner);
+            SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+            SettingsScreens.Get<ProjectModel>(projects, "BinderModel").SupportIsEnabled = true;
+            SettingsScreens.ExecuteWithItsListView(projects, "AddFVersionCommand");
+            var label = SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel");
+            label.Name = "Login";
+            label.Responsible = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(projects, "SupportResponsibleUsers").Single(user => user.ID == owner.ID).Value;
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveVersionCommand");
+            SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
 
-            // SaveVersionCommandExecute of ProjectsProjectsVM stores the label on its project.
-            long labelId = Manager.AddSupportLabelAsync(new SupportLabel { Name = "Login", Description = "Login problems", Responsible = user, Project = Manager.GetProjectAsync(project.ID, false).Result }).Result;
-            long taskId = Manager.AddTaskAsync(new Taask { Name = "Cannot log in", Project = project, MainType = TaskMainType.Support, SupportLabel = Manager.GetSupportLabelAsync(labelId, false).Result, SupportTaskComesFromoSupportDesk = true, SupportTaskIsVisibleForSupportDesk = true, CreatedDate = DateTime.Now }).Result;
+            // The member chooses the team in the help desk's team tree, the project, and its label.
+            object view = SettingsScreens.View(typeof(ProjectHelpDeskUC));
+            object helpDesk = ShowMyProjects(member, view);
+            object teamTree = view.GetType().GetField("TreeViewTeams222", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            teamTree.GetType().GetProperty("SelectedItem").SetValue(teamTree, Assert.Single(Items(view, "TreeViewTeams222")));
+            SettingsScreens.Raise(helpDesk, "SelectedItemChanged222", teamTree);
+            SettingsScreens.Get<ICommand>(helpDesk, "SelectedProjectChangedCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(helpDesk, "ProjectModels").Single(model => model.ID == projectId));
+            SettingsScreens.Get<ICommand>(helpDesk, "SelectedSupportChangedCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(helpDesk, "ProjectSupportLabelModels222")));
+            SettingsScreens.Get<TaskModel>(helpDesk, "CurrentTaskModel").Name = "Cannot log in";
+            SettingsScreens.Get<ICommand>(helpDesk, "SaveDocumentCommand").Execute(null);
 
-            Taask task = Manager.GetTaskAsync(taskId, true).Result;
-            Assert.Equal("Login", task.SupportLabel.Name);
-            Assert.Equal(user.ID, task.SupportLabel.Responsible.ID);
-            Assert.Contains(labelId, Manager.GetProjectAsync(project.ID, true).Result.SupportLabels.Select(label => label.ID));
+            Taask task = Assert.Single(Manager.GetTasksAsync(true).Result);
+            Assert.Equal(("Cannot log in", "Login", owner.ID), (task.Name, task.SupportLabel?.Name, task.SupportLabel?.Responsible?.ID));
+            Assert.True(task.SupportTaskComesFromoSupportDesk);
         }
 
         [Fact]
@@ -203,27 +230,30 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
             User requester = Manager.GetUserAsync(_screens.AddUser("requester")).Result;
             User other = Manager.GetUserAsync(_screens.AddUser("other")).Result;
-            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
-            Guid granted = AskForAccess(project, requester, owner);
-            Guid refused = AskForAccess(project, other, owner);
+            long projectId = AddProject("Website", owner).ID;
+            // Each asks to join the private project on the projects view.
+            foreach (User user in new[] { requester, other })
+            {
+                object projects = ShowProjects(user);
+                SettingsScreens.Get<ICommand>(projects, "AddOrRemoveUserFromBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+            }
 
-            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)owner.ID);
+            SignIn(owner);
             object requestsToMe = _screens.Create("InformationPanels.InformationPanelProject.ProjectsRequestsToMeVM", new TestDouble<IManageAlarm>().Object);
-            SettingsScreens.Run(requestsToMe, "ViewLoaded", new object[] { null });
+            SettingsScreens.Get<ICommand>(requestsToMe, "ViewLoadedCommand").Execute(null);
             var models = SettingsScreens.Get<ObservableCollection<ProjectRequestModel>>(requestsToMe, "ProjectRequestModels");
-            Assert.Equal(2, models.Count);
+            Guid granted = models.Single(model => model.RequestedBy.StartsWith(requester.FirstName)).GUID;
+            Guid refused = models.Single(model => model.RequestedBy.StartsWith(other.FirstName)).GUID;
 
-            SettingsScreens.Run(requestsToMe, "Decide", models.Single(model => model.GUID == granted), DecisionType.Accepted);
-            SettingsScreens.Run(requestsToMe, "Decide", models.Single(model => model.GUID == refused), DecisionType.Declined);
+            SettingsScreens.Get<ICommand>(requestsToMe, "AcceptCommand").Execute(models.Single(model => model.GUID == granted));
+            SettingsScreens.Get<ICommand>(requestsToMe, "DeclineCommand").Execute(models.Single(model => model.GUID == refused));
 
             IList<ProjectRequest> requests = Manager.GetProjectRequestsAsync(true).Result;
-            Assert.All(requests.Where(request => request.GUID == granted), request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
-            Assert.All(requests.Where(request => request.GUID == refused), request => Assert.Equal(DecisionType.Declined, request.DecisionType));
-            List<long> members = Manager.GetProjectAsync(project.ID, true).Result.PrivateMembers.Select(user => user.ID).ToList();
-            Assert.Contains(requester.ID, members);
-            Assert.DoesNotContain(other.ID, members);
+            Assert.Equal(new[] { DecisionType.Accepted, DecisionType.Accepted }, requests.Where(request => request.GUID == granted).Select(request => request.DecisionType).ToArray());
+            Assert.Equal(new[] { DecisionType.Declined, DecisionType.Declined }, requests.Where(request => request.GUID == refused).Select(request => request.DecisionType).ToArray());
+            Assert.Equal(new[] { owner.ID, requester.ID }, Manager.GetProjectAsync(projectId, true).Result.PrivateMembers.Select(user => user.ID).OrderBy(id => id));
 
-            SettingsScreens.Run(requestsToMe, "DeleteCommandExecute", models.Single(model => model.GUID == refused));
+            SettingsScreens.Get<ICommand>(requestsToMe, "DeleteCommand").Execute(models.Single(model => model.GUID == refused));
             Assert.Equal(granted, Assert.Single(models).GUID);
             Assert.DoesNotContain(Manager.GetProjectRequestsAsync(true).Result, request => request.GUID == refused && request.IsCopy);
         }
@@ -233,16 +263,16 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         {
             User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
             CommonLayout.Database.Models.Project project = AddProject("Website", owner);
-            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)owner.ID);
+            SignIn(owner);
             object sprints = _screens.Create("InformationPanels.InformationPanelProject.ProjectSprintsVM");
-            SettingsScreens.Run(sprints, "ViewLoaded", new object[] { null });
+            SettingsScreens.Get<ICommand>(sprints, "ViewLoadedCommand").Execute(null);
 
             SettingsScreens.Set(sprints, "SelectedProject", Assert.Single(SettingsScreens.Get<IList<CommonLayout.Database.Models.Project>>(sprints, "Projects")));
             var sprint = SettingsScreens.Get<ProjectSprintModel>(sprints, "CurrentSprintModel");
             sprint.SprintName = "Sprint 1";
             sprint.DurationInDays = 14;
             sprint.IsCurrenSprint = true;
-            SettingsScreens.Run(sprints, "SaveSprintCommandExecute");
+            SettingsScreens.Get<ICommand>(sprints, "SaveSprintCommand").Execute(null);
 
             ProjectSprint stored = Assert.Single(Manager.GetProjectSprintsAsync(true).Result);
             Assert.Equal(project.ID, stored.ProjectId);
@@ -250,26 +280,24 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.True(stored.IsCurrenSprint);
 
             SettingsScreens.Set(sprints, "CurrentSprintModel", Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectSprintModel>>(sprints, "SprintModels")));
-            SettingsScreens.Run(sprints, "DeleteSprintCommandExecute");
+            SettingsScreens.Get<ICommand>(sprints, "DeleteSprintCommand").Execute(null);
             Assert.Empty(Manager.GetProjectSprintsAsync(true).Result);
         }
 
         [Fact]
         public void TheProjectSettingsKeepTheCacheAndDownloadPathsOnTheUser()
         {
-            long userId = _screens.AddUser("developer");
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            SignIn(user);
+            object settings = _screens.Create("InformationPanels.InformationPanelProject.ProjectSettingsVM");
+            SettingsScreens.Get<ICommand>(settings, "ViewLoadedCommand").Execute(null);
 
-            // SaveCommandExecute of ProjectSettingsVM.
-            User user = Manager.GetUserAsync(userId, false).Result;
-            UserSettings settings = user.GetUserSettings();
-            settings.ProjectCachePath = "/tmp/projects/cache";
-            settings.ProjectDownloadPath = "/tmp/projects/download";
-            Assert.True(user.SetUserSettings(settings));
-            Assert.True(Manager.UpdateUser(user));
+            SettingsScreens.Set(settings, "CachePathTextBox", "/tmp/projects/cache");
+            SettingsScreens.Set(settings, "DownloadPathTextBox", "/tmp/projects/download");
+            SettingsScreens.Get<ICommand>(settings, "SaveCommand").Execute(null);
 
-            settings = Manager.GetUserAsync(userId, true).Result.GetUserSettings();
-            Assert.Equal("/tmp/projects/cache", settings.ProjectCachePath);
-            Assert.Equal("/tmp/projects/download", settings.ProjectDownloadPath);
+            UserSettings stored = Manager.GetUserAsync(user.ID, true).Result.GetUserSettings();
+            Assert.Equal(("/tmp/projects/cache", "/tmp/projects/download"), (stored.ProjectCachePath, stored.ProjectDownloadPath));
         }
 
         [Fact]
@@ -297,11 +325,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 
             foreach (TaskMainType mainType in new[] { TaskMainType.Task, TaskMainType.Check })
             {
-                SettingsScreens.Get<ICommand>(myProjects, "AddNewTaskCommand").Execute(null);
-                var added = SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel");
-                added.Name = mainType.ToString();
-                added.MainType = mainType;
-                SettingsScreens.Get<ICommand>(myProjects, "SaveDocumentCommand").Execute(null);
+                AddTask(myProjects, mainType.ToString(), mainType);
             }
             IList tree = Items(view, "TreeViewDocuments");
             Assert.Equal(new[] { "Check", "Task" }, tree.Cast<TaskModel>().Select(task => task.Name).OrderBy(name => name));
@@ -397,17 +421,16 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)user.ID).Answer("get_CommonLock", arguments => _screens)
                 .Answer("PathToBindersMainDirectoryName", arguments => Environment.CurrentDirectory).Answer("PathToProjectsMainDirectoryName", arguments => Environment.CurrentDirectory)
-                .Answer("ProjectFolderName", arguments => "Project" + arguments[0]);
+                .Answer("ProjectFolderName", arguments => "Project" + arguments[0]).Answer("ProjectLogoFolderName", arguments => "project");
         }
 
         /// <summary>
-        /// The user's projects as the view of the type given shows them, a question answered yes.
+        /// The user's projects as the view of the type given shows them.
         /// </summary>
         private object ShowMyProjects(User user, object view)
         {
             SignIn(user);
-            var dialogs = new TestDouble<MvvmDialogs.IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
-            object myProjects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsMyProjectsVM", dialogs.Object);
+            object myProjects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsMyProjectsVM", _dialogs.Object);
             SettingsScreens.Get<ICommand>(myProjects, "ViewLoadedCommand").Execute(view);
             return myProjects;
         }
@@ -419,11 +442,23 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         private object ShowProjects(User user)
         {
             SignIn(user);
-            object projects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsProjectsVM");
+            object projects = _screens.Create("InformationPanels.InformationPanelProject.ProjectsProjectsVM", _dialogs.Object);
             SettingsScreens.Get<object>(projects, "UserCurrentTeams");
             SettingsScreens.Get<object>(projects, "PublicEditorsModels");
             SettingsScreens.Get<ICommand>(projects, "ViewLoadedCommand").Execute(SettingsScreens.View(typeof(ProjectsProjectsUC)));
             return projects;
+        }
+
+        /// <summary>
+        /// A new top-level task, saved as the task panel's New task and Save buttons do.
+        /// </summary>
+        private static void AddTask(object myProjects, string name, TaskMainType mainType)
+        {
+            SettingsScreens.Get<ICommand>(myProjects, "AddNewTaskCommand").Execute(null);
+            var added = SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel");
+            added.Name = name;
+            added.MainType = mainType;
+            SettingsScreens.Get<ICommand>(myProjects, "SaveDocumentCommand").Execute(null);
         }
 
         private static IList Items(object view, string element)
@@ -445,29 +480,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
                 (projectType == ProjectType.Public ? project.PublicMembers : project.PrivateMembers).Add(member);
             }
             return Manager.GetProjectAsync(Manager.AddProjectAsync(project).Result, false).Result;
-        }
-
-        /// <summary>
-        /// The request to join a private project as AddOrRemoveUserFromBinderCommandExecute of
-        /// ProjectsProjectsVM stores it: a copy for the owner, then the requester's original, with
-        /// one GUID.
-        /// </summary>
-        private Guid AskForAccess(CommonLayout.Database.Models.Project project, User requester, User owner)
-        {
-            Guid guid = Guid.NewGuid();
-            foreach (bool isCopy in new[] { true, false })
-            {
-                var request = new ProjectRequest
-                {
-                    DecisionType = DecisionType.Unknown, IsCopy = isCopy, GUID = guid, RequestedBy = requester, UpdatedDate = DateTime.Now,
-                    Project = project, PermissionType = PermissionType.Read, IsPublicProject = false, CopiedForUser = isCopy ? owner : null,
-                    BelongsToUsers = new List<User> { owner, requester },
-                    ProjectResponsibles = new List<ProjectResponsible> { new ProjectResponsible { User = owner, DecisionType = DecisionType.Unknown } }
-                };
-                Assert.NotEqual(0, Manager.AddProjectRequestAsync(request).Result);
-            }
-
-            return guid;
         }
     }
 }

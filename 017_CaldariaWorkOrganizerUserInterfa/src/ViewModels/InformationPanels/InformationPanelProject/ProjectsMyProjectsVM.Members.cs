@@ -870,10 +870,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return tasks.SelectMany(x => new[] { x }.Concat(GetAllTaskModels(x.Children ?? new ObservableCollection<Models.Task.TaskModel>())));
         }
 
+        /// <summary>
+        /// The selected sprint's tasks in their planning order, and the sprint's statistics counted
+        /// over the project's tasks.
+        /// </summary>
         private void InitializePlannedTasksOfASelectedSprint()
         {
             CurrentSprintTaskItemModels = new ObservableCollection<Models.Task.TaskModel>(
                 GetAllTaskModels(_treeViewTasks?.Items.OfType<Models.Task.TaskModel>() ?? new List<Models.Task.TaskModel>()).Where(x => x.Sprints?.Any(s => s?.ID == SelectedPlanningSprint?.ID) == true).OrderBy(x => x.PriorityOrdinalPLanning));
+            int open = 0, inWork = 0, question = 0, answered = 0, later = 0, closed = 0, accepted = 0, rejected = 0;
+            int planned = 0, notPlanned = 0, plannedTasks = 0, plannedIdeas = 0, plannedSupports = 0, notPlannedTasks = 0, notPlannedIdeas = 0, notPlannedSupports = 0;
+            double effort = 0;
+            foreach (Taask task in _tasksCache)
+            {
+                CalculateTaskForStaticProgressBarForSelectedSprint(task, ref open, ref inWork, ref question, ref answered, ref later, ref closed, ref accepted, ref rejected, ref effort);
+                CalculateTaskForStaticProgressBarForSelectedSprint(task, ref planned, ref notPlanned, ref plannedTasks, ref plannedIdeas, ref plannedSupports, ref notPlannedTasks, ref notPlannedIdeas, ref notPlannedSupports);
+            }
+            InitializeSelectedSprintStaticProgressBar(open, inWork, question, answered, later, closed, accepted, rejected, planned, notPlanned, effort, plannedTasks, plannedIdeas, plannedSupports, notPlannedTasks, notPlannedIdeas, notPlannedSupports);
         }
 
         private void SelectItemInCurrentSprintTaskItemModels()

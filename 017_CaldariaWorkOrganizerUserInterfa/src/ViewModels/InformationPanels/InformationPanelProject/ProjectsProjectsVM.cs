@@ -750,6 +750,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             _ownerCopyModels = GetUserModels(BinderModel?.Owners);
+            InitializeSupportResponsibleUsers();
             OnPropertyChanged(nameof(OwnerModels));
         }
 
@@ -811,6 +812,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var ownerIDs = _ownerCopyModels?.Where(owner => owner.IsMember).Select(owner => owner.ID).ToList() ?? new List<long>();
             _supportResponsibleUsers = new ObservableCollection<EnumEnumerationMember>((_usersFromDatabase ?? new List<DbUser>()).Where(user => ownerIDs.Contains(user.ID))
                 .Select(user => new EnumEnumerationMember { ID = user.ID, Value = user, Description = user.FirstName + " " + user.LastName }));
+            OnPropertyChanged(nameof(SupportResponsibleUsers));
         }
         #endregion
     }
