@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -57,13 +56,13 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             AddBinder("Contracts", ownerId, BinderType.Private);
 
             object bindersBinders = Create("BindersBindersVM", memberId);
-            Execute(bindersBinders, "ViewLoadedCommand");
+            SettingsScreens.Execute(bindersBinders, "ViewLoadedCommand");
             var binders = SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders");
             Assert.Equal(new[] { "Contracts", "Offers" }, binders.Select(binder => binder.Name).OrderBy(name => name));
-            Execute(bindersBinders, "OpenBinderCommand", binders.Single(binder => binder.ID == binderId));
+            SettingsScreens.Execute(bindersBinders, "OpenBinderCommand", binders.Single(binder => binder.ID == binderId));
             object myBinders = MyBinders(memberId);
-            Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
-            Execute(myBinders, "UserFollowsOrUnfollowsBinderCommand", myBinders);
+            SettingsScreens.Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
+            SettingsScreens.Execute(myBinders, "UserFollowsOrUnfollowsBinderCommand", myBinders);
 
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -82,17 +81,17 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             foreach (long requesterId in requesterIds)
             {
                 object bindersBinders = Create("BindersBindersVM", requesterId);
-                Execute(bindersBinders, "ViewLoadedCommand");
-                Execute(bindersBinders, "OpenBinderCommand", SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders").Single());
+                SettingsScreens.Execute(bindersBinders, "ViewLoadedCommand");
+                SettingsScreens.Execute(bindersBinders, "OpenBinderCommand", SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders").Single());
                 object myBinders = MyBinders(requesterId);
-                Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
+                SettingsScreens.Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
             }
 
             object requestsToMe = Create("BindersRequestsToMeVM", ownerId);
             var requests = Requests(requestsToMe);
             Assert.Equal(2, requests.Count);
-            Execute(requestsToMe, "AcceptCommand", requests.Single(request => request.RequestedByUser.ID == requesterIds[0]));
-            Execute(requestsToMe, "DeclineCommand", requests.Single(request => request.RequestedByUser.ID == requesterIds[1]));
+            SettingsScreens.Execute(requestsToMe, "AcceptCommand", requests.Single(request => request.RequestedByUser.ID == requesterIds[0]));
+            SettingsScreens.Execute(requestsToMe, "DeclineCommand", requests.Single(request => request.RequestedByUser.ID == requesterIds[1]));
 
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -111,24 +110,24 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             object myBinders = MyBinders(userId);
             DocumentItemModel document = AddDocument(myBinders, "Offer", "open sesame");
 
-            Execute(myBinders, "AddFVersionCommand", new ListView());
+            SettingsScreens.Execute(myBinders, "AddFVersionCommand", new ListView());
             SettingsScreens.Get<dynamic>(myBinders, "CurrentVersionModel").VersionName = "1.0";
-            Execute(myBinders, "SaveVersionCommand", new ListView());
+            SettingsScreens.Execute(myBinders, "SaveVersionCommand", new ListView());
             string file = Path.Combine(Environment.CurrentDirectory, "offer.pdf");
             File.WriteAllText(file, "the offer");
-            Execute(myBinders, "AddAttachmentCommand");
+            SettingsScreens.Execute(myBinders, "AddAttachmentCommand");
             var attachment = SettingsScreens.Get<AttachmentModel>(myBinders, "CurrentAttachmentModel");
             attachment.Name = "offer.pdf";
             attachment.FileType = FileType.PDF;
             attachment.Path = file;
-            Execute(myBinders, "SaveAttachmentCommand");
+            SettingsScreens.Execute(myBinders, "SaveAttachmentCommand");
             SettingsScreens.Set(myBinders, "CommentText", "Please check the prices");
-            Execute(myBinders, "AddNewDocumentCommentCommand");
-            Execute(myBinders, "SelectedTreeViewItemClickedCommand", SettingsScreens.Get<DocumentItemModel>(myBinders, "CurrentDocumentItemModel"));
+            SettingsScreens.Execute(myBinders, "AddNewDocumentCommentCommand");
+            SettingsScreens.Execute(myBinders, "SelectedTreeViewItemClickedCommand", SettingsScreens.Get<DocumentItemModel>(myBinders, "CurrentDocumentItemModel"));
             AttachmentModel shown = SettingsScreens.Get<IEnumerable<AttachmentModel>>(myBinders, "AtachmentModelsOfCurrentDocument").Single();
             Assert.Equal("the offer", File.ReadAllText(shown.AbsolutePath));
-            Execute(myBinders, "SelectedAttachmentOfCurrentDocumentChangedCommand", shown);
-            Execute(myBinders, "AddNewNewsCommand");
+            SettingsScreens.Execute(myBinders, "SelectedAttachmentOfCurrentDocumentChangedCommand", shown);
+            SettingsScreens.Execute(myBinders, "AddNewNewsCommand");
 
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -141,7 +140,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             // The document tree shows the password as it was typed.
             Assert.Equal("open sesame", SettingsScreens.Get<DocumentItemModel>(MyBinders(userId), "RootDocumentItemModel").Children.Single().Password);
             object news = Create("NewsVM", userId);
-            Execute(news, "ViewLoadedCommand");
+            SettingsScreens.Execute(news, "ViewLoadedCommand");
             Assert.Equal("Offer / offer.pdf", Assert.Single(SettingsScreens.Get<IList<BinderNew>>(news, "BinderNews")).Name);
         }
 
@@ -165,13 +164,13 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         {
             long userId = _screens.AddUser("editor");
             object settings = Create("BinderSettingsVM", userId);
-            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Execute(settings, "ViewLoadedCommand");
             SettingsScreens.Set(settings, "CachePathTextBox", "/tmp/binders/cache");
             SettingsScreens.Set(settings, "DownloadPathTextBox", "/tmp/binders/download");
-            Execute(settings, "SaveCommand");
+            SettingsScreens.Execute(settings, "SaveCommand");
 
             settings = Create("BinderSettingsVM", userId);
-            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Execute(settings, "ViewLoadedCommand");
             Assert.Equal("/tmp/binders/cache", SettingsScreens.Get<string>(settings, "CachePathTextBox"));
             Assert.Equal("/tmp/binders/download", SettingsScreens.Get<string>(settings, "DownloadPathTextBox"));
         }
@@ -182,7 +181,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             long userId = _screens.AddUser("editor");
             AddBinder("Contracts", userId, BinderType.Private);
 
-            Execute(MyBinders(userId), "ShowAdditionalMenuInBinderCommand");
+            SettingsScreens.Execute(MyBinders(userId), "ShowAdditionalMenuInBinderCommand");
 
             Assert.Contains(_screens.Logged, message => message.StartsWith("Info: ") && message.Contains("reserved for developers"));
         }
@@ -205,7 +204,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             SettingsScreens.Get<object>(myBinders, "DocumentResponsibleUsers");
             FieldInfo lastUpdatedDocumentsTask = Field(myBinders, "_lastUpdatedDocumentsTask");
             lastUpdatedDocumentsTask.SetValue(null, null);
-            Execute(myBinders, "ViewLoadedCommand");
+            SettingsScreens.Execute(myBinders, "ViewLoadedCommand");
             WaitUntil(() => _navigationParameter == null || ((Task)lastUpdatedDocumentsTask.GetValue(null))?.IsCompleted == true);
             return myBinders;
         }
@@ -218,14 +217,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         /// </summary>
         private static DocumentItemModel AddDocument(object myBinders, string name, string password)
         {
-            Execute(myBinders, "AddNewDocumentCommand", SettingsScreens.Get<DocumentItemModel>(myBinders, "RootDocumentItemModel"));
+            SettingsScreens.Execute(myBinders, "AddNewDocumentCommand", SettingsScreens.Get<DocumentItemModel>(myBinders, "RootDocumentItemModel"));
             var document = SettingsScreens.Get<DocumentItemModel>(myBinders, "CurrentDocumentItemModel");
             document.Name = name;
             document.Index = name;
             document.Password = password;
             FieldInfo refreshFinished = Field(myBinders, "_lastUpdatedDocumentsTaskFinished");
             refreshFinished.SetValue(null, false);
-            Execute(myBinders, "SaveDocumentCommand");
+            SettingsScreens.Execute(myBinders, "SaveDocumentCommand");
             WaitUntil(() => (bool)refreshFinished.GetValue(null));
             return document;
         }
@@ -236,7 +235,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         private static ObservableCollection<BinderRequestModel> Requests(object requests)
         {
             SettingsScreens.Get<object>(requests, "BinderRequestModels");
-            Execute(requests, "ViewLoadedCommand");
+            SettingsScreens.Execute(requests, "ViewLoadedCommand");
             return SettingsScreens.Get<ObservableCollection<BinderRequestModel>>(requests, "BinderRequestModels");
         }
 
@@ -253,8 +252,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
 
         private static string[] LastUpdatedDocuments(object myBinders) =>
             SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, "LastUpdatedDocumentsItemModels").Select(document => document.Name).ToArray();
-
-        private static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
 
         /// <summary>
         /// A binder with its owner (a private member too of a private binder) and the root "*" of

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Constants;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
@@ -68,7 +67,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             meeting.ReminderInMinutes = 30;
             // A new row of the attachments grid.
             SettingsScreens.Get<ObservableCollection<EmailAttachmentModel>>(calendar, "EmailAttachmentModels").Add(new EmailAttachmentModel { Path = Path.GetFullPath("offer.pdf"), IsNewAttachment = true });
-            Execute(calendar, "SendEmailCommand");
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
 
             Meeting stored = StoredMeetings().Single();
             Assert.Equal(ownerId, stored.Organizer.ID);
@@ -81,19 +80,19 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             Assert.True(File.Exists(Path.Combine(Constants.CALENDARMEETING_FOLDER_NAME, Constants.CALENDARMEETING_FOLDER__NAME + stored.ID, Constants.CALENDARMEETINGS_FOLDER_ATTACHMENTS, attachment.Path)));
 
             // The meeting of the day list is opened, moved by an hour without its attachment.
-            Execute(calendar, "SelectedRightEmailModelChangedCommand", SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListOfCurrentDayPLusOneMeetingModels").Single());
-            Execute(calendar, "EditMeetingCommand");
+            SettingsScreens.Execute(calendar, "SelectedRightEmailModelChangedCommand", SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListOfCurrentDayPLusOneMeetingModels").Single());
+            SettingsScreens.Execute(calendar, "EditMeetingCommand");
             meeting = SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel");
             meeting.From = meeting.From.AddHours(1);
             meeting.To = meeting.To.AddHours(1);
             SettingsScreens.Get<ObservableCollection<EmailAttachmentModel>>(calendar, "EmailAttachmentModels").Clear();
-            Execute(calendar, "SendEmailCommand");
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
             stored = StoredMeetings().Single();
             Assert.Equal(DateTime.Today.AddHours(10), stored.From);
             Assert.Equal(MeetingMessageType.MeetingEdited, stored.MessageType);
             Assert.Empty(stored.Attachments);
 
-            Execute(calendar, "DeleteMeetingCommand");
+            SettingsScreens.Execute(calendar, "DeleteMeetingCommand");
             Assert.Equal(MeetingMessageType.Removed, StoredMeetings().Single().MessageType);
         }
 
@@ -104,7 +103,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             MeetingModel meeting = NewMeeting(calendar, "Weekly", DateTime.Today.AddHours(9));
             meeting.RepeatMeetingType = RepeatMeetingType.Weekly;
             meeting.RepeatWeeklyCount = 2;
-            Execute(calendar, "SendEmailCommand");
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
 
             Assert.Equal(new[] { 0, 7, 14 }, StoredMeetings().Select(stored => (stored.From - DateTime.Today.AddHours(9)).Days).OrderBy(days => days));
         }
@@ -116,7 +115,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             long guestId = _screens.AddUser("guest");
             object calendar = Calendar(ownerId);
             NewMeeting(calendar, "Review", DateTime.Today.AddHours(9)).ToListString += $" guest.guest_{guestId}";
-            Execute(calendar, "SendEmailCommand");
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
 
             // The guest's calendar lists the meeting still to decide on once its worker has read it.
             calendar = Calendar(guestId);
@@ -126,9 +125,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
                 System.Threading.Thread.Sleep(100);
                 undecided = SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListWithEmailMessageModels");
             }
-            Execute(calendar, "SelectedEmailModelChangedCommand", Assert.Single(undecided));
+            SettingsScreens.Execute(calendar, "SelectedEmailModelChangedCommand", Assert.Single(undecided));
             SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel").AnswerToOrganizator = "On leave";
-            Execute(calendar, "RejectMeetingCommand");
+            SettingsScreens.Execute(calendar, "RejectMeetingCommand");
 
             ICollection<GuestMeeting> guests = StoredMeetings().Single().Guestsss;
             Assert.Equal("On leave", guests.Single(guest => guest.UserID == guestId).AnswerToOrganizator);
@@ -144,9 +143,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             File.WriteAllText("CalendarLinkTree.txt", " https://meet.example/3");
             object calendar = Calendar(_screens.AddUser("owner"));
             NewMeeting(calendar, "Remote", DateTime.Today.AddHours(9)).Description = "Agenda";
-            Execute(calendar, "CalendarAddThirdLinkToMeetingDescriptionCommand");
-            Execute(calendar, "CalendarAddFirstLinkToMeetingDescriptionCommand");
-            Execute(calendar, "SendEmailCommand");
+            SettingsScreens.Execute(calendar, "CalendarAddThirdLinkToMeetingDescriptionCommand");
+            SettingsScreens.Execute(calendar, "CalendarAddFirstLinkToMeetingDescriptionCommand");
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
 
             Assert.Equal("Agenda https://meet.example/3 https://meet.example/1", StoredMeetings().Single().Description);
         }
@@ -157,11 +156,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             long userId = _screens.AddUser("planner");
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object settings = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarGeneralSettingsVM");
-            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Execute(settings, "ViewLoadedCommand");
             SettingsScreens.Set(settings, "CachePathTextBox", "/tmp/cache");
             SettingsScreens.Set(settings, "DownloadPathTextBox", "/tmp/downloads");
-            Execute(settings, "SaveCommand");
-            Execute(Calendar(userId), "MeetingDecisionTypeDeclinedFilterCommand");
+            SettingsScreens.Execute(settings, "SaveCommand");
+            SettingsScreens.Execute(Calendar(userId), "MeetingDecisionTypeDeclinedFilterCommand");
 
             object calendar = Calendar(userId);
             Assert.Equal("/tmp/cache", SettingsScreens.Get<string>(calendar, "CachePath"));
@@ -177,7 +176,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)creatorId);
             _screens.ApplicationAgent.Answer("get_NavigationPanel", arguments => Activator.CreateInstance(typeof(IApplicationAgent).GetProperty("NavigationPanel").PropertyType));
             object permissions = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarPermissionsVM");
-            Execute(permissions, "ViewLoadedCommand");
+            SettingsScreens.Execute(permissions, "ViewLoadedCommand");
             SettingsScreens.ExecuteWithItsListView(permissions, "AddCommand");
             var permission = SettingsScreens.Get<CalendarPermissionModel>(permissions, "CalendarPermissionModel");
             permission.User = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(permissions, "SystemUsers").Single(user => user.ID == colleagueId).Value;
@@ -186,12 +185,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             Assert.Contains("creator creator", SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
 
             SettingsScreens.Set(permissions, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<CalendarPermissionModel>>(permissions, "EmailAccountPermissionModels")));
-            Execute(permissions, "DeleteCommand");
+            SettingsScreens.Execute(permissions, "DeleteCommand");
 
             Assert.Equal(new[] { "colleague colleague" }, SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
         }
-
-        internal static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
 
         /// <summary>
         /// The user's calendar, loaded in its view.
@@ -200,7 +197,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object calendar = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarVM", _dialogs.Object);
-            Execute(calendar, "ViewLoadedCommand", SettingsScreens.View(typeof(CalendarUC)));
+            SettingsScreens.Execute(calendar, "ViewLoadedCommand", SettingsScreens.View(typeof(CalendarUC)));
             return calendar;
         }
 
@@ -209,7 +206,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         /// </summary>
         private static MeetingModel NewMeeting(object calendar, string subject, DateTime from)
         {
-            Execute(calendar, "AddNewMeetingCommand");
+            SettingsScreens.Execute(calendar, "AddNewMeetingCommand");
             MeetingModel meeting = SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel");
             meeting.Subject = subject;
             meeting.From = from;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
@@ -27,12 +26,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         public void ANoteIsAddedEditedWithItsEncryptedDateAndTextAndDeleted()
         {
             object notes = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarNotesVM");
-            Execute(notes, "AddCommand");
+            SettingsScreens.Execute(notes, "AddCommand");
             var note = SettingsScreens.Get<CalenderNote>(notes, "SelectedRecord");
             note.Name = "Flowers";
             SettingsScreens.Set(notes, "Date", new DateTime(2026, 3, 2));
             SettingsScreens.Set(notes, "Description", "Order flowers");
-            Execute(notes, "SaveCommand");
+            SettingsScreens.Execute(notes, "SaveCommand");
 
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -47,7 +46,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             Assert.Equal(new DateTime(2026, 3, 2), SettingsScreens.Get<DateTime>(reopened, "Date"));
             Assert.Equal("Order flowers", SettingsScreens.Get<string>(reopened, "Description"));
 
-            Execute(reopened, "DeleteCommand");
+            SettingsScreens.Execute(reopened, "DeleteCommand");
             Assert.Empty(SettingsScreens.Get<ObservableCollection<CalenderNote>>(reopened, "Records"));
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -59,12 +58,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         public void ARoomIsAddedEditedAndDeleted()
         {
             object rooms = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarRoomsVM");
-            Execute(rooms, "AddCommand");
+            SettingsScreens.Execute(rooms, "AddCommand");
             var room = SettingsScreens.Get<Room>(rooms, "SelectedRecord");
             room.Name = "Blue room";
             room.Capacity = 12;
             room.CanBookParallel = true;
-            Execute(rooms, "SaveCommand");
+            SettingsScreens.Execute(rooms, "SaveCommand");
 
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -73,7 +72,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
                 Assert.Equal(12, stored.Capacity);
                 Assert.True(stored.CanBookParallel);
             }
-            Execute(rooms, "DeleteCommand");
+            SettingsScreens.Execute(rooms, "DeleteCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.Empty(client.GetRoomsAsync().Result);
@@ -88,12 +87,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             _screens.ManageDatabase.AddContactAsync(new Contact { Name = "Private of another", IsMeetingContact = true, CurrentUserId = userId + 1 }).Wait();
 
             object contacts = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarContactsVM");
-            Execute(contacts, "AddCommand");
+            SettingsScreens.Execute(contacts, "AddCommand");
             var contact = Assert.Single(SettingsScreens.Get<ObservableCollection<Contact>>(contacts, "Records"));
             Assert.Same(contact, SettingsScreens.Get<Contact>(contacts, "SelectedRecord"));
             contact.Name = "Supplier";
             contact.Email = "supplier@example.org";
-            Execute(contacts, "SaveCommand");
+            SettingsScreens.Execute(contacts, "SaveCommand");
 
             using (IDatabaseClient client = _screens.NewClient())
             {
@@ -102,7 +101,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
                 Assert.Equal(userId, stored.CurrentUserId);
                 Assert.True(stored.IsMeetingContact);
             }
-            Execute(contacts, "DeleteCommand");
+            SettingsScreens.Execute(contacts, "DeleteCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.Equal(new[] { "Private of another" }, client.GetContactsAsync().Result.Select(x => x.Name));
@@ -119,7 +118,5 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             SettingsScreens.Run(calendar, "InitializeEmailFilter");
             Assert.True((bool)SettingsScreens.Run(calendar, "EmailPriorityIsValid", highMeeting));
         }
-
-        private static void Execute(object viewModel, string command) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(null);
     }
 }

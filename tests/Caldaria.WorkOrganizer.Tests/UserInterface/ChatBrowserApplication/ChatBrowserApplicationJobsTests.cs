@@ -16,7 +16,6 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Browser;
 using Caldaria.WorkOrganizer.UserInterface.Models.Chat;
 using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelChat;
 using Xunit;
-using static Caldaria.WorkOrganizer.Tests.UserInterface.Calendar.CalendarJobsTests;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
 {
@@ -54,7 +53,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         private object Chat(long userId)
         {
             object chat = CreateAs(userId, "InformationPanelChat.ChatVM");
-            Execute(chat, "ViewLoadedCommand", SettingsScreens.View(typeof(ChatUC)));
+            SettingsScreens.Execute(chat, "ViewLoadedCommand", SettingsScreens.View(typeof(ChatUC)));
             return chat;
         }
 
@@ -65,7 +64,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         private object AddInSettings<TModel>(long userId, string viewModel, Action<TModel> fill)
         {
             object screen = CreateAs(userId, viewModel);
-            Execute(screen, "ViewLoadedCommand");
+            SettingsScreens.Execute(screen, "ViewLoadedCommand");
             SettingsScreens.ExecuteWithItsListView(screen, "AddCommand");
             fill(SettingsScreens.Get<TModel>(screen, "CalendarPermissionModel"));
             SettingsScreens.ExecuteWithItsListView(screen, "SaveCommand");
@@ -87,10 +86,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             object chat = Chat(aliceId);
             ChatMessageModel bob = Select(chat, user => user.SenderID == bobId);
             SettingsScreens.Set(chat, "MessageToSend", "Hello Bob");
-            Execute(chat, "SendMessageCommand");
+            SettingsScreens.Execute(chat, "SendMessageCommand");
             // A user never pinned is Standard: the pin button steps it to Normal, then Important.
-            Execute(chat, "PinChatUserCommand", bob);
-            Execute(chat, "PinChatUserCommand", bob);
+            SettingsScreens.Execute(chat, "PinChatUserCommand", bob);
+            SettingsScreens.Execute(chat, "PinChatUserCommand", bob);
 
             ChatMessage stored = ManageChatDatabase.GetChatMessagesAsync(true).Result.Single();
             Assert.Equal($"{aliceId}_{bobId}", stored.CommonKey);
@@ -115,8 +114,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             object chat = Chat(creatorId);
             ChatMessageModel team = Select(chat, room => room.IsChatRoom);
             SettingsScreens.Set(chat, "MessageToSend", "Hello team");
-            Execute(chat, "SendMessageCommand");
-            Execute(chat, "AddChatUSerTofavoriteCommand", team);
+            SettingsScreens.Execute(chat, "SendMessageCommand");
+            SettingsScreens.Execute(chat, "AddChatUSerTofavoriteCommand", team);
 
             ChatMessage stored = ManageChatDatabase.GetChatMessagesAsync(true).Result.Single();
             Assert.True(stored.IsChatRoom);
@@ -125,7 +124,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             Assert.True(_screens.ManageDatabase.GetUser(creatorId).GetUserSettings().PinnedAddedToFavoritesChatUsers.Single(pin => pin.IsChatRoom).ChatUserAddedToFavorite);
 
             SettingsScreens.Set(rooms, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "EmailAccountPermissionModels").Single());
-            Execute(rooms, "DeleteCommand");
+            SettingsScreens.Execute(rooms, "DeleteCommand");
             Assert.Empty(ManageChatDatabase.GetChatRoomsAsync(true).Result);
         }
 
@@ -147,12 +146,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             foreach (KeyValuePair<string, object[]> screen in screens)
             {
                 object settingsScreen = CreateAs(userId, screen.Key);
-                Execute(settingsScreen, "ViewLoadedCommand");
+                SettingsScreens.Execute(settingsScreen, "ViewLoadedCommand");
                 for (int value = 0; value < screen.Value.Length; value += 2)
                 {
                     SettingsScreens.Set(settingsScreen, (string)screen.Value[value], screen.Value[value + 1]);
                 }
-                Execute(settingsScreen, "SaveCommand");
+                SettingsScreens.Execute(settingsScreen, "SaveCommand");
             }
 
             UserSettings settings = _screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings();
@@ -174,14 +173,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             // An administrator adds a public website in the browser's settings.
             object websites = AddInSettings<BrowserWebsiteModel>(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM", website => { website.Name = "Public"; website.WebUrl = "https://example.org/"; });
             object browser = CreateAs(userId, "InformationPanelBrowser.BrowserVM");
-            Execute(browser, "ViewLoadedCommand");
+            SettingsScreens.Execute(browser, "ViewLoadedCommand");
             BrowserWebsiteModel own = SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(browser, "ListWithEmailMessageModels").Single(website => !website.IsPublic);
-            Execute(browser, "CommandPinnOrder", own);
+            SettingsScreens.Execute(browser, "CommandPinnOrder", own);
             Assert.Equal(BrowserWebsiteUserOrderType.Order1, _screens.ManageDatabase.GetUser(userId).GetUserSettings().PinnedBrowserWebsiteList.Single(pin => pin.BrowserWebsiteID == own.ID).BrowserWebsiteUserOrderType);
-            Execute(browser, "DeleteLinkCommand", own);
+            SettingsScreens.Execute(browser, "DeleteLinkCommand", own);
 
             SettingsScreens.Set(websites, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(websites, "EmailAccountPermissionModels").Single());
-            Execute(websites, "DeleteCommand");
+            SettingsScreens.Execute(websites, "DeleteCommand");
             Assert.Empty(_screens.ManageDatabase.GetBrowserWebsitesAsync(true).Result);
         }
 
@@ -189,24 +188,24 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         public void ApplicationsAreAddedEditedStartedAndDeleted()
         {
             object applications = CreateAs(_screens.AddUser("user"), "InformationPanelApplication.ApplicationApplicationsVM");
-            Execute(applications, "ViewLoadedCommand");
+            SettingsScreens.Execute(applications, "ViewLoadedCommand");
             // AddCommand and EditCommand open ApplicationEditViewPartialUC, whose XAML needs WPF
             // (Application.LoadComponent): the edit view's fields are set as they set them.
             SettingsScreens.Set(applications, "EditedApplication", new Applikation { Name = "Shell", ExecutableFileName = "/bin/true" });
-            Execute(applications, "SaveCommand");
+            SettingsScreens.Execute(applications, "SaveCommand");
             Applikation shell = SettingsScreens.Get<ObservableCollection<Applikation>>(applications, "Applications").Single();
             SettingsScreens.Set(applications, "SelectedApplication", shell);
-            Execute(applications, "StartCommand");
+            SettingsScreens.Execute(applications, "StartCommand");
             Assert.DoesNotContain("Warning: The application can not be started", _screens.Logged);
 
             SettingsScreens.Set(applications, "EditedApplication", new Applikation { ID = shell.ID, Name = "Shell", ExecutableFileName = "/no/such/program" });
-            Execute(applications, "SaveCommand");
+            SettingsScreens.Execute(applications, "SaveCommand");
             Assert.Equal("/no/such/program", _screens.ManageDatabase.GetApplicationAsync(shell.ID, true).Result.ExecutableFileName);
             SettingsScreens.Set(applications, "SelectedApplication", SettingsScreens.Get<ObservableCollection<Applikation>>(applications, "Applications").Single());
-            Execute(applications, "StartCommand");
+            SettingsScreens.Execute(applications, "StartCommand");
             Assert.Contains("Warning: The application can not be started", _screens.Logged);
 
-            Execute(applications, "DeleteCommand");
+            SettingsScreens.Execute(applications, "DeleteCommand");
             Assert.Empty(_screens.ManageDatabase.GetApplicationsAsync(true).Result);
         }
 
@@ -218,8 +217,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             object myRequests = CreateAs(requesterId, "InformationPanelApplication.ApplicationMyRequestsVM");
             // The view's list binds the requests before the view loads.
             SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels");
-            Execute(myRequests, "ViewLoadedCommand");
-            Execute(myRequests, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels").Single());
+            SettingsScreens.Execute(myRequests, "ViewLoadedCommand");
+            SettingsScreens.Execute(myRequests, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels").Single());
 
             Assert.Empty(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result);
         }
@@ -230,14 +229,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             long responsibleId = _screens.AddUser("responsible");
             Guid guid = AddApplicationRequestWithCopy(_screens.AddUser("requester"), responsibleId);
             object requestsToMe = CreateAs(responsibleId, "InformationPanelApplication.ApplicationRequestsToMeVM");
-            Execute(requestsToMe, "ViewLoadedCommand");
+            SettingsScreens.Execute(requestsToMe, "ViewLoadedCommand");
             ApplicationRequestModel copy = SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(requestsToMe, "ApplicationRequestModels").Single();
             Assert.Equal("Shell", copy.Name);
 
-            Execute(requestsToMe, "AcceptCommand", copy);
+            SettingsScreens.Execute(requestsToMe, "AcceptCommand", copy);
             Assert.All(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result, request => Assert.Equal(DecisionType.Accepted, request.DecisionType));
 
-            Execute(requestsToMe, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(requestsToMe, "ApplicationRequestModels").Single());
+            SettingsScreens.Execute(requestsToMe, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(requestsToMe, "ApplicationRequestModels").Single());
             Assert.Single(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result, request => request.GUID == guid && !request.IsCopy);
         }
 
@@ -246,17 +245,17 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         {
             long ownerId = _screens.AddUser("owner");
             object passwords = CreateAs(ownerId, "InformationPanelApplication.ApplicationPasswordsVM");
-            Execute(passwords, "AddCommand");
+            SettingsScreens.Execute(passwords, "AddCommand");
             PasswordKey edited = SettingsScreens.Get<PasswordKey>(passwords, "EditedPassword");
             edited.Name = "Mail";
             edited.Login = "bob";
             edited.Password = "secret";
-            Execute(passwords, "SaveCommand");
+            SettingsScreens.Execute(passwords, "SaveCommand");
             PasswordKey mail = SettingsScreens.Get<ObservableCollection<PasswordKey>>(passwords, "Passwords").Single();
             Assert.Equal("owner owner", _screens.ManageDatabase.GetPasswordAsync(mail.ID, true).Result.LastUpdatedDateByUser);
 
             object otherPasswords = CreateAs(_screens.AddUser("other"), "InformationPanelApplication.ApplicationPasswordsVM");
-            Execute(otherPasswords, "ViewLoadedCommand");
+            SettingsScreens.Execute(otherPasswords, "ViewLoadedCommand");
             Assert.Empty(SettingsScreens.Get<ObservableCollection<PasswordKey>>(otherPasswords, "Passwords"));
         }
 

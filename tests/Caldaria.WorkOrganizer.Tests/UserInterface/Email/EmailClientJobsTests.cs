@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
 
                 Assert.Equal(new[] { "Older", "Report" }, Mails(email, 2).Select(mail => mail.Subject).OrderBy(subject => subject));
                 Assert.Contains("PASS secret", pop3.Commands);
-                EmailSettingsJobsTests.Execute(email, "RefreshEmailsCommand");
+                SettingsScreens.Execute(email, "RefreshEmailsCommand");
                 Assert.Equal(2, Mails(email, 2).Count);
                 Assert.Equal(2, pop3.Commands.Count(command => command.StartsWith("RETR")));
             }
@@ -78,7 +78,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 long userId = _screens.AddUser("anna");
                 EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, smtp.Port, "secret");
                 object signatures = EmailSettingsJobsTests.Create(_screens, "EmailSignatureSettingsVM", userId);
-                EmailSettingsJobsTests.Execute(signatures, "ViewLoadedCommand");
+                SettingsScreens.Execute(signatures, "ViewLoadedCommand");
                 SettingsScreens.ExecuteWithItsListView(signatures, "AddCommand");
                 var signature = SettingsScreens.Get<EmailAccountSignatureModel>(signatures, "EmailAccountSignatureModel");
                 signature.Name = "Short";
@@ -87,13 +87,13 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 SettingsScreens.ExecuteWithItsListView(signatures, "SaveCommand");
 
                 object email = Email(userId);
-                EmailSettingsJobsTests.Execute(email, "WriteNewEmailCommand");
+                SettingsScreens.Execute(email, "WriteNewEmailCommand");
                 var mail = SettingsScreens.Get<EmailMessageModel>(email, "ResponseEmailProxyMessageModel");
                 mail.ToListString = "bob@example.org";
                 mail.Subject = "Offer";
                 _editorDocument.innerHTML = "<p>Hello Bob</p>";
-                EmailSettingsJobsTests.Execute(email, "FirstSignatureCommand");
-                EmailSettingsJobsTests.Execute(email, "SendEmailCommand");
+                SettingsScreens.Execute(email, "FirstSignatureCommand");
+                SettingsScreens.Execute(email, "SendEmailCommand");
 
                 Assert.Contains("RCPT TO:<bob@example.org>", smtp.Commands);
                 var sent = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
@@ -112,12 +112,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, smtp.Port, "secret");
                 object email = Email(userId);
 
-                Assert.Throws<NullReferenceException>(() => EmailSettingsJobsTests.Execute(email, "SelectedEmailModelChangedCommand", Assert.Single(Mails(email, 1))));
-                EmailSettingsJobsTests.Execute(email, "ResponseEmailForwardCommand");
+                Assert.Throws<NullReferenceException>(() => SettingsScreens.Execute(email, "SelectedEmailModelChangedCommand", Assert.Single(Mails(email, 1))));
+                SettingsScreens.Execute(email, "ResponseEmailForwardCommand");
                 SettingsScreens.Set(email, "SelectedFromEmailAccount", SettingsScreens.Get<List<EnumEnumerationMember>>(email, "UserEmailAccountsList").Single().Value);
                 SettingsScreens.Get<EmailMessageModel>(email, "ResponseEmailProxyMessageModel").ToListString = "bob@example.org";
                 _editorDocument.innerHTML = "<p>Here it is</p>";
-                EmailSettingsJobsTests.Execute(email, "SendEmailCommand");
+                SettingsScreens.Execute(email, "SendEmailCommand");
 
                 Assert.Contains("RCPT TO:<bob@example.org>", smtp.Commands);
                 var sent = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
@@ -140,7 +140,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             editor.webBrowserEditor.htmlDocument = _editorDocument;
             object view = SettingsScreens.View(typeof(EmailUC));
             typeof(EmailUC).GetField("HtmlEmailEditor3422", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, editor);
-            EmailSettingsJobsTests.Execute(email, "ViewLoadedCommand", view);
+            SettingsScreens.Execute(email, "ViewLoadedCommand", view);
             return email;
         }
 

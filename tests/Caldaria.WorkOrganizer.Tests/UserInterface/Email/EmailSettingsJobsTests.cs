@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Controls;
-using System.Windows.Input;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
@@ -48,15 +47,15 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             long colleagueId = _screens.AddUser("bob");
             AddAccount(_screens, ownerId, 110, 25, "secret");
             object permissions = Create(_screens, "EmailAccountPermissionsVM", ownerId);
-            Execute(permissions, "ViewLoadedCommand");
-            Execute(permissions, "AddCommand", new ListView());
+            SettingsScreens.Execute(permissions, "ViewLoadedCommand");
+            SettingsScreens.Execute(permissions, "AddCommand", new ListView());
             var permission = SettingsScreens.Get<EmailAccountPermissionModel>(permissions, "EmailAccountPermissionModel");
             permission.User = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(permissions, "SystemUsers").Single(user => ((User)user.Value).ID == colleagueId).Value;
             permission.EmailPermissionType = EmailPermissionType.Read;
-            Execute(permissions, "SaveCommand", new ListView());
+            SettingsScreens.Execute(permissions, "SaveCommand", new ListView());
 
             object email = Create(_screens, "EmailVM", colleagueId);
-            Execute(email, "ViewLoadedCommand");
+            SettingsScreens.Execute(email, "ViewLoadedCommand");
             Assert.Equal("anna@example.org", Assert.Single(SettingsScreens.Get<List<EnumEnumerationMember>>(email, "UserEmailAccountsList")).Description);
             Assert.False(SettingsScreens.Get<bool>(email, "UserCanEditMail"));
         }
@@ -68,18 +67,18 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             object contacts = Create(_screens, "EmailContactsVM", userId);
             // The view binds the owners before it loads.
             SettingsScreens.Get<object>(contacts, "OwnerModels");
-            Execute(contacts, "ViewLoadedCommand");
-            Execute(contacts, "AddCommand", new ListView());
+            SettingsScreens.Execute(contacts, "ViewLoadedCommand");
+            SettingsScreens.Execute(contacts, "AddCommand", new ListView());
             var contact = SettingsScreens.Get<ContactModel>(contacts, "ContactModel");
             contact.ContactType = ContactType.Group;
             contact.Name = "Suppliers";
             contact.Email = "orders@example.org";
             contact.Emails = "a@example.org;b@example.org";
             contact.IsPublic = true;
-            Execute(contacts, "SaveCommand", new ListView());
+            SettingsScreens.Execute(contacts, "SaveCommand", new ListView());
 
             contacts = Create(_screens, "EmailContactsVM", userId);
-            Execute(contacts, "ViewLoadedCommand");
+            SettingsScreens.Execute(contacts, "ViewLoadedCommand");
             ContactModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<ContactModel>>(contacts, "EmailAccountSignaturesModels"));
             Assert.Equal("Suppliers", shown.Name);
             Assert.Equal(ContactType.Group, shown.ContactType);
@@ -91,14 +90,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         {
             long userId = _screens.AddUser("anna");
             object settings = Create(_screens, "EmailGeneralSettingsVM", userId);
-            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Execute(settings, "ViewLoadedCommand");
             SettingsScreens.Set(settings, "PathToEmailArchivTextBox", "/mail/archiv");
             SettingsScreens.Set(settings, "DownloadPathTextBox", "/mail/download");
             SettingsScreens.Set(settings, "CachePathTextBox", "/mail/cache");
-            Execute(settings, "SaveCommand");
+            SettingsScreens.Execute(settings, "SaveCommand");
 
             settings = Create(_screens, "EmailGeneralSettingsVM", userId);
-            Execute(settings, "ViewLoadedCommand");
+            SettingsScreens.Execute(settings, "ViewLoadedCommand");
             Assert.Equal("/mail/archiv", SettingsScreens.Get<string>(settings, "PathToEmailArchivTextBox"));
             Assert.Equal("/mail/download", SettingsScreens.Get<string>(settings, "DownloadPathTextBox"));
             Assert.Equal("/mail/cache", SettingsScreens.Get<string>(settings, "CachePathTextBox"));
@@ -110,15 +109,15 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             long userId = _screens.AddUser("anna");
             AddAccount(_screens, userId, 110, 25, "secret");
             object rules = Create(_screens, "EmailRulesSettingsVM", userId);
-            Execute(rules, "ViewLoadedCommand");
+            SettingsScreens.Execute(rules, "ViewLoadedCommand");
             dynamic rule = SettingsScreens.Get<object>(rules, "CurrentEmailRulesFilter");
             rule.FilterName = "Newsletters";
             rule.FindTextEmailFromBox = "news@example.org";
-            Execute(rules, "AddSaveTaskFilterCommand");
+            SettingsScreens.Execute(rules, "AddSaveTaskFilterCommand");
 
             Assert.DoesNotContain("news@example.org", _screens.ManageDatabase.GetUserAsync(userId, true).Result.GetUserSettings().EmailFilterIncomingRulesSettingsJSON);
             rules = Create(_screens, "EmailRulesSettingsVM", userId);
-            Execute(rules, "ViewLoadedCommand");
+            SettingsScreens.Execute(rules, "ViewLoadedCommand");
             Assert.Equal("Newsletters", Assert.Single(SettingsScreens.Get<ObservableCollection<EmailFilterModel>>(rules, "EmailRuleFiltersModels")).FilterName);
         }
 
@@ -144,8 +143,6 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             return screens.Create("InformationPanels.InformationPanelEmail." + viewModel);
         }
 
-        internal static void Execute(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
-
         /// <summary>
         /// Adds an account of the user in the account settings, with POP3 and SMTP on 127.0.0.1
         /// and SSL off, as typed into its view.
@@ -153,14 +150,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
         internal static void AddAccount(SettingsScreens screens, long userId, int popServerPort, int smtpServerPort, string password)
         {
             object settings = Create(screens, "EmailAccountSettingsVM", userId);
-            Execute(settings, "AddCommand", new ListView());
+            SettingsScreens.Execute(settings, "AddCommand", new ListView());
             var account = SettingsScreens.Get<EmailAccountModel>(settings, "EmailAccountModel");
             account.EmailSmtp = account.EmailPop = "anna@example.org";
             account.PasswordSmtp = account.PasswordPop = password;
             account.SmtpServer = account.PopServer = "127.0.0.1";
             account.SmtpServerPort = smtpServerPort;
             account.PopServerPort = popServerPort;
-            Execute(settings, "SaveCommand", new ListView());
+            SettingsScreens.Execute(settings, "SaveCommand", new ListView());
         }
     }
 }

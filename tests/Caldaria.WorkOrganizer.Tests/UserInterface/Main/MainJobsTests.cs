@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
-using System.Windows.Input;
 using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces;
 using Caldaria.WorkOrganizer.Common.Enums;
@@ -54,7 +53,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             Assert.True(ManageDatabase.GetPresenceTimeBookingAsync(day, userId).Result.WasPresent);
 
             SelectDay(presence, "PresenceTimeBookingModelstest", day);
-            Run(presence, "AbsentCommand");
+            SettingsScreens.Execute(presence, "AbsentCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.False(client.GetPresenceTimeBookingAsync(day, userId).Result.WasPresent);
@@ -90,7 +89,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             }
 
             SettingsScreens.Set(worktime, "SelectedPresenceWorktimeBookingModel", Booking(worktime, BookingTimeType.Work));
-            Run(worktime, "DeleteCommand");
+            SettingsScreens.Execute(worktime, "DeleteCommand");
             using (IDatabaseClient client = _screens.NewClient())
             {
                 Assert.Equal(new[] { BookingTimeType.Pause, BookingTimeType.Meeting }, client.GetPresenceTimeBookingAsync(day, userId).Result.PresenceWorkTimeBookings.Select(x => x.BookingTimeType).OrderBy(x => x).ToArray());
@@ -109,14 +108,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
 
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)leaderId);
             object worktime = _screens.Create("InformationPanels.InformationPanelMain.WorktimeVM");
-            Run(worktime, "MonthReportCommand");
+            SettingsScreens.Execute(worktime, "MonthReportCommand");
             if (day.Year < DateTime.Today.Year)
             {
                 // In January last month's reports are those of the year before.
-                Run(worktime, "PreviousCalendarArrowCommand");
+                SettingsScreens.Execute(worktime, "PreviousCalendarArrowCommand");
             }
             SettingsScreens.Set(worktime, "FindTextBox", "ann");
-            Run(worktime, "FindUsersCommand");
+            SettingsScreens.Execute(worktime, "FindUsersCommand");
 
             var anna = SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.User>>(worktime, "Users").Single();
             Assert.Equal(annaId, anna.ID);
@@ -139,7 +138,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             long requesterId = AddWorker("requester");
             AddTeam("Sales", leaderId, deputyId, requesterId);
 
-            Run(Absence(requesterId, LastMonthsWeekdays()[0]), "SaveCommand");
+            SettingsScreens.Execute(Absence(requesterId, LastMonthsWeekdays()[0]), "SaveCommand");
 
             Decide(leaderId, leaderDecision);
             Assert.Equal(AbsenceDecisionType.Pending, Original(requesterId).AbsenceDecisionType);
@@ -153,11 +152,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             long userId = AddWorker("worker");
             DateTime[] days = LastMonthsWeekdays();
             Present(userId, days[0], days[1]);
-            Run(Absence(userId, days[2]), "FastSaveCommand");
+            SettingsScreens.Execute(Absence(userId, days[2]), "FastSaveCommand");
 
             object yearView = _screens.Create("InformationPanels.InformationPanelMain.AbsenceYearViewsVM");
             SettingsScreens.Set(yearView, "Year", days[2].Year);
-            Run(yearView, "ViewLoadedCommand");
+            SettingsScreens.Execute(yearView, "ViewLoadedCommand");
 
             var absenceDays = SettingsScreens.Get<ObservableCollection<PresenceTimeBooking>>(yearView, "AbsenceDays");
             Assert.Equal(new[] { (days[2], PresenceType.Vacation) }, absenceDays.Select(x => (x.DateToday, x.PresenceType)));
@@ -171,7 +170,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             ManageDatabase.AddTeam(new Team { Name = "Project group", IsVirtual = true, CreatedDate = DateTime.Now });
 
             object organisation = _screens.Create("InformationPanels.InformationPanelMain.OrganisationVM");
-            Run(organisation, "ViewLoadedCommand");
+            SettingsScreens.Execute(organisation, "ViewLoadedCommand");
 
             var teams = SettingsScreens.Get<ObservableCollection<Team>>(organisation, "Teams");
             Assert.DoesNotContain(teams, x => x.Name == "Project group");
@@ -185,12 +184,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             long userId = _screens.AddUser("me");
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object profile = _screens.Create("InformationPanels.InformationPanelMain.MyProfileVM");
-            Run(profile, "ViewLoadedCommand");
+            SettingsScreens.Execute(profile, "ViewLoadedCommand");
 
             SettingsScreens.Set(profile, "Description", "Sales and offers");
             SettingsScreens.Set(profile, "SelectedCountry", CountryType.Germany);
             SettingsScreens.Set(profile, "SelectedLanguages", new Dictionary<string, object> { { "de", CountryType.Germany }, { "pl", CountryType.Poland } });
-            Run(profile, "SaveCommand");
+            SettingsScreens.Execute(profile, "SaveCommand");
 
             // The profile is saved by a background worker.
             User stored = null;
@@ -213,9 +212,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)responsibleId);
             object requests = _screens.Create("InformationPanels.InformationPanelMain.AbsenceRequestsVM");
-            Run(requests, "ViewLoadedCommand");
+            SettingsScreens.Execute(requests, "ViewLoadedCommand");
             SettingsScreens.Set(requests, "SelectedAbsenceRequest", SettingsScreens.Get<ObservableCollection<AbsenceRequest>>(requests, "AbsenceRequests").Single());
-            Run(requests, decision);
+            SettingsScreens.Execute(requests, decision);
         }
 
         private AbsenceRequest Original(long requesterId) => ManageDatabase.GetAbsenceRequestAsync(true).Result.Single(x => x.RequestedBy.ID == requesterId && !x.IsCopy);
@@ -227,11 +226,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object presence = _screens.Create("InformationPanels.InformationPanelMain.PresenceVM");
-            Run(presence, "PreviousCalendarArrowCommand");
+            SettingsScreens.Execute(presence, "PreviousCalendarArrowCommand");
             foreach (DateTime day in days)
             {
                 SelectDay(presence, "PresenceTimeBookingModelstest", day);
-                Run(presence, "PresentCommand");
+                SettingsScreens.Execute(presence, "PresentCommand");
             }
             return presence;
         }
@@ -243,8 +242,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object worktime = _screens.Create("InformationPanels.InformationPanelMain.WorktimeVM");
-            Run(worktime, "MyWorktimeCommand");
-            Run(worktime, "PreviousCalendarArrowCommand");
+            SettingsScreens.Execute(worktime, "MyWorktimeCommand");
+            SettingsScreens.Execute(worktime, "PreviousCalendarArrowCommand");
             SelectDay(worktime, "PresenceTimeBookingModelsMonthDays", day);
             return worktime;
         }
@@ -265,17 +264,15 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             var dialogs = new TestDouble<IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
             object absence = _screens.Create("InformationPanels.InformationPanelMain.AbsenceAbsenceVM", dialogs.Object);
-            Run(absence, "ViewLoadedCommand");
-            Run(absence, "PreviousCalendarArrowCommand");
-            Run(absence, "VacationButtonCommand");
-            Run(absence, "SelectedDayCommand", SettingsScreens.Get<ObservableCollection<PresenceTimeBookingModel>>(absence, "PresenceTimeBookingModelsMonthDays").Single(x => x.IsVisible && x.DateToday == day));
+            SettingsScreens.Execute(absence, "ViewLoadedCommand");
+            SettingsScreens.Execute(absence, "PreviousCalendarArrowCommand");
+            SettingsScreens.Execute(absence, "VacationButtonCommand");
+            SettingsScreens.Execute(absence, "SelectedDayCommand", SettingsScreens.Get<ObservableCollection<PresenceTimeBookingModel>>(absence, "PresenceTimeBookingModelsMonthDays").Single(x => x.IsVisible && x.DateToday == day));
             return absence;
         }
 
         private static void SelectDay(object viewModel, string days, DateTime day) =>
             SettingsScreens.Set(viewModel, "SelectedPresenceTimeBookingModel", SettingsScreens.Get<ObservableCollection<PresenceTimeBookingModel>>(viewModel, days).Single(x => x.IsVisible && x.DateToday == day));
-
-        private static void Run(object viewModel, string command, object parameter = null) => SettingsScreens.Get<ICommand>(viewModel, command).Execute(parameter);
 
         /// <summary>
         /// The first three weekdays of last month.

@@ -119,10 +119,16 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public static void Raise(object handlerOwner, string handler, object control) => handlerOwner.GetType().GetMethod(handler).Invoke(handlerOwner, new[] { control, Activator.CreateInstance(Type.GetType("System.Windows.RoutedEventArgs, PresentationCore", true)) });
 
         /// <summary>
+        /// Runs the command of a view model that its view binds, with the parameter the view hands
+        /// it.
+        /// </summary>
+        public static void Execute(object viewModel, string command, object parameter = null) => Get<ICommand>(viewModel, command).Execute(parameter);
+
+        /// <summary>
         /// Runs a command of a screen that lists its records in a ListView, with the view's list
         /// (a stand-in) as the command's parameter, as the view hands it on.
         /// </summary>
-        public static void ExecuteWithItsListView(object viewModel, string command) => Get<ICommand>(viewModel, command).Execute(StandIn("System.Windows.Controls.ListView"));
+        public static void ExecuteWithItsListView(object viewModel, string command) => Execute(viewModel, command, StandIn("System.Windows.Controls.ListView"));
 
         public long AddUser(string login, UserRole role = UserRole.Simple, string password = null) => _start.AddUser(login, password, role);
 
