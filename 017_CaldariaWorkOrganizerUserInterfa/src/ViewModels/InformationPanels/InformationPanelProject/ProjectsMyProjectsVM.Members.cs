@@ -963,6 +963,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentSprintTaskItemModels.Move(index, index + direction);
             for (int i = 0; i < CurrentSprintTaskItemModels.Count; i++)
             {
+                // Only the tasks whose place changed are stored again.
+                if (CurrentSprintTaskItemModels[i].PriorityOrdinalPLanning == i + 1)
+                {
+                    continue;
+                }
                 CurrentSprintTaskItemModels[i].PriorityOrdinalPLanning = i + 1;
                 Taask storedTask = _manageDatabase.GetTaskAsync(CurrentSprintTaskItemModels[i].ID, false).Result;
                 storedTask.PriorityOrdinalPLanning = i + 1;
