@@ -185,28 +185,21 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             MethodAttributes attributes = MethodAttributes.Public | MethodAttributes.SpecialName | MethodAttributes.HideBySig | (isStatic ? MethodAttributes.Static : 0);
             MethodBuilder getter = type.DefineMethod("get_" + name, attributes, propertyType, Type.EmptyTypes);
             ILGenerator il = getter.GetILGenerator();
-            if (isStatic)
-            {
-                il.Emit(OpCodes.Ldsfld, field);
-            }
-            else
+            if (!isStatic)
             {
                 il.Emit(OpCodes.Ldarg_0);
-                il.Emit(OpCodes.Ldfld, field);
             }
+            il.Emit(isStatic ? OpCodes.Ldsfld : OpCodes.Ldfld, field);
             il.Emit(OpCodes.Ret);
             MethodBuilder setter = type.DefineMethod("set_" + name, attributes, null, new[] { propertyType });
             il = setter.GetILGenerator();
+            // The value is the first argument of a static setter, the second of an instance one.
             il.Emit(OpCodes.Ldarg_0);
-            if (isStatic)
-            {
-                il.Emit(OpCodes.Stsfld, field);
-            }
-            else
+            if (!isStatic)
             {
                 il.Emit(OpCodes.Ldarg_1);
-                il.Emit(OpCodes.Stfld, field);
             }
+            il.Emit(isStatic ? OpCodes.Stsfld : OpCodes.Stfld, field);
             il.Emit(OpCodes.Ret);
             PropertyBuilder property = type.DefineProperty(name, PropertyAttributes.None, propertyType, null);
             property.SetGetMethod(getter);
