@@ -105,7 +105,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration
         {
             get
             {
-                // Falls back to Modern when the file is missing, cannot be deserialized, or no
+                // Falls back to One when the file is missing, cannot be deserialized, or no
                 // skin is marked as default.
                 var skinType = SkinType.One;
 

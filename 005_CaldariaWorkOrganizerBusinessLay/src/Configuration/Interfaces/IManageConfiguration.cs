@@ -141,7 +141,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration.Interfaces
 
     /// <summary>
     /// Contract for reading, writing and deleting the skins XML file. Lookups report a missing file
-    /// or a missing entry as null, Modern or an empty string rather than throwing, so callers must
+    /// or a missing entry as null, One or an empty string rather than throwing, so callers must
     /// handle those fallback values themselves.
     /// </summary>
     public interface IManageSkinsConfiguration

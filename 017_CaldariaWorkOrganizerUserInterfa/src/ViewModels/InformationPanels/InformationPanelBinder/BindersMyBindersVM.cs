@@ -567,8 +567,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 		}
 
 		/// <summary>
-		/// Only drops onto a ListView are processed. Each dropped path is then saved and added one
-		/// at a time through CurrentAttachmentModel.
+		/// Only drops onto a ListView are processed. A new attachment is started, then each dropped
+		/// path is saved and added one at a time through CurrentAttachmentModel.
 		/// </summary>
 		public void TextBox_Drop(object sender, System.Windows.DragEventArgs e)
 		{
@@ -578,6 +578,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 				((sender as ListView)).Focus();
 				var item = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
 				if (item == null) return;
+				AddAttachmentCommandExecute(null);
 				foreach (var var in item)
 				{
 					CurrentAttachmentModel.Path = var;

@@ -534,6 +534,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 documentThreeRoot.TaskAcceptanceCriterias.Clear();
                 documentThreeRoot.TaskAcceptanceCriterias = new ObservableCollection<TaskAcceptanceCriteria>(task.AcceptanceCriterias);
             }
+
+            if (task.Comments?.Count > 0)
+            {
+                documentThreeRoot.Comments.Clear();
+                documentThreeRoot.Comments = new ObservableCollection<TaskComment>(task.Comments);
+            }
         }
 
         private static void RefreshPropertyOfTaskModelBoInaczejMaProblem(name::TaskModel taskModel)

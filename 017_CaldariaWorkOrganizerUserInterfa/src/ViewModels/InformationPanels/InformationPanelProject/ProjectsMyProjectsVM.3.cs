@@ -606,6 +606,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 String[] files = (String[])e.Data.GetData(DataFormats.FileDrop);
                 if (files == null)
                     return;
+                // The drop starts a new attachment on this list, as "New attachment" does.
+                AddAttachmentCommandExecute(sender);
                 foreach (String file in files)
                 {
 
