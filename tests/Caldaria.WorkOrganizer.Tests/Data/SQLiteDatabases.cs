@@ -130,7 +130,49 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             solidColorBrush.CreateType();
             // The event handlers of the view models (the licence's link among them) take the routed
             // event's arguments.
-            DefineType(presentationCoreModule, "System.Windows.RoutedEventArgs", typeof(EventArgs));
+            Type routedEventArgs = DefineType(presentationCoreModule, "System.Windows.RoutedEventArgs", typeof(EventArgs));
+            // A drop hands its data, which answers the one format it was made with (the dropped
+            // files' paths under FileDrop).
+            TypeBuilder dataInterface = presentationCoreModule.DefineType("System.Windows.IDataObject", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+            dataInterface.DefineMethod("GetData", MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot, typeof(object), new[] { typeof(string) });
+            Type dataInterfaceType = dataInterface.CreateType();
+            TypeBuilder dataObject = presentationCoreModule.DefineType("System.Windows.DataObject", TypeAttributes.Public, typeof(object), new[] { dataInterfaceType });
+            FieldBuilder dataFormat = dataObject.DefineField("_format", typeof(string), FieldAttributes.Private);
+            FieldBuilder dataValue = dataObject.DefineField("_data", typeof(object), FieldAttributes.Private);
+            il = dataObject.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string), typeof(object) }).GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, typeof(object).GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Ldarg_1);
+            il.Emit(OpCodes.Stfld, dataFormat);
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Ldarg_2);
+            il.Emit(OpCodes.Stfld, dataValue);
+            il.Emit(OpCodes.Ret);
+            il = dataObject.DefineMethod("GetData", MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot, typeof(object), new[] { typeof(string) }).GetILGenerator();
+            Label sameFormat = il.DefineLabel();
+            il.Emit(OpCodes.Ldarg_1);
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Ldfld, dataFormat);
+            il.Emit(OpCodes.Call, typeof(string).GetMethod("op_Equality", new[] { typeof(string), typeof(string) }));
+            il.Emit(OpCodes.Brtrue_S, sameFormat);
+            il.Emit(OpCodes.Ldnull);
+            il.Emit(OpCodes.Ret);
+            il.MarkLabel(sameFormat);
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Ldfld, dataValue);
+            il.Emit(OpCodes.Ret);
+            dataObject.CreateType();
+            TypeBuilder dataFormats = presentationCoreModule.DefineType("System.Windows.DataFormats", TypeAttributes.Public);
+            FieldBuilder fileDrop = dataFormats.DefineField("FileDrop", typeof(string), FieldAttributes.Public | FieldAttributes.Static | FieldAttributes.InitOnly);
+            il = dataFormats.DefineTypeInitializer().GetILGenerator();
+            il.Emit(OpCodes.Ldstr, "FileDrop");
+            il.Emit(OpCodes.Stsfld, fileDrop);
+            il.Emit(OpCodes.Ret);
+            dataFormats.CreateType();
+            TypeBuilder dragEventArgs = presentationCoreModule.DefineType("System.Windows.DragEventArgs", TypeAttributes.Public, routedEventArgs);
+            DefineProperty(dragEventArgs, "Data", dataInterfaceType);
+            dragEventArgs.CreateType();
             TypeBuilder uiElement = presentationCoreModule.DefineType("System.Windows.UIElement", TypeAttributes.Public);
             DefineProperty(uiElement, "AllowDrop", typeof(bool));
             DefineProperty(uiElement, "IsEnabled", typeof(bool));

@@ -145,6 +145,23 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         }
 
         [Fact]
+        public void TwoFilesDroppedOntoTheAttachmentListOfAFreshlyChosenDocumentAreBothStoredWithIt()
+        {
+            long userId = _screens.AddUser("editor");
+            AddBinder("Contracts", userId, BinderType.Private);
+            object myBinders = MyBinders(userId);
+            DocumentItemModel document = AddDocument(myBinders, "Offer", string.Empty);
+            SettingsScreens.Execute(myBinders, "SelectedTreeViewItemClickedCommand", document);
+
+            SettingsScreens.Drop(myBinders, "prices.txt", "terms.txt");
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal(new[] { "prices", "terms" }, client.GetDocumentAsync(document.ID, false).Result.Attachments.Select(attachment => attachment.Name).OrderBy(name => name));
+            }
+        }
+
+        [Fact]
         public void TheLastUpdatedDocumentsShowTheDocumentsSavedInMyBinders()
         {
             long userId = _screens.AddUser("editor");

@@ -99,15 +99,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
         [Fact]
         public void ALeadersMonthReportViewFindsAMemberByNameAndLocksTheMembersMonth()
         {
-            long leaderId = _screens.AddUser("leader");
-            long annaId = AddWorker("anna");
-            AddTeam("Sales", leaderId, null, annaId, AddWorker("bert"));
-            DateTime day = LastMonthsWeekdays()[0];
-            Present(annaId, day);
-            AddWorkTime(MyWorktime(annaId, day));
-
-            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)leaderId);
-            object worktime = _screens.Create("InformationPanels.InformationPanelMain.WorktimeVM");
+            object worktime = LeadersWorktime(out long annaId, out DateTime day);
             SettingsScreens.Execute(worktime, "MonthReportCommand");
             if (day.Year < DateTime.Today.Year)
             {
@@ -126,6 +118,23 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             {
                 Assert.True(client.GetUserAsync(annaId).Result.MonthReports.Single(x => x.Year == day.Year && x.Month == day.Month).IsLocked);
             }
+        }
+
+        [Fact]
+        public void ALeadersTeamViewShowsTheBookedDayOfTheChosenMember()
+        {
+            object worktime = LeadersWorktime(out long annaId, out DateTime day);
+            SettingsScreens.Execute(worktime, "MyTeamCommand");
+            Assert.True(SettingsScreens.Get<bool>(worktime, "IsMyTeamDayButtonEnabled"));
+            // The days grid shows six days up to today; each step back moves them five days earlier.
+            for (int i = 0; i < (DateTime.Today - day).Days / 5; i++)
+            {
+                SettingsScreens.Execute(worktime, "PreviousCalendarArrowCommand");
+            }
+
+            var anna = SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.User>>(worktime, "Users").Single(x => x.ID == annaId);
+            PresenceTimeBookingModel booked = anna.PresenceTimeBookingModels.Single(x => x.DateToday == day);
+            Assert.Equal((480, 480, 0), (booked.WorktimeDayShouldBe, booked.WorktimeDayIsManual, booked.WorktimeDayIsAutomatic));
         }
 
         [Theory]
@@ -246,6 +255,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             SettingsScreens.Execute(worktime, "PreviousCalendarArrowCommand");
             SelectDay(worktime, "PresenceTimeBookingModelsMonthDays", day);
             return worktime;
+        }
+
+        /// <summary>
+        /// The work-time view of the leader of the team Sales, whose member anna came on the first
+        /// weekday of last month and booked that day's work time.
+        /// </summary>
+        private object LeadersWorktime(out long annaId, out DateTime day)
+        {
+            long leaderId = _screens.AddUser("leader");
+            annaId = AddWorker("anna");
+            AddTeam("Sales", leaderId, null, annaId, AddWorker("bert"));
+            day = LastMonthsWeekdays()[0];
+            Present(annaId, day);
+            AddWorkTime(MyWorktime(annaId, day));
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)leaderId);
+            return _screens.Create("InformationPanels.InformationPanelMain.WorktimeVM");
         }
 
         /// <summary>

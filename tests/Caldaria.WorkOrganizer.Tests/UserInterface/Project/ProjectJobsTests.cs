@@ -106,13 +106,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         [Fact]
         public void MyProjectsKeepATaskWithItsAcceptanceCriterionAndHistoryAndPostAndDeleteItsComment()
         {
-            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
-            AddProject("Website", user);
-            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
-            object myProjects = ShowMyProjects(user, view);
-            AddTask(myProjects, "Login page", TaskMainType.Task);
-            var task = (TaskModel)Assert.Single(Items(view, "TreeViewDocuments"));
-            SettingsScreens.Get<ICommand>(myProjects, "SelectedTreeViewItemClickedCommand").Execute(task);
+            object myProjects = MyProjectsWithANewTaskOpen(out User user, out TaskModel task);
 
             SettingsScreens.ExecuteWithItsListView(myProjects, "AddAcceptanceCriteriaCommand");
             SettingsScreens.Get<TaskAcceptanceCriteriaModel>(myProjects, "CurrentAcceptanceCriteriaModel").AcceptanceCriteriaName = "A wrong password is refused";
@@ -134,6 +128,34 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             // The comments' grid shows the open task's comments.
             SettingsScreens.Get<ICommand>(myProjects, "DeleteDocumentCommentCommand").Execute(Assert.Single(SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel").Comments));
             Assert.Empty(Manager.GetTaskAsync(task.ID, true).Result.Comments);
+        }
+
+        [Fact]
+        public void TwoFilesDroppedOntoTheAttachmentListOfAnOpenTaskAreBothStoredWithIt()
+        {
+            object myProjects = MyProjectsWithANewTaskOpen(out _, out TaskModel task);
+
+            SettingsScreens.Drop(myProjects, "design.txt", "tests.txt");
+
+            Assert.Equal(new[] { "design", "tests" }, Manager.GetTaskAsync(task.ID, true).Result.Attachments.Select(attachment => attachment.Name).OrderBy(name => name));
+        }
+
+        [Fact]
+        public void ATaskWithAStoredCommentOpenedAgainFromTheTreeLogsNoWarningAndShowsItsComment()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
+            var task = new Taask { Name = "Login page", Project = project, MainType = TaskMainType.Task, IsActive = true, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now };
+            task.Comments.Add(new TaskComment { What = "Started", Who = owner, Project = project });
+            Manager.AddTaskAsync(task).Wait();
+
+            // The project is shown, its task tree built from the database, and the task is opened with "Reload and open".
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(owner, view);
+            SettingsScreens.Execute(myProjects, "SelectedTreeViewItemClickedPreviewCommand", Assert.Single(Items(view, "TreeViewDocuments")));
+
+            Assert.DoesNotContain(_screens.Logged, message => message.StartsWith("Warning"));
+            Assert.Equal("Started", Assert.Single(SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel").Comments).What);
         }
 
         [Fact]
@@ -413,6 +435,31 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.Contains(versionId, Manager.GetVersionAsync(true).Result.Select(version => version.ID));
         }
 
+        [Fact]
+        public void TheProjectChosenInMyProjectsListIsShownAndStaysShownWhenTheViewIsShownAgain()
+        {
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            AddProject("Website", user);
+            AddProject("Intranet", user);
+            // The program keeps the last project in App, as the agent here keeps it.
+            long lastProjectId = 0;
+            _screens.ApplicationAgent.Answer("set_ProjectLastSelectedProjectID", arguments => { lastProjectId = (long)arguments[0]; return null; })
+                .Answer("get_ProjectLastSelectedProjectID", arguments => lastProjectId);
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(user, view);
+            string Shown() => SettingsScreens.Get<CommonLayout.Database.Models.Project>(myProjects, "SelectedProjectNow").Name;
+            Assert.Equal("Intranet", Shown());
+
+            // The projects' combo box sets the chosen entry's Value as its SelectedValue.
+            SettingsScreens.Set(myProjects, "SelectedProject", SettingsScreens.Get<List<EnumEnumerationMember>>(myProjects, "UserProjectsList").Single(entry => entry.Description.Trim() == "Website").Value);
+            Assert.Equal("Website", Shown());
+
+            // The user leaves the view and comes back: its Unloaded and Loaded triggers.
+            SettingsScreens.Execute(myProjects, "ViewUnloadedCommand", view);
+            SettingsScreens.Execute(myProjects, "ViewLoadedCommand", view);
+            Assert.Equal(("Website", "Website"), (Shown(), SettingsScreens.Get<CommonLayout.Database.Models.Project>(myProjects, "SelectedProject").Name));
+        }
+
         /// <summary>
         /// The user signs in: the application agent answers his ID, the shared lock and the
         /// folders as App answers them.
@@ -447,6 +494,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Get<object>(projects, "PublicEditorsModels");
             SettingsScreens.Get<ICommand>(projects, "ViewLoadedCommand").Execute(SettingsScreens.View(typeof(ProjectsProjectsUC)));
             return projects;
+        }
+
+        /// <summary>
+        /// A developer's project Website shown in my projects, with a new task "Login page" opened
+        /// from the task tree.
+        /// </summary>
+        private object MyProjectsWithANewTaskOpen(out User user, out TaskModel task)
+        {
+            user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            AddProject("Website", user);
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(user, view);
+            AddTask(myProjects, "Login page", TaskMainType.Task);
+            task = (TaskModel)Assert.Single(Items(view, "TreeViewDocuments"));
+            SettingsScreens.Execute(myProjects, "SelectedTreeViewItemClickedCommand", task);
+            return myProjects;
         }
 
         /// <summary>

@@ -119,6 +119,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
         public static void Raise(object handlerOwner, string handler, object control) => handlerOwner.GetType().GetMethod(handler).Invoke(handlerOwner, new[] { control, Activator.CreateInstance(Type.GetType("System.Windows.RoutedEventArgs, PresentationCore", true)) });
 
         /// <summary>
+        /// Drops files, written to the working directory, onto an attachment list (a stand-in
+        /// ListView) whose Drop event the view hooks to the view model's TextBox_Drop.
+        /// </summary>
+        public static void Drop(object viewModel, params string[] files)
+        {
+            string[] paths = files.Select(file => System.IO.Path.Combine(Environment.CurrentDirectory, file)).ToArray();
+            foreach (string path in paths)
+            {
+                System.IO.File.WriteAllText(path, "the dropped file");
+            }
+            object drop = Activator.CreateInstance(typeof(System.Windows.DragEventArgs));
+            Set(drop, "Data", new System.Windows.DataObject(System.Windows.DataFormats.FileDrop, paths));
+            viewModel.GetType().GetMethod("TextBox_Drop").Invoke(viewModel, new[] { StandIn("System.Windows.Controls.ListView"), drop });
+        }
+
+        /// <summary>
         /// Runs the command of a view model that its view binds, with the parameter the view hands
         /// it.
         /// </summary>

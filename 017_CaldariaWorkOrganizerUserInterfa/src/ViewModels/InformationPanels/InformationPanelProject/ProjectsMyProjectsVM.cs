@@ -218,7 +218,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Versions selected for the current task, held separately from the full set in
         /// _taskVersions.
         /// </summary>
-        private Dictionary<string, object> _selectedTaskVersions;
+        private Dictionary<string, object> _selectedTaskVersions = new Dictionary<string, object>();
 
         /// <summary>
         /// Sprints available to pick from, with the task's own selection held in
@@ -228,7 +228,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool _refreshTaskSprints;
 
-        private Dictionary<string, object> _selectedTaskSprints;
+        private Dictionary<string, object> _selectedTaskSprints = new Dictionary<string, object>();
 
         private bool _refreshSelectedTaskSprints;
 
@@ -456,7 +456,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool _showVersionLabel;
 
-        private ObservableCollection<Models.Attachment.AttachmentTaskModel> _atachmentModelsOfCurrentDocument;
+        private ObservableCollection<Models.Attachment.AttachmentTaskModel> _atachmentModelsOfCurrentDocument = new ObservableCollection<Models.Attachment.AttachmentTaskModel>();
 
         /// <summary>
         /// Set when a document is opened directly rather than through the tree.
