@@ -9,7 +9,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Enums
     {
         [Description("Meeting.Enums.NewMeeting")]
         NewMeeting = 0,
-        [Description("Meeting.Enums.MeetingEdited,")]
+        [Description("Meeting.Enums.MeetingEdited")]
         MeetingEdited = 1,
         [Description("Meeting.Enums.MeetingDeletedInfo")]
         MeetingDeletedInfo = 2,
