@@ -96,8 +96,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         public Guid? FolderGUID { get; set; }
 
         /// <summary>
-        /// Not stored itself; kept in ReferencesAsString. It must be non-null before
-        /// ReferencesAsString is read, because string.Join throws on a null sequence.
+        /// Not stored itself; kept in ReferencesAsString. A null list is stored as an empty
+        /// string.
         /// </summary>
         [NotMapped]
         public List<string> References { get; set; }
@@ -112,7 +112,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         {
             get
             {
-                return string.Join(";", References);
+                return string.Join(";", References ?? new List<string>());
             }
             set
             {
