@@ -46,8 +46,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
                     ValueType = x.Value
                 }).ToList();
 
-                // Appends rather than replaces, so assigning twice keeps the entries from both
-                // assignments.
+                // Replaces the existing entries with those from the assigned dictionary.
+                KeyValueDictionaryProxy.Clear();
                 KeyValueDictionaryProxy.AddRange(toAdd);
             }
         }
@@ -89,7 +89,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
             [XmlElement(IsNullable = false, ElementName = "CommandView")]
             public string Key
             {
-                get { return _keyType.AssemblyQualifiedName; }
+                get { return _keyType?.AssemblyQualifiedName; }
                 set { _keyType = Type.GetType(value); }
             }
             
