@@ -47,7 +47,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
                     Value = x.Value
                 }).ToList();
 
-                // Appends rather than replaces, so existing pairs stay in the list.
+                // Replaces the existing pairs with the new ones.
+                KeyValueDictionaryProxy.Clear();
                 KeyValueDictionaryProxy.AddRange(toAdd);
             }
         }
