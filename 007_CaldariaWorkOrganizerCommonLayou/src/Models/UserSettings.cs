@@ -367,13 +367,17 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
                 //this is your "getter"
                 return ScriptNameWithScriptValueProxy?.ToDictionary(x => x.Key, x => x.Value);
             }
-            // Assigning a dictionary converts each pair to a KeyValueElement and appends them to
-            // the proxy list. Entries already in the list stay there.
+            // Assigning a dictionary converts each pair to a KeyValueElement and puts them in
+            // the proxy list. Entries already in the list are removed first.
             set
             {
                 //this is your "setter"
                 var wrapper = value?.Select(x => new KeyValueElement() { Key = x.Key, Value = x.Value }).ToList();
-                ScriptNameWithScriptValueProxy.AddRange(wrapper);
+                ScriptNameWithScriptValueProxy.Clear();
+                if (wrapper != null)
+                {
+                    ScriptNameWithScriptValueProxy.AddRange(wrapper);
+                }
             }
         }     
         [XmlElement(IsNullable = true, ElementName = "UserLanguage")]
