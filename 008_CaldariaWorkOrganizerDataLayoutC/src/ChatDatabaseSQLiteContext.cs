@@ -104,8 +104,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             SqliteInitializerBase<ChatDatabaseSQLiteContext> databaseContextInitializer;
 
             // The choice comes from the configuration passed to the constructor. Any value other
-            // than drop-and-create, including the null initializer, falls through to
-            // create-if-not-exists.
+            // than drop-and-create falls through to create-if-not-exists; with the null
+            // initializer it is not registered below.
             switch (_databaseInitializer)
             {
                 case DatabaseInitializer.CreateDatabaseIfNotExists:
@@ -133,7 +133,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             modelBuilder.Conventions.Remove<System.Data.Entity.ModelConfiguration.Conventions.PluralizingTableNameConvention>();
             // EF builds the model once per context type, so this runs on first use of the type.
             // The initializer is registered for the type, not for this instance.
-            Database.SetInitializer(databaseContextInitializer);
+            if (DatabaseInitializer.None != _databaseInitializer)
+            {
+                Database.SetInitializer(databaseContextInitializer);
+            }
             base.OnModelCreating(modelBuilder);
         }
 
@@ -182,9 +185,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             // Tracked entries are never null, so the filter keeps every entry.
             foreach (DbEntityEntry entry in ChangeTracker.Entries().Where(entity => entity != null))
             {
-                // The reload tasks are not awaited, so they may still be running when the method
-                // returns.
-                entry.ReloadAsync();                
+                // Each entry is reloaded before the next one, so the reloads never overlap.
+                entry.Reload();
             }
 
             // Always returns 1, whatever the number of entries reloaded.
@@ -225,9 +227,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// <param name="parameters">The parameters.</param>
         public void ExecuteSqlQueryAsync(string sqlQuery, params object[] parameters)
         {
-            // The returned task is dropped, so the caller cannot wait for completion or see
-            // errors.
-            Database.ExecuteSqlCommandAsync(sqlQuery, parameters);
+            // Runs to completion before returning, so errors reach the caller.
+            Database.ExecuteSqlCommand(sqlQuery, parameters);
         }
 
         /// <summary>
@@ -353,8 +354,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// <returns><see cref="bool"/>.</returns>
         public async Task<bool> DeleteChatMessageAsync(long chatMessageId)
         {
-            // Blocks on the lookup. If no message has that ID, Remove receives null and throws.
-            ChatMessages.Remove(GetChatMessageAsync(chatMessageId, reload: false).Result);
+            // Awaits the lookup. If no message has that ID, Remove receives null and throws.
+            ChatMessages.Remove(await GetChatMessageAsync(chatMessageId, reload: false));
             SaveChanges();
             return true;
         }
@@ -410,13 +411,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             try
             {
                 // Reading .Result blocks until the query finishes. The passed-in entity's values
-                // are never copied, so only changes already made on tracked entities are saved.
+                // are copied onto the stored entity before saving.
                 Task<ChatMessage> currentChatMessage = ChatMessages.FirstOrDefaultAsync(u => u.ID.Equals(chatMessage.ID));
 
                 if (currentChatMessage != null
                     && currentChatMessage.Result != null)
                 {
                     ChatMessage ChatMessageResult = currentChatMessage.Result;
+                    Entry(ChatMessageResult).CurrentValues.SetValues(chatMessage);
                 }
                 else
                 {
@@ -455,8 +457,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// <returns><see cref="bool"/>.</returns>
         public async Task<bool> DeleteChatAttachmentAsync(long chatAttachmentId)
         {
-            // Blocks on the lookup. A missing ID passes null to Remove.
-            ChatAttachments.Remove(GetChatAttachmentAsync(chatAttachmentId, reload: false).Result);
+            // Awaits the lookup. A missing ID passes null to Remove.
+            ChatAttachments.Remove(await GetChatAttachmentAsync(chatAttachmentId, reload: false));
             SaveChanges();
             return true;
         }
@@ -511,14 +513,15 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         {
             try
             {
-                // The passed-in attachment's values are never copied. Only edits already made on
-                // tracked entities get saved.
+                // The passed-in attachment's values are copied onto the stored attachment before
+                // saving.
                 Task<ChatAttachment> currentChatAttachment = ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals(chatAttachment.ID));
 
                 if (currentChatAttachment != null
                     && currentChatAttachment.Result != null)
                 {
                     ChatAttachment ChatAttachmentResult = currentChatAttachment.Result;
+                    Entry(ChatAttachmentResult).CurrentValues.SetValues(chatAttachment);
                 }
                 else
                 {
@@ -613,14 +616,15 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         {
             try
             {
-                // Returns false when the ID is unknown. Otherwise it saves whatever the context
-                // already tracks.
+                // Returns false when the ID is unknown. Otherwise it copies the passed values onto
+                // the stored room and saves.
                 ChatRoom currentChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoom.ID));
 
                 if (currentChatRoom != null
                     && currentChatRoom != null)
                 {
                     ChatRoom ChatRoomResult = currentChatRoom;
+                    Entry(ChatRoomResult).CurrentValues.SetValues(chatRoom);
                 }
                 else
                 {
