@@ -96,11 +96,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
                 if (properDatabaseVersion > _databaseVersion)
                 {
                     ApplicationConfiguration applicationConfiguration = StringOperationHelper.DeserializeFromXmlFile<ApplicationConfiguration>(APPLICATION_CONFIGURATION_PATH);
-                    // Clears the general down list, while the chat down list is checked below. A
+                    // Clears the chat down list, which is checked below. A
                     // finished upgrade resets the record of earlier downgrades.
-                    applicationConfiguration.MigartionsDown.Clear();
+                    applicationConfiguration.ChatMigartionsDown.Clear();
 
-                    foreach (string migrationFile in Directory.GetFiles(@"chatmigrations/up/", @"*.sql"))
+                    foreach (string migrationFile in Directory.GetFiles(@"chatmigrations/up/", @"*.sql").OrderBy(f => System.Version.TryParse(Path.GetFileName(f).Split(char.ConvertFromUtf32(95)[0]).First(), out System.Version v) ? v : new System.Version()))
                     {
                         // The version is the file-name text before the first underscore. For
                         // example "1.2.0_rooms.sql" gives 1.2.0, and files that don't parse are
@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
                     // later.
                     applicationConfiguration.ChatMigartionsUp.Clear();
 
-                    foreach (string migrationFile in Directory.GetFiles(@"chatmigrations/down/", @"*.sql"))
+                    foreach (string migrationFile in Directory.GetFiles(@"chatmigrations/down/", @"*.sql").OrderByDescending(f => System.Version.TryParse(Path.GetFileName(f).Split(char.ConvertFromUtf32(95)[0]).First(), out System.Version v) ? v : new System.Version()))
                     {
                         if (!System.Version.TryParse(Path.GetFileName(migrationFile).Split(char.ConvertFromUtf32(95)[0]).First(), out System.Version version))
                         {
