@@ -44,6 +44,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.Configuration
     	        try
 				{
                     var ret = (T)xmlSerializer.Deserialize(fileStream);
+                    fileStream.Dispose();
 
                     try
                     {
@@ -64,9 +65,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.Configuration
 				}
 				catch (Exception e)
 				{
-                    // Restoring happens inside the open stream on fileName; copying over the same
-                    // file while it is open can fail, and that failure is swallowed so the
-                    // original error still surfaces.
+                    // The stream on fileName is closed before restoring; a failed copy is
+                    // swallowed so the original error still surfaces.
+                    fileStream.Dispose();
                     try
                     {
                         // EndsWith also matches names like "SkinsConfiguration.xml", so a failed
