@@ -27,7 +27,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentPassword != null)
                 {
                     PasswordKey passwordResult = currentPassword;
-                    passwordResult = password;
+                    this.Entry(passwordResult).CurrentValues.SetValues(password);
                 }
                 else
                 {
@@ -122,7 +122,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentBrowserWebsite != null)
                 {
                     BrowserWebsite browserWebsiteResult = currentBrowserWebsite;
-                    browserWebsiteResult = browserWebsite;
+                    this.Entry(browserWebsiteResult).CurrentValues.SetValues(browserWebsite);
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentDatabasePath != null)
                 {
                     DatabasePath databasePathResult = currentDatabasePath;
-                    databasePathResult = databasePath;
+                    this.Entry(databasePathResult).CurrentValues.SetValues(databasePath);
                 }
                 else
                 {
@@ -276,8 +276,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         }
 
         /// <summary>
-        /// False when the ID is unknown or SaveChanges throws. Otherwise it saves what the context
-        /// already tracks.
+        /// False when the ID is unknown or SaveChanges throws. Otherwise it copies the passed values
+        /// onto the stored message and saves.
         /// </summary>
         public async Task<bool> UpdateChatMessageAsync(ChatMessage chatMessage)
         {
@@ -288,6 +288,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentChatMessage != null)
                 {
                     ChatMessage ChatMessageResult = currentChatMessage;
+                    this.Entry(ChatMessageResult).CurrentValues.SetValues(chatMessage);
                 }
                 else
                 {
@@ -369,6 +370,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentChatAttachment != null)
                 {
                     ChatAttachment ChatAttachmentResult = currentChatAttachment;
+                    this.Entry(ChatAttachmentResult).CurrentValues.SetValues(chatAttachment);
                 }
                 else
                 {
@@ -395,11 +397,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         }
 
         /// <summary>
-        /// Always true when it returns; the lookup is awaited through .Result.
+        /// Always true when it returns; the lookup is awaited.
         /// </summary>
         public async Task<bool> DeleteChatRoomAsync(long chatRoomId)
         {
-            this.ChatRooms.Remove(this.GetChatRoomAsync(chatRoomId).Result);
+            this.ChatRooms.Remove(await this.GetChatRoomAsync(chatRoomId));
             this.SaveChanges();
             return true;
         }
@@ -440,7 +442,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         }
 
         /// <summary>
-        /// False for an unknown ID or a failed save; otherwise it saves whatever is tracked.
+        /// False for an unknown ID or a failed save; otherwise it copies the passed values onto the
+        /// stored room and saves.
         /// </summary>
         public async Task<bool> UpdateChatRoomAsync(ChatRoom chatRoom)
         {
@@ -451,6 +454,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentChatRoom != null)
                 {
                     ChatRoom ChatRoomResult = currentChatRoom;
+                    this.Entry(ChatRoomResult).CurrentValues.SetValues(chatRoom);
                 }
                 else
                 {
