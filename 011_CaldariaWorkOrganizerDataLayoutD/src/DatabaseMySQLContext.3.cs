@@ -86,7 +86,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 if (entry == null) continue;
 
-                entry.ReloadAsync();
+                entry.Reload();
             }
             return 1;
         }
@@ -113,7 +113,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         }
         public void ExecuteSqlQueryAsync(string sqlQuery, params object[] parameters)
         {
-            this.Database.ExecuteSqlCommandAsync(sqlQuery, parameters);
+            this.Database.ExecuteSqlCommand(sqlQuery, parameters);
         }
         public IList<Dictionary<string, object>> SQLiteDataReader(string sqlQuery)
         {
@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 WorkTimeTemplate currentWorkTimeTemplate = WorkTimeTemplates.FirstOrDefault(u => u.ID == workTimeTemplate.ID);
                 if (currentWorkTimeTemplate != null && currentWorkTimeTemplate is WorkTimeTemplate)
-                    this.Entry(currentWorkTimeTemplate = workTimeTemplate);
+                    this.Entry(currentWorkTimeTemplate).CurrentValues.SetValues(workTimeTemplate);
                 else return false;
 
                 SaveChanges();
@@ -187,7 +187,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 PresenceWorkTimeBooking currentPresenceWorkTimeBooking = PresenceWorkTimeBookings.FirstOrDefault(u => u.ID == presenceWorkTimeBooking.ID);
                 if (currentPresenceWorkTimeBooking != null && currentPresenceWorkTimeBooking is PresenceWorkTimeBooking)
-                    currentPresenceWorkTimeBooking = presenceWorkTimeBooking;
+                    this.Entry(currentPresenceWorkTimeBooking).CurrentValues.SetValues(presenceWorkTimeBooking);
                 else return false;
 
                 SaveChanges();
@@ -237,7 +237,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 FreeDay currentFreeDay = FreeDays.FirstOrDefault(u => u.ID == freeDay.ID);
                 if (currentFreeDay != null && currentFreeDay is FreeDay)
-                    currentFreeDay = freeDay;
+                    this.Entry(currentFreeDay).CurrentValues.SetValues(freeDay);
                 else return false;
 
                 SaveChanges();
@@ -277,7 +277,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentpresenceTimeBooking != null && currentpresenceTimeBooking is PresenceTimeBooking)
                 {
                     PresenceTimeBooking presenceTime = currentpresenceTimeBooking;
-                    presenceTime = presenceTimeBooking;
+                    this.Entry(presenceTime).CurrentValues.SetValues(presenceTimeBooking);
                 }
                 else return false;
 
