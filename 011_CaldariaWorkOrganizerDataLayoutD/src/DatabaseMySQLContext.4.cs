@@ -348,7 +348,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentUser != null && currentUser != null)
                 {
                     var userResult = currentUser;
-                    userResult = user;
+                    Entry(userResult).CurrentValues.SetValues(user);
                 }
                 else
                 {
@@ -375,7 +375,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 var id = user.ID;
                 var currentUser = Users
                     .FirstOrDefault(u => u.ID == user.ID);
-                currentUser = user;
+                Entry(currentUser).CurrentValues.SetValues(user);
                 currentUser.ID = id;
                 SaveChanges();
                 return true;
@@ -603,7 +603,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 var id = setting.ID;
                 var currentSetting = Settings
                     .FirstOrDefault(u => u.ID == setting.ID);
-                currentSetting = setting;
+                Entry(currentSetting).CurrentValues.SetValues(setting);
                 currentSetting.ID = id;
                 SaveChanges();
                 return true;
@@ -749,7 +749,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 var id = team.ID;
                 var currentTeam = Teams
                     .FirstOrDefault(u => u.ID == team.ID);
-                currentTeam = team;
+                Entry(currentTeam).CurrentValues.SetValues(team);
                 currentTeam.ID = id;
                 SaveChanges();
                 return true;
@@ -831,7 +831,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentCosttrager != null && currentCosttrager != null)
                 {
                     var costtragerResult = currentCosttrager;
-                    costtragerResult = costtrager;
+                    Entry(costtragerResult).CurrentValues.SetValues(costtrager);
                 }
                 else
                 {
@@ -916,7 +916,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentMonthReport != null && currentMonthReport != null)
                 {
                     var monthReportResult = currentMonthReport;
-                    monthReportResult = monthReport;
+                    Entry(monthReportResult).CurrentValues.SetValues(monthReport);
                 }
                 else
                 {
@@ -1001,7 +1001,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentUserFreeDay != null && currentUserFreeDay != null)
                 {
                     var monthReportResult = currentUserFreeDay;
-                    monthReportResult = userFreeDay;
+                    Entry(monthReportResult).CurrentValues.SetValues(userFreeDay);
                 }
                 else
                 {
