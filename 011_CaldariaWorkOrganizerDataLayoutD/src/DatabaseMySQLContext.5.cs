@@ -40,7 +40,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentUserYearReport != null)
                 {
                     YearReport monthReportResult = currentUserYearReport;
-                    monthReportResult = yearReport;
+                    Entry(monthReportResult).CurrentValues.SetValues(yearReport);
                 }
                 else
                 {
@@ -116,7 +116,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentAbsenceRequest != null)
                 {
                     AbsenceRequest absenceRequestResult = currentAbsenceRequest;
-                    absenceRequestResult = absenceRequest;
+                    Entry(absenceRequestResult).CurrentValues.SetValues(absenceRequest);
                 }
                 else
                 {
@@ -175,7 +175,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentAbsencePresenceTimeBooking != null)
                 {
                     AbsencePresenceTimeBooking absenceRequestResult = currentAbsencePresenceTimeBooking;
-                    absenceRequestResult = absencePresenceTimeBooking;
+                    Entry(absenceRequestResult).CurrentValues.SetValues(absencePresenceTimeBooking);
                 }
                 else
                 {
@@ -256,7 +256,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentBinder != null)
                 {
                     Binder binderResult = currentBinder;
-                    binderResult = binder;
+                    Entry(binderResult).CurrentValues.SetValues(binder);
                 }
                 else
                 {
@@ -324,7 +324,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 if (currentBinderRequest != null)
                 {
                     BinderRequest binderRequestResult = currentBinderRequest;
-                    binderRequestResult = binderRequest;
+                    Entry(binderRequestResult).CurrentValues.SetValues(binderRequest);
                 }
                 else
                 {
