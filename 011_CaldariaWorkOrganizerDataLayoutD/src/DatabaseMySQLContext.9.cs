@@ -21,7 +21,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 EmailAccountSignature currentEmailAccountSignature = EmailAccountSignatures.Where(u => u.ID == emailAccountSignature.ID).FirstOrDefault();
                 if (currentEmailAccountSignature != null && currentEmailAccountSignature is EmailAccountSignature EmailAccountSignatureAnswerResult)
                 {
-                    EmailAccountSignatureAnswerResult = emailAccountSignature;
+                    Entry(EmailAccountSignatureAnswerResult).CurrentValues.SetValues(emailAccountSignature);
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 Contact currentContact = Contacts.Where(u => u.ID == contact.ID).FirstOrDefault();
                 if (currentContact != null && currentContact is Contact ContactAnswerResult)
                 {
-                    ContactAnswerResult = contact;
+                    Entry(ContactAnswerResult).CurrentValues.SetValues(contact);
                 }
                 else
                 {
@@ -204,7 +204,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 Meeting currentMeeting = Meetings.Where(u => u.ID == meeting.ID).FirstOrDefault();
                 if (currentMeeting != null && currentMeeting is Meeting MeetingAnswerResult)
                 {
-                    MeetingAnswerResult = meeting;
+                    Entry(MeetingAnswerResult).CurrentValues.SetValues(meeting);
                 }
                 else
                 {
@@ -269,7 +269,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 MeetingGuest currentMeetingGuest = MeetingGuests.Where(u => u.ID == meetingGuest.ID).FirstOrDefault();
                 if (currentMeetingGuest != null && currentMeetingGuest is MeetingGuest meetingGuestAnswerResult)
                 {
-                    meetingGuestAnswerResult = meetingGuest;
+                    Entry(meetingGuestAnswerResult).CurrentValues.SetValues(meetingGuest);
                 }
                 else
                 {
@@ -334,7 +334,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 CalendarPermission currentCalendarPermission = CalendarPermissions.Where(u => u.ID == calendarPermission.ID).FirstOrDefault();
                 if (currentCalendarPermission != null && currentCalendarPermission is CalendarPermission CalendarPermissionAnswerResult)
                 {
-                    CalendarPermissionAnswerResult = calendarPermission;
+                    Entry(CalendarPermissionAnswerResult).CurrentValues.SetValues(calendarPermission);
                 }
                 else
                 {
@@ -399,7 +399,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 Room currentRoom = Rooms.Where(u => u.ID == room.ID).FirstOrDefault();
                 if (currentRoom != null && currentRoom is Room RoomAnswerResult)
                 {
-                    RoomAnswerResult = room;
+                    Entry(RoomAnswerResult).CurrentValues.SetValues(room);
                 }
                 else
                 {
@@ -464,7 +464,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 AttachmentMeeting currentAttachmentMeeting = AttachmentMeetings.Where(u => u.ID == attachmentMeeting.ID).FirstOrDefault();
                 if (currentAttachmentMeeting != null && currentAttachmentMeeting is AttachmentMeeting AttachmentMeetingAnswerResult)
                 {
-                    AttachmentMeetingAnswerResult = attachmentMeeting;
+                    Entry(AttachmentMeetingAnswerResult).CurrentValues.SetValues(attachmentMeeting);
                 }
                 else
                 {
@@ -529,7 +529,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 Applikation currentApplication = Applications.Where(u => u.ID == application.ID).FirstOrDefault();
                 if (currentApplication != null && currentApplication is Applikation applicationAnswerResult)
                 {
-                    applicationAnswerResult = application;
+                    Entry(applicationAnswerResult).CurrentValues.SetValues(application);
                 }
                 else
                 {
@@ -594,7 +594,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 ApplicationRequest currentApplicationRequest = ApplicationRequests.Where(u => u.ID == applicationRequest.ID).FirstOrDefault();
                 if (currentApplicationRequest != null && currentApplicationRequest is ApplicationRequest applicationRequestResult)
                 {
-                    applicationRequestResult = applicationRequest;
+                    Entry(applicationRequestResult).CurrentValues.SetValues(applicationRequest);
                 }
                 else
                 {
