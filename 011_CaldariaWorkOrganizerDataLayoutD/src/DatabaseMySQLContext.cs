@@ -71,17 +71,17 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         _applicationVersion, _databaseVersion));
                     break;
                 case DatabaseInitializer.DropCreateDatabaseAlways:
-                    // The database is created before the drop-create initializer is registered, so
-                    // it exists while the model is still being built.
-                    Database.Create();
+                    // The drop-create initializer creates the database when the context is first
+                    // initialized.
                     Database.SetInitializer(new DatabaseMySQLDropCreateDatabaseAlwaysInitializer(modelBuilder));
+                    break;
+                case DatabaseInitializer.None:
+                    Database.SetInitializer<DatabaseMySQLContext>(null);
                     break;
                 default:
                     {
-                        // For NullDatabaseInitializer and any other value, the database is created
-                        // if it is missing, and the create-if-not-exists initializer is registered
-                        // anyway.
-                        Database.CreateIfNotExists();
+                        // For any other value, the create-if-not-exists initializer is registered
+                        // and creates the database if it is missing.
                         Database.SetInitializer(new DatabaseMySQLCreateDatabaseIfNotExistsInitializer(modelBuilder,
                             _applicationVersion, _databaseVersion));
                         break;
