@@ -422,9 +422,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     // An upgrade invalidates the record of applied downgrades.
                     applicationConfiguration.MigartionsDown.Clear();
 
-                    // Files run in the order returned by Directory.GetFiles, which is not
-                    // guaranteed to be version order.
-                    foreach (string migrationFile in Directory.GetFiles("migrations/up/", "*.sql"))
+                    // Files run in ascending order of the version in their names.
+                    foreach (string migrationFile in Directory.GetFiles("migrations/up/", "*.sql").OrderBy(file => GetMigrationVersion(file)))
                     {
                         
                         System.Version migrationVersion;
@@ -466,7 +465,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     applicationConfiguration = StringOperationHelper.DeserializeFromXmlFile<ApplicationConfiguration>(APPLICATION_CONFIGURATION_PATH);
                     // A downgrade invalidates the record of applied upgrades.
                     applicationConfiguration.MigartionsUp.Clear();
-                    foreach (string migrationFile in Directory.GetFiles("migrations/down/", "*.sql"))
+                    foreach (string migrationFile in Directory.GetFiles("migrations/down/", "*.sql").OrderByDescending(file => GetMigrationVersion(file)))
                     {
 
                         System.Version migrationVersion;
@@ -496,6 +495,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     }
                 }
             }
+        }
+
+        private static System.Version GetMigrationVersion(string migrationFile)
+        {
+            System.Version migrationVersion;
+            return System.Version.TryParse(System.IO.Path.GetFileName(migrationFile).Split('_').First(), out migrationVersion) ? migrationVersion : new System.Version();
         }
 
         /// <summary>
