@@ -46,6 +46,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                     if (currentUserYearReport != null)
                         monthReportResult = currentUserYearReport;
                     monthReportResult = yearReport;
+                    this.Entry(currentUserYearReport).CurrentValues.SetValues(yearReport);
                 }
                 else
                 {
@@ -118,7 +119,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                     AbsenceRequest absenceRequestResult = null;
                     if (currentAbsenceRequest != null)
                         absenceRequestResult = currentAbsenceRequest;
-                    absenceRequestResult = absenceRequest;
+                    this.Entry(currentAbsenceRequest).CurrentValues.SetValues(absenceRequest);
                 }
                 else
                 {
@@ -174,7 +175,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                     AbsencePresenceTimeBooking absenceRequestResult = null;
                     if (currentAbsencePresenceTimeBooking != null)
                         absenceRequestResult = currentAbsencePresenceTimeBooking;
-                    absenceRequestResult = absencePresenceTimeBooking;
+                    this.Entry(currentAbsencePresenceTimeBooking).CurrentValues.SetValues(absencePresenceTimeBooking);
                 }
                 else
                 {
@@ -238,7 +239,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                     Binder binderResult = null;
                     if (currentBinder != null)
                         binderResult = currentBinder;
-                    binderResult = binder;
+                    this.Entry(currentBinder).CurrentValues.SetValues(binder);
                 }
                 else
                 {
@@ -300,7 +301,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                     BinderRequest binderRequestResult = null;
                     if (currentBinderRequest != null)
                         binderRequestResult = currentBinderRequest;
-                    binderRequestResult = binderRequest;
+                    this.Entry(currentBinderRequest).CurrentValues.SetValues(binderRequest);
                 }
                 else
                 {
