@@ -44,7 +44,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             _databaseVersion = _databaseConfiguration.DatabaseVersion;
 
             // A null initializer stops EF from creating or changing the database file. This is set
-            // in the constructor because OnModelCreating would register an initializer again.
+            // in the constructor, and OnModelCreating registers no initializer for this value.
             if (DatabaseInitializer.None == _databaseInitializer)
                 System.Data.Entity.Database.SetInitializer<DatabaseSQLiteContext>(null);
         }
@@ -84,7 +84,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 
             // EF builds the model once per context type, so this initializer is only registered on
             // the first construction; later instances reuse the cached model and skip this method.
-            System.Data.Entity.Database.SetInitializer(sQLiteInitializer);
+            if (DatabaseInitializer.None != _databaseInitializer)
+                System.Data.Entity.Database.SetInitializer(sQLiteInitializer);
             base.OnModelCreating(modelBuilder);
         }
     }
