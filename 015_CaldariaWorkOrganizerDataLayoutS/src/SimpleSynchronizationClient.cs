@@ -63,7 +63,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.SimpleSynchonizationClient
 
 				// Re-arming after the handlers return means the interval counts from the end of
 				// one refresh to the start of the next.
-				_timer.Change(_refreshTimeDelay, -1);
+				try
+				{
+					_timer.Change(_refreshTimeDelay, -1);
+				}
+				catch (ObjectDisposedException)
+				{
+					// Disconnect disposed the timer while this tick was queued or running.
+				}
 			}
 		}
 
