@@ -115,8 +115,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.SynchronizationClient
             }
 
             // Re-arms for one more tick 5000 ms out; a callback already running when the timer is
-            // disposed makes this call throw.
-            _timer.Change(5000, Timeout.Infinite);
+            // disposed skips the re-arm.
+            try
+            {
+                _timer.Change(5000, Timeout.Infinite);
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         // for synchronization tests....
