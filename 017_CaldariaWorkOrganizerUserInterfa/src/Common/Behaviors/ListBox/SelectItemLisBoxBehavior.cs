@@ -34,7 +34,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListBox {
         private static void HandleShouldSelectItemOnMouseUpChange(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             if (!(d is Selector selector)) return;
 
-            selector.PreviewMouseDown += HandleSelectPreviewMouseDown;
+            selector.PreviewMouseDown -= HandleSelectPreviewMouseDown;
             if (object.Equals(e.NewValue, true)) {
                 selector.PreviewMouseDown += HandleSelectPreviewMouseDown;
             }
@@ -81,10 +81,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListBox {
          */
 
         public static void SetShouldSelectItemOnLeftMouseUp(DependencyObject element, bool value) {
-            element.SetValue(ShouldSelectItemOnMouseUpProperty, value);
+            element.SetValue(ShouldSelectItemOnLeftMouseUpProperty, value);
         }
         public static bool GetShouldSelectItemOnLeftMouseUp(DependencyObject element) {
-            return (bool)element.GetValue(ShouldSelectItemOnMouseUpProperty);
+            return (bool)element.GetValue(ShouldSelectItemOnLeftMouseUpProperty);
         }
 
         public static readonly DependencyProperty ShouldSelectItemOnLeftMouseUpProperty =
@@ -93,7 +93,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListBox {
         private static void HandleShouldSelectItemOnLeftMouseUpChange(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             if (!(d is Selector selector)) return;
 
-            selector.PreviewMouseDown += SelectorMouse_PreviewMouseDown;
+            selector.PreviewMouseDown -= SelectorMouse_PreviewMouseDown;
             if (object.Equals(e.NewValue, true)) {
                 selector.PreviewMouseDown += SelectorMouse_PreviewMouseDown;
             }
