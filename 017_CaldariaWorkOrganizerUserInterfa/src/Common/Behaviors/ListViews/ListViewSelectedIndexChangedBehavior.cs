@@ -6,9 +6,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListViews {
         
         private ListView _listView;
         /// <summary>
-        /// Static, so one remembered index is shared by every list this behaviour is attached to.
+        /// Per instance, so each list this behaviour is attached to remembers its own index.
         /// </summary>
-        private static int _lastSelectedIndex;
+        private int _lastSelectedIndex;
 
         protected override void OnAttached() {
             base.OnAttached();
