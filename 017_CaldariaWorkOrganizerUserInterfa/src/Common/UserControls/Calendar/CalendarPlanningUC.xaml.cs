@@ -142,6 +142,8 @@ public partial class CalendarPlanningUC : UserControl
       case PresenceTypeEnum.HalfVacation:
       case PresenceTypeEnum.BusinessTrip:
         supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7");
+        supekUC.PresenceTypeButton.Foreground = solidColorBrush;
+        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
         break;
     }
 
