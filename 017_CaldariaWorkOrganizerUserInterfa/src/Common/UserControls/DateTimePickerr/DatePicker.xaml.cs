@@ -127,6 +127,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DateTimePicke
             {
                 Mouse.Capture(null);
             }
+            if (!CalDisplay.SelectedDate.HasValue)
+            {
+                return;
+            }
             // .Date drops the time of day, so a clicked date is always at midnight, unlike a value
             // set from code.
             var value = CalDisplay.SelectedDate.Value.Date;
