@@ -409,6 +409,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     _backgroundWorker.ProgressChanged += BackgroundWorker_ProgressChanged!;
                     _backgroundWorker.RunWorkerCompleted += BackgroundWorker_RunWorkerCompleted!;
                 }
+                // The XPS document closed at Unloaded is loaded again.
+                if (_reloadXpsDocumentOnLoaded)
+                {
+                    _reloadXpsDocumentOnLoaded = false;
+                    OnAbsolutePathPropertyChanged(this, new DependencyPropertyChangedEventArgs(AbsolutePathProperty, null, AbsolutePath));
+                }
             }
             catch (Exception)
             {
@@ -420,6 +426,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         {
             try
             {
+                // The shown XPS document is closed so its cache file is free; Loaded loads it again.
+                if (_shownXpsDocument != null)
+                {
+                    _shownXpsDocument.Close();
+                    _shownXpsDocument = null;
+                    _reloadXpsDocumentOnLoaded = true;
+                }
                 // The handlers are detached before Dispose, so the worker no longer calls into the
                 // unloaded control.
                 _backgroundWorker.DoWork -= BackgroundWorker_DoWork!;

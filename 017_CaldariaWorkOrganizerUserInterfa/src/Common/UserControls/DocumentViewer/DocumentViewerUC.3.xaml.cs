@@ -30,6 +30,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     /// </summary>
     public partial class DocumentViewerUC : UserControl
     {
+        private XpsDocument _shownXpsDocument;
+        private bool _reloadXpsDocumentOnLoaded;
+
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             _documentViewerUC.ProgressRing.Visibility = Visibility.Hidden;
@@ -57,9 +60,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
                     _documentViewerUC.XpsDocumentViewer.FitToMaxPagesAcross(1);
                     _documentViewerUC.XpsDocumentViewer.FitToWidth();
-                    // The document is closed only after it has been handed to the viewer and the
-                    // page layout has been set.
-                    xpsDoc?.Close();
+                    // The document stays open so its pages can load on demand. It is closed when
+                    // the next load starts or the control is unloaded.
+                    _shownXpsDocument = xpsDoc;
 
                     if (FileTypeOfAttachment == FileType.ImageFile
                         || FileTypeOfAttachment == FileType.PdfFile || FileTypeOfAttachment == FileType.XpsFile || FileTypeOfAttachment == FileType.Unknown)
@@ -114,14 +117,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     string extension2 = Path.GetExtension(osPathContent);
                     if (Helper.FileIs(extension2, FileType.PdfFile, ""))
                     {
-                        // Here the path is opened directly as an XpsDocument in read mode instead
-                        // of coming from the worker.
-                        XpsDocument pdfDoc = new XpsDocument(osPathContent, FileAccess.Read);
-                        _documentViewerUC.XpsDocumentViewer.Document = pdfDoc.GetFixedDocumentSequence();
-                        _documentViewerUC.XpsDocumentViewer.FitToMaxPagesAcross(1);
-                        _documentViewerUC.XpsDocumentViewer.FitToWidth();
+                        // Here the path is shown directly in the browser view instead of coming
+                        // from the worker.
                         ResetAllVisibleElements(_documentViewerUC);
-                        _documentViewerUC.XpsDocumentViewer.Visibility = Visibility.Visible;
+                        _documentViewerUC.WebViewer.CoreWebView2?.Navigate(new Uri(osPathContent).ToString());
+                        _documentViewerUC.WebViewer.Visibility = Visibility.Visible;
                     }
                     else if (Helper.FileIs(extension2, FileType.ExecutableFile, ""))
                     {

@@ -379,6 +379,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     // Mouse.OverrideCursor when the worker finishes, or it stays set.
                     Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
                     _documentViewerUC.ProgressRing.Visibility = Visibility.Visible;
+                    // The shown XPS document is closed first, as this load may write its cache file.
+                    _documentViewerUC._shownXpsDocument?.Close();
+                    _documentViewerUC._shownXpsDocument = null;
 
                     // Dependency properties can only be read on the UI thread. For that reason,
                     // the values are copied into a parameter object here for DoWork, which runs on
