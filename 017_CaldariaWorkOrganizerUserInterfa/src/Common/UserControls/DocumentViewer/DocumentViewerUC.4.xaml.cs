@@ -40,11 +40,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             }
 
             // The notes file is read fresh on every save, so edits made elsewhere since the last
-            // load are kept rather than overwritten by a stale copy. A day must be selected in
-            // CalendarNotesListBox, because selectedDay is used below without a null check.
+            // load are kept rather than overwritten by a stale copy. Without a selected day in
+            // CalendarNotesListBox there is nothing to save to, so the handler returns.
             CalendarNotes calendarNotes = StringOperationHelper.DeserializeUseStreaming<CalendarNotes>(_pathCalendarNotes);
 
             CalendarNoteModel selectedDay = (CalendarNoteModel)_documentViewerUC.CalendarNotesListBox.SelectedItem;
+            if (selectedDay == null)
+                return;
 
             // Notes are matched by calendar day only. The time of day is ignored, so each day
             // keeps at most one note and a second save for that day replaces its text.
@@ -132,6 +134,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // A separate thread keeps the window responsive while the dialog is open and while
             // WaitForExit blocks until the launched program closes.
             Thread newThread = new Thread(threadDelegate);
+            newThread.SetApartmentState(ApartmentState.STA);
             newThread.Start();
         }
 
@@ -362,10 +365,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             // When the found note lies in another month, the calendar is shifted by the month
             // difference and rebuilt before selecting. For a note in March seen from January,
-            // PrefixInMonths grows by 2. Only the month number is compared.
-            if (selectedNoteFindCalendar.DateToday.Month != selectedNoteCalendarNote.DateToday.Month)
+            // PrefixInMonths grows by 2. The year and month are both compared.
+            if (selectedNoteCalendarNote != null && (selectedNoteFindCalendar.DateToday.Year != selectedNoteCalendarNote.DateToday.Year || selectedNoteFindCalendar.DateToday.Month != selectedNoteCalendarNote.DateToday.Month))
             {
-                var wert = selectedNoteFindCalendar.DateToday.Month - selectedNoteCalendarNote.DateToday.Month;
+                var wert = (selectedNoteFindCalendar.DateToday.Year - selectedNoteCalendarNote.DateToday.Year) * 12 + selectedNoteFindCalendar.DateToday.Month - selectedNoteCalendarNote.DateToday.Month;
                 if (wert >= 0)
                     PrefixInMonths = PrefixInMonths + wert;
                 else
@@ -488,9 +491,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             }
             else
             {
-                // A path that is not a folder, such as a double-clicked file, is opened with its
-                // associated program, but only when showProcess is true.
-                if (path.Length > 2 & showProcess)
+                // An existing file, such as a double-clicked one, is opened with its associated
+                // program, but only when showProcess is true.
+                if (path.Length > 2 & showProcess && File.Exists(path))
                     System.Diagnostics.Process.Start(path);
 
                 // The target pane passes false when the user may not start programs there, so the
@@ -608,7 +611,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             if (SourceAreaActive && !_sourceToTargetDirection)
             {
                 var step = SelectedDirr(true);
-                if (IsDirectory(CurrentSourcePath + step))
+                if (Directory.Exists(CurrentSourcePath + step))
                 {
                     // Folders keep their full name; files lose their extension, so "report.txt"
                     // shows as "report".
