@@ -69,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         try
                         {
                             MessageBoxResult question = MessageBox.Show("The directory " + sourceDir + " exists already. Do You want to overwrite?", "", MessageBoxButton.YesNo);
-                            if (question == MessageBoxResult.Yes)
+                            if (question == MessageBoxResult.Yes && !string.Equals(Path.GetFullPath(sourceDir).TrimEnd('\\'), Path.GetFullPath(targetDir).TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
                             {
                                 // The target tree is deleted first because DirectoryCopy never
                                 // overwrites. A copy into a partly filled target would throw again
@@ -275,7 +275,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         try
                         {
                             MessageBoxResult question = MessageBox.Show("The direcory " + sourceDir + " exists already. Do You want to overwrite?", "", MessageBoxButton.YesNo);
-                            if (question == MessageBoxResult.Yes)
+                            if (question == MessageBoxResult.Yes && !string.Equals(Path.GetFullPath(sourceDir).TrimEnd('\\'), Path.GetFullPath(targetDir).TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
                             {
                                 // The order is delete target, copy, then delete source. Reordering
                                 // could leave both trees missing, or leave the source behind after
@@ -464,7 +464,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         string targetNewDir = CurrentTargetPath + @"\" + folder;
                         if (!Directory.Exists(targetNewDir))
                         {
-                            Directory.CreateDirectory(targetNewDir);
+                            try
+                            {
+                                Directory.CreateDirectory(targetNewDir);
+                            }
+                            catch (Exception ex)
+                            {
+                                _documentViewerUC.ErrorMessageFileCommander.Text = ex.Message;
+                                return;
+                            }
                             TargetPathTextBox_TextChanged(sender, null);
                             SourcePathTextBox_TextChanged(sender, null);
                             _documentViewerUC.AddNewFolderNAmeTextBox.Text = string.Empty;
@@ -493,10 +501,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     {
                         // Path.Combine inserts a separator only when CurrentSourcePath does not
                         // already end with one.
-                        string targetNewDir = Path.Combine(CurrentSourcePath ?? "", folder);
+                        string targetNewDir;
+                        try
+                        {
+                            targetNewDir = Path.Combine(CurrentSourcePath ?? "", folder);
+                        }
+                        catch (ArgumentException ex)
+                        {
+                            _documentViewerUC.ErrorMessageFileCommander.Text = ex.Message;
+                            return;
+                        }
                         if (!Directory.Exists(targetNewDir))
                         {
-                            Directory.CreateDirectory(targetNewDir);
+                            try
+                            {
+                                Directory.CreateDirectory(targetNewDir);
+                            }
+                            catch (Exception ex)
+                            {
+                                _documentViewerUC.ErrorMessageFileCommander.Text = ex.Message;
+                                return;
+                            }
                             TargetPathTextBox_TextChanged(sender, null);
                             SourcePathTextBox_TextChanged(sender, null);
                         }
@@ -656,6 +681,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 };
 
                 Thread testThread = new Thread(startDelegate);
+                testThread.SetApartmentState(ApartmentState.STA);
                 testThread.Start();
             }
             catch (Exception ex)
@@ -772,7 +798,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         string filePath = Path.Combine(CurrentTargetPath, fileName);
 
                         // Save the image to the target folder
-                        SaveClipboardImageToFile(image, filePath);
+                        try
+                        {
+                            SaveClipboardImageToFile(image, filePath);
+                        }
+                        catch (Exception ex)
+                        {
+                            _documentViewerUC.ErrorMessageFileCommander.Text = ex.Message;
+                        }
                     }
                     StringCollection files = null;
                     if (System.Windows.Clipboard.ContainsFileDropList())
@@ -810,7 +843,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         string filePath = Path.Combine(CurrentSourcePath, fileName);
 
                         // Save the image to the target folder
-                        SaveClipboardImageToFile(image, filePath);
+                        try
+                        {
+                            SaveClipboardImageToFile(image, filePath);
+                        }
+                        catch (Exception ex)
+                        {
+                            _documentViewerUC.ErrorMessageFileCommander.Text = ex.Message;
+                        }
                     }
                     StringCollection files = null;
                     if (System.Windows.Clipboard.ContainsFileDropList())
