@@ -171,7 +171,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
           opinionOldAnswers.QuestionName = opinion.QuestionName;
           opinionOldAnswers.Answers.Clear();
           opinionOldAnswers.Answers = opinion.Answers;
-          _manageDatabase.UpdateOpinionAsync(opinionOldAnswers);
+          _manageDatabase.UpdateOpinionAsync(opinionOldAnswers).Wait();
         }
         else
         {
@@ -182,7 +182,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
           {
             var opinions = opinionPoll.Opinions;
             opinions.Add(opinion);
-            _manageDatabase.UpdateOpinionPollAsync(opinionPoll);
+            _manageDatabase.UpdateOpinionPollAsync(opinionPoll).Wait();
           }
           else
           {
@@ -192,7 +192,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // poll record itself.
             newOpinionPoll.GUID = Guid.NewGuid();
             newOpinionPoll.Opinions.Add(opinion);
-            _manageDatabase.AddOpinionPollAsync(newOpinionPoll);
+            _manageDatabase.AddOpinionPollAsync(newOpinionPoll).Wait();
           }
         }
         _documentViewerUC.AddDeleteOpinionGroupBox.Visibility = System.Windows.Visibility.Collapsed;
