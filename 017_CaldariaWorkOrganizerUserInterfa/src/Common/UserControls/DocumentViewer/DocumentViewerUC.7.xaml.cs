@@ -226,7 +226,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// <summary>
         /// Validation runs before any write, so a vote with too many answers stores nothing at all.
         /// </summary>
-        private void Button_Click_SaveVoteOpinion(object sender, RoutedEventArgs e)
+        private async void Button_Click_SaveVoteOpinion(object sender, RoutedEventArgs e)
         {
             var opinionModel = ((System.Windows.Controls.Button)sender).DataContext as OpinionModel;
             if (opinionModel != null)
@@ -252,7 +252,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                 Number = answerModel.NumberSelectedByUser
                                 ,CommonKey = answerModel.CommonKeySelectedByUser
                             });
-                            _manageDatabase.UpdateOpinionAnswerAsync(answerWithIdUpdate);
+                            await _manageDatabase.UpdateOpinionAnswerAsync(answerWithIdUpdate);
                         }
                     }
 
@@ -265,7 +265,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             }
         }
 
-        private void LockUnlockOpinionPollButtonClick(object sender, RoutedEventArgs e)
+        private async void LockUnlockOpinionPollButtonClick(object sender, RoutedEventArgs e)
         {
             // The poll is found by the GUID the viewer was opened with, then reloaded with related
             // data before toggling. Each click flips the closed state.
@@ -274,7 +274,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 ).FirstOrDefault();
             theOpinionPoll = _manageDatabase.GetOpinionPollAsync(theOpinionPoll.ID, true).Result;
             theOpinionPoll.OpinionPollIsClosed = !theOpinionPoll.OpinionPollIsClosed;
-            _manageDatabase.UpdateOpinionPollAsync(theOpinionPoll);
+            await _manageDatabase.UpdateOpinionPollAsync(theOpinionPoll);
             InitializeOpinionPollModels();
         }
 
@@ -294,7 +294,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             InitializeOpinionPollModels();
         }
 
-        private void Button_Click_ResetOneOpinion(object sender, RoutedEventArgs e)
+        private async void Button_Click_ResetOneOpinion(object sender, RoutedEventArgs e)
         {
             var opinionModel = ((System.Windows.Controls.Button)sender).DataContext as OpinionModel;
             if (opinionModel != null)
@@ -304,7 +304,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 foreach (var opinionAnswer in opinionModel.Answers)
                 {
                     opinionAnswer.VotedMembers.Clear();
-                    _manageDatabase.UpdateOpinionAnswerAsync(opinionAnswer);
+                    await _manageDatabase.UpdateOpinionAnswerAsync(opinionAnswer);
                 }
 
                 InitializeOpinionPollModels();
@@ -313,12 +313,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             }
         }
 
-        private void Button_Click_DeleteOneOpinion(object sender, RoutedEventArgs e)
+        private async void Button_Click_DeleteOneOpinion(object sender, RoutedEventArgs e)
         {
             var opinionModel = ((System.Windows.Controls.Button)sender).DataContext as OpinionModel;
             if (opinionModel != null)
             {
-                _manageDatabase.DeleteOpinionAsync(opinionModel.ID);
+                await _manageDatabase.DeleteOpinionAsync(opinionModel.ID);
                 InitializeOpinionPollModels();
                 // After a delete the lookup finds no model, and ScrollIntoView receives null.
                 _documentViewerUC.OpinionPollListBox.ScrollIntoView(
@@ -327,7 +327,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         }
 
 
-        private void Button_Click_ResetAllOpinions(object sender, RoutedEventArgs e)
+        private async void Button_Click_ResetAllOpinions(object sender, RoutedEventArgs e)
         {
             // Iterates the sorted collection the getter returns, resetting every listed poll
             // before one final rebuild.
@@ -339,7 +339,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     foreach (var opinionAnswer in opinionModel.Answers)
                     {
                         opinionAnswer.VotedMembers.Clear();
-                        _manageDatabase.UpdateOpinionAnswerAsync(opinionAnswer);
+                        await _manageDatabase.UpdateOpinionAnswerAsync(opinionAnswer);
                     }
                 }
             }
