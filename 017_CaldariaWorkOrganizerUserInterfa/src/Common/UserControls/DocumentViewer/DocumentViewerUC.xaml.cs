@@ -49,20 +49,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         #region Fields
 
         /// <summary>
-        /// Static, so every instance shares one worker. Each constructor, and
-        /// AbortWorkerAndNewWorker, replaces it, and the static property callbacks always use
-        /// whichever worker was created last.
+        /// Each instance has its own worker. The constructor creates it, AbortWorkerAndNewWorker
+        /// replaces it, and the static property callbacks use the worker of the target control.
         /// </summary>
-        private static BackgroundWorker _backgroundWorker;
+        private BackgroundWorker _backgroundWorker;
         public static readonly DependencyProperty PathToDocumentCacheProperty;
         public static readonly DependencyProperty FileTypeOfAttachmentProperty;
         public static readonly DependencyProperty IsBusyProperty;
         public static readonly DependencyProperty AbsolutePathProperty;
         public static readonly DependencyProperty CancelWorkerProperty;
         /// <summary>
-        /// Set by the property-changed callbacks to the control whose property last changed. Static
-        /// members, such as WebViewerObject, read the viewer through this field rather than through
-        /// the instance they are called on.
+        /// Set by the property-changed callbacks to the control whose property last changed. The
+        /// static callbacks read the viewer through this field.
         /// </summary>
         private static DocumentViewerUC _documentViewerUC;
         private string _pathOpinionPool = string.Empty;
@@ -99,11 +97,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
         #endregion
         /// <summary>
-        /// This returns the WebViewer of the control stored in _documentViewerUC, which may not be
-        /// this instance. Before any property callback has run, the field is null and this getter
-        /// throws.
+        /// This returns the WebViewer of this instance.
         /// </summary>
-        public WebView2 WebViewerObject => _documentViewerUC.WebViewer;
+        public WebView2 WebViewerObject => WebViewer;
 
         #region OpinionPoll
 
@@ -216,9 +212,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// </summary>
         private static void OnCancelWorkerPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (_backgroundWorker != null && _backgroundWorker.IsBusy)
+            var worker = (d as DocumentViewerUC)?._backgroundWorker;
+            if (worker != null && worker.IsBusy)
             {
-                _backgroundWorker.CancelAsync();
+                worker.CancelAsync();
             }
         }
 
@@ -308,7 +305,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             // While a load is running, path changes are ignored. They are not queued, so a path
             // set during a load is not shown until the path is set again.
-            if (_backgroundWorker.IsBusy)
+            if (_documentViewerUC._backgroundWorker.IsBusy)
             {
                 return;
             }
@@ -367,7 +364,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             else
             {
-                if (_backgroundWorker.IsBusy == false)
+                if (_documentViewerUC._backgroundWorker.IsBusy == false)
                 {
                     _documentViewerUC.IsBusy = true;
 
@@ -386,7 +383,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     // Dependency properties can only be read on the UI thread. For that reason,
                     // the values are copied into a parameter object here for DoWork, which runs on
                     // a pool thread.
-                    _backgroundWorker.RunWorkerAsync(new AttachmentParameter()
+                    _documentViewerUC._backgroundWorker.RunWorkerAsync(new AttachmentParameter()
                     {
                         AbsolutePath = _documentViewerUC.AbsolutePath,
                         PathTodocumentCache = _documentViewerUC.PathToDocumentCache,
