@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -60,7 +61,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor.Fronte
                 var str = ReadResource("NewHtmlContentForEditor111.html");
                 webBrowser.NavigateToString(str);
                 htmlDocument = webBrowser.Document as HTMLDocument;
-                htmlDocument.designMode = "On";
+                if (htmlDocument != null)
+                    htmlDocument.designMode = "On";
                 Format.htmlDocument = htmlDocument;
             }
             else
@@ -183,7 +185,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor.Fronte
                     {
                         // Rewind, because the returned stream need not be at its start.
                         ms.Position = 0;
-                        return new System.Drawing.Bitmap(ms);
+                        using (var tmp = new System.Drawing.Bitmap(ms))
+                            return new System.Drawing.Bitmap(tmp);
                     }
                 }
 
@@ -222,7 +225,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor.Fronte
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapsource));
                 enc.Save(outStream);
-                bitmap = new System.Drawing.Bitmap(outStream);
+                using (var tmp = new System.Drawing.Bitmap(outStream))
+                    bitmap = new System.Drawing.Bitmap(tmp);
             }
 
             return bitmap;
@@ -236,12 +240,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor.Fronte
         public static BitmapSource ConvertBitmap(System.Drawing.Bitmap source)
         {
             // IntPtr.Zero means no palette, and Int32Rect.Empty converts the whole bitmap.
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                source.GetHbitmap(),
-                IntPtr.Zero,
-                Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = source.GetHbitmap();
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                    hBitmap,
+                    IntPtr.Zero,
+                    Int32Rect.Empty,
+                    BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public static void SaveClipboardImageToFile(BitmapSource image, string filePath)
         {
             BitmapEncoder encoder = new PngBitmapEncoder();
