@@ -70,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 				// clamps the value and raises ValueChanged, so every new value set here raises
 				// ValueChanged.
 				TextBoxValue.Text = value.ToString();
-				SetValue(ValueProperty, value);
+				SetCurrentValue(ValueProperty, value);
 			}
 		}
 
@@ -204,7 +204,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 		private static void OnSomeTextBoxColorPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
 			var nud = target as NumericUpDownUC;
-			nud.TextBoxValue.Background = NumericUpDownUC.GetColorBrush(e.NewValue.ToString());
+			nud.TextBoxValue.Background = NumericUpDownUC.GetColorBrush(e.NewValue?.ToString() ?? "");
 		}
 
 		/// <summary>
@@ -283,22 +283,31 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 			TextBox textbox = (TextBox)dp.FindName("TextBoxValue");
 			var control = (Control)target;
 
-			// Each assignment adds another handler that keeps the command given at that time.
-			control.KeyDown += (s, args) =>
+			// A single handler runs the command that is set when the key is pressed.
+			control.KeyDown -= EnterKeyCommand_KeyDown;
+			if (command != null)
 			{
-				if (args.Key == Key.Return)
-				{
-					// If the target has a Text binding, it is pushed to its source first, so the
-					// command sees the entered text.
-					BindingExpression expression = control.GetBindingExpression(TextBox.TextProperty);
-					if (expression != null)
-					{
-						expression.UpdateSource();
-					}
-					command.Execute(null);
-				}
-			};
+				control.KeyDown += EnterKeyCommand_KeyDown;
+			}
 		}
+
+		private static void EnterKeyCommand_KeyDown(object sender, KeyEventArgs args)
+		{
+			var control = (Control)sender;
+			if (args.Key == Key.Return)
+			{
+				// If the target has a Text binding, it is pushed to its source first, so the
+				// command sees the entered text.
+				BindingExpression expression = control.GetBindingExpression(TextBox.TextProperty);
+				if (expression != null)
+				{
+					expression.UpdateSource();
+				}
+				GetEnterKeyCommand(control)?.Execute(null);
+			}
+		}
+
+		private static readonly DependencyProperty TextChangedHandlerProperty = DependencyProperty.RegisterAttached("TextChangedHandler", typeof(TextChangedEventHandler), typeof(NumericUpDownUC));
 
 
 		public static ICommand GetTextChangedCommand(DependencyObject target) => (ICommand)target.GetValue(TextChangedCommandProperty);
@@ -311,10 +320,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 
 			// Runs with a null parameter on every text change, including changes caused by setting
 			// Value.
-			textbox.TextChanged += (s, args) =>
+			textbox.TextChanged -= (TextChangedEventHandler)target.GetValue(TextChangedHandlerProperty);
+			TextChangedEventHandler handler = null;
+			if (command != null)
 			{
-				command.Execute(null);
-			};
+				handler = (s, args) =>
+				{
+					command.Execute(null);
+				};
+				textbox.TextChanged += handler;
+			}
+			target.SetValue(TextChangedHandlerProperty, handler);
 
 			var control = (Control)target;
 		}
