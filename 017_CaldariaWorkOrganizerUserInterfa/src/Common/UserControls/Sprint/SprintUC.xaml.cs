@@ -141,13 +141,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
         /// Descading swaps which date feeds which side: when true, EndDate fills the start label
         /// and left month, and StartDate fills the end label and right month. Its true default does
         /// not raise this callback, so the swap reaches the labels only through later date changes
-        /// or an explicit assignment. Assign true or false only, because a null new value cannot be
-        /// unboxed to bool.
+        /// or an explicit assignment. A null new value counts as false.
         /// </summary>
         private static void OnDescadingPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
-            var value = (bool)e.NewValue;
+            var value = (bool?)e.NewValue == true;
             if (value)
             {
                 StartDateWasChanged(target, control.EndDate);
@@ -204,7 +203,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
                 }
                 else
                 {
-                    control.SprintYearLabelName.Content = string.Format("{0}/{1}", newDate.Date.Year, control.EndDate.Date.Year);
+                    control.SprintYearLabelName.Content = string.Format("{0}/{1}", control.StartDate.Date.Year, control.EndDate.Date.Year);
                 }
             }
         }
@@ -271,7 +270,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
                 }
                 else
                 {
-                    control.SprintYearLabelName.Content = string.Format("{0}/{1}", control.StartDate.Date.Year, newDate.Date.Year);
+                    control.SprintYearLabelName.Content = string.Format("{0}/{1}", control.StartDate.Date.Year, control.EndDate.Date.Year);
                 }
 
                 control.SprintMonthRightLabelName.Content = GetMonthName(newDate.Date) ?? "";
@@ -321,7 +320,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
         private static void OnIsCurrentSprintPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
-            var newValue = (bool)e.NewValue;
+            var newValue = (bool?)e.NewValue == true;
             if (newValue)
             {
                 // The orange ellipse from the control's resources marks the current sprint next to
@@ -346,7 +345,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
         private static void OnIsLukaPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
-            var newValue = (bool)e.NewValue;
+            var newValue = (bool?)e.NewValue == true;
             if (newValue)
             {
                 control.NameSprintBorderName.Background = new SolidColorBrush(Colors.Red);
@@ -380,7 +379,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
         private static void OnIsCurrentOrFeautureSprintPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
-            var newValue = (bool)e.NewValue;
+            var newValue = (bool?)e.NewValue == true;
             if (newValue)
             {
                 control.NameSprintBorderName.Background = new SolidColorBrush(Colors.SteelBlue);
