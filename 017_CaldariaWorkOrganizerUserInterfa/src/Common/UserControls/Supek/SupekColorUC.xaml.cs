@@ -69,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(StartDateTime),
             typeof(DateTime?),
             typeof(SupekColorUC),
-            new PropertyMetadata(DateTime.Now, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(null, OnSomeDAteTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for FinishDateTime.
         /// </summary>
@@ -77,7 +77,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(FinishDateTime),
             typeof(DateTime?),
             typeof(SupekColorUC),
-            new PropertyMetadata(DateTime.Now, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(null, OnSomeDAteTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for PresenceType.
         /// </summary>
@@ -113,7 +113,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         }
         public bool? IsManual
         {
-            get { return (bool)GetValue(IsManualProperty); }
+            get { return (bool?)GetValue(IsManualProperty); }
             set { SetValue(IsManualProperty, value); }
         }
         public int MeetingTime
@@ -164,7 +164,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         private static void OnSomeIsManualPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             SupekColorUC userControl = target as SupekColorUC;
-            if ((bool)e.NewValue)
+            if ((e.NewValue as bool?) == true)
             {
                 // The icon button template binds Path.Data to Tag, so the geometry goes in Tag.
                 // The key must match an x:Key in the XAML resources; a missing key ends in
@@ -186,7 +186,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         private static void OnSomeOkresTypePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             SupekColorUC userControl = target as SupekColorUC;
-            OkresType okresType = (OkresType)e.NewValue;
+            OkresType? okresType = (OkresType?)e.NewValue;
             if (okresType == Enums.OkresType.Day)
             {
                 userControl.CalendarButton.Tag = ((Path)(userControl.Resources["DayIcon"])).Data;
