@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         private static void OnSomeIsManualPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var b = target as SupekUC;
-            bool vraca = (bool)e.NewValue;
+            bool vraca = (bool?)e.NewValue == true;
             if (vraca)
             {
                 b.GearButton.Tag = ((System.Windows.Shapes.Path)b.Resources["ManualIcon"]).Data;
@@ -111,10 +111,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
                 new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
         public static readonly DependencyProperty StartDateTimeProperty =
         DependencyProperty.Register("StartDateTime", typeof(DateTime?), typeof(SupekUC),
-                new PropertyMetadata(DateTime.Now, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+                new PropertyMetadata(null, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
         public static readonly DependencyProperty FinishDateTimeProperty =
         DependencyProperty.Register("FinishDateTime", typeof(DateTime?), typeof(SupekUC),
-                new PropertyMetadata(DateTime.Now, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+                new PropertyMetadata(null, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
 
         public PresenceType? PresenceType
         {
@@ -146,7 +146,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         private static void OnSomeOkresTypePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var b = target as SupekUC;
-            var v = (OkresType)e.NewValue;
+            var v = (OkresType?)e.NewValue;
 
             if (v == Enums.OkresType.Day)
             {
@@ -471,9 +471,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
                     break;
             }
 
-            // StartDateTime and FinishDateTime default to a time taken when the type was
-            // initialised, not null. These lines therefore appear unless a caller sets null
-            // explicitly.
+            // StartDateTime and FinishDateTime default to null, so these lines appear only for
+            // times that were set.
             if (supekUC.StartDateTime != null)
             {
                 supekUC.ColorCurrentWorkBookTimeBorder.ToolTip += Environment.NewLine + LanguageTranslator.Instance["UserControls.SupekUC.StartWork:"] + supekUC.StartDateTime?.ToShortTimeString();
