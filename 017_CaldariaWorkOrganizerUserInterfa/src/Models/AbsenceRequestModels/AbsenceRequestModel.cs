@@ -157,9 +157,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.AbsenceRequestModels
                 }
             }
 
-           // The current user must be among the responsibles. Otherwise this is null and the next
-           // line throws.
+           // When the current user is not among the responsibles, this is null and the result is
+           // false.
            var absenesResponsibleUser2 =  absenceResponsibles.FirstOrDefault(x => x.User.ID == CurrentLoggedUserID);
+            if (absenesResponsibleUser2 == null)
+                return false;
             // This reduces to the user's own decision being Accepted, Pending or Declined.
             if ( !(absenesResponsibleUser2.AbsenceDecisionType != AbsenceDecisionType.Accepted && absenesResponsibleUser2.AbsenceDecisionType != AbsenceDecisionType.Pending) || absenesResponsibleUser2.AbsenceDecisionType == AbsenceDecisionType.Declined)
                     {
