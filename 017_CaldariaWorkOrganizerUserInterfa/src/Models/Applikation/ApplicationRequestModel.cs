@@ -259,7 +259,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Applikation
         }
 
         /// <summary>
-        /// Expects a non-null collection that holds an entry for CurrentLoggedUserID. It returns
+        /// Expects a non-null collection; without an entry for CurrentLoggedUserID it gives false. It returns
         /// false as soon as any other responsible is Irrelevant or Declined. Otherwise it is true
         /// when the current user's own decision is Accepted, Irrelevant or Declined. Example:
         /// others all Accepted and the user Declined gives true; one other Irrelevant gives false.
@@ -277,6 +277,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Applikation
                 }
             }
             var currentUser = binderResponsibles.FirstOrDefault(x => x.User.ID == this.CurrentLoggedUserID);
+            if (currentUser == null)
+            {
+                return false;
+            }
             if (currentUser.DecisionType == DecisionType.Accepted || currentUser.DecisionType == DecisionType.Irrelevant || currentUser.DecisionType == DecisionType.Declined)
             {
                 return true;
