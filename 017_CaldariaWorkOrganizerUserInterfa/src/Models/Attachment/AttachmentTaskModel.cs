@@ -72,7 +72,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         {
             get
             {
-                var retVal = this.Name;
+                var retVal = this.Name ?? string.Empty;
                 if (retVal.Length > 30)
                 {
                     retVal = retVal.Substring(0, 27) + "... ";
@@ -202,14 +202,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         }
 
         /// <summary>
-        /// FirstLastPage, Www, File, ProjectFile, ArchiveFile, ZalnolorFile and
+        /// FirstLastPage, Www, File, ProjectFile, ArchiveFile, ZalnolorFile, FolderCommander and
         /// OnlyPathToFileWithoutCopy are kept as set. Once this method picks Www or
         /// OnlyPathToFileWithoutCopy, later Path changes leave FileType alone. Other is not kept,
         /// so it is worked out again each time.
         /// </summary>
         public void SetDefaultFileTypeIfFileTypeIsAnother(string path)
         {
-            if (this.FileType != FileType.FirstLastPage && this.FileType != FileType.WWW && this.FileType != FileType.File && this.FileType != FileType.ProjectFile && this.FileType != FileType.ArchiveFile && this.FileType != FileType.ZalnolorFile && this.FileType != FileType.OnlyPathToFileWithoutCopy)
+            if (this.FileType != FileType.FirstLastPage && this.FileType != FileType.WWW && this.FileType != FileType.File && this.FileType != FileType.ProjectFile && this.FileType != FileType.ArchiveFile && this.FileType != FileType.ZalnolorFile && this.FileType != FileType.FolderCommander && this.FileType != FileType.OnlyPathToFileWithoutCopy)
             {
                 // Path.GetExtension keeps the leading dot: "report.pdf" gives ".pdf". A path
                 // without an extension gives an empty string, and a null path gives null.
