@@ -261,10 +261,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                     hour = 23;
                     minute = 55;
                 }
-                // This compares the day of the end held before this assignment with the start's
-                // day. When the old end lies on a later day of the month, the new end is forced to
+                // This compares the date of the new end with the start's date. When the new end
+                // lies on a later date, it is forced to
                 // 23:55.
-                if (To.Day > From.Day)
+                if (value.Date > From.Date)
                 {
                     hour = 23;
                     minute = 55;
