@@ -156,7 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // folder. That is how double-clicking a file opens it.
             this.DirSource = this.GetLoadDir(this.CurrentSourcePath);
             if (!_comesFromReturn)
-                if (!string.IsNullOrEmpty(this.CurrentSourcePath))
+                if (!string.IsNullOrEmpty(this.CurrentSourcePath) && (Directory.Exists(this.CurrentSourcePath) || File.Exists(this.CurrentSourcePath)))
                 {
                     UserSettings userSettings = _applicationManagerVM.CurrentLoggedUser.GetUserSettings();
                     if (userSettings?.CommanderSelectedPathsList == null) userSettings.CommanderSelectedPathsList = new List<string>();
@@ -368,9 +368,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             }
             else
             {
-                // The non-short-circuit & still evaluates both operands. A missing or non-folder
-                // path longer than two characters is handed to the shell to open.
-                if (path.Length > 2 & showProcess)
+                // The non-short-circuit & still evaluates both operands. An existing file path
+                // longer than two characters is handed to the shell to open.
+                if (path.Length > 2 & showProcess && File.Exists(path))
                     Process.Start(path);
                 // This warning is reached only when a caller passes showProcess as false. The
                 // calls in this class use the default of true.
@@ -520,7 +520,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 // The name already starts with a separator, so concatenating it with the current
                 // path gives the full path.
                 string dirr = SelectedDirr(true);
-                if (IsDirectory(this.CurrentSourcePath + dirr))
+                if (Directory.Exists(this.CurrentSourcePath + dirr))
                 {
                     dirr = Path.GetFileName(this.CurrentSourcePath + dirr);
                 }
@@ -1057,7 +1057,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                         string filenameWithPath = Path.Combine(this.CurrentTargetPath, filename);
                         // The panes are not refreshed after the image is saved. They reload only
                         // after a file copy succeeds.
-                        SaveClipboardImageToFile(im, filenameWithPath);
+                        try
+                        {
+                            SaveClipboardImageToFile(im, filenameWithPath);
+                        }
+                        catch (Exception ex)
+                        {
+                            this.ErrorMessageFileCommander.Text = ex.Message;
+                        }
                     }
 
                     StringCollection fileDrops = null;
@@ -1092,7 +1099,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                         im = Clipboard.GetImage();
                         string filename = Guid.NewGuid().ToString() + ".png";
                         string filenameWithPath = Path.Combine(this.CurrentSourcePath, filename);
-                        SaveClipboardImageToFile(im, filenameWithPath);
+                        try
+                        {
+                            SaveClipboardImageToFile(im, filenameWithPath);
+                        }
+                        catch (Exception ex)
+                        {
+                            this.ErrorMessageFileCommander.Text = ex.Message;
+                        }
                     }
 
                     StringCollection fileDrops = null;
@@ -1156,6 +1170,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                     {
                         try
                         {
+                            if (IsSamePath(sourceDir, targetDir))
+                            {
+                                this.ErrorMessageFileCommander.Text = "The directory " + sourceDir + " can not be copied. Try again later. Maybe You try to copy to the same source ";
+                                return true;
+                            }
                             MessageBoxResult result = MessageBox.Show("The directory " + sourceDir + " exists already. Do You want to overwrite?", "", MessageBoxButton.YesNo);
                             if (result == MessageBoxResult.Yes)
                             {
@@ -1349,6 +1368,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                     {
                         try
                         {
+                            if (IsSamePath(sourceDir, targetDir))
+                            {
+                                this.ErrorMessageFileCommander.Text = "The directory " + sourceDir + " can not be moved. Try again later. Maybe You try to copy to the same source ";
+                                return true;
+                            }
                             MessageBoxResult result = MessageBox.Show("The direcory " + sourceDir + " exists already. Do You want to overwrite?", "", MessageBoxButton.YesNo);
                             if (result == MessageBoxResult.Yes)
                             {
@@ -1537,7 +1561,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                         string path = this.CurrentTargetPath + "\\" + newFolder;
                         if (!System.IO.Directory.Exists(path))
                         {
-                            System.IO.Directory.CreateDirectory(path);
+                            try
+                            {
+                                System.IO.Directory.CreateDirectory(path);
+                            }
+                            catch (Exception ex)
+                            {
+                                this.ErrorMessageFileCommander.Text = ex.Message;
+                                return;
+                            }
                             this.TargetPathTextBox_TextChanged(sender, null);
                             this.SourcePathTextBox_TextChanged(sender, null);
                             // Only this direction clears the name box after success.
@@ -1565,10 +1597,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                     string newFolder = AddNewFolderNAmeTextBox.Text.Trim();
                     if (!string.IsNullOrEmpty(newFolder))
                     {
-                        string path = Path.Combine(this.CurrentSourcePath ?? "", newFolder);
+                        string path;
+                        try
+                        {
+                            path = Path.Combine(this.CurrentSourcePath ?? "", newFolder);
+                        }
+                        catch (ArgumentException ex)
+                        {
+                            this.ErrorMessageFileCommander.Text = ex.Message;
+                            return;
+                        }
                         if (!Directory.Exists(path))
                         {
-                            Directory.CreateDirectory(path);
+                            try
+                            {
+                                Directory.CreateDirectory(path);
+                            }
+                            catch (Exception ex)
+                            {
+                                this.ErrorMessageFileCommander.Text = ex.Message;
+                                return;
+                            }
                             this.TargetPathTextBox_TextChanged(sender, null);
                             this.SourcePathTextBox_TextChanged(sender, null);
                         }
@@ -1705,6 +1754,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             return (attributes & FileAttributes.Directory) == FileAttributes.Directory;
         }
 
+        private static bool IsSamePath(string first, string second)
+        {
+            return string.Equals(Path.GetFullPath(first).TrimEnd('\\'), Path.GetFullPath(second).TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+        }
+
         #region open pathes on Id
         /// <summary>
         /// Right-pane Open. It shows a file picker starting in the target path, on a separate
@@ -1719,6 +1773,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 // box.
                 var ts = new ThreadStart(() => { OpenFolder(initializedFolderToOpen); });
                 Thread thread = new Thread(ts);
+                thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
             }
             catch (Exception ex)
@@ -1736,6 +1791,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             {
                 var ts = new ThreadStart(() => { OpenFolder(initializedFolderToOpen); });
                 Thread thread = new Thread(ts);
+                thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
             }
             catch (Exception ex)
