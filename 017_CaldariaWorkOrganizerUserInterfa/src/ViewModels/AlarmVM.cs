@@ -237,7 +237,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 // Each AlarmType picks its own image; a type matching none of the branches reuses
                 // the previous dialog model.
                 var locInformation = string.Format(LanguageTranslator.Instance["Alarm.Message"]);
-                var description = string.Format(selectedAlarm.Description);
+                var description = selectedAlarm.Description;
                 if (selectedAlarm.AlarmType == AlarmType.Idea)
                 {
                     _informationDialogViewModel = new InformationDialogViewModel(locInformation, description, DialogImageType.ItMessage);
