@@ -155,8 +155,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
         }
         /// <summary>
-        /// Runs under a static lock shared by all instances, so the sleep below also holds off
-        /// ViewLoaded in any instance until it returns.
+        /// Runs under a static lock shared by all instances; the wait below releases that lock
+        /// so ViewLoaded in any instance is not held off while it waits.
         /// </summary>
         public void SynchronizeData(CommonLayout.Synchronization.Interface.IDataSynchronisationEmptyPacket dataSynchronizationEmptyPacket)
         {
@@ -182,7 +182,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         // Sleeping 27 seconds pushes past the arming window, so the same minute
                         // cannot re-arm and fire again.
-                        System.Threading.Thread.Sleep(27 * 1000);
+                        System.Threading.Monitor.Wait(_locker, 27 * 1000);
                         showInfoEyeOneTime = false;
 
                         // The warning is posted to the UI dispatcher because this method is called
