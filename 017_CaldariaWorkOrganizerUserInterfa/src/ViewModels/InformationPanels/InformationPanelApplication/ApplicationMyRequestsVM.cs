@@ -145,9 +145,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     var requestToBeDeleted = _managaDatabase.GetApplicationRequestsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID && x.IsCopy == true);
                     foreach (var item in requestToBeDeleted)
                     {
-                        // The delete tasks are not awaited, so their failures are not caught here
-                        // and order against later steps is not guaranteed.
-                        _managaDatabase.DeleteApplicationRequestAsync(item.ID);
+                        // Each delete is waited for, so a failure reaches the catch below and later
+                        // steps run only after it completes.
+                        _managaDatabase.DeleteApplicationRequestAsync(item.ID).GetAwaiter().GetResult();
                     }
 
                     var alarmToCBeDeleted = _managaDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID);
@@ -163,9 +163,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // Because the getter returns a fresh collection, this removal affects only that
                 // copy; the row disappears on refresh through the property change below.
+                _managaDatabase.DeleteApplicationRequestAsync(selectedBinderRequestModel.ID).GetAwaiter().GetResult();
                 var itemToRemove = BinderRequestModels.FirstOrDefault(x => x.ID == selectedBinderRequestModel.ID);
                 BinderRequestModels.Remove(itemToRemove);
-                _managaDatabase.DeleteApplicationRequestAsync(selectedBinderRequestModel.ID);
 
                 _log.Info(LanguageApplicationTranslator.Instance["Application.ApplicationMyRequests.TheApplicationRequestWasDeleted"], true);
                 OnPropertyChanged(nameof(BinderRequestModels));
