@@ -282,8 +282,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 string rawUrl = WebBrowserUrl;
                 Uri uri = null;
 
-                // Uses the same address rules as GoToPage, without the search fallback. Text that
-                // is not an address only logs a warning.
+                // Uses the same address rules as GoToPage, without the search fallback, and opens
+                // only http and https addresses. Anything else only logs a warning.
                 if (Uri.IsWellFormedUriString(rawUrl, UriKind.Absolute))
                 {
                     uri = new Uri(rawUrl);
@@ -293,7 +293,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     uri = new Uri("http://" + rawUrl);
                 }
-                if (uri != null)
+                if (uri != null && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                 {
                     _manageProcess.ProcessStart(uri?.ToString() ?? "");
                 
