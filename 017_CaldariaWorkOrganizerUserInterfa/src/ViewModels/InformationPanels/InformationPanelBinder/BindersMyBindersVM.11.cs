@@ -92,6 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (SelectedBinderNow == null)
                     {
                         ShowBinderContent = false;
+                        Mouse.OverrideCursor = null;
                         return;
                     }
 
@@ -160,6 +161,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 catch (Exception ex)
                 {
+                    Mouse.OverrideCursor = null;
                     ((IPanelLog)_log).Error("BindersMyBindersVM.ViewLoaded 100520231923121 " + ex.Message, true);
                 }
             }
@@ -474,6 +476,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             Mouse.OverrideCursor = null;
         }
         
+        /// <summary>
+        /// Runs the action on the UI thread, which owns the bound lists; where no application
+        /// runs (the view model without its window), on the calling thread.
+        /// </summary>
+        private static void InvokeOnUIThread(Action action)
+        {
+            if (System.Windows.Application.Current == null) action();
+            else System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, action);
+        }
+
         private async Task InitializeLastUpdatedDocumentsAndMyItemModels()
         {
             // The lock is held only while the inner task is created and stored. The search itself
@@ -483,7 +495,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 _lastUpdatedDocumentsTask = Task.Run(async () =>
                 {
-                    _lastUpdatedDocumentsItemModels?.Clear();
+                    InvokeOnUIThread(() => _lastUpdatedDocumentsItemModels?.Clear());
 
                     var boundBinders = new List<string>();            
                     foreach (var boundBinderGUID in SelectedBinderNow.BoundBinders)
@@ -495,7 +507,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     string lastUpdatedByFilterEnumEnumerationMemberStr = null;
                     BindersIdsFromUsers_Result usersModelReal = null;
                     
-                    if (lastUpdatedByFilterEnumEnumerationMember != null)
+                    if (lastUpdatedByFilterEnumEnumerationMember?.Value != null)
                     {
                         // The user filter is sent as the Value's ToString(). In addition, that
                         // user's binder lists are loaded, so the search can be limited to binders
@@ -508,7 +520,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     
                     string resposiebleDocumentFilterEnumEnumerationMemberStr = null;
                     
-                    if (resposiebleDocumentFilterEnumEnumerationMember != null)
+                    if (resposiebleDocumentFilterEnumEnumerationMember?.Value != null)
                     {
                         resposiebleDocumentFilterEnumEnumerationMemberStr =
                             resposiebleDocumentFilterEnumEnumerationMember.ID.ToString();
@@ -634,6 +646,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // entries are skipped.
                         var tempDocuemntModel = binderModel.SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(modifiedDocument.Value.DocumentGUID, binderModel);
                         
+                        InvokeOnUIThread(() =>
+                        {
                         if (tempDocuemntModel != null)
                         _lastUpdatedDocumentsItemModels.Add(tempDocuemntModel);
                         
@@ -642,6 +656,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         _lastUpdatedDocumentsItemModels = new ObservableCollection<DocumentItemModel>(_lastUpdatedDocumentsItemModels.OrderByDescending(x => x.LastUpdatedDate).Take(33));
                         
                         OnPropertyChanged(nameof(LastUpdatedDocumentsItemModels));
+                        });
                     }
                     
                     var myModifiedDocuments = modifiedSearchTestFilterResult.Where(x => x.Value.ResponsibleName == null && x.Value.LastUpdatedByName == CurrentLoggedUser.Login || x.Value.ResponsibleName == CurrentLoggedUser.Login && x.Value.LastUpdatedByName == CurrentLoggedUser.Login ||x.Value.ResponsibleName == CurrentLoggedUser.Login && x.Value.LastUpdatedByName == null).OrderByDescending(x => x.LastUpdatedDate).Take(10).ToList();
@@ -654,12 +669,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         
                         var tempDocuemntModel = binderModel.SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(modifiedDocument.Value.DocumentGUID, binderModel);
                         
+                        InvokeOnUIThread(() =>
+                        {
                         if (tempDocuemntModel != null)
                             _lastUpdatedDocumentsItemModels.Add(tempDocuemntModel);
                         
                         _lastUpdatedDocumentsItemModels = new ObservableCollection<DocumentItemModel>(_lastUpdatedDocumentsItemModels.OrderByDescending(x => x.LastUpdatedDate).Take(33));
                         
                         OnPropertyChanged(nameof(LastUpdatedDocumentsItemModels));
+                        });
                     }
 
                 }, cancellation.Token);
