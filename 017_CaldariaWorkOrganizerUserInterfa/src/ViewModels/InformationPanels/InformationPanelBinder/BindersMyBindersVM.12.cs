@@ -64,7 +64,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     .ToList();
 
                 //update all include sub objects
-                documents.ForEach(x => { x = _manageDatabase?.GetDocumentAsync(x.ID, true).Result; });
+                documents = documents.Select(x => _manageDatabase?.GetDocumentAsync(x.ID, true).Result ?? x).ToList();
 
                 //take top 33
                 var documentsOrderedByDate = documents.OrderByDescending(x => x.LastUpdatedDate).Take(33).ToList();
@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 VersionOfDocument = document.Version,
                                 CreatedBy = document.CreatedBy,
                                 NotificationShowLevelType = document.NotificationShowLevelType,
-                                Password = GetDecryptedPassword(document.Password),
+                                Password = document.Password,
                                 LockedBy = document.LockedBy,
                                 Versions = new ObservableCollection<Verssion>(
                                     (document.Versions).ToList()), //copy list
