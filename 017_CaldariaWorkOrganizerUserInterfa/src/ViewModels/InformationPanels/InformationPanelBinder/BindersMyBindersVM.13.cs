@@ -44,7 +44,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         GC.Collect();
                         GC.WaitForPendingFinalizers();
                         GC.Collect();
-                        Marshal.FinalReleaseComObject(process);
+                        process.WaitForExit();
                         // Gives the killed process a moment to exit and let go of its handles
                         // before the file is touched.
                         Thread.Sleep(333);
