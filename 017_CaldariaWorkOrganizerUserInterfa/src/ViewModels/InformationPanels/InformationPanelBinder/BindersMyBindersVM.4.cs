@@ -242,8 +242,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // is the main document becomes "Planv2__True.pdf". The import reads the part
                     // after "__" back with Convert.ToBoolean, so the "__True"/"__False" suffix
                     // must keep this form.
-                    string fileNameInExport = file
-                        .Name.Replace(Path.GetExtension(file.Path), "").Trim().
+                    string fileNameInExport = (string.IsNullOrEmpty(Path.GetExtension(file.Path)) ? file.Name : file
+                        .Name.Replace(Path.GetExtension(file.Path), "")).Trim().
                         Replace("<", "").Replace(">", "").Replace(".", "").Replace(":", "").Replace(";", "").Replace("\"", "").
                         Replace("/", "").Replace("\\", "").Replace("|", "").Replace("?", "").Trim()
                         + "__" + file.IsMainDocument.ToString() + Path.GetExtension(file.Path);
