@@ -318,17 +318,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CopyAttachmentToFolderAndWriteRelativePathToDatabase(newAttachment2);
                 _manageDatabase.UpdateAttachmentAsync(newAttachment2);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                _log.Error("Can not import file " + file?.PathToFile + " " + ex.Message, true);
             }
         }
 
         private long CreateDocumentFromImportedDirectory(FileImport directory, int counter)
         {
-            // This assigns the current document to the parent slot and then overwrites its ID with
-            // the imported parent ID, so CurrentDocumentItemModel itself is changed as well.
-            CurrentParentDocumentItemModel = CurrentDocumentItemModel;
+            // The current document is used as the parent only when it already is the imported
+            // parent; otherwise a separate model carrying the parent ID is used.
+            CurrentParentDocumentItemModel = CurrentDocumentItemModel != null && CurrentDocumentItemModel.ID == directory.BinderDocumentParentID ? CurrentDocumentItemModel : new DocumentItemModel() { ID = directory.BinderDocumentParentID };
             CurrentParentDocumentItemModel.ID = directory.BinderDocumentParentID;
             
             // _memory maps a parent ID to the first model seen for it. Later folders with the same
@@ -396,11 +396,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     string[] fileNameSplited = fileName.Split(new string[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
 
                     string fileName2 = fileNameSplited[0];
-                    // File names follow "name__flag", where the flag must parse as a boolean:
-                    // "plan__true.pdf" splits into "plan" and "true.pdf", and "true.pdf" is not a
-                    // valid boolean, so Convert.ToBoolean throws and the whole folder falls into
-                    // the general catch. Names without "__" are never main files.
-                    bool isMain = (fileNameSplited != null && fileNameSplited.Length > 1) ? Convert.ToBoolean(fileNameSplited[1].Trim()) : false;
+                    // File names follow "name__flag", where the flag before the extension is read
+                    // as a boolean: "plan__true.pdf" splits into "plan" and "true.pdf", and "true"
+                    // marks a main file. A flag that is not a boolean, or a name without "__",
+                    // gives a file that is not main.
+                    bool isMain = (fileNameSplited != null && fileNameSplited.Length > 1) ? (bool.TryParse(Path.GetFileNameWithoutExtension(fileNameSplited[1]).Trim(), out bool parsedIsMain) && parsedIsMain) : false;
 
                     FileImport file = new FileImport() { IsFolderAnotherwiseFile = false, Name = fileName2, PathToFile = item, IsMainFile = isMain };
                     folder.ChildrenFiles.Add(file);
