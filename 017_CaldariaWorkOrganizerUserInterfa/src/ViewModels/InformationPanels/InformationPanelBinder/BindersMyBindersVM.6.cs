@@ -264,10 +264,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             //MONTH FILTER
             if (DocumentMonthFilter != null
-                && ((DocumentMonthFilter.MonthNumber != document.LastUpdatedDate?.Month
-                && DocumentYearFilter.Year == document.LastUpdatedDate?.Year)
-                || (DocumentMonthFilter.MonthNumber != document.CreatedDate?.Month 
-                && DocumentYearFilter.Year == document.CreatedDate?.Year)))
+                && !(DocumentMonthFilter.MonthNumber == document.LastUpdatedDate?.Month
+                && (DocumentYearFilter == null || DocumentYearFilter.Year == document.LastUpdatedDate?.Year))
+                && !(DocumentMonthFilter.MonthNumber == document.CreatedDate?.Month 
+                && (DocumentYearFilter == null || DocumentYearFilter.Year == document.CreatedDate?.Year)))
             {
                 return false;
             }
@@ -533,10 +533,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 foreach (var assemby in allAssemblies)
                 {
-                    // GetTypes throws when an assembly's types cannot be loaded, and that
-                    // exception is not caught here. Each matching class needs a public
-                    // parameterless constructor for Activator.
-                    var classes = assemby.GetTypes().Where(IShowAdditionalMenuInBinder);
+                    // An assembly whose types cannot be loaded is skipped. Each matching class
+                    // needs a public parameterless constructor for Activator.
+                    IEnumerable<Type> classes;
+                    try
+                    {
+                        classes = assemby.GetTypes().Where(IShowAdditionalMenuInBinder);
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                        continue;
+                    }
                     //found implemented classes
                     AllImplementedClasses.AddRange(classes.Select(Instantiate<IShowAdditionalMenuInBinder>).ToList());
                 }
