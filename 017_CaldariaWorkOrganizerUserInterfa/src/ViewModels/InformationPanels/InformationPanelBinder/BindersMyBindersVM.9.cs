@@ -458,7 +458,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // so fields the model does not carry are kept.
                     Document document = _manageDatabase.GetDocumentAsync(CurrentDocumentItemModel.ID, false).Result;
                     document = MapUpdateDocument(document, CurrentDocumentItemModel);
-                    _manageDatabase.UpdateDocumentAsync(document);
+                    _manageDatabase.UpdateDocumentAsync(document).GetAwaiter().GetResult();
 
                     // The lock is released only if this edit took it. A lock the user held
                     // beforehand stays in place.
@@ -542,7 +542,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     Document parentDocument = _manageDatabase.GetDocumentAsync(document.Parent.ID, false).Result;
                     string documentDescription = document.Name + " (" + document.Index + ")";
 
-                    _manageDatabase.DeleteDocumentAsync(document.ID);
+                    _manageDatabase.DeleteDocumentAsync(document.ID).GetAwaiter().GetResult();
 
                     _manageDatabase.AddDocumentHistoryAsync(new DocumentHistory
                     {
@@ -579,7 +579,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             Document document = _manageDatabase.GetDocumentAsync(CurrentDocumentItemModel.ID, true).Result;
 
-            if (CurrentDocumentItemModel.IsLockedByUser)
+            if (CurrentDocumentItemModel.IsLockedByUser || (document.LockedBy != null && document.LockedBy.ID != CurrentLoggedUser.ID))
             {
                 // The user's own lock is released without asking.
                 if (document.LockedBy?.ID == CurrentLoggedUser.ID)
