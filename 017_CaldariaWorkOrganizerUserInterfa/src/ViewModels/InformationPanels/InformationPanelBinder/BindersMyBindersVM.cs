@@ -124,12 +124,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 					else if (Path.IsPathRooted(attachment.Path))
 						{
-						// These stay empty for FileExplorer and Executable, so the XPS name built
-						// further down is only meaningful after a copy has been made.
+						// These stay empty for FileExplorer, Executable and FolderCommander, so the
+						// XPS name built further down is only meaningful after a copy has been made.
 						var guid = "";
 						string targetDestination="";
 						var extension = Path.GetExtension(attachment.Path);
-						if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.Executable)
+						if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.Executable && attachment.FileType != FileType.FolderCommander)
 						{
 							//Copy File
 						    guid = Guid.NewGuid().ToString();
