@@ -201,7 +201,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             BrowserWebsiteModel CurrentBrowserWebsiteModel = obj as BrowserWebsiteModel;
             if (CurrentBrowserWebsiteModel.IsPublic)
                 return;
-            _manageDatabase.DeleteBrowserWebsiteAsync(CurrentBrowserWebsiteModel.ID);
+            if (CurrentBrowserWebsiteModel.IsHistory)
+            {
+                CurrentLoggedUser = _manageDatabase.GetUserAsync(CurrentLoggedUser.ID, false).Result;
+                UserSettings userSettings = CurrentLoggedUser.GetUserSettings();
+                userSettings.LastSelectedBrowserWebsitesList?.Remove(CurrentBrowserWebsiteModel.WebUrl);
+                CurrentLoggedUser.SetUserSettings(userSettings);
+                _manageDatabase.UpdateUser(CurrentLoggedUser);
+            }
+            else
+            {
+                _manageDatabase.DeleteBrowserWebsiteAsync(CurrentBrowserWebsiteModel.ID).Wait();
+                CurrentLoggedUser = _manageDatabase.GetUserAsync(CurrentLoggedUser.ID, false).Result;
+            }
             // The entry is removed locally before the list is rebuilt from the database and user
             // settings.
             ListWithEmailMessageModels.Remove(ListWithEmailMessageModels.FirstOrDefault(x => x.ID == CurrentBrowserWebsiteModel.ID));
@@ -321,7 +333,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                          string.Format(LanguageTranslator.Instance["Browser.Browser.DouYouReallyWantToDeleteBrowserCahceWithCookies?"], "text else TEST"));
             bool result = _dialogService.ShowCustomDialog<QuestionDialog>(this, val) ?? false;
 
-            if (!result)
+            if (result)
             {
                 ClearBrowserCacheData();
 
