@@ -355,6 +355,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedCalendarPermissionModel == null) { return; }
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
 
@@ -418,7 +419,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 listViewItemSelected.AllowDrop = true;
             }
-            userListView.ScrollIntoView(listViewItemSelected);
+            userListView.ScrollIntoView(SelectedCalendarPermissionModel);
         }
 
         private void DeleteCommandExecute(object obj)
@@ -430,7 +431,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 var currentId = SelectedCalendarPermissionModel.ID;
                 
-                _manageDatabase.DeleteBrowserWebsiteAsync(SelectedCalendarPermissionModel.ID);
+                _manageDatabase.DeleteBrowserWebsiteAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
                 _log.Info($"The browser website with id /{SelectedCalendarPermissionModel.ID}/ was deleted", true);
                 _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
 
@@ -503,7 +504,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     editedEmailAccountPermission.UpdatedDate = DateTime.Now;
                     editedEmailAccountPermission.CurrentUserId = CurrentLoggedUser.ID;
                     
-                    _manageDatabase.UpdateBrowserWebsiteAsync(editedEmailAccountPermission);
+                    _manageDatabase.UpdateBrowserWebsiteAsync(editedEmailAccountPermission).GetAwaiter().GetResult();
 
                     // The list entry is found by ID, because the form holds a copy and not the
                     // list's own object.
