@@ -288,6 +288,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedCalendarPermissionModel is null) return;
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
 
@@ -332,7 +333,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var currentListViewItem = (ListViewItem)userListViewControl.ItemContainerGenerator.ContainerFromIndex(SelectedCalendarPermissionModel.Index);
             if (!(currentListViewItem is null)){ currentListViewItem.AllowDrop = true;}
              
-            userListViewControl.ScrollIntoView(currentListViewItem);
+            userListViewControl.ScrollIntoView(SelectedCalendarPermissionModel);
         }
 
         /// <summary>
@@ -347,7 +348,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 var id = SelectedCalendarPermissionModel.ID;
 
-                _manageDatabase.DeleteCalendarPermissionAsync(SelectedCalendarPermissionModel.ID);
+                _manageDatabase.DeleteCalendarPermissionAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
                 _log.Info(String.Format("The calendar permissionwith id /{0}/ was deleted", SelectedCalendarPermissionModel.ID), true);
 
                 // Removal matches by reference, so it needs the same instance that is held in the
@@ -412,7 +413,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 dbEmailAccountPermission.CalendarPermissionType = SelectedEmailAccountPermissionModelCache.CalendarPermissionType;
                 dbEmailAccountPermission.User = SelectedEmailAccountPermissionModelCache.User;
 
-                _manageDatabase.UpdateCalendarPermissionAsync(dbEmailAccountPermission);
+                _manageDatabase.UpdateCalendarPermissionAsync(dbEmailAccountPermission).GetAwaiter().GetResult();
 
                 // Copies the edited values back onto the list's own row, which until now was left
                 // untouched.
