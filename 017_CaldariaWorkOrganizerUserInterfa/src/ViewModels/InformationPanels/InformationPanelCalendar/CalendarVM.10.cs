@@ -297,10 +297,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void DeleteOlderMeetingsAsync()
         {
-            // Age is measured from CreatedDate, not the meeting date: with now on 15 August,
-            // anything created before 15 February is removed. Meetings of every user in the cache
-            // are included.
-            var olderMeetings = _allMeetingsCache.Where(x => x.CreatedDate < DateTime.Now.AddMonths(-6)).ToList();
+            // Age is measured from CreatedDate: with now on 15 August, anything created before
+            // 15 February is removed once the meeting has ended. Meetings of every user in the
+            // cache are included.
+            var olderMeetings = _allMeetingsCache.Where(x => x.CreatedDate < DateTime.Now.AddMonths(-6) && x.To < DateTime.Now).ToList();
 
             if (olderMeetings != null && olderMeetings.Count > 0)
             {
@@ -527,10 +527,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The handler is detached while the change is saved and re-attached after, so the
             // update cannot trigger this handler again.
             CurrentMeetingModel.OnAnswerToOrganizatorChanged -= NewMeetingModel_OnAnswerToOrganizatorChanged;
-            // The selected calendar user must have a guest entry on the current meeting; the
-            // answer is written to that entry.
+            // The answer is written to the selected calendar user's guest entry on the current
+            // meeting, where it has one.
             var currenrtmeetingGuest = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
-            currenrtmeetingGuest.AnswerToOrganizator = answerToOrganizator;
+            if (currenrtmeetingGuest != null) currenrtmeetingGuest.AnswerToOrganizator = answerToOrganizator;
             updatedMeeting.Guestsss = CurrentMeetingModel.Guests;
             _manageDatabaseMeetingContext.UpdateMeetingAsync(updatedMeeting).Wait();
             CurrentMeetingModel.OnAnswerToOrganizatorChanged += NewMeetingModel_OnAnswerToOrganizatorChanged;
