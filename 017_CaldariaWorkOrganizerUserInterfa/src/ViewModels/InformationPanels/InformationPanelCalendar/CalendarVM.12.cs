@@ -55,9 +55,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // later in ValidUserDecisionType.
                     var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && (x.From.Date == dateTooday.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
 
-                    // If no meeting falls today, tomorrow's meetings are not listed either. The
+                    // If no meeting falls today or tomorrow, the
                     // list then stays empty.
-                    var firstResult = results.ToList().FirstOrDefault(x => x.From.Date == dateTooday.Date);
+                    var firstResult = results.ToList().FirstOrDefault();
 
                     if (firstResult != null)
                     {
