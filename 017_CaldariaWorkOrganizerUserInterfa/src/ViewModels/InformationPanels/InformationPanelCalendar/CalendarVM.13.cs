@@ -52,9 +52,9 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
                 }
                 else
                 {
-                    // With no booking for that day, the fallback always looks up the selected
-                    // calendar user, even for planning meetings.
-                    return this.GetPresenceType(CurrentMeetingModel.From.Date, SelectedCalendarUser.ID);
+                    // With no booking for that day, the fallback looks up the planning user as
+                    // well.
+                    return this.GetPresenceType(CurrentMeetingModel.From.Date, CurrentMeetingModel.SelectedPlanningUserID);
                 }
             }
             else
@@ -116,7 +116,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
                     var messageboxViewModel = new QuestionDialogViewModel(
                         LanguageTranslator.Instance["Calendar.DeclineMeetings"],
                         string.Format(string.Format(LanguageTranslator.Instance
-                            ["Calendar.YouHaveToToDeclineTheMeetings{0}ThatAreInConflictWithTheNewMeetingToAcceptTheNewCurrentMeeting"], conflictMeetings ) , "text else TEST"));
+                            ["Calendar.YouHaveToToDeclineTheMeetings{0}ThatAreInConflictWithTheNewMeetingToAcceptTheNewCurrentMeeting"], conflictMeetings.Replace("{", "{{").Replace("}", "}}") ) , "text else TEST"));
                     // The dialog returns a nullable bool; only an explicit true goes on to decline
                     // the conflicting meetings, and a closed dialog counts as a refusal.
                     var result =
@@ -434,7 +434,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
         var guest = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
 
         // The brush is stored as a color type, not as a brush; unknown colors are saved as White.
-        guest.BackgroundMeetingBrush = this.GetBackGroundColor(newBackGroundColor);
+        if (guest != null) guest.BackgroundMeetingBrush = this.GetBackGroundColor(newBackGroundColor);
 
         meeting.Guestsss = CurrentMeetingModel.Guests;
 
@@ -458,7 +458,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
 
         var guest = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
 
-        guest.ReminderInMinutes = reminderInMinutes;
+        if (guest != null) guest.ReminderInMinutes = reminderInMinutes;
 
         meeting.Guestsss = CurrentMeetingModel.Guests;
 
