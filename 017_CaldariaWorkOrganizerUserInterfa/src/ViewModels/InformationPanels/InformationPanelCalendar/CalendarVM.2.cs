@@ -91,13 +91,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (CurrentMeetingModel != null) CurrentMeetingModel.IsProjectModuleEnabled = _manageLicence.IsProjectModuleEnabled;
 
-                // Lacking organiser rights only logs a warning. Execution continues and the button
-                // is still enabled.
+                // Lacking organiser rights logs a warning and stops before any button is enabled.
                 if (!this.SelectedCalendarUserIcOrganisatorOfTheMeeting)
                 {
                     _log.Warning(
                         "You have no permission to add task ",
                         true);
+                    return;
                 }
 
                 // Every action button is reset first, so only the button enabled at the end of
@@ -155,13 +155,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (CurrentMeetingModel != null) CurrentMeetingModel.IsProjectModuleEnabled = _manageLicence.IsProjectModuleEnabled;
 
-                // As in AddAcceptanceCriteriaCommandExecute, this check only warns and does not
-                // stop the rest of the method.
+                // As in AddAcceptanceCriteriaCommandExecute, lacking organiser rights logs a
+                // warning and stops before the button is enabled.
                 if (!this.SelectedCalendarUserIcOrganisatorOfTheMeeting)
                 {
                     _log.Warning(
                         "You have no permission to add new email task",
                         true);
+                    return;
                 }
 
                 ResetAllActiveAcceptanceCriteriasButtons();
