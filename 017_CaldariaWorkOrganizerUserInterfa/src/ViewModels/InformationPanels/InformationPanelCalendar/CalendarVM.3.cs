@@ -273,10 +273,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                _calendarWeekNumber = value;
                OnPropertyChanged("CalendarWeekNumber");
-               // The incoming week is turned into a date with FirstFullWeek, but the SelectedDate
-               // setter then recomputes _calendarWeekNumber with the culture's own rule. The
-               // stored number can therefore differ from the value assigned.
-               SelectedDate = FirstDateOfCalendarWeek(SelectedDate.Year, value, CalendarWeekRule.FirstFullWeek);
+               // The incoming week is turned into a date with the culture's own rule, which the
+               // SelectedDate setter also uses to recompute _calendarWeekNumber.
+               SelectedDate = FirstDateOfCalendarWeek(SelectedDate.Year, value, CultureInfo.CurrentCulture.DateTimeFormat.CalendarWeekRule);
                OnPropertyChanged("MaxCounOfYearWeekNUmber");
                OnPropertyChanged("CalendarWeekText");
                OnPropertyChanged("CurrentWeekViewIsSelected");
@@ -317,11 +316,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             int daysOffset = DayOfWeek.Monday - Jan1.DayOfWeek;
             DateTime firstMonday = Jan1.AddDays(daysOffset);
             var cal = CultureInfo.CurrentCulture.Calendar;
-            int firstWeek = cal.GetWeekOfYear(firstMonday, rule, DayOfWeek.Monday);
+            int firstWeek = cal.GetWeekOfYear(firstMonday < Jan1 ? Jan1 : firstMonday, rule, DayOfWeek.Monday);
             // When firstMonday already counts as week 1, weekNum is shifted down so that week 1
-            // maps to firstMonday itself. When firstMonday lies in the previous December, its week
-            // number is high (52 or 53) and no shift happens, so week 1 maps to firstMonday + 7
-            // days.
+            // maps to firstMonday itself. When firstMonday lies in the previous December, Jan 1 of
+            // the same week is checked instead; if that week is not week 1, no shift happens, so
+            // week 1 maps to firstMonday + 7 days.
             if (firstWeek <= 1)
             {
                weekNum -= 1;
@@ -534,7 +533,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                OnPropertyChanged("SelectedCalendarPerson");
                // The user is only reloaded from the database when the selected contact points to a
                // different user ID than the cached one.
-               if (_selectedCalendarPersonUser == null || _selectedCalendarPersonUser.ID != _selectedClendarPerson.UserID)
+               if (_selectedClendarPerson != null && (_selectedCalendarPersonUser == null || _selectedCalendarPersonUser.ID != _selectedClendarPerson.UserID))
                {
                   _selectedCalendarPersonUser = _manageDatabaseMeetingContext.GetUser(_selectedClendarPerson.UserID);
                }
@@ -577,7 +576,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             OnPropertyChanged("NameOfSelectedCalendarPerson");
             // IsMyCalendarShown is true while another person's calendar is displayed, and false
             // for the user's own calendar.
-            if (SelectedCalendarPerson.UserID == SelectedCalendarUser.ID)
+            if (SelectedCalendarPerson?.UserID == SelectedCalendarUser.ID)
             {
                IsMyCalendarShown = false;
             }
