@@ -551,9 +551,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 					_log.Info($"Existing filter {foundCalendarFilter.FilterName} was adjusted.", true);
 
-					// On overwrite the name to re-select is taken from CurrentCalendarFilter, not
-					// from the name just saved.
-					lastFilterName = CurrentCalendarFilter?.FilterName;
+					// On overwrite the name just saved is the one to re-select.
+					lastFilterName = CalendarFilter?.FilterName;
 				}
 				else
 				{
