@@ -249,6 +249,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnBusinessTravelsButtonCommandExecute(object obj)
         {
+            var guestMeeting = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
+            if (guestMeeting == null) return;
+
             IsBusinessTravelsButtonActive = !IsBusinessTravelsButtonActive;
 
             var meetingForEdit = _manageDatabaseMeetingContext.GetMeetingAsync(CurrentMeetingModel.ID, false).Result;
@@ -257,7 +260,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentMeetingModel.OnReminderInMinutesChanged -= NewMeetingModel_OnReminderInMinutesChanged;
             // The flag is stored per guest: only the selected user's entry is marked as a business
             // travel.
-            var guestMeeting = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
             guestMeeting.IsBusinessTravel = IsBusinessTravelsButtonActive;
             meetingForEdit.Guestsss = CurrentMeetingModel.Guests;
 
