@@ -384,13 +384,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             if (!string.IsNullOrEmpty(item))
                             {
                                 // Each entry in the To list is expected to hold an underscore with
-                                // the user ID after it. An entry without an underscore throws
-                                // here, and a non-numeric ID throws in Convert.ToInt64.
+                                // the user ID after it. An entry without an underscore or with a
+                                // non-numeric ID is skipped.
                                 var splittedString = item.Split('_');
-                                var userId = splittedString[1];
-                                if (!string.IsNullOrEmpty(userId))
+                                var userId = splittedString.Length > 1 ? splittedString[1] : null;
+                                if (!string.IsNullOrEmpty(userId) && long.TryParse(userId, out var parsedUserId))
                                 {
-                                    var user = _manageDatabaseMeetingContext.GetUser(Convert.ToInt64(userId));
+                                    var user = _manageDatabaseMeetingContext.GetUser(parsedUserId);
                                     _selectedPlanningUsers.Add(user);
                                 }
                             }
@@ -541,15 +541,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     ResetAllActiveAcceptanceCriteriasButtons();
                     // This blocks on the async load while holding the lock. The update below is
-                    // not awaited, so the database write may still be running after the UI lists
-                    // are changed.
+                    // waited on too, so the UI lists change only after the database write
+                    // succeeds.
                     var currentMeeting = _manageDatabaseMeetingContext.GetMeetingAsync(CurrentMeetingModel.ID, false).Result;
                     // If no relation has the task ID, Remove gets null and nothing is removed from
                     // the database list. The UI lists below are still cleaned.
                     var currentDbModel = currentMeeting.TaskRelations.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
                     currentMeeting.TaskRelations.Remove(currentDbModel);
                     currentMeeting.TaskRelations = currentMeeting.TaskRelations;
-                    _manageDatabaseMeetingContext.UpdateMeetingAsync(currentMeeting);
+                    _manageDatabaseMeetingContext.UpdateMeetingAsync(currentMeeting).Wait();
                     var currentUIModel = CurrentMeetingModel.TaskRelations.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
                     CurrentMeetingModel.TaskRelations.Remove(currentUIModel);
                     var emailModelToDelte = EmailTaskRelationModels.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
@@ -743,7 +743,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         currentmeeting.TaskRelations = new List<TaskRelationOfMeeting>();
                     }
                     currentmeeting.TaskRelations.Add(currentEmailTaskRelation);
-                    _manageDatabaseMeetingContext.UpdateMeetingAsync(currentmeeting);
+                    try
+                    {
+                        _manageDatabaseMeetingContext.UpdateMeetingAsync(currentmeeting).Wait();
+                    }
+                    catch (Exception ex)
+                    {
+                        _log.Error(ex.Message, true);
+                        return;
+                    }
                     if (CurrentMeetingModel.TaskRelations == null)
                     {
                         CurrentMeetingModel.TaskRelations = new List<TaskRelationOfMeeting>();
