@@ -373,6 +373,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedCalendarPermissionModel == null)
+            {
+                return;
+            }
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
             // Edit works on a copy. The cache and the form model are set to the same new instance,
@@ -422,7 +426,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var listiem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedCalendarPermissionModel.Index);
             if (listiem != null)
                 listiem.AllowDrop = true;
-            listView.ScrollIntoView(listiem);
+            listView.ScrollIntoView(SelectedCalendarPermissionModel);
         }
         private void DeleteCommandExecute(object obj)
         {
@@ -431,7 +435,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The mode flags are reset before the delete, so the form closes even if the
                 // delete throws. The row is removed from the list by reference.
                 ResetAllActiveButtons();
-                _manageChatDatabase.DeleteChatRoomAsync(SelectedCalendarPermissionModel.ID);
+                _manageChatDatabase.DeleteChatRoomAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
                 _log.Info($"The chat room with id /{SelectedCalendarPermissionModel.ID}/ was deleted", true);
                 _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
                 OnPropertyChanged(nameof(EmailAccountPermissionModels));
@@ -486,7 +490,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 chat.Name = this.SelectedEmailAccountPermissionModelCache.Name;
                 chat.CommonKey = this.SelectedEmailAccountPermissionModelCache.CommonKey.EncryptChatFileName();
 
-                _manageChatDatabase.UpdateChatRoomAsync(chat);
+                _manageChatDatabase.UpdateChatRoomAsync(chat).GetAwaiter().GetResult();
                 // Looks up the list row by ID and copies the form values into it. The edited ID is
                 // expected to be in the list, because MapData writes into the row it finds.
                 ChatRoomModel chatRoomModel = _emailAccountPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
