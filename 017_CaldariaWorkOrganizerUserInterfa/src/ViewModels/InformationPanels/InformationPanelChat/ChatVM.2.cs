@@ -330,7 +330,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // A missing pinned list is replaced with an empty one, so the lookup below yields
                 // no match and the defaults are returned.
-                if (settings?.PinnedAddedToFavoritesChatUsers == null) settings.PinnedAddedToFavoritesChatUsers = new List<PinnedChatUser>();
+                if (settings == null) return ChatUserOrderType.Standard;
+                if (settings.PinnedAddedToFavoritesChatUsers == null) settings.PinnedAddedToFavoritesChatUsers = new List<PinnedChatUser>();
 
                 pinnedChatUsersFavorite = settings?.PinnedAddedToFavoritesChatUsers?.ToList();
 
