@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -271,6 +272,7 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
 
         if (listWithLink is {Count: > 0})
         {
+            var replacements = new Dictionary<string, string>();
             foreach (var s in listWithLink)
             {
                 var setNewLink = "";
@@ -278,14 +280,17 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
                 //When URL begins only with "www." an complete link must create
                 if (s.StartsWith("www."))
                 {
-                    setNewLink = s.Replace("www.", "https://");
-                    // string.Replace affects every occurrence of the token in the whole message,
-                    // and the anchor is padded with spaces on both sides.
-                    messageToSend = messageToSend.Replace(s, " <a href=\"" + setNewLink + "\"> " + setNewLink + " </a> ");
+                    setNewLink = "https://" + s;
+                    // Every occurrence of the token in the whole message is replaced, and the
+                    // anchor is padded with spaces on both sides.
+                    replacements[s] = " <a href=\"" + setNewLink + "\"> " + setNewLink + " </a> ";
                 }
                 else
-                    messageToSend = messageToSend.Replace(s, " <a href=\"" + s + "\"> " + s + " </a> ");
+                    replacements[s] = " <a href=\"" + s + "\"> " + s + " </a> ";
             }
+
+            var pattern = string.Join("|", replacements.Keys.OrderByDescending(k => k.Length).Select(Regex.Escape));
+            messageToSend = Regex.Replace(messageToSend, pattern, m => replacements[m.Value]);
         }
 
         return messageToSend;
