@@ -360,11 +360,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         /// <summary>
         /// The selected row is copied into a fresh cache, and the form edits that copy. The listed
-        /// row changes only when Save maps the copy back, and Cancel just drops it. A row must be
-        /// selected, otherwise MapData fails on a null source.
+        /// row changes only when Save maps the copy back, and Cancel just drops it. Without a
+        /// selected row nothing happens.
         /// </summary>
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedEmailAccountPermissionModel == null)
+            {
+                return;
+            }
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
             SelectedEmailAccountPermissionModelCache = new EmailAccountPermissionModel();
@@ -405,7 +409,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var item = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedEmailAccountPermissionModel.Index);
             if (item != null)
                 item.AllowDrop = true;
-            listView.ScrollIntoView(item);
+            listView.ScrollIntoView(SelectedEmailAccountPermissionModel);
         }
 
         /// <summary>
@@ -455,7 +459,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     GUID = Guid.NewGuid(),
                 }; 
                 SelectedUserEmailAccount.BelongsToUsers.Add(EmailAccountPermissionModel.User);
-                _manageDatabase.UpdateEmailAccountPermissionAsync(newObj);
+                _manageDatabase.UpdateEmailAccountAsync(SelectedUserEmailAccount);
                 // This blocks until the new ID is known, because the ID is needed to find the new
                 // row and scroll to it.
                 var id = _manageDatabase.AddEmailAccountPermissionAsync(newObj).Result;
