@@ -144,7 +144,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                CurrentEmailAccountPreConfiguration = new EmailAccountPreConfiguration();
+                _currentEmailAccountPreConfiguration = new EmailAccountPreConfiguration();
 
                 return _emailFilters;
             }
@@ -168,6 +168,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitializeEmailProviderTextLink()
         {
+            if (CurrentEmailAccountPreConfiguration == null) return;
             EmailAccountModel.SmtpServer = CurrentEmailAccountPreConfiguration.SmtpServer;
             EmailAccountModel.PopServer = CurrentEmailAccountPreConfiguration.PopServer;
             EmailAccountModel.SmtpServerPort = CurrentEmailAccountPreConfiguration.SmtpServerPort;
@@ -362,6 +363,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedEmailAccountModel == null) return;
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
             SelectedEmailAccountModelCache = new EmailAccountModel();
@@ -415,7 +417,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 rvItemCurrent.AllowDrop = true;
             }
 
-            view.ScrollIntoView(rvItemCurrent);
+            view.ScrollIntoView(SelectedEmailAccountModel);
         }
 
         private void DeleteCommandExecute(object obj)
@@ -425,7 +427,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 ResetAllActiveButtons();
 
                 long emailAccountID = SelectedEmailAccountModel.ID;
-                _manageDatabase.DeleteEmailAccountAsync(SelectedEmailAccountModel.ID);
+                _manageDatabase.DeleteEmailAccountAsync(emailAccountID).Wait();
                 _log.Info(string.Format("The email acount with id /{0}/ was deleted", SelectedEmailAccountModel.ID), true);
                 _emailAccountModels.Remove(SelectedEmailAccountModel);
                 OnPropertyChanged("EmailAccountModels");
@@ -526,7 +528,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 emailAccount.BelongsToUsers = SelectedEmailAccountModelCache.BelongsToUsers;
                 emailAccount.EmailFolder = SelectedEmailAccountModelCache.EmailFolder;
 
-                _manageDatabase.UpdateEmailAccountAsync(emailAccount);
+                _manageDatabase.UpdateEmailAccountAsync(emailAccount).Wait();
                 EmailAccountModel selectedEmailAccountModel = _emailAccountModels.Where(x => x.ID == EmailAccountModel.ID).FirstOrDefault();
                 MapData(selectedEmailAccountModel, EmailAccountModel);
 
@@ -739,7 +741,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void RemoveTeamFormCosttragerCommandExecute(object obj)
         {
             EmailAccountPermission team = _manageDatabase.GetEmailAccountPermissionAsync(SelectedTeamModel.ID, false).Result;
-            SelectedEmailAccountModelCache.Permissions.Remove(team);
+            EmailAccountModel.Permissions.Remove(team);
 
             InitializeTeamModels();
         }
