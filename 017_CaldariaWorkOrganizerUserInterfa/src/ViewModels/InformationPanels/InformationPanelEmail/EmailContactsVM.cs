@@ -261,6 +261,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
     private void EditCommandExecute(object? userListView)
     {
+        if (SelectedContactModel == null) return;
         ResetAllActiveButtons();
         IsEditButtonSelected = true;
         ContactModel = new ContactModel();
@@ -319,7 +320,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
         var b = (ListViewItem)a.ItemContainerGenerator.ContainerFromIndex(SelectedContactModel.Index);
         if (b != null) b.AllowDrop = true;
 
-        a.ScrollIntoView(b);
+        a.ScrollIntoView(SelectedContactModel);
 #pragma warning restore CS8602 // Dereference of a possibly null reference.
     }
 
@@ -380,7 +381,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
             };
 
-            AddOwnersToBinder(email, OwnerModels);
+            AddOwnersToBinder(email, _ownerCopyModels);
 
             
 
@@ -410,10 +411,10 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             emailAccountSignature.OwnsEmails = SelectedContactModelCache.OwnsEmails;
             emailAccountSignature.Description = SelectedContactModelCache.Description;
 
-            AddOwnersToBinder(emailAccountSignature, OwnerModels);
+            AddOwnersToBinder(emailAccountSignature, _ownerCopyModels);
 
 
-            _manageDatabase.UpdateContactAsync(emailAccountSignature);
+            _manageDatabase.UpdateContactAsync(emailAccountSignature).GetAwaiter().GetResult();
             // The list entry is matched by UserID and refreshed from the edited form model.
             var model = _emailAccountSignaturesModels
                 .Where(x => x.UserID == ContactModel!.UserID).FirstOrDefault();
@@ -895,9 +896,9 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
                 IsMember = false
             };
 
-            // A user is marked as an owner when their ID appears in the selected contact's
-            // OwnsEmails.
-            if (SelectedContactModel?.OwnsEmails != null)
+            // In edit mode, a user is marked as an owner when their ID appears in the selected
+            // contact's OwnsEmails.
+            if (IsEditButtonSelected && SelectedContactModel?.OwnsEmails != null)
             {
                 foreach (var owner in SelectedContactModel?.OwnsEmails)
                 {
@@ -951,9 +952,10 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             SelectedOwnerModel.IsMember = false;
             if (SelectedOwnerModel.Email != null)
             {
-                // Replace removes every occurrence of the address text and leaves the surrounding
-                // separators behind. Validation ignores the empty entries this creates.
-                ContactModel.Emails = ContactModel.Emails.Replace(SelectedOwnerModel.Email, "");
+                // Removes every entry equal to the address and joins the rest with spaces.
+                // Validation ignores any empty entries left behind.
+                ContactModel.Emails = string.Join(" ", (ContactModel.Emails ?? "")
+                    .Split(new char[] { ';', ' ' }).Where(x => x != SelectedOwnerModel.Email));
             }
             OnPropertyChanged("OwnerModels");
         }
