@@ -1006,6 +1006,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 RefreshListOfInitialisesEmails();
 
                 InitializeEmailFolders();
+                OnPropertyChanged("EmailRuleFiltersModels");
             }
         }
 
@@ -1068,7 +1069,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // taken.
             if (_applicationAgent.SelectLastActiveUserEmailAccountID != 0)
             {
-                SelectedUserEmailAccount = (EmailAccount)_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == _applicationAgent.SelectLastActiveUserEmailAccountID)?.Value;
+                SelectedUserEmailAccount = (EmailAccount)(_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == _applicationAgent.SelectLastActiveUserEmailAccountID) ?? _userEmailAccountsSignatureList.FirstOrDefault())?.Value;
             }
             else
             {
@@ -1117,6 +1118,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedEmailAccountSignatureModel == null) return;
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
             // Editing works on a copy, so Cancel leaves the row in the list unchanged.
@@ -1166,7 +1168,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 listViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedEmailAccountSignatureModel.Index);
                 if (listViewItem != null)
                     listViewItem.AllowDrop = true;
-                listView.ScrollIntoView(listViewItem);
+                listView.ScrollIntoView(SelectedEmailAccountSignatureModel);
 
             }
         }
