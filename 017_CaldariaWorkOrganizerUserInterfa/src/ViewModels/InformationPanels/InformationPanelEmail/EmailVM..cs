@@ -129,7 +129,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             meetingModel.ToEmails = (meeting.ToEmails);
             meetingModel.RoomOrLocation = meeting.RoomOrLocation;
             meetingModel.ToListString = meeting.ToListGuestsString;
-            meetingModel.HasAttachments = meetingModel.Attachments != null ? meetingModel.Attachments.Count > 0 : false;
+            meetingModel.HasAttachments = meeting.Attachments != null ? meeting.Attachments.Count > 0 : false;
             // ToList gives the model its own guest list, so adding or removing guests on the model
             // does not change the meeting's collection.
             meetingModel.Guests = meeting.Guestsss.ToList();
