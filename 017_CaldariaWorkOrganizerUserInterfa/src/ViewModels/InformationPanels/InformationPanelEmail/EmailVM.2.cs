@@ -518,10 +518,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void AddAcceptanceCriteriaCommandExecute(object userListView)
         {
-            // Only logs; the add mode below is still entered.
+            // Logs and leaves; the add mode below is not entered.
             if (!UserCanEditMail)
             {
                 _log.Warning("You have no permission to add task", true);
+                return;
             }
 
             ResetAllActiveAcceptanceCriteriasButtons();
