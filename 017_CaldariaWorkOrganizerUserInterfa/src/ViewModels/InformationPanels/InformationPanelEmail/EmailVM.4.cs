@@ -240,9 +240,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
             String pathCache = null; String pathDownload = null; String pathArchiv = null;
-            // Every settings value below comes from this one object; the three paths are read
-            // through null-conditional access, but the button and attachment flags and the
-            // incoming rules are read from it directly.
+            // Every settings value below comes from this one object, read through null-conditional
+            // access.
             var settings = CurrentLoggedUser.GetUserSettings();
             pathCache = settings?.EmailCachePath;
             pathDownload = settings?.EmailDownloadPath;
@@ -282,10 +281,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             
             // The CC and BCC buttons and the attachment area open in the state saved in the user's
             // settings.
-            IsButtonEmailCCActive = settings.IsButtonEmailCCActive;
-            IsButtonEmailBCCActive = settings.IsButtonEmailBCCActive;
+            IsButtonEmailCCActive = settings?.IsButtonEmailCCActive ?? false;
+            IsButtonEmailBCCActive = settings?.IsButtonEmailBCCActive ?? false;
 
-            IsEmailAttachmentAreaActive = settings.IsEmailAttachmentAreaActive;
+            IsEmailAttachmentAreaActive = settings?.IsEmailAttachmentAreaActive ?? false;
 
             // Filtering starts out disabled and the refresh alarm starts out off; both are set
             // before the filter and colour setup below runs.
@@ -328,7 +327,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Only the first general settings record is used.
             Setting generalSetting = _manageDatabase.GetSettings(false).FirstOrDefault();
-            int maxEmailDiscSpaceInMb = generalSetting.MaxEmailDiscSpaceInMb;
+            int maxEmailDiscSpaceInMb = generalSetting?.MaxEmailDiscSpaceInMb ?? 0;
             // A size limit of zero or less counts as not configured, and the fixed fallback below
             // is used in its place.
             if (maxEmailDiscSpaceInMb > 0)
@@ -346,7 +345,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The stored incoming rules can come back null; the check below replaces null with an
             // empty list, so later code can loop over the rules without a null check.
-            _emailRulesFilters = settings.GetEmailFilterIncomingRulesSettings<EmailFilter>();
+            _emailRulesFilters = settings?.GetEmailFilterIncomingRulesSettings<EmailFilter>();
 
             // All users are loaded once and kept as a cache, again by blocking on the task's
             // Result.
