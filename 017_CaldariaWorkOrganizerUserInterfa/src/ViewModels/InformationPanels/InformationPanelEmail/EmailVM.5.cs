@@ -691,12 +691,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // time in parallel calls.
             lock (lockObject)
             {
-                // The subject and body are turned into bytes with the encoding the message
-                // declared and then read back as UTF-8.
-                var subjectencode = emailFromServer.ToMailMessage().SubjectEncoding.GetBytes(emailFromServer.ToMailMessage()?.Subject);
+                // The subject and body are turned into UTF-8 bytes and then read back as UTF-8.
+                var subjectencode = Encoding.UTF8.GetBytes(emailFromServer.ToMailMessage()?.Subject);
                 var subject = Encoding.UTF8.GetString(subjectencode);
 
-                var bodyencode = emailFromServer.ToMailMessage().BodyEncoding.GetBytes(emailFromServer.ToMailMessage()?.Body);
+                var bodyencode = Encoding.UTF8.GetBytes(emailFromServer.ToMailMessage()?.Body);
                 var body = Encoding.UTF8.GetString(bodyencode);
 
                 
@@ -734,6 +733,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The message is added before the rules run. Changes the rules make are only
                 // persisted by the later UpdateEmailMessageAsync call in DoWork.
                 var addEmailMessageAsync = _manageDatabase.AddEmailMessageAsync(emailMessage);
+                addEmailMessageAsync.GetAwaiter().GetResult();
 
                 if (_emailRulesFilters != null && _emailRulesFilters.Count > 0)
                 {
