@@ -302,7 +302,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
                 
             CurrentEmailFolderModel.IsItemSelected = true;
                 
-            QuestionDialogViewModel viewModel = new(LanguageTranslator.Instance["Email.DELETE_FOLDER"], string.Format(LanguageTranslator.Instance["Email.DoYouReallyWantToDeleteTheFolderWithTheContent"], "text else TEST"));
+            QuestionDialogViewModel viewModel = new(LanguageTranslator.Instance["Email.DELETE_FOLDER"], string.Format(LanguageTranslator.Instance["Email.DoYouReallyWantToDeleteTheFolderWithTheContent"], emailFolderToDelete.Name));
             if (_dialogService.ShowCustomDialog<QuestionDialog>(this, viewModel) == true)
             {
                 CurrentEmailFolderModel.IsItemSelected = true;
@@ -328,7 +328,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
 
                 try
                 {
-                    _manageDatabase.DeleteEmailFolderAsync(currentEmailFolderModelToDelete.ID);
+                    _manageDatabase.DeleteEmailFolderAsync(currentEmailFolderModelToDelete.ID).GetAwaiter().GetResult();
                 }
                 catch
                 {
@@ -394,8 +394,8 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
                     var fileToMoveReplace = _manageDatabase.GetEmailFolderAsync(emailFolderWithHigherOrdinal.ID).Result;
                     fileToMoveReplace.Ordinal = CurrentEmailFolderModel.Ordinal;
                         
-                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveself);
-                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveReplace);
+                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveself).GetAwaiter().GetResult();
+                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveReplace).GetAwaiter().GetResult();
 
                     // The rebuild comes before the expansion so the root lookup finds the new tree
                     // items. The moved folder is then re-selected by its ID.
@@ -453,8 +453,8 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
                     var fileToMoveReplace = _manageDatabase.GetEmailFolderAsync(emailFolderModelWithLowerOrdinal.ID).Result;
                     fileToMoveReplace.Ordinal = CurrentEmailFolderModel.Ordinal;
                         
-                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveself);
-                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveReplace);
+                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveself).GetAwaiter().GetResult();
+                    _manageDatabase.UpdateEmailFolderAsync(fileToMoveReplace).GetAwaiter().GetResult();
 
                     InitialiseTreeViewEmailFolders();
                     EmailFolderModel rootUpChainModel = GetRootEmailFolderStructureModel(CurrentEmailFolderModel);
