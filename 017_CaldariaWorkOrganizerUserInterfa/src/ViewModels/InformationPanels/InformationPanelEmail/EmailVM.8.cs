@@ -454,8 +454,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The chosen LastMonthCount is swapped for the matching instance from LastMonths, so
             // the combo box can show it as selected. If no entry matches, the age filter becomes
-            // null. This step assumes the stored filter has a LastMonthCount.
-            var emailLastMonth = LastMonths?.Where(x => x.Value != null && ((NumberType)x.Value).Value == emailFilter.LastMonthCount.Value)?.FirstOrDefault();
+            // null. A stored filter without a LastMonthCount keeps the age filter off.
+            var emailLastMonth = LastMonths?.Where(x => x.Value != null && ((NumberType)x.Value).Value == emailFilter.LastMonthCount?.Value)?.FirstOrDefault();
             CurrentEmailFilter.LastMonthCount = emailLastMonth != null && emailLastMonth.Value != null ? (NumberType)emailLastMonth.Value : null;
 
             // The colour box is set by hand to the index that matches the filter's brush.
