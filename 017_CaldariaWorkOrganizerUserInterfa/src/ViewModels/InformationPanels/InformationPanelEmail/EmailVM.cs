@@ -351,7 +351,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (user != null && user.UserFreeDays != null && user.UserFreeDays.Count > 0)
             {
-                IList<FreeDay> freeDays = GetFreeDays(user.UserFreeDays);
+                _freeDays = GetFreeDays(user.UserFreeDays).ToList();
             }
             else
             {
@@ -763,6 +763,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if(!UserCanEditMail)
             {
                 _log.Warning("You have no permission to add new email task", true);
+                return;
             }
 
             // All other acceptance-criteria edit modes are reset before the add-task mode is
