@@ -361,7 +361,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 string userPictureCopyPath = Path.Combine(DownloadPathTextBox, Path.GetFileName(UserPicturePathTextBox));
                 // If the picture already sits in the download folder, source and target are the
                 // same file.
-                File.Copy(userPicturePath, userPictureCopyPath, true);
+                if (!string.Equals(Path.GetFullPath(userPicturePath), Path.GetFullPath(userPictureCopyPath), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(userPicturePath, userPictureCopyPath, true);
 
                 // The document must exist before CreateTable adds the QR code and picture to it.
                 VisitcardsHelper.CreateWordprocessingDocument(documentPath);
