@@ -224,8 +224,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 countWorkTimeMinutesNextMonth += stuff.OverTime;                              
             }
 
-            // Includes only locked months whose month number is not today's.
-            var monthreportsWithoutCurrentMonth = CurrentUser.MonthReports.Where(x => x.Month != DateTime.Today.Month && x.IsLocked);
+            // Includes only locked months other than the current month of the current year.
+            var monthreportsWithoutCurrentMonth = CurrentUser.MonthReports.Where(x => !(x.Month == DateTime.Today.Month && x.Year == DateTime.Today.Year) && x.IsLocked);
             double countWorkTimeMinutes = 0;
             foreach (var stuff in monthreportsWithoutCurrentMonth)
             {
@@ -245,9 +245,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                // A positive total has the booked overtime-vacation minutes added, and a negative
-                // total has them subtracted. Example: 600 + 120 = 720.
-                SaldoCount = countWorkTimeMinutesNextMonth > 0 ? countWorkTimeMinutesNextMonth + countOvertimeVacationMinutes : countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes;
+                // The booked overtime-vacation minutes are subtracted from the total, whatever its
+                // sign. Example: 600 - 120 = 480.
+                SaldoCount = countWorkTimeMinutesNextMonth > 0 ? countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes : countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes;
             }
 
             var currText = string.Empty;
@@ -1481,9 +1481,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         worketimePerDay += GetWorktimeOfTheDay(CurrentUser, selectedDay);
                     }
-                    if (SaldoCountWithoutCurrentMonth < 0)
+                    if (SaldoCountWithoutCurrentMonth > 0)
                     {
-                        var minuten = SaldoCountWithoutCurrentMonth * -1;
+                        var minuten = SaldoCountWithoutCurrentMonth;
                         if (minuten / worketimePerDay >= 1)
                         {
                         }
@@ -1724,6 +1724,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             
                         presenceTimeBookingModel.PresenceType = GetOriginalPresenceType(presenceTimeBookingModel);
                         presenceTimeBookingModel.WasPresent = presenceTimeBookingModel.WasPresent == false ? null : presenceTimeBookingModel.WasPresent;
+                        OriginalRequestAbsencesPresenceTimeBookingModels.RemoveAll(x => x.DateToday.Date.CompareTo(presenceTimeBookingModel.DateToday.Date) == 0);
                         presenceTimeBookingModel.IsSelected = false;
                     }
                 }
@@ -1764,6 +1765,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                             presenceTimeBookingModel.PresenceType = GetOriginalPresenceType(presenceTimeBookingModel);
                             presenceTimeBookingModel.WasPresent = presenceTimeBookingModel.WasPresent == false ? null : presenceTimeBookingModel.WasPresent;
+                            OriginalRequestAbsencesPresenceTimeBookingModels.RemoveAll(x => x.DateToday.Date.CompareTo(presenceTimeBookingModel.DateToday.Date) == 0);
                             presenceTimeBookingModel.IsSelected = false;
                         }
                     }
