@@ -715,8 +715,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var relevantPresenceTimeBooking = _manageDatabase.GetUserAsync(userID).Result.PresenceTimeBookings.Where(ptb => ptb.DateToday == model.DateToday).FirstOrDefault();
                 if (relevantPresenceTimeBooking == null)
                 {
-                    // This path works on SelectedPresenceTimeBookingModel when one is set, and
-                    // uses this model only when nothing is selected.
+                    // This path selects this model and works on it.
                     PresentCommandExecuteFoLockDay(model);
                     relevantPresenceTimeBooking = _manageDatabase.GetUserAsync(userID).Result.PresenceTimeBookings.Where(ptb => ptb.DateToday == model.DateToday).FirstOrDefault();
                 }
@@ -724,7 +723,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     relevantPresenceTimeBooking.PresenceType = PresenceType.ClosedLockedDay;
                     relevantPresenceTimeBooking.WasPresent = false;
-                    _manageDatabase.UpdatePresenceTimeBookingAsync(relevantPresenceTimeBooking, userID);
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(relevantPresenceTimeBooking, userID).Wait();
                     model.PresenceType = PresenceType.ClosedLockedDay;
                     model.WasPresent = false;
                     InitializeUsers();
@@ -1053,6 +1052,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return true;
             }
 
+            if (UserCurrentTeam == null)
+            {
+                return result;
+            }
+
             foreach (CommonLayout.Database.Models.User user in UserCurrentTeam.SicknessConfirmators)
             {
                 if (user.ID == currentUserID)
@@ -1209,8 +1213,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // read, so its live presence state is current. firstDayMonth then becomes 1, and the
             // loop below steps one day ahead before its first cell and builds 12 more days.
             // Otherwise firstDayMonth stays 0 and the loop's first cell is the start date itself.
-            // Either way a strip holds 13 days.
-            if (DateTime.Today == currentStartDate)
+            // Either way a strip holds 13 days. The My Presence month gets no such cell.
+            if (DateTime.Today == currentStartDate && !IsMyPresenceButtonActive)
             {
                 firstDayMonth = 1;
                 var presenceTimeBookingModel = new PresenceTimeBookingModel();
@@ -1478,7 +1482,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (currentPresenceTimeBoking != null)
                 {
                     currentPresenceTimeBoking.WasPresent = false;
-                    _ = _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID);
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID).Wait();
                 }
 
                 // Refreshed because the holiday lookups read per-user free days from this list.
@@ -1565,7 +1569,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (currentPresenceTimeBoking != null)
                 {
                     currentPresenceTimeBoking.WasPresent = true;
-                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID);
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID).Wait();
                 }
                 else
                 {
@@ -1626,7 +1630,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 userID = SelectedUserCurrentChildrenIfLeader.ID;
             }
-            if (SelectedPresenceTimeBookingModel == null)
+            if (model != null)
             {
                 SelectedPresenceTimeBookingModel = model;
             }
