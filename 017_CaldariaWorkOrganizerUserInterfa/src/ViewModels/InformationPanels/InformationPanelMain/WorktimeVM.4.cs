@@ -430,7 +430,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
 
         #region _deleteCommand
-        private void DeleteCommandExecute(object obj)
+        private async void DeleteCommandExecute(object obj)
         {
             try
             {
@@ -442,8 +442,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // below.
                 PresenceTimeBooking presenceTimeBooking = SelectedPresenceTimeBookingModel.PresenceTimeBooking;
                 presenceTimeBooking.PresenceWorkTimeBookings.Remove(presenceTimeBooking.PresenceWorkTimeBookings.FirstOrDefault(x => x.ID == SelectedPresenceWorktimeBookingModel.ID));
-                _manageDatabase.UpdatePresenceTimeBookingAsync(presenceTimeBooking, CurrentUser.ID);
-                _manageDatabase.DeletePresenceWorkTimeBookingAsync(SelectedPresenceWorktimeBookingModel.ID);
+                await _manageDatabase.UpdatePresenceTimeBookingAsync(presenceTimeBooking, CurrentUser.ID);
+                await _manageDatabase.DeletePresenceWorkTimeBookingAsync(SelectedPresenceWorktimeBookingModel.ID);
 
                 SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings.Remove(SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings.FirstOrDefault(x => x.ID == SelectedPresenceWorktimeBookingModel.ID));
 
@@ -542,12 +542,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (presenceTimeBooking.PresenceWorkTimeBookings != null)
                 {
                     PresenceWorkTimeBooking presenceWorkTimeBooking = presenceTimeBooking.PresenceWorkTimeBookings.FirstOrDefault(x => x.ID == SelectedPresenceWorktimeBookingModelID);
-                    presenceWorkTimeBooking.DurationInMinutes = CurrentWorkTime;
-                    presenceWorkTimeBooking.Description = Description;
-                    presenceWorkTimeBooking.BookingTimeType = CurrentBookingWorktimeType;
-                    presenceWorkTimeBooking.Team = SelectedUserPrimaryTeam;
-                    presenceWorkTimeBooking.Costtrager = SelectedTeamCosttrager;
-                    presenceWorkTimeBooking.WorkSystem = SelectedWorkSystem;
+                    if (presenceWorkTimeBooking != null)
+                    {
+                        presenceWorkTimeBooking.DurationInMinutes = CurrentWorkTime;
+                        presenceWorkTimeBooking.Description = Description;
+                        presenceWorkTimeBooking.BookingTimeType = CurrentBookingWorktimeType;
+                        presenceWorkTimeBooking.Team = SelectedUserPrimaryTeam;
+                        presenceWorkTimeBooking.Costtrager = SelectedTeamCosttrager;
+                        presenceWorkTimeBooking.WorkSystem = SelectedWorkSystem;
+                    }
                 }
 
                 _manageDatabase.UpdatePresenceTimeBookingAsync(presenceTimeBooking, CurrentUser.ID);
@@ -651,7 +654,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void IfNoWorktimeBokkingsExistAddDefaultItems()
         {
             // A null list and an empty list are both treated as a day without bookings.
-            if (SelectedPresenceTimeBookingModel != null && (SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings == null || SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings.Count == 0))
+            if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.PresenceTimeBooking != null && (SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings == null || SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings.Count == 0))
             {
                 PresenceTimeBooking presenceTimeBooking = SelectedPresenceTimeBookingModel.PresenceTimeBooking;
 
