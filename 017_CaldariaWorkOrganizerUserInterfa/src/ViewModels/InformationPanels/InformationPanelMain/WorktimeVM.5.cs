@@ -49,7 +49,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 userListViewItem2.AllowDrop = true;
             }
 
-            workTimeListView.ScrollIntoView(userListViewItem2);
+            var selectedIndex = this.SelectedPresenceWorktimeBookingModel.Index;
+            if (selectedIndex >= 0 && selectedIndex < workTimeListView.Items.Count)
+            {
+                workTimeListView.ScrollIntoView(workTimeListView.Items[selectedIndex]);
+            }
         }
     }
 }
