@@ -132,6 +132,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return true;
             }
 
+            if (UserCurrentTeam == null)
+            {
+                return isLeaderOrDeputyOrConfirmator;
+            }
+
             foreach (var confirmator in UserCurrentTeam.SicknessConfirmators)
             {
                 if (confirmator.ID == currentUserID)
