@@ -1001,8 +1001,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _log.Info(string.Format(LanguageTranslator.Instance["Maintain.Organisation.TheTeamWasUpdated"], CurrentTeamItem.Name), true);
                 IsEditButtonEnabled = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _log.Error("OrganisationVM.SaveEditTeamCommandExecute " + ex.Message, true);
             }
         }
 
