@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // Union keeps each task once, so a task reached through more than one
                         // project is not duplicated in the result.
-                        result = result.Union(tasks).ToList();
+                        result = result.Union(tasks ?? Enumerable.Empty<Taask>()).ToList();
 
                         if (project?.Value is Project)
                         {
@@ -326,7 +326,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (CurrentTaskFilter.AssigneeFilter != null)
             {
-                if (task.Assignee.ID == CurrentTaskFilter.AssigneeFilter.ID)
+                if (task.Assignee?.ID == CurrentTaskFilter.AssigneeFilter.ID)
                     return true;
             }
             else
@@ -337,7 +337,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (CurrentTaskFilter.ResponsibleIDFilter != null)
             {
-                if (task.Responsible.ID == CurrentTaskFilter.ResponsibleIDFilter)
+                if (task.Responsible?.ID == CurrentTaskFilter.ResponsibleIDFilter)
                     return true;
             }
             else
