@@ -265,11 +265,13 @@ if ( DocumentMonthFilter
 
        &&
 
+       (DocumentYearFilter == null
+       ||
        DocumentYearFilter
        .Year
        ==
        document
-       .LastUpdatedDate?.Year
+       .LastUpdatedDate?.Year)
 
        ||
         DocumentMonthFilter
@@ -280,11 +282,13 @@ if ( DocumentMonthFilter
 
        &&
 
+       (DocumentYearFilter == null
+       ||
        DocumentYearFilter
        .Year
        ==
        document
-       .CreatedDate?.Year
+       .CreatedDate?.Year)
 
      )
    )
