@@ -462,6 +462,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
                         _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.YouAreServiceYouCanNotBeRemovedFromTheProject"], true);
+                        Mouse.OverrideCursor = null; return;
                     }
                     // The last remaining public member cannot leave. Membership is tested with
                     // Contains on the current user object.
@@ -509,6 +510,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
                         _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.YouAreServiceYouCanNotBeRemovedFromTheBinder"], true);
+                        Mouse.OverrideCursor = null; return;
                     }
                     // Non-owners must confirm before leaving a private project, since rejoining
                     // later needs an approved request. Declining the dialog returns before
@@ -618,7 +620,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void AddRemoveUserFromWatchingTheTaskCommandExecute(object obj)
         {
-            if (CurrentTaskModel.OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow))
+            if (CurrentTaskModel.OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, CurrentTaskModel.Project))
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.OnlyProjectMemberCanWatchTheTask"], true);
                 Mouse.OverrideCursor = null; return;
