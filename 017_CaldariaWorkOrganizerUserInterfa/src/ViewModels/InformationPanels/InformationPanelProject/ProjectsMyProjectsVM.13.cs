@@ -48,7 +48,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 else
                 {
                     // The public list may be null on a project that nobody follows yet; it is
-                    // created before the first add. The private list gets no such guard.
+                    // created before the first add. The private list gets the same guard.
                     if (projectModel.PublicFollowers == null)
                         projectModel.PublicFollowers = new Collection<User>();
                     projectModel.PublicFollowers.Add(CurrentLoggedUser);
@@ -68,6 +68,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 else
                 {
+                    if (projectModel.PrivateFollowers == null)
+                        projectModel.PrivateFollowers = new Collection<User>();
                     projectModel.PrivateFollowers.Add(CurrentLoggedUser);
                     projectModel.PropertyChangedTrigger("UserFollowsBinder");
                     binder.PrivateFollowers = projectModel.PrivateFollowers;
@@ -524,13 +526,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 IList<Taask> tasks = allTasks.Where(x => x.Project?.ID == SelectedProjectNow.ID).ToList();
 
 
-                tasks.ToList().ForEach(x =>
+                tasks = tasks.Select(x =>
                 {
-                    // Assigns only the lambda parameter, so the list keeps the entries loaded
-                    // earlier; the loaded details are not put back.
-                    x = _manageDatabase.GetTaskAsync(x.ID, true).Result;
+                    // Replaces each entry with the task loaded with its details.
+                    return _manageDatabase.GetTaskAsync(x.ID, true).Result;
 
-                });
+                }).ToList();
 
                 // Keeps tasks created or updated inside the window. With a value of 3 and today's
                 // date, a task changed 2 months ago stays and one changed 4 months ago is dropped.
