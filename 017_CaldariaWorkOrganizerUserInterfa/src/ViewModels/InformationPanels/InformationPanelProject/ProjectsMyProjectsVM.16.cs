@@ -214,6 +214,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     taskModel = GetTaskModel(ref counter, taskParent, task);
 
+                    if (taskModel is null) continue;
+
                     taskModel.IsThreeViewActiveListViewInactive = IsThreeViewActiveListViewInactive;
                 }
 
@@ -259,6 +261,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     RegisterOnAsiigneeResponsibleTesterChanged(taskModel);
                 }
+
+                if (taskModel is null) continue;
 
                 if (_threeTask == null)
                 {
