@@ -370,7 +370,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Mouse.OverrideCursor = null;
                 return;
             }
-            else if (CurrentTaskModel.OnlyInternUserCanSee &&  CurrentTaskModel.Assignee.IsExternalEmployee)
+            else if (CurrentTaskModel.OnlyInternUserCanSee &&  CurrentTaskModel.Assignee?.IsExternalEmployee == true)
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.OnlyINternUsersCanSeeTheTAskAndTheAsigneeIsExternalUser"], true);
                 Mouse.OverrideCursor = null;
@@ -382,7 +382,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Mouse.OverrideCursor = null;
                 return;
             }
-            else if (CurrentTaskModel.OnlyInternUserCanSee && CurrentTaskModel.Responsible.IsExternalEmployee)
+            else if (CurrentTaskModel.OnlyInternUserCanSee && CurrentTaskModel.Responsible?.IsExternalEmployee == true)
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.OnlyINternUsersCanSeeTheTAskAndTheResponsibleIsExternalUser"], true);
                 Mouse.OverrideCursor = null;
@@ -480,7 +480,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     editTask = MapUpdateDocument(editTask, CurrentTaskModel);
 
-                    _ = _manageDatabase.UpdateTaskAsync(editTask);
+                    _manageDatabase.UpdateTaskAsync(editTask).GetAwaiter().GetResult();
                     long taskId = this.CurrentTaskModel.ID;
                     SetAllActiveButtonsOnInactive();
 
@@ -651,9 +651,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     string nameIndex = deletedTask.Name + " (" + deletedTask.Index + ")";
                     try
                     {
-                        // The delete call is not awaited, so its failures never reach this catch.
-                        // The tree reload below may also run before the delete has finished.
-                        this._manageDatabase.DeleteTaskAsync(deletedTask.ID);
+                        // The delete call is waited on, so its failures reach this catch and the
+                        // tree reload below runs after the delete has finished.
+                        this._manageDatabase.DeleteTaskAsync(deletedTask.ID).GetAwaiter().GetResult();
                     }
                     catch
                     {
