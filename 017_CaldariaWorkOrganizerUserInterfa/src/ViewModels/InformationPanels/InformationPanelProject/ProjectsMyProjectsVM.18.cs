@@ -84,7 +84,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 else
                 {
-
+                    document.LockedBy = CurrentLoggedUser;
                 }
 
             }
