@@ -249,6 +249,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     //get parent
                     var taskParent = newTaskItem.Parent;
+                    var previousResponsibleId = newTaskItem.Responsible?.ID;
+                    var previousAssigneeId = newTaskItem.Assignee?.ID;
 
                     //update now selected taskmodel
                     var refreshedTask = GetRefreshedTaskModel(newTaskItem, taskParent, task);
@@ -258,12 +260,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // In planning view presence is only recalculated when the person changed; the
                     // comparison uses newTaskItem's old IDs, which must still be read before
-                    // GetRefreshedTaskModel overwrites them. Since that call already ran, the IDs
-                    // here match the database and this branch rarely fires.
+                    // GetRefreshedTaskModel overwrites them. They are captured above, before that
+                    // call ran.
                     if (IsPlanningViewActive)
                     {
                         //adjust responsible user if needed
-                        if (!Equals(newTaskItem.Responsible?.ID, task.Responsible?.ID))
+                        if (!Equals(previousResponsibleId, task.Responsible?.ID))
                         {
                             if (task.Responsible != null)
                             {
@@ -276,7 +278,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
 
                         //adjust assigne user if needed
-                        if (!Equals(newTaskItem.Assignee?.ID, task.Assignee?.ID))
+                        if (!Equals(previousAssigneeId, task.Assignee?.ID))
                         {
                             if (task.Assignee != null)
                             {
@@ -463,6 +465,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             original.Tags = task.Tags;
             original.StateType = task.StateType;
             original.CreatedBy = task.CreatedBy;
+            // The stored people are copied with the change handlers off, so taking them over is
+            // not handled, and saved, as the user's own change.
+            original.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
+            original.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
+            original.Responsible = task.Responsible;
+            original.Assignee = task.Assignee;
+            RegisterOnAsiigneeResponsibleTesterChanged(original);
             // Watchers are only replaced when the count differs; a swap of watchers with the same
             // count keeps the old list.
             if (task.Watchers.Count != original.Watchers.Count)
