@@ -112,7 +112,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (!string.IsNullOrEmpty(lastText))
                     {
                         // Contains is case-sensitive, so "sprint" does not match "Sprint".
-                        if (!raport.Name.Contains(lastText)) continue;
+                        if (raport.Name == null || !raport.Name.Contains(lastText)) continue;
                     }
 
                     // The model is built from the list row itself, so CurrentProject and Sprint
@@ -237,9 +237,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var raport = obj as ProjectRaportModel;
             FoundRaportsFilter.Remove(FoundRaportsFilter.FirstOrDefault(x => x.ID == raport.ID));
             _cacheReports.Remove(_cacheReports.FirstOrDefault(x => x.ID == raport.ID));
-            // The returned task is kept but not awaited, so the list is refreshed before the
-            // delete has finished.
+            // The returned task is waited on, so the list is refreshed only after the delete has
+            // finished.
             var raportResult = _manageDatabase.DeleteProjectReportAsync(raport.ID);
+            raportResult.Wait();
 
             FindReports();
 
@@ -333,7 +334,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     string effortProOneDay = raport.EffortProOneDay.ToString();
                     string maxEffortOfAllProjectMembers = raport.MaxEffortOfAllProjectMembers.ToString();
                     string reallySprintDurationInDays = raport.ReallySprintDurationInDays.ToString();
-                    string sprintName = raport.Sprint.SprintName?.Replace(";", ",");
+                    string sprintName = raport.Sprint?.SprintName?.Replace(";", ",");
                     // This value is written as it is, without replacing semicolons.
                     string tasksInSprintWithStates = raport.TasksInSprintWithStates;
 
