@@ -147,7 +147,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Mouse.OverrideCursor = null;
                 return;
             }
-            else if ((obj as TaskModel).OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow))
+            else if ((obj as TaskModel).OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, (obj as TaskModel).Project))
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.OnlyProjectMemberCanWatchTheTask"], true);
                 Mouse.OverrideCursor = null;
