@@ -290,6 +290,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             lock (_lock)
             {
+                // Ohne Nutzer gilt der Tag als normaler Arbeitstag.
+                if (user == null)
+                {
+                    return false;
+                }
+
                 // The cache is replaced only when the user ID differs, so a later User object with
                 // the same ID keeps the earlier instance and its template.
                 if (_userLocalCache == null || !(_userLocalCache.ID == user.ID))
@@ -422,8 +428,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 _selectedTaskTestedBy = value;
                 OnPropertyChanged(nameof(SelectedTaskTestedBy));
-                // CurrentTaskModel must not be null here, unlike in the assignee setter.
-                CurrentTaskModel.TestedBy = value != null ? (User)value.Value : null;
+                // wenn neue Task, ist modell = null
+                if (CurrentTaskModel != null)
+                {
+                    CurrentTaskModel.TestedBy = value != null ? (User)value.Value : null;
+                }
             }
         }
 
