@@ -39,7 +39,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     if (_currentRunningTask != null)
                     {
-                        if (!_currentRunningTask.IsCompleted)
+                        if (_currentRunningTask.IsCompleted)
                         {
                             _currentRunningTask.Dispose();
                         }
