@@ -335,9 +335,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void ClearFocusOnCurrentAttachmentListView(object userListView)
         {
-            // A null argument, when no list view was ever stored, makes the cast yield null and
-            // Items throw.
+            // A null argument, when no list view was ever stored, leaves nothing to clear.
             _listView = (ListView)userListView;
+            if (_listView == null)
+            {
+                return;
+            }
             foreach (AttachmentTaskModel item in _listView.Items)
             {
                 // Index must match the list's display position, which the AttachmentModels getter
