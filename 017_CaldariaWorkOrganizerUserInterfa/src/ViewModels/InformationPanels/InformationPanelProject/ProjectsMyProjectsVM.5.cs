@@ -419,7 +419,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Union drops duplicates by the task's equality, so a task that is reachable
                     // from two projects is cached once; tasksTemp is null when a project's Tasks
                     // is null.
-                    _tasksCache222 = _tasksCache222.Union(tasksTemp).ToList();
+                    if (tasksTemp != null)
+                        _tasksCache222 = _tasksCache222.Union(tasksTemp).ToList();
                 }
 
                 // Clear works on a fresh collection built from the current field; the Adds below
@@ -486,7 +487,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // A disabled team is skipped together with its whole subtree, because the
                 // recursion only runs for teams that get a node.
-                if (!team.IsEnabled)
+                if (team == null || !team.IsEnabled)
                 {
                     continue;
                 }
