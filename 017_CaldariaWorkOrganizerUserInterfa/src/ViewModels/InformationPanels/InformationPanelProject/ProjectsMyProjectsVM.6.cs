@@ -171,7 +171,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // the same type, description and GUID.
                 var task2Relation = new Caldaria.WorkOrganizer.CommonLayout.Database.Models.TaskRelation
                 {
-                    RelationTask = task1Relation.CurrentTask,
+                    RelationTask = this._manageDatabase.GetTaskAsync(this.CurrentTaskModel.ID, false).Result,
                     TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType,
                     Description = this.CurrentTaskRelationModel.Description,
                     CurrentTaskId = relatedTask.ID,
@@ -219,9 +219,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 taskRelation.RelationTask = relatedTask;
                 taskRelation.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
                 taskRelation.Description = this.CurrentTaskRelationModel.Description;
-                // Not awaited; the in-memory copies below are changed without waiting for this
-                // write.
-                this._manageDatabase.UpdateTaskRelationAsync(taskRelation);
+                // Waited on, so the in-memory copies below are changed after this write completes.
+                this._manageDatabase.UpdateTaskRelationAsync(taskRelation).Wait();
 
                 // Both the list row and the task's own relation entry are updated in place, so the
                 // view matches without a reload.
@@ -249,11 +248,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         task2Relation.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
                         task2Relation.Description = this.CurrentTaskRelationModel.Description;
-                        this._manageDatabase.UpdateTaskRelationAsync(task2Relation);
+                        this._manageDatabase.UpdateTaskRelationAsync(task2Relation).Wait();
                     }
                     else
                     {
-                        this._manageDatabase.DeleteTaskRelationAsync(task2Relation.ID);
+                        this._manageDatabase.DeleteTaskRelationAsync(task2Relation.ID).Wait();
                         var newTask2Relation = new Caldaria.WorkOrganizer.CommonLayout.Database.Models.TaskRelation
                         {
                             RelationTask = taskRelation.CurrentTask,
@@ -262,7 +261,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CurrentTaskId = relatedTask.ID,
                             GUID = taskRelation.GUID,
                         };
-                        this._manageDatabase.AddTaskRelationAsync(newTask2Relation);
+                        this._manageDatabase.AddTaskRelationAsync(newTask2Relation).Wait();
                     }
                 }
             }
