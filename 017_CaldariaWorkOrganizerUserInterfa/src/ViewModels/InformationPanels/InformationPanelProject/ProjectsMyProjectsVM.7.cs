@@ -174,9 +174,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             ) : base(applicationAgent, manageObservableObject)
         {
-            // Any exception in setup is logged and swallowed, so the instance can still be created
-            // with only some fields assigned. For example, if GetUserAsync fails, no commands are
-            // created and each command property's backing Lazy stays null.
+            // Any exception in setup is logged and rethrown, so no instance with only some fields
+            // assigned is returned. For example, if GetUserAsync fails, construction fails.
             try
             {
                 // The first IManageDatabase argument is the one used for _manageDatabase. Both
@@ -382,11 +381,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // its name, it loads team members only when that user is a team leader.
                 InitialUserCurrentChildrenIfLeader(CurrentLoggedUser);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // The numeric argument is a fixed tag for this call site in the log. The second
                 // argument is passed through as given.
-                _log.Error(string.Format("ProjectsMyProjects.Constructor {0}", 1005202318051L), true);
+                _log.Error(string.Format("ProjectsMyProjects.Constructor {0} {1}", 1005202318051L, ex), true);
+                throw;
             }
         }
     }
