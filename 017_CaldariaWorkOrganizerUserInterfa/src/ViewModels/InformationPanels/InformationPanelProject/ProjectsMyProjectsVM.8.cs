@@ -57,7 +57,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // The predicate keeps only classes that implement
                     // IShowAdditionalMenuInProject. Activator.CreateInstance needs a public
                     // parameterless constructor, and nothing here catches a failure there.
-                    var types = pluginAssembly.GetTypes().Where(IShowAdditionalMenuInProject);
+                    IEnumerable<Type> types;
+                    try
+                    {
+                        types = pluginAssembly.GetTypes().Where(IShowAdditionalMenuInProject);
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                        continue;
+                    }
                     iMenu.AddRange(types.Select(Instantiate<IShowAdditionalMenuInProject>).ToList());
                 }
             }
