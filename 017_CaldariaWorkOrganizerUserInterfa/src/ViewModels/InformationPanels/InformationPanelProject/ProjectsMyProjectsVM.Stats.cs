@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     countFreeDaysInSprint = 0;
                     // The result can be null when the member is not found among the private
                     // members or has no bookings list.
-                    List<PresenceTimeBooking> presencTimeBookings = GetPresenceTimeBookingsDaysInCurrenSprintOfAUser(member);
+                    List<PresenceTimeBooking> presencTimeBookings = GetPresenceTimeBookingsDaysInCurrenSprintOfAUser(member) ?? new List<PresenceTimeBooking>();
                 
                     foreach (DateTime dateTime in dateTimes)
                     {
@@ -726,7 +726,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Saves a Raport of a selected sprint from the Statistics Tap.
         /// </summary>
         /// <param name="obj"></param>
-        private void SaveRaportOfSelectedSprintCommandExecute(object obj)
+        private async void SaveRaportOfSelectedSprintCommandExecute(object obj)
         {
             // Only the project owner can save a report. Anyone else gets a warning and nothing is
             // written.
@@ -775,9 +775,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             projectReport.CurrentProject = SelectedProjectNow;
             // SelectedProjectNow has to be set here, because its ID is read directly.
             projectReport.CurrentProjectId = SelectedProjectNow.ID;
-            // The save call is not awaited, so the saved message below is logged without waiting
-            // for the database write to finish.
-            this._manageDatabase.AddProjectReportAsync(projectReport);
+            // The save call is awaited, so the saved message below is logged only after the
+            // database write has finished.
+            try
+            {
+                await this._manageDatabase.AddProjectReportAsync(projectReport);
+            }
+            catch (Exception ex)
+            {
+                _log.Warning(ex.Message, true);
+                Mouse.OverrideCursor = null;
+                return;
+            }
             _log.Info(string.Format(Common.Localization.Project.LanguageProjectTranslator.Instance["Project.ProjectMyProjects.RaportWasSaved"], ""), true);
             Mouse.OverrideCursor = null;
         }
