@@ -542,8 +542,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 TreeViewItem tvi2 = ic.ItemContainerGenerator.ContainerFromItem(i) as TreeViewItem;
                 // Recurses into each child container. ContainerFromItem returns null for items
                 // whose containers have not been generated, such as collapsed or virtualized
-                // nodes. The null is passed on as the ItemsControl, so the recursive call
-                // dereferences it.
+                // nodes. Those items are skipped.
+                if (tvi2 == null) continue;
                 tvi = FindTviFromObjectRecursive(tvi2, o);
                 if (tvi != null) return tvi;
             }
