@@ -146,9 +146,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     var requests = _managaDatabase.GetProjectRequestsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID && x.IsCopy);
                     foreach (var request in requests)
                     {
-                        // The delete task is not awaited, so the loop moves on before each
-                        // deletion finishes and its failures do not reach the catch below.
-                        this._managaDatabase.DeleteProjectRequestAsync(request.ID);
+                        // Each delete is waited on, so its failures reach the catch below.
+                        this._managaDatabase.DeleteProjectRequestAsync(request.ID).GetAwaiter().GetResult();
                     }
                     var alarm = _managaDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID);
                     if (alarm != null)
@@ -162,8 +161,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Looks the item up by ID in the sorted collection, which is the instance the view
                 // binds to after the re-sort.
                 var itemToDelete = BinderRequestModels.FirstOrDefault(x => x.ID == selectedBinderRequestModel.ID);
+                this._managaDatabase.DeleteProjectRequestAsync(selectedBinderRequestModel.ID).GetAwaiter().GetResult();
                 this.BinderRequestModels.Remove(itemToDelete);
-                this._managaDatabase.DeleteProjectRequestAsync(selectedBinderRequestModel.ID);
                 this._log.Info("Project.ProjectMyRequests.TheProjectRequestWasDeleted", true);
                 // Raising the change makes the view read the property again and so get a freshly
                 // sorted collection.
