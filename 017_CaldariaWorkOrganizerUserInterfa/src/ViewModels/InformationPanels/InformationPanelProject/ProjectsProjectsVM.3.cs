@@ -165,9 +165,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
 
                 // The first usable team is the fallback default. The primary team below replaces
-                // it only if it is among the usable teams. If every team was filtered out, this
-                // index throws.
-                this.BinderModel.UserCurrentTeam = (TeamItem)_userCurrentTeams[0]?.Value;
+                // it only if it is among the usable teams. If every team was filtered out, no
+                // team is set.
+                this.BinderModel.UserCurrentTeam = (TeamItem)_userCurrentTeams.FirstOrDefault()?.Value;
 
                 if (CurrentLoggedUser.PrimaryTeam != null)
                 {
@@ -404,7 +404,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // logged and skipped, and the rest of the loop still runs.
                         try
                         {
-                            _manageDatabase.DeleteTaskAsync(task.ID);
+                            _manageDatabase.DeleteTaskAsync(task.ID).Wait();
                         }
                         catch
                         {
@@ -420,7 +420,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         try
                         {
-                            _manageDatabase.DeleteProjectSprintAsync(sprint.ID);
+                            _manageDatabase.DeleteProjectSprintAsync(sprint.ID).Wait();
                         }
                         catch
                         {
@@ -436,7 +436,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         try
                         {
-                            _manageDatabase.DeleteProjectVersionAsync(version.ID);
+                            _manageDatabase.DeleteProjectVersionAsync(version.ID).Wait();
                         }
                         catch
                         {
@@ -452,7 +452,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         try
                         {
-                            _manageDatabase.DeleteProjectReportAsync(report.ID);
+                            _manageDatabase.DeleteProjectReportAsync(report.ID).Wait();
                         }
                         catch
                         {
@@ -468,7 +468,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         try
                         {
-                            _manageDatabase.DeleteProjectRequestAsync(request.ID);
+                            _manageDatabase.DeleteProjectRequestAsync(request.ID).Wait();
                         }
                         catch
                         {
@@ -484,7 +484,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         try
                         {
-                            _manageDatabase.DeleteProjectHistoryAsync(history.ID);
+                            _manageDatabase.DeleteProjectHistoryAsync(history.ID).Wait();
                         }
                         catch
                         {
