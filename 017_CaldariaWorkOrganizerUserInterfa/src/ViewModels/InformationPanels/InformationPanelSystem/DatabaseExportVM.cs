@@ -200,6 +200,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             }
                             catch (System.Exception e)
                             {
+                                _log.Error(e.Message);
                             }
 
                             //close Connection
@@ -243,6 +244,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                         catch (System.Exception e)
                         {
+                            _log.Error(e.Message);
                         }
                     }
 
@@ -255,7 +257,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // Hands the export file to the shell, so it opens in the program registered
                     // for .csv.
-                    _manageProcess.ProcessStart(outputFilename ?? "");
+                    if (File.Exists(outputFilename))
+                    {
+                        _manageProcess.ProcessStart(outputFilename ?? "");
+                    }
                 }
             }
             catch (Exception e)
@@ -494,9 +499,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 dlg.InitialDirectory = PathToUserDokuments ?? "";
                 if (dlg.ShowDialog() == true)
                 {
-                    // The selected file path replaces the documents folder path that later exports
-                    // and temporary scripts are built on.
-                    PathToUserDokuments = dlg.FileName;
+                    // The folder of the selected file replaces the documents folder path that later
+                    // exports and temporary scripts are built on.
+                    PathToUserDokuments = Path.GetDirectoryName(dlg.FileName) ?? PathToUserDokuments;
                 }
             }
             catch (Exception e)
