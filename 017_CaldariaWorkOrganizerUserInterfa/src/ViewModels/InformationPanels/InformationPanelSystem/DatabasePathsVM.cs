@@ -451,6 +451,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
       private void EditCommandExecute(object userListView)
       {
+         if (SelectedCalendarPermissionModel == null) return;
          ResetAllActiveButtons();
          IsEditButtonSelected = true;
 
@@ -458,7 +459,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          // bound to that same cache object. Changes therefore never touch the list item, and
          // Cancel discards them by replacing CalendarPermissionModel.
          SelectedEmailAccountPermissionModelCache = new DatabasePathModel();
-         // This needs a selected row. With none, MapData reads from null and throws.
+         // This needs a selected row. With none, the method returns above before editing starts.
          MapData(SelectedEmailAccountPermissionModelCache, SelectedCalendarPermissionModel);
          CalendarPermissionModel = SelectedEmailAccountPermissionModelCache;
 
@@ -510,7 +511,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          var _containerUserListView = (ListViewItem)_userListView.ItemContainerGenerator.ContainerFromIndex(SelectedCalendarPermissionModel.Index);
          if (_containerUserListView != null) _containerUserListView.AllowDrop = true;
 
-         _userListView.ScrollIntoView(_containerUserListView);
+         _userListView.ScrollIntoView(SelectedCalendarPermissionModel);
       }
 
       private void DeleteCommandExecute(object obj)
@@ -519,7 +520,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          {
             ResetAllActiveButtons();
             long previousID = SelectedCalendarPermissionModel.ID;
-            _manageDatabase.DeleteDatabasePathAsync(SelectedCalendarPermissionModel.ID);
+            _manageDatabase.DeleteDatabasePathAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
             _log.Info($"The database path with id /{SelectedCalendarPermissionModel.ID}/ was deleted");
             _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
             OnPropertyChanged(nameof(EmailAccountPermissionModels));
@@ -610,7 +611,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             databasePath.PathToProjectFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToProjectFolder, PathEncryptionKey);
             databasePath.PathToCalendarFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToCalendarFolder, PathEncryptionKey);
             databasePath.PathToApplicationFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToApplicationFolder, PathEncryptionKey);
-            _manageDatabase.UpdateDatabasePathAsync(databasePath);
+            try
+            {
+               _manageDatabase.UpdateDatabasePathAsync(databasePath).GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+               _log.Error(ex.Message);
+               return;
+            }
 
             var existingDatabasePathModel = _emailAccountPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
             MapData(existingDatabasePathModel, CalendarPermissionModel);
