@@ -242,7 +242,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // also uses it to find the new row.
                     var selectedFreeDay = _manageDatabase.AddFreeDayAsync(newFreeDay).Result;
                     // The description is trimmed the same way as the stored record.
-                    _freeDayModels.Add(GetNewFreeDayModel(selectedFreeDay, SelectedFreeDayDate, Description.Trim()));
+                    _freeDayModels.Add(GetNewFreeDayModel(selectedFreeDay, SelectedFreeDayDate.Date, Description.Trim()));
                     if (SelectedFreeDayDate < DateTime.Today)
                         _log.Warning("The selected date  was added" + SelectedFreeDayDate.ToShortDateString() + " but it is smaller than " + DateTime.Today.ToShortDateString(), true);
                     else
@@ -261,14 +261,28 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Uses the ID captured when editing began, not the current selection, so changing
                 // the selection after Edit does not change which record is saved.
+                var duplicateFreeDay = _freeDayModels.FirstOrDefault(x => x.ID != SelectedFreeDayModelID && x.FreeDayDate.Date == SelectedFreeDayDate.Date);
+                if (duplicateFreeDay != null)
+                {
+                    _log.Error($"The free date {SelectedFreeDayDate.ToShortDateString()} exist yet ", true);
+                    return;
+                }
                 var existingFreeDay = _manageDatabase.GetFreeDayAsync(SelectedFreeDayModelID).Result;
                 existingFreeDay.Description = Description;
                 existingFreeDay.FreeDayDate =
                     new DateTime(SelectedFreeDayDate.Year, SelectedFreeDayDate.Month, SelectedFreeDayDate.Day);
-                _manageDatabase.UpdateFreeDayAsync(existingFreeDay);
+                try
+                {
+                    _manageDatabase.UpdateFreeDayAsync(existingFreeDay).Wait();
+                }
+                catch (Exception e)
+                {
+                    _log.Error(e.GetBaseException().Message, true);
+                    return;
+                }
                 var freeDay = _freeDayModels.Where(x => x.ID == SelectedFreeDayModelID).FirstOrDefault();
                 freeDay.Description = Description;
-                freeDay.FreeDayDate = SelectedFreeDayDate;
+                freeDay.FreeDayDate = SelectedFreeDayDate.Date;
                 if (SelectedFreeDayDate < DateTime.Today)
                 {
                     _log.Warning("The selected date was updated " + SelectedFreeDayDate.ToShortDateString() + " but it is is smaller than " + DateTime.Today.ToShortDateString(), true);
@@ -292,6 +306,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedFreeDayModel == null) return;
             ResetAllActiveButtons();
             Description = SelectedFreeDayModel.Description;
             SelectedFreeDayDate = SelectedFreeDayModel.FreeDayDate;
@@ -319,7 +334,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var currentItem =
                 (ListViewItem) listView.ItemContainerGenerator.ContainerFromIndex(SelectedFreeDayModel.Index);
             if (currentItem != null) currentItem.AllowDrop = true;
-            listView.ScrollIntoView(currentItem);
+            listView.ScrollIntoView(SelectedFreeDayModel);
         }
 
         private void DeleteCommandExecute(object obj)
@@ -329,14 +344,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 ResetAllActiveButtons();
                 // The entry is removed from the database before the local list, and both steps sit
                 // in the try block. Exceptions raised inside it are logged rather than rethrown.
-                _manageDatabase.DeleteFreeDayAsync(Convert.ToInt64(SelectedFreeDayModel.ID));
+                _manageDatabase.DeleteFreeDayAsync(Convert.ToInt64(SelectedFreeDayModel.ID)).Wait();
                 _log.Info("The free day /" + SelectedFreeDayModel.FreeDayDateText + "/ was deleted", true);
                 _freeDayModels.Remove(SelectedFreeDayModel);
                 OnPropertyChanged(nameof(FreeDayModels));
             }
             catch (Exception e)
             {
-                _log.Error(e.Message, true);
+                _log.Error(e.GetBaseException().Message, true);
             }
         }
 
