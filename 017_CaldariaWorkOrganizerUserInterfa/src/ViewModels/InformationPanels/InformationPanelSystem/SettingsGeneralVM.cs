@@ -290,6 +290,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _backgroundWorker.DoWork -= BackgroundWorker_DoWork;
             _backgroundWorker.ProgressChanged -= BackgroundWorker_ProgressChanged;
             _backgroundWorker.RunWorkerCompleted -= _backgroundWorker_RunWorkerCompleted;
+            if (_backgroundWorker.IsBusy)
+                Mouse.OverrideCursor = null;
         }
 
         /// <summary>
