@@ -356,7 +356,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       /// <summary>
       /// Executing the save commmand 
       /// </summary>
-      private void SaveCommandExecute()
+      private async void SaveCommandExecute()
       {
          // The log passed to the constructor must also implement IPanelLog, because both branches
          // cast to it before writing the result to the panel.
@@ -382,9 +382,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Only the single default template object is updated. Its other properties keep
             // whatever the database last returned.
-            _manageDatabase.UpdateDefaultWorkTimeTemplateAsync(_workTimeTemplate);
-
-            ((IPanelLog)_log).Info("Work Time Template was updated", true);
+            if (await _manageDatabase.UpdateDefaultWorkTimeTemplateAsync(_workTimeTemplate))
+               ((IPanelLog)_log).Info("Work Time Template was updated", true);
+            else
+               ((IPanelLog)_log).Error("Work Time Template was not updated. ", true);
          }
          catch(Exception ex)
          {
