@@ -189,10 +189,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentProject is Project projectResult) 
                 {
-                    // This only rebinds the local pattern variable. The tracked entity keeps its
-                    // own values, so the following SaveChanges writes back only changes already
-                    // made to tracked objects.
-                    projectResult = project;
+                    // The passed values are copied onto the tracked entity, which SaveChanges
+                    // writes back.
+                    Entry(projectResult).CurrentValues.SetValues(project);
                 } 
                 else { return false; }
 
@@ -253,9 +252,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentProjectRequest is ProjectRequest projectRequestResult)
                 {
-                    // As in the project update, assigning the pattern variable leaves the tracked
-                    // entity and the database row unchanged.
-                    projectRequestResult = projectRequest;
+                    // As in the project update, the passed values are copied onto the tracked
+                    // entity.
+                    Entry(projectRequestResult).CurrentValues.SetValues(projectRequest);
                 }
                 else { return false; }
 
