@@ -98,15 +98,16 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     Database.SetInitializer(strategy: new DatabaseMsSQLCreateDatabaseIfNotExistsInitializer(modelBuilder, _applicationVersion, _databaseVersion));
                     break;
                 case DatabaseInitializer.DropCreateDatabaseAlways:
-                    // The database is created immediately, before the drop-and-create initializer
-                    // is registered.
-                    Database.Create();
+                    // The drop-and-create initializer creates the database when the context is
+                    // first initialized.
                     Database.SetInitializer(strategy: new DatabaseMsSQLDropCreateDatabaseAlwaysInitializer(modelBuilder));
                     break;
+                case DatabaseInitializer.None:
+                    Database.SetInitializer<DatabaseMsSQLContext>(strategy: null);
+                    break;
                 default:
-                    // Unlisted initializer values create the database if it is missing, then
-                    // behave like CreateIfNotExists.
-                    Database.CreateIfNotExists();
+                    // Unlisted initializer values behave like CreateIfNotExists, whose initializer
+                    // creates the database if it is missing.
                     Database.SetInitializer(strategy: new DatabaseMsSQLCreateDatabaseIfNotExistsInitializer(modelBuilder, _applicationVersion, _databaseVersion));
                     break;
             }
