@@ -403,9 +403,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     // may run again later.
                     applicationConfiguration.MigartionsDown.Clear();
 
-                    // Directory.GetFiles does not guarantee any order, so scripts are not ensured
-                    // to run in version order.
-                    foreach (string migrationFile in System.IO.Directory.GetFiles("migrations/up/", "*.sql"))
+                    // Scripts run in ascending order of the version in their names.
+                    foreach (string migrationFile in System.IO.Directory.GetFiles("migrations/up/", "*.sql").OrderBy(file => GetMigrationVersion(file)))
                     {
                         // The version is the file-name text before the first underscore, e.g.
                         // "1.2.0_add.sql" gives 1.2.0. A file whose prefix does not parse is
@@ -454,7 +453,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     ApplicationConfiguration applicationConfiguration = StringOperationHelper.DeserializeFromXmlFile<ApplicationConfiguration>(APPLICATION_CONFIGURATION_PATH);
                     applicationConfiguration.MigartionsUp.Clear();
 
-                    foreach (string migrationFile in System.IO.Directory.GetFiles("migrations/down/", "*.sql"))
+                    foreach (string migrationFile in System.IO.Directory.GetFiles("migrations/down/", "*.sql").OrderByDescending(file => GetMigrationVersion(file)))
                     {
                         if (!Version.TryParse(System.IO.Path.GetFileName(migrationFile).Split('_').First(), out Version fileVersion))
                         {
@@ -486,6 +485,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     }
                 }
             }
+        }
+
+        private static Version GetMigrationVersion(string migrationFile)
+        {
+            return Version.TryParse(System.IO.Path.GetFileName(migrationFile).Split('_').First(), out Version fileVersion) ? fileVersion : new Version();
         }
 
         private static void SaveAplicationConfiguration(Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
