@@ -38,5 +38,32 @@ namespace Caldaria.WorkOrganizer.Tests.Data
                 Assert.Equal("Hello", chatClient.GetChatMessageAsync(messageId).Result.Message);
             }
         }
+
+        [Fact]
+        public void ARoomReadThroughAnEarlierClientIsRenamed()
+        {
+            ChatRoom room;
+            IChatDatabaseClient chatClient = _databases.NewChatClient();
+
+            using ((IDisposable)chatClient)
+            {
+                room = chatClient.GetChatRoomAsync(chatClient.AddChatRoomAsync(new ChatRoom { Name = "Team", CommonKey = "team" }).Result).Result;
+            }
+
+            room.Name = "Board";
+            chatClient = _databases.NewChatClient();
+
+            using ((IDisposable)chatClient)
+            {
+                Assert.True(chatClient.UpdateChatRoomAsync(room).Result);
+            }
+
+            chatClient = _databases.NewChatClient();
+
+            using ((IDisposable)chatClient)
+            {
+                Assert.Equal("Board", chatClient.GetChatRoomAsync(room.ID).Result.Name);
+            }
+        }
     }
 }

@@ -166,6 +166,43 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             }
         }
 
+        /// <summary>
+        /// A record read through a client that is closed since, as the manager's records are once it
+        /// reopens the database, is updated through the next client.
+        /// </summary>
+        [Fact]
+        public void ARecordReadThroughAnEarlierClientIsUpdated()
+        {
+            YearReport yearReport;
+            Binder binder;
+            Applikation application;
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                yearReport = client.GetUserYearReportAsync(client.AddUserYearReportAsync(new YearReport { Year = 2027 }).Result).Result;
+                binder = client.GetBinderAsync(client.AddBinderAsync(new Binder { Name = "Contracts" }).Result).Result;
+                application = client.GetApplicationAsync(client.AddApplicationAsync(new Applikation { Name = "Editor" }).Result).Result;
+            }
+
+            yearReport.CountOfUsedVacation = 3;
+            binder.Name = "Agreements";
+            application.Name = "Viewer";
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                Assert.True(client.UpdateUserYearReportAsync(yearReport).Result);
+                Assert.True(client.UpdateBinderAsync(binder).Result);
+                Assert.True(client.UpdateApplicationAsync(application).Result);
+            }
+
+            using (IDatabaseClient client = _databases.NewClient())
+            {
+                Assert.Equal(3, client.GetUserYearReportAsync(yearReport.ID).Result.CountOfUsedVacation);
+                Assert.Equal("Agreements", client.GetBinderAsync(binder.ID).Result.Name);
+                Assert.Equal("Viewer", client.GetApplicationAsync(application.ID).Result.Name);
+            }
+        }
+
         [Fact]
         public void Applications()
         {

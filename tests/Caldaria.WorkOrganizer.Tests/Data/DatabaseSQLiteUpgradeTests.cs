@@ -17,16 +17,8 @@ namespace Caldaria.WorkOrganizer.Tests.Data
         [Fact]
         public void AScriptOfTheMigrationFolderRunsOnceOnTheNextStartOfAnExistingDatabase()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "caldaria-upgrade-" + Guid.NewGuid().ToString("N"));
-            string pathToDatabase = Path.Combine(folder, "Database", "CaldariaDatabase.db");
-            Directory.CreateDirectory(Path.Combine(folder, "migrations", "up"));
+            string pathToDatabase = Install(out string folder);
             File.WriteAllText(Path.Combine(folder, "migrations", "up", "1.0.0.0_migrated.sql"), "CREATE TABLE IF NOT EXISTS Migrated (ID INTEGER); INSERT INTO Migrated VALUES (1);");
-            StringOperationHelper.SerializeToXmlFile(new ApplicationConfiguration
-            {
-                PathToDatabase = StringOperationHelper.EncryptPathToDatabase(pathToDatabase, 135748, 1748, 28448, 138578, 1444874, 955785),
-                ApplicationVersion = new Version(1, 0, 0, 0),
-                DatabaseVersion = new Version(0, 0, 0, 4)
-            }, Path.Combine(folder, "Configuration.xml"), false);
 
             try
             {
@@ -55,6 +47,54 @@ namespace Caldaria.WorkOrganizer.Tests.Data
                 SQLiteConnection.ClearAllPools();
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void TheScriptsOfAnUpgradeRunInTheOrderOfTheirVersions()
+        {
+            string pathToDatabase = Install(out string folder);
+            File.WriteAllText(Path.Combine(folder, "migrations", "up", "0.0.0.9_table.sql"), "CREATE TABLE Migrated (ID INTEGER);");
+            File.WriteAllText(Path.Combine(folder, "migrations", "up", "0.0.0.10_row.sql"), "INSERT INTO Migrated VALUES (1);");
+
+            try
+            {
+                using (var start = new ProgramStart())
+                {
+                    Assert.NotEmpty(start.ManageDatabase.GetTeams());
+                }
+                // The first start creates the database, the second migrates it.
+                Start(folder);
+                Start(folder);
+
+                using (var connection = new SQLiteConnection("Data Source=" + pathToDatabase))
+                {
+                    connection.Open();
+                    Assert.Equal(1L, new SQLiteCommand("SELECT COUNT(*) FROM Migrated", connection).ExecuteScalar());
+                }
+            }
+            finally
+            {
+                SQLiteConnection.ClearAllPools();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A new folder with an empty migrations/up folder and the configuration of application
+        /// 1.0.0.0 over a database of version 0.0.0.4; gives the path of its database.
+        /// </summary>
+        private static string Install(out string folder)
+        {
+            folder = Path.Combine(Path.GetTempPath(), "caldaria-upgrade-" + Guid.NewGuid().ToString("N"));
+            string pathToDatabase = Path.Combine(folder, "Database", "CaldariaDatabase.db");
+            Directory.CreateDirectory(Path.Combine(folder, "migrations", "up"));
+            StringOperationHelper.SerializeToXmlFile(new ApplicationConfiguration
+            {
+                PathToDatabase = StringOperationHelper.EncryptPathToDatabase(pathToDatabase, 135748, 1748, 28448, 138578, 1444874, 955785),
+                ApplicationVersion = new Version(1, 0, 0, 0),
+                DatabaseVersion = new Version(0, 0, 0, 4)
+            }, Path.Combine(folder, "Configuration.xml"), false);
+            return pathToDatabase;
         }
 
         /// <summary>
