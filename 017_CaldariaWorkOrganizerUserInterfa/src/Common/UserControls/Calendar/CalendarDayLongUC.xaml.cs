@@ -528,6 +528,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     case PresenceTypes.BusinessTrip:
                     case PresenceTypes.DayHasNotBeenConfirmed:
                         supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7");
+                        supekUC.PresenceTypeButton.Foreground = highSolidColorBrush;
+                        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
+                        supekUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
                         break;
                     default:
                         break;
