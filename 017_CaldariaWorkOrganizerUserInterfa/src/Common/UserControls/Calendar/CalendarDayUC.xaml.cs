@@ -588,6 +588,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.HomeOffice:
                 case PresenceTypes.BusinessTrip:
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7")!;
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
                     break;
 
             }
