@@ -120,7 +120,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     supekUC.PresenceTypeButton.Foreground = brush;
                     supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
-                // Work types change only the fill, not the foregrounds.
+                // Work types get the grey fill and black foregrounds.
                 case PresenceTypes.Work:
                 case PresenceTypes.HalfVacation:
                 case PresenceTypes.HalfHomeOffice:
@@ -129,6 +129,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     // ARGB hex: FF is fully opaque, and each colour channel is C7, which is 199 of
                     // 255, a light grey.
                     supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)(new BrushConverter().ConvertFrom("#FFC7C7C7"));
+                    supekUC.PresenceTypeButton.Foreground = brush;
+                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
             }
             // Second pass over the fill. Holiday and lock get Gray only here, and the absence
