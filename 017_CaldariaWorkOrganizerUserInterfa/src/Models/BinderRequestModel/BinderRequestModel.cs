@@ -178,7 +178,7 @@ public class BinderRequestModel : CommonLayout.BaseViewModel
     /// <summary>
     /// False as soon as another responsible has Accepted or ForceDeclined. Otherwise it is true
     /// only if the current user's own entry is Declined, Accepted or ForceDeclined. The collection
-    /// must be non-null and must contain the current user, or the lookup dereferences null.
+    /// must be non-null. A missing entry for the current user gives false.
     /// </summary>
     private bool UserSetTheStateByYourselv(ICollection<BinderResponsible> binderResponsibles)
     {
@@ -192,6 +192,9 @@ public class BinderRequestModel : CommonLayout.BaseViewModel
         }
 
         var thisDecitionType = binderResponsibles.FirstOrDefault(x => x.User.ID == CurrentLoggedUserID);
+
+        if (thisDecitionType == null)
+            return false;
 
         if (thisDecitionType.DecisionType == DecisionType.Declined || thisDecitionType.DecisionType == DecisionType.Accepted || thisDecitionType.DecisionType == DecisionType.ForceDeclined)
         {
