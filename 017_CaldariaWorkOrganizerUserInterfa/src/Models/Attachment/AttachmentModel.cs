@@ -69,8 +69,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         {
             get
             {
-                string value = Name;
-                // Name must be non-null before ShortName is read. Names over 30 characters keep
+                string value = Name ?? string.Empty;
+                // A null Name gives an empty short name. Names over 30 characters keep
                 // their first 27 and get "... " with no extension, e.g.
                 // "QuarterlyReportFinalDraftVersionB.docx" becomes "QuarterlyReportFinalDraftVe...
                 // ".
@@ -243,13 +243,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         }
 
         /// <summary>
-        /// The seven kinds below are never overwritten here. Once an attachment is Www or
+        /// The eight kinds below are never overwritten here. Once an attachment is Www or
         /// PathToFileWithoutCopy, changing Path keeps that type. Any other type is recomputed from
         /// the extension, then from the WwwAddress prefix.
         /// </summary>
         public void SetDefaultFileTypeIfFileTypeIsAnother(string path)
         {
             if (this.FileType != FileType.FileExplorer &&
+               this.FileType != FileType.FolderCommander &&
                this.FileType != FileType.WWW &&
                this.FileType != FileType.OnlyPathToFileWithoutCopy &&
                this.FileType != FileType.CommonFolder &&
