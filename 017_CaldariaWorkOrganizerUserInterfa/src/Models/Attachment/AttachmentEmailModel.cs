@@ -82,8 +82,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Attachment
         {
             get
             {
-                string value = Name;
-                // Name must be non-null before ShortName is read. Names over 20 characters keep
+                string value = Name ?? string.Empty;
+                // A null Name gives an empty short name. Names over 20 characters keep
                 // their first 17 and get "... " plus the extension, e.g.
                 // "QuarterlyReportFinalDraft.docx" becomes "QuarterlyReportFi... .docx".
                 if (value.Length > 20)
