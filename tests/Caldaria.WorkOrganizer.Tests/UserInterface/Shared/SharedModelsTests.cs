@@ -135,5 +135,19 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Shared
             prompt.PasswordByUser = null;
             Assert.False(prompt.PasswordIsCorrect);
         }
+
+        [Fact]
+        public void AMeetingMovedToAnEarlierDayKeepsItsHourAndAnEndPastMidnightStopsAt2355()
+        {
+            var meeting = new MeetingModel { From = new System.DateTime(2027, 3, 10, 9, 0, 0) };
+
+            meeting.From = new System.DateTime(2027, 3, 5, 9, 0, 0);
+            Assert.Equal(new System.DateTime(2027, 3, 5, 10, 0, 0), meeting.To);
+
+            // A new meeting at 23:30 gets its end one hour later, on the next day.
+            meeting.From = new System.DateTime(2027, 3, 5, 23, 30, 0);
+            meeting.To = meeting.From.AddHours(1);
+            Assert.Equal(new System.DateTime(2027, 3, 5, 23, 55, 0), meeting.To);
+        }
     }
 }
