@@ -140,10 +140,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // guid name further down.
                         var extensionOfFileOther = Path.GetExtension(attachment.Path);
 
-                        // File explorer and executable attachments are not copied and keep their
-                        // absolute path, which GetAbsoluteAttachmentPath hands back unchanged. For
-                        // them guid and destination stay empty.
-                        if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.Executable)
+                        // File explorer, executable and folder commander attachments are not copied
+                        // and keep their absolute path, which GetAbsoluteAttachmentPath hands back
+                        // unchanged. For them guid and destination stay empty.
+                        if (attachment.FileType != FileType.FileExplorer && attachment.FileType != FileType.Executable && attachment.FileType != FileType.FolderCommander)
                         {
                             extensionOfFile = Path.GetExtension(attachment.Path);
                             guid = Guid.NewGuid().ToString();
