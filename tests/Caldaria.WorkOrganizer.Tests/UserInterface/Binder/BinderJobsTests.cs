@@ -12,12 +12,15 @@ using Caldaria.WorkOrganizer.BusinessLayout.Contracts;
 using Caldaria.WorkOrganizer.Common.Plugins;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Enums;
 using Caldaria.WorkOrganizer.CommonLayout.Database.Models;
+using Caldaria.WorkOrganizer.CommonLayout.Models;
 using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Common.Interfaces;
 using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
+using Caldaria.WorkOrganizer.UserInterface.Models.Binder;
 using Caldaria.WorkOrganizer.UserInterface.Models.BinderRequestModel;
 using Caldaria.WorkOrganizer.UserInterface.Models.Document;
+using Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.InformationPanelBinder.DialogWindows;
 using Xunit;
 
 namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
@@ -290,6 +293,64 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
                 Assert.True(client.UpdateBinderAsync(binder).Result);
                 return binderId;
             }
+        }
+
+        [Fact]
+        public void AFolderAttachmentSavedAgainKeepsTheFilesPutIntoItsFolder()
+        {
+            long userId = _screens.AddUser("editor");
+            AddBinder("Contracts", userId, BinderType.Private);
+            object myBinders = MyBinders(userId);
+            AddDocument(myBinders, "Offer", string.Empty);
+            SettingsScreens.Execute(myBinders, "AddAttachmentCommand");
+            var attachment = SettingsScreens.Get<AttachmentModel>(myBinders, "CurrentAttachmentModel");
+            attachment.Name = "Drafts";
+            attachment.FileType = FileType.FolderCommander;
+            SettingsScreens.Execute(myBinders, "SaveAttachmentCommand");
+            AttachmentModel folder = SettingsScreens.Get<ObservableCollection<AttachmentModel>>(myBinders, "AttachmentModels").Single();
+            string draft = Path.Combine(folder.Path, "draft.txt");
+            File.WriteAllText(draft, "first draft");
+
+            SettingsScreens.Execute(myBinders, "EditAttachmentCommand", folder);
+            folder.Name = "Drafts 2024";
+            SettingsScreens.Execute(myBinders, "SaveAttachmentCommand");
+
+            Assert.Equal("first draft", File.ReadAllText(draft));
+        }
+
+        [Fact]
+        public void AnImportedFolderKeepsAllItsFilesAndReadsTheMainFileMarkOfTheExport()
+        {
+            object myBinders = MyBinders(_screens.AddUser("editor"));
+            string folder = Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "Offers__2")).FullName;
+            foreach (string file in new[] { "Plan__True.pdf", "Prices__False.pdf", "Terms.pdf" })
+            {
+                File.WriteAllText(Path.Combine(folder, file), file);
+            }
+
+            // What the import dialog hands on: the folder read with no filter of extensions.
+            myBinders.GetType().GetField("_dialogResult", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(myBinders, new DialogResultW());
+            var imported = (FileImport)myBinders.GetType().GetMethod("DirSearch").Invoke(myBinders, new object[] { folder });
+
+            Assert.Equal(new[] { "Plan", "Prices", "Terms.pdf" }, imported.ChildrenFiles.Select(file => file.Name).OrderBy(name => name));
+            Assert.Equal(new[] { "Plan" }, imported.ChildrenFiles.Where(file => file.IsMainFile).Select(file => file.Name));
+        }
+
+        [Fact]
+        public void TheDocumentSearchFiltersByAMonthWithoutAYear()
+        {
+            long userId = _screens.AddUser("editor");
+            AddBinder("Contracts", userId, BinderType.Private);
+            object myBinders = MyBinders(userId);
+            AddDocument(myBinders, "Offer", string.Empty);
+            SettingsScreens.Set(myBinders, "FindTextBox", string.Empty);
+            SettingsScreens.Set(myBinders, "DocumentMonthFilter", new MonthType { MonthNumber = DateTime.Now.Month });
+            SettingsScreens.Execute(myBinders, "FindDocumentsCommand");
+            Assert.Contains("Offer", SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, "FilteredDocumentItemModels").Select(document => document.Name));
+
+            SettingsScreens.Set(myBinders, "DocumentMonthFilter", new MonthType { MonthNumber = DateTime.Now.AddMonths(1).Month });
+            SettingsScreens.Execute(myBinders, "FindDocumentsCommand");
+            Assert.Empty(SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, "FilteredDocumentItemModels"));
         }
     }
 

@@ -220,5 +220,38 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             _clients.Add(client);
             return client.GetMeetingsAsync().Result.ToList();
         }
+
+        [Fact]
+        public void TheDayListShowsTomorrowsMeetingOnADayWithoutMeetings()
+        {
+            long ownerId = _screens.AddUser("owner");
+            object calendar = Calendar(ownerId);
+            NewMeeting(calendar, "Audit", DateTime.Today.AddDays(1).AddHours(9));
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
+
+            Assert.Equal(new[] { "Audit" }, SettingsScreens.Get<ObservableCollection<MeetingModel>>(Calendar(ownerId), "ListOfCurrentDayPLusOneMeetingModels").Select(meeting => meeting.Subject));
+        }
+
+        [Fact]
+        public void AnUpcomingMeetingPlannedHalfAYearAgoIsNotPurgedWithTheOldMeetings()
+        {
+            long ownerId = _screens.AddUser("owner");
+            long guestId = _screens.AddUser("guest");
+            object calendar = Calendar(ownerId);
+            NewMeeting(calendar, "Fair", DateTime.Today.AddDays(7).AddHours(9)).ToListString += $" guest.guest_{guestId}";
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
+            Meeting planned = _screens.ManageDatabase.GetMeetingsAsync().Result.Single();
+            planned.CreatedDate = DateTime.Now.AddMonths(-7);
+            Assert.True(_screens.ManageDatabase.UpdateMeetingAsync(planned).Result);
+
+            // The guest's calendar reads the undecided meeting in its worker, which then purges
+            // the meetings older than half a year.
+            Calendar(guestId);
+            for (int attempt = 0; attempt < 30 && StoredMeetings().Count == 1; attempt++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.Equal("Fair", StoredMeetings().Single().Subject);
+        }
     }
 }

@@ -278,5 +278,20 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             }
             return guid;
         }
+
+        [Fact]
+        public void TheLinksOfAMessageBecomeOneAnchorEachToTheHostTyped()
+        {
+            long aliceId = _screens.AddUser("alice");
+            long bobId = _screens.AddUser("bob");
+            object chat = Chat(aliceId);
+            Select(chat, user => user.SenderID == bobId);
+            SettingsScreens.Set(chat, "MessageToSend", "www.example.com https://example.com https://example.com");
+            SettingsScreens.Execute(chat, "SendMessageCommand");
+
+            string Link(string url) => " <a href=\"" + url + "\"> " + url + " </a> ";
+            Assert.Equal(Link("https://www.example.com") + " " + Link("https://example.com") + " " + Link("https://example.com"),
+                StringOperationHelper.DecryptChatString(ManageChatDatabase.GetChatMessagesAsync(true).Result.Single().Message));
+        }
     }
 }
