@@ -221,6 +221,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
+            if (SelectedCosttragerModel == null)
+                return;
             ResetAllActiveButtons();
             IsEditUserButtonSelected = true;
             //Clone the data from SelectedCosttragerModel to SelectedCosttragerModelCache for working on the data
@@ -269,7 +271,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (currentListItem != null)
                 currentListItem.AllowDrop = true;
 
-            userList.ScrollIntoView(currentListItem);
+            userList.ScrollIntoView(SelectedCosttragerModel);
         }
 
         private void DeleteCommandExecute(object obj)
