@@ -362,5 +362,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 }
             }
         }
+
+        [Fact]
+        public void AMailWrittenInLatin1KeepsItsAccents()
+        {
+            MimeMessage message = NewMessage("Greetings", "", null);
+            var body = new TextPart("plain") { ContentTransferEncoding = ContentEncoding.QuotedPrintable };
+            body.SetText("iso-8859-1", "Gr\u00fc\u00dfe aus K\u00f6ln");
+            message.Body = body;
+            using (var pop3 = new Pop3Server(message))
+            {
+                long userId = _screens.AddUser("anna");
+                EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, 25, "secret");
+                Mails(Email(userId), 1);
+
+                Assert.Equal("Gr\u00fc\u00dfe aus K\u00f6ln", _screens.ManageDatabase.GetEmailMessagesAsync().Result.Single().Body.Trim());
+            }
+        }
     }
 }

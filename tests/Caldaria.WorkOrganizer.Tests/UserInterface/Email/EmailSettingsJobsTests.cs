@@ -159,5 +159,27 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             account.PopServerPort = popServerPort;
             SettingsScreens.Execute(settings, "SaveCommand", new ListView());
         }
+
+        [Fact]
+        public void TheOwnersOfAContactHiddenByTheOwnerSearchAreKept()
+        {
+            long userId = _screens.AddUser("anna");
+            _screens.AddUser("bob");
+            object contacts = Create(_screens, "EmailContactsVM", userId);
+            SettingsScreens.Get<object>(contacts, "OwnerModels");
+            SettingsScreens.Execute(contacts, "ViewLoadedCommand");
+            SettingsScreens.Execute(contacts, "AddCommand", new ListView());
+            var contact = SettingsScreens.Get<ContactModel>(contacts, "ContactModel");
+            contact.Name = "Suppliers";
+            contact.Emails = "orders@example.org";
+            foreach (var owner in SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Models.User>>(contacts, "OwnerModels").Where(user => user.FirstName == "anna" || user.FirstName == "bob").ToList())
+            {
+                SettingsScreens.Execute(contacts, "AddOwnerToBinderCommand", owner);
+            }
+            SettingsScreens.Set(contacts, "FindOwnerTextBox", "bob");
+            SettingsScreens.Execute(contacts, "SaveCommand", new ListView());
+
+            Assert.Equal(new[] { "anna", "bob" }, _screens.ManageDatabase.GetContactsAsync(true).Result.Single().OwnsEmails.Select(user => user.Login).OrderBy(login => login));
+        }
     }
 }

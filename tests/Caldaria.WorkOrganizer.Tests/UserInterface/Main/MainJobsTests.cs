@@ -330,5 +330,44 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             Assert.True(ManageDatabase.UpdateUser(user));
             return userId;
         }
+
+        [Fact]
+        public void AVacationDayPickedAndPutBackStaysWhenAnotherDayIsSaved()
+        {
+            long userId = AddWorker("worker");
+            DateTime[] days = LastMonthsWeekdays();
+            SettingsScreens.Execute(Absence(userId, days[0]), "FastSaveCommand");
+
+            object absence = Absence(userId, days[0]);
+            var monthDays = SettingsScreens.Get<ObservableCollection<PresenceTimeBookingModel>>(absence, "PresenceTimeBookingModelsMonthDays");
+            SettingsScreens.Execute(absence, "HomeOfficeButtonCommand");
+            foreach (DateTime day in new[] { days[0], days[0], days[1] })
+            {
+                SettingsScreens.Execute(absence, "SelectedDayCommand", monthDays.Single(x => x.IsVisible && x.DateToday == day));
+            }
+            SettingsScreens.Execute(absence, "FastSaveCommand");
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal((PresenceType.Vacation, PresenceType.HomeOffice), (client.GetPresenceTimeBookingAsync(days[0], userId).Result.PresenceType, client.GetPresenceTimeBookingAsync(days[1], userId).Result.PresenceType));
+            }
+        }
+
+        [Fact]
+        public void TheSaldoCountsLastYearsLockedMonthAndTakesTheOvertimeVacationOff()
+        {
+            long userId = AddWorker("worker");
+            var user = ManageDatabase.GetUser(userId);
+            // 600 minutes of overtime in this month of last year, 120 of them taken as vacation.
+            user.MonthReports.Add(new MonthReport { Year = DateTime.Today.Year - 1, Month = DateTime.Today.Month, ShouldWorkTime = 9600, IsWorkTimeManual = 10200, IsLocked = true });
+            user.YearReports.Add(new YearReport { Year = DateTime.Today.Year, CountOfOvertimeVacationMinutes = 120 });
+            Assert.True(ManageDatabase.UpdateUser(user));
+
+            _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
+            object absence = _screens.Create("InformationPanels.InformationPanelMain.AbsenceAbsenceVM", new TestDouble<IDialogService>().Object);
+            SettingsScreens.Execute(absence, "ViewLoadedCommand");
+
+            Assert.Equal((480.0, 480.0), (SettingsScreens.Get<double>(absence, "SaldoCount"), SettingsScreens.Get<double>(absence, "SaldoCountWithoutCurrentMonth")));
+        }
     }
 }

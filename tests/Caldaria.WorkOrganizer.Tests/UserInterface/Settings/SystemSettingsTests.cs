@@ -167,5 +167,25 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             Assert.Equal("Licence will end in 30 days", SettingsScreens.Get<string>(licenceView, "LicenceWillEndInXDays"));
             Assert.Equal("12 users can use the application", SettingsScreens.Get<string>(licenceView, "XusersCanUseTheApplication"));
         }
+
+        [Fact]
+        public void AFreeDayIsNotMovedOntoAnotherFreeDay()
+        {
+            object freeDays = _screens.Create("InformationPanels.InformationPanelSystem.SettingsFreeDaysVM");
+            foreach (int day in new[] { 24, 31 })
+            {
+                SettingsScreens.ExecuteWithItsListView(freeDays, "AddFreeDayCommand");
+                SettingsScreens.Set(freeDays, "SelectedFreeDayDate", new DateTime(2027, 12, day));
+                SettingsScreens.Set(freeDays, "Description", "Eve");
+                SettingsScreens.ExecuteWithItsListView(freeDays, "SaveCommand");
+            }
+
+            SettingsScreens.Set(freeDays, "SelectedFreeDayModel", SettingsScreens.Get<IEnumerable<WorkOrganizer.UserInterface.Models.FreeDay.FreeDayModel>>(freeDays, "FreeDayModels").Single(x => x.FreeDayDate.Day == 31));
+            SettingsScreens.ExecuteWithItsListView(freeDays, "EditCommand");
+            SettingsScreens.Set(freeDays, "SelectedFreeDayDate", new DateTime(2027, 12, 24));
+            SettingsScreens.ExecuteWithItsListView(freeDays, "SaveCommand");
+
+            Assert.Equal(new[] { 24, 31 }, _screens.ManageDatabase.GetFreeDaysAsync().Result.Select(x => x.FreeDayDate.Day).OrderBy(x => x));
+        }
     }
 }
