@@ -70,6 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 else
                 {
+                    if (binderModel.PrivateFollowers == null) binderModel.PrivateFollowers = new Collection<User>();
                     binderModel.PrivateFollowers.Add(CurrentLoggedUser);
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserFollowsBinder));
                     projectDb.PrivateFollowers = binderModel.PrivateFollowers;
@@ -155,6 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
                         _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.YouAreServiceYouCanNotBeRemovedFromTheBinder"], isShownInTitlePanel: true);
+                        return;
                     }
                     // The last remaining member cannot leave. Removal happens only when the user
                     // is not the sole member.
@@ -202,6 +204,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
                         _log.Error(LanguageTranslator.Instance["Projects.ProjectsProjects.YouAreServiceYouCanNotBeRemovedFromTheBinder"], isShownInTitlePanel: true);
+                        return;
                     }
                     // Owners leave a private project without a prompt. Everyone else must confirm,
                     // because rejoining later needs a new request.
