@@ -195,9 +195,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _treeViewTaskStructure?.Items?.Clear();
             foreach (var task in tasks)
             {
-                // Tasks limited to project members are skipped for users outside the selected
+                // Tasks limited to project members are skipped for users outside the task's
                 // project.
-                if (task.OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow))
+                if (task.OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, task.Project))
                 {
                     continue;
                 }
