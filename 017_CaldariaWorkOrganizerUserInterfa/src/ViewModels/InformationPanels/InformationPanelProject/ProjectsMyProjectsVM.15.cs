@@ -254,8 +254,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
 
                         // Tasks restricted to project members are hidden when the current user is
-                        // not a member of the selected project.
-                        if (task.OnlyProjectMembersCanSee == true && UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow) == false)
+                        // not a member of the task's project.
+                        if (task.OnlyProjectMembersCanSee == true && UserIsMemberOfTheProject(CurrentLoggedUser, task.Project) == false)
                         {
                             continue;
                         }
@@ -305,7 +305,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // cache, or built tasks would be shown that should be hidden.
                             foreach (var task in tasks)
                             {
-                                if (task.OnlyProjectMembersCanSee == true && UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow) == false)
+                                if (task.OnlyProjectMembersCanSee == true && UserIsMemberOfTheProject(CurrentLoggedUser, task.Project) == false)
                                 {
                                     continue;
                                 }
