@@ -544,5 +544,107 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             }
             return Manager.GetProjectAsync(Manager.AddProjectAsync(project).Result, false).Result;
         }
+
+        [Fact]
+        public void APlanningTaskOnlyForInternUsersIsSavedWithoutAssigneeOrResponsible()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            AddProject("Website", owner);
+            object planning = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectPlanningUC)));
+
+            SettingsScreens.Execute(planning, "AddNewTaskCommand");
+            var task = SettingsScreens.Get<TaskModel>(planning, "CurrentTaskModel");
+            task.Name = "Login page";
+            task.OnlyInternUserCanSee = true;
+            SettingsScreens.Execute(planning, "SaveDocumentCommand");
+
+            Taask stored = Assert.Single(Manager.GetTasksAsync(true).Result);
+            Assert.Equal(("Login page", true, null, null), (stored.Name, stored.OnlyInternUserCanSee, stored.Assignee, stored.Responsible));
+        }
+
+        [Fact]
+        public void TheAssigneeClearedOnAnOpenTaskIsStoredSo()
+        {
+            object myProjects = MyProjectsWithANewTaskOpen(out _, out TaskModel task);
+
+            // The assignee's combo box is emptied.
+            SettingsScreens.Set(myProjects, "SelectedTaskAssigneeUsersList", null);
+
+            Assert.Null(Manager.GetTaskAsync(task.ID, true).Result.Assignee);
+        }
+
+        [Fact]
+        public void ATaskReloadedFromTheTreeShowsTheResponsibleStoredMeanwhileAndIsNotSavedByIt()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User member = Manager.GetUserAsync(_screens.AddUser("member")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner, ProjectType.Private, member);
+            long taskId = Manager.AddTaskAsync(new Taask { Name = "Login page", Project = project, Responsible = owner, MainType = TaskMainType.Task, IsActive = true, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Result;
+            object view = SettingsScreens.View(typeof(ProjectsMyProjectsUC));
+            object myProjects = ShowMyProjects(owner, view);
+            object shown = Assert.Single(Items(view, "TreeViewDocuments"));
+            SettingsScreens.Execute(myProjects, "SelectedTreeViewItemClickedCommand", shown);
+
+            // Another user hands the task on meanwhile.
+            using (var other = _screens.NewClient())
+            {
+                Taask changed = other.GetTaskAsync(taskId).Result;
+                changed.Responsible = other.GetUserAsync(member.ID).Result;
+                other.UpdateTaskAsync(changed).Wait();
+            }
+            SettingsScreens.Execute(myProjects, "SelectedTreeViewItemClickedPreviewCommand", shown);
+
+            Assert.Equal(member.ID, SettingsScreens.Get<TaskModel>(myProjects, "CurrentTaskModel").Responsible.ID);
+            using (var other = _screens.NewClient())
+            {
+                Assert.Empty(other.GetTaskAsync(taskId).Result.History);
+            }
+        }
+
+        [Fact]
+        public void AServiceUserStaysAMemberOfAPublicProjectHeTriesToLeave()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            User service = Manager.GetUserAsync(_screens.AddUser("service", UserRole.Service)).Result;
+            long projectId = AddProject("Website", owner, ProjectType.Public, service).ID;
+            object projects = ShowProjects(service);
+
+            SettingsScreens.Get<ICommand>(projects, "AddOrRemoveUserFromBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+
+            Assert.Contains(service.ID, Manager.GetProjectAsync(projectId, true).Result.PublicMembers.Select(user => user.ID));
+        }
+
+        [Fact]
+        public void AUserOnlyInADisabledTeamSeesItsProjectAndIsToldThatANewOneNeedsATeam()
+        {
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            var team = new Team { Name = "Former team", IsEnabled = false, CreatedDate = DateTime.Now };
+            team.Members.Add(user);
+            var project = new CommonLayout.Database.Models.Project { Name = "Website", CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now, Team = Manager.GetTeam(Manager.AddTeam(team)) };
+            project.Owners.Add(user);
+            long projectId = Manager.AddProjectAsync(project).Result;
+            object projects = ShowProjects(user);
+            Assert.Equal(projectId, Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels")).ID);
+
+            SettingsScreens.Execute(projects, "AddBinderBookingCommand");
+            SettingsScreens.Get<ProjectModel>(projects, "BinderModel").Name = "Intranet";
+            SettingsScreens.Execute(projects, "SaveBinderCommand");
+            Assert.Contains(_screens.Logged, message => message.Contains("team name is required"));
+        }
+
+        [Fact]
+        public void AMemberOnlyTaskOfMyProjectIsShownAndOpensUnderAllProjectsInMyWorkspace()
+        {
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", user);
+            Manager.AddTaskAsync(new Taask { Name = "Login page", Project = project, Assignee = user, OnlyProjectMembersCanSee = true, MainType = TaskMainType.Task, IsActive = true, CreatedDate = DateTime.Now, LastUpdatedDate = DateTime.Now }).Wait();
+            object view = SettingsScreens.View(typeof(ProjectMyWorkspaceUC));
+            object workspace = ShowMyProjects(user, view);
+            Assert.Equal(0, SettingsScreens.Get<CommonLayout.Database.Models.Project>(workspace, "SelectedProjectNow").ID);
+
+            SettingsScreens.Execute(workspace, "SelectedTreeViewItemClickedCommand", Assert.Single(Items(view, "TreeViewDocuments")));
+
+            Assert.Equal("Login page", SettingsScreens.Get<TaskModel>(workspace, "CurrentTaskModel").Name);
+        }
     }
 }
