@@ -311,9 +311,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             if (item != null)
                 item.AllowDrop = true;
 
-            // This runs even when item is null, that is, when the selected row's container has not
-            // been generated.
-            listView.ScrollIntoView(item);
+            listView.ScrollIntoView(SelectedPermission);
         }
 
         protected override void Refresh(RefreshType? refreshType = null)
