@@ -48,6 +48,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
                         _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.YouAreServiceYouCanNotBeRemovedFromTheBinder"], true);
+                        return;
                     }
 
                     // The last remaining member cannot leave. The error is logged and both lists
@@ -107,6 +108,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentLoggedUser.Role == UserRole.Service)
                     {
                         _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.YouAreServiceYouCanNotBeRemovedFromTheBinder"], true);
+                        return;
                     }
 
                     // Owners leave without confirmation. Everyone else must confirm, because
