@@ -300,9 +300,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 foreach (var tz in calenbdarAssemblies)
                 {
-                    // GetTypes runs outside the load try/catch, so a failure while reading an
-                    // assembly's types goes to the caller.
-                    var tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                    // An assembly whose types cannot be loaded is skipped.
+                    IEnumerable<Type> tt;
+                    try
+                    {
+                        tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                        continue;
+                    }
                     // Every matching class is created through its parameterless constructor. A
                     // class without a public one makes Activator throw.
                     tValues.AddRange(tt.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
@@ -330,7 +337,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 foreach (var tz in calenbdarAssemblies)
                 {
-                    var tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                    IEnumerable<Type> tt;
+                    try
+                    {
+                        tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                        continue;
+                    }
                     tValues.AddRange(tt.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
                 }
             }
@@ -355,7 +370,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 foreach (var tz in calenbdarAssemblies)
                 {
-                    var tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                    IEnumerable<Type> tt;
+                    try
+                    {
+                        tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                    }
+                    catch (ReflectionTypeLoadException)
+                    {
+                        continue;
+                    }
                     tValues.AddRange(tt.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
                 }
             }
