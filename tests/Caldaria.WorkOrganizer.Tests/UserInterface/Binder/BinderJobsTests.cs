@@ -352,6 +352,29 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             SettingsScreens.Execute(myBinders, "FindDocumentsCommand");
             Assert.Empty(SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, "FilteredDocumentItemModels"));
         }
+
+        [Fact]
+        public void AServiceUserStaysAMemberOfAPublicBinderHeTriesToLeave()
+        {
+            var userIds = new[] { _screens.AddUser("owner"), _screens.AddUser("service", UserRole.Service) };
+            long binderId = AddBinder("Offers", userIds[0], BinderType.Public);
+            object myBinders = null;
+            foreach (long userId in userIds)
+            {
+                object bindersBinders = Create("BindersBindersVM", userId);
+                SettingsScreens.Execute(bindersBinders, "ViewLoadedCommand");
+                SettingsScreens.Execute(bindersBinders, "OpenBinderCommand", SettingsScreens.Get<IList<CommonLayout.Database.Models.Binder>>(bindersBinders, "Binders").Single());
+                myBinders = MyBinders(userId);
+                SettingsScreens.Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
+            }
+
+            SettingsScreens.Execute(myBinders, "AddOrRemoveUserFromBinderCommand", myBinders);
+
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal(userIds, client.GetBinderAsync(binderId).Result.PublicMembers.Select(user => user.ID).OrderBy(id => id));
+            }
+        }
     }
 
     /// <summary>

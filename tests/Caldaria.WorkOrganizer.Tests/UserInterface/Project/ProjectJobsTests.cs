@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -18,6 +19,7 @@ using Caldaria.WorkOrganizer.Tests.BusinessLayout;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Binder;
 using Caldaria.WorkOrganizer.Tests.UserInterface.Settings;
 using Caldaria.WorkOrganizer.UserInterface.Common.Models;
+using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectRequestModel;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
@@ -645,6 +647,26 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Execute(workspace, "SelectedTreeViewItemClickedCommand", Assert.Single(Items(view, "TreeViewDocuments")));
 
             Assert.Equal("Login page", SettingsScreens.Get<TaskModel>(workspace, "CurrentTaskModel").Name);
+        }
+
+        [Fact]
+        public void AFolderAttachmentOfATaskSavedAgainKeepsTheFilesPutIntoItsFolder()
+        {
+            object myProjects = MyProjectsWithANewTaskOpen(out _, out _);
+            SettingsScreens.Execute(myProjects, "AddAttachmentCommand");
+            var attachment = SettingsScreens.Get<AttachmentTaskModel>(myProjects, "CurrentAttachmentModel");
+            attachment.Name = "Drafts";
+            attachment.FileType = FileType.FolderCommander;
+            SettingsScreens.Execute(myProjects, "SaveAttachmentCommand");
+            AttachmentTaskModel folder = SettingsScreens.Get<ObservableCollection<AttachmentTaskModel>>(myProjects, "AttachmentModels").Single();
+            string draft = Path.Combine(folder.Path, "draft.txt");
+            File.WriteAllText(draft, "first draft");
+
+            SettingsScreens.Execute(myProjects, "EditAttachmentCommand", folder);
+            folder.Name = "Drafts 2024";
+            SettingsScreens.Execute(myProjects, "SaveAttachmentCommand");
+
+            Assert.Equal("first draft", File.ReadAllText(draft));
         }
     }
 }
