@@ -8,7 +8,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 {
     /// <summary>
     /// The part of the database contexts that does not depend on the database: the tables, their
-    /// mapping and the client members (the DatabaseMySQLContext.N.cs pieces). The MySQL, SQL Server
+    /// mapping and the client members (the DatabaseContext.*.cs pieces). The MySQL, SQL Server
     /// and SQLite contexts derive from it and add their connection, configuration and initializers.
     /// </summary>
     internal abstract partial class DatabaseContext : DbContext
