@@ -620,11 +620,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
                 // the stored room and saves.
                 ChatRoom currentChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoom.ID));
 
-                if (currentChatRoom != null
-                    && currentChatRoom != null)
+                if (currentChatRoom != null)
                 {
-                    ChatRoom ChatRoomResult = currentChatRoom;
-                    Entry(ChatRoomResult).CurrentValues.SetValues(chatRoom);
+                    Entry(currentChatRoom).CurrentValues.SetValues(chatRoom);
                 }
                 else
                 {

@@ -39,8 +39,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 YearReport currentUserYearReport = YearReports.FirstOrDefault(u => u.ID == yearReport.ID);
                 if (currentUserYearReport != null)
                 {
-                    YearReport monthReportResult = currentUserYearReport;
-                    Entry(monthReportResult).CurrentValues.SetValues(yearReport);
+                    Entry(currentUserYearReport).CurrentValues.SetValues(yearReport);
                 }
                 else
                 {
@@ -115,8 +114,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 AbsenceRequest currentAbsenceRequest = AbsenceRequests.FirstOrDefault(u => u.ID == absenceRequest.ID);
                 if (currentAbsenceRequest != null)
                 {
-                    AbsenceRequest absenceRequestResult = currentAbsenceRequest;
-                    Entry(absenceRequestResult).CurrentValues.SetValues(absenceRequest);
+                    Entry(currentAbsenceRequest).CurrentValues.SetValues(absenceRequest);
                 }
                 else
                 {
@@ -174,8 +172,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 AbsencePresenceTimeBooking currentAbsencePresenceTimeBooking = AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID == absencePresenceTimeBooking.ID);
                 if (currentAbsencePresenceTimeBooking != null)
                 {
-                    AbsencePresenceTimeBooking absenceRequestResult = currentAbsencePresenceTimeBooking;
-                    Entry(absenceRequestResult).CurrentValues.SetValues(absencePresenceTimeBooking);
+                    Entry(currentAbsencePresenceTimeBooking).CurrentValues.SetValues(absencePresenceTimeBooking);
                 }
                 else
                 {
@@ -255,8 +252,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 Binder currentBinder = Binders.FirstOrDefault(u => u.ID == binder.ID);
                 if (currentBinder != null)
                 {
-                    Binder binderResult = currentBinder;
-                    Entry(binderResult).CurrentValues.SetValues(binder);
+                    Entry(currentBinder).CurrentValues.SetValues(binder);
                 }
                 else
                 {
@@ -323,8 +319,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 BinderRequest currentBinderRequest = BinderRequests.FirstOrDefault(u => u.ID == binderRequest.ID);
                 if (currentBinderRequest != null)
                 {
-                    BinderRequest binderRequestResult = currentBinderRequest;
-                    Entry(binderRequestResult).CurrentValues.SetValues(binderRequest);
+                    Entry(currentBinderRequest).CurrentValues.SetValues(binderRequest);
                 }
                 else
                 {
@@ -400,8 +395,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 // document is ignored by this update.
                 if (currentDocumet != null)
                 {
-                    Document documentResult = currentDocumet;
-                    documentResult.Tags = document.Tags;
+                    currentDocumet.Tags = document.Tags;
                 }
                 else
                 {
@@ -471,11 +465,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 Verssion currentVersion = Versions.FirstOrDefault(u => u.ID == version.ID);
-                if (currentVersion != null)
-                {
-                    Verssion versionResult = currentVersion;
-                }
-                else
+                if (currentVersion == null)
                 {
                     return false;
                 }
@@ -543,11 +533,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 Attachment currentAttachment = Attachments.FirstOrDefault(u => u.ID == attachment.ID);
-                if (currentAttachment != null)
-                {
-                    Attachment attachmentResult = currentAttachment;
-                }
-                else
+                if (currentAttachment == null)
                 {
                     return false;
                 }
@@ -616,11 +602,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 DocumentHistory currentDocumentHistory = DocumentHistories.FirstOrDefault(u => u.ID == documentHistory.ID);
-                if (currentDocumentHistory != null)
-                {
-                    DocumentHistory DocumentHistoryResult = currentDocumentHistory;
-                }
-                else
+                if (currentDocumentHistory == null)
                 {
                     return false;
                 }

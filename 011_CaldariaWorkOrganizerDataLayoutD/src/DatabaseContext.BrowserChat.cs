@@ -26,8 +26,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentPassword != null)
                 {
-                    PasswordKey passwordResult = currentPassword;
-                    this.Entry(passwordResult).CurrentValues.SetValues(password);
+                    this.Entry(currentPassword).CurrentValues.SetValues(password);
                 }
                 else
                 {
@@ -121,8 +120,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentBrowserWebsite != null)
                 {
-                    BrowserWebsite browserWebsiteResult = currentBrowserWebsite;
-                    this.Entry(browserWebsiteResult).CurrentValues.SetValues(browserWebsite);
+                    this.Entry(currentBrowserWebsite).CurrentValues.SetValues(browserWebsite);
                 }
                 else
                 {
@@ -204,8 +202,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentDatabasePath != null)
                 {
-                    DatabasePath databasePathResult = currentDatabasePath;
-                    this.Entry(databasePathResult).CurrentValues.SetValues(databasePath);
+                    this.Entry(currentDatabasePath).CurrentValues.SetValues(databasePath);
                 }
                 else
                 {
@@ -287,8 +284,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentChatMessage != null)
                 {
-                    ChatMessage ChatMessageResult = currentChatMessage;
-                    this.Entry(ChatMessageResult).CurrentValues.SetValues(chatMessage);
+                    this.Entry(currentChatMessage).CurrentValues.SetValues(chatMessage);
                 }
                 else
                 {
@@ -369,8 +365,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentChatAttachment != null)
                 {
-                    ChatAttachment ChatAttachmentResult = currentChatAttachment;
-                    this.Entry(ChatAttachmentResult).CurrentValues.SetValues(chatAttachment);
+                    this.Entry(currentChatAttachment).CurrentValues.SetValues(chatAttachment);
                 }
                 else
                 {
@@ -453,8 +448,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (currentChatRoom != null)
                 {
-                    ChatRoom ChatRoomResult = currentChatRoom;
-                    this.Entry(ChatRoomResult).CurrentValues.SetValues(chatRoom);
+                    this.Entry(currentChatRoom).CurrentValues.SetValues(chatRoom);
                 }
                 else
                 {

@@ -19,9 +19,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 EmailAccountSignature currentEmailAccountSignature = EmailAccountSignatures.Where(u => u.ID == emailAccountSignature.ID).FirstOrDefault();
-                if (currentEmailAccountSignature != null && currentEmailAccountSignature is EmailAccountSignature EmailAccountSignatureAnswerResult)
+                if (currentEmailAccountSignature != null)
                 {
-                    Entry(EmailAccountSignatureAnswerResult).CurrentValues.SetValues(emailAccountSignature);
+                    Entry(currentEmailAccountSignature).CurrentValues.SetValues(emailAccountSignature);
                 }
                 else
                 {
@@ -104,9 +104,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 Contact currentContact = Contacts.Where(u => u.ID == contact.ID).FirstOrDefault();
-                if (currentContact != null && currentContact is Contact ContactAnswerResult)
+                if (currentContact != null)
                 {
-                    Entry(ContactAnswerResult).CurrentValues.SetValues(contact);
+                    Entry(currentContact).CurrentValues.SetValues(contact);
                 }
                 else
                 {
@@ -202,9 +202,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 Meeting currentMeeting = Meetings.Where(u => u.ID == meeting.ID).FirstOrDefault();
-                if (currentMeeting != null && currentMeeting is Meeting MeetingAnswerResult)
+                if (currentMeeting != null)
                 {
-                    Entry(MeetingAnswerResult).CurrentValues.SetValues(meeting);
+                    Entry(currentMeeting).CurrentValues.SetValues(meeting);
                 }
                 else
                 {
@@ -267,9 +267,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 MeetingGuest currentMeetingGuest = MeetingGuests.Where(u => u.ID == meetingGuest.ID).FirstOrDefault();
-                if (currentMeetingGuest != null && currentMeetingGuest is MeetingGuest meetingGuestAnswerResult)
+                if (currentMeetingGuest != null)
                 {
-                    Entry(meetingGuestAnswerResult).CurrentValues.SetValues(meetingGuest);
+                    Entry(currentMeetingGuest).CurrentValues.SetValues(meetingGuest);
                 }
                 else
                 {
@@ -332,9 +332,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 CalendarPermission currentCalendarPermission = CalendarPermissions.Where(u => u.ID == calendarPermission.ID).FirstOrDefault();
-                if (currentCalendarPermission != null && currentCalendarPermission is CalendarPermission CalendarPermissionAnswerResult)
+                if (currentCalendarPermission != null)
                 {
-                    Entry(CalendarPermissionAnswerResult).CurrentValues.SetValues(calendarPermission);
+                    Entry(currentCalendarPermission).CurrentValues.SetValues(calendarPermission);
                 }
                 else
                 {
@@ -397,9 +397,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 Room currentRoom = Rooms.Where(u => u.ID == room.ID).FirstOrDefault();
-                if (currentRoom != null && currentRoom is Room RoomAnswerResult)
+                if (currentRoom != null)
                 {
-                    Entry(RoomAnswerResult).CurrentValues.SetValues(room);
+                    Entry(currentRoom).CurrentValues.SetValues(room);
                 }
                 else
                 {
@@ -462,9 +462,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 AttachmentMeeting currentAttachmentMeeting = AttachmentMeetings.Where(u => u.ID == attachmentMeeting.ID).FirstOrDefault();
-                if (currentAttachmentMeeting != null && currentAttachmentMeeting is AttachmentMeeting AttachmentMeetingAnswerResult)
+                if (currentAttachmentMeeting != null)
                 {
-                    Entry(AttachmentMeetingAnswerResult).CurrentValues.SetValues(attachmentMeeting);
+                    Entry(currentAttachmentMeeting).CurrentValues.SetValues(attachmentMeeting);
                 }
                 else
                 {
@@ -527,9 +527,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 Applikation currentApplication = Applications.Where(u => u.ID == application.ID).FirstOrDefault();
-                if (currentApplication != null && currentApplication is Applikation applicationAnswerResult)
+                if (currentApplication != null)
                 {
-                    Entry(applicationAnswerResult).CurrentValues.SetValues(application);
+                    Entry(currentApplication).CurrentValues.SetValues(application);
                 }
                 else
                 {
@@ -592,9 +592,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 ApplicationRequest currentApplicationRequest = ApplicationRequests.Where(u => u.ID == applicationRequest.ID).FirstOrDefault();
-                if (currentApplicationRequest != null && currentApplicationRequest is ApplicationRequest applicationRequestResult)
+                if (currentApplicationRequest != null)
                 {
-                    Entry(applicationRequestResult).CurrentValues.SetValues(applicationRequest);
+                    Entry(currentApplicationRequest).CurrentValues.SetValues(applicationRequest);
                 }
                 else
                 {

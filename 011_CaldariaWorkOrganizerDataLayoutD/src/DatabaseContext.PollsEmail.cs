@@ -64,11 +64,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 // The match is made on ID only, so the caller's instance must carry the key of an
                 // existing row.
                 var currentOpinion = Opinions.FirstOrDefault(u => u.ID == opinion.ID);
-                if (currentOpinion is not null)
-                {
-                    var OpinionAnswerResult = currentOpinion;
-                }
-                else
+                if (currentOpinion == null)
                 {
                     return false;
                 }
@@ -142,11 +138,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentOpinionAnswer = OpinionAnswers.FirstOrDefault(u => u.ID == opinionAnswer.ID);
-                if (currentOpinionAnswer is not null)
-                {
-                    var OpinionAnswerResult = currentOpinionAnswer;
-                }
-                else
+                if (currentOpinionAnswer == null)
                 {
                     return false;
                 }
@@ -217,11 +209,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentOpinionVotedMember = OpinionVotedMembers.FirstOrDefault(u => u.ID == opinionVotedMember.ID);
-                if (currentOpinionVotedMember is not null)
-                {
-                    var OpinionVotedMemberAnswerResult = currentOpinionVotedMember;
-                }
-                else
+                if (currentOpinionVotedMember == null)
                 {
                     return false;
                 }
@@ -291,11 +279,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentEmailAccount = EmailAccounts.FirstOrDefault(u => u.ID == emailAccount.ID);
-                if (currentEmailAccount is not null)
-                {
-                    var EmailAccountAnswerResult = currentEmailAccount;
-                }
-                else
+                if (currentEmailAccount == null)
                 {
                     return false;
                 }
@@ -360,11 +344,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentEmailFolder = EmailFolders.FirstOrDefault(u => u.ID == emailFolder.ID);
-                if (currentEmailFolder is not null)
-                {
-                    var EmailFolderAnswerResult = currentEmailFolder;
-                }
-                else
+                if (currentEmailFolder == null)
                 {
                     return false;
                 }
@@ -429,11 +409,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentEmailAccountPermission = EmailAccountPermissions.FirstOrDefault(u => u.ID == emailAccountPermission.ID);
-                if (currentEmailAccountPermission is not null)
-                {
-                    var EmailAccountPermissionAnswerResult = currentEmailAccountPermission;
-                }
-                else
+                if (currentEmailAccountPermission == null)
                 {
                     return false;
                 }
@@ -498,11 +474,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentEmailMessage = EmailMessages.FirstOrDefault(u => u.ID == emailMessage.ID);
-                if (currentEmailMessage is not null)
-                {
-                    var EmailMessageAnswerResult = currentEmailMessage;
-                }
-                else
+                if (currentEmailMessage == null)
                 {
                     return false;
                 }
@@ -567,11 +539,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 var currentAttachmentEmail = AttachmentEmails.FirstOrDefault(u => u.ID == attachmentEmail.ID);
-                if (currentAttachmentEmail is not null)
-                {
-                    var AttachmentEmailAnswerResult = currentAttachmentEmail;
-                }
-                else
+                if (currentAttachmentEmail == null)
                 {
                     return false;
                 }

@@ -40,10 +40,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         {
             try
             {
-                // FirstOrDefault gives null when the ID is absent; the type pattern below turns
+                // FirstOrDefault gives null when the ID is absent; the check below turns
                 // that null into a false result.
                 TaskAcceptanceCriteria currentTaskAcceptanceCriteria = TaskAcceptanceCriterias.FirstOrDefault(u => u.ID == taskAcceptanceCriteria.ID);
-                if (!(currentTaskAcceptanceCriteria is TaskAcceptanceCriteria taskAcceptanceCriteriaResult))
+                if (currentTaskAcceptanceCriteria == null)
                     return false;
 
                 // Only changes already tracked on entities of this context are persisted here.
@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 ProjectVersion currentProjectVersion = ProjectVersions.FirstOrDefault(u => u.ID == projectVersion.ID);
-                if (!(currentProjectVersion is ProjectVersion projectVersionResult))
+                if (currentProjectVersion == null)
                     return false;
 
                 SaveChanges();
@@ -191,7 +191,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 ProjectSprint currentProjectSprint = ProjectSprints.FirstOrDefault(u => u.ID == projectSprint.ID);
-                if (!(currentProjectSprint is ProjectSprint projectSprintResult))
+                if (currentProjectSprint == null)
                     return false;
 
                 SaveChanges();
@@ -252,7 +252,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 // A null result from the lookup ends the update with false before anything is
                 // saved.
                 ProjectHistory currentProjectHistory = ProjectHistory.FirstOrDefault(u => u.ID == projectHistory.ID);
-                if (!(currentProjectHistory is ProjectHistory projectHistoryResult))
+                if (currentProjectHistory == null)
                     return false;
 
                 SaveChanges();
@@ -313,7 +313,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 // Any SaveChanges failure, including validation or concurrency errors, surfaces
                 // only as false.
                 TaskHistory currentTaskHistory = TaskHistory.FirstOrDefault(u => u.ID == taskHistory.ID);
-                if (!(currentTaskHistory is TaskHistory taskHistoryResult))
+                if (currentTaskHistory == null)
                     return false;
 
                 SaveChanges();
@@ -375,7 +375,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 // The lookup only confirms the ID exists; the found instance is not otherwise
                 // used.
                 ProjectClick currentProjectClick = ProjectClicks.FirstOrDefault(u => u.ID == projectClick.ID);
-                if (!(currentProjectClick is ProjectClick projectClickResult))
+                if (currentProjectClick == null)
                     return false;
 
                 SaveChanges();
@@ -434,7 +434,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 // A null lookup gives false; exceptions from saving also give false.
                 ProjectReport currentProjectReport = ProjectReports.FirstOrDefault(u => u.ID == projectReport.ID);
-                if (!(currentProjectReport is ProjectReport projectReportResult))
+                if (currentProjectReport == null)
                     return false;
 
                 SaveChanges();
@@ -493,7 +493,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 // The passed note is used only to look up its ID.
                 CalenderNote currentCalenderNote = CalenderNotes.FirstOrDefault(u => u.ID == calenderNote.ID);
-                if (!(currentCalenderNote is CalenderNote calenderNoteResult))
+                if (currentCalenderNote == null)
                     return false;
 
                 SaveChanges();
@@ -552,7 +552,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 // A null lookup returns false; save failures are swallowed as false.
                 OpinionPoll currentOpinion = OpinionPolls.FirstOrDefault(u => u.ID == opinionPoll.ID);
-                if (!(currentOpinion is OpinionPoll OpinionResult))
+                if (currentOpinion == null)
                     return false;
 
                 SaveChanges();

@@ -44,11 +44,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentDocumentComment = DocumentComments.FirstOrDefault(u => u.ID == documentComment.ID);
 
-                // The empty branch is a presence test only: the method returns false when no row
+                // The check is a presence test only: the method returns false when no row
                 // has this ID and otherwise saves whatever the context is already tracking. Fields
                 // of the argument are not copied. The other update methods follow the same
                 // pattern.
-                if (currentDocumentComment is DocumentComment documentCommentResult) { } else { return false; }
+                if (currentDocumentComment == null) { return false; }
 
                 SaveChanges();
 
@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentBinderNew = BinderNews.FirstOrDefault(u => u.ID == binderNew.ID);
 
-                if (currentBinderNew is BinderNew binderNewResult) { } else { return false; }
+                if (currentBinderNew == null) { return false; }
 
                 SaveChanges();
 
@@ -187,11 +187,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentProject = Projects.FirstOrDefault(u => u.ID == project.ID);
 
-                if (currentProject is Project projectResult) 
+                if (currentProject != null) 
                 {
                     // The passed values are copied onto the tracked entity, which SaveChanges
                     // writes back.
-                    Entry(projectResult).CurrentValues.SetValues(project);
+                    Entry(currentProject).CurrentValues.SetValues(project);
                 } 
                 else { return false; }
 
@@ -250,11 +250,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentProjectRequest = ProjectRequests.FirstOrDefault(u => u.ID == projectRequest.ID);
 
-                if (currentProjectRequest is ProjectRequest projectRequestResult)
+                if (currentProjectRequest != null)
                 {
                     // As in the project update, the passed values are copied onto the tracked
                     // entity.
-                    Entry(projectRequestResult).CurrentValues.SetValues(projectRequest);
+                    Entry(currentProjectRequest).CurrentValues.SetValues(projectRequest);
                 }
                 else { return false; }
 
@@ -322,7 +322,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentSupportLabel = SupportLabels.FirstOrDefault(u => u.ID == supportLabel.ID);
 
-                if (currentSupportLabel is SupportLabel SupportLabelResult) { } else { return false; }
+                if (currentSupportLabel == null) { return false; }
 
                 SaveChanges();
 
@@ -383,7 +383,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentTask = Tasks.FirstOrDefault(u => u.ID == task.ID);
 
-                if (currentTask is Taask taskResult) { } else { return false; }
+                if (currentTask == null) { return false; }
 
                 SaveChanges();
 
@@ -442,7 +442,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentAttachment = AttachmentTasks.FirstOrDefault(u => u.ID == attachment.ID);
 
-                if (currentAttachment is AttachmentTask attachmentResult) { } else { return false; }
+                if (currentAttachment == null) { return false; }
 
                 SaveChanges();
 
@@ -501,7 +501,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentComment = TaskComments.FirstOrDefault(u => u.ID == comment.ID);
 
-                if (currentComment is TaskComment commentResult) { } else { return false; }
+                if (currentComment == null) { return false; }
 
                 SaveChanges();
 
@@ -560,7 +560,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentTaskRelation = TaskRelations.FirstOrDefault(u => u.ID == taskRelation.ID);
 
-                if (currentTaskRelation is TaskRelation taskRelationResult) { } else { return false; }
+                if (currentTaskRelation == null) { return false; }
 
                 SaveChanges();
 

@@ -149,7 +149,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 WorkTimeTemplate currentWorkTimeTemplate = WorkTimeTemplates.FirstOrDefault(u => u.ID == workTimeTemplate.ID);
-                if (currentWorkTimeTemplate != null && currentWorkTimeTemplate is WorkTimeTemplate)
+                if (currentWorkTimeTemplate != null)
                     this.Entry(currentWorkTimeTemplate).CurrentValues.SetValues(workTimeTemplate);
                 else return false;
 
@@ -186,7 +186,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 PresenceWorkTimeBooking currentPresenceWorkTimeBooking = PresenceWorkTimeBookings.FirstOrDefault(u => u.ID == presenceWorkTimeBooking.ID);
-                if (currentPresenceWorkTimeBooking != null && currentPresenceWorkTimeBooking is PresenceWorkTimeBooking)
+                if (currentPresenceWorkTimeBooking != null)
                     this.Entry(currentPresenceWorkTimeBooking).CurrentValues.SetValues(presenceWorkTimeBooking);
                 else return false;
 
@@ -236,7 +236,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 FreeDay currentFreeDay = FreeDays.FirstOrDefault(u => u.ID == freeDay.ID);
-                if (currentFreeDay != null && currentFreeDay is FreeDay)
+                if (currentFreeDay != null)
                     this.Entry(currentFreeDay).CurrentValues.SetValues(freeDay);
                 else return false;
 
@@ -260,9 +260,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         {
             List<PresenceTimeBooking> presenceTimeBookings = PresenceTimeBookings.Where
                 (ptb => ptb.UserId == userID && ptb.DateToday >= fromDateWithoutTime.Date && ptb.DateToday <= toDateWithoutTime.Date).ToList();
-            IList<PresenceTimeBooking> poresenceTimeBookings2 = presenceTimeBookings;
 
-            foreach (PresenceTimeBooking presenceTimeBooking in poresenceTimeBookings2)
+            foreach (PresenceTimeBooking presenceTimeBooking in presenceTimeBookings)
             {
                 Entry(presenceTimeBooking).Reload();
             }
@@ -274,10 +273,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             try
             {
                 PresenceTimeBooking currentpresenceTimeBooking = PresenceTimeBookings.FirstOrDefault(u => u.ID == presenceTimeBooking.ID && u.UserId == userID);
-                if (currentpresenceTimeBooking != null && currentpresenceTimeBooking is PresenceTimeBooking)
+                if (currentpresenceTimeBooking != null)
                 {
-                    PresenceTimeBooking presenceTime = currentpresenceTimeBooking;
-                    this.Entry(presenceTime).CurrentValues.SetValues(presenceTimeBooking);
+                    this.Entry(currentpresenceTimeBooking).CurrentValues.SetValues(presenceTimeBooking);
                 }
                 else return false;
 

@@ -43,10 +43,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                 lock (_locker)
                 {
                     //Check if user was already present today.
-                    var currentpresenceTimeBooking =
+                    var presenceTime =
                         PresenceTimeBookings.FirstOrDefault(ptb => ptb.DateToday.CompareTo(dateTimeToday.Date) == 0 && ptb.UserId == userID);
-                    var presenceTime = currentpresenceTimeBooking;
-                    if (currentpresenceTimeBooking != null && presenceTime != null)
+                    if (presenceTime != null)
                     {
                         // A booking found for today whose first active time lies on another date
                         // keeps the old start. So the first active time restarts at now and
@@ -345,10 +344,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentUser = Users
                     .FirstOrDefault(u => u.ID == user.ID);
-                if (currentUser != null && currentUser != null)
+                if (currentUser != null)
                 {
-                    var userResult = currentUser;
-                    Entry(userResult).CurrentValues.SetValues(user);
+                    Entry(currentUser).CurrentValues.SetValues(user);
                 }
                 else
                 {
@@ -828,10 +826,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentCosttrager = Costtragers
                     .FirstOrDefault(u => u.ID == costtrager.ID);
-                if (currentCosttrager != null && currentCosttrager != null)
+                if (currentCosttrager != null)
                 {
-                    var costtragerResult = currentCosttrager;
-                    Entry(costtragerResult).CurrentValues.SetValues(costtrager);
+                    Entry(currentCosttrager).CurrentValues.SetValues(costtrager);
                 }
                 else
                 {
@@ -913,10 +910,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentMonthReport = MonthReports
                     .FirstOrDefault(u => u.ID == monthReport.ID);
-                if (currentMonthReport != null && currentMonthReport != null)
+                if (currentMonthReport != null)
                 {
-                    var monthReportResult = currentMonthReport;
-                    Entry(monthReportResult).CurrentValues.SetValues(monthReport);
+                    Entry(currentMonthReport).CurrentValues.SetValues(monthReport);
                 }
                 else
                 {
@@ -998,10 +994,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 var currentUserFreeDay = UserFreeDays
                     .FirstOrDefault(u => u.ID == userFreeDay.ID);
-                if (currentUserFreeDay != null && currentUserFreeDay != null)
+                if (currentUserFreeDay != null)
                 {
-                    var monthReportResult = currentUserFreeDay;
-                    Entry(monthReportResult).CurrentValues.SetValues(userFreeDay);
+                    Entry(currentUserFreeDay).CurrentValues.SetValues(userFreeDay);
                 }
                 else
                 {

@@ -42,10 +42,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 YearReport currentUserYearReport = YearReports.FirstOrDefault(u => u.ID.Equals(yearReport.ID));
                 if (currentUserYearReport != null)
                 {
-                    YearReport monthReportResult = null;
-                    if (currentUserYearReport != null)
-                        monthReportResult = currentUserYearReport;
-                    monthReportResult = yearReport;
                     this.Entry(currentUserYearReport).CurrentValues.SetValues(yearReport);
                 }
                 else
@@ -116,9 +112,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 AbsenceRequest currentAbsenceRequest = AbsenceRequests.FirstOrDefault(u => u.ID.Equals(absenceRequest.ID));
                 if (currentAbsenceRequest != null)
                 {
-                    AbsenceRequest absenceRequestResult = null;
-                    if (currentAbsenceRequest != null)
-                        absenceRequestResult = currentAbsenceRequest;
                     this.Entry(currentAbsenceRequest).CurrentValues.SetValues(absenceRequest);
                 }
                 else
@@ -172,9 +165,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 AbsencePresenceTimeBooking currentAbsencePresenceTimeBooking = AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID.Equals(absencePresenceTimeBooking.ID));
                 if (currentAbsencePresenceTimeBooking != null)
                 {
-                    AbsencePresenceTimeBooking absenceRequestResult = null;
-                    if (currentAbsencePresenceTimeBooking != null)
-                        absenceRequestResult = currentAbsencePresenceTimeBooking;
                     this.Entry(currentAbsencePresenceTimeBooking).CurrentValues.SetValues(absencePresenceTimeBooking);
                 }
                 else
@@ -236,9 +226,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 Binder currentBinder = Binders.FirstOrDefault(u => u.ID.Equals(binder.ID));
                 if (currentBinder != null)
                 {
-                    Binder binderResult = null;
-                    if (currentBinder != null)
-                        binderResult = currentBinder;
                     this.Entry(currentBinder).CurrentValues.SetValues(binder);
                 }
                 else
@@ -298,9 +285,6 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 BinderRequest currentBinderRequest = BinderRequests.FirstOrDefault(u => u.ID.Equals(binderRequest.ID));
                 if (currentBinderRequest != null)
                 {
-                    BinderRequest binderRequestResult = null;
-                    if (currentBinderRequest != null)
-                        binderRequestResult = currentBinderRequest;
                     this.Entry(currentBinderRequest).CurrentValues.SetValues(binderRequest);
                 }
                 else
@@ -373,8 +357,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 Document currentDocumet = Documents.FirstOrDefault(u => u.ID.Equals(document.ID));
                 if (currentDocumet != null)
                 {
-                    Document documentResult = currentDocumet;
-                    documentResult.Tags = document.Tags;
+                    currentDocumet.Tags = document.Tags;
                 }
                 else
                 {
@@ -436,13 +419,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             try
             {
                 Verssion currentVersion = Versions.FirstOrDefault(u => u.ID.Equals(version.ID));
-                if (currentVersion != null)
-                {
-                    Verssion versionResult = null;
-                    if (currentVersion != null)
-                        versionResult = currentVersion;
-                }
-                else
+                if (currentVersion == null)
                 {
                     return false;
                 }
@@ -502,13 +479,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             try
             {
                 Attachment currentAttachment = Attachments.FirstOrDefault(u => u.ID.Equals(attachment.ID));
-                if (currentAttachment != null)
-                {
-                    Attachment attachmentResult = null;
-                    if (currentAttachment != null)
-                        attachmentResult = currentAttachment;
-                }
-                else
+                if (currentAttachment == null)
                 {
                     return false;
                 }
@@ -568,13 +539,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             try
             {
                 DocumentHistory currentDocumentHistory = DocumentHistories.FirstOrDefault(u => u.ID.Equals(documentHistory.ID));
-                if (currentDocumentHistory != null)
-                {
-                    DocumentHistory DocumentHistoryResult = null;
-                    if (currentDocumentHistory != null)
-                        DocumentHistoryResult = currentDocumentHistory;
-                }
-                else
+                if (currentDocumentHistory == null)
                 {
                     return false;
                 }
