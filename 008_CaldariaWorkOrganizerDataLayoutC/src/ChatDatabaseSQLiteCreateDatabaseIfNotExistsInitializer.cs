@@ -136,7 +136,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
 
                         // The target version is written after every script, even before the last
                         // one has run.
-                        SaveAplicationConfiguration(properDatabaseVersion, applicationConfiguration);
+                        SaveApplicationConfiguration(properDatabaseVersion, applicationConfiguration);
                     }
                 }
             }
@@ -178,7 +178,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
                         string migrationScript = File.ReadAllText(migrationFile);
                         ExecuteSqlCommand(context, migrationScript, migrationFile);
 
-                        SaveAplicationConfiguration(properDatabaseVersion, applicationConfiguration);
+                        SaveApplicationConfiguration(properDatabaseVersion, applicationConfiguration);
                     }
                 }
             }
@@ -189,7 +189,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// </summary>
         /// <param name="properDatabaseVersion">The proper database version.</param>
         /// <param name="applicationConfiguration">The application configuration.</param>
-        private static void SaveAplicationConfiguration(System.Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
+        private static void SaveApplicationConfiguration(System.Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
         {
             applicationConfiguration.CurrentChatDatabaseVersion = properDatabaseVersion.ToString();
             // Rewrites the whole configuration file each time.

@@ -441,7 +441,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                         ExecuteSqlCommand(context, cmd, migrationFile);
                         // Saves after each script, so a later failure keeps the record of earlier
                         // scripts.
-                        SaveAplicationConfiguration(dbVersion, applicationConfiguration);
+                        SaveApplicationConfiguration(dbVersion, applicationConfiguration);
                     }
                 }
             }
@@ -481,7 +481,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
 
                         string cmd = System.IO.File.ReadAllText(migrationFile);
                         ExecuteSqlCommand(context, cmd, migrationFile);
-                        SaveAplicationConfiguration(dbVersion, applicationConfiguration);
+                        SaveApplicationConfiguration(dbVersion, applicationConfiguration);
                     }
                 }
             }
@@ -492,7 +492,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
             return Version.TryParse(System.IO.Path.GetFileName(migrationFile).Split('_').First(), out Version fileVersion) ? fileVersion : new Version();
         }
 
-        private static void SaveAplicationConfiguration(Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
+        private static void SaveApplicationConfiguration(Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
         {
             // Always stores the database version, even partway through the batch.
             applicationConfiguration.CurrentDatabaseVersion = properDatabaseVersion.ToString();

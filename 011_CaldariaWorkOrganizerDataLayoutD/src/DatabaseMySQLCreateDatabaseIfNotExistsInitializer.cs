@@ -452,7 +452,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         ExecuteSqlCommand(context, script, migrationFile);
                         // The configuration is saved after each script, so scripts that ran before
                         // a failure stay recorded.
-                        SaveAplicationConfiguration(currentApplicationVersion, applicationConfiguration);
+                        SaveApplicationConfiguration(currentApplicationVersion, applicationConfiguration);
                     }
                 }
             }
@@ -491,7 +491,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         applicationConfiguration.MigartionsDown.Add(migrationFile);
                         var script = File.ReadAllText(migrationFile);
                         ExecuteSqlCommand(context, script, migrationFile);
-                        SaveAplicationConfiguration(currentApplicationVersion, applicationConfiguration);
+                        SaveApplicationConfiguration(currentApplicationVersion, applicationConfiguration);
                     }
                 }
             }
@@ -507,7 +507,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// Records the target version and the lists of applied scripts in Configuration.xml in the
         /// working directory.
         /// </summary>
-        private static void SaveAplicationConfiguration(System.Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
+        private static void SaveApplicationConfiguration(System.Version properDatabaseVersion, ApplicationConfiguration applicationConfiguration)
         {
             applicationConfiguration.CurrentDatabaseVersion = properDatabaseVersion.ToString();
             StringOperationHelper.SerializeToXmlFile<ApplicationConfiguration>(applicationConfiguration, APPLICATION_CONFIGURATION_PATH);
