@@ -390,12 +390,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         {
             try
             {
-                Document currentDocumet = Documents.FirstOrDefault(u => u.ID == document.ID);
+                Document currentDocument = Documents.FirstOrDefault(u => u.ID == document.ID);
                 // Only Tags is copied onto the tracked entity. Every other property of the passed
                 // document is ignored by this update.
-                if (currentDocumet != null)
+                if (currentDocument != null)
                 {
-                    currentDocumet.Tags = document.Tags;
+                    currentDocument.Tags = document.Tags;
                 }
                 else
                 {

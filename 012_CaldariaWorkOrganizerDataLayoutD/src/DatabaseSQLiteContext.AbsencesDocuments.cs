@@ -354,10 +354,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         {
             try
             {
-                Document currentDocumet = Documents.FirstOrDefault(u => u.ID.Equals(document.ID));
-                if (currentDocumet != null)
+                Document currentDocument = Documents.FirstOrDefault(u => u.ID.Equals(document.ID));
+                if (currentDocument != null)
                 {
-                    currentDocumet.Tags = document.Tags;
+                    currentDocument.Tags = document.Tags;
                 }
                 else
                 {
