@@ -100,7 +100,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         {
             // Runs before the initializer is built, so any mapping added there would be part of
             // the model the initializer creates the schema from.
-            OnnModelCreating(modelBuilder);
+            ConfigureMapping(modelBuilder);
             SqliteInitializerBase<ChatDatabaseSQLiteContext> databaseContextInitializer;
 
             // The choice comes from the configuration passed to the constructor. Any value other
@@ -148,7 +148,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// Method to perform model creation. No custom mapping is performed here.
         /// </summary>
         /// <param name="modelBuilder">The model builder.</param>
-        private void OnnModelCreating(DbModelBuilder modelBuilder)
+        private void ConfigureMapping(DbModelBuilder modelBuilder)
         {
         }
 

@@ -87,7 +87,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
         /// <param name="modelBuilder">The model builder.</param>
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            OnnModelCreating(modelBuilder);
+            ConfigureRelationships(modelBuilder);
 
             // Entity Framework builds and caches the model once per context type in each
             // application domain. The initializer chosen here is therefore registered only when

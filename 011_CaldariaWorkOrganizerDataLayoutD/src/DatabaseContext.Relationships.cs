@@ -14,7 +14,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// column holding the key of the entity the chain starts from (the HasMany side), and
         /// MapRightKey names the column for the other side.
         /// </summary>
-        protected void OnnModelCreating(
+        protected void ConfigureRelationships(
             DbModelBuilder modelBuilder)
         {
             #region Costtrager-Team

@@ -63,7 +63,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            OnnModelCreating(modelBuilder);
+            ConfigureRelationships(modelBuilder);
             switch (_databaseInitializer)
             {
                 case DatabaseInitializer.CreateDatabaseIfNotExists:

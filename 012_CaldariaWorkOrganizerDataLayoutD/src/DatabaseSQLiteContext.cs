@@ -51,7 +51,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            OnnModelCreating(modelBuilder);
+            ConfigureRelationships(modelBuilder);
 
             SqliteInitializerBase<DatabaseSQLiteContext> sQLiteInitializer;
 
