@@ -182,8 +182,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// <returns>For EntityFramework the insert, delete or update will be returned, for SQLite it's only reload completed</returns>
         public int ReloadAsync()
         {
-            // Tracked entries are never null, so the filter keeps every entry.
-            foreach (DbEntityEntry entry in ChangeTracker.Entries().Where(entity => entity != null))
+            foreach (DbEntityEntry entry in ChangeTracker.Entries())
             {
                 // Each entry is reloaded before the next one, so the reloads never overlap.
                 entry.Reload();
