@@ -107,7 +107,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return absenceRequests;
         }
 
-        public async Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest)
+        public async Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest)
         {
             try
             {
@@ -165,7 +165,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return absencePresenceTimeBookings;
         }
 
-        public async Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
+        public async Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
         {
             try
             {

@@ -532,7 +532,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return opinion;
         }
 
-        public async Task<IList<OpinionPoll>> GetOpinionsPollsAsync(bool reload = false)
+        public async Task<IList<OpinionPoll>> GetOpinionPollsAsync(bool reload = false)
         {
             // Pending changes are saved before the optional reload.
             List<OpinionPoll> opinions = OpinionPolls.ToList();

@@ -400,7 +400,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return attachment.ID;
         }
 
-        public async Task<bool> DeleteTaskAtachmentAsync(long attachmentId)
+        public async Task<bool> DeleteTaskAttachmentAsync(long attachmentId)
         {
             AttachmentTasks.Remove(GetTaskAttachmentAsync(attachmentId).Result);
             SaveChanges();
@@ -495,7 +495,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return comments;
         }
 
-        public async Task<bool> UpdateTAskCommentAsync(TaskComment comment)
+        public async Task<bool> UpdateTaskCommentAsync(TaskComment comment)
         {
             try
             {

@@ -255,7 +255,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return presenceTimeBooking;
         }
 
-        public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime,
+        public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime,
             DateTime toDateWithoutTime, long userID)
         {
             List<PresenceTimeBooking> presenceTimeBookings = PresenceTimeBookings.Where

@@ -619,7 +619,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// </summary>
         /// <param name="alarm">The alarm.</param>
         /// <returns></returns>
-        public async Task<long> AddUAlarmAsync(Alarm alarm)
+        public async Task<long> AddAlarmAsync(Alarm alarm)
         {
             Alarms.Add(alarm);
             SaveChanges();
@@ -1029,13 +1029,13 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Deletes the user year report day asynchronous.
         /// </summary>
-        /// <param name="userYearReportd">The user year reportd.</param>
+        /// <param name="userYearReportId">The user year reportd.</param>
         /// <returns></returns>
-        public async Task<bool> DeleteUserYearReportDayAsync(long userYearReportd)
+        public async Task<bool> DeleteUserYearReportAsync(long userYearReportId)
         {
             // The lookup blocks through Result. Any exception from it or from Remove and
             // SaveChanges goes to the caller.
-            var userYearReport = GetUserYearReportAsync(userYearReportd).Result;
+            var userYearReport = GetUserYearReportAsync(userYearReportId).Result;
             YearReports.Remove(userYearReport);
             SaveChanges();
             return true;

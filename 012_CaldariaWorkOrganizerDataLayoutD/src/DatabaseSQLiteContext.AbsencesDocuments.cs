@@ -105,7 +105,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         /// Returns false when no row has the given ID, or when any exception is thrown, including a
         /// failure inside SaveChanges.
         /// </summary>
-        public async Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest)
+        public async Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest)
         {
             try
             {
@@ -158,7 +158,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         /// Returns false when no row has the given ID, or when any exception is thrown, including a
         /// failure inside SaveChanges.
         /// </summary>
-        public async Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
+        public async Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
         {
             try
             {

@@ -32,7 +32,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateFreeDayAsync(FreeDay freeDay);
         Task<PresenceTimeBooking> GetPresenceTimeBookingAsync(DateTime dateWithoutTime, long userID);
         Task<PresenceTimeBooking> GetPresenceTimeBookingAsync(long presenceTimeBookingID);
-        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
+        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
         Task<bool> UpdatePresenceTimeBooking(PresenceTimeBooking presenceTimeBooking, long userID);
         Task<long> AddPresenceTimeBooking(PresenceTimeBooking presenceTimeBooking);
         Task<long> AddPresenceTimeBooking(long userID, DateTime dateTimeToday, bool wasPresent, PresenceType presenceType, long activeTimeInMinutes = 0);
@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         IList<Setting> GetSettings();
         bool UpdateSetting(Setting setting);
         bool UpdateSetting(long settingId, Dictionary<SettingType, string> settings);
-        Task<long> AddUAlarmAsync(Alarm alarm);
+        Task<long> AddAlarmAsync(Alarm alarm);
         bool DeleteAlarm(long alarmId);
         Alarm GetAlarm(long? alarmId);
         Task<IList<Alarm>> GetAlarmsAsync(bool reload = false);
@@ -75,7 +75,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<IList<UserFreeDay>> GetUserFreeDaysAsync();
         Task<bool> UpdateUserFreeDayAsync(UserFreeDay userFreeDay);
         Task<long> AddUserYearReportAsync(YearReport yearReport);
-        Task<bool> DeleteUserYearReportDayAsync(long userYearReportd);
+        Task<bool> DeleteUserYearReportAsync(long userYearReportId);
         Task<YearReport> GetUserYearReportAsync(long userYearReportId);
         Task<IList<YearReport>> GetUserYearReportsAsync();
         Task<bool> UpdateUserYearReportAsync(YearReport yearReport);
@@ -83,12 +83,12 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> DeleteAbsenceRequestAsync(long absenceRequestId);
         Task<AbsenceRequest> GetAbsenceRequestAsync(long absenceRequestId);
         Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false);
-        Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest);
+        Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest);
         Task<long> AddAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
         Task<bool> DeleteAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
         Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId);
         Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync();
-        Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
+        Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
         Task<long> AddBinderAsync(Binder binder);
         Task<bool> DeleteBinderAsync(long binderId);
         Task<Binder> GetBinderAsync(long binderId);
@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<IList<Taask>> GetTasksAsync(bool reload = false);
         Task<bool> UpdateTaskAsync(Taask task);
         Task<long> AddTaskAttachmentAsync(AttachmentTask attachment);
-        Task<bool> DeleteTaskAtachmentAsync(long attachmentId);
+        Task<bool> DeleteTaskAttachmentAsync(long attachmentId);
         Task<AttachmentTask> GetTaskAttachmentAsync(long attachmentId, bool reload = false);
         Task<IList<AttachmentTask>> GetTaskAttachmentsAsync(bool reload = false);
         Task<bool> UpdateTaskAttachmentAsync(AttachmentTask attachment);
@@ -158,7 +158,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> DeleteTaskCommentAsync(long taskCommentId);
         Task<TaskComment> GetTaskCommentAsync(long commentId, bool reload = false);
         Task<IList<TaskComment>> GetTaskCommentsAsync(bool reload = false);
-        Task<bool> UpdateTAskCommentAsync(TaskComment comment);
+        Task<bool> UpdateTaskCommentAsync(TaskComment comment);
         Task<long> AddTaskRelationAsync(TaskRelation taskRelation);
         Task<bool> DeleteTaskRelationAsync(long taskRelationId);
         Task<TaskRelation> GetTaskRelationAsync(long taskRelationId, bool reload = false);
@@ -207,7 +207,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<long> AddOpinionPollAsync(OpinionPoll opinionPoll);
         Task<bool> DeleteOpinionPollAsync(long opinionPollId);
         Task<OpinionPoll> GetOpinionPollAsync(long opinionPolId, bool reload = false);
-        Task<IList<OpinionPoll>> GetOpinionsPollsAsync(bool reload = false);
+        Task<IList<OpinionPoll>> GetOpinionPollsAsync(bool reload = false);
         Task<bool> UpdateOpinionPollAsync(OpinionPoll opinionPoll);
         Task<long> AddOpinionAsync(Opinion opinion);
         Task<bool> DeleteOpinionAsync(long opinionId);

@@ -199,9 +199,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return _databaseClient.UpdateSetting(setting);
         }
 
-        public async Task<long> AddUAlarmAsync(Alarm alarm)
+        public async Task<long> AddAlarmAsync(Alarm alarm)
         {
-            return await _databaseClient.AddUAlarmAsync(alarm);
+            return await _databaseClient.AddAlarmAsync(alarm);
         }
 
         public bool DeleteAlarm(long alarmId)
@@ -251,9 +251,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetPresenceTimeBookingAsync(dateWithoutTime,userID);
         }
 
-        public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID)
+        public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID)
         {
-            return await _databaseClient.GetPresenceTimeBookinsgAsync(fromDateWithoutTime, toDateWithoutTime, userID);
+            return await _databaseClient.GetPresenceTimeBookingsAsync(fromDateWithoutTime, toDateWithoutTime, userID);
         }
 
         public async Task<bool> UpdatePresenceTimeBookingAsync(PresenceTimeBooking presenceTimeBooking, long userID)
@@ -424,9 +424,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddUserYearReportAsync(yearReport);
         }
 
-        public async Task<bool> DeleteUserYearReportDayAsync(long userYearReportd)
+        public async Task<bool> DeleteUserYearReportAsync(long userYearReportId)
         {
-            return await _databaseClient.DeleteUserYearReportDayAsync(userYearReportd);
+            return await _databaseClient.DeleteUserYearReportAsync(userYearReportId);
         }
 
         public async Task<YearReport> GetUserYearReportAsync(long userYearReportId)
@@ -464,9 +464,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetAbsenceRequestAsync(reload);
         }
 
-        public async Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest)
+        public async Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest)
         {
-            return await _databaseClient.UpdateAbsencerequestAsync(absenceRequest);
+            return await _databaseClient.UpdateAbsenceRequestAsync(absenceRequest);
         }
 
         public async Task<long> AddAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
@@ -489,9 +489,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetAbsencePresenceTimeBookingsAsync();
         }
 
-        public async Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
+        public async Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
         {
-            return await _databaseClient.UpdateabsencePresenceTimeBookingsAsync(absencePresenceTimeBooking);
+            return await _databaseClient.UpdateAbsencePresenceTimeBookingAsync(absencePresenceTimeBooking);
         }
 
         public async Task<long> AddBinderAsync(Binder binder)
@@ -804,7 +804,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 
         public async Task<bool> DeleteTaskAttachmentAsync(long attachmenttId)
         {
-            return await _databaseClient.DeleteTaskAtachmentAsync(attachmenttId );
+            return await _databaseClient.DeleteTaskAttachmentAsync(attachmenttId );
         }
 
         public async Task<AttachmentTask> GetTaskAttachmentAsync(long attachmentId, bool reload = false)
@@ -842,9 +842,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetTaskCommentsAsync( reload);
         }
 
-        public async Task<bool> UpdateTAskCommentAsync(TaskComment comment)
+        public async Task<bool> UpdateTaskCommentAsync(TaskComment comment)
         {
-            return await _databaseClient.UpdateTAskCommentAsync( comment);
+            return await _databaseClient.UpdateTaskCommentAsync( comment);
         }
 
         public async Task<long> AddTaskRelationAsync(TaskRelation taskRelation)
@@ -1064,7 +1064,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 
         public async Task<IList<OpinionPoll>> GetOpinionPollsAsync(bool reload = false)
         {
-            return await _databaseClient.GetOpinionsPollsAsync(reload);
+            return await _databaseClient.GetOpinionPollsAsync(reload);
         }
 
         public async Task<bool> UpdateOpinionPollAsync(OpinionPoll opinionPoll)

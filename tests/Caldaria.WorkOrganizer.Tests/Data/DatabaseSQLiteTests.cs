@@ -142,7 +142,7 @@ namespace Caldaria.WorkOrganizer.Tests.Data
 
             AddReadUpdateDelete(new AbsenceRequest { AbsenceType = PresenceType.Vacation, Description = "Summer" },
                 (client, request) => client.AddAbsenceRequestAsync(request).Result, (client, id) => client.GetAbsenceRequestAsync(id).Result,
-                (client, request) => client.UpdateAbsencerequestAsync(request).Result, (client, id) => client.DeleteAbsenceRequestAsync(id).Result,
+                (client, request) => client.UpdateAbsenceRequestAsync(request).Result, (client, id) => client.DeleteAbsenceRequestAsync(id).Result,
                 request => request.Description = "Winter", request => request.Description, "Winter");
         }
 

@@ -200,7 +200,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="alarm"></param>
         /// <returns></returns>
-        Task<long> AddUAlarmAsync(Alarm alarm);
+        Task<long> AddAlarmAsync(Alarm alarm);
 
         /// <summary>
         /// Diese Methode löscht ein Alarm.
@@ -265,7 +265,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <param name="fromDateWithoutTime"></param>
         /// <param name="toDateWithoutTime"></param>
         /// <returns></returns>
-        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
+        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
 
         /// <summary>
         /// This mehthod updates a presence time booking.
@@ -536,9 +536,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Diese Methode löscht einen YearReport.
         /// </summary>
-        /// <param name="userYearReportd"></param>
+        /// <param name="userYearReportId"></param>
         /// <returns></returns>
-        Task<bool> DeleteUserYearReportDayAsync(long userYearReportd);
+        Task<bool> DeleteUserYearReportAsync(long userYearReportId);
 
         /// <summary>
         /// Diese Methode gibt einen YearReport zurück.
@@ -596,7 +596,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="absenceRequest"></param>
         /// <returns></returns>
-        Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest);
+        Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest);
 
         #endregion
 
@@ -634,7 +634,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="absencePresenceTimeBooking"></param>
         /// <returns></returns>
-        Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
+        Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
 
         #endregion
 
@@ -1181,7 +1181,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="comment"></param>
         /// <returns></returns>
-        Task<bool> UpdateTAskCommentAsync(TaskComment comment);
+        Task<bool> UpdateTaskCommentAsync(TaskComment comment);
 
         #endregion
 

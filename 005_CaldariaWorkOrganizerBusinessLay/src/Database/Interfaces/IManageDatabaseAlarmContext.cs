@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// Despite the Async suffix this returns bool synchronously, not a Task.
         /// </summary>
         bool ReloadContextAsync();
-        Task<long> AddUAlarmAsync(Alarm alarm);
+        Task<long> AddAlarmAsync(Alarm alarm);
         bool DeleteAlarm(long alarmId);
         Alarm GetAlarm(long? alarmId);
         /// <summary>

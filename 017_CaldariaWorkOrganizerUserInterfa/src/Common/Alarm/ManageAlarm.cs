@@ -35,7 +35,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Alarm
         /// added.
         /// </summary>
         public async Task<bool> AddAlarm(CommonLayout.Database.Models.Alarm alarm)
-        => await _manageDatabase.AddUAlarmAsync(alarm) == 0 ?false:true;
+        => await _manageDatabase.AddAlarmAsync(alarm) == 0 ?false:true;
 
         public bool DeleteAlarm(long alarmId) 
         {

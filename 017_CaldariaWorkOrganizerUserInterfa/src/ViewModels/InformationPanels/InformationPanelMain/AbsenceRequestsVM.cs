@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 SelectedAbsenceRequest.AbsenceDecisionType = absenceDecisionType;
                 SelectedAbsenceRequest.UpdatedDate = DateTime.Now;
-                _manageDatabase.UpdateAbsencerequestAsync(SelectedAbsenceRequest).Wait();
+                _manageDatabase.UpdateAbsenceRequestAsync(SelectedAbsenceRequest).Wait();
 
                 var original = _manageDatabase.GetAbsenceRequestAsync(true).Result.FirstOrDefault(x => x.GUID == SelectedAbsenceRequest.GUID && !x.IsCopy);
                 if (original != null)
@@ -105,7 +105,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     original.AbsenceDecisionType = responsibles.Any(x => x.AbsenceDecisionType != AbsenceDecisionType.Accepted && x.AbsenceDecisionType != AbsenceDecisionType.Declined) ? AbsenceDecisionType.Pending
                         : responsibles.All(x => x.AbsenceDecisionType == AbsenceDecisionType.Accepted) ? AbsenceDecisionType.AcceptedByAllResponsibles : AbsenceDecisionType.DeclinedByAllResponsibles;
                     original.UpdatedDate = DateTime.Now;
-                    _manageDatabase.UpdateAbsencerequestAsync(original).Wait();
+                    _manageDatabase.UpdateAbsenceRequestAsync(original).Wait();
                 }
                 InitializeAbsenceRequests();
             }

@@ -69,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             try
             {
                 AbsenceDays.Clear();
-                var bookings = _manageDatabase.GetPresenceTimeBookinsgAsync(new DateTime(Year, 1, 1), new DateTime(Year, 12, 31), _applicationAgent.CurrentUserID.Value).Result;
+                var bookings = _manageDatabase.GetPresenceTimeBookingsAsync(new DateTime(Year, 1, 1), new DateTime(Year, 12, 31), _applicationAgent.CurrentUserID.Value).Result;
                 foreach (var booking in bookings.Where(x => _absenceTypes.Contains(x.PresenceType)).OrderBy(x => x.DateToday))
                 {
                     AbsenceDays.Add(booking);

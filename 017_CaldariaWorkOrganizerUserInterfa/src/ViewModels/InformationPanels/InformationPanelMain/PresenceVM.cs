@@ -1224,7 +1224,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 presenceTimeBookingModel.DateToday = new DateTime(currentStartDate.Year, currentStartDate.Month, currentStartDate.Day);
 
-                var presenceTimeBooking = _manageDatabase.GetPresenceTimeBookinsgAsync(DateTime.Today, DateTime.Today, user.ID).Result
+                var presenceTimeBooking = _manageDatabase.GetPresenceTimeBookingsAsync(DateTime.Today, DateTime.Today, user.ID).Result
                     .FirstOrDefault(ptb => ptb.DateToday == currentStartDate);
 
                 if (presenceTimeBooking != null)
