@@ -272,10 +272,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         {
             try
             {
-                PresenceTimeBooking currentpresenceTimeBooking = PresenceTimeBookings.FirstOrDefault(u => u.ID == presenceTimeBooking.ID && u.UserId == userID);
-                if (currentpresenceTimeBooking != null)
+                PresenceTimeBooking currentPresenceTimeBooking = PresenceTimeBookings.FirstOrDefault(u => u.ID == presenceTimeBooking.ID && u.UserId == userID);
+                if (currentPresenceTimeBooking != null)
                 {
-                    this.Entry(currentpresenceTimeBooking).CurrentValues.SetValues(presenceTimeBooking);
+                    this.Entry(currentPresenceTimeBooking).CurrentValues.SetValues(presenceTimeBooking);
                 }
                 else return false;
 
@@ -290,19 +290,19 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<long> AddPresenceTimeBooking(long userID, DateTime dateTimeToday, bool wasPresent, PresenceType presenceType, long activeTimeInMinutes = 0)
         {
-            PresenceTimeBooking newPreseceTimeBooking = new PresenceTimeBooking();
-            newPreseceTimeBooking.FirstActiveDateTime = DateTime.Now;
-            newPreseceTimeBooking.LastActiveDateTime = DateTime.Now;
-            newPreseceTimeBooking.DateToday = dateTimeToday.Date;
-            newPreseceTimeBooking.PresenceType = presenceType;
-            newPreseceTimeBooking.WasPresent = wasPresent;
-            newPreseceTimeBooking.ActiveTimeInMinutes = activeTimeInMinutes;
-            newPreseceTimeBooking.UserId = userID;
-            newPreseceTimeBooking.IsFreeDay = IsFreeDay(newPreseceTimeBooking.DateToday, userID);
+            PresenceTimeBooking newPresenceTimeBooking = new PresenceTimeBooking();
+            newPresenceTimeBooking.FirstActiveDateTime = DateTime.Now;
+            newPresenceTimeBooking.LastActiveDateTime = DateTime.Now;
+            newPresenceTimeBooking.DateToday = dateTimeToday.Date;
+            newPresenceTimeBooking.PresenceType = presenceType;
+            newPresenceTimeBooking.WasPresent = wasPresent;
+            newPresenceTimeBooking.ActiveTimeInMinutes = activeTimeInMinutes;
+            newPresenceTimeBooking.UserId = userID;
+            newPresenceTimeBooking.IsFreeDay = IsFreeDay(newPresenceTimeBooking.DateToday, userID);
 
-            PresenceTimeBookings.Add(newPreseceTimeBooking);
+            PresenceTimeBookings.Add(newPresenceTimeBooking);
             SaveChanges();
-            return newPreseceTimeBooking.ID;
+            return newPresenceTimeBooking.ID;
         }
 
         public async Task<long> AddPresenceTimeBooking(PresenceTimeBooking presenceTimeBooking)

@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                             presenceTime.FirstActiveDateTime = DateTime.Now;
                             // The booking date is used here, not the passed date, which has the
                             // same date part.
-                            presenceTime.WasPresent = WasUSerPresent(presenceTime.DateToday, userID);
+                            presenceTime.WasPresent = WasUserPresent(presenceTime.DateToday, userID);
                         }
                         presenceTime.LastActiveDateTime = DateTime.Now;
                         // The counter goes up by one per call, so it counts minutes only when the
@@ -70,12 +70,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     {
                         // The first and last active times both take the current clock, while the
                         // booking date comes from the passed value.
-                        var newPreseceTimeBooking = new PresenceTimeBooking()
+                        var newPresenceTimeBooking = new PresenceTimeBooking()
                         {
                             FirstActiveDateTime = DateTime.Now,
                             LastActiveDateTime = DateTime.Now,
                             DateToday = dateTimeToday.Date,
-                            WasPresent = WasUSerPresent(dateTimeToday.Date, userID),
+                            WasPresent = WasUserPresent(dateTimeToday.Date, userID),
                             ActiveTimeInMinutes = 1,
                             UserId = userID,
                             IsFreeDay = IsFreeDay(dateTimeToday.Date, userID)
@@ -83,15 +83,15 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         // A free day is either a holiday or a weekday with zero planned work time.
                         // In both cases presence starts as false, and the type is set to FreeDay
                         // instead of Neutral.
-                        if(newPreseceTimeBooking.IsFreeDay)
+                        if(newPresenceTimeBooking.IsFreeDay)
                         {
-                            newPreseceTimeBooking.PresenceType = PresenceType.FreeDay;
+                            newPresenceTimeBooking.PresenceType = PresenceType.FreeDay;
                         }
                         else
                         {
-                            newPreseceTimeBooking.PresenceType = PresenceType.Neutral;
+                            newPresenceTimeBooking.PresenceType = PresenceType.Neutral;
                         }
-                        PresenceTimeBookings.Add(newPreseceTimeBooking);
+                        PresenceTimeBookings.Add(newPresenceTimeBooking);
                     }
                 }
                 // Changes are written after the lock is released. Any exception, whether from the
@@ -109,9 +109,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Wases user was present or not.If he was on a free day or ho has no even working , update his presence state.
         /// </summary>
-        /// <param name="bookkingDate">The bookking date.</param>
+        /// <param name="bookingDate">The bookking date.</param>
         /// <returns></returns>
-        private bool WasUSerPresent(DateTime bookkingDate, long userID)
+        private bool WasUserPresent(DateTime bookingDate, long userID)
         {
             // The lock is re-entrant for the same thread, so taking it again inside the caller's
             // lock does not deadlock.
@@ -119,7 +119,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             {
                 // Presence is the exact opposite of IsFreeDay. Both check holidays and zero work
                 // time for the same date and user.
-                if (IsHolyDay(bookkingDate, userID) || IsNoWorkTime(bookkingDate, userID))
+                if (IsHoliday(bookingDate, userID) || IsNoWorkTime(bookingDate, userID))
                 {
                     return false;
                 }
@@ -133,18 +133,18 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Determines whether the specified booking date is free day.
         /// </summary>
-        /// <param name="bookkingDate">The booking date.</param>
+        /// <param name="bookingDate">The booking date.</param>
         /// <param name="userID">The user identifier.</param>
         /// <returns>
         ///   <c>true</c> if the specified booking date is free day; otherwise, <c>false</c>.
         /// </returns>
-        private bool IsFreeDay(DateTime bookkingDate, long userID)
+        private bool IsFreeDay(DateTime bookingDate, long userID)
         {
             lock (_locker)
             {
                 // Both conditions are checked against the same user. A holiday takes precedence
                 // simply by being checked first.
-                if (IsHolyDay(bookkingDate, userID) || IsNoWorkTime(bookkingDate, userID))
+                if (IsHoliday(bookingDate, userID) || IsNoWorkTime(bookingDate, userID))
                 {
                     return true;
                 }
@@ -155,63 +155,63 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Determines whether user has no work time.
         /// </summary>
-        /// <param name="bookkingDate">The booking date.</param>
+        /// <param name="bookingDate">The booking date.</param>
         /// <param name="userID">The user identifier.</param>
         /// <returns>
         ///   <c>true</c> if [is no work time] [the specified booking date]; otherwise, <c>false</c>.
         /// </returns>
-        private bool IsNoWorkTime(DateTime bookkingDate, long userID)
+        private bool IsNoWorkTime(DateTime bookingDate, long userID)
         {
             lock (_locker)
             {
                 // The user lookup runs synchronously, blocking on the task while the lock is held.
                 // A user that cannot be found counts as having work time, so the method returns
                 // false.
-                var cs = GetUserAsync(userID).Result;
-                if (cs == null) return false;
+                var user = GetUserAsync(userID).Result;
+                if (user == null) return false;
 
                 // Only a weekday whose planned work time is exactly zero counts as no work time.
                 // Any other value, including a negative one, counts as a working day.
-                switch (bookkingDate.DayOfWeek)
+                switch (bookingDate.DayOfWeek)
                 {
                     case DayOfWeek.Monday:
-                        if (cs.WorkTimeTemplate.MondayWorkTime == 0)
+                        if (user.WorkTimeTemplate.MondayWorkTime == 0)
                         {
                             return true;
                         }
                         break;
                     case DayOfWeek.Tuesday:
-                        if (cs.WorkTimeTemplate.TuesdayWorkTime == 0)
+                        if (user.WorkTimeTemplate.TuesdayWorkTime == 0)
                         {
                             return true;
                         }
                         break;
                     case DayOfWeek.Wednesday:
-                        if (cs?.WorkTimeTemplate?.WednesdayWorkTime == 0)
+                        if (user?.WorkTimeTemplate?.WednesdayWorkTime == 0)
                         {
                             return true;
                         }
                         break;
                     case DayOfWeek.Thursday:
-                        if (cs.WorkTimeTemplate.ThursdayWorkTime == 0)
+                        if (user.WorkTimeTemplate.ThursdayWorkTime == 0)
                         {
                             return true;
                         }
                         break;
                     case DayOfWeek.Friday:
-                        if (cs?.WorkTimeTemplate?.FridayWorkTime == 0)
+                        if (user?.WorkTimeTemplate?.FridayWorkTime == 0)
                         {
                             return true;
                         }
                         break;
                     case DayOfWeek.Saturday:
-                        if (cs.WorkTimeTemplate.SaturdayWorkTime == 0)
+                        if (user.WorkTimeTemplate.SaturdayWorkTime == 0)
                         {
                             return true;
                         }
                         break;
                     case DayOfWeek.Sunday:
-                        if (cs?.WorkTimeTemplate.SundayWorkTime == 0)
+                        if (user?.WorkTimeTemplate.SundayWorkTime == 0)
                         {
                             return true;
                         }
@@ -227,12 +227,12 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <summary>
         /// Determines whether [is holy day] [the specified booking date].
         /// </summary>
-        /// <param name="bookkingDate">The booking date.</param>
+        /// <param name="bookingDate">The booking date.</param>
         /// <param name="userId">The user unique identifier.</param>
         /// <returns>
         ///   <c>true</c> if [is holy day] [the specified booking date]; otherwise, <c>false</c>.
         /// </returns>
-        private bool IsHolyDay(DateTime bookkingDate, long userId)
+        private bool IsHoliday(DateTime bookingDate, long userId)
         {
             lock (_locker)
             {
@@ -268,8 +268,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 // The free day entries are matched on the date part only, so an entry stored with
                 // a time still counts for the whole day.
-                var cs = _freeDays.Where(ptb => ptb.FreeDayDate.Date.CompareTo(bookkingDate.Date) == 0).FirstOrDefault();
-                if (cs != null)
+                var freeDay = _freeDays.Where(ptb => ptb.FreeDayDate.Date.CompareTo(bookingDate.Date) == 0).FirstOrDefault();
+                if (freeDay != null)
                 {
                     return true;
                 }
