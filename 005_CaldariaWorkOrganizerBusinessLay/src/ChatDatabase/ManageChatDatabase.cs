@@ -28,8 +28,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
         /// </summary>
         public ManageChatDatabase(System.Func<IDatabaseConfiguration, IChatDatabaseClient> databaseSQLiteFactory,
             IManageConfiguration manageConfiguration,
-            Func<IDatabaseConfiguration, IDatabaseClientMySQL> databaseMySqlactory,
-            Func<IDatabaseConfiguration, IDatabaseClientMsSQL> databaseMsSQLfactory)
+            Func<IDatabaseConfiguration, IDatabaseClientMySQL> databaseMySQLFactory,
+            Func<IDatabaseConfiguration, IDatabaseClientMsSQL> databaseMsSQLFactory)
         {
             _manageConfiguration = manageConfiguration;
 
@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
 
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySQL)
             {
-                _databaseMySqlactory = databaseMySqlactory;
+                _databaseMySQLFactory = databaseMySQLFactory;
                 // MySQL is reached through the Entity Framework connection string, so the path
                 // arguments and the chat database version are placeholders.
                 _databaseConfiguration = new DatabaseConfiguration(
@@ -68,12 +68,12 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
                     null,
                     "",
                     _manageConfiguration.DatabaseConnectionStringEntityFramework);
-                _databaseClient = _databaseMySqlactory(_databaseConfiguration);
+                _databaseClient = _databaseMySQLFactory(_databaseConfiguration);
             }
 
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
             {
-                _databaseMsSQLfactory = databaseMsSQLfactory;
+                _databaseMsSQLFactory = databaseMsSQLFactory;
                 // SQL Server uses the same argument layout as MySQL: the connection string comes
                 // from the configuration and the path arguments are not used.
                 _databaseConfiguration = new DatabaseConfiguration(
@@ -84,7 +84,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
                     null,
                     "",
                     _manageConfiguration.DatabaseConnectionStringEntityFramework);
-                _databaseClient = _databaseMsSQLfactory(_databaseConfiguration);
+                _databaseClient = _databaseMsSQLFactory(_databaseConfiguration);
             }
         }
 
@@ -94,8 +94,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
         private static readonly int[] _pathEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
         private readonly System.Func<IDatabaseConfiguration, IChatDatabaseClient> _databaseSQLiteFactory;
-        private readonly System.Func<IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySqlactory;
-        private readonly System.Func<IDatabaseConfiguration, IDatabaseClientMsSQL> _databaseMsSQLfactory;
+        private readonly System.Func<IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySQLFactory;
+        private readonly System.Func<IDatabaseConfiguration, IDatabaseClientMsSQL> _databaseMsSQLFactory;
 
         private readonly IManageConfiguration _manageConfiguration;
         private readonly IDatabaseConfiguration _databaseConfiguration;

@@ -20,12 +20,12 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
     {
         private IDatabaseClient _databaseClient;
         private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> _databaseSQLiteFactory;
-        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySqlactory;
-        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> _databaseMsSQLfactory;
+        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySQLFactory;
+        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> _databaseMsSQLFactory;
         private readonly Configuration.Interfaces.IManageConfiguration _manageConfiguration;
         private readonly CommonLayout.Interfaces.IDatabaseConfiguration _databaseConfiguration;
 
-        public ManageDatabase(Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> databaseSQLiteFactory, Configuration.Interfaces.IManageConfiguration manageConfiguration, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> databaseMySqlactory, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> databaseMsSQLfactory)
+        public ManageDatabase(Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> databaseSQLiteFactory, Configuration.Interfaces.IManageConfiguration manageConfiguration, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> databaseMySQLFactory, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> databaseMsSQLFactory)
         {
             _manageConfiguration = manageConfiguration;
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.SQLite)
@@ -40,22 +40,22 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             }
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySQL)
             {
-                _databaseMySqlactory = databaseMySqlactory;
+                _databaseMySQLFactory = databaseMySQLFactory;
 
                 _databaseConfiguration = new DatabaseConfiguration("MySql no path top database ", _manageConfiguration.DatabaseInitializer, _manageConfiguration.ApplicationVersion,
                     _manageConfiguration.DatabaseVersion, null, "",
                     _manageConfiguration.DatabaseConnectionStringEntityFramework);
-                _databaseClient = _databaseMySqlactory.Invoke(_databaseConfiguration);
+                _databaseClient = _databaseMySQLFactory.Invoke(_databaseConfiguration);
 
             }
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
             {
-                _databaseMsSQLfactory = databaseMsSQLfactory;
+                _databaseMsSQLFactory = databaseMsSQLFactory;
 
                 _databaseConfiguration = new DatabaseConfiguration("MsSql no path top database ", _manageConfiguration.DatabaseInitializer, _manageConfiguration.ApplicationVersion,
                     _manageConfiguration.DatabaseVersion, null, "",
                     _manageConfiguration.DatabaseConnectionStringEntityFramework);
-                _databaseClient = _databaseMsSQLfactory.Invoke(_databaseConfiguration);
+                _databaseClient = _databaseMsSQLFactory.Invoke(_databaseConfiguration);
 
             }
         }
@@ -84,17 +84,16 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
         }
         public Task<User> GetUserAsync(long userId, bool reload = false)
         {
-            var s = _databaseClient.GetUserAsync(userId,reload);
-            s.Wait();
-            return s;
+            var userTask = _databaseClient.GetUserAsync(userId,reload);
+            userTask.Wait();
+            return userTask;
             
         }
 
     
         public IList<User> GetUsers()
         {
-            var s = _databaseClient.GetUsersAsync(false).Result;
-            return s;
+            return _databaseClient.GetUsersAsync(false).Result;
         }
         public Task<IList<User>> GetUsersAsync(bool reload = false)
         {
@@ -173,13 +172,13 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
                 if (_manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySQL)
                 {
                     _databaseClient?.Dispose();
-                    _databaseClient = _databaseMySqlactory.Invoke(_databaseConfiguration);
+                    _databaseClient = _databaseMySQLFactory.Invoke(_databaseConfiguration);
                 }
 
                 if (_manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
                 {
                     _databaseClient?.Dispose();
-                    _databaseClient = _databaseMsSQLfactory.Invoke(_databaseConfiguration);
+                    _databaseClient = _databaseMsSQLFactory.Invoke(_databaseConfiguration);
                 }
 
                 return _databaseClient.GetSettings();
@@ -599,9 +598,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddAttachmentAsync(attachment);
         }
 
-        public async Task<bool> DeleteAttachmentAsync(long attachmenttId)
+        public async Task<bool> DeleteAttachmentAsync(long attachmentId)
         {
-            return await _databaseClient.DeleteAttachmentAsync(attachmenttId);
+            return await _databaseClient.DeleteAttachmentAsync(attachmentId);
         }
 
         public async Task<Attachment> GetAttachmentAsync(long attachmentId, bool reload = false)
@@ -802,9 +801,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddTaskAttachmentAsync( attachment);
         }
 
-        public async Task<bool> DeleteTaskAttachmentAsync(long attachmenttId)
+        public async Task<bool> DeleteTaskAttachmentAsync(long attachmentId)
         {
-            return await _databaseClient.DeleteTaskAttachmentAsync(attachmenttId );
+            return await _databaseClient.DeleteTaskAttachmentAsync(attachmentId );
         }
 
         public async Task<AttachmentTask> GetTaskAttachmentAsync(long attachmentId, bool reload = false)
