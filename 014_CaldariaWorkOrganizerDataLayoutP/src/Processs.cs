@@ -19,7 +19,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.Process
         {
             _processStartInfo = new System.Diagnostics.ProcessStartInfo();
         }
-        public bool CreatFileIfNotExistAndAddContent(string pathToFile, string content)
+        public bool CreateFileIfNotExistAndAddContent(string pathToFile, string content)
         {
             try
             {

@@ -15,7 +15,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Process[] GetProcessesByName(string name);
         bool ProcessStart(string path);
         Process GetProcess();
-        bool CreatFileIfNotExistAndAddContent(string pathToFile, string content);
+        bool CreateFileIfNotExistAndAddContent(string pathToFile, string content);
         Process CurrentRunningProcess { get; }
     }
 }

@@ -45,7 +45,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Email
         /// <summary>
         /// Returns the new messages, newest first.
         /// </summary>
-        public List<Message> GetEmails(BackgroundWorker backgrounWorkder)
+        public List<Message> GetEmails(BackgroundWorker backgroundWorker)
         {
             var messages = new List<Message>();
             using (var pop3Client = ConnectPop3Client())

@@ -53,9 +53,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Process
 			return _process.GetProcess();
 		}
 
-		public bool CreatFileIfNotExistAndAddContent(string pathToFile, string content)
+		public bool CreateFileIfNotExistAndAddContent(string pathToFile, string content)
 		{
-			return _process.CreatFileIfNotExistAndAddContent(pathToFile, content);
+			return _process.CreateFileIfNotExistAndAddContent(pathToFile, content);
 		}
 
 		public Process CurrentRunningProcess => _process.CurrentRunningProcess;

@@ -32,7 +32,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Synchronization
 
         public int DelaySynchronization { get; set; }
 
-        public bool SynchronizeAsynchronus { get; set; }
+        public bool SynchronizeAsynchronous { get; set; }
 
         public int DataSynchronizationObserverCount => _observers.Count;
 
@@ -118,7 +118,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Synchronization
             CountOfSynchronization++;
             foreach (var observer in _observers.ToList())
             {
-                if (SynchronizeAsynchronus)
+                if (SynchronizeAsynchronous)
                 {
                     Task.Run(() => SynchronizeData(observer, dataSynchronizationPacket));
                 }

@@ -19,7 +19,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Email.Interfaces
         /// <summary>
         /// Takes a BackgroundWorker from the caller.
         /// </summary>
-        List<Message> GetEmails(BackgroundWorker backgrounWorkder);
+        List<Message> GetEmails(BackgroundWorker backgroundWorker);
         bool NewEmailsExist();
         void SendMessage(MimeMessage emailMessage);
     }

@@ -41,9 +41,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Process.Interfaces
 		Process GetProcess();
 
 		/// <summary>
-		/// CreatFileIfNotExistAndAddContent
+		/// CreateFileIfNotExistAndAddContent
 		/// </summary>
-		bool CreatFileIfNotExistAndAddContent(string pathToFile, string content);
+		bool CreateFileIfNotExistAndAddContent(string pathToFile, string content);
 
 		/// <summary>
 		/// CurrentRunningProcess

@@ -12,7 +12,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Synchronization.Interfaces
         /// <summary>
         /// Chooses between asynchronous and synchronous delivery of packets.
         /// </summary>
-        bool SynchronizeAsynchronus { get; set; }
+        bool SynchronizeAsynchronous { get; set; }
         /// <summary>
         /// Delay applied to synchronization, as an int.
         /// </summary>

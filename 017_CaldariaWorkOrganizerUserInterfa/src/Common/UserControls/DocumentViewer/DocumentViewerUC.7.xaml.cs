@@ -395,7 +395,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     System.IO.File.Delete(pathToFile);
                 }
 
-                _manageProcess.CreatFileIfNotExistAndAddContent(pathToFile, description);
+                _manageProcess.CreateFileIfNotExistAndAddContent(pathToFile, description);
             }
             catch
             {

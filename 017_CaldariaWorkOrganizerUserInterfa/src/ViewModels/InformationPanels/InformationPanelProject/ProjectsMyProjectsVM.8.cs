@@ -374,7 +374,7 @@ ProjectID:{CurrentTaskModel?.Project?.ID};";
                 {
                     File.Delete(pathToSqlQuery);
                 }
-                _manageProcess.CreatFileIfNotExistAndAddContent(pathToSqlQuery, description);
+                _manageProcess.CreateFileIfNotExistAndAddContent(pathToSqlQuery, description);
             }
             catch
             {

@@ -288,7 +288,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     File.Delete(filename);
                 }
 
-                _manageProcess.CreatFileIfNotExistAndAddContent(filename, description);
+                _manageProcess.CreateFileIfNotExistAndAddContent(filename, description);
             }
             catch
             {
