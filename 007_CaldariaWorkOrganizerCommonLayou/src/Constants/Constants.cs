@@ -31,10 +31,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Constants
         /// <summary>
         /// Extensions include the leading dot, ready for direct concatenation.
         /// </summary>
-        public static string XPS_DOCUMET_EXTENSION = ".xps";
-        public static string PDF_DOCUMET_EXTENSION = ".pdf";
+        public static string XPS_DOCUMENT_EXTENSION = ".xps";
+        public static string PDF_DOCUMENT_EXTENSION = ".pdf";
 
-        public static string TEMORERY_CACHE_FOLDER_NAME = "Temporay1Cache1Folder1";
+        public static string TEMPORARY_CACHE_FOLDER_NAME = "Temporay1Cache1Folder1";
 
         //Projects
         public static string PROJECT_FOLDER__NAME = "p";
@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Constants
         public static string CALENDARMEETINGS_FOLDER_ATTACHMENTS = "attachments";
 
         //Applications
-        public static string ApplicationFolderWithVersionsNAme = "versions";
+        public static string ApplicationFolderWithVersionsName = "versions";
         public static string ApplicationFolderWithExecutableFileName = "application";
         public static string ApplicationFolderWithDocumentsName = "documentation";
         /// <summary>

@@ -61,8 +61,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     // plus that extension. Sources with the same base name share
                                     // one cache file, and the last one converted overwrites the
                                     // rest.
-                                    string pathToReferenceDotXps = System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNameDocx + Constants.Constants.XPS_DOCUMET_EXTENSION);
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string pathToReferenceDotXps = System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNameDocx + Constants.Constants.XPS_DOCUMENT_EXTENSION);
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
                                     // The converters only run when no ready-made XPS file sits
                                     // next to the source. If one is there, it is copied into the
                                     // cache instead.
@@ -119,8 +119,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     break;
                                 case FileType.ExcelDocument:
                                     string fileNameXlsx = Path.GetFileNameWithoutExtension(absolutePath);
-                                    string pathToReferenceDotXlsxXps = System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNameXlsx + Constants.Constants.XPS_DOCUMET_EXTENSION);
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string pathToReferenceDotXlsxXps = System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNameXlsx + Constants.Constants.XPS_DOCUMENT_EXTENSION);
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
                                     string pathToStandardXPSXlsx = GetPathToXpsFormat(absolutePath);
                                     if (!File.Exists(pathToStandardXPSXlsx))
                                     {
@@ -162,8 +162,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     break;
                                 case FileType.PowerPoint:
                                     string fileNamePptx = Path.GetFileNameWithoutExtension(absolutePath);
-                                    string pathToReferenceDotPptxXps = System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNamePptx + Constants.Constants.XPS_DOCUMET_EXTENSION);
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string pathToReferenceDotPptxXps = System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNamePptx + Constants.Constants.XPS_DOCUMENT_EXTENSION);
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
                                     string pathToStandardXPSPptx = GetPathToXpsFormat(absolutePath);
 
                                     if (!File.Exists(pathToStandardXPSPptx))
@@ -208,8 +208,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     string fileName = Path.GetFileName(absolutePath);
                                     // PDF, photo, HTML, music and video copies keep the full file
                                     // name with its extension, unlike the office caches.
-                                    string PathToReferenceDocx = Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileName ?? "");
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string PathToReferenceDocx = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileName ?? "");
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
 
                                     // This check exists only to produce a readable message. The
                                     // ArgumentException becomes the error string in the catch
@@ -238,8 +238,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     break;
                                 case FileType.Photo:
                                     string fileNamePhoto = Path.GetFileName(absolutePath);
-                                    string PathToReferencePhoto = Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNamePhoto ?? "");
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string PathToReferencePhoto = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNamePhoto ?? "");
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
 
                                     if (!System.IO.File.Exists(absolutePath))
                                     {
@@ -251,8 +251,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     break;
                                 case FileType.HTML:
                                     string fileNameHtml = Path.GetFileName(absolutePath);
-                                    string PathToReferenceHtml = Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNameHtml ?? "");
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string PathToReferenceHtml = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNameHtml ?? "");
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
 
                                     if (!System.IO.File.Exists(absolutePath))
                                     {
@@ -266,8 +266,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     break;
                                 case FileType.Music:
                                     string fileNameMusik = Path.GetFileName(absolutePath);
-                                    string PathToReferenceMusik = Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNameMusik ?? "");
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string PathToReferenceMusik = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNameMusik ?? "");
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
 
                                     if (!System.IO.File.Exists(absolutePath))
                                     {
@@ -279,8 +279,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     break;
                                 case FileType.Video:
                                     string fileNameVideo = Path.GetFileName(absolutePath);
-                                    string PathToReferenceVideo = Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME, fileNameVideo ?? "");
-                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMORERY_CACHE_FOLDER_NAME));
+                                    string PathToReferenceVideo = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileNameVideo ?? "");
+                                    CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
 
                                     if (!System.IO.File.Exists(absolutePath))
                                     {
@@ -363,7 +363,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         {
             string pathToDirectory = Path.GetDirectoryName(absolutePathToDocument);
             string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(absolutePathToDocument);
-            string pathToXpsFileFormat = System.IO.Path.Combine(pathToDirectory, fileNameWithoutExtension + Constants.Constants.XPS_DOCUMET_EXTENSION);
+            string pathToXpsFileFormat = System.IO.Path.Combine(pathToDirectory, fileNameWithoutExtension + Constants.Constants.XPS_DOCUMENT_EXTENSION);
             return pathToXpsFileFormat;
         }
 

@@ -163,7 +163,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     string initialXpsDocument =
                                         Path.GetFullPath(
                                             Path.Combine(Path.GetDirectoryName(attachmentPath),
-                                                fileName + Constants.XPS_DOCUMET_EXTENSION));
+                                                fileName + Constants.XPS_DOCUMENT_EXTENSION));
 
                                     // A second pause before conversion, so the Office automation
                                     // does not open a file that is still being released or
@@ -226,7 +226,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     string initialXpsDocument =
                                         Path.GetFullPath(
                                             Path.Combine(Path.GetDirectoryName(attachmentPath),
-                                                fileName + Constants.XPS_DOCUMET_EXTENSION));
+                                                fileName + Constants.XPS_DOCUMENT_EXTENSION));
 
                                     Thread.Sleep(333);
 
@@ -311,7 +311,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     string initialXpsDocument = Path.GetFullPath(
                                         Path.Combine(Path.GetDirectoryName(attachmentPath),
-                                            fileName + Constants.XPS_DOCUMET_EXTENSION));
+                                            fileName + Constants.XPS_DOCUMENT_EXTENSION));
 
                                     // Same pause as the other Office branches, before the
                                     // automation opens the copied file.

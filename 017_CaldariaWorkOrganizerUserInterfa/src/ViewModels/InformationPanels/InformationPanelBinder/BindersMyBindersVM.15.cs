@@ -101,7 +101,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // The file name without its extension is used to place the preview beside
                         // the source. For example, C:\docs\report.docx gives C:\docs\report
-                        // followed by Constants.XPS_DOCUMET_EXTENSION.
+                        // followed by Constants.XPS_DOCUMENT_EXTENSION.
                         var name = Path.GetFileNameWithoutExtension(pathName);
                         // The first matching branch wins. Each branch has its own catch, so a
                         // failure in one type's handling is logged as a warning and does not reach
@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // shares its base name. A new conversion of the same file
                                 // therefore targets the same preview path each time. GetFullPath
                                 // normalizes any relative segments.
-                                var convertedFilePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(pathName), name + Constants.XPS_DOCUMET_EXTENSION));
+                                var convertedFilePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(pathName), name + Constants.XPS_DOCUMENT_EXTENSION));
                                 // A second pause before conversion, on top of the one after Kill,
                                 // so the file is no longer held when the converter opens it.
                                 Thread.Sleep(333);
@@ -185,7 +185,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 // Same preview placement rule as for Word files: same folder, same
                                 // base name, XPS extension.
-                                var convertedFilePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(pathName), name + Constants.XPS_DOCUMET_EXTENSION));
+                                var convertedFilePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(pathName), name + Constants.XPS_DOCUMENT_EXTENSION));
                                 // Pause before conversion so the file is no longer held when the
                                 // converter opens it.
                                 Thread.Sleep(333);
@@ -294,7 +294,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 // Same preview placement rule: same folder, same base name, XPS
                                 // extension.
-                                var convertedFilePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(pathName), name + Constants.XPS_DOCUMET_EXTENSION));
+                                var convertedFilePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(pathName), name + Constants.XPS_DOCUMENT_EXTENSION));
                                 Thread.Sleep(333);
                                 // The PowerPoint conversion tries ConvertPowerPointToXpsFile first
                                 // and falls back to ConvertPowerPointToXps. If both fail, the

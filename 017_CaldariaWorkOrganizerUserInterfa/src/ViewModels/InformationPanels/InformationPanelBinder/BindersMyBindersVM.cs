@@ -179,7 +179,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 						// For Office files, an XPS copy is written beside the copied file under
 						// the same GUID, for example "<guid>.docx" and "<guid>" plus
-						// Constants.XPS_DOCUMET_EXTENSION. If the first converter fails, the
+						// Constants.XPS_DOCUMENT_EXTENSION. If the first converter fails, the
 						// second is tried. If both fail, only a warning is logged, so the
 						// attachment is still saved, but without an XPS copy.
 						if (Helper.FileIs(extension, FileType.Word))
@@ -187,7 +187,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							try
 							{
 								var destinationXps = Path.GetFullPath(Path.Combine(subfolderPath,
-									guid + Constants.XPS_DOCUMET_EXTENSION));
+									guid + Constants.XPS_DOCUMENT_EXTENSION));
 								// This pause runs right after File.Copy and before the converter
 								// opens the copied file.
 								Thread.Sleep(333);
@@ -220,7 +220,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							try
 							{
 								var destinationXps = Path.GetFullPath(Path.Combine(subfolderPath,
-									guid + Constants.XPS_DOCUMET_EXTENSION));
+									guid + Constants.XPS_DOCUMENT_EXTENSION));
 								Thread.Sleep(333);
 								try
 								{
@@ -265,7 +265,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							try
 							{
 								var destinationXps = Path.GetFullPath(Path.Combine(subfolderPath,
-									guid + Constants.XPS_DOCUMET_EXTENSION));
+									guid + Constants.XPS_DOCUMENT_EXTENSION));
 								Thread.Sleep(333);
 								try
 								{

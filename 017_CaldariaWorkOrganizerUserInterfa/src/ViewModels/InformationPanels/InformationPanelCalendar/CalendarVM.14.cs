@@ -306,9 +306,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // The XPS file goes in the attachment's own folder, named
                                     // after the original file without its extension, plus
-                                    // Constants.XPS_DOCUMET_EXTENSION. For example, report.docx
+                                    // Constants.XPS_DOCUMENT_EXTENSION. For example, report.docx
                                     // gives report followed by that constant.
-                                    string newFileName = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFileName), filename + Constants.XPS_DOCUMET_EXTENSION));
+                                    string newFileName = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFileName), filename + Constants.XPS_DOCUMENT_EXTENSION));
                                     // This blocks the UI thread for 333 ms between the overwrite
                                     // and the conversion.
                                     System.Threading.Thread.Sleep(333);
@@ -349,7 +349,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // Same XPS naming and converter fallback as the Word branch,
                                     // applied to Excel files.
-                                    string newFileName = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFileName), filename + Constants.XPS_DOCUMET_EXTENSION));
+                                    string newFileName = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFileName), filename + Constants.XPS_DOCUMENT_EXTENSION));
                                     System.Threading.Thread.Sleep(333);
                                     try
                                     {
@@ -398,7 +398,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // Same XPS naming and converter fallback as the Word branch,
                                     // applied to PowerPoint files.
-                                    string newFileName = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFileName), filename + Constants.XPS_DOCUMET_EXTENSION));
+                                    string newFileName = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFileName), filename + Constants.XPS_DOCUMENT_EXTENSION));
                                     System.Threading.Thread.Sleep(333);
 
                                     try

@@ -376,7 +376,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         // The XPS file sits next to the copy and uses the same
                                         // GUID, for example "<guid>.docx" and "<guid>" plus the
                                         // XPS extension.
-                                        var destinationFileXps = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, (temporaryFile + Constants.XPS_DOCUMET_EXTENSION)));
+                                        var destinationFileXps = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, (temporaryFile + Constants.XPS_DOCUMENT_EXTENSION)));
                                         Thread.Sleep(333);
                                         try
                                         {
@@ -417,7 +417,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                     try
                                     {
-                                        var destinationFileXps = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, (temporaryFile + Constants.XPS_DOCUMET_EXTENSION)));
+                                        var destinationFileXps = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, (temporaryFile + Constants.XPS_DOCUMENT_EXTENSION)));
                                         Thread.Sleep(333);
                                         try
                                         {
@@ -470,7 +470,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                     try
                                     {
-                                        var destinationFileXps = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, (temporaryFile + Constants.XPS_DOCUMET_EXTENSION)));
+                                        var destinationFileXps = Path.GetFullPath(Path.Combine(pathToTaskAttachmentFolder, (temporaryFile + Constants.XPS_DOCUMENT_EXTENSION)));
                                         Thread.Sleep(333);
                                         try
                                         {

@@ -130,7 +130,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             try
                             {
                                 //first save the converted xps document and paste it into folder
-                                string pathToXpsDocument = Path.GetFullPath(Path.Combine(pathPlusBinderFoldersPlusTaskPath, guid + Constants.XPS_DOCUMET_EXTENSION));
+                                string pathToXpsDocument = Path.GetFullPath(Path.Combine(pathPlusBinderFoldersPlusTaskPath, guid + Constants.XPS_DOCUMENT_EXTENSION));
 
                                 // Pauses a third of a second after the copy, before a converter
                                 // opens the new file.
@@ -169,7 +169,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             try
                             {
-                                string pathToXpsDocument = Path.GetFullPath(Path.Combine(pathPlusBinderFoldersPlusTaskPath, guid + Constants.XPS_DOCUMET_EXTENSION));
+                                string pathToXpsDocument = Path.GetFullPath(Path.Combine(pathPlusBinderFoldersPlusTaskPath, guid + Constants.XPS_DOCUMENT_EXTENSION));
 
                                 // Same third-of-a-second pause as for Word, before the Excel
                                 // conversion.
@@ -219,7 +219,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // The PowerPoint XPS shares the copied file's GUID. For example,
                                 // "ab12.pptx" gives "ab12" plus the XPS extension in the same
                                 // folder.
-                                string pathToXpsDocument = Path.GetFullPath(Path.Combine(pathPlusBinderFoldersPlusTaskPath, guid + Constants.XPS_DOCUMET_EXTENSION));
+                                string pathToXpsDocument = Path.GetFullPath(Path.Combine(pathPlusBinderFoldersPlusTaskPath, guid + Constants.XPS_DOCUMENT_EXTENSION));
 
                                 Thread.Sleep(333);
 

@@ -333,7 +333,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 try
                                 {
-                                    var pathToFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(currentAttachementAbsolutePath), currentFileNameWithoutExctentsion + Constants.XPS_DOCUMET_EXTENSION));
+                                    var pathToFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(currentAttachementAbsolutePath), currentFileNameWithoutExctentsion + Constants.XPS_DOCUMENT_EXTENSION));
 
                                     // There is a short pause right after the copy, before the
                                     // converter opens the file.
@@ -377,7 +377,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 try
                                 {
-                                    var pathToFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(currentAttachementAbsolutePath), currentFileNameWithoutExctentsion + Constants.XPS_DOCUMET_EXTENSION));
+                                    var pathToFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(currentAttachementAbsolutePath), currentFileNameWithoutExctentsion + Constants.XPS_DOCUMENT_EXTENSION));
 
                                     Thread.Sleep(333);
 
@@ -428,7 +428,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             {
                                 try
                                 {
-                                    var pathToFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(currentAttachementAbsolutePath), currentFileNameWithoutExctentsion + Constants.XPS_DOCUMET_EXTENSION));
+                                    var pathToFile = System.IO.Path.GetFullPath(Path.Combine(Path.GetDirectoryName(currentAttachementAbsolutePath), currentFileNameWithoutExctentsion + Constants.XPS_DOCUMENT_EXTENSION));
 
                                     Thread.Sleep(333);
 

@@ -201,7 +201,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             try
                             {
-                                var pathToXpsFile = Path.GetFullPath(Path.Combine(documentsFolderPath, guid + Constants.XPS_DOCUMET_EXTENSION));
+                                var pathToXpsFile = Path.GetFullPath(Path.Combine(documentsFolderPath, guid + Constants.XPS_DOCUMENT_EXTENSION));
                                 //Is necessary, because office will use this file...
                                 Thread.Sleep(333);
 
@@ -235,7 +235,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             try
                             {
-                                var pathToXpsFile = Path.GetFullPath(Path.Combine(documentsFolderPath, guid + Constants.XPS_DOCUMET_EXTENSION));
+                                var pathToXpsFile = Path.GetFullPath(Path.Combine(documentsFolderPath, guid + Constants.XPS_DOCUMENT_EXTENSION));
                                 //Is necessary, because office will use this file...
                                 Thread.Sleep(333);
 
@@ -278,7 +278,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             try
                             {
-                                var pathToXpsFile = Path.GetFullPath(Path.Combine(documentsFolderPath, guid + Constants.XPS_DOCUMET_EXTENSION));
+                                var pathToXpsFile = Path.GetFullPath(Path.Combine(documentsFolderPath, guid + Constants.XPS_DOCUMENT_EXTENSION));
                                 //Is necessary, because office will use this file...
                                 Thread.Sleep(333);
 
