@@ -12,7 +12,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// <summary>
         /// Backing field for ChatUserID.
         /// </summary>
-        private long _browserWebsiteID;
+        private long _chatUserID;
         private bool _chatUserAddedToFavorite = false;
         private bool _isChatRoom = false;
         private string _commonKey;
@@ -25,11 +25,11 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
 
         }
 
-        public PinnedChatUser(long chatUserID, ChatUserOrderType applicationUserOrderType, bool chatUserAddedToFavorite, 
-            bool isChatRoom = false, string commonKey="", long chatRoomID = 0, string chatRoomNAme = "")
+        public PinnedChatUser(long chatUserID, ChatUserOrderType chatUserOrderType, bool chatUserAddedToFavorite, 
+            bool isChatRoom = false, string commonKey="", long chatRoomID = 0, string chatRoomName = "")
         {
             ChatUserID = chatUserID;
-            ChatUserOrderType = applicationUserOrderType;
+            ChatUserOrderType = chatUserOrderType;
             ChatUserAddedToFavorite = chatUserAddedToFavorite;
             IsChatRoom = isChatRoom;
             CommonKey = commonKey;
@@ -42,13 +42,13 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
 
             // Room ID and room name are stored whether or not IsChatRoom is true.
             ChatRoomID = chatRoomID;
-            ChatRoomNAme = chatRoomNAme;
+            ChatRoomNAme = chatRoomName;
         }
 
         public long ChatUserID
         {
-            get { return _browserWebsiteID; }
-            set { _browserWebsiteID = value; }
+            get { return _chatUserID; }
+            set { _chatUserID = value; }
         }
 
         public ChatUserOrderType ChatUserOrderType

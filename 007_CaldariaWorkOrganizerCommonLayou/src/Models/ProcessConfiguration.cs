@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private string _fileName;
         private string _arguments;
         private bool _createNoWindow;
-        private bool _seShellExecute;
+        private bool _useShellExecute;
         private ProcessWindowStyle _windowStyle;
         private bool _redirectStandardOutput;
         private bool _runAsAdministrator;
@@ -59,8 +59,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
 
         public bool UseShellExecute
         {
-            get { return _seShellExecute; }
-            set { _seShellExecute = value; }
+            get { return _useShellExecute; }
+            set { _useShellExecute = value; }
         }
 
         public ProcessWindowStyle WindowStyle

@@ -9,7 +9,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
     [Serializable]
     public class UserLocalSettingsConfiguration : IUserLocalSettingsConfiguration
     {
-        private long _defaultteamID;
+        private long _defaultTeamID;
         private long _defaultCostragersID;
         private WorkSystemType _defaultWorkSystem;
 
@@ -25,8 +25,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable =false, ElementName = "DefaultTeamID")]
         public long DefaultTeamID
         {
-            get { return this._defaultteamID; }
-            set { this._defaultteamID = value; }
+            get { return this._defaultTeamID; }
+            set { this._defaultTeamID = value; }
         }
 
         /// <summary>

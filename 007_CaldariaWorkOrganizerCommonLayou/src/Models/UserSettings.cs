@@ -43,7 +43,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private bool _isButtonEmailCCActive;
         private long _selectLastActiveUserEmailAccountID;
         private bool _isEmailAttachmentAreaActive;
-        private bool _isButtonMeetingGastsActive;
+        private bool _isButtonMeetingEmailsActive;
         private bool _isButtonMeetingLocationActive;
         private bool _isMeetingAttachmentAreaActive;
         private string _calendarCachePath;
@@ -320,8 +320,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "IsButtonMeetingGastsActive")]
         public bool IsButtonMeetingEmailsActive
         {
-            get { return _isButtonMeetingGastsActive; }
-            set { _isButtonMeetingGastsActive = value; }
+            get { return _isButtonMeetingEmailsActive; }
+            set { _isButtonMeetingEmailsActive = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "LastStartHourShiftInCalendar")]
         public int LastStartHourShiftInCalendar
