@@ -12,8 +12,7 @@ namespace CalendarLink
         {
             // Relative path resolves against the process working directory; a missing file throws.
             // The file is re-read every call, so edits apply immediately.
-            string link = File.ReadAllText("CalendarLinkOne.txt");
-            return link;
+            return File.ReadAllText("CalendarLinkOne.txt");
         }
     }
 

@@ -12,8 +12,7 @@ namespace CalendarLink
         {
             // Resolved from the working directory and re-read per call; throws if absent, never
             // returns a fallback text instead.
-            string link = File.ReadAllText("CalendarLinkTree.txt");
-            return link;
+            return File.ReadAllText("CalendarLinkTree.txt");
         }
     }
 }

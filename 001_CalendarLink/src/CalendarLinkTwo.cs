@@ -12,8 +12,7 @@ namespace CalendarLink
         {
             // Relative path resolves against the working directory; a missing file throws. Re-read
             // on every call, so edits show without restarting.
-            string link = File.ReadAllText("CalendarLinkTwo.txt");
-            return link;
+            return File.ReadAllText("CalendarLinkTwo.txt");
         }
     }
 }

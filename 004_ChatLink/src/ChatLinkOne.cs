@@ -10,8 +10,7 @@ namespace ChatLink
         {
             // Relative path resolves against the process working directory; a missing file throws
             // rather than returning empty.
-            var text = File.ReadAllText("ChatLinkOne.txt");
-            return text;
+            return File.ReadAllText("ChatLinkOne.txt");
         }
 
         /// <summary>

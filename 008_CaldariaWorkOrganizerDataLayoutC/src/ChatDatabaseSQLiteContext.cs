@@ -368,7 +368,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatMessage> GetChatMessageAsync(long chatMessageId, bool reload = false)
         {
             // Reload on a null result (ID not found) throws.
-            ChatMessage chatMessage = await ChatMessages.FirstOrDefaultAsync(u => u.ID.Equals((long)chatMessageId));
+            ChatMessage chatMessage = await ChatMessages.FirstOrDefaultAsync(u => u.ID.Equals(chatMessageId));
 
             if (reload)
             {
@@ -471,7 +471,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatAttachment> GetChatAttachmentAsync(long chatAttachmentId, bool reload = false)
         {
             // Reload on a null result (ID not found) throws.
-            ChatAttachment ChatAttachment = await ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals((long)chatAttachmentId));
+            ChatAttachment ChatAttachment = await ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals(chatAttachmentId));
 
             if (reload)
             {
@@ -574,7 +574,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatRoom> GetChatRoomAsync(long chatRoomId, bool reload = false)
         {
             // Synchronous query; a null result with reload set throws.
-            ChatRoom ChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals((long)chatRoomId));
+            ChatRoom ChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoomId));
 
             if (reload)
             {

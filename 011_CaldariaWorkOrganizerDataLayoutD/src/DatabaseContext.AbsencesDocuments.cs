@@ -20,7 +20,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public async Task<YearReport> GetUserYearReportAsync(long userYearReportId)
         {
             // Returns null when no report has this ID.
-            YearReport userYearReport = YearReports.FirstOrDefault(u => u.ID == (long)userYearReportId);
+            YearReport userYearReport = YearReports.FirstOrDefault(u => u.ID == userYearReportId);
 
             return userYearReport;
         }
@@ -82,7 +82,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// </summary>
         public async Task<AbsenceRequest> GetAbsenceRequestAsync(long absenceRequestId)
         {
-            AbsenceRequest absenceRequest = AbsenceRequests.FirstOrDefault(u => u.ID == (long)absenceRequestId);
+            AbsenceRequest absenceRequest = AbsenceRequests.FirstOrDefault(u => u.ID == absenceRequestId);
 
             return absenceRequest;
         }
@@ -153,7 +153,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId)
         {
             AbsencePresenceTimeBooking absencePresenceTimeBooking =
-                AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID == (long)absencePresenceTimeBookingsId);
+                AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID == absencePresenceTimeBookingsId);
 
             return absencePresenceTimeBooking;
         }
@@ -222,7 +222,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<Binder> GetBinderAsync(long binderId)
         {
-            Binder binder = Binders.FirstOrDefault(u => u.ID == (long)binderId);
+            Binder binder = Binders.FirstOrDefault(u => u.ID == binderId);
 
             return binder;
         }
@@ -290,7 +290,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<BinderRequest> GetBinderRequestAsync(long binderRequestId)
         {
-            BinderRequest binderRequest = BinderRequests.FirstOrDefault(u => u.ID == (long)binderRequestId);
+            BinderRequest binderRequest = BinderRequests.FirstOrDefault(u => u.ID == binderRequestId);
 
             return binderRequest;
         }
@@ -357,7 +357,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<Document> GetDocumentAsync(long documentId, bool reload = false)
         {
-            Document document = Documents.FirstOrDefault(u => u.ID == (long)documentId);
+            Document document = Documents.FirstOrDefault(u => u.ID == documentId);
 
             if (reload)
             {
@@ -433,7 +433,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<Verssion> GetVersionAsync(long versionId, bool reload = false)
         {
-            Verssion version = Versions.FirstOrDefault(u => u.ID == (long)versionId);
+            Verssion version = Versions.FirstOrDefault(u => u.ID == versionId);
             if (reload)
             {
                 // With reload set, an unknown ID throws here instead of returning null.
@@ -501,7 +501,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<Attachment> GetAttachmentAsync(long attachmentId, bool reload = false)
         {
-            Attachment attachment = Attachments.FirstOrDefault(u => u.ID == (long)attachmentId);
+            Attachment attachment = Attachments.FirstOrDefault(u => u.ID == attachmentId);
 
             if (reload)
             {
@@ -569,7 +569,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<DocumentHistory> GetDocumentHistoryAsync(long documentHistoryId, bool reload = false)
         {
-            DocumentHistory documentHistory = DocumentHistories.FirstOrDefault(u => u.ID == (long)documentHistoryId);
+            DocumentHistory documentHistory = DocumentHistories.FirstOrDefault(u => u.ID == documentHistoryId);
 
             if (reload)
             {
@@ -638,7 +638,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<DocumentComment> GetDocumentCommentAsync(long documentCommentId, bool reload = false)
         {
-            DocumentComment documentComment = DocumentComments.FirstOrDefault(u => u.ID == (long)documentCommentId);
+            DocumentComment documentComment = DocumentComments.FirstOrDefault(u => u.ID == documentCommentId);
 
             if (reload)
             {

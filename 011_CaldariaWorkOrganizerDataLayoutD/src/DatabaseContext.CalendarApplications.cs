@@ -568,8 +568,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// </summary>
         public async Task<ApplicationRequest> GetApplicationRequestAsync(long applicationRequestId)
         {
-            ApplicationRequest applicationRequest = ApplicationRequests.Where(u => u.ID == applicationRequestId).FirstOrDefault();
-            return applicationRequest;
+            return ApplicationRequests.Where(u => u.ID == applicationRequestId).FirstOrDefault();
         }
         /// <summary>
         /// The whole table is loaded, then pending changes are saved before any reload.

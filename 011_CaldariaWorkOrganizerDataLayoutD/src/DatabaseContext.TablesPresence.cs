@@ -140,8 +140,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<WorkTimeTemplate> GetDefaultWorkTimeTemplateAsync()
         {
-            WorkTimeTemplate workTimeTemplate = WorkTimeTemplates.FirstOrDefault(x => x.IsTemplate == true);
-            return workTimeTemplate;
+            return WorkTimeTemplates.FirstOrDefault(x => x.IsTemplate == true);
         }
 
         public async Task<bool> UpdateDefaultWorkTimeTemplateAsync(WorkTimeTemplate workTimeTemplate)
@@ -171,8 +170,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         }
         public async Task<PresenceWorkTimeBooking> GetPresenceWorkTimeBookingAsync(long presenceWorkTimeBookingID)
         {
-            PresenceWorkTimeBooking presenceWorkTimeBooking = PresenceWorkTimeBookings.FirstOrDefault(u => u.ID == presenceWorkTimeBookingID);
-            return presenceWorkTimeBooking;
+            return PresenceWorkTimeBookings.FirstOrDefault(u => u.ID == presenceWorkTimeBookingID);
         }
 
         public async Task<bool> DeletePresenceWorkTimeBookingAsync(long presenceWorkTimeBookingID)
@@ -201,15 +199,13 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         //FreeDay
         public async Task<IList<FreeDay>> GetFreeDaysAsync()
         {
-            List<FreeDay> freeDays = FreeDays.ToList();
-            return freeDays;
+            return FreeDays.ToList();
         }
         public async Task<IList<FreeDay>> GetFreeDaysAsync(int year)
         {
-            List<FreeDay> freeDays = FreeDays
+            return FreeDays
                 .Where(fd => fd.Year == year)
                 .ToList();
-            return freeDays;
         }
 
         public async Task<long> AddFreeDayAsync(FreeDay freeDay)
@@ -221,8 +217,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<FreeDay> GetFreeDayAsync(long freeDayID)
         {
-            FreeDay freeDay = FreeDays.FirstOrDefault(u => u.ID == freeDayID);
-            return freeDay;
+            return FreeDays.FirstOrDefault(u => u.ID == freeDayID);
         }
 
         public async Task<bool> DeleteFreeDayAsync(long freeDayID)
@@ -251,8 +246,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<PresenceTimeBooking> GetPresenceTimeBookingAsync(DateTime dateWithoutTime, long userID)
         {
-            PresenceTimeBooking presenceTimeBooking = PresenceTimeBookings.FirstOrDefault(ptb => ptb.UserId == userID && ptb.DateToday.CompareTo(dateWithoutTime.Date) == 0);
-            return presenceTimeBooking;
+            return PresenceTimeBookings.FirstOrDefault(ptb => ptb.UserId == userID && ptb.DateToday.CompareTo(dateWithoutTime.Date) == 0);
         }
 
         public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime,
@@ -314,8 +308,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         public async Task<PresenceTimeBooking> GetPresenceTimeBookingAsync(long presenceTimeBookingID)
         {
-            PresenceTimeBooking presenceTimeBooking = PresenceTimeBookings.FirstOrDefault(u => u.ID == presenceTimeBookingID);
-            return presenceTimeBooking;
+            return PresenceTimeBookings.FirstOrDefault(u => u.ID == presenceTimeBookingID);
         }
     }
 }

@@ -450,9 +450,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public IList<User> GetUsers()
         {
             // All users are loaded into memory on every call.
-            var users = Users
+            return Users
                 .ToList();
-            return users;
         }
 
         /// <summary>
@@ -560,8 +559,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public IList<Setting> GetSettings()
         {
             // Every setting row is read into memory.
-            var settings = Settings.ToList();
-            return settings;
+            return Settings.ToList();
         }
 
         /// <summary>
@@ -650,9 +648,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public Alarm GetAlarm(long? alarmId)
         {
             // A null alarmId fails at the cast, and an unknown ID returns null.
-            var alarm = Alarms
+            return Alarms
                 .FirstOrDefault(user => user.ID == (long)alarmId);
-            return alarm;
         }
 
         /// <summary>
@@ -718,9 +715,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public Team GetTeam(long? teamId)
         {
             // A null teamId throws at the cast to long.
-            var team = Teams
+            return Teams
                 .FirstOrDefault(u => u.ID == (long)teamId);
-            return team;
         }
 
         /// <summary>
@@ -730,9 +726,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public IList<Team> GetTeams()
         {
             // Every team row is loaded. The list is empty when there are none.
-            var teams = Teams
+            return Teams
                 .ToList();
-            return teams;
         }
 
         /// <summary>
@@ -797,9 +792,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public async Task<Costtrager> GetCosttragerAsync(long costtragerId)
         {
             // An unknown ID returns null rather than throwing.
-            var costtrager = Costtragers
+            return Costtragers
                 .FirstOrDefault(u => u.ID == costtragerId);
-            return costtrager;
         }
 
         /// <summary>
@@ -881,9 +875,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public async Task<MonthReport> GetMonthReportAsync(long monthReportId)
         {
             // A missing report gives null to the caller.
-            var monthReport = MonthReports
+            return MonthReports
                 .FirstOrDefault(u => u.ID == monthReportId);
-            return monthReport;
         }
 
         /// <summary>
@@ -965,9 +958,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public async Task<UserFreeDay> GetUserFreeDayAsync(long userFreeDayId)
         {
             // Returns null when no free day has the given ID.
-            var userFreeDay = UserFreeDays
+            return UserFreeDays
                 .FirstOrDefault(u => u.ID == userFreeDayId);
-            return userFreeDay;
         }
 
         /// <summary>

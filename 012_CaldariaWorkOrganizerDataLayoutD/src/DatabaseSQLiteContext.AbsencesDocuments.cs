@@ -20,13 +20,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         {
             // FirstOrDefault returns null when no row has this ID; the caller gets null rather
             // than an exception.
-            YearReport userYearReport = YearReports.FirstOrDefault(u => u.ID.Equals((long)userYearReportId));
-            return userYearReport;
+            return YearReports.FirstOrDefault(u => u.ID.Equals(userYearReportId));
         }
         public async Task<IList<YearReport>> GetUserYearReportsAsync()
         {
-            List<YearReport> userYearReports = YearReports.ToList();
-            return userYearReports;
+            return YearReports.ToList();
         }
         /// <summary>
         /// Returns false when no row has the given ID, or when any exception is thrown, including a
@@ -79,8 +77,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<AbsenceRequest> GetAbsenceRequestAsync(long absenceRequestId)
         {
-            AbsenceRequest absenceRequest = AbsenceRequests.FirstOrDefault(u => u.ID.Equals((long)absenceRequestId));
-            return absenceRequest;
+            return AbsenceRequests.FirstOrDefault(u => u.ID.Equals(absenceRequestId));
         }
         /// <summary>
         /// With reload set, each entity's values are read again from the database, overwriting what
@@ -146,13 +143,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId)
         {
-            AbsencePresenceTimeBooking absencePresenceTimeBooking = AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID.Equals((long)absencePresenceTimeBookingsId));
-            return absencePresenceTimeBooking;
+            return AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID.Equals(absencePresenceTimeBookingsId));
         }
         public async Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync()
         {
-            List<AbsencePresenceTimeBooking> absencePresenceTimeBookings = AbsencePresenceTimeBookings.ToList();
-            return absencePresenceTimeBookings;
+            return AbsencePresenceTimeBookings.ToList();
         }
         /// <summary>
         /// Returns false when no row has the given ID, or when any exception is thrown, including a
@@ -197,8 +192,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<Binder> GetBinderAsync(long binderId)
         {
-            Binder binder = Binders.FirstOrDefault(u => u.ID.Equals((long)binderId));
-            return binder;
+            return Binders.FirstOrDefault(u => u.ID.Equals(binderId));
         }
         public async Task<IList<Binder>> GetBindersAsync(bool reload = false)
         {
@@ -256,8 +250,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<BinderRequest> GetBinderRequestAsync(long binderRequestId)
         {
-            BinderRequest binderRequest = BinderRequests.FirstOrDefault(u => u.ID.Equals((long)binderRequestId));
-            return binderRequest;
+            return BinderRequests.FirstOrDefault(u => u.ID.Equals(binderRequestId));
         }
         public async Task<IList<BinderRequest>> GetBinderRequestsAsync(bool reload = false)
         {
@@ -315,7 +308,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<Document> GetDocumentAsync(long documentId, bool reload = false)
         {
-            Document document = Documents.FirstOrDefault(u => u.ID.Equals((long)documentId));
+            Document document = Documents.FirstOrDefault(u => u.ID.Equals(documentId));
             // With reload set and an unknown ID, Entry receives null and throws.
             if (reload)
             {
@@ -387,7 +380,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<Verssion> GetVersionAsync(long versionId, bool reload = false)
         {
-            Verssion version = Versions.FirstOrDefault(u => u.ID.Equals((long)versionId));
+            Verssion version = Versions.FirstOrDefault(u => u.ID.Equals(versionId));
             // With reload set and an unknown ID, Entry receives null and throws.
             if (reload)
             {
@@ -447,7 +440,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<Attachment> GetAttachmentAsync(long attachmentId, bool reload = false)
         {
-            Attachment attachment = Attachments.FirstOrDefault(u => u.ID.Equals((long)attachmentId));
+            Attachment attachment = Attachments.FirstOrDefault(u => u.ID.Equals(attachmentId));
             // With reload set and an unknown ID, Entry receives null and throws.
             if (reload)
             {
@@ -507,7 +500,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<DocumentHistory> GetDocumentHistoryAsync(long documentHistoryId, bool reload = false)
         {
-            DocumentHistory documentHistory = DocumentHistories.FirstOrDefault(u => u.ID.Equals((long)documentHistoryId));
+            DocumentHistory documentHistory = DocumentHistories.FirstOrDefault(u => u.ID.Equals(documentHistoryId));
             // With reload set and an unknown ID, Entry receives null and throws.
             if (reload)
             {
@@ -567,7 +560,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         }
         public async Task<DocumentComment> GetDocumentCommentAsync(long documentCommentId, bool reload = false)
         {
-            DocumentComment documentComment = DocumentComments.FirstOrDefault(u => u.ID.Equals((long)documentCommentId));
+            DocumentComment documentComment = DocumentComments.FirstOrDefault(u => u.ID.Equals(documentCommentId));
             // With reload set and an unknown ID, Entry receives null and throws.
             if (reload)
             {

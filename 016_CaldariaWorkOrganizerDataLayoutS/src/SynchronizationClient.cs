@@ -185,8 +185,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.SynchronizationClient
             switch (packetType)
             {
                 case PacketType.ControlItems:
-                    var packetControlItems = new PacketControlItems();
-                    return packetControlItems;
+                    return new PacketControlItems();
             }
 
             // Only ControlItems has a packet; every other type yields null.
