@@ -249,25 +249,25 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
 
                 using (SQLiteCommand sqLiteCommand = new SQLiteCommand(sqlQuery, connection))
                 {
-                    using (SQLiteDataReader sQliteReader = sqLiteCommand.ExecuteReader())
+                    using (SQLiteDataReader sqLiteReader = sqLiteCommand.ExecuteReader())
                     {
-                        while (sQliteReader.Read())
+                        while (sqLiteReader.Read())
                         {
                             // The column count is worked out once, on the first row, and reused
                             // for all later rows. If there are no rows it is never worked out and
                             // the result is an empty list.
                             if (0 == count)
                             {
-                                count = GetCountOfColumns(sQliteReader);
+                                count = GetCountOfColumns(sqLiteReader);
                             }
 
                             Dictionary<string, object> dictionaryReader = new Dictionary<string, object>();
 
-                            for (int row = 0; row < count; row++)
+                            for (int column = 0; column < count; column++)
                             {
                                 // Duplicate column names in the query, e.g. two unaliased "ID"
                                 // columns, make Add throw.
-                                dictionaryReader.Add(sQliteReader.GetName(row), sQliteReader.GetValue(row));
+                                dictionaryReader.Add(sqLiteReader.GetName(column), sqLiteReader.GetValue(column));
                             }
 
                             result.Add(dictionaryReader);
@@ -284,9 +284,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// <summary>
         /// Gets the count of columns.
         /// </summary>
-        /// <param name="sQliteReader">The s qlite reader.</param>
+        /// <param name="sqLiteReader">The s qlite reader.</param>
         /// <returns>The count of columns as int</returns>
-        private int GetCountOfColumns(SQLiteDataReader sQliteReader)
+        private int GetCountOfColumns(SQLiteDataReader sqLiteReader)
         {
             int result = 0;
 
@@ -296,7 +296,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             {
                 try
                 {
-                    object value = sQliteReader.GetValue(result);
+                    object value = sqLiteReader.GetValue(result);
                     result++;
                 }
                 catch
@@ -471,14 +471,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatAttachment> GetChatAttachmentAsync(long chatAttachmentId, bool reload = false)
         {
             // Reload on a null result (ID not found) throws.
-            ChatAttachment ChatAttachment = await ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals(chatAttachmentId));
+            ChatAttachment chatAttachment = await ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals(chatAttachmentId));
 
             if (reload)
             {
-                Entry(ChatAttachment).Reload();
+                Entry(chatAttachment).Reload();
             }
 
-            return ChatAttachment;
+            return chatAttachment;
         }
 
         /// <summary>
@@ -574,14 +574,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatRoom> GetChatRoomAsync(long chatRoomId, bool reload = false)
         {
             // Synchronous query; a null result with reload set throws.
-            ChatRoom ChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoomId));
+            ChatRoom chatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoomId));
 
             if (reload)
             {
-                Entry(ChatRoom).Reload();
+                Entry(chatRoom).Reload();
             }
 
-            return ChatRoom;
+            return chatRoom;
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         {
             ConfigureRelationships(modelBuilder);
 
-            SqliteInitializerBase<DatabaseSQLiteContext> sQLiteInitializer;
+            SqliteInitializerBase<DatabaseSQLiteContext> sqLiteInitializer;
 
             // Any value other than DropCreateDatabaseAlways, including
             // None, builds the create-if-missing initializer here.
@@ -61,17 +61,17 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             {
                 case DatabaseInitializer.CreateDatabaseIfNotExists:
                     // Only this initializer is given the application and database versions.
-                    sQLiteInitializer = new DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(
+                    sqLiteInitializer = new DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(
                         modelBuilder,
                         _applicationVersion,
                         _databaseVersion);
                     break;
                 case DatabaseInitializer.DropCreateDatabaseAlways:
-                    sQLiteInitializer = new DatabaseSQLiteDropCreateDatabaseAlwaysInitializer(
+                    sqLiteInitializer = new DatabaseSQLiteDropCreateDatabaseAlwaysInitializer(
                         modelBuilder);
                     break;
                 default:
-                    sQLiteInitializer = new DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(
+                    sqLiteInitializer = new DatabaseSQLiteCreateDatabaseIfNotExistsInitializer(
                         modelBuilder,
                         _applicationVersion,
                         _databaseVersion);
@@ -85,7 +85,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             // EF builds the model once per context type, so this initializer is only registered on
             // the first construction; later instances reuse the cached model and skip this method.
             if (DatabaseInitializer.None != _databaseInitializer)
-                System.Data.Entity.Database.SetInitializer(sQLiteInitializer);
+                System.Data.Entity.Database.SetInitializer(sqLiteInitializer);
             base.OnModelCreating(modelBuilder);
         }
     }
