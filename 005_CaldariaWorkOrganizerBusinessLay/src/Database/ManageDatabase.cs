@@ -1717,16 +1717,16 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return list;
         }
 
-        private HashSet<Team> GetChildren(IList<long> teamChildreenIDs)
+        private HashSet<Team> GetChildren(IList<long> teamChildrenIDs)
         {
             var list = new HashSet<Team>();
-            if (teamChildreenIDs != null && teamChildreenIDs.Count > 0)
+            if (teamChildrenIDs != null && teamChildrenIDs.Count > 0)
             {
-                foreach (var id in teamChildreenIDs)
+                foreach (var id in teamChildrenIDs)
                 {
-                    var user = GetTeam(id);
-                    if (user != null)
-                        list.Add(user);
+                    var team = GetTeam(id);
+                    if (team != null)
+                        list.Add(team);
                 }
             }
             return list;
