@@ -179,14 +179,14 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Configuration
             var skins = GetSkins();
             // Selects the first skin whose type matches, whether or not it is the default; later
             // skins of the same type are never read.
-            var defaultSkin = skins?.Where(s => s.SkinType == skinType)
+            var skin = skins?.Where(s => s.SkinType == skinType)
                 .FirstOrDefault();
 
-            if (defaultSkin != null)
+            if (skin != null)
             {
-                if (defaultSkin.KeyValueDictionary.ContainsKey(key))
+                if (skin.KeyValueDictionary.ContainsKey(key))
                 {
-                    resultString = defaultSkin.KeyValueDictionary[key];
+                    resultString = skin.KeyValueDictionary[key];
                 }
             }
 
