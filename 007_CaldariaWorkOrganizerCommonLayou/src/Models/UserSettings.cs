@@ -51,8 +51,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private bool _isMeetingDecisionTypeFilterHistory;
         private bool _isMeetingDecisionTypeFilterDeclined;
         private int _lastStartHourShiftInCalendar;
-        private string _lastSelectredTArgetPath;
-        private string _lastSelectredSourcePath;
+        private string _lastSelectedTargetPath;
+        private string _lastSelectedSourcePath;
         private string _applicationCachePath;
         private string _applicationDownloadPath;
         private bool _isHiderOrShowBinderEnabled;
@@ -71,8 +71,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private string _chatCachePath;
         private List<KeyValueElement> _ScriptNameWithScriptValueProxy = new List<KeyValueElement>();
         private bool _applicationAutostartIsOn;
-        private long _lastSelcetedDatabasePAthID;
-        private string _lastSelcetedDatabasePathName;
+        private long _lastSelectedDatabasePathID;
+        private string _lastSelectedDatabasePathName;
         #endregion
 
         /// <summary>
@@ -449,8 +449,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "LastSelcetedDatabasePathID")]
         public long LastSelcetedDatabasePathID
         {
-            get { return this._lastSelcetedDatabasePAthID; }
-            set { this._lastSelcetedDatabasePAthID = value; }
+            get { return this._lastSelectedDatabasePathID; }
+            set { this._lastSelectedDatabasePathID = value; }
         }
         /// <summary>
         /// A string with IsNullable false is left out of the XML when it is null, rather than
@@ -459,8 +459,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "LastSelcetedDatabasePathName")]
         public string LastSelcetedDatabasePathName
         {
-            get { return this._lastSelcetedDatabasePathName; }
-            set { this._lastSelcetedDatabasePathName = value; }
+            get { return this._lastSelectedDatabasePathName; }
+            set { this._lastSelectedDatabasePathName = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "IsHiderOrShowBinderEnabled")]
         public bool IsHiderOrShowBinderEnabled
@@ -474,14 +474,14 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "LastSelectredSourcePath")]
         public string LastSelectredSourcePath
         {
-            get { return _lastSelectredSourcePath; }
-            set { _lastSelectredSourcePath = value; }
+            get { return _lastSelectedSourcePath; }
+            set { _lastSelectedSourcePath = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "LastSelectredTArgetPath")]
         public string LastSelectredTArgetPath
         {
-            get { return _lastSelectredTArgetPath; }
-            set { _lastSelectredTArgetPath = value; }
+            get { return _lastSelectedTargetPath; }
+            set { _lastSelectedTargetPath = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "SelectLastActiveUserEmailAccountID")]
         public long SelectLastActiveUserEmailAccountID
