@@ -243,14 +243,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// Passing reload as true refreshes the found account from the database and drops unsaved
         /// changes on it.
         /// </summary>
-        public async Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false)
+        public async Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false)
         {
-            EmailAccount emailAccounts = EmailAccounts.FirstOrDefault(u => u.ID == emailAccountsId);
+            EmailAccount emailAccount = EmailAccounts.FirstOrDefault(u => u.ID == emailAccountId);
             if (reload)
             {
-                Entry(emailAccounts).Reload();
+                Entry(emailAccount).Reload();
             }
-            return emailAccounts;
+            return emailAccount;
         }
 
         /// <summary>

@@ -523,10 +523,10 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return true;
         }
 
-        public async Task<OpinionPoll> GetOpinionPollAsync(long opinionPolId, bool reload = false)
+        public async Task<OpinionPoll> GetOpinionPollAsync(long opinionPollId, bool reload = false)
         {
             // The result is null for an unknown ID, and reload then throws.
-            OpinionPoll opinion = OpinionPolls.FirstOrDefault(u => u.ID == opinionPolId);
+            OpinionPoll opinion = OpinionPolls.FirstOrDefault(u => u.ID == opinionPollId);
             if (reload)
                 Entry(opinion).Reload();
             return opinion;

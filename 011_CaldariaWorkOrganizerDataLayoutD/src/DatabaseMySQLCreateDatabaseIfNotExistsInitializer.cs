@@ -370,7 +370,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
                 if (context.WorkTimeTemplates.Count() == 0)
                 {
-                    WorkTimeTemplate workTimeTempalate = new WorkTimeTemplate()
+                    WorkTimeTemplate workTimeTemplate = new WorkTimeTemplate()
                     {
                         IsTemplate = true,
                         MondayWorkTime = 480,
@@ -389,7 +389,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                         SundayPause = 0
                     };
 
-                    context.WorkTimeTemplates.Add(workTimeTempalate);
+                    context.WorkTimeTemplates.Add(workTimeTemplate);
                 }
 
                 context.SaveChanges();

@@ -47,25 +47,25 @@ namespace Caldaria.WorkOrganizer.DataLayout.Log4net
         public void Info(string message, Exception exception = null)
         {
             try { log.Info(message, exception); }
-            catch (Exception exception2) { throw new Exception("Log4Net adding info. Message: /" + exception2.Message + "/"); }
+            catch (Exception logException) { throw new Exception("Log4Net adding info. Message: /" + logException.Message + "/"); }
         }
 
         public void Warning(string message, Exception exception = null)
         {
             try { log.Warn(message, exception); }
-            catch (Exception exception2) { throw new Exception("Log4Net adding warning. Message: /" + exception2.Message + "/"); }
+            catch (Exception logException) { throw new Exception("Log4Net adding warning. Message: /" + logException.Message + "/"); }
         }
 
         public void Error(string message, Exception exception = null)
         {
             try { log.Error(message, exception); }
-            catch (Exception exception2) { throw new Exception("Log4Net adding error. Message: /" + exception2.Message + "/"); }
+            catch (Exception logException) { throw new Exception("Log4Net adding error. Message: /" + logException.Message + "/"); }
         }
 
         public void Debug(string message, Exception exception = null)
         {
             try { log.Debug(message, exception); }
-            catch (Exception exception2) { throw new Exception("Log4Net adding error. Message: /" + exception2.Message + "/"); }
+            catch (Exception logException) { throw new Exception("Log4Net adding error. Message: /" + logException.Message + "/"); }
         }
     }
 }

@@ -206,7 +206,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateCalenderNoteAsync(CalenderNote calenderNote);
         Task<long> AddOpinionPollAsync(OpinionPoll opinionPoll);
         Task<bool> DeleteOpinionPollAsync(long opinionPollId);
-        Task<OpinionPoll> GetOpinionPollAsync(long opinionPolId, bool reload = false);
+        Task<OpinionPoll> GetOpinionPollAsync(long opinionPollId, bool reload = false);
         Task<IList<OpinionPoll>> GetOpinionPollsAsync(bool reload = false);
         Task<bool> UpdateOpinionPollAsync(OpinionPoll opinionPoll);
         Task<long> AddOpinionAsync(Opinion opinion);
@@ -226,7 +226,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateOpinionVotedMemberAsync(OpinionVotedMember opinionVotedMember);
         Task<long> AddEmailAccountAsync(EmailAccount emailAccounts);
         Task<bool> DeleteEmailAccountAsync(long emailAccountId);
-        Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false);
+        Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false);
         Task<IList<EmailAccount>> GetEmailAccountsAsync(bool reload = false);
         Task<bool> UpdateEmailAccountAsync(EmailAccount emailAccount);
         Task<long> AddEmailFolderAsync(EmailFolder emailFolder);

@@ -1183,9 +1183,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.DeleteEmailAccountAsync(emailAccountId) ;
         }
 
-        public async Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false)
+        public async Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false)
         {
-            return await _databaseClient.GetEmailAccountAsync(emailAccountsId, reload) ;
+            return await _databaseClient.GetEmailAccountAsync(emailAccountId, reload) ;
         }
 
         public async Task<IList<EmailAccount>> GetEmailAccountsAsync(bool reload = false)

@@ -1707,9 +1707,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// This method returns a EmailAccount.
         /// </summary>
-        /// <param name="emailAccountsId"></param>
+        /// <param name="emailAccountId"></param>
         /// <returns></returns>
-        Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false);
+        Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false);
 
         /// <summary>
         /// This method returns all EmailAccounts.
