@@ -87,7 +87,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return absenceRequest;
         }
 
-        public async Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false)
+        public async Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false)
         {
             List<AbsenceRequest> absenceRequests = AbsenceRequests.ToList();
             // Pending tracked changes are saved before any Reload. Reload overwrites an entity's
@@ -145,15 +145,15 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public async Task<bool> DeleteAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId)
         {
             // An unknown ID yields null from the lookup, and Remove throws on null.
-            AbsencePresenceTimeBookings.Remove(GetAbsencePresenceTimeBookingsAsync(absencePresenceTimeBookingId).Result);
+            AbsencePresenceTimeBookings.Remove(GetAbsencePresenceTimeBookingAsync(absencePresenceTimeBookingId).Result);
             SaveChanges();
             return true;
         }
 
-        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId)
+        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId)
         {
             AbsencePresenceTimeBooking absencePresenceTimeBooking =
-                AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID == absencePresenceTimeBookingsId);
+                AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID == absencePresenceTimeBookingId);
 
             return absencePresenceTimeBooking;
         }
@@ -443,7 +443,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return version;
         }
 
-        public async Task<IList<Verssion>> GetVersionAsync(bool reload = false)
+        public async Task<IList<Verssion>> GetVersionsAsync(bool reload = false)
         {
             List<Verssion> versions = Versions.ToList();
             // Saves pending changes first so the optional Reload cannot discard them.

@@ -297,7 +297,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// This overload shares its name with the single-label getter and is told apart only by its
         /// parameter list.
         /// </summary>
-        public async Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false)
+        public async Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false)
         {
             var supportLabels = SupportLabels.ToList();
             SaveChanges();

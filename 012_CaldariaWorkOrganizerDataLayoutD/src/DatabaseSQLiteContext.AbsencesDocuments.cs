@@ -83,7 +83,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         /// With reload set, each entity's values are read again from the database, overwriting what
         /// this context holds in memory.
         /// </summary>
-        public async Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false)
+        public async Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false)
         {
             List<AbsenceRequest> absenceRequests = AbsenceRequests.ToList();
             // Saving before the reload loop writes pending edits to the database first, so Reload
@@ -137,13 +137,13 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
         /// </summary>
         public async Task<bool> DeleteAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId)
         {
-            this.AbsencePresenceTimeBookings.Remove(this.GetAbsencePresenceTimeBookingsAsync(absencePresenceTimeBookingId).Result);
+            this.AbsencePresenceTimeBookings.Remove(this.GetAbsencePresenceTimeBookingAsync(absencePresenceTimeBookingId).Result);
             this.SaveChanges();
             return true;
         }
-        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId)
+        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId)
         {
-            return AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID.Equals(absencePresenceTimeBookingsId));
+            return AbsencePresenceTimeBookings.FirstOrDefault(u => u.ID.Equals(absencePresenceTimeBookingId));
         }
         public async Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync()
         {
@@ -388,7 +388,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             }
             return version;
         }
-        public async Task<IList<Verssion>> GetVersionAsync(bool reload = false)
+        public async Task<IList<Verssion>> GetVersionsAsync(bool reload = false)
         {
             List<Verssion> versions = Versions.ToList();
             // Saving before the reload loop writes pending edits to the database first, so Reload

@@ -82,11 +82,11 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<long> AddAbsenceRequestAsync(AbsenceRequest absenceRequest);
         Task<bool> DeleteAbsenceRequestAsync(long absenceRequestId);
         Task<AbsenceRequest> GetAbsenceRequestAsync(long absenceRequestId);
-        Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false);
+        Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false);
         Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest);
         Task<long> AddAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
         Task<bool> DeleteAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
-        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId);
+        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
         Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync();
         Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
         Task<long> AddBinderAsync(Binder binder);
@@ -106,7 +106,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateDocumentAsync(Document document);
         Task<long> AddVersionAsync(Verssion version);
         Task<bool> DeleteVersionAsync(long versionId);
-        Task<IList<Verssion>> GetVersionAsync(bool reload = false);
+        Task<IList<Verssion>> GetVersionsAsync(bool reload = false);
         Task<Verssion> GetVersionAsync(long versionId, bool reload = false);
         Task<bool> UpdateVersionAsync(Verssion version);
         Task<long> AddAttachmentAsync(Attachment attachment);
@@ -141,7 +141,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateProjectRequestAsync(ProjectRequest projectRequest);
         Task<long> AddSupportLabelAsync(SupportLabel supportLabel);
         Task<bool> DeleteSupportLabelAsync(long supportLabelId);
-        Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false);
+        Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false);
         Task<SupportLabel> GetSupportLabelAsync(long supportLabelId, bool reload = false);
         Task<bool> UpdateSupportLabelAsync(SupportLabel supportLabel);
         Task<long> AddTaskAsync(Taask task);

@@ -458,9 +458,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetAbsenceRequestAsync(absenceRequestId);
         }
 
-        public async Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false)
+        public async Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false)
         {
-            return await _databaseClient.GetAbsenceRequestAsync(reload);
+            return await _databaseClient.GetAbsenceRequestsAsync(reload);
         }
 
         public async Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest)
@@ -478,9 +478,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.DeleteAbsencePresenceTimeBookingAsync(absencePresenceTimeBookingId);
         }
 
-        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId)
+        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId)
         {
-            return await _databaseClient.GetAbsencePresenceTimeBookingsAsync(absencePresenceTimeBookingsId);
+            return await _databaseClient.GetAbsencePresenceTimeBookingAsync(absencePresenceTimeBookingId);
         }
 
         public async Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync()
@@ -573,19 +573,19 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddVersionAsync(document);
         }
 
-        public async Task<bool> DeleteVersionAsync(long documentId)
+        public async Task<bool> DeleteVersionAsync(long versionId)
         {
-            return await _databaseClient.DeleteVersionAsync(documentId);
+            return await _databaseClient.DeleteVersionAsync(versionId);
         }
 
-        public async Task<CommonLayout.Database.Models.Verssion> GetVersionAsync(long documentId, bool reload = false)
+        public async Task<CommonLayout.Database.Models.Verssion> GetVersionAsync(long versionId, bool reload = false)
         {
-            return await _databaseClient.GetVersionAsync(documentId, reload);
+            return await _databaseClient.GetVersionAsync(versionId, reload);
         }
 
-        public async Task<IList<CommonLayout.Database.Models.Verssion>> GetVersionAsync(bool reload = false)
+        public async Task<IList<CommonLayout.Database.Models.Verssion>> GetVersionsAsync(bool reload = false)
         {
-            return await _databaseClient.GetVersionAsync(reload);
+            return await _databaseClient.GetVersionsAsync(reload);
         }
 
         public async Task<bool> UpdateVersionAsync(CommonLayout.Database.Models.Verssion document)
@@ -761,9 +761,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetSupportLabelAsync(supportLabelId, reload) ;
         }
 
-        public async Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false)
+        public async Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false)
         {
-            return await _databaseClient.GetSupportLabelAsync(reload) ;
+            return await _databaseClient.GetSupportLabelsAsync(reload) ;
         }
 
         public async Task<bool> UpdateSupportLabelAsync(SupportLabel supportLabel)

@@ -589,7 +589,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// Diese Methode gibt alle AbsenceRequests zurück.
         /// </summary>
         /// <returns></returns>
-        Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false);
+        Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false);
 
         /// <summary>
         /// Diese Methode aktualisiert einen Antrag in der Datenbank.
@@ -619,9 +619,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Diese Methode gibt einen AbsencePresenceTimeBooking zurück.
         /// </summary>
-        /// <param name="absencePresenceTimeBookingsId"></param>
+        /// <param name="absencePresenceTimeBookingId"></param>
         /// <returns></returns>
-        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId);
+        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
 
         /// <summary>
         /// Diese Methode gibt alle AbsencePresenceTimeBookings zurück.
@@ -769,22 +769,22 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// This method deletes a Document verssion.
         /// </summary>
-        /// <param name="documentId"></param>
+        /// <param name="versionId"></param>
         /// <returns></returns>
-        Task<bool> DeleteVersionAsync(long documentId);
+        Task<bool> DeleteVersionAsync(long versionId);
 
         /// <summary>
         /// This method returns a Document verssion.
         /// </summary>
-        /// <param name="documentId"></param>
+        /// <param name="versionId"></param>
         /// <returns></returns>
-        Task<Verssion> GetVersionAsync(long documentId, bool reload = false);
+        Task<Verssion> GetVersionAsync(long versionId, bool reload = false);
 
         /// <summary>
         /// This method returns all Document verssions.
         /// </summary>
         /// <returns></returns>
-        Task<IList<Verssion>> GetVersionAsync(bool reload = false);
+        Task<IList<Verssion>> GetVersionsAsync(bool reload = false);
 
         /// <summary>
         /// This method updates a Document verssion.
@@ -1061,7 +1061,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// This method returns all SupportLabels.
         /// </summary>
         /// <returns></returns>
-        Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false);
+        Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false);
 
         /// <summary>
         /// This method updates a SupportLabel.

@@ -226,7 +226,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Main
             SettingsScreens.Execute(requests, decision);
         }
 
-        private AbsenceRequest Original(long requesterId) => ManageDatabase.GetAbsenceRequestAsync(true).Result.Single(x => x.RequestedBy.ID == requesterId && !x.IsCopy);
+        private AbsenceRequest Original(long requesterId) => ManageDatabase.GetAbsenceRequestsAsync(true).Result.Single(x => x.RequestedBy.ID == requesterId && !x.IsCopy);
 
         /// <summary>
         /// The user's presence view on last month, where the user comes to work on the days given.

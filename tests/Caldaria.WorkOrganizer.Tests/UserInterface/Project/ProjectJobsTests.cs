@@ -433,8 +433,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
             SettingsScreens.Get<ICommand>(projects, "DeleteVersionCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels")));
 
-            Assert.DoesNotContain(labelId, Manager.GetSupportLabelAsync(true).Result.Select(label => label.ID));
-            Assert.Contains(versionId, Manager.GetVersionAsync(true).Result.Select(version => version.ID));
+            Assert.DoesNotContain(labelId, Manager.GetSupportLabelsAsync(true).Result.Select(label => label.ID));
+            Assert.Contains(versionId, Manager.GetVersionsAsync(true).Result.Select(version => version.ID));
         }
 
         [Fact]

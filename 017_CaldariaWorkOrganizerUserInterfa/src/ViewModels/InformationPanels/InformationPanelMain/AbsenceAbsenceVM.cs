@@ -772,7 +772,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Only a request that is still Requested has its copies and alarms removed.
                     // Decided requests keep their approver copies, and only the request itself is
                     // deleted.
-                    var absenceRequests = _manageDatabase.GetAbsenceRequestAsync().Result.Where(x
+                    var absenceRequests = _manageDatabase.GetAbsenceRequestsAsync().Result.Where(x
                         => x.GUID == SelectedAbsenceRequestModel.GUID && x.IsCopy == true);
 
                     foreach (var absenceRequest in absenceRequests)
@@ -1345,14 +1345,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Each day is stored as its own row, then read back by its new ID, so the
                     // request refers to the stored entities.
                     var originalAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequest.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(originalAbsencePresenceTimeBookingId).Result);
+                    absenceRequest.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(originalAbsencePresenceTimeBookingId).Result);
                 }
                 if (absenceRequest.RequestedAbsencePresenceTimeBookings == null)
                     absenceRequest.RequestedAbsencePresenceTimeBookings = new Collection<AbsencePresenceTimeBooking>();
                 foreach (var destination in GetOriginalRequestedAbsenceDays(SelectedAbsencesPresenceTimeBookingModels))
                 {
                     var requestedAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequest.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(requestedAbsencePresenceTimeBookingId).Result);
+                    absenceRequest.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(requestedAbsencePresenceTimeBookingId).Result);
                 }
                 absenceRequest.RequestedBy = CurrentUser;
                 absenceRequest.UpdatedDate = DateTime.Now;
@@ -1395,14 +1395,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 foreach (var destination in GetOriginalRequestedAbsenceDays(OriginalRequestAbsencesPresenceTimeBookingModels))
                 {
                     var originalAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequestCopy.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(originalAbsencePresenceTimeBookingId).Result);
+                    absenceRequestCopy.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(originalAbsencePresenceTimeBookingId).Result);
                 }
                 if (absenceRequestCopy.RequestedAbsencePresenceTimeBookings == null)
                     absenceRequestCopy.RequestedAbsencePresenceTimeBookings = new Collection<AbsencePresenceTimeBooking>();
                 foreach (var destination in GetOriginalRequestedAbsenceDays(SelectedAbsencesPresenceTimeBookingModels))
                 {
                     var requestedAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequestCopy.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(requestedAbsencePresenceTimeBookingId).Result);
+                    absenceRequestCopy.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(requestedAbsencePresenceTimeBookingId).Result);
                 }
                 absenceRequestCopy.RequestedBy = absenceRequestOriginal.RequestedBy;
                 absenceRequestCopy.UpdatedDate = absenceRequestOriginal.UpdatedDate;

@@ -68,7 +68,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         internal void InitializeAbsenceRequests()
         {
             AbsenceRequests.Clear();
-            foreach (var absenceRequest in _manageDatabase.GetAbsenceRequestAsync(true).Result
+            foreach (var absenceRequest in _manageDatabase.GetAbsenceRequestsAsync(true).Result
                 .Where(x => x.IsCopy && x.CopiedForUser?.ID == _applicationAgent.CurrentUserID && x.AbsenceDecisionType == AbsenceDecisionType.Requested))
             {
                 AbsenceRequests.Add(absenceRequest);
@@ -94,7 +94,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 SelectedAbsenceRequest.UpdatedDate = DateTime.Now;
                 _manageDatabase.UpdateAbsenceRequestAsync(SelectedAbsenceRequest).Wait();
 
-                var original = _manageDatabase.GetAbsenceRequestAsync(true).Result.FirstOrDefault(x => x.GUID == SelectedAbsenceRequest.GUID && !x.IsCopy);
+                var original = _manageDatabase.GetAbsenceRequestsAsync(true).Result.FirstOrDefault(x => x.GUID == SelectedAbsenceRequest.GUID && !x.IsCopy);
                 if (original != null)
                 {
                     var responsibles = original.AbsenceResponsibles;
