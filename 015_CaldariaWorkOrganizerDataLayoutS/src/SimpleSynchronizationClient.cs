@@ -36,8 +36,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.SimpleSynchonizationClient
 				_refreshTimeDelay = refreshTimeDelay;
 				// The timer is created stopped and then fired once at once. Each tick re-arms it,
 				// so refreshes never overlap and the first runs straight away.
-				_timer = new Timer(SynchronizePacketsForStandaloneModus, null, -1, -1);
-				_timer.Change(0, -1);
+				_timer = new Timer(SynchronizePacketsForStandaloneModus, null, Timeout.Infinite, Timeout.Infinite);
+				_timer.Change(0, Timeout.Infinite);
 
 				if (OnConnected != null)
 				{
@@ -65,7 +65,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.SimpleSynchonizationClient
 				// one refresh to the start of the next.
 				try
 				{
-					_timer.Change(_refreshTimeDelay, -1);
+					_timer.Change(_refreshTimeDelay, Timeout.Infinite);
 				}
 				catch (ObjectDisposedException)
 				{
