@@ -29,8 +29,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.Process
                 {
                     // GetBytes never adds a byte-order mark, so only the encoded content is
                     // written; null content gives an empty file.
-                    Byte[] title = new UTF8Encoding(true).GetBytes(content ?? "");
-                    fs.Write(title, 0, title.Length);
+                    Byte[] contentBytes = new UTF8Encoding(true).GetBytes(content ?? "");
+                    fs.Write(contentBytes, 0, contentBytes.Length);
                 }
             }
             catch
@@ -124,9 +124,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.Process
                             {
                                 // ReadToEnd returns once the process closes its standard output;
                                 // exit is not awaited separately.
-                                var processResult = sr.ReadToEnd();
-
-                                return processResult;
+                                return sr.ReadToEnd();
                             }
 
 
