@@ -108,11 +108,11 @@ namespace Caldaria.WorkOrganizer.DataLayout.Configuration
 			throw new Exception("Deserialization of the type " + typeof(T).FullName + "  failed. Unknown attribute:  " + attr.Name + " :   " + attr.Value);
         }
 
-        public void Serialize(T applicationConfiguration, string fileName)
+        public void Serialize(T configuration, string fileName)
         {
 
             // check if arguments are ok
-            if (applicationConfiguration == null)
+            if (configuration == null)
             {
                 throw new Exception("Serialization of the type " + typeof(T).FullName + " failed. The application configuration is null.");
             }
@@ -129,7 +129,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.Configuration
             {
                 try
                 {
-                    xmlSerializer.Serialize(textWriter, applicationConfiguration);
+                    xmlSerializer.Serialize(textWriter, configuration);
                 }
                 catch (Exception e)
                 {

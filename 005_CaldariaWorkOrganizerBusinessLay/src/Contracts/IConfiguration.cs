@@ -6,6 +6,6 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
     public interface IConfiguration<T>
     {
         T Deserialize(string fileName);
-        void Serialize(T applicationConfiguration, string fileName);
+        void Serialize(T configuration, string fileName);
     }
 }
