@@ -200,7 +200,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// Gets the users skills invert.
         /// </summary>
         /// <returns></returns>
-        public IList<string> GetAllUsersSkillsReverseBehavior()
+        public IList<string> GetAllUsersIdWithName()
         {
             // A fixed list that is returned as is; the database is not read.
             return new List<string>() { "amber_111", "bruno_222", "cedric_333", "dorian_444", "elmar_555", "fabian_666", "gordon_777", "henrik_888", "henrik_999", "ivo_000", "jasper_-111", "konrad_-222", };

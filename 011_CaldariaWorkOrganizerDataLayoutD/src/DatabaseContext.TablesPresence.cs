@@ -91,7 +91,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             return 1;
         }
 
-        public IList<string> GetAllUsersSkillsReverseBehavior()
+        public IList<string> GetAllUsersIdWithName()
         {
             return new List<string> {
                  "anna_111" ,

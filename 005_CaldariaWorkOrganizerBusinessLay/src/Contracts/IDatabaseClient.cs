@@ -14,7 +14,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
     public interface IDatabaseClient : IDisposable
     {
         int ReloadAsync();
-        IList<string> GetAllUsersSkillsReverseBehavior();
+        IList<string> GetAllUsersIdWithName();
         IList<Dictionary<string, object>> SQLiteDataReader(string sqlQuery);
         long? Login(string login, string password);
         Task<long> AddWorkTimeTemplateAsync(WorkTimeTemplate workTimeTemplate);

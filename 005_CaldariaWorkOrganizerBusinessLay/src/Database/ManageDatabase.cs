@@ -75,7 +75,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 
         public IList<string> GetAllUsersIdWithName()
         {
-            return _databaseClient.GetAllUsersSkillsReverseBehavior();
+            return _databaseClient.GetAllUsersIdWithName();
         }
 
         public User GetUser(long userId)
