@@ -180,7 +180,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// Gets the reload async.
         /// </summary>
         /// <returns>For EntityFramework the insert, delete or update will be returned, for SQLite it's only reload completed</returns>
-        public int ReloadAsync()
+        public int Reload()
         {
             foreach (DbEntityEntry entry in ChangeTracker.Entries())
             {

@@ -80,7 +80,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         public DbSet<ChatAttachment> ChatAttachments { get; set; }
         public DbSet<ChatRoom> ChatRooms { get; set; }
 
-        public int ReloadAsync()
+        public int Reload()
         {
             foreach (DbEntityEntry entry in this.ChangeTracker.Entries())
             {

@@ -460,7 +460,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
         /// <param name="userId">The user unique identifier.</param>
         /// <param name="userSettings">The user settings.</param>
         /// <returns></returns>
-        public bool SetUserSettingsAsync(long userId, UserSettings userSettings)
+        public bool SetUserSettings(long userId, UserSettings userSettings)
         {
             try
             {

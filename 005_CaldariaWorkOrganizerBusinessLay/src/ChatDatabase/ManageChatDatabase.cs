@@ -129,12 +129,12 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase
         /// Reloads the <see cref="IChatDatabaseClient"/> and therefore updates the data.
         /// </summary>
         /// <returns>Returns <see langword="true"/> if operation was successful; otherwise <see langword="false"/>.</returns>
-        public bool ReloadContextAsync()
+        public bool ReloadContext()
         {
             // Returns false only if starting the reload throws synchronously.
             try
             {
-                _databaseClient.ReloadAsync();
+                _databaseClient.Reload();
             }
             catch
             {

@@ -10,7 +10,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
     /// </summary>
     public interface IChatDatabaseClient
     {
-        int ReloadAsync();
+        int Reload();
         Task<bool> NoTrackingForContact(long contactID);
         Task<long> AddChatMessageAsync(ChatMessage chatMessage);
         Task<bool> DeleteChatMessageAsync(long chatMessageId);

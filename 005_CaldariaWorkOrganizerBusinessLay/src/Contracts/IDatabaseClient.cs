@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
     /// </summary>
     public interface IDatabaseClient : IDisposable
     {
-        int ReloadAsync();
+        int Reload();
         IList<string> GetAllUsersIdWithName();
         IList<Dictionary<string, object>> SQLiteDataReader(string sqlQuery);
         long? Login(string login, string password);
@@ -42,7 +42,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         bool DeleteUser(long userId);
         bool UpdateUser(User user);
         Task<IList<User>> GetUsersAsync(bool reload = false);
-        bool SetUserSettingsAsync(long userId, UserSettings userSettings);
+        bool SetUserSettings(long userId, UserSettings userSettings);
         Version CurrentDatabaseVersion { get; }
         IList<Permission> GetPermissions();
         bool SetPermission(long permissionId, Dictionary<UserRole, Dictionary<UserPermission, bool>> permissionSettings);

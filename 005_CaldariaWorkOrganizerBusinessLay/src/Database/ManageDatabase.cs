@@ -60,11 +60,11 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             }
         }
 
-        public bool ReloadContextAsync()
+        public bool ReloadContext()
         {
             try
             {
-                _databaseClient.ReloadAsync();
+                _databaseClient.Reload();
             }
             catch 
             {
@@ -116,9 +116,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             _databaseClient.Dispose();
         }
 
-        public bool SetUserSettingsAsync(long userId, UserSettings userSettings)
+        public bool SetUserSettings(long userId, UserSettings userSettings)
         {
-            return _databaseClient.SetUserSettingsAsync(userId, userSettings);
+            return _databaseClient.SetUserSettings(userId, userSettings);
         }
 
         public long? Login(string login, string password)

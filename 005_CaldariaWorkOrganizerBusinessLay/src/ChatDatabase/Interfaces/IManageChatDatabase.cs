@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.ChatDatabase.Interfaces
         /// Reloads the <see cref="IChatDatabaseClient"/> and therefore updates the data.
         /// </summary>
         /// <returns>Returns <see langword="true"/> if operation was successful; otherwise <see langword="false"/>.</returns>
-        bool ReloadContextAsync();
+        bool ReloadContext();
 
         #region chatMessage
 

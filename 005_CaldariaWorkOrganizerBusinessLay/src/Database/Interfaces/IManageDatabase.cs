@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// This method reloads the data context.
         /// </summary>
         /// <returns>returns true</returns>
-        bool ReloadContextAsync();
+        bool ReloadContext();
 
         /// <summary>
         /// This method returns the alles users id in a list.
@@ -130,7 +130,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <param name="userId"></param>
         /// <param name="userSettings"></param>
         /// <returns></returns>
-        bool SetUserSettingsAsync(long userId, UserSettings userSettings);
+        bool SetUserSettings(long userId, UserSettings userSettings);
 
         /// <summary>
         /// This method deletes a user.

@@ -12,7 +12,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Despite the Async suffix this returns bool synchronously, not a Task.
         /// </summary>
-        bool ReloadContextAsync();
+        bool ReloadContext();
         Task<long> AddAlarmAsync(Alarm alarm);
         bool DeleteAlarm(long alarmId);
         Alarm GetAlarm(long? alarmId);

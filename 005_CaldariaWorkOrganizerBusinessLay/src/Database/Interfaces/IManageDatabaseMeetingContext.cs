@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Returns bool synchronously even though its name ends in Async.
         /// </summary>
-        bool ReloadContextAsync();
+        bool ReloadContext();
 
         /// <summary>
         /// Add methods return the new record's id as a long.

@@ -390,7 +390,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     // A null country is stored as is. This is what the first list entry selects.
                     userSettings.Country = SelectedCountry;
-                    _manageDatabase.SetUserSettingsAsync(_currentUserFromDatabase.ID, userSettings);
+                    _manageDatabase.SetUserSettings(_currentUserFromDatabase.ID, userSettings);
 
                     _managaDatabase.UpdateUser(_currentUserFromDatabase);
 

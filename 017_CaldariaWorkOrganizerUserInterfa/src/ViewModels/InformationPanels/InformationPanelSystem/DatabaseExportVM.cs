@@ -481,7 +481,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // The save is not awaited. The list refresh right after it reads the settings
                 // already changed in memory.
-                _manageDatabase.SetUserSettingsAsync(_applicationAgent.CurrentUserID!.Value, userSetting);
+                _manageDatabase.SetUserSettings(_applicationAgent.CurrentUserID!.Value, userSetting);
                 // Reselects the saved name so the editor stays on the script just written.
                 InitialiseScriptNameWithScriptValue(ScriptName);
             }
@@ -526,7 +526,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                _manageDatabase.SetUserSettingsAsync(_applicationAgent.CurrentUserID!.Value, userSetting);
+                _manageDatabase.SetUserSettings(_applicationAgent.CurrentUserID!.Value, userSetting);
                 // After a delete nothing is selected, so the removed script's text is cleared from
                 // the editor.
                 InitialiseScriptNameWithScriptValue("");
