@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         /// Returns null when no settings are stored. Otherwise the column is decrypted and then
         /// deserialized from XML as T, the reverse of the order used when writing.
         /// </summary>
-        public T GetOpinionPollSettings<T>() where T : class, new()
+        public T GetCalenderNotesSettings<T>() where T : class, new()
         {
             if (string.IsNullOrEmpty(CalenderNotesSettingsJSON))
             {
@@ -42,9 +42,9 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Database.Models
         /// Serializes to XML and then encrypts with the same key array that the getter uses to read
         /// it. Always returns true.
         /// </summary>
-        public bool SetOpinionPollSettings<T>(T opinionPollSettings)
+        public bool SetCalenderNotesSettings<T>(T calenderNotesSettings)
         {
-            CalenderNotesSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToXmlString<T>(opinionPollSettings, true), new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
+            CalenderNotesSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToXmlString<T>(calenderNotesSettings, true), new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
             return true;
         }
     }

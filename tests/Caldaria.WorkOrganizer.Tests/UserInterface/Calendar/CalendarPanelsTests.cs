@@ -38,7 +38,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
                 CalenderNote stored = Assert.Single(client.GetCalenderNotesAsync().Result);
                 Assert.Equal("Flowers", stored.Name);
                 Assert.DoesNotContain("Order flowers", stored.CalenderNotesSettingsJSON);
-                Assert.Equal("Order flowers", stored.GetOpinionPollSettings<CalendarNote>().Description);
+                Assert.Equal("Order flowers", stored.GetCalenderNotesSettings<CalendarNote>().Description);
             }
             // A panel opened again shows the stored date and text of the selected note.
             object reopened = _screens.Create("InformationPanels.InformationPanelCalendar.CalendarNotesVM");

@@ -53,13 +53,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         protected override long AddRecord()
         {
             var calenderNote = new CalenderNote { Name = "New note", GuidID = Guid.NewGuid().ToString(), GUID = Guid.NewGuid() };
-            calenderNote.SetOpinionPollSettings(new CalendarNote { Date = DateTime.Today, Description = "" });
+            calenderNote.SetCalenderNotesSettings(new CalendarNote { Date = DateTime.Today, Description = "" });
             return _manageDatabase.AddCalenderNoteAsync(calenderNote).Result;
         }
 
         protected override void UpdateRecord(CalenderNote record)
         {
-            record.SetOpinionPollSettings(new CalendarNote { Date = Date, Description = Description });
+            record.SetCalenderNotesSettings(new CalendarNote { Date = Date, Description = Description });
             _manageDatabase.UpdateCalenderNoteAsync(record).Wait();
         }
 
@@ -70,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         protected override void RecordSelected(CalenderNote record)
         {
-            var note = record?.GetOpinionPollSettings<CalendarNote>();
+            var note = record?.GetCalenderNotesSettings<CalendarNote>();
             Date = note?.Date ?? DateTime.Today;
             Description = note?.Description;
         }
