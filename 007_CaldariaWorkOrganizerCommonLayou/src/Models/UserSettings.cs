@@ -517,11 +517,11 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// WorkspaceFiltersSettingsJSON. The only way out is an exception, since the method always
         /// returns true.
         /// </summary>
-        public bool SetWorkspaceFiltersSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetWorkspaceFiltersSettings<T>(List<T> workspaceFiltersSettings)
         {
             // This must stay the same as the key in GetWorkspaceFiltersSettings.
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.WorkspaceFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.WorkspaceFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(workspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
         /// <summary>
@@ -677,10 +677,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Serializes and encrypts the list into EmailFiltersSettingsJSON; this always returns
         /// true.
         /// </summary>
-        public bool SetEmailFiltersSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetEmailFiltersSettings<T>(List<T> emailFiltersSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.EmailFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.EmailFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(emailFiltersSettings, Formatting.Indented), key);
             return true;
         }
         /// <summary>
@@ -692,7 +692,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// <summary>
         /// Returns null when nothing is stored; otherwise it decrypts and parses a List&lt;T&gt;.
         /// </summary>
-        public List<T> GetMenuAppssSettings<T>()
+        public List<T> GetMenuAppsSettings<T>()
         {
             if (string.IsNullOrEmpty(MenuAppsSettingsJSON))
             {
@@ -710,10 +710,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Stores the list as encrypted indented JSON in MenuAppsSettingsJSON; this always returns
         /// true.
         /// </summary>
-        public bool SetMenuAppsSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetMenuAppsSettings<T>(List<T> menuAppsSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.MenuAppsSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.MenuAppsSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(menuAppsSettings, Formatting.Indented), key);
             return true;
         }
         [XmlElement(IsNullable = true, ElementName = "FeedNewspaperSettingsJSON")]
@@ -739,10 +739,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Stores the list as encrypted indented JSON in FeedNewspaperSettingsJSON; this always
         /// returns true.
         /// </summary>
-        public bool SetFeedNewspaperSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetFeedNewspaperSettings<T>(List<T> feedNewspaperSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.FeedNewspaperSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.FeedNewspaperSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(feedNewspaperSettings, Formatting.Indented), key);
             return true;
         }
         [XmlElement(IsNullable = true, ElementName = "EmailFilterIncomingRulesSettingsJSON")]
@@ -798,10 +798,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Stores the selected persons as encrypted JSON in CalendarFilterSelectedPersonsJSON; this
         /// always returns true.
         /// </summary>
-        public bool SetCalendarFilterSelectedPersonsSettings<T>(List<T> emailRulesFiltersSettings)
+        public bool SetCalendarFilterSelectedPersonsSettings<T>(List<T> calendarFilterSelectedPersonsSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.CalendarFilterSelectedPersonsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(emailRulesFiltersSettings, Formatting.Indented), key);
+            this.CalendarFilterSelectedPersonsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(calendarFilterSelectedPersonsSettings, Formatting.Indented), key);
             return true;
         }
         [XmlElement(IsNullable = true, ElementName = "SupportFiltersSettingsJSON")]

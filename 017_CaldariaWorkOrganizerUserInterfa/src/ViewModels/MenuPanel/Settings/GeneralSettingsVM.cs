@@ -300,7 +300,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
 
             var userSettings = CurrentLoggedUser.GetUserSettings();
             List<MenuApp> currentEmailFilter = null;
-            currentEmailFilter = userSettings.GetMenuAppssSettings<MenuApp>();
+            currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>();
             if (currentEmailFilter == null) currentEmailFilter = new List<MenuApp>();
 
             // Entries are matched by Name only. Saving an existing name replaces that entry, and
@@ -353,7 +353,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 var userSettings = CurrentLoggedUser.GetUserSettings();
                  
                 List<MenuApp> currentEmailFilter = null;
-                currentEmailFilter = userSettings.GetMenuAppssSettings<MenuApp>();
+                currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>();
                 if (currentEmailFilter == null) currentEmailFilter = new List<MenuApp>();
 
                 if (currentEmailFilter != null && currentEmailFilter.Count > 0)
@@ -381,7 +381,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             {
                 var userSettings = CurrentLoggedUser.GetUserSettings();
                 List<MenuApp> currentEmailFilter = null;
-                currentEmailFilter = userSettings.GetMenuAppssSettings<MenuApp>(); 
+                currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>(); 
 
                 // Saving is disabled when the focused text already names a stored entry, and
                 // enabled for a new name. If no list is stored yet, the result is null and saving
@@ -446,7 +446,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
 
             var userSettings = CurrentLoggedUser.GetUserSettings();
             List<MenuApp> currentEmailFilter = null;
-            currentEmailFilter = userSettings.GetMenuAppssSettings<MenuApp>();
+            currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>();
             if (currentEmailFilter == null) currentEmailFilter = new List<MenuApp>();
 
             // Unlike the add path, this lambda reads x.Name directly, so a null element in the
