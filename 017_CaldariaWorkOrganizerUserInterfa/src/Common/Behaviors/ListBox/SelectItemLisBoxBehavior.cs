@@ -44,7 +44,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListBox {
         /// Selects the item under the pointer for the left button only. ContainerFromElement is
         /// null when the press lands outside any item container.
         /// </summary>
-        private static void HandleSelectMouseUp(object sender, MouseButtonEventArgs e) {
+        private static void SelectItemUnderPointer(object sender, MouseButtonEventArgs e) {
             Selector selector = (Selector)sender;
             Visual visual = null;
             if (e.ChangedButton == MouseButton.Left &&
@@ -68,8 +68,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListBox {
         private static void HandleSelectPreviewMouseDown(object sender, MouseButtonEventArgs e) {
 
             if (e.ChangedButton == MouseButton.Left) {
-                e.Handled = (e.ChangedButton == MouseButton.Left);
-                HandleSelectMouseUp(sender, e);
+                e.Handled = true;
+                SelectItemUnderPointer(sender, e);
             } else {
                 e.Handled = true;
             }
