@@ -14,12 +14,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListViews {
             base.OnAttached();
             _listView = AssociatedObject as ListView;
             if (_listView == null) return;
-            _listView.SelectionChanged += TextBoxGotFocus;
+            _listView.SelectionChanged += ListView_SelectionChanged;
         }
 
         protected override void OnDetaching() {
             if (_listView == null) return;
-            _listView.SelectionChanged -= TextBoxGotFocus;
+            _listView.SelectionChanged -= ListView_SelectionChanged;
             base.OnDetaching();
         }
 
@@ -27,12 +27,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Behaviors.ListViews {
         /// Runs on every SelectionChanged. A non-negative index is remembered. A cleared selection
         /// (-1) is undone by reselecting the item at the remembered index.
         /// </summary>
-        private void TextBoxGotFocus(object sender, RoutedEventArgs routedEventArgs) {
+        private void ListView_SelectionChanged(object sender, RoutedEventArgs routedEventArgs) {
             _listView = (ListView)sender;
             if (_listView.SelectedIndex >= 0) {
                 _lastSelectedIndex = _listView.SelectedIndex;
-
-                ListViewItem item = (ListViewItem)_listView.ItemContainerGenerator.ContainerFromIndex(_listView.SelectedIndex);
             } else {
                 // This is null when that index has no generated container, and then the selection
                 // stays cleared.
