@@ -25,7 +25,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             nameof(StartDate), typeof(DateTime),
 
             typeof(SprintUC),
-            new PropertyMetadata(DateTime.MinValue, OnSomStartDatePropertyChanged));
+            new PropertyMetadata(DateTime.MinValue, OnSomeStartDatePropertyChanged));
 
         public DateTime StartDate
         {
@@ -90,7 +90,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             nameof(IsGapBetween), typeof(bool?),
 
             typeof(SprintUC),
-            new PropertyMetadata(null, OnIsLukaPropertyChanged));
+            new PropertyMetadata(null, OnIsGapBetweenPropertyChanged));
 
         public bool? IsGapBetween
         {
@@ -98,17 +98,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             set { SetValue(IsGapBetweenProperty, value); }
         }
 
-        public static readonly DependencyProperty IsCurrentOrFeautureSprintProperty =
+        public static readonly DependencyProperty IsCurrentOrFutureSprintProperty =
             DependencyProperty.Register(
-            nameof(IsCurrentOrFeautureSprint), typeof(bool?),
+            nameof(IsCurrentOrFutureSprint), typeof(bool?),
 
             typeof(SprintUC),
-            new PropertyMetadata(null, OnIsCurrentOrFeautureSprintPropertyChanged));
+            new PropertyMetadata(null, OnIsCurrentOrFutureSprintPropertyChanged));
 
-        public bool? IsCurrentOrFeautureSprint
+        public bool? IsCurrentOrFutureSprint
         {
-            get { return (bool?)GetValue(IsCurrentOrFeautureSprintProperty); }
-            set { SetValue(IsCurrentOrFeautureSprintProperty, value); }
+            get { return (bool?)GetValue(IsCurrentOrFutureSprintProperty); }
+            set { SetValue(IsCurrentOrFutureSprintProperty, value); }
         }
 
         public static readonly DependencyProperty DescriptionSprintProperty =
@@ -124,26 +124,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             set { SetValue(DescriptionSprintProperty, value); }
         }
 
-        public static readonly DependencyProperty DescadingProperty =
+        public static readonly DependencyProperty DescendingProperty =
             DependencyProperty.Register(
-            nameof(Descading), typeof(bool?),
+            nameof(Descending), typeof(bool?),
 
             typeof(SprintUC),
-            new PropertyMetadata(true, OnDescadingPropertyChanged));
+            new PropertyMetadata(true, OnDescendingPropertyChanged));
 
-        public bool? Descading
+        public bool? Descending
         {
-            get { return (bool?)GetValue(DescadingProperty); }
-            set { SetValue(DescadingProperty, value); }
+            get { return (bool?)GetValue(DescendingProperty); }
+            set { SetValue(DescendingProperty, value); }
         }
 
         /// <summary>
-        /// Descading swaps which date feeds which side: when true, EndDate fills the start label
+        /// Descending swaps which date feeds which side: when true, EndDate fills the start label
         /// and left month, and StartDate fills the end label and right month. Its true default does
         /// not raise this callback, so the swap reaches the labels only through later date changes
         /// or an explicit assignment. A null new value counts as false.
         /// </summary>
-        private static void OnDescadingPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnDescendingPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
             var value = (bool?)e.NewValue == true;
@@ -159,12 +159,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             }
         }
 
-        private static void OnSomStartDatePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeStartDatePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
-            // Compares with == true because Descading is a nullable bool, so null routes the value
+            // Compares with == true because Descending is a nullable bool, so null routes the value
             // to the start side like false does.
-            if (control.Descading == true)
+            if (control.Descending == true)
                 EndDateWasChanged(target, (DateTime)e.NewValue);
             else
                 StartDateWasChanged(target, (DateTime)e.NewValue);
@@ -183,7 +183,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
                 control.SprintStartDateLabelName.Content = string.Format("{0}.{1}({2}) ({3})",
                                                                 newDate.Date.Day,
                                                                 newDate.Date.Month,
-                                                                GetFirstTreeSigns(newDate.Date),
+                                                                GetAbbreviatedDayName(newDate.Date),
                                                                 GetWeekNumber(newDate.Date));
 
                 control.SprintStartDateLabelName.ToolTip = Common.Localization.Project
@@ -242,7 +242,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
         private static void OnSomeEndDatePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
-            if (control.Descading == true)
+            if (control.Descending == true)
                 StartDateWasChanged(target, (DateTime)e.NewValue);
             else
                 EndDateWasChanged(target, (DateTime)e.NewValue);
@@ -258,7 +258,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
                 control.SprintEndDateLabelName.Content = string.Format("{0}.{1}({2}) ({3})",
                                                                 newDate.Date.Day,
                                                                 newDate.Date.Month,
-                                                                GetFirstTreeSigns(newDate.Date),
+                                                                GetAbbreviatedDayName(newDate.Date),
                                                                 GetWeekNumber(newDate.Date));
 
                 control.SprintEndDateLabelName.ToolTip = Common.Localization.Project.LanguageProjectTranslator
@@ -311,7 +311,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
               .ToString();
         }
 
-        private static object GetFirstTreeSigns(DateTime v)
+        private static object GetAbbreviatedDayName(DateTime v)
         {
             // Abbreviation length depends on the culture and is not always three letters.
             return CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(v.DayOfWeek);
@@ -342,7 +342,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             }
         }
 
-        private static void OnIsLukaPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnIsGapBetweenPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
             var newValue = (bool?)e.NewValue == true;
@@ -355,7 +355,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             {
                 // When both gap and current-or-future are true, the flag set most recently decides
                 // the colour. The other callback mirrors this branch with the roles reversed.
-                if (control.IsCurrentOrFeautureSprint == true)
+                if (control.IsCurrentOrFutureSprint == true)
                 {
                     control.NameSprintBorderName.Background = new SolidColorBrush(Colors.SteelBlue);
                     control.NameSprintBorderName.ToolTip = Common.Localization.Project.LanguageProjectTranslator.Instance["Project.ProjectPlanning.CurrentOrFutureSprint"];
@@ -376,7 +376,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Sprint
             }
         }
 
-        private static void OnIsCurrentOrFeautureSprintPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnIsCurrentOrFutureSprintPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             var control = target as SprintUC;
             var newValue = (bool?)e.NewValue == true;
