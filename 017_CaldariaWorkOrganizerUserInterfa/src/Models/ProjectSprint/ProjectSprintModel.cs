@@ -16,7 +16,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint
         private bool _isCurrenSprint;
         private DateTime _endDate;
         private string _description;
-        private bool _isCurrentOrFeautureSprint;
+        private bool _isCurrentOrFutureSprint;
         private bool _isGapBetween;
 
         public ProjectSprintModel()
@@ -77,13 +77,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint
         }
 
 
-        public bool IsCurrentOrFeautureSprint
+        public bool IsCurrentOrFutureSprint
         {
-            get => _isCurrentOrFeautureSprint;
+            get => _isCurrentOrFutureSprint;
             set
             {
-                _isCurrentOrFeautureSprint = value;
-                OnPropertyChanged(nameof(IsCurrentOrFeautureSprint));
+                _isCurrentOrFutureSprint = value;
+                OnPropertyChanged(nameof(IsCurrentOrFutureSprint));
             }
         }
         public bool IsGapBetween
@@ -120,7 +120,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint
                 OnPropertyChanged(nameof(EndDateText));
                 OnPropertyChanged(nameof(EndDateShortText));
                 OnPropertyChanged(nameof(LeftDaysInSprint));
-                OnPropertyChanged(nameof(SprinIsInTime));
+                OnPropertyChanged(nameof(SprintIsInTime));
             }
         }
 
@@ -156,7 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint
         /// <summary>
         /// On the end day itself LeftDaysInSprint is 0, so this is already false then.
         /// </summary>
-        public bool SprinIsInTime
+        public bool SprintIsInTime
         {
             get
             {
