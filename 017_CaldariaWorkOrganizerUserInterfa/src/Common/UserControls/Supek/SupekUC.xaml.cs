@@ -70,17 +70,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// </summary>
         private static void OnSomeIsManualPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var b = target as SupekUC;
-            bool vraca = (bool?)e.NewValue == true;
-            if (vraca)
+            var supekUC = target as SupekUC;
+            bool isManual = (bool?)e.NewValue == true;
+            if (isManual)
             {
-                b.GearButton.Tag = ((System.Windows.Shapes.Path)b.Resources["ManualIcon"]).Data;
-                b.GearButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.WorktimeDataWasSetManualByUser"];
+                supekUC.GearButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["ManualIcon"]).Data;
+                supekUC.GearButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.WorktimeDataWasSetManualByUser"];
             }
             else
             {
-                b.GearButton.Tag = ((System.Windows.Shapes.Path)b.Resources["AutomaticIcon"]).Data;
-                b.GearButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.WorktimeDataWasCollectedAutomatic"];
+                supekUC.GearButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["AutomaticIcon"]).Data;
+                supekUC.GearButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.WorktimeDataWasCollectedAutomatic"];
             }
         }
 
@@ -108,13 +108,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// </summary>
         public static readonly DependencyProperty DateTimeProperty =
         DependencyProperty.Register("DateTime", typeof(DateTime), typeof(SupekUC),
-                new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+                new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDateTimePropertyChanged)));
         public static readonly DependencyProperty StartDateTimeProperty =
         DependencyProperty.Register("StartDateTime", typeof(DateTime?), typeof(SupekUC),
-                new PropertyMetadata(null, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+                new PropertyMetadata(null, new PropertyChangedCallback(OnSomeDateTimePropertyChanged)));
         public static readonly DependencyProperty FinishDateTimeProperty =
         DependencyProperty.Register("FinishDateTime", typeof(DateTime?), typeof(SupekUC),
-                new PropertyMetadata(null, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+                new PropertyMetadata(null, new PropertyChangedCallback(OnSomeDateTimePropertyChanged)));
 
         public PresenceType? PresenceType
         {
@@ -145,28 +145,28 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// </summary>
         private static void OnSomeOkresTypePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var b = target as SupekUC;
-            var v = (OkresType?)e.NewValue;
+            var supekUC = target as SupekUC;
+            var okresType = (OkresType?)e.NewValue;
 
-            if (v == Enums.OkresType.Day)
+            if (okresType == Enums.OkresType.Day)
             {
-                b.CalendarButton.Tag = ((System.Windows.Shapes.Path)b.Resources["DayIcon"]).Data;
-                b.CalendarButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.DataFromOneDay"];
-                b.CalendarButton.ToolTip += Environment.NewLine + b.DateTime.ToLongDateString();
+                supekUC.CalendarButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["DayIcon"]).Data;
+                supekUC.CalendarButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.DataFromOneDay"];
+                supekUC.CalendarButton.ToolTip += Environment.NewLine + supekUC.DateTime.ToLongDateString();
             }
 
-            if (v == Enums.OkresType.Month)
+            if (okresType == Enums.OkresType.Month)
             {
-                b.CalendarButton.Tag = ((System.Windows.Shapes.Path)b.Resources["MonthIcon"]).Data;
-                b.CalendarButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.DataFromWholeMonth"];
-                b.CalendarButton.ToolTip += Environment.NewLine + System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(b.DateTime.Month) + string.Format(" {0}", b.DateTime.Year);
+                supekUC.CalendarButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["MonthIcon"]).Data;
+                supekUC.CalendarButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.DataFromWholeMonth"];
+                supekUC.CalendarButton.ToolTip += Environment.NewLine + System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(supekUC.DateTime.Month) + string.Format(" {0}", supekUC.DateTime.Year);
             }
 
-            if (v == Enums.OkresType.Year)
+            if (okresType == Enums.OkresType.Year)
             {
-                b.CalendarButton.Tag = ((System.Windows.Shapes.Path)b.Resources["YearIcon"]).Data;
-                b.CalendarButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.DataFromWholeYear"];
-                b.CalendarButton.ToolTip += Environment.NewLine + string.Format(" {0}", b.DateTime.Year);
+                supekUC.CalendarButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["YearIcon"]).Data;
+                supekUC.CalendarButton.ToolTip = LanguageTranslator.Instance["UserControl.SupekUC.ToolTip.DataFromWholeYear"];
+                supekUC.CalendarButton.ToolTip += Environment.NewLine + string.Format(" {0}", supekUC.DateTime.Year);
             }
 
             OnSomeWorktimeIsPropertyChanged(target, e);
@@ -180,7 +180,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// Shared by DateTime, StartDateTime and FinishDateTime, since all three feed the tooltip
         /// or labels.
         /// </summary>
-        private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             OnSomeWorktimeIsPropertyChanged(target, e);
         }
@@ -485,7 +485,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
                 supekUC.HeightOfWorktimeIsBorder.ToolTip += Environment.NewLine + LanguageTranslator.Instance["UserControls.SupekUC.FinishWork:"] + supekUC.FinishDateTime?.ToShortTimeString();
             }
             supekUC.CurrentDayWorkBookTimeLabel.Content = supekUC.DateTime.Day;
-            supekUC.ColorCurrentWorkBookTimeLabel2.Content += GetVontentOfLabel2(supekUC);
+            supekUC.ColorCurrentWorkBookTimeLabel2.Content += GetContentOfLabel2(supekUC);
         }
 
         /// <summary>
@@ -493,7 +493,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// current culture plus the year, a year tile gets the year alone, and a day tile adds
         /// nothing.
         /// </summary>
-        private static string GetVontentOfLabel2(SupekUC supekUC)
+        private static string GetContentOfLabel2(SupekUC supekUC)
         {
             if (supekUC.OkresType == Enums.OkresType.Month)
             {
