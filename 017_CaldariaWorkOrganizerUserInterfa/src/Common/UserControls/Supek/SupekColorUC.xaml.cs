@@ -61,7 +61,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(DateTime),
             typeof(DateTime),
             typeof(SupekColorUC),
-            new PropertyMetadata(DateTime.Today, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(DateTime.Today, OnSomeDateTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for StartDateTime.
         /// </summary>
@@ -69,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(StartDateTime),
             typeof(DateTime?),
             typeof(SupekColorUC),
-            new PropertyMetadata(null, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(null, OnSomeDateTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for FinishDateTime.
         /// </summary>
@@ -77,7 +77,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(FinishDateTime),
             typeof(DateTime?),
             typeof(SupekColorUC),
-            new PropertyMetadata(null, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(null, OnSomeDateTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for PresenceType.
         /// </summary>
@@ -222,7 +222,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// Shared by DateTime, StartDateTime and FinishDateTime. Each of them feeds the day number,
         /// the period text or the start and finish lines, so the whole tile is rebuilt.
         /// </summary>
-        private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             OnSomeWorktimeIsPropertyChanged(target, e);
         }
