@@ -39,9 +39,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // Result is typed as object. Each block below casts it and checks
             // FileTypeOfAttachment, so at most one type-specific block matches a given attachment
             // type.
-            if (!e.Cancelled && e?.Result != null)
+            if (!e.Cancelled && e.Result != null)
             {
-                XpsDocument xpsDoc = e?.Result as XpsDocument;
+                XpsDocument xpsDoc = e.Result as XpsDocument;
                 if (xpsDoc != null)
                 {
                     try
@@ -74,7 +74,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     }
                 }
 
-                string htmlContent = e?.Result as string;
+                string htmlContent = e.Result as string;
                 string extension = string.Empty;
                 try
                 {
@@ -98,7 +98,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     _documentViewerUC.WebViewer.Visibility = Visibility.Visible;
                 }
 
-                string textContent = e?.Result as string;
+                string textContent = e.Result as string;
                 if (FileTypeOfAttachment == FileType.TextFile && !string.IsNullOrEmpty(textContent) && Helper.FileIs("", FileType.TextFile, textContent))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
@@ -109,7 +109,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
 
-                string osPathContent = e?.Result as string;
+                string osPathContent = e.Result as string;
                 // This type holds a path to a file that stays where it is. The file's extension
                 // decides which view is used.
                 if (FileTypeOfAttachment == FileType.OnlyPathToFileWithoutCopy && !string.IsNullOrEmpty(osPathContent) && Helper.FileIs(".OnlyPathToFileWithoutCopy", FileType.OnlyPathToFileWithoutCopy, osPathContent))
@@ -154,7 +154,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
                 }
 
-                string pathFileExplorerContent = e?.Result as string;
+                string pathFileExplorerContent = e.Result as string;
                 if (FileTypeOfAttachment == FileType.FileExplorer && !string.IsNullOrEmpty(pathFileExplorerContent) && Helper.FileIs(".FileExplorer", FileType.FileExplorer, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
@@ -163,7 +163,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
 
-                string execPathContent = e?.Result as string;
+                string execPathContent = e.Result as string;
                 string execExtension = string.Empty;
                 try
                 {
@@ -183,7 +183,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
 
-                string webPathContent = e?.Result as string;
+                string webPathContent = e.Result as string;
                 string webExtension = string.Empty;
                 try
                 {
@@ -200,7 +200,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     _documentViewerUC.WebViewer.Visibility = Visibility.Visible;
                 }
 
-                string wordPathContent = e?.Result as string;
+                string wordPathContent = e.Result as string;
                 string wordExtension = string.Empty;
                 try
                 {
@@ -217,7 +217,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     _documentViewerUC.WebViewer.Visibility = Visibility.Visible;
                 }
 
-                string excelPathContent = e?.Result as string;
+                string excelPathContent = e.Result as string;
                 string excelExtension = string.Empty;
                 try
                 {
@@ -234,7 +234,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     _documentViewerUC.WebViewer.Visibility = Visibility.Visible;
                 }
 
-                string pptPathContent = e?.Result as string;
+                string pptPathContent = e.Result as string;
                 string pptExtension = string.Empty;
                 try
                 {
@@ -251,11 +251,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     _documentViewerUC.WebViewer.Visibility = Visibility.Visible;
                 }
 
-                string calendarNotesPathContent = e?.Result as string;
+                string calendarNotesPathContent = e.Result as string;
                 if (FileTypeOfAttachment == FileType.CalendarNotes && !string.IsNullOrEmpty(calendarNotesPathContent) && Helper.FileIs(".CalendarNotes", FileType.CalendarNotes, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
-                    string tmpVar = calendarNotesPathContent;
                     // The path is kept so that the month navigation buttons can rebuild the
                     // calendar from the same file.
                     _pathCalendarNotes = calendarNotesPathContent;
@@ -265,15 +264,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     // Users without edit rights see the calendar, but the save border is hidden.
                     if (!UserCanSeeEditOrAddButtons)
                     {
-                        _documentViewerUC.CalendarrNoteSaveBorder.Visibility = Visibility.Hidden;
+                        _documentViewerUC.CalendarNoteSaveBorder.Visibility = Visibility.Hidden;
                     }
                 }
 
-                string txtFilePathContent = e?.Result as string;
+                string txtFilePathContent = e.Result as string;
                 if (FileTypeOfAttachment == FileType.FileTextNotes && !string.IsNullOrEmpty(txtFilePathContent) && Helper.FileIs(".TxtFile", FileType.FileTextNotes, ""))
                 {                 
                     ResetAllVisibleElements(_documentViewerUC);
-                    string tmpVar = txtFilePathContent;
                     // The path is stored before InitializeWithTextShowTxtFileNote runs, because
                     // that method reads it.
                     _pathTxtFile= txtFilePathContent;
@@ -285,8 +283,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     // presses it.
                     _documentViewerUC.SaveTextFileDockPanel.Visibility = Visibility.Hidden;
                     _documentViewerUC.EditTextFileDockPanel.Visibility = Visibility.Visible;
-                    _documentViewerUC.ShowViewDockPAnel.Visibility = Visibility.Visible;
-                    _documentViewerUC.EditViewDockPAnel.Visibility = Visibility.Hidden;
+                    _documentViewerUC.ShowViewDockPanel.Visibility = Visibility.Visible;
+                    _documentViewerUC.EditViewDockPanel.Visibility = Visibility.Hidden;
 
                     // Without edit rights, both the Edit and Save panels stay hidden, so only the
                     // read view is reachable.
@@ -298,29 +296,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 }
 
 
-                string opinionPollPathContent = e?.Result as string;
+                string opinionPollPathContent = e.Result as string;
                 if (FileTypeOfAttachment == FileType.OpinionPool && !string.IsNullOrEmpty(opinionPollPathContent) && Helper.FileIs(".OpinionPoll", FileType.OpinionPool, ""))
                 {
                     ResetAllVisibleElements(_documentViewerUC);
-                    string tmpVar = opinionPollPathContent;             
                     // The poll is identified by the file name without its extension.
                     _pathOpinionPollGuid = Path.GetFileNameWithoutExtension(opinionPollPathContent);
 
                     InitializeOpinionPollModels(opinionPollPathContent, true);
-                    _documentViewerUC.OpinionPoolArea.Visibility = Visibility.Visible;
+                    _documentViewerUC.OpinionPollArea.Visibility = Visibility.Visible;
                 }
 
-                string fileCommanderPathContent = e?.Result as string;
+                string fileCommanderPathContent = e.Result as string;
                 if (FileTypeOfAttachment == FileType.FileCommander && !string.IsNullOrEmpty(fileCommanderPathContent) && Helper.FileIs(".FolderCommander", FileType.FileCommander, "") )
                 {
                     ResetAllVisibleElements(_documentViewerUC);
-                    string tmpVar = fileCommanderPathContent;                   
                     _pathToFolderCommander = fileCommanderPathContent;
-                    InitializeFolderComander(fileCommanderPathContent);
+                    InitializeFolderCommander(fileCommanderPathContent);
                     _documentViewerUC.FileCommanderArea.Visibility = Visibility.Visible;
                 }
 
-                string resultContent = e?.Result as string;
+                string resultContent = e.Result as string;
                 // A string starting with "Error:" is shown as text in ErrorMessage, whatever the
                 // attachment type is.
                 if (!string.IsNullOrEmpty(resultContent) && resultContent.StartsWith("Error:"))
@@ -456,13 +452,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     return;
                 // Setting this property also updates the label, so the text shown always matches
                 // the stored value.
-                _documentViewerUC.DateBetweenTextLAbel.Content = value;
+                _documentViewerUC.DateBetweenTextLabel.Content = value;
 
                 _dateBetweenText= value;
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void NextMonthButton_Click(object sender, RoutedEventArgs e)
         {
             // This moves the calendar one month forward relative to the current month, then
             // rebuilds it.
@@ -473,7 +469,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             Mouse.OverrideCursor = null;
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void PreviousMonthButton_Click(object sender, RoutedEventArgs e)
         {
             // This moves the calendar one month back relative to the current month.
             PrefixInMonths--;
@@ -689,8 +685,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // view are hidden.
             _documentViewerUC.SaveTextFileDockPanel.Visibility = Visibility.Visible;
             _documentViewerUC.EditTextFileDockPanel.Visibility = Visibility.Hidden;
-            _documentViewerUC.ShowViewDockPAnel.Visibility = Visibility.Hidden;
-            _documentViewerUC.EditViewDockPAnel.Visibility = Visibility.Visible;
+            _documentViewerUC.ShowViewDockPanel.Visibility = Visibility.Hidden;
+            _documentViewerUC.EditViewDockPanel.Visibility = Visibility.Visible;
         }
 
         private void SaveTextFileButton_Click(object sender, RoutedEventArgs e)
@@ -740,8 +736,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // opened.
             _documentViewerUC.SaveTextFileDockPanel.Visibility = Visibility.Hidden;
             _documentViewerUC.EditTextFileDockPanel.Visibility = Visibility.Visible;
-            _documentViewerUC.ShowViewDockPAnel.Visibility = Visibility.Visible;
-            _documentViewerUC.EditViewDockPAnel.Visibility = Visibility.Hidden;
+            _documentViewerUC.ShowViewDockPanel.Visibility = Visibility.Visible;
+            _documentViewerUC.EditViewDockPanel.Visibility = Visibility.Hidden;
         }
     }
 }

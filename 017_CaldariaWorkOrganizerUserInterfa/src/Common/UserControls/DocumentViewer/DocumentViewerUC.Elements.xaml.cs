@@ -15,7 +15,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     internal GroupBox AddDeleteOpinionGroupBox;
     internal Button AddNewAnswerButton;
     internal Button AddNewFolder;
-    internal TextBox AddNewFolderNAmeTextBox;
+    internal TextBox AddNewFolderNameTextBox;
     internal Button AddNewOpinionButton;
     internal Image AimSourceImage;
     internal ComboBox AnswerCountTypeComboBox;
@@ -27,21 +27,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     internal Button ButtonResetOneOpinionButton;
     internal Grid CalendarNotesArea;
     internal ListBox CalendarNotesListBox;
-    internal Border CalendarrNoteSaveBorder;
-    internal Label DateBetweenTextLAbel;
+    internal Border CalendarNoteSaveBorder;
+    internal Label DateBetweenTextLabel;
     internal TextBox DocumentCommentRichTextBox;
     internal ComboBox DriveSourceComboBox;
     internal ComboBox DriveTargetComboBox;
     internal Button EditAnswerButton;
     internal Button EditTextFileButton;
     internal Border EditTextFileDockPanel;
-    internal DockPanel EditViewDockPAnel;
+    internal DockPanel EditViewDockPanel;
     internal Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput.LimitedInputHtmlUC EditViewHtmlArea;
     internal TextBlock ErrorMessage;
     internal TextBlock ErrorMessageFileCommander;
     internal Button ExecutableFileButton;
     internal DockPanel ExecuteFileArea;
-    internal Button FielExplorerButton;
+    internal Button FileExplorerButton;
     internal Grid FileCommanderArea;
     internal DockPanel FileExplorerArea;
     internal Button FindButton;
@@ -56,7 +56,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     internal DockPanel NoteFensterDockPanel;
     internal Button OpenFolderButton;
     internal ListBox OpinionPollListBox;
-    internal Grid OpinionPoolArea;
+    internal Grid OpinionPollArea;
     internal ComboBox OpinionPrivacyTypeComboBox;
     internal GroupBox OpinionsGroupBox;
     internal Button OrientationButton;
@@ -73,7 +73,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     internal Button SaveTextFileButton;
     internal Border SaveTextFileDockPanel;
     internal ComboBox ShowResultOpinionAllOrOnlyCreator;
-    internal DockPanel ShowViewDockPAnel;
+    internal DockPanel ShowViewDockPanel;
     internal RichTextBox ShowViewTextContent;
     internal ListBox SourceListBox;
     internal TextBox SourcePathTextBox;
@@ -108,9 +108,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       // File explorer
       this.FileExplorerArea = new DockPanel();
       this.PathFileExplorerTextBox = new TextBox();
-      this.FielExplorerButton = new Button();
-      this.FielExplorerButton.Click += this.FielExplorerButton_Click;
-      AddChildren(this.FileExplorerArea, this.PathFileExplorerTextBox, this.FielExplorerButton);
+      this.FileExplorerButton = new Button();
+      this.FileExplorerButton.Click += this.FileExplorerButton_Click;
+      AddChildren(this.FileExplorerArea, this.PathFileExplorerTextBox, this.FileExplorerButton);
 
       // Executable file
       this.ExecuteFileArea = new DockPanel();
@@ -120,8 +120,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       AddChildren(this.ExecuteFileArea, this.PathExecutableFileTextBox, this.ExecutableFileButton);
 
       // Opinion poll
-      this.OpinionPoolArea = new Grid();
-      var opinionPoolPanel = new StackPanel();
+      this.OpinionPollArea = new Grid();
+      var opinionPollPanel = new StackPanel();
       this.AddNewOpinionButton = new Button();
       this.AddNewOpinionButton.Click += this.AddNewOpinionButton_Click;
 
@@ -188,17 +188,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         this.OpinionPollListBox);
       this.OpinionsGroupBox.Content = opinionsPanel;
 
-      AddChildren(opinionPoolPanel, this.AddNewOpinionButton, this.AddDeleteOpinionGroupBox, this.OpinionsGroupBox);
-      this.OpinionPoolArea.Children.Add(opinionPoolPanel);
+      AddChildren(opinionPollPanel, this.AddNewOpinionButton, this.AddDeleteOpinionGroupBox, this.OpinionsGroupBox);
+      this.OpinionPollArea.Children.Add(opinionPollPanel);
 
       // Calendar notes
       this.CalendarNotesArea = new Grid();
       var calendarNotesPanel = new StackPanel();
       var previousDateButton = new Button();
-      previousDateButton.Click += this.Button_Click_1;
-      this.DateBetweenTextLAbel = new Label();
+      previousDateButton.Click += this.PreviousMonthButton_Click;
+      this.DateBetweenTextLabel = new Label();
       var nextDateButton = new Button();
-      nextDateButton.Click += this.Button_Click;
+      nextDateButton.Click += this.NextMonthButton_Click;
       this.CalendarNotesListBox = new ListBox();
       this.CalendarNotesListBox.SelectionChanged += this.CalendarNotesListBox_SelectionChanged;
       this.FindTextBox = new TextBox();
@@ -209,16 +209,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       this.GroupBoxListDays = new GroupBox();
       this.NoteFensterDockPanel = new DockPanel();
       this.DocumentCommentRichTextBox = new TextBox();
-      this.CalendarrNoteSaveBorder = new Border();
+      this.CalendarNoteSaveBorder = new Border();
       var saveCalendarNoteButton = new Button();
-      saveCalendarNoteButton.Click += this.Button_Click_2;
-      this.CalendarrNoteSaveBorder.Child = saveCalendarNoteButton;
-      AddChildren(this.NoteFensterDockPanel, this.DocumentCommentRichTextBox, this.CalendarrNoteSaveBorder);
+      saveCalendarNoteButton.Click += this.SaveCalendarNoteButton_Click;
+      this.CalendarNoteSaveBorder.Child = saveCalendarNoteButton;
+      AddChildren(this.NoteFensterDockPanel, this.DocumentCommentRichTextBox, this.CalendarNoteSaveBorder);
       this.GroupBoxListDays.Content = this.NoteFensterDockPanel;
       AddChildren(
         calendarNotesPanel,
         previousDateButton,
-        this.DateBetweenTextLAbel,
+        this.DateBetweenTextLabel,
         nextDateButton,
         this.CalendarNotesListBox,
         this.FindTextBox,
@@ -231,12 +231,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       this.TxtFileArea = new Grid();
       this.GroupBoxTxtFilesNotes = new GroupBox();
       this.TxtFileDockPanel = new DockPanel();
-      this.ShowViewDockPAnel = new DockPanel();
+      this.ShowViewDockPanel = new DockPanel();
       this.ShowViewTextContent = new RichTextBox();
-      this.ShowViewDockPAnel.Children.Add(this.ShowViewTextContent);
-      this.EditViewDockPAnel = new DockPanel();
+      this.ShowViewDockPanel.Children.Add(this.ShowViewTextContent);
+      this.EditViewDockPanel = new DockPanel();
       this.EditViewHtmlArea = new Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput.LimitedInputHtmlUC();
-      this.EditViewDockPAnel.Children.Add(this.EditViewHtmlArea);
+      this.EditViewDockPanel.Children.Add(this.EditViewHtmlArea);
       this.SaveTextFileDockPanel = new Border();
       this.SaveTextFileButton = new Button();
       this.SaveTextFileButton.Click += this.SaveTextFileButton_Click;
@@ -247,8 +247,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       this.EditTextFileDockPanel.Child = this.EditTextFileButton;
       AddChildren(
         this.TxtFileDockPanel,
-        this.ShowViewDockPAnel,
-        this.EditViewDockPAnel,
+        this.ShowViewDockPanel,
+        this.EditViewDockPanel,
         this.SaveTextFileDockPanel,
         this.EditTextFileDockPanel);
       this.GroupBoxTxtFilesNotes.Content = this.TxtFileDockPanel;
@@ -289,19 +289,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       this.OrientationButton = new Button();
       this.OrientationButton.Click += this.OrientationButton_Click;
       var copyFileButton = new Button();
-      copyFileButton.Click += this.Button_Click_3;
+      copyFileButton.Click += this.CopyFileButton_Click;
       this.MoveFile = new Button();
       this.MoveFile.Click += this.MoveFile_Click;
       this.RemoveFile = new Button();
       this.RemoveFile.Click += this.RemoveFile_Click;
       this.AddNewFolder = new Button();
       this.AddNewFolder.Click += this.AddNewFolder_Click;
-      this.AddNewFolderNAmeTextBox = new TextBox();
+      this.AddNewFolderNameTextBox = new TextBox();
       this.RenameFileOrFolder = new Button();
       this.RenameFileOrFolder.Click += this.RenameFileOrFolder_Click;
       this.RenameFileOrFolderTextBox = new TextBox();
-      var fileCommanderButton = new Button();
-      fileCommanderButton.Click += this.Button_Click_4;
+      var pasteFromClipboardButton = new Button();
+      pasteFromClipboardButton.Click += this.PasteFromClipboardButton_Click;
       var dropListView = new ListView { AllowDrop = true };
       dropListView.DragEnter += this.ListView_DragEnter;
       dropListView.Drop += this.ListView_Drop;
@@ -327,10 +327,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         this.MoveFile,
         this.RemoveFile,
         this.AddNewFolder,
-        this.AddNewFolderNAmeTextBox,
+        this.AddNewFolderNameTextBox,
         this.RenameFileOrFolder,
         this.RenameFileOrFolderTextBox,
-        fileCommanderButton,
+        pasteFromClipboardButton,
         dropListView,
         this.ErrorMessageFileCommander);
       this.FileCommanderArea.Children.Add(fileCommanderPanel);
@@ -344,7 +344,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         this.WebViewer,
         this.FileExplorerArea,
         this.ExecuteFileArea,
-        this.OpinionPoolArea,
+        this.OpinionPollArea,
         this.CalendarNotesArea,
         this.TxtFileArea,
         this.FileCommanderArea);

@@ -29,7 +29,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     {
         #region CalendarNote
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void SaveCalendarNoteButton_Click(object sender, RoutedEventArgs e)
         {
             TextBox textBox = _documentViewerUC.DocumentCommentRichTextBox;
 
@@ -125,7 +125,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
         #endregion //CalendarNote
 
-        private void FielExplorerButton_Click(object sender, RoutedEventArgs e)
+        private void FileExplorerButton_Click(object sender, RoutedEventArgs e)
         {
             var initializedFolderToOpen = _documentViewerUC.PathFileExplorerTextBox.Text;
             // The path is read from the text box here, on the UI thread, and only the string is
@@ -154,8 +154,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
                     try
                     {
-                        var AppNAme = Path.GetFileName(docPath);
-                        var AppFolder = Path.GetDirectoryName(docPath);
+                        var appName = Path.GetFileName(docPath);
+                        var appFolder = Path.GetDirectoryName(docPath);
 
                         Process process = new Process();
                         process.StartInfo = new ProcessStartInfo();
@@ -163,8 +163,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         // WorkingDirectory. With UseShellExecute, which defaults to true on .NET
                         // Framework, the shell finds the file in the working directory and opens
                         // it with its associated program.
-                        process.StartInfo.FileName = $"{AppNAme}";
-                        process.StartInfo.WorkingDirectory = $"{AppFolder}";
+                        process.StartInfo.FileName = $"{appName}";
+                        process.StartInfo.WorkingDirectory = $"{appFolder}";
                         process.Start();
 
                         process.WaitForExit();
@@ -186,23 +186,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             var initializedExeFileToOpen = _documentViewerUC.PathExecutableFileTextBox.Text;
             // As with the file dialog, the path is taken on the UI thread. The launch and wait
             // then run on their own thread so the window does not freeze.
-            ThreadStart threadDelegate = new ThreadStart(() => YourMethod2(initializedExeFileToOpen));
+            ThreadStart threadDelegate = new ThreadStart(() => StartExecutable(initializedExeFileToOpen));
             Thread newThread = new Thread(threadDelegate);
             newThread.Start();
         }
 
-        public void YourMethod2(string initializedFolderToOpen)
+        public void StartExecutable(string executablePath)
         {
             try
             {
                 // For "C:\Tools\app.exe" this gives "app.exe", run from the working directory
                 // "C:\Tools".
-                var appNAme = Path.GetFileName(initializedFolderToOpen);
-                var appFolder = Path.GetDirectoryName(initializedFolderToOpen);
+                var appName = Path.GetFileName(executablePath);
+                var appFolder = Path.GetDirectoryName(executablePath);
 
                 Process process = new Process();
                 process.StartInfo = new ProcessStartInfo();
-                process.StartInfo.FileName = appNAme ?? "";
+                process.StartInfo.FileName = appName ?? "";
                 process.StartInfo.WorkingDirectory = appFolder ?? "";
                 process.Start();
                 process.WaitForExit();
@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
         #region FileCommanderINITIALIZED
 
-        private void InitializeFolderComander(string pathToFolderComander)
+        private void InitializeFolderCommander(string pathToFolderCommander)
         {
 
             try
@@ -275,7 +275,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 _documentViewerUC.DriveSourceComboBox.ItemsSource = LoadDrives();
                 _documentViewerUC.DriveTargetComboBox.ItemsSource = LoadDrives();
 
-                _documentViewerUC.TargetPathTextBox.Text = pathToFolderComander;
+                _documentViewerUC.TargetPathTextBox.Text = pathToFolderCommander;
                 // The tag holds the copy direction. OrientationButton_Click reads it back and
                 // flips it.
                 _documentViewerUC.OrientationButton.Tag = _sourceToTargetDirection;
@@ -346,10 +346,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             // The day is looked up by date in the calendar's current items, because the search
             // result is a separate model object.
-            var caledTmp = ((ObservableCollection<CalendarNoteModel>)_documentViewerUC.CalendarNotesListBox.ItemsSource)
+            var dayInCalendar = ((ObservableCollection<CalendarNoteModel>)_documentViewerUC.CalendarNotesListBox.ItemsSource)
                 .Where(x => x.DateToday.Date == selectedCalender.DateToday.Date).FirstOrDefault();
 
-            _documentViewerUC.CalendarNotesListBox.SelectedItem = caledTmp;
+            _documentViewerUC.CalendarNotesListBox.SelectedItem = dayInCalendar;
         }
 
         private void FindListBox_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -368,11 +368,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // PrefixInMonths grows by 2. The year and month are both compared.
             if (selectedNoteCalendarNote != null && (selectedNoteFindCalendar.DateToday.Year != selectedNoteCalendarNote.DateToday.Year || selectedNoteFindCalendar.DateToday.Month != selectedNoteCalendarNote.DateToday.Month))
             {
-                var wert = (selectedNoteFindCalendar.DateToday.Year - selectedNoteCalendarNote.DateToday.Year) * 12 + selectedNoteFindCalendar.DateToday.Month - selectedNoteCalendarNote.DateToday.Month;
-                if (wert >= 0)
-                    PrefixInMonths = PrefixInMonths + wert;
-                else
-                    PrefixInMonths = PrefixInMonths + wert;
+                var monthDifference = (selectedNoteFindCalendar.DateToday.Year - selectedNoteCalendarNote.DateToday.Year) * 12 + selectedNoteFindCalendar.DateToday.Month - selectedNoteCalendarNote.DateToday.Month;
+                PrefixInMonths = PrefixInMonths + monthDifference;
 
                 InitializeCalendarNoteModels(_pathCalendarNotes, true);
             }
@@ -963,7 +960,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
 
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void CopyFileButton_Click(object sender, RoutedEventArgs e)
         {
             // The flag has to be false before SelectedDir is read, so the item comes from the pane
             // being copied from.

@@ -458,7 +458,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 if (!string.IsNullOrEmpty(CurrentTargetPath))
                 {
                     // Trim makes a whitespace-only name count as empty.
-                    string folder = _documentViewerUC.AddNewFolderNAmeTextBox.Text.Trim();
+                    string folder = _documentViewerUC.AddNewFolderNameTextBox.Text.Trim();
                     if (!string.IsNullOrEmpty(folder))
                     {
                         string targetNewDir = CurrentTargetPath + @"\" + folder;
@@ -475,7 +475,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                             }
                             TargetPathTextBox_TextChanged(sender, null);
                             SourcePathTextBox_TextChanged(sender, null);
-                            _documentViewerUC.AddNewFolderNAmeTextBox.Text = string.Empty;
+                            _documentViewerUC.AddNewFolderNameTextBox.Text = string.Empty;
                         }
                         else
                         {
@@ -496,7 +496,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             {
                 if (!string.IsNullOrEmpty(CurrentSourcePath))
                 {
-                    string folder = _documentViewerUC.AddNewFolderNAmeTextBox.Text.Trim();
+                    string folder = _documentViewerUC.AddNewFolderNameTextBox.Text.Trim();
                     if (!string.IsNullOrEmpty(folder))
                     {
                         // Path.Combine inserts a separator only when CurrentSourcePath does not
@@ -680,9 +680,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     OpenFolder(initializedFolderToOpen);
                 };
 
-                Thread testThread = new Thread(startDelegate);
-                testThread.SetApartmentState(ApartmentState.STA);
-                testThread.Start();
+                Thread openFolderThread = new Thread(startDelegate);
+                openFolderThread.SetApartmentState(ApartmentState.STA);
+                openFolderThread.Start();
             }
             catch (Exception ex)
             {
@@ -781,7 +781,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// The clipboard is pasted into the destination pane. A clipboard that holds both an image
         /// and a file list gets both handled.
         /// </summary>
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void PasteFromClipboardButton_Click(object sender, RoutedEventArgs e)
         {
             _isRemoveAddRename = false;
             _documentViewerUC.ErrorMessageFileCommander.Text = string.Empty;

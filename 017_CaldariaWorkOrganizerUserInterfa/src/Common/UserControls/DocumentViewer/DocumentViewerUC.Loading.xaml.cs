@@ -208,7 +208,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     string fileName = Path.GetFileName(absolutePath);
                                     // PDF, photo, HTML, music and video copies keep the full file
                                     // name with its extension, unlike the office caches.
-                                    string PathToReferenceDocx = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileName ?? "");
+                                    string PathToReferencePdf = Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME, fileName ?? "");
                                     CreateDocumentsDirectoryIfNotExists(System.IO.Path.Combine(pathTodocumentCache, Constants.Constants.TEMPORARY_CACHE_FOLDER_NAME));
 
                                     // This check exists only to produce a readable message. The
@@ -218,9 +218,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                                     {
                                         throw new ArgumentException("Path to pdf does not exist" + absolutePath);
                                     }
-                                    File.Copy(absolutePath ?? "", PathToReferenceDocx ?? "", true);
-                                    File.SetAttributes(PathToReferenceDocx ?? "", FileAttributes.Normal);
-                                    e.Result = PathToReferenceDocx;
+                                    File.Copy(absolutePath ?? "", PathToReferencePdf ?? "", true);
+                                    File.SetAttributes(PathToReferencePdf ?? "", FileAttributes.Normal);
+                                    e.Result = PathToReferencePdf;
                                     break;
                                 // These types are passed through unchanged, with no copy and no
                                 // existence check.
@@ -350,7 +350,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             documentViewerUC.ExecuteFileArea.Visibility = Visibility.Collapsed;
             documentViewerUC.CalendarNotesArea.Visibility = Visibility.Collapsed;
             documentViewerUC.TxtFileArea.Visibility = Visibility.Collapsed;
-            documentViewerUC.OpinionPoolArea.Visibility = Visibility.Collapsed;
+            documentViewerUC.OpinionPollArea.Visibility = Visibility.Collapsed;
             documentViewerUC.FileCommanderArea.Visibility = Visibility.Collapsed;
         }
 

@@ -99,7 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         }
     }
     
-    private AnswerModel SelectedAnswermodel { get; set; }
+    private AnswerModel SelectedAnswerModel { get; set; }
     private void Button_Click_EditOpinion(object sender, System.Windows.RoutedEventArgs e)
     {
       var button = sender as Button;
@@ -111,7 +111,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
           {
             _documentViewerUC.AddNewAnswerButton.Visibility = System.Windows.Visibility.Collapsed;
             _documentViewerUC.EditAnswerButton.Visibility = System.Windows.Visibility.Visible;
-            SelectedAnswermodel = answerModel;
+            SelectedAnswerModel = answerModel;
             _documentViewerUC.AnswerTextBox.Text = answerModel.AnswerName;
             // The combo selection is matched by parsing each member's Value as an AnswerType and
             // comparing it with the edited answer's type.
@@ -124,10 +124,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     {
       _documentViewerUC.AddNewAnswerButton.Visibility = System.Windows.Visibility.Visible;
       _documentViewerUC.EditAnswerButton.Visibility = System.Windows.Visibility.Collapsed;
-      // SelectedAnswermodel is set by Button_Click_EditOpinion, which also makes this button
+      // SelectedAnswerModel is set by Button_Click_EditOpinion, which also makes this button
       // visible. The edit changes that object in place.
-      SelectedAnswermodel.AnswerName = _documentViewerUC.AnswerTextBox.Text;
-      SelectedAnswermodel.AnswerType = (AnswerType)Enum.Parse(typeof(AnswerType), _documentViewerUC.AnswerTypeComboBox.SelectedValue.ToString());
+      SelectedAnswerModel.AnswerName = _documentViewerUC.AnswerTextBox.Text;
+      SelectedAnswerModel.AnswerType = (AnswerType)Enum.Parse(typeof(AnswerType), _documentViewerUC.AnswerTypeComboBox.SelectedValue.ToString());
       _documentViewerUC.AnswersListBox.ItemsSource = AnswerModels;
       _documentViewerUC.AnswerTextBox.Text = string.Empty;
       _documentViewerUC.AnswerTypeComboBox.SelectedItem = AnswerTypes.FirstOrDefault();
@@ -270,7 +270,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
           {
             foreach (var item in opinion.Opinions)
             {
-              CSVwithOpinions = CSVwithOpinions + item.QuestionName + ";;" + GetCountOfAllDistinctVatedMembersToolTipText(item.Answers) + Environment.NewLine;
+              CSVwithOpinions = CSVwithOpinions + item.QuestionName + ";;" + GetCountOfAllDistinctVotedMembersToolTipText(item.Answers) + Environment.NewLine;
               // Index runs 0, 1, 2 in load order, giving each row its position in the list.
               this.OpinionPollModels.Add(new OpinionModel()
               {
@@ -283,12 +283,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 AnswerCountType = item.AnswerCountType,
                 CountOfAllVatedMembers = GetCountOfAllVotedMembers(item.Answers),
                 CountOfAllDistinctVatedMembers = GetCountOfAllDistinctVotedMembers(item.Answers),
-                CountOfAllDistinctVatedMembersToolTipText = GetCountOfAllDistinctVatedMembersToolTipText(item.Answers),
+                CountOfAllDistinctVatedMembersToolTipText = GetCountOfAllDistinctVotedMembersToolTipText(item.Answers),
                 TextToShowAfterVotedOnTextOrNumber = GetTextToShowAfterVotedOnTextOrNumber(item.Answers, item.OpinionPrivacyType),
                 UserCanEditOpinion = UserCanSeeEditOrAddButtons,
                 Answers = new ObservableCollection<OpinionAnswer>(item.Answers),
                 AnswersModels = new ObservableCollection<AnswerModel>(GetAnswerModels(item.Answers, GetCountOfAllVotedMembers(item.Answers),item.OpinionPrivacyType)),
-                UserVotedYet = GeiUserVotedYet(item.Answers, _applicationAgent.CurrentUserID, opinion.OpinionPollIsClosed),
+                UserVotedYet = GetUserVotedYet(item.Answers, _applicationAgent.CurrentUserID, opinion.OpinionPollIsClosed),
                 Index = index++
               });
             }

@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// </summary>
         private int GetCountOfAllDistinctVotedMembers(ICollection<OpinionAnswer> answers)
         {
-            var countOfAllVatedMembers = 0;
+            var countOfAllVotedMembers = 0;
             var votedMembersFromAllAnswers = new List<OpinionVotedMember>();
 
             foreach (var answer in answers)
@@ -45,8 +45,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // Voters are counted by FirstNameLastName, not by user id. Two answers voted by the
             // same person give a count of 1, and so do two users sharing one full name.
             var gOPeople = votedMembersFromAllAnswers.GroupBy(ol => ol.FirstNameLastName).ToList();
-            countOfAllVatedMembers = gOPeople.Count;
-            return countOfAllVatedMembers;
+            countOfAllVotedMembers = gOPeople.Count;
+            return countOfAllVotedMembers;
         }
 
         /// <summary>
@@ -54,9 +54,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// GetCountOfAllDistinctVotedMembers. Both must stay in step so the shown count matches the
         /// listed names.
         /// </summary>
-        private string GetCountOfAllDistinctVatedMembersToolTipText(ICollection<OpinionAnswer> answers)
+        private string GetCountOfAllDistinctVotedMembersToolTipText(ICollection<OpinionAnswer> answers)
         {
-            var countOfAllVatedMembers = 0;
+            var countOfAllVotedMembers = 0;
             var votedMembersFromAllAnswers = new List<OpinionVotedMember>();
 
             foreach (var answer in answers)
@@ -73,8 +73,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // them the text reads "Voted members(2):" followed by that list.
             var gOPeople = votedMembersFromAllAnswers.GroupBy(ol => ol.FirstNameLastName)
                 .Select(grp => new { Name = grp.Key }).ToList();
-            countOfAllVatedMembers = gOPeople.Count;
-            var toolTipText = $"Voted members({countOfAllVatedMembers}):" + string.Join(",", gOPeople).Replace("Name =", "");
+            countOfAllVotedMembers = gOPeople.Count;
+            var toolTipText = $"Voted members({countOfAllVotedMembers}):" + string.Join(",", gOPeople).Replace("Name =", "");
             return toolTipText;
         }
 
@@ -83,7 +83,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// Otherwise it returns true once any answer lists the current user, and false for null or
         /// empty answers.
         /// </summary>
-        private bool GeiUserVotedYet(ICollection<OpinionAnswer> answers, long? currentUserID,
+        private bool GetUserVotedYet(ICollection<OpinionAnswer> answers, long? currentUserID,
             bool opinionPollIsClosed)
         {
             if (opinionPollIsClosed)
@@ -120,7 +120,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// CSVwithOpinions. The export text therefore grows with every call and reflects whatever
         /// was loaded before it.
         /// </summary>
-        private List<AnswerModel> GetAnswerModels(ICollection<OpinionAnswer> answers, int countOfAllVatedMembers,
+        private List<AnswerModel> GetAnswerModels(ICollection<OpinionAnswer> answers, int countOfAllVotedMembers,
             OpinionPrivacyType opinionPrivacyType)
         {
             var answerModels = new List<AnswerModel>();
@@ -139,7 +139,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         ID = answe.ID,
                         AnswerName = answe.AnswerName,
                         AnswerType = answe.AnswerType,
-                        CountOfAllVatedMembers = countOfAllVatedMembers,
+                        CountOfAllVatedMembers = countOfAllVotedMembers,
                         AllVotedMembersText = GetAllVotedMembersText(answe.VotedMembers, opinionPrivacyType),
                         VotedMembers =
                             new ObservableCollection<OpinionVotedMember>(answe.VotedMembers)

@@ -63,7 +63,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// static callbacks read the viewer through this field.
         /// </summary>
         private static DocumentViewerUC _documentViewerUC;
-        private string _pathOpinionPool = string.Empty;
+        private string _pathOpinionPoll = string.Empty;
         private string _pathToFolderCommander = "";
         private string _pathOpinionPollGuid = "";
         private string _pathCalendarNotes = "";
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// before it is compared. For example, "12; 7 ;30" with user 7 gives true. A null list
         /// gives false.
         /// </summary>
-        public bool UsercanEditOpinioPoll(long? currentUserId)
+        public bool UserCanEditOpinionPoll(long? currentUserId)
         {
             var result = false;
 
@@ -166,7 +166,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             {
                 // Without an application agent there is no current user, so the edit and add
                 // buttons stay hidden.
-                if (_applicationAgent != null) return UsercanEditOpinioPoll(_applicationAgent.CurrentUserID);
+                if (_applicationAgent != null) return UserCanEditOpinionPoll(_applicationAgent.CurrentUserID);
                 return false;
             }
         }
@@ -301,7 +301,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             // The new AbsolutePath value. If it is null or empty, the notice is shown instead of
             // loading.
-            var rootCalendarNotes = (string)e.NewValue;
+            var newAbsolutePath = (string)e.NewValue;
 
             // While a load is running, path changes are ignored. They are not queued, so a path
             // set during a load is not shown until the path is set again.
@@ -350,7 +350,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // of a non-empty new path.
             if (!((string.IsNullOrEmpty(fileExtension) ||
                    Helper.GetFileType(fileExtension, _documentViewerUC.AbsolutePath) ==
-                   _documentViewerUC.FileTypeOfAttachment) && _documentViewerUC.FileTypeOfAttachment != FileType.NotSpecified && !string.IsNullOrEmpty(rootCalendarNotes))
+                   _documentViewerUC.FileTypeOfAttachment) && _documentViewerUC.FileTypeOfAttachment != FileType.NotSpecified && !string.IsNullOrEmpty(newAbsolutePath))
                 || string.IsNullOrEmpty(_documentViewerUC.PathToDocumentCache))
             {
 
