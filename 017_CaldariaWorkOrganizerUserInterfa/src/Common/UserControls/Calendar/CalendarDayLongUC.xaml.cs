@@ -24,7 +24,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// handled overwrites them.
         /// </summary>
         private static int _shiftHour = 0;
-        private static CalendarDayLongUC _supekUC = null;
+        private static CalendarDayLongUC _calendarDayLongUC = null;
 
         public CalendarDayLongUC()
         {
@@ -102,28 +102,28 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
                 // These colours must match the unselected branch of OnIsSelectedPropertyChanged.
-                if (System.DateTime.Today == supekUC.DateTime.Date)
+                if (System.DateTime.Today == calendarDayLongUC.DateTime.Date)
                 {
-                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString());
-                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString());
+                    calendarDayLongUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString());
+                    calendarDayLongUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString());
                 }
                 else
                 {
-                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString());
-                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString());
+                    calendarDayLongUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString());
+                    calendarDayLongUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString());
                 }
                 OnSomeWorktimeIsPropertyChanged(target, e);
-                CalculateMeetingBlocksPositions(supekUC);
+                CalculateMeetingBlocksPositions(calendarDayLongUC);
             }
         }
         private static void OnIsRangeActivePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
-                CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+                CalculateBetweenTimeAndAdjustGraphic(calendarDayLongUC);
             }
         }
         /// <summary>
@@ -132,24 +132,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnIsSelectedPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
                 if (e.NewValue != null && (bool)e.NewValue)
                 {
-                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#E0EBF6");
-                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(System.Windows.Media.Colors.Black.ToString());
+                    calendarDayLongUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#E0EBF6");
+                    calendarDayLongUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(System.Windows.Media.Colors.Black.ToString());
                 }
                 else
                 {
-                    if (System.DateTime.Today == supekUC.DateTime.Date)
+                    if (System.DateTime.Today == calendarDayLongUC.DateTime.Date)
                     {
-                        supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString());
-                        supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString());
+                        calendarDayLongUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString());
+                        calendarDayLongUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString());
                     }
                     else
                     {
-                        supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString());
-                        supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString());
+                        calendarDayLongUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString());
+                        calendarDayLongUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString());
                     }
                 }
             }
@@ -160,9 +160,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnRefreshPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
-                RecalculateStartHourShift(target, supekUC.StartHourShift);
+                RecalculateStartHourShift(target, calendarDayLongUC.StartHourShift);
             }
         }
 
@@ -189,55 +189,55 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void RecalculateStartHourShift(DependencyObject target, int hourShift)
         {
-            CalendarDayLongUC supekUC = target as CalendarDayLongUC;
-            _supekUC = supekUC;
+            CalendarDayLongUC calendarDayLongUC = target as CalendarDayLongUC;
+            _calendarDayLongUC = calendarDayLongUC;
             if (hourShift < 0)
                 hourShift = 24 + hourShift;
-            supekUC.OneLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.OneLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.TwoLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.TwoLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.TreeLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.ThreeLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.FourLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.FourLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.FiveLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.FiveLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.SixLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.SixLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.SevenLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.SevenLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.EightLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.EightLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.NineLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.NineLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.TeenLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.TenLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.ElevenLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.ElevenLabel.Content = $"{hourShift++}";
             if (!(hourShift < 24))
                 hourShift = 0;
-            supekUC.TwelveLabel.Content = $"{hourShift++}";
+            calendarDayLongUC.TwelveLabel.Content = $"{hourShift++}";
 
-            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
-            CalculateMeetingBlocksPositions(supekUC);
+            CalculateBetweenTimeAndAdjustGraphic(calendarDayLongUC);
+            CalculateMeetingBlocksPositions(calendarDayLongUC);
         }
 
         private static void OnSomeStartDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
-                _supekUC = supekUC;
-                CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+                _calendarDayLongUC = calendarDayLongUC;
+                CalculateBetweenTimeAndAdjustGraphic(calendarDayLongUC);
             }
         }
 
@@ -247,10 +247,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnMeetingsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
-                _supekUC = supekUC;
-                CalculateMeetingBlocksPositions(supekUC);
+                _calendarDayLongUC = calendarDayLongUC;
+                CalculateMeetingBlocksPositions(calendarDayLongUC);
             }
         }
 
@@ -260,24 +260,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// window takes its date from StartDateTime and its first hour from StartHourShift, clamped
         /// at 0. Meetings must not be null.
         /// </summary>
-        private static void CalculateMeetingBlocksPositions(CalendarDayLongUC supekUC)
+        private static void CalculateMeetingBlocksPositions(CalendarDayLongUC calendarDayLongUC)
         {
             ObservableCollection<MeetingModel> prepareObservableCollection = new ObservableCollection<MeetingModel>();
-            supekUC.MeetingsListBoxName.ItemsSource = prepareObservableCollection;
-            IEnumerable<MeetingModel> items = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Approved && x.From.Date == supekUC.DateTime.Date);
+            calendarDayLongUC.MeetingsListBoxName.ItemsSource = prepareObservableCollection;
+            IEnumerable<MeetingModel> items = calendarDayLongUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Approved && x.From.Date == calendarDayLongUC.DateTime.Date);
             int supportStartHourShift = 0;
-            supportStartHourShift = supekUC.StartHourShift;
+            supportStartHourShift = calendarDayLongUC.StartHourShift;
             if (supportStartHourShift < 0)
                 supportStartHourShift = 0;
-            DateTime startDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, supportStartHourShift, 0, 0);
+            DateTime startDate = new DateTime(calendarDayLongUC.StartDateTime.Year, calendarDayLongUC.StartDateTime.Month, calendarDayLongUC.StartDateTime.Day, supportStartHourShift, 0, 0);
             int supportHelper = supportStartHourShift > 11 ? 11 : supportStartHourShift;
             DateTime endDate = new DateTime();
             // The window ends twelve hours after its start, but never later than 23:55 of the same
             // day. A shift of 8 gives 8:00–20:00, and a shift of 13 gives 13:00–23:55.
             if (!(supportStartHourShift + 12 < 24))
-                endDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, 23, 55, 0);
+                endDate = new DateTime(calendarDayLongUC.StartDateTime.Year, calendarDayLongUC.StartDateTime.Month, calendarDayLongUC.StartDateTime.Day, 23, 55, 0);
             else
-                endDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, supportHelper + 12, 0, 0);
+                endDate = new DateTime(calendarDayLongUC.StartDateTime.Year, calendarDayLongUC.StartDateTime.Month, calendarDayLongUC.StartDateTime.Day, supportHelper + 12, 0, 0);
             // For a meeting whose From is before its To, this keeps every meeting that overlaps
             // the window. A meeting that ends exactly at startDate, or starts exactly at endDate,
             // is left out.
@@ -296,7 +296,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 // gives 60 minutes, which is 24 px.
                 if (startDate > item.From && startDate < item.To)
                 {
-                    DateTime dateCalculated = startDate.AddHours(-supekUC.StartHourShift);
+                    DateTime dateCalculated = startDate.AddHours(-calendarDayLongUC.StartHourShift);
                     // Both branches give the minutes since midnight of the shifted time; an hour
                     // of 0 gives just the minutes.
                     int minutes = dateCalculated.Hour > 0 ? dateCalculated.Hour * 60 + dateCalculated.Minute : dateCalculated.Minute;
@@ -330,10 +330,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 else if (endDate > item.From && endDate < item.To)
                 {
                     int shiftValue = 0;
-                    if (supekUC.StartHourShift > 11)
+                    if (calendarDayLongUC.StartHourShift > 11)
                         shiftValue = 11;
                     else
-                        shiftValue = supekUC.StartHourShift;
+                        shiftValue = calendarDayLongUC.StartHourShift;
                     DateTime dateCalculated = item.From.AddHours(-shiftValue);
                     int minutes = dateCalculated.Hour > 0 ? dateCalculated.Hour * 60 + dateCalculated.Minute : dateCalculated.Minute;
                     value = (int)((minutes) * 0.4) - 1;
@@ -355,7 +355,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 }
                 else
                 {
-                    int shiftValue = supekUC.StartHourShift;
+                    int shiftValue = calendarDayLongUC.StartHourShift;
                     DateTime dayDateTimeShift = item.From.AddHours(-shiftValue);
                     int minutes = dayDateTimeShift.Hour > 0 ? dayDateTimeShift.Hour * 60 + dayDateTimeShift.Minute : dayDateTimeShift.Minute;
                     value = (int)((minutes) * 0.4) - 1;
@@ -382,7 +382,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             // margins and heights just written. The empty collection set at the start clears the
             // old blocks first.
             prepareObservableCollection = new ObservableCollection<MeetingModel>(itemList);
-            supekUC.MeetingsListBoxName.ItemsSource = prepareObservableCollection;
+            calendarDayLongUC.MeetingsListBoxName.ItemsSource = prepareObservableCollection;
 
 
             // Earlier meetings are those that ended by startDate or cross it. Any such meeting
@@ -396,13 +396,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
                 upOverItem.ForEach(x => { toolTipText += x.FromShortText + "-" + x.ToShortTimeText + " " + x.DurationText + " " + x.Subject + " " + x.Organizer.LastName + " " + x.Organizer.FirstName + " " + x.BccListString + System.Environment.NewLine; });
 
-                supekUC.UpOverMeeingsAreaRectangle.ToolTip = "Ealier termins" + System.Environment.NewLine + toolTipText;
-                supekUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E");
+                calendarDayLongUC.UpOverMeeingsAreaRectangle.ToolTip = "Ealier termins" + System.Environment.NewLine + toolTipText;
+                calendarDayLongUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E");
             }
             else
             {
-                supekUC.UpOverMeeingsAreaRectangle.ToolTip = "";
-                supekUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString());
+                calendarDayLongUC.UpOverMeeingsAreaRectangle.ToolTip = "";
+                calendarDayLongUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString());
             }
 
 
@@ -413,13 +413,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             {
                 string toolTipText = "";
                 downOverItem.ForEach(x => { toolTipText += x.FromShortText + "-" + x.ToShortTimeText + " " + x.DurationText + " " + x.Subject + " " + x.Organizer.LastName + " " + x.Organizer.FirstName + " " + x.BccListString + System.Environment.NewLine; });
-                supekUC.DownOverMeeingsAreaRectangle.ToolTip = "Later termins" + System.Environment.NewLine + toolTipText;
-                supekUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E");
+                calendarDayLongUC.DownOverMeeingsAreaRectangle.ToolTip = "Later termins" + System.Environment.NewLine + toolTipText;
+                calendarDayLongUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E");
             }
             else
             {
-                supekUC.DownOverMeeingsAreaRectangle.ToolTip = "";
-                supekUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString());
+                calendarDayLongUC.DownOverMeeingsAreaRectangle.ToolTip = "";
+                calendarDayLongUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString());
             }
         }
         /// <summary>
@@ -440,22 +440,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// uses the same 0.4 px-per-minute scale, shifted down 10 px past the top marker strip.
         /// Only the time of day of StartDateTime, shifted back by StartHourShift, counts.
         /// </summary>
-        private static void CalcualteBetweeenTimeAndAdjustGraphic(CalendarDayLongUC supekUC)
+        private static void CalculateBetweenTimeAndAdjustGraphic(CalendarDayLongUC calendarDayLongUC)
         {
             int helpValue = 10;
-            DateTime timeStart = supekUC.StartDateTime;
-            DateTime timeEnd = supekUC.EndDateTime;
-            if (supekUC.IsRangeActive == true)
+            DateTime timeStart = calendarDayLongUC.StartDateTime;
+            DateTime timeEnd = calendarDayLongUC.EndDateTime;
+            if (calendarDayLongUC.IsRangeActive == true)
             {
-                supekUC.CurrentTimeAreaBorder.Visibility = Visibility.Visible;
-                DateTime dayDateTimeShift = supekUC.StartDateTime.AddHours(-supekUC.StartHourShift);
+                calendarDayLongUC.CurrentTimeAreaBorder.Visibility = Visibility.Visible;
+                DateTime dayDateTimeShift = calendarDayLongUC.StartDateTime.AddHours(-calendarDayLongUC.StartHourShift);
                 int minutes = dayDateTimeShift.Hour > 0 ? dayDateTimeShift.Hour * 60 + dayDateTimeShift.Minute : dayDateTimeShift.Minute;
                 // Integer division snaps the top to 5-minute steps. With shift 8, a 9:02 start
                 // gives 62 / 5 * 2 + 10 = 34.
                 int minutesMarginTop = (minutes) / 5 * 2 + helpValue; //.2 mrgin for each 5 Minutes
-                supekUC.CurrentTimeAreaBorder.Margin = new Thickness(0, minutesMarginTop, 0, 0);
+                calendarDayLongUC.CurrentTimeAreaBorder.Margin = new Thickness(0, minutesMarginTop, 0, 0);
 
-                TimeSpan duration = supekUC.EndDateTime - supekUC.StartDateTime;
+                TimeSpan duration = calendarDayLongUC.EndDateTime - calendarDayLongUC.StartDateTime;
                 double totalMinutes = duration.TotalMinutes;
                 if (totalMinutes > 0)
                 {
@@ -463,22 +463,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     // the inner rectangle gets 34 px to fit inside the 1 px border on each side. A
                     // range of zero or less leaves the previous height in place.
                     double minutes3 = ((totalMinutes) / 5 * 2);//.2 mrgin for each 5 Minutes
-                    supekUC.CurrentTimeAreaBorder.Height = minutes3;
+                    calendarDayLongUC.CurrentTimeAreaBorder.Height = minutes3;
                     if (minutes3 >= 2)
-                        supekUC.CurrentTimeAreaRectangle.Height = minutes3 - 2;
+                        calendarDayLongUC.CurrentTimeAreaRectangle.Height = minutes3 - 2;
                 }
             }
             else
             {
-                supekUC.CurrentTimeAreaBorder.Visibility = Visibility.Collapsed;
+                calendarDayLongUC.CurrentTimeAreaBorder.Visibility = Visibility.Collapsed;
             }
         }
         private static void OnSomeEndDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
-                _supekUC = supekUC;
-                CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+                _calendarDayLongUC = calendarDayLongUC;
+                CalculateBetweenTimeAndAdjustGraphic(calendarDayLongUC);
 
             }
         }
@@ -493,20 +493,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             int valueMonths = 0;
             int valueDays = 0;
 
-            if (target is CalendarDayLongUC supekUC)
+            if (target is CalendarDayLongUC calendarDayLongUC)
             {
-                _supekUC = supekUC;
+                _calendarDayLongUC = calendarDayLongUC;
                 SolidColorBrush highSolidColorBrush = new SolidColorBrush(Colors.Black);
-                supekUC.PresenceTypeButton.Tag = null;
-                supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
-                switch (supekUC.PresenceType)
+                calendarDayLongUC.PresenceTypeButton.Tag = null;
+                calendarDayLongUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(calendarDayLongUC.PresenceType, calendarDayLongUC);
+                switch (calendarDayLongUC.PresenceType)
                 {
                     case PresenceTypes.Holiday:
                     case PresenceTypes.NationalHoliday:
                         highSolidColorBrush = new SolidColorBrush(Colors.White);
-                        supekUC.PresenceTypeButton.Foreground = highSolidColorBrush;
-                        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
-                        supekUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.PresenceTypeButton.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
                         break;
                     case PresenceTypes.Vacation:
                     case PresenceTypes.Meeting:
@@ -516,30 +516,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     case PresenceTypes.SickNotConfirmed:
                     case PresenceTypes.OverTime:
                     case PresenceTypes.AbsenceDay:
-                        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                        calendarDayLongUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                         highSolidColorBrush = new SolidColorBrush(Colors.White);
-                        supekUC.PresenceTypeButton.Foreground = highSolidColorBrush;
-                        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
-                        supekUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.PresenceTypeButton.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
                         break;
                     case PresenceTypes.Present:
                     case PresenceTypes.HalfPresentAtHome:
                     case PresenceTypes.PresentAtHome:
                     case PresenceTypes.BusinessTrip:
                     case PresenceTypes.DayHasNotBeenConfirmed:
-                        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7");
-                        supekUC.PresenceTypeButton.Foreground = highSolidColorBrush;
-                        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
-                        supekUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7");
+                        calendarDayLongUC.PresenceTypeButton.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.ColorCurrentWorkBookTimeLabel2.Foreground = highSolidColorBrush;
+                        calendarDayLongUC.CurrentDayWorkBookTimeLabel.Foreground = highSolidColorBrush;
                         break;
                     default:
                         break;
                 }
-                switch (supekUC.PresenceType)
+                switch (calendarDayLongUC.PresenceType)
                 {
                     case PresenceTypes.Holiday:
                     case PresenceTypes.NationalHoliday:
-                        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
+                        calendarDayLongUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
                         break;
                     case PresenceTypes.Vacation:
                     case PresenceTypes.Meeting:
@@ -549,24 +549,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     case PresenceTypes.SickNotConfirmed:
                     case PresenceTypes.OverTime:
                     case PresenceTypes.AbsenceDay:
-                        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                        calendarDayLongUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                         break;
                     default:
                         break;
                 }
-                supekUC.CurrentDayWorkBookTimeLabel.Content = supekUC.DateTime.Day;
-                string abbreviatedDayNameToUpper = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(supekUC.DateTime.DayOfWeek).ToUpper();
+                calendarDayLongUC.CurrentDayWorkBookTimeLabel.Content = calendarDayLongUC.DateTime.Day;
+                string abbreviatedDayNameToUpper = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(calendarDayLongUC.DateTime.DayOfWeek).ToUpper();
                 // DayOfWeek.ToString() gives the English enum name whatever the culture, while the
                 // month in DayMonthLabel follows the current culture.
-                string dayNameToUpper = supekUC.DateTime.DayOfWeek.ToString().ToUpper() ?? "";
+                string dayNameToUpper = calendarDayLongUC.DateTime.DayOfWeek.ToString().ToUpper() ?? "";
                 if (dayNameToUpper.Length > 9)
                 {
                     dayNameToUpper = dayNameToUpper.Substring(0, 10);
                 }
-                supekUC.DayNameLabel.Content = dayNameToUpper;
+                calendarDayLongUC.DayNameLabel.Content = dayNameToUpper;
                 // For example, "05 MAR" for 5 March under an English culture.
-                supekUC.DayMonthLabel.Content = supekUC.DateTime.ToString("dd").ToUpper() + " " + supekUC.DateTime.ToString("MMM").ToUpper();
-                supekUC.YearLabel.Content = $"{supekUC.DateTime.Year}";
+                calendarDayLongUC.DayMonthLabel.Content = calendarDayLongUC.DateTime.ToString("dd").ToUpper() + " " + calendarDayLongUC.DateTime.ToString("MMM").ToUpper();
+                calendarDayLongUC.YearLabel.Content = $"{calendarDayLongUC.DateTime.Year}";
             }
         }
 
@@ -648,49 +648,49 @@ new FrameworkPropertyMetadata(new List<MeetingModel>(), new PropertyChangedCallb
         /// must be present there as a Path. As a side effect it shows the icon panel. For a null or
         /// unlisted presence type it shows the plain label panel instead and returns null.
         /// </summary>
-        private static object GetPresenceTypeIcon(PresenceType? presenceType, CalendarDayLongUC supekUC)
+        private static object GetPresenceTypeIcon(PresenceType? presenceType, CalendarDayLongUC calendarDayLongUC)
         {
-            supekUC.FirstStackPanel.Visibility = Visibility.Collapsed;
-            supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+            calendarDayLongUC.FirstStackPanel.Visibility = Visibility.Collapsed;
+            calendarDayLongUC.SecondStackPanel.Visibility = Visibility.Visible;
             if (presenceType.HasValue)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                calendarDayLongUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
             }
             switch (presenceType)
             {
                 case PresenceTypes.Present:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["WorkPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["WorkPresenceIcon"]).Data;
                 case PresenceTypes.Holiday:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
                 case PresenceTypes.DayHasNotBeenConfirmed:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfVacationPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["HalfVacationPresenceIcon"]).Data;
                 case PresenceTypes.NationalHoliday:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["LockIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["LockIcon"]).Data;
                 case PresenceTypes.Vacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["VacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["VacationIcon"]).Data;
                 case PresenceTypes.PresentAtHome:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HomeOfficeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["HomeOfficeIcon"]).Data;
                 case PresenceTypes.BusinessTrip:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["BusinessTripIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["BusinessTripIcon"]).Data;
                 case PresenceTypes.AbsenceDay:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["AnotherAbsenceDayIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["AnotherAbsenceDayIcon"]).Data;
                 case PresenceTypes.Sick:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["NotPaidVacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["NotPaidVacationIcon"]).Data;
                 case PresenceTypes.BabyCare:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["BabyVacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["BabyVacationIcon"]).Data;
                 case PresenceTypes.Meeting:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["SickIcon"]).Data;
                 case PresenceTypes.VacationNotConfirmed:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["PaidLeaveIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["PaidLeaveIcon"]).Data;
                 case PresenceTypes.HalfPresentAtHome:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfHomeOfficeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["HalfHomeOfficeIcon"]).Data;
                 case PresenceTypes.OverTime:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["OverTimeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["OverTimeIcon"]).Data;
                 case PresenceTypes.SickNotConfirmed:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)calendarDayLongUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
                 default:
-                    supekUC.FirstStackPanel.Visibility = Visibility.Visible;
-                    supekUC.SecondStackPanel.Visibility = Visibility.Collapsed;
+                    calendarDayLongUC.FirstStackPanel.Visibility = Visibility.Visible;
+                    calendarDayLongUC.SecondStackPanel.Visibility = Visibility.Collapsed;
                     return null;
             }
         }
@@ -698,7 +698,7 @@ new FrameworkPropertyMetadata(new List<MeetingModel>(), new PropertyChangedCallb
         /// Tag is bound to the meeting itself, so CommandGoTo receives the MeetingModel of the
         /// clicked block. With no command set, the click does nothing.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void MeetingButton_Click(object sender, RoutedEventArgs e)
         {
             Button button = sender as Button;
             object tag = button.Tag;

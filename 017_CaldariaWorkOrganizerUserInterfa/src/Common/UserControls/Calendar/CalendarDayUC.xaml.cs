@@ -46,7 +46,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         public static readonly DependencyProperty RefreshProperty = DependencyProperty.Register("Refresh", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnRefreshPropertyChanged)));
         public static readonly DependencyProperty CommandGoToProperty = DependencyProperty.Register("CommandGoTo", typeof(ICommand), typeof(CalendarDayUC));
         private static int _shiftHour = 0;
-        private static CalendarDayUC _supekUC = null;
+        private static CalendarDayUC _calendarDayUC = null;
         public CalendarDayUC()
         {
             InitializeComponent();
@@ -127,18 +127,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
 
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            if (supekUC != null)
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            if (calendarDayUC != null)
             {
-                if (DateTime.Today == supekUC.DateTime.Date)
+                if (DateTime.Today == calendarDayUC.DateTime.Date)
                 {
-                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString())!;
-                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString())!;
+                    calendarDayUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString())!;
+                    calendarDayUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString())!;
                 }
                 else
                 {
-                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString())!;
-                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
+                    calendarDayUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString())!;
+                    calendarDayUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
                 }
 
 
@@ -146,15 +146,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
             OnSomeWorktimeIsPropertyChanged(target, e);
 
-            CalculateMeetingBlocksPositions(supekUC);
+            CalculateMeetingBlocksPositions(calendarDayUC);
         }
         private static void OnIsRangeActivePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
 
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            if (supekUC != null)
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            if (calendarDayUC != null)
             {
-                CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+                CalculateBetweenTimeAndAdjustGraphic(calendarDayUC);
             }
         }
 
@@ -165,26 +165,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         private static void OnIsSelectedPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
 
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            if (supekUC != null)
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            if (calendarDayUC != null)
             {
 
                 if (e.NewValue != null && (bool)e.NewValue)
                 {
-                    supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#E0EBF6")!;
-                    supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
+                    calendarDayUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom("#E0EBF6")!;
+                    calendarDayUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
                 }
                 else
                 {
-                    if (DateTime.Today == supekUC.DateTime.Date)
+                    if (DateTime.Today == calendarDayUC.DateTime.Date)
                     {
-                        supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString())!;
-                        supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString())!;
+                        calendarDayUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.LightYellow.ToString())!;
+                        calendarDayUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Red.ToString())!;
                     }
                     else
                     {
-                        supekUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString())!;
-                        supekUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
+                        calendarDayUC.DatePlaceBorder.Background = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.AliceBlue.ToString())!;
+                        calendarDayUC.DayNameLabel.Foreground = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Black.ToString())!;
                     }
 
                 }
@@ -196,10 +196,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             OnRefreshPropertyChanged
             (DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            if (supekUC != null)
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            if (calendarDayUC != null)
             {
-                RecalculateStartHourShift(target, supekUC.StartHourShift);
+                RecalculateStartHourShift(target, calendarDayUC.StartHourShift);
 
             }
 
@@ -230,60 +230,60 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void RecalculateStartHourShift(DependencyObject target, int hourShift)
         {
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            _supekUC = supekUC;
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            _calendarDayUC = calendarDayUC;
 
             // −6 becomes 18. Only values from −24 upward land in 0..23 here.
             if (hourShift < 0)
                 hourShift = 24 + hourShift;
 
-            supekUC.OneLabel.Content = $"{hourShift++}";
+            calendarDayUC.OneLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.TwoLabel.Content = $"{hourShift++}";
+            calendarDayUC.TwoLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.TreeLabel.Content = $"{hourShift++}";
+            calendarDayUC.ThreeLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.FourLabel.Content = $"{hourShift++}";
+            calendarDayUC.FourLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.FiveLabel.Content = $"{hourShift++}";
+            calendarDayUC.FiveLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.SixLabel.Content = $"{hourShift++}";
+            calendarDayUC.SixLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.SevenLabel.Content = $"{hourShift++}";
+            calendarDayUC.SevenLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.EightLabel.Content = $"{hourShift++}";
+            calendarDayUC.EightLabel.Content = $"{hourShift++}";
             if (hourShift >= 24) hourShift = 0;
 
-            supekUC.NineLabel.Content = $"{hourShift++}";
+            calendarDayUC.NineLabel.Content = $"{hourShift++}";
 
-            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+            CalculateBetweenTimeAndAdjustGraphic(calendarDayUC);
 
-            CalculateMeetingBlocksPositions(supekUC);
+            CalculateMeetingBlocksPositions(calendarDayUC);
         }
 
         static private void
             OnSomeStartDAteTimePropertyChanged
             (DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            _supekUC = supekUC;
-            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            _calendarDayUC = calendarDayUC;
+            CalculateBetweenTimeAndAdjustGraphic(calendarDayUC);
         }
 
         static private void
             OnMeetingsPropertyChanged
             (DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            _supekUC = supekUC;
-            CalculateMeetingBlocksPositions(supekUC);
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            _calendarDayUC = calendarDayUC;
+            CalculateMeetingBlocksPositions(calendarDayUC);
 
         }
         /// <summary>
@@ -291,26 +291,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// on the tile's date are considered. The scale is 0.4 px per minute, so 24 px per hour
         /// matches one label row, and nine rows fill the 216-px band. Meetings must not be null.
         /// </summary>
-        private static void CalculateMeetingBlocksPositions(CalendarDayUC supekUC)
+        private static void CalculateMeetingBlocksPositions(CalendarDayUC calendarDayUC)
         {
             var meetings = new ObservableCollection<MeetingModel>();
-            supekUC.MeetingsListBoxName.ItemsSource = meetings;
+            calendarDayUC.MeetingsListBoxName.ItemsSource = meetings;
 
-            var calculateMeetings = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Accepted && x.From.Date == supekUC.DateTime.Date);
+            var calculateMeetings = calendarDayUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Accepted && x.From.Date == calendarDayUC.DateTime.Date);
 
 
             var hourStart = 0;
-            hourStart = supekUC.StartHourShift;
+            hourStart = calendarDayUC.StartHourShift;
             if (hourStart < 0) hourStart = 0;
 
-            var startDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, hourStart, 0, 0);
+            var startDate = new DateTime(calendarDayUC.StartDateTime.Year, calendarDayUC.StartDateTime.Month, calendarDayUC.StartDateTime.Day, hourStart, 0, 0);
 
             // Capping at 14 keeps hourEnd + 9 at most 23, because the DateTime constructor throws
             // for hour 24 or more. From hourStart 15 upward, the band ends at 23:59:55 instead.
             var hourEnd = hourStart > 14 ? 14 : hourStart;
-            var endDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, hourEnd + 9, 0, 0);
+            var endDate = new DateTime(calendarDayUC.StartDateTime.Year, calendarDayUC.StartDateTime.Month, calendarDayUC.StartDateTime.Day, hourEnd + 9, 0, 0);
             if (hourStart + 9 >= 24)
-                endDate = new DateTime(supekUC.StartDateTime.Year, supekUC.StartDateTime.Month, supekUC.StartDateTime.Day, 23, 59, 55);
+                endDate = new DateTime(calendarDayUC.StartDateTime.Year, calendarDayUC.StartDateTime.Month, calendarDayUC.StartDateTime.Day, 23, 59, 55);
 
             // Keeps meetings that overlap the band. A meeting ending exactly at startDate, or
             // starting exactly at endDate, is left out here and shows only in the earlier/later
@@ -340,7 +340,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 // band start to To.
                 if (startDate > item.From & startDate < item.To)
                 {
-                    var hourShift = startDate.AddHours((double)-supekUC.StartHourShift);
+                    var hourShift = startDate.AddHours((double)-calendarDayUC.StartHourShift);
                     var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
                     margin = (int)(minutIntervale * 0.4) - 1;
 
@@ -370,7 +370,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 else if (endDate > item.From & endDate < item.To)
                 {
                     // The meeting runs past the band end, so its height is cut at endDate.
-                    var hourShift = item.From.AddHours((double)-supekUC.StartHourShift);
+                    var hourShift = item.From.AddHours((double)-calendarDayUC.StartHourShift);
                     var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
                     margin = (int)(minutIntervale * 0.4) - 1;
 
@@ -396,7 +396,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 else
                 {
                     // The meeting lies wholly inside the band, so its height is its full duration.
-                    var hourShift = item.From.AddHours((double)-supekUC.StartHourShift);
+                    var hourShift = item.From.AddHours((double)-calendarDayUC.StartHourShift);
                     var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
                     margin = (int)(minutIntervale * 0.4) - 1;
 
@@ -424,7 +424,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             meetings = new ObservableCollection<MeetingModel>(meetingsInBorder);
 
 
-            supekUC.MeetingsListBoxName.ItemsSource = meetings;
+            calendarDayUC.MeetingsListBoxName.ItemsSource = meetings;
 
             // Earlier markers: meetings ending at or before the band start, or straddling it. Any
             // hit turns the strip yellow with a tooltip list; otherwise it is orange.
@@ -435,13 +435,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 // Every listed meeting needs a non-null Organizer.
                 upOfMeetings.ForEach(x => toolTip += x.FromShortText + "-" + x.ToShortTimeText + " " + x.DurationText + " " + x.Subject + " " + x.Organizer.LastName + " " + x.Organizer.FirstName + " " + x.BccListString + Environment.NewLine);
 
-                supekUC.UpOverMeeingsAreaRectangle.ToolTip = $"Ealier termins{Environment.NewLine}{toolTip}";
-                supekUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E")!;
+                calendarDayUC.UpOverMeeingsAreaRectangle.ToolTip = $"Ealier termins{Environment.NewLine}{toolTip}";
+                calendarDayUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E")!;
             }
             else
             {
-                supekUC.UpOverMeeingsAreaRectangle.ToolTip = "";
-                supekUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString())!;
+                calendarDayUC.UpOverMeeingsAreaRectangle.ToolTip = "";
+                calendarDayUC.UpOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString())!;
             }
             // Later markers: meetings starting at or after the band end, or straddling it.
             var downOfMeetings = calculateMeetings.Where(x => x.From >= endDate || (x.From < endDate && x.To > endDate)).ToList();
@@ -451,13 +451,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 string toolTip = "";
                 downOfMeetings.ForEach(x => toolTip += x.FromShortText + "-" + x.ToShortTimeText + " " + x.DurationText + " " + x.Subject + " " + x.Organizer.LastName + " " + x.Organizer.FirstName + " " + x.BccListString + Environment.NewLine);
 
-                supekUC.DownOverMeeingsAreaRectangle.ToolTip = $"Later termins{Environment.NewLine}{toolTip}";
-                supekUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E")!;
+                calendarDayUC.DownOverMeeingsAreaRectangle.ToolTip = $"Later termins{Environment.NewLine}{toolTip}";
+                calendarDayUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFFFEC2E")!;
             }
             else
             {
-                supekUC.DownOverMeeingsAreaRectangle.ToolTip = "";
-                supekUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString())!;
+                calendarDayUC.DownOverMeeingsAreaRectangle.ToolTip = "";
+                calendarDayUC.DownOverMeeingsAreaRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom(Colors.Orange.ToString())!;
             }
         }
 
@@ -478,26 +478,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// (0.4) scale as the meeting blocks.
         /// </summary>
         private static void
-    CalcualteBetweeenTimeAndAdjustGraphic(CalendarDayUC supekUC)
+    CalculateBetweenTimeAndAdjustGraphic(CalendarDayUC calendarDayUC)
         {
             int presetShift = 10;
 
-            var startDateTime = supekUC.StartDateTime;
-            var endDateTime = supekUC.EndDateTime;
+            var startDateTime = calendarDayUC.StartDateTime;
+            var endDateTime = calendarDayUC.EndDateTime;
 
             // When the range is inactive, the border is only hidden. Its margin and height keep
             // their last values.
-            if (supekUC.IsRangeActive == null || supekUC.IsRangeActive == false)
+            if (calendarDayUC.IsRangeActive == null || calendarDayUC.IsRangeActive == false)
             {
-                supekUC.CurrentTimeAreaBorder.Visibility = Visibility.Hidden;
+                calendarDayUC.CurrentTimeAreaBorder.Visibility = Visibility.Hidden;
                 return;
             }
 
 
             else
-                supekUC.CurrentTimeAreaBorder.Visibility = Visibility.Visible;
+                calendarDayUC.CurrentTimeAreaBorder.Visibility = Visibility.Visible;
 
-            var startDateTimeShift = startDateTime.AddHours(-(double)supekUC.StartHourShift);
+            var startDateTimeShift = startDateTime.AddHours(-(double)calendarDayUC.StartHourShift);
             var shitTimewithinMinut = startDateTimeShift.Hour > 0 ? startDateTimeShift.Hour * 60 + startDateTimeShift.Minute : startDateTimeShift.Minute;
 
 
@@ -509,7 +509,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
 
             // The 10 px is the height of the top marker row above the hour band.
-            supekUC.CurrentTimeAreaBorder.Margin = new Thickness(0, marginm, 0, 0);
+            calendarDayUC.CurrentTimeAreaBorder.Margin = new Thickness(0, marginm, 0, 0);
 
             var dif = endDateTime - startDateTime;
             var mins = dif.TotalMinutes;
@@ -519,10 +519,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 // mins is a double, so there is no rounding here. For example, 90 minutes gives 36
                 // px.
                 double height = mins / 5 * 2;
-                supekUC.CurrentTimeAreaBorder.Height = (double)height;
+                calendarDayUC.CurrentTimeAreaBorder.Height = (double)height;
 
                 // This leaves room for the 1-px border at top and bottom.
-                if (height >= 2) supekUC.CurrentTimeAreaRectangle.Height = height - 2;
+                if (height >= 2) calendarDayUC.CurrentTimeAreaRectangle.Height = height - 2;
 
 
             }
@@ -532,10 +532,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
         static private void OnSomeEndDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            _supekUC = supekUC;
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            _calendarDayUC = calendarDayUC;
 
-            CalcualteBetweeenTimeAndAdjustGraphic(supekUC);
+            CalculateBetweenTimeAndAdjustGraphic(calendarDayUC);
 
         }
 
@@ -547,26 +547,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             OnSomeWorktimeIsPropertyChanged
             (DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            CalendarDayUC supekUC = (target) as CalendarDayUC;
-            _supekUC = supekUC;
+            CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
+            _calendarDayUC = calendarDayUC;
             var brush = new SolidColorBrush(Colors.Black);
 
             // Clearing Tag first makes the next assignment a change even when the same geometry
             // comes back.
-            supekUC.PresenceTypeButton.Tag = null;
-            supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
+            calendarDayUC.PresenceTypeButton.Tag = null;
+            calendarDayUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(calendarDayUC.PresenceType, calendarDayUC);
 
 
-            switch (supekUC.PresenceType)
+            switch (calendarDayUC.PresenceType)
             {
                 case PresenceTypes.PubleAbsenceHollyDay:
                 case PresenceTypes.FreeDayHollyDayPresence:
                     brush = new SolidColorBrush(Colors.White);
                     // The icon Path binds Fill and Stroke to the button's Foreground, so this
                     // colours the icon too.
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
-                    supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
+                    calendarDayUC.PresenceTypeButton.Foreground = brush;
+                    calendarDayUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    calendarDayUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
                     break;
                 case PresenceTypes.Sick:
                 case PresenceTypes.Vacation:
@@ -576,32 +576,32 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.PaidLeave:
                 case PresenceTypes.BabyVacation:
                 case PresenceTypes.AnotherAbsenceDay:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                    calendarDayUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                     brush = new SolidColorBrush(Colors.White);
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
-                    supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
+                    calendarDayUC.PresenceTypeButton.Foreground = brush;
+                    calendarDayUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    calendarDayUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
                     break;
                 case PresenceTypes.Work:
                 case PresenceTypes.HalfHomeOffice:
                 case PresenceTypes.HalfVacation:
                 case PresenceTypes.HomeOffice:
                 case PresenceTypes.BusinessTrip:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7")!;
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
-                    supekUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
+                    calendarDayUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7")!;
+                    calendarDayUC.PresenceTypeButton.Foreground = brush;
+                    calendarDayUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    calendarDayUC.CurrentDayWorkBookTimeLabel.Foreground = brush;
                     break;
 
             }
 
             // The holiday fill is set only in this switch. The absence fill repeats the first
             // switch.
-            switch (supekUC.PresenceType)
+            switch (calendarDayUC.PresenceType)
             {
                 case PresenceTypes.PubleAbsenceHollyDay:
                 case PresenceTypes.FreeDayHollyDayPresence:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
+                    calendarDayUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
                     break;
                 case PresenceTypes.Sick:
                 case PresenceTypes.Vacation:
@@ -611,22 +611,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.PaidLeave:
                 case PresenceTypes.BabyVacation:
                 case PresenceTypes.AnotherAbsenceDay:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                    calendarDayUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                     break;
 
             }
-            supekUC.CurrentDayWorkBookTimeLabel.Content = supekUC.DateTime.Day;
+            calendarDayUC.CurrentDayWorkBookTimeLabel.Content = calendarDayUC.DateTime.Day;
 
             // DayOfWeek.ToString() gives the enum name in English whatever the current culture.
-            var dayName = supekUC.DateTime.DayOfWeek.ToString().ToUpper() ?? "";
+            var dayName = calendarDayUC.DateTime.DayOfWeek.ToString().ToUpper() ?? "";
             if (dayName.Length > 9)
             {
                 dayName = dayName.Substring(0, 10);
             }
-            supekUC.DayNameLabel.Content = dayName;
+            calendarDayUC.DayNameLabel.Content = dayName;
             // "dd" and "MMM" use the current culture's day and abbreviated month names.
-            supekUC.DayMonthLabel.Content = supekUC.DateTime.ToString("dd").ToUpper() + " " + supekUC.DateTime.ToString("MMM").ToUpper();
-            supekUC.YearLabel.Content = $"{supekUC.DateTime.Year}";
+            calendarDayUC.DayMonthLabel.Content = calendarDayUC.DateTime.ToString("dd").ToUpper() + " " + calendarDayUC.DateTime.ToString("MMM").ToUpper();
+            calendarDayUC.YearLabel.Content = $"{calendarDayUC.DateTime.Year}";
 
 
         }
@@ -635,53 +635,53 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// Besides returning the geometry, this switches the strip to show the icon panel. For null
         /// or any unmapped type it shows the "-" panel again and returns null.
         /// </summary>
-        static private object GetPresenceTypeIcon(PresenceType? presenceType, CalendarDayUC supekUC)
+        static private object GetPresenceTypeIcon(PresenceType? presenceType, CalendarDayUC calendarDayUC)
         {
 
-            supekUC.FirstStackPanel.Visibility = Visibility.Hidden;
-            supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+            calendarDayUC.FirstStackPanel.Visibility = Visibility.Hidden;
+            calendarDayUC.SecondStackPanel.Visibility = Visibility.Visible;
             if (presenceType != null)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                calendarDayUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
             }
             switch (presenceType)
             {
                 case PresenceTypes.Work:
                     // Each key must exist in UserControl.Resources as a Path, or the cast or the
                     // .Data access throws.
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["WorkPresenceIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["WorkPresenceIcon"])).Data;
                 case PresenceTypes.FreeDayHollyDayPresence:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["FreeDayHollyDayPresenceIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["FreeDayHollyDayPresenceIcon"])).Data;
                 case PresenceTypes.HalfVacation:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["HalfVacationPresenceIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["HalfVacationPresenceIcon"])).Data;
                 case PresenceTypes.PubleAbsenceHollyDay:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["LockIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["LockIcon"])).Data;
                 case PresenceTypes.Vacation:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["VacationIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["VacationIcon"])).Data;
                 case PresenceTypes.HomeOffice:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["HomeOfficeIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["HomeOfficeIcon"])).Data;
                 case PresenceTypes.BusinessTrip:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["BusinessTripIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["BusinessTripIcon"])).Data;
                 case PresenceTypes.AnotherAbsenceDay:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["AnotherAbsenceDayIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["AnotherAbsenceDayIcon"])).Data;
                 case PresenceTypes.NotPaidVacation:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["NotPaidVacationIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["NotPaidVacationIcon"])).Data;
                 case PresenceTypes.BabyVacation:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["BabyVacationIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["BabyVacationIcon"])).Data;
                 case PresenceTypes.Sick:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["SickIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["SickIcon"])).Data;
                 case PresenceTypes.PaidLeave:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["PaidLeaveIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["PaidLeaveIcon"])).Data;
                 case PresenceTypes.HalfHomeOffice:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["HalfHomeOfficeIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["HalfHomeOfficeIcon"])).Data;
                 case PresenceTypes.OverTime:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["OverTimeIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["OverTimeIcon"])).Data;
                 case PresenceTypes.SickWithoutAcknowledged:
-                    return ((System.Windows.Shapes.Path)(supekUC.Resources["SickWithoutAcknowledgedIcon"])).Data;
+                    return ((System.Windows.Shapes.Path)(calendarDayUC.Resources["SickWithoutAcknowledgedIcon"])).Data;
 
             }
-            supekUC.FirstStackPanel.Visibility = Visibility.Visible;
-            supekUC.SecondStackPanel.Visibility = Visibility.Hidden;
+            calendarDayUC.FirstStackPanel.Visibility = Visibility.Visible;
+            calendarDayUC.SecondStackPanel.Visibility = Visibility.Hidden;
             return null;
         }
 
@@ -689,11 +689,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// <summary>
         /// Tag is bound to the meeting, so the command receives the meeting as its parameter.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void MeetingButton_Click(object sender, RoutedEventArgs e)
         {
 
-            var iName = sender as Button;
-            var dateTime = iName!.Tag;
+            var button = sender as Button;
+            var dateTime = button!.Tag;
 
 
             if (this.CommandGoTo != null)

@@ -87,7 +87,7 @@ public partial class CalendarPlanningUC : UserControl
   private static void OnSomeNamePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
   {
     var uc = target as CalendarPlanningUC;
-    _supekUC = uc;
+    _calendarPlanningUC = uc;
     uc.NameLabel.Content = uc.UserName;
   }
 
@@ -102,24 +102,24 @@ public partial class CalendarPlanningUC : UserControl
   /// </summary>
   private static void OnSomeWorktimeIsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
   {
-    var supekUC = target as CalendarPlanningUC;
-    _supekUC = supekUC;
+    var calendarPlanningUC = target as CalendarPlanningUC;
+    _calendarPlanningUC = calendarPlanningUC;
     var solidColorBrush = new SolidColorBrush(Colors.Black);
 
     // Clearing first makes the template binding update even when the same resource geometry is
     // assigned again.
-    supekUC.PresenceTypeButton.Tag = null;
+    calendarPlanningUC.PresenceTypeButton.Tag = null;
     // GetPresenceTypeIcon also switches the visible panel and the tooltip, so it runs before the
     // colouring.
-    supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
+    calendarPlanningUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(calendarPlanningUC.PresenceType, calendarPlanningUC);
 
-    switch (supekUC.PresenceType)
+    switch (calendarPlanningUC.PresenceType)
     {
       case PresenceTypeEnum.FreeDayHollyDay:
       case PresenceTypeEnum.Lock:
         solidColorBrush = new SolidColorBrush(Colors.White);
-        supekUC.PresenceTypeButton.Foreground = solidColorBrush;
-        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
+        calendarPlanningUC.PresenceTypeButton.Foreground = solidColorBrush;
+        calendarPlanningUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
         break;
 
       case PresenceTypeEnum.Vacation:
@@ -130,10 +130,10 @@ public partial class CalendarPlanningUC : UserControl
       case PresenceTypeEnum.PaidLeave:
       case PresenceTypeEnum.No_Over_Hour:
       case PresenceTypeEnum.AnotherAbsenceDay:
-        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+        calendarPlanningUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
         solidColorBrush = new SolidColorBrush(Colors.White);
-        supekUC.PresenceTypeButton.Foreground = solidColorBrush;
-        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
+        calendarPlanningUC.PresenceTypeButton.Foreground = solidColorBrush;
+        calendarPlanningUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
         break;
 
       case PresenceTypeEnum.No:
@@ -141,19 +141,19 @@ public partial class CalendarPlanningUC : UserControl
       case PresenceTypeEnum.HalfHomeOffice:
       case PresenceTypeEnum.HalfVacation:
       case PresenceTypeEnum.BusinessTrip:
-        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7");
-        supekUC.PresenceTypeButton.Foreground = solidColorBrush;
-        supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
+        calendarPlanningUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7");
+        calendarPlanningUC.PresenceTypeButton.Foreground = solidColorBrush;
+        calendarPlanningUC.ColorCurrentWorkBookTimeLabel2.Foreground = solidColorBrush;
         break;
     }
 
     // Holidays and locks get their gray fill only here. Absence types are set to SteelBlue a
     // second time.
-    switch (supekUC.PresenceType)
+    switch (calendarPlanningUC.PresenceType)
     {
       case PresenceTypeEnum.FreeDayHollyDay:
       case PresenceTypeEnum.Lock:
-        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
+        calendarPlanningUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
         break;
 
       case PresenceTypeEnum.Vacation:
@@ -164,7 +164,7 @@ public partial class CalendarPlanningUC : UserControl
       case PresenceTypeEnum.PaidLeave:
       case PresenceTypeEnum.No_Over_Hour:
       case PresenceTypeEnum.AnotherAbsenceDay:
-        supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+        calendarPlanningUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
         break;
     }
   }
@@ -173,66 +173,66 @@ public partial class CalendarPlanningUC : UserControl
   /// Shows the icon panel unless no icon matches. In that case the label panel comes back and null
   /// is returned. The tooltip changes only for a non-null type, so null keeps the previous one.
   /// </summary>
-  private static object GetPresenceTypeIcon(PresenceType? presenceType, CalendarPlanningUC supekUC)
+  private static object GetPresenceTypeIcon(PresenceType? presenceType, CalendarPlanningUC calendarPlanningUC)
   {
-    supekUC.FirstStackPanel.Visibility = Visibility.Collapsed;
-    supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+    calendarPlanningUC.FirstStackPanel.Visibility = Visibility.Collapsed;
+    calendarPlanningUC.SecondStackPanel.Visibility = Visibility.Visible;
 
     if (presenceType != null)
     {
-      supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+      calendarPlanningUC.ColorCurrentWorkBookTimeBorder.ToolTip = Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
     }
 
     switch (presenceType)
     {
       case PresenceTypeEnum.No:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["WorkPresenceIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["WorkPresenceIcon"]).Data;
 
       case PresenceTypeEnum.FreeDayHollyDay:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
 
       case PresenceTypeEnum.HalfVacation:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["HalfVacationPresenceIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["HalfVacationPresenceIcon"]).Data;
 
       case PresenceTypeEnum.Lock:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["LockIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["LockIcon"]).Data;
 
       case PresenceTypeEnum.Vacation:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["VacationIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["VacationIcon"]).Data;
 
       case PresenceTypeEnum.HomeOffice:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["HomeOfficeIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["HomeOfficeIcon"]).Data;
 
       case PresenceTypeEnum.BusinessTrip:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["BusinessTripIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["BusinessTripIcon"]).Data;
 
       case PresenceTypeEnum.AnotherAbsenceDay:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["AnotherAbsenceDayIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["AnotherAbsenceDayIcon"]).Data;
 
       case PresenceTypeEnum.NotPaidVacation:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["NotPaidVacationIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["NotPaidVacationIcon"]).Data;
 
       case PresenceTypeEnum.BabyVacation:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["BabyVacationIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["BabyVacationIcon"]).Data;
 
       case PresenceTypeEnum.SickWithAcknowledged:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["SickIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["SickIcon"]).Data;
 
       case PresenceTypeEnum.PaidLeave:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["PaidLeaveIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["PaidLeaveIcon"]).Data;
 
       case PresenceTypeEnum.HalfHomeOffice:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["HalfHomeOfficeIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["HalfHomeOfficeIcon"]).Data;
 
       case PresenceTypeEnum.No_Over_Hour:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["OverTimeIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["OverTimeIcon"]).Data;
 
       case PresenceTypeEnum.SickWithoutAcknowledged:
-        return ((System.Windows.Shapes.Path)supekUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
+        return ((System.Windows.Shapes.Path)calendarPlanningUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
     }
 
-    supekUC.FirstStackPanel.Visibility = Visibility.Visible;
-    supekUC.SecondStackPanel.Visibility = Visibility.Collapsed;
+    calendarPlanningUC.FirstStackPanel.Visibility = Visibility.Visible;
+    calendarPlanningUC.SecondStackPanel.Visibility = Visibility.Collapsed;
 
     return null;
   }
@@ -242,7 +242,7 @@ public partial class CalendarPlanningUC : UserControl
   /// Tag holds the item's MeetingModel from the template. Nothing runs when no command is bound,
   /// and CanExecute is not checked.
   /// </summary>
-  private void Button_Click(object sender, RoutedEventArgs e)
+  private void MeetingButton_Click(object sender, RoutedEventArgs e)
   {
     var button = sender as Button;
     var tag = button.Tag;
@@ -255,7 +255,7 @@ public partial class CalendarPlanningUC : UserControl
   private static void OnMeetingsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
   {
     var uc = target as CalendarPlanningUC;
-    _supekUC = uc;
+    _calendarPlanningUC = uc;
     CalculateMeetingBlocksPositions(uc);
   }
 
@@ -273,15 +273,15 @@ public partial class CalendarPlanningUC : UserControl
   /// Blocks sit in a horizontal StackPanel, so each left margin is measured from the end of the
   /// previous block, not from midnight. The scale is half a pixel per minute.
   /// </summary>
-  private static void CalculateMeetingBlocksPositions(CalendarPlanningUC supekUC)
+  private static void CalculateMeetingBlocksPositions(CalendarPlanningUC calendarPlanningUC)
   {
     // Empties the row at once; the filtered list replaces it at the end.
     ObservableCollection<MeetingModel> observableCollection = new ObservableCollection<MeetingModel>()!;
-    supekUC.MeetingsListBoxName.ItemsSource = observableCollection;
+    calendarPlanningUC.MeetingsListBoxName.ItemsSource = observableCollection;
     // Meetings must be non-null. Only accepted meetings that start on the shown date are drawn, so
     // one that began the day before is left out. The list keeps its given order and is not sorted
     // by start.
-    var onlyPositiveAndInDay = supekUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Accepted && x.From.Date == supekUC.DateTime.Date);
+    var onlyPositiveAndInDay = calendarPlanningUC.Meetings.Where(x => x.DecisionType == MeetingDecisionType.Accepted && x.From.Date == calendarPlanningUC.DateTime.Date);
     var list = onlyPositiveAndInDay.ToList();
 
     double width = 0;
@@ -324,7 +324,7 @@ public partial class CalendarPlanningUC : UserControl
     }
 
     observableCollection = new ObservableCollection<MeetingModel>(list);
-    supekUC.MeetingsListBoxName.ItemsSource = observableCollection;
+    calendarPlanningUC.MeetingsListBoxName.ItemsSource = observableCollection;
   }
 
   /// <summary>
@@ -341,5 +341,5 @@ public partial class CalendarPlanningUC : UserControl
     return backgroundEmailBrush;
   }
 
-  private static CalendarPlanningUC _supekUC = null;
+  private static CalendarPlanningUC _calendarPlanningUC = null;
 }

@@ -64,20 +64,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnUpsanceTypeIsNotVisibleChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var supekUC = target as PresenceBlackIconUC;
-            if (supekUC != null)
+            var presenceBlackIconUC = target as PresenceBlackIconUC;
+            if (presenceBlackIconUC != null)
             {
                 if (e.NewValue != null && (bool)e.NewValue)
                 {
-                    supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
                     // Clearing Tag first makes the next assignment a real property change even
                     // when the same geometry is assigned again, so anything bound to Tag
                     // refreshes.
-                    supekUC.PresenceTypeButton.Tag = null;
-                    supekUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["UpsentIcon"]).Data;
+                    presenceBlackIconUC.PresenceTypeButton.Tag = null;
+                    presenceBlackIconUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["UpsentIcon"]).Data;
                 }
                 else
-                    OnSomePresenceTypePropertyChanged(supekUC, default);
+                    OnSomePresenceTypePropertyChanged(presenceBlackIconUC, default);
             }
         }
 
@@ -93,21 +93,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnSomeWorktimeIsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var supekUC = target as PresenceBlackIconUC;
+            var presenceBlackIconUC = target as PresenceBlackIconUC;
             var brush = new SolidColorBrush(Colors.Black);
-            supekUC.PresenceTypeButton.Tag = null;
+            presenceBlackIconUC.PresenceTypeButton.Tag = null;
 
-            supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
+            presenceBlackIconUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(presenceBlackIconUC.PresenceType, presenceBlackIconUC);
 
             // A null or unlisted type matches no case, so the fill and both foregrounds keep what
             // the previous type set.
-            switch (supekUC.PresenceType)
+            switch (presenceBlackIconUC.PresenceType)
             {
                 case PresenceTypes.FreeDayHollyDay:
                 case PresenceTypes.Lock:
                     brush = new SolidColorBrush(Colors.SteelBlue);
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    presenceBlackIconUC.PresenceTypeButton.Foreground = brush;
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
                 case PresenceTypes.Vacation:
                 case PresenceTypes.Sick:
@@ -117,30 +117,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.PaidLeave:
                 case PresenceTypes.OverTime:
                 case PresenceTypes.AnotherAbsenceDay:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     brush = new SolidColorBrush(Colors.Red);
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    presenceBlackIconUC.PresenceTypeButton.Foreground = brush;
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
                 case PresenceTypes.Work:
                 case PresenceTypes.HalfVacation:
                 case PresenceTypes.HalfHomeOffice:
                 case PresenceTypes.HomeOffice:
                 case PresenceTypes.BusinessTrip:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     brush = new SolidColorBrush(Colors.Black);
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    presenceBlackIconUC.PresenceTypeButton.Foreground = brush;
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
             }
             // Second pass over the fill. Holiday and lock get their white fill only here, and the
             // absence group repeats the value set above. Work types keep the fill from the first
             // switch.
-            switch (supekUC.PresenceType)
+            switch (presenceBlackIconUC.PresenceType)
             {
                 case PresenceTypes.FreeDayHollyDay:
                 case PresenceTypes.Lock:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     break;
                 case PresenceTypes.Vacation:
                 case PresenceTypes.Sick:
@@ -150,18 +150,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.PaidLeave:
                 case PresenceTypes.OverTime:
                 case PresenceTypes.AnotherAbsenceDay:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
+                    presenceBlackIconUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.White);
                     break;
             }
 
             // Same override as in the flag callback. It is repeated here because a PresenceType
             // change would otherwise restore the real icon and tooltip while the flag is still
             // true.
-            if (supekUC.UpsanceTypeIsNotVisible.HasValue && supekUC.UpsanceTypeIsNotVisible.Value)
+            if (presenceBlackIconUC.UpsanceTypeIsNotVisible.HasValue && presenceBlackIconUC.UpsanceTypeIsNotVisible.Value)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
-                supekUC.PresenceTypeButton.Tag = null;
-                supekUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["UpsentIcon"]).Data;
+                presenceBlackIconUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
+                presenceBlackIconUC.PresenceTypeButton.Tag = null;
+                presenceBlackIconUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["UpsentIcon"]).Data;
             }
         }
 
@@ -170,55 +170,55 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// panel visibility. Each resource must be a Path in this control's Resources; a missing
         /// key yields null and fails on .Data.
         /// </summary>
-        private static object GetPresenceTypeIcon(PresenceType? presenceType, PresenceBlackIconUC supekUC)
+        private static object GetPresenceTypeIcon(PresenceType? presenceType, PresenceBlackIconUC presenceBlackIconUC)
         {
             // Assume an icon will be shown. Only the fall-through at the end reverses this.
-            supekUC.FirstStackPanel.Visibility = Visibility.Collapsed;
-            supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+            presenceBlackIconUC.FirstStackPanel.Visibility = Visibility.Collapsed;
+            presenceBlackIconUC.SecondStackPanel.Visibility = Visibility.Visible;
             // With no value the tooltip is not cleared and keeps the previous text.
             if (presenceType.HasValue)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                presenceBlackIconUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
             }
             switch (presenceType)
             {
                 case PresenceTypes.Work:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["WorkPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["WorkPresenceIcon"]).Data;
                 case PresenceTypes.FreeDayHollyDay:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
                 case PresenceTypes.HalfVacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfVacationPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["HalfVacationPresenceIcon"]).Data;
 
                 case PresenceTypes.Lock:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["LockIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["LockIcon"]).Data;
                 case PresenceTypes.Vacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["VacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["VacationIcon"]).Data;
                 case PresenceTypes.HomeOffice:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HomeOfficeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["HomeOfficeIcon"]).Data;
                 case PresenceTypes.BusinessTrip:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["BusinessTripIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["BusinessTripIcon"]).Data;
                 case PresenceTypes.AnotherAbsenceDay:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["AnotherAbsenceDayIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["AnotherAbsenceDayIcon"]).Data;
                 case PresenceTypes.NotPaidVacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["NotPaidVacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["NotPaidVacationIcon"]).Data;
                 case PresenceTypes.BabyVacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["BabyVacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["BabyVacationIcon"]).Data;
                 case PresenceTypes.Sick:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["SickIcon"]).Data;
                 case PresenceTypes.PaidLeave:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["PaidLeaveIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["PaidLeaveIcon"]).Data;
                 case PresenceTypes.HalfHomeOffice:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfHomeOfficeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["HalfHomeOfficeIcon"]).Data;
                 case PresenceTypes.OverTime:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["OverTimeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["OverTimeIcon"]).Data;
                 case PresenceTypes.SickWithoutAcknowledged:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceBlackIconUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
             }
 
             // Reached only for null or a value without a case: FirstStackPanel is shown and no
             // icon is returned.
-            supekUC.FirstStackPanel.Visibility = Visibility.Visible;
-            supekUC.SecondStackPanel.Visibility = Visibility.Collapsed;
+            presenceBlackIconUC.FirstStackPanel.Visibility = Visibility.Visible;
+            presenceBlackIconUC.SecondStackPanel.Visibility = Visibility.Collapsed;
 
             return null;
         }

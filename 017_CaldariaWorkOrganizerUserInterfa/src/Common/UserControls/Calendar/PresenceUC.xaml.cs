@@ -63,19 +63,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnUpsanceTypeIsNotVisibleChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var supekUC = target as PresenceUC;
-            if (supekUC != null)
+            var presenceUC = target as PresenceUC;
+            if (presenceUC != null)
             {
                 if (e.NewValue != null && (bool)e.NewValue)
                 {
-                    supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
+                    presenceUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
                     // Clearing Tag first makes the next assignment a real property change even
                     // when the same geometry is assigned again.
-                    supekUC.PresenceTypeButton.Tag = null;
-                    supekUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["UpsentIcon"]).Data;
+                    presenceUC.PresenceTypeButton.Tag = null;
+                    presenceUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)presenceUC.Resources["UpsentIcon"]).Data;
                 }
                 else
-                    OnSomePresenceTypePropertyChanged(supekUC, default);
+                    OnSomePresenceTypePropertyChanged(presenceUC, default);
             }
         }
 
@@ -91,21 +91,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// </summary>
         private static void OnSomeWorktimeIsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var supekUC = target as PresenceUC;
+            var presenceUC = target as PresenceUC;
             var brush = new SolidColorBrush(Colors.Black);
-            supekUC.PresenceTypeButton.Tag = null;
+            presenceUC.PresenceTypeButton.Tag = null;
 
-            supekUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(supekUC.PresenceType, supekUC);
+            presenceUC.PresenceTypeButton.Tag = GetPresenceTypeIcon(presenceUC.PresenceType, presenceUC);
 
             // A null or unlisted type matches no case, so the fill and foregrounds stay as the
             // previous type left them.
-            switch (supekUC.PresenceType)
+            switch (presenceUC.PresenceType)
             {
                 case PresenceTypes.FreeDayHollyDay:
                 case PresenceTypes.Lock:
                     brush = new SolidColorBrush(Colors.White);
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    presenceUC.PresenceTypeButton.Foreground = brush;
+                    presenceUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
                 case PresenceTypes.Vacation:
                 case PresenceTypes.Sick:
@@ -115,10 +115,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.PaidLeave:
                 case PresenceTypes.OverTime:
                 case PresenceTypes.AnotherAbsenceDay:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                    presenceUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                     brush = new SolidColorBrush(Colors.White);
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    presenceUC.PresenceTypeButton.Foreground = brush;
+                    presenceUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
                 // Work types get the grey fill and black foregrounds.
                 case PresenceTypes.Work:
@@ -128,18 +128,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.BusinessTrip:
                     // ARGB hex: FF is fully opaque, and each colour channel is C7, which is 199 of
                     // 255, a light grey.
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)(new BrushConverter().ConvertFrom("#FFC7C7C7"));
-                    supekUC.PresenceTypeButton.Foreground = brush;
-                    supekUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
+                    presenceUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)(new BrushConverter().ConvertFrom("#FFC7C7C7"));
+                    presenceUC.PresenceTypeButton.Foreground = brush;
+                    presenceUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
                     break;
             }
             // Second pass over the fill. Holiday and lock get Gray only here, and the absence
             // group repeats SteelBlue. Work types keep the grey from the first switch.
-            switch (supekUC.PresenceType)
+            switch (presenceUC.PresenceType)
             {
                 case PresenceTypes.FreeDayHollyDay:
                 case PresenceTypes.Lock:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
+                    presenceUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.Gray);
                     break;
                 case PresenceTypes.Vacation:
                 case PresenceTypes.Sick:
@@ -149,17 +149,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.PaidLeave:
                 case PresenceTypes.OverTime:
                 case PresenceTypes.AnotherAbsenceDay:
-                    supekUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
+                    presenceUC.ColorCurrentWorkBookTimeRectangle.Fill = new SolidColorBrush(Colors.SteelBlue);
                     break;
             }
 
             // Repeated here so that a PresenceType change does not restore the real icon and
             // tooltip while the flag is still true.
-            if (supekUC.UpsanceTypeIsNotVisible.HasValue && supekUC.UpsanceTypeIsNotVisible.Value)
+            if (presenceUC.UpsanceTypeIsNotVisible.HasValue && presenceUC.UpsanceTypeIsNotVisible.Value)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
-                supekUC.PresenceTypeButton.Tag = null;
-                supekUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)supekUC.Resources["UpsentIcon"]).Data;
+                presenceUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + "Absence";
+                presenceUC.PresenceTypeButton.Tag = null;
+                presenceUC.PresenceTypeButton.Tag = ((System.Windows.Shapes.Path)presenceUC.Resources["UpsentIcon"]).Data;
             }
         }
 
@@ -168,54 +168,54 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// Each resource must be a Path in this control's Resources; a missing key yields null and
         /// fails on .Data.
         /// </summary>
-        private static object GetPresenceTypeIcon(PresenceType? presenceType, PresenceUC supekUC)
+        private static object GetPresenceTypeIcon(PresenceType? presenceType, PresenceUC presenceUC)
         {
             // Assume an icon will be shown. Only the fall-through below reverses this.
-            supekUC.FirstStackPanel.Visibility = Visibility.Collapsed;
-            supekUC.SecondStackPanel.Visibility = Visibility.Visible;
+            presenceUC.FirstStackPanel.Visibility = Visibility.Collapsed;
+            presenceUC.SecondStackPanel.Visibility = Visibility.Visible;
             // With no value the previous tooltip text stays.
             if (presenceType.HasValue)
             {
-                supekUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
+                presenceUC.ColorCurrentWorkBookTimeBorder.ToolTip = System.Environment.NewLine + Caldaria.WorkOrganizer.UserInterface.Common.Helper.GetDescriptionFromEnumValue(presenceType, typeof(PresenceType));
             }
             switch (presenceType)
             {
                 case PresenceTypes.Work:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["WorkPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["WorkPresenceIcon"]).Data;
                 case PresenceTypes.FreeDayHollyDay:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["FreeDayHollyDayPresenceIcon"]).Data;
                 case PresenceTypes.HalfVacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfVacationPresenceIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["HalfVacationPresenceIcon"]).Data;
 
                 case PresenceTypes.Lock:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["LockIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["LockIcon"]).Data;
                 case PresenceTypes.Vacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["VacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["VacationIcon"]).Data;
                 case PresenceTypes.HomeOffice:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HomeOfficeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["HomeOfficeIcon"]).Data;
                 case PresenceTypes.BusinessTrip:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["BusinessTripIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["BusinessTripIcon"]).Data;
                 case PresenceTypes.AnotherAbsenceDay:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["AnotherAbsenceDayIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["AnotherAbsenceDayIcon"]).Data;
                 case PresenceTypes.NotPaidVacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["NotPaidVacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["NotPaidVacationIcon"]).Data;
                 case PresenceTypes.BabyVacation:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["BabyVacationIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["BabyVacationIcon"]).Data;
                 case PresenceTypes.Sick:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["SickIcon"]).Data;
                 case PresenceTypes.PaidLeave:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["PaidLeaveIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["PaidLeaveIcon"]).Data;
                 case PresenceTypes.HalfHomeOffice:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["HalfHomeOfficeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["HalfHomeOfficeIcon"]).Data;
                 case PresenceTypes.OverTime:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["OverTimeIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["OverTimeIcon"]).Data;
                 case PresenceTypes.SickWithoutAcknowledged:
-                    return ((System.Windows.Shapes.Path)supekUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
+                    return ((System.Windows.Shapes.Path)presenceUC.Resources["SickWithoutAcknowledgedIcon"]).Data;
             }
             // Reached only for null or a value without a case: FirstStackPanel is shown and no
             // icon is returned.
-            supekUC.FirstStackPanel.Visibility = Visibility.Visible;
-            supekUC.SecondStackPanel.Visibility = Visibility.Collapsed;
+            presenceUC.FirstStackPanel.Visibility = Visibility.Visible;
+            presenceUC.SecondStackPanel.Visibility = Visibility.Collapsed;
 
             return null;
         }
