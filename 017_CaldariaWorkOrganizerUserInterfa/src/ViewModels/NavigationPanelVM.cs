@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _navigationManager = navigationManager;
             _commandPanelVM = commandPanelVM;
             _backCommand = new Lazy<ICommand>(() => new RelayParameterCommand(BackCommandExecute, () => _navigationManager.HistoryPathStackRightItemsCount > 1));
-            _forwardCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ForwardCommandExecute, () => _navigationManager.HistoryPathStackLeftHAsValues));
+            _forwardCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ForwardCommandExecute, () => _navigationManager.HistoryPathStackLeftHasValues));
             _alarmCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AlarmCommandExecute, () => true));
 
             // GetPluginInstances answers null when loading the plugins failed.

@@ -34,8 +34,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Interfaces
 		void NavigateToRegion(RegionName regionName, Type viewType, object source = null);
 		void ClearHistoryPathStack();
 
-		bool HistoryPathStackLeftHAsValues { get; }
-		bool HistoryPathStackRightHAsValues { get; }
+		bool HistoryPathStackLeftHasValues { get; }
+		bool HistoryPathStackRightHasValues { get; }
 		int HistoryPathStackLeftItemsCount { get; }
 		int HistoryPathStackRightItemsCount { get; }
 	}

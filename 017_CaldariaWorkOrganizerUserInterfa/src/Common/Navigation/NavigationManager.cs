@@ -63,7 +63,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         /// Shared static dictionary, filled in the constructor; a second instance would call Add
         /// with the same keys and throw.
         /// </summary>
-        private static Dictionary<ActiveStack, LimitedStack<HistoryPath>> _historyPathStackDictionar = new Dictionary<ActiveStack, LimitedStack<HistoryPath>>();
+        private static Dictionary<ActiveStack, LimitedStack<HistoryPath>> _historyPathStackDictionary = new Dictionary<ActiveStack, LimitedStack<HistoryPath>>();
 
         private static ActiveStack _activeHistoryPathStack = ActiveStack.Left;
         private static Dictionary<Type, Type> _lastActivePathsConfigurationCommandTypeWithViewType = new Dictionary<Type, Type>();
@@ -77,7 +77,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         private LimitedStack<HistoryPath> _historyPathStack;
         private bool _activeHistoryPathStackChanged = false;
         private INavigationParameter _navigationParameter;
-        private List<IPlugger> _pluggins = new List<IPlugger>();
+        private List<IPlugger> _plugins = new List<IPlugger>();
         private readonly IManagePlugins _managePlugins;
         /// <summary>
         /// Order matters: the stacks must be in the dictionary before ActiveHistoryPathStack is
@@ -94,15 +94,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
             _componentContext = componentContext;
             _manageConfiguration = manageConfiguration;
             _managePlugins = managePlugins;
-            _pluggins = _managePlugins.GetPluginInstances();
+            _plugins = _managePlugins.GetPluginInstances();
             //Init Dictionary
-            _historyPathStackDictionar.Add(ActiveStack.Left, _historyPathStackLeft);
-            _historyPathStackDictionar.Add(ActiveStack.Right, _historyPathStackRight);
+            _historyPathStackDictionary.Add(ActiveStack.Left, _historyPathStackLeft);
+            _historyPathStackDictionary.Add(ActiveStack.Right, _historyPathStackRight);
 
             // Stored configuration replaces the in-memory map by reference, so later updates write
             // straight into the configuration's dictionary.
             InitializeCommandPanelViewTypeWithLastViewTypeFromConfiguration();
-            InitializeLAstActivNAvigationType();
+            InitializeLastActiveNavigationType();
 
             _applicationAgent = applicationAgent;
             // Right is already the active stack, so this clears the changed flag and pops one Left
@@ -111,7 +111,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
             ActiveHistoryPathStackChanged = false;
             // Navigation always pushes onto the Right stack; nothing here reassigns
             // _historyPathStack.
-            _historyPathStack = _historyPathStackDictionar[ActiveStack.Right];
+            _historyPathStack = _historyPathStackDictionary[ActiveStack.Right];
             NavigationParameter = new NavigationParameter();
         }
 
@@ -120,14 +120,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         /// <summary>
         /// Lets the navigation panel enable the back and forward arrows.
         /// </summary>
-        public bool HistoryPathStackLeftHAsValues
+        public bool HistoryPathStackLeftHasValues
         {
             get 
             { 
                 return _historyPathStackLeft. Count > 0;    
             }
         }
-        public bool HistoryPathStackRightHAsValues
+        public bool HistoryPathStackRightHasValues
         {
             get
             {
@@ -225,14 +225,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         /// Replays a history entry: updates the title, then restores either the command panel that
         /// opened the view or the view itself.
         /// </summary>
-        private void NavigateToView(HistoryPath historyPat)
+        private void NavigateToView(HistoryPath historyPath)
         {
             // Check from where it comes. Normaly from the command panel or from another user control (Then both navigation arrows for forward and back from the navigation panel must be set to inactiv).
 
-            object vevTypeObject = GetInstanceOfViewFromContainer(historyPat.ViewType);
+            object viewTypeObject = GetInstanceOfViewFromContainer(historyPath.ViewType);
             // Throws InvalidCastException if the resolved view is not a UserControl, including a
             // null plugin result.
-            object viewModelObject = ((UserControl)vevTypeObject).DataContext as IBaseMvvmViewModel;
+            object viewModelObject = ((UserControl)viewTypeObject).DataContext as IBaseMvvmViewModel;
             INavigationPanelVM navigationPanelVM = (INavigationPanelVM)_applicationAgent?.NavigationPanel?.DataContext;
             if (viewModelObject != null && navigationPanelVM != null)
             {
@@ -249,19 +249,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
             }
 
             // If it comses from the command panel
-            if (historyPat.SourceViewType != null && historyPat.SourceViewTypeIsCommandPanel)
+            if (historyPath.SourceViewType != null && historyPath.SourceViewTypeIsCommandPanel)
             {
                 _commandPanelVM.CommandPanelVisibility = true;
-                AdjustLastActiveTypeForCommandPanel(historyPat);
+                AdjustLastActiveTypeForCommandPanel(historyPath);
                 // Only the command panel is placed again, not the detail view; the panel is
                 // expected to open its remembered last view.
-                NavigateToRegion(historyPat.SourceViewTypeRegionName, historyPat.SourceViewType);
-                ActiveButtonInNavigationPanel(historyPat.SourceViewType ,navigationPanelVM);
+                NavigateToRegion(historyPath.SourceViewTypeRegionName, historyPath.SourceViewType);
+                ActiveButtonInNavigationPanel(historyPath.SourceViewType ,navigationPanelVM);
             }
             else
             {
                 _commandPanelVM.CommandPanelVisibility = false;
-                NavigateToRegion(historyPat.ViewTypeRegionName, historyPat.ViewType);
+                NavigateToRegion(historyPath.ViewTypeRegionName, historyPath.ViewType);
             }
 
 
@@ -271,19 +271,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         /// Records the view as the last one for a master-detail command panel so reopening the
         /// panel returns to it.
         /// </summary>
-        private void AdjustLastActiveTypeForCommandPanel(HistoryPath historyPat)
+        private void AdjustLastActiveTypeForCommandPanel(HistoryPath historyPath)
         {
 
             // Throws InvalidCastException if the source object is not an ICommandPanelBaseVM.
-            if (((ICommandPanelBaseVM)historyPat.SourceViewObject).PatternPanelType.HasFlag(PanelType.MasterDetail))
+            if (((ICommandPanelBaseVM)historyPath.SourceViewObject).PatternPanelType.HasFlag(PanelType.MasterDetail))
             {
-                if (!_lastActivePathsConfigurationCommandTypeWithViewType.ContainsKey(historyPat.SourceViewObject.GetType()))
+                if (!_lastActivePathsConfigurationCommandTypeWithViewType.ContainsKey(historyPath.SourceViewObject.GetType()))
                 {
-                    _lastActivePathsConfigurationCommandTypeWithViewType.Add(historyPat.SourceViewObject.GetType(), historyPat.ViewType);
+                    _lastActivePathsConfigurationCommandTypeWithViewType.Add(historyPath.SourceViewObject.GetType(), historyPath.ViewType);
                 }
                 else
                 {
-                    _lastActivePathsConfigurationCommandTypeWithViewType[historyPat.SourceViewObject.GetType()] = historyPat.ViewType;
+                    _lastActivePathsConfigurationCommandTypeWithViewType[historyPath.SourceViewObject.GetType()] = historyPath.ViewType;
                 }
             }
         }
@@ -330,7 +330,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
                 _lastActivePathsConfigurationCommandTypeWithViewType = _manageConfiguration.LastActivePathsConfiguration.LastActivePathsConfigurationCommandTypeWithViewType;
             }
         }
-        private void InitializeLAstActivNAvigationType()
+        private void InitializeLastActiveNavigationType()
         {
             if (_manageConfiguration?.LastActivePathsConfiguration?.LastActiveNavigationPanelType != null)
             {
@@ -522,7 +522,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
                         _lastActivePathsConfigurationCommandTypeWithViewType[viewType.GetType()] = viewType;
                     }
                 }
-                if (_pluggins != null && _pluggins.Any(x => x.GetType().FullName == viewType.FullName))
+                if (_plugins != null && _plugins.Any(x => x.GetType().FullName == viewType.FullName))
                 {
                     if (!_lastActivePathsConfigurationCommandTypeWithViewType.ContainsKey(viewType.GetType()))
                     {
@@ -554,12 +554,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         {
             if (ActiveHistoryPathStack == ActiveStack.Left)
             {
-                return _historyPathStackDictionar[ActiveStack.Left];
+                return _historyPathStackDictionary[ActiveStack.Left];
             }
 
             else
             {
-                return _historyPathStackDictionar[ActiveStack.Right];
+                return _historyPathStackDictionary[ActiveStack.Right];
             }
         }
         // Gets the type of the source view of the navigation.
@@ -594,7 +594,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
             {
                 if (typeof(IPlugger).IsAssignableFrom(type))
                 {
-                    IPlugger plugger = _pluggins.FirstOrDefault(x => x.GetType().FullName == type.FullName);
+                    IPlugger plugger = _plugins.FirstOrDefault(x => x.GetType().FullName == type.FullName);
                     if (plugger != null)
                     {
                         viewInstance = plugger.GetPlugger();
