@@ -58,7 +58,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly IDialogService _dialogService;
         private readonly ILog _log;
         private readonly IManageDatabaseAlarmContext _manageDatabaseAlarmContext;
-        private List<IPlugger> _pluggins = new List<IPlugger>();
+        private List<IPlugger> _plugins = new List<IPlugger>();
         private readonly IManagePlugins _managePlugins;
         /// <summary>
         /// Static and shared by all instances: true lets a sync packet refresh the list, false
@@ -95,12 +95,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _synchronisationIsAllowed = true;
             _managePlugins = managePlugins;
 
-            _pluggins = managePlugins.GetPluginInstances();
+            _plugins = managePlugins.GetPluginInstances();
 
             // The backing collection must exist before the first refresh, which clears and fills
             // it.
             _alarms = new TrulyObservableCollection<Alarm>();
-            UpadateAlarmsAsync();
+            UpdateAlarms();
 
             _deleteAlarmCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteAlarmCommandExecute, () => true));
             _goToViewAlarmCommand = new Lazy<ICommand>(() => new RelayParameterCommand(GoToViewAlarmCommandExecute, () => true));
@@ -126,7 +126,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             if (SelectedAlarm.AffectedCommandViewModelType == null || SelectedAlarm.AffectedViewType == null)
             {
                 _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-               UpadateAlarmsAsync();
+               UpdateAlarms();
                 return;
             }
 
@@ -155,42 +155,42 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                     {
                         _navigationPanelVM.SystemCommandExecute();
                         _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                        UpadateAlarmsAsync();
+                        UpdateAlarms();
                     } 
                     break;
                 case Type t when t == typeof(CommandPanelMaintainVM):
                     {
                         _navigationPanelVM.MaintainCommandExecute();
                         _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                        UpadateAlarmsAsync();
+                        UpdateAlarms();
                     }
                     break;
                 case Type t when t == typeof(CommandPanelMainVM):
                     {
                         _navigationPanelVM.MainCommandExecute();
                         _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                        UpadateAlarmsAsync();
+                        UpdateAlarms();
                     }
                     break;
                 case Type t when t == typeof(CommandPanelBinderVM):
                     {
                         _navigationPanelVM.BinderCommandExecute(null);
                         _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                        UpadateAlarmsAsync();
+                        UpdateAlarms();
                     }
                     break;
                 case Type t when t == typeof(CommandPanelProjectVM):
                     {
                         _navigationPanelVM.ProjectCommandExecute();
                         _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                        UpadateAlarmsAsync();
+                        UpdateAlarms();
                     }
                     break;
                 case Type t when t == typeof(CommandPanelApplicationVM):
                     {
                         _navigationPanelVM.ApplicationsCommandExecute();
                         _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                        UpadateAlarmsAsync();
+                        UpdateAlarms();
                     }
                     break;
                 default:
@@ -198,7 +198,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                        var commandViewModelType = SelectedAlarm.AffectedCommandViewModelType;
                        // Plugin panels are matched by full type name against the loaded plugin
                        // instances; a type with no matching plugin does nothing.
-                       if (commandViewModelType != null && _pluggins.Any(x => x.GetType().FullName == commandViewModelType?.FullName))
+                       if (commandViewModelType != null && _plugins.Any(x => x.GetType().FullName == commandViewModelType?.FullName))
                        {
                             try
                             {
@@ -206,7 +206,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                                 // and can replace the selected item.
                                 var id = SelectedAlarm.ID;
                                 _manageDatabaseAlarmContext.DeleteAlarm(SelectedAlarm.ID);
-                                UpadateAlarmsAsync();
+                                UpdateAlarms();
                                 _manageDatabase.DeleteAlarm(id);
                             }
                             catch { }
@@ -232,11 +232,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         {
             // At most one information dialog at a time; while one is active a second open request
             // is ignored.
-            if (CannShowModalInformationDialog())
+            if (CanShowModalInformationDialog())
             {
                 // Each AlarmType picks its own image; a type matching none of the branches reuses
                 // the previous dialog model.
-                var locInformation = string.Format(LanguageTranslator.Instance["Alarm.Message"]);
+                var locInformation = LanguageTranslator.Instance["Alarm.Message"];
                 var description = selectedAlarm.Description;
                 if (selectedAlarm.AlarmType == AlarmType.Idea)
                 {
@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 if (showDialog(_informationDialogViewModel) == true)
                 {
                     _manageDatabaseAlarmContext.DeleteAlarm(selectedAlarm.ID);
-                   UpadateAlarmsAsync();
+                   UpdateAlarms();
                 }
             }
         }
@@ -274,7 +274,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         /// <summary>
         /// True when no dialog has been created yet or the last one is no longer active.
         /// </summary>
-        private bool CannShowModalInformationDialog()
+        private bool CanShowModalInformationDialog()
         {
             if (_informationDialogViewModel == null)
             {
@@ -301,7 +301,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 }
                 catch { }
 
-                UpadateAlarmsAsync();
+                UpdateAlarms();
             }
         }
 
@@ -309,7 +309,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         /// Rebuilds the list for the current user; despite the name it runs synchronously and
         /// blocks on the task result.
         /// </summary>
-        private void UpadateAlarmsAsync()
+        private void UpdateAlarms()
         {
             try
             {
@@ -420,7 +420,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             // background priority keeps it behind input and rendering.
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                UpadateAlarmsAsync();
+                UpdateAlarms();
             }), System.Windows.Threading.DispatcherPriority.Background);
         }
 
@@ -445,7 +445,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
                 try
                 {
                     _navigationPanelVM.IsAlarmButtonActive = true;
-                    UpadateAlarmsAsync();
+                    UpdateAlarms();
                     // Sync refreshes are turned off only after the load refresh, so the open view
                     // shows current data.
                     lock (_locker)
