@@ -279,8 +279,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 		private static void OnEnterKeyCommandChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
 			ICommand command = (ICommand)e.NewValue;
-			var dp = (FrameworkElement)target;
-			TextBox textbox = (TextBox)dp.FindName("TextBoxValue");
 			var control = (Control)target;
 
 			// A single handler runs the command that is set when the key is pressed.
@@ -331,8 +329,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.NumericUpDown
 				textbox.TextChanged += handler;
 			}
 			target.SetValue(TextChangedHandlerProperty, handler);
-
-			var control = (Control)target;
 		}
 	}
 }
