@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor
         /// the body file of the mail answered or forwarded, or a blank page for a new mail.
         /// </summary>
         public static readonly DependencyProperty HtmlPathProperty = DependencyProperty.Register(nameof(HtmlPath), typeof(string), typeof(HtmlEditor),
-            new PropertyMetadata(null, (target, e) => ((HtmlEditor)target).webBrowserEditor.newWb(string.IsNullOrEmpty((string)e.NewValue) ? "about:blank" : (string)e.NewValue)));
+            new PropertyMetadata(null, (target, e) => ((HtmlEditor)target).webBrowserEditor.CreateWebBrowser(string.IsNullOrEmpty((string)e.NewValue) ? "about:blank" : (string)e.NewValue)));
 
         public HtmlEditor()
         {

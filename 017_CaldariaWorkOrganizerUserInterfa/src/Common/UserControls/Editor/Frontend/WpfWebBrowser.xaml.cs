@@ -31,7 +31,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Editor.Fronte
         {
             InitializeComponent();
         }
-        public void newWb(string url)
+        public void CreateWebBrowser(string url)
         {
             if (webBrowser != null)
             {
