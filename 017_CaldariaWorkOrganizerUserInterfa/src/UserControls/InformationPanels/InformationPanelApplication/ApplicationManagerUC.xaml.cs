@@ -44,8 +44,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         /// These toggles are static, so the shown or hidden state of the recent lists is shared
         /// across instances, while each instance's list heights are changed separately.
         /// </summary>
-        private static bool _showLastSelectedPathButon = false;
-        private static bool _showLastSelectedPathButonRight = false;
+        private static bool _showLastSelectedPathButton = false;
+        private static bool _showLastSelectedPathButtonRight = false;
 
         private ApplicationManagerUC _applicationMAngerUC = null;
         private IApplicationManagerVM _applicationManagerVM = null;
@@ -98,14 +98,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             TargetLastSelectedPathsListBox.Visibility = Visibility.Hidden;
             this.SourceLastSelectedPathsListBox.Items.Clear();
             this.TargetLastSelectedPathsListBox.Items.Clear();
-            this.InitializeLAstSelectzedPAths();
-            this.InitializeLAstSelectzedPAthsTarget();
+            this.InitializeLastSelectedPaths();
+            this.InitializeLastSelectedPathsTarget();
         }
 
         /// <summary>
         /// Show last selected paths
         /// </summary>
-        private void InitializeLAstSelectzedPAths()
+        private void InitializeLastSelectedPaths()
         {
             // Rebuilds the list from scratch, so repeated calls never duplicate entries.
             this.SourceLastSelectedPathsListBox.Items.Clear();
@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             }
         }
 
-        private void InitializeLAstSelectzedPAthsTarget()
+        private void InitializeLastSelectedPathsTarget()
         {
             // Same as the source version but reads the right-hand list from the settings.
             this.TargetLastSelectedPathsListBox.Items.Clear();
@@ -179,7 +179,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                         // Every path that is recorded is written to the database immediately, on
                         // the UI thread.
                         _applicationManagerVM.ManageDatabase.UpdateUser(_applicationManagerVM.CurrentLoggedUser);
-                        InitializeLAstSelectzedPAths();
+                        InitializeLastSelectedPaths();
                     }
                     else
                     {
@@ -191,7 +191,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                         userSettings.LastSelectredSourcePath = this.CurrentSourcePath;
                         _applicationManagerVM.CurrentLoggedUser.SetUserSettings(userSettings);
                         _applicationManagerVM.ManageDatabase.UpdateUser(_applicationManagerVM.CurrentLoggedUser);
-                        InitializeLAstSelectzedPAths();
+                        InitializeLastSelectedPaths();
                     }
                 }
         }
@@ -310,56 +310,55 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 List<FileObject> fileObjects = new List<FileObject>();
                 foreach (string dirName in directories)
                 {
-                    DateTime? modifiendTime = null;
+                    DateTime? modifiedTime = null;
 
                     try
                     {
                         // The folder's last-write time is read through File. If it cannot be read,
                         // the date stays null and the entry is still listed.
-                        modifiendTime = File.GetLastWriteTime(dirName);
+                        modifiedTime = File.GetLastWriteTime(dirName);
                     }
                     catch { }
 
                     // The name keeps its leading separator unless the parent is a drive root. For
                     // example, "C:\a\b" gives "\b", but "C:\x" gives "x", because the root "C:\"
                     // already ends in one. SelectedDir relies on this.
-                    fileObjects.Add(new FileObject(dirName.Remove(0, Path.GetDirectoryName(dirName).Length), true, null, modifiendTime, ""));
+                    fileObjects.Add(new FileObject(dirName.Remove(0, Path.GetDirectoryName(dirName).Length), true, null, modifiedTime, ""));
                 }
 
                 foreach (string f in files)
                 {
-                    DateTime? modifiendTime = null;
+                    DateTime? modifiedTime = null;
 
                     try
                     {
-                        modifiendTime = File.GetLastWriteTime(f);
+                        modifiedTime = File.GetLastWriteTime(f);
                     }
                     catch { }
 
                     // The size text stays empty when the file cannot be inspected, so a locked or
                     // vanished file is still listed.
-                    string s = "";
+                    string sizeText = "";
                     try
                     {
                         FileInfo fi = new FileInfo(f);
                         if (fi.Exists)
                         {
-                            s = FileSizeFormatter.FormatSize(fi.Length);
-                            string abc = fi.Length.ToString();
+                            sizeText = FileSizeFormatter.FormatSize(fi.Length);
                             var text = string.Empty;
                             // Whole kibibytes are shown only from 1024 bytes up. For example, 5000
                             // bytes gives "4KB" because 5000 >> 10 = 4. Below that the suffix is "
                             // ()".
                             if (fi.Length >= (0x1 << 10))
                                 text = string.Format("{0}KB", fi.Length >> 10);
-                            s += " (" + text + ")";
+                            sizeText += " (" + text + ")";
                         }
                     }
                     catch { }
 
                     // File names get the same leading-separator treatment as folders, and the type
                     // comes from the extension only.
-                    fileObjects.Add(new FileObject(f.Remove(0, Path.GetDirectoryName(f).Length), false, this.GetFileType(f), modifiendTime, s));
+                    fileObjects.Add(new FileObject(f.Remove(0, Path.GetDirectoryName(f).Length), false, this.GetFileType(f), modifiedTime, sizeText));
                 }
 
                 // Newest first, with folders and files mixed together. Entries with a null date
@@ -519,22 +518,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             {
                 // The name already starts with a separator, so concatenating it with the current
                 // path gives the full path.
-                string dirr = SelectedDirr(true);
-                if (Directory.Exists(this.CurrentSourcePath + dirr))
+                string selectedName = SelectedDirr(true);
+                if (Directory.Exists(this.CurrentSourcePath + selectedName))
                 {
-                    dirr = Path.GetFileName(this.CurrentSourcePath + dirr);
+                    selectedName = Path.GetFileName(this.CurrentSourcePath + selectedName);
                 }
                 else
                 {
                     // Files are offered without their extension because RenameDir appends the
                     // original extension again.
-                    dirr = Path.GetFileNameWithoutExtension(this.CurrentSourcePath + dirr);
+                    selectedName = Path.GetFileNameWithoutExtension(this.CurrentSourcePath + selectedName);
                 }
 
                 // The box is left empty when the name equals the last segment of
                 // _pathToFolderCommander.
-                if (System.IO.Path.GetFileName(_pathToFolderCommander) != dirr)
-                    this.RenameFileOrFolderTextBox.Text = dirr;
+                if (System.IO.Path.GetFileName(_pathToFolderCommander) != selectedName)
+                    this.RenameFileOrFolderTextBox.Text = selectedName;
                 else
                     this.RenameFileOrFolderTextBox.Text = "";
             }
@@ -622,7 +621,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                             userSettings.LastSelectredTArgetPath = this.CurrentTargetPath;
                             _applicationManagerVM.CurrentLoggedUser.SetUserSettings(userSettings);
                             _applicationManagerVM.ManageDatabase.UpdateUser(_applicationManagerVM.CurrentLoggedUser);
-                            InitializeLAstSelectzedPAthsTarget();
+                            InitializeLastSelectedPathsTarget();
                         }
                         else
                         {
@@ -634,7 +633,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                             userSettings.LastSelectredTArgetPath = this.CurrentTargetPath;
                             _applicationManagerVM.CurrentLoggedUser.SetUserSettings(userSettings);
                             _applicationManagerVM.ManageDatabase.UpdateUser(_applicationManagerVM.CurrentLoggedUser);
-                            InitializeLAstSelectzedPAthsTarget();
+                            InitializeLastSelectedPathsTarget();
                         }
                 }
         }
@@ -728,20 +727,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             // In the default direction, rename acts on the target pane.
             if (TargetAreaActive && _sourceToTargetDirection)
             {
-                string dirr = SelectedDirr(false);
-                // Without a selection, dirr is null and the name is taken from the current path
+                string selectedName = SelectedDirr(false);
+                // Without a selection, selectedName is null and the name is taken from the current path
                 // itself.
-                if (dirr != null && IsDirectory(this.CurrentTargetPath + dirr))
+                if (selectedName != null && IsDirectory(this.CurrentTargetPath + selectedName))
                 {
-                    dirr = Path.GetFileName(this.CurrentTargetPath + dirr);
+                    selectedName = Path.GetFileName(this.CurrentTargetPath + selectedName);
                 }
                 else
                 {
-                    dirr = Path.GetFileNameWithoutExtension(this.CurrentTargetPath + dirr);
+                    selectedName = Path.GetFileNameWithoutExtension(this.CurrentTargetPath + selectedName);
                 }
 
-                if (System.IO.Path.GetFileName(_pathToFolderCommander) != dirr)
-                    this.RenameFileOrFolderTextBox.Text = dirr;
+                if (System.IO.Path.GetFileName(_pathToFolderCommander) != selectedName)
+                    this.RenameFileOrFolderTextBox.Text = selectedName;
                 else
                     this.RenameFileOrFolderTextBox.Text = "";
             }
@@ -919,7 +918,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         /// Copy button. It copies the selected item to the same name in the other pane's folder,
         /// following the direction.
         /// </summary>
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void CopyFileButton_Click(object sender, RoutedEventArgs e)
         {
             _isRemoveAddRename = false;
             this.ErrorMessageFileCommander.Text = string.Empty;
@@ -1039,7 +1038,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         /// Paste writes a clipboard image as a new PNG and copies clipboard files into the pane the
         /// direction points to.
         /// </summary>
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void PasteFromClipboardButton_Click(object sender, RoutedEventArgs e)
         {
             _isRemoveAddRename = false;
             this.ErrorMessageFileCommander.Text = string.Empty;
@@ -1553,7 +1552,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             {
                 if (!string.IsNullOrEmpty(this.CurrentTargetPath))
                 {
-                    string newFolder = AddNewFolderNAmeTextBox.Text.Trim();
+                    string newFolder = AddNewFolderNameTextBox.Text.Trim();
                     if (!string.IsNullOrEmpty(newFolder))
                     {
                         // Here the path is joined with a literal separator. The reverse direction
@@ -1573,7 +1572,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                             this.TargetPathTextBox_TextChanged(sender, null);
                             this.SourcePathTextBox_TextChanged(sender, null);
                             // Only this direction clears the name box after success.
-                            this.AddNewFolderNAmeTextBox.Text = string.Empty;
+                            this.AddNewFolderNameTextBox.Text = string.Empty;
                         }
                         else
                         {
@@ -1594,7 +1593,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             {
                 if (!string.IsNullOrEmpty(this.CurrentSourcePath))
                 {
-                    string newFolder = AddNewFolderNAmeTextBox.Text.Trim();
+                    string newFolder = AddNewFolderNameTextBox.Text.Trim();
                     if (!string.IsNullOrEmpty(newFolder))
                     {
                         string path;
@@ -1764,7 +1763,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         /// Right-pane Open. It shows a file picker starting in the target path, on a separate
         /// thread.
         /// </summary>
-        private void OpenFolderButton111_Click(object sender, RoutedEventArgs e)
+        private void OpenTargetFolderButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1844,12 +1843,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         /// Refresh reloads the list and records the path again unless _comesFromReturn is still
         /// set.
         /// </summary>
-        private void RefreshFolderSourceButon_Click(object sender, RoutedEventArgs e)
+        private void RefreshFolderSourceButton_Click(object sender, RoutedEventArgs e)
         {
             this.SourcePathTextBox_TextChanged(sender, null);
         }
 
-        private void RefreshFolderSourceButon111_Click(object sender, RoutedEventArgs e)
+        private void RefreshFolderTargetButton_Click(object sender, RoutedEventArgs e)
         {
             this.TargetPathTextBox_TextChanged(sender, null);
         }
@@ -1858,7 +1857,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 
         #region  go to desktop
 
-        private void GoToDesktopButon_Click(object sender, RoutedEventArgs e)
+        private void GoToDesktopButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1875,7 +1874,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             }
         }
 
-        private void GoToDesktopButon111_Click(object sender, RoutedEventArgs e)
+        private void GoToDesktopTargetButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1895,10 +1894,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 
 
 
-        private void ShowLastSelectedPathButon_Click(object sender, RoutedEventArgs e)
+        private void ShowLastSelectedPathButton_Click(object sender, RoutedEventArgs e)
         {
-            _showLastSelectedPathButon = !_showLastSelectedPathButon;
-            if (_showLastSelectedPathButon)
+            _showLastSelectedPathButton = !_showLastSelectedPathButton;
+            if (_showLastSelectedPathButton)
             {
                 // The 111-pixel recent list takes space from both panes' file lists, not just the
                 // source pane.
@@ -1906,7 +1905,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 this.TargetListBox.Height = this.TargetListBox.Height - 111;
 
                 this.SourceLastSelectedPathsListBox.Visibility = Visibility.Visible;
-                this.ShowLastSelectedPathButon.Tag = false;
+                this.ShowLastSelectedPathButton.Tag = false;
             }
             else
             {
@@ -1914,14 +1913,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 this.TargetListBox.Height = this.TargetListBox.Height + 111;
 
                 this.SourceLastSelectedPathsListBox.Visibility = Visibility.Hidden;
-                this.ShowLastSelectedPathButon.Tag = true;
+                this.ShowLastSelectedPathButton.Tag = true;
             }
         }
 
-        private void ShowLastSelectedPathButon111_Click(object sender, RoutedEventArgs e)
+        private void ShowLastSelectedTargetPathButton_Click(object sender, RoutedEventArgs e)
         {
-            _showLastSelectedPathButonRight = !_showLastSelectedPathButonRight;
-            if (_showLastSelectedPathButonRight)
+            _showLastSelectedPathButtonRight = !_showLastSelectedPathButtonRight;
+            if (_showLastSelectedPathButtonRight)
             {
                 // Both lists shrink here as well. With both recent lists open, each file list is
                 // 222 pixels shorter.
@@ -1929,7 +1928,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 this.TargetListBox.Height = this.TargetListBox.Height - 111;
 
                 TargetLastSelectedPathsListBox.Visibility = Visibility.Visible;
-                this.ShowLastSelectedPathButon111.Tag = false;
+                this.ShowLastSelectedTargetPathButton.Tag = false;
             }
             else
             {
@@ -1937,7 +1936,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 this.TargetListBox.Height = this.TargetListBox.Height + 111;
 
                 TargetLastSelectedPathsListBox.Visibility = Visibility.Hidden;
-                this.ShowLastSelectedPathButon111.Tag = true;
+                this.ShowLastSelectedTargetPathButton.Tag = true;
             }
         }
 
