@@ -47,7 +47,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     internal Button FindButton;
     internal ListBox FindListBox;
     internal TextBox FindTextBox;
-    internal Button GoToDesktopButon;
+    internal Button GoToDesktopButton;
     internal GroupBox GroupBoxListDays;
     internal GroupBox GroupBoxTxtFilesNotes;
     internal Button LockUnlockOpinionPollButtonName;
@@ -64,7 +64,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
     internal TextBox PathFileExplorerTextBox;
     internal Caldaria.WorkOrganizer.UserInterface.Common.UserControls.ProgressRing.ProressRingUC ProgressRing;
     internal TextBox QuestionTextBox;
-    internal Button RefreshFolderSourceButon;
+    internal Button RefreshFolderSourceButton;
     internal Button RemoveFile;
     internal Button RenameFileOrFolder;
     internal TextBox RenameFileOrFolderTextBox;
@@ -264,10 +264,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
       this.ReturnSourcePathButton.Click += this.ReturnSourcePathButton_Click;
       this.OpenFolderButton = new Button();
       this.OpenFolderButton.Click += this.OpenFolderButton_Click;
-      this.RefreshFolderSourceButon = new Button();
-      this.RefreshFolderSourceButon.Click += this.RefreshFolderSourceButon_Click;
-      this.GoToDesktopButon = new Button();
-      this.GoToDesktopButon.Click += this.GoToDesktopButon_Click;
+      this.RefreshFolderSourceButton = new Button();
+      this.RefreshFolderSourceButton.Click += this.RefreshFolderSourceButton_Click;
+      this.GoToDesktopButton = new Button();
+      this.GoToDesktopButton.Click += this.GoToDesktopButton_Click;
       this.DriveSourceComboBox = new ComboBox();
       this.DriveSourceComboBox.SelectionChanged += this.DriveSourceComboBox_SelectionChanged;
       this.SourceListBox = new ListBox();
@@ -312,8 +312,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         this.AimSourceImage,
         this.ReturnSourcePathButton,
         this.OpenFolderButton,
-        this.RefreshFolderSourceButon,
-        this.GoToDesktopButon,
+        this.RefreshFolderSourceButton,
+        this.GoToDesktopButton,
         this.DriveSourceComboBox,
         this.SourceListBox,
         this.TargetSourceImage,

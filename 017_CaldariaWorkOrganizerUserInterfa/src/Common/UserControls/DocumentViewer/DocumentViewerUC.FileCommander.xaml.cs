@@ -435,7 +435,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 var dirs = Directory.GetDirectories(path);
                 var files = Directory.GetFiles(path);
 
-                var fileStuff = new List<FileObject>();
+                var fileObjects = new List<FileObject>();
 
                 foreach (var dir in dirs)
                 {
@@ -446,7 +446,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                     // Cutting off the parent path leaves the leading separator, so "C:\Work\Docs"
                     // gives "\Docs". At a drive root, "C:\Docs" gives "Docs" without one, which is
                     // why SelectedDirr adds "\" when it is missing.
-                    fileStuff.Add(new FileObject(dir.Remove(0, System.IO.Path.GetDirectoryName(dir).Length), true, null, lastmodified, ""));
+                    fileObjects.Add(new FileObject(dir.Remove(0, System.IO.Path.GetDirectoryName(dir).Length), true, null, lastmodified, ""));
                 }
                 foreach (var f in files)
                 {
@@ -461,7 +461,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         if (fileInfo.Exists)
                         {
                             fileSize = CommonLayout.Helpers.StringOperationHelper.FileSizeFormatter.FormatSize(fileInfo.Length);
-                            var tmp = fileInfo.Length.ToString();
                             var kb = string.Empty;
                             // 1 << 10 is 1024. The shift by 10 divides by 1024 and drops the
                             // remainder, so 5000 bytes gives "4KB". Below 1024 bytes the brackets
@@ -476,15 +475,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         //In some cases, files cannot be read, so the file is invisible to the system. In Windows, these are hidden, system files.Because of this, the program cannot get information about the size of the file, and therefore crash or turn off
                     }
 
-                    fileStuff.Add(new FileObject(f.Remove(0, System.IO.Path.GetDirectoryName(f).Length), false, GetFileType(f), lastModified, fileSize));
+                    fileObjects.Add(new FileObject(f.Remove(0, System.IO.Path.GetDirectoryName(f).Length), false, GetFileType(f), lastModified, fileSize));
                 }
 
                 // Newest first. Items whose date could not be read have a null date and go last.
-                var cr = fileStuff?.OrderByDescending(x => x.ModifiedDate).ToArray();
-
-
-
-                return cr;
+                return fileObjects?.OrderByDescending(x => x.ModifiedDate).ToArray();
             }
             else
             {

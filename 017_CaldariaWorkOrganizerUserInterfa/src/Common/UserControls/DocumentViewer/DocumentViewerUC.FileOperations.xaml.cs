@@ -881,7 +881,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void RefreshFolderSourceButon_Click(object sender, RoutedEventArgs e)
+        private void RefreshFolderSourceButton_Click(object sender, RoutedEventArgs e)
         {
             SourcePathTextBox_TextChanged(sender, null);
         }
@@ -891,7 +891,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void GoToDesktopButon_Click(object sender, RoutedEventArgs e)
+        private void GoToDesktopButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
