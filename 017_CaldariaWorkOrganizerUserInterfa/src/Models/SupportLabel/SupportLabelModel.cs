@@ -45,7 +45,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel
                 OnPropertyChanged("Name");
                 OnPropertyChanged("SupportLabelShortNameText");
                 OnPropertyChanged("ToolTipSupportLabel");
-                OnPropertyChanged("SupportLabelShortNameText222");
+                OnPropertyChanged("SupportLabelLongNameText");
             }
         }
 
@@ -129,7 +129,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel
                 return "(" + item + ") ";
             }
         }
-        public string SupportLabelShortNameText222
+        public string SupportLabelLongNameText
         {
             get
             {
