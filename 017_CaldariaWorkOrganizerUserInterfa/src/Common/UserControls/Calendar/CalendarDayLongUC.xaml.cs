@@ -37,7 +37,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         public static readonly DependencyProperty DateTimeProperty =
            DependencyProperty.Register(
                "DateTime", typeof(DateTime), typeof(CalendarDayLongUC),
-               new PropertyMetadata(DateTime.Today, OnSomeDAteTimePropertyChanged));
+               new PropertyMetadata(DateTime.Today, OnSomeDateTimePropertyChanged));
         public ICommand CommandGoTo
         {
             get => (ICommand)GetValue(CommandGoToProperty);
@@ -54,10 +54,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             get => GetValue(RefreshProperty) as bool?;
             set => SetValue(RefreshProperty, value);
         }
-        public bool? IsSelectedV
+        public bool? IsSelected
         {
-            get => GetValue(IsSelectedVProperty) as bool?;
-            set => SetValue(IsSelectedVProperty, value);
+            get => GetValue(IsSelectedProperty) as bool?;
+            set => SetValue(IsSelectedProperty, value);
         }
 
         public List<MeetingModel> Meetings
@@ -100,7 +100,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// Today's date gets a yellow header with a red day name. Meetings are picked by this date,
         /// so the blocks are laid out again.
         /// </summary>
-        private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             if (target is CalendarDayLongUC calendarDayLongUC)
             {
@@ -128,7 +128,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         }
         /// <summary>
         /// A selected day gets a light blue header regardless of the date. Deselecting restores the
-        /// today or normal colours, which must match those in OnSomeDAteTimePropertyChanged.
+        /// today or normal colours, which must match those in OnSomeDateTimePropertyChanged.
         /// </summary>
         private static void OnIsSelectedPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
@@ -232,7 +232,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             CalculateMeetingBlocksPositions(calendarDayLongUC);
         }
 
-        private static void OnSomeStartDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeStartDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             if (target is CalendarDayLongUC calendarDayLongUC)
             {
@@ -473,7 +473,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 calendarDayLongUC.CurrentTimeAreaBorder.Visibility = Visibility.Collapsed;
             }
         }
-        private static void OnSomeEndDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeEndDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             if (target is CalendarDayLongUC calendarDayLongUC)
             {
@@ -596,7 +596,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     "StartDateTime",
                     typeof(DateTime),
                     typeof(CalendarDayLongUC),
-                    new PropertyMetadata(DateTime.Today, OnSomeStartDAteTimePropertyChanged)
+                    new PropertyMetadata(DateTime.Today, OnSomeStartDateTimePropertyChanged)
                 );
         public static readonly DependencyProperty EndDateTimeProperty =
         DependencyProperty.Register
@@ -604,7 +604,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     "EndDateTime",
                     typeof(DateTime),
                     typeof(CalendarDayLongUC),
-                    new PropertyMetadata(DateTime.Today, OnSomeEndDAteTimePropertyChanged)
+                    new PropertyMetadata(DateTime.Today, OnSomeEndDateTimePropertyChanged)
                 );
 
 
@@ -614,10 +614,10 @@ new FrameworkPropertyMetadata(new List<MeetingModel>(), new PropertyChangedCallb
 
 
 
-        public static readonly DependencyProperty IsSelectedVProperty =
+        public static readonly DependencyProperty IsSelectedProperty =
         DependencyProperty.Register
                 (
-                    "IsSelectedV",
+                    "IsSelected",
                     typeof(bool?),
                     typeof(CalendarDayLongUC),
                    new PropertyMetadata(null, OnIsSelectedPropertyChanged)

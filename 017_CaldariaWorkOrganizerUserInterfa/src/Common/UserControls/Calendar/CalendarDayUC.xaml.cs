@@ -22,21 +22,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// Dependency property defaults are evaluated once, when the type is first initialised.
         /// DateTime.Today here is therefore that day, not the day each tile is created.
         /// </summary>
-        public static readonly DependencyProperty DateTimeProperty = DependencyProperty.Register("DateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+        public static readonly DependencyProperty DateTimeProperty = DependencyProperty.Register("DateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDateTimePropertyChanged)));
         public static readonly DependencyProperty PresenceTypeProperty = DependencyProperty.Register("PresenceType", typeof(PresenceType?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnSomePresenceTypePropertyChanged)));
         /// <summary>
         /// A negative shift makes the hour labels count back from midnight, so the default −6
         /// starts them at 18. The meeting band clamps negative values to 0.
         /// </summary>
         public static readonly DependencyProperty StartHourShiftProperty = DependencyProperty.Register("StartHourShift", typeof(int), typeof(CalendarDayUC), new PropertyMetadata(-6, new PropertyChangedCallback(OnStartHourShiftPropertyChanged)));
-        public static readonly DependencyProperty StartDateTimeProperty = DependencyProperty.Register("StartDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeStartDAteTimePropertyChanged)));
-        public static readonly DependencyProperty EndDateTimeProperty = DependencyProperty.Register("EndDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeEndDAteTimePropertyChanged)));
+        public static readonly DependencyProperty StartDateTimeProperty = DependencyProperty.Register("StartDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeStartDateTimePropertyChanged)));
+        public static readonly DependencyProperty EndDateTimeProperty = DependencyProperty.Register("EndDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeEndDateTimePropertyChanged)));
         /// <summary>
         /// This default list is one instance, shared by every tile that has not been given its own
         /// Meetings list.
         /// </summary>
         public static readonly DependencyProperty MeetingsProperty = DependencyProperty.Register("Meetings", typeof(List<MeetingModel>), typeof(CalendarDayUC), new FrameworkPropertyMetadata(new List<MeetingModel>(), new PropertyChangedCallback(OnMeetingsPropertyChanged)));
-        public static readonly DependencyProperty IsSelectedVProperty = DependencyProperty.Register("IsSelectedV", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnIsSelectedPropertyChanged)));
+        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnIsSelectedPropertyChanged)));
         public static readonly DependencyProperty IsRangeActiveProperty = DependencyProperty.Register("IsRangeActive", typeof(bool?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnIsRangeActivePropertyChanged)));
         /// <summary>
         /// Property callbacks run only when the value actually changes. To force a redraw the
@@ -69,10 +69,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             get { return (bool?)GetValue(RefreshProperty); }
             set { SetValue(RefreshProperty, value); }
         }
-        public bool? IsSelectedV
+        public bool? IsSelected
         {
-            get { return (bool?)GetValue(IsSelectedVProperty); }
-            set { SetValue(IsSelectedVProperty, value); }
+            get { return (bool?)GetValue(IsSelectedProperty); }
+            set { SetValue(IsSelectedProperty, value); }
         }
 
         public List<MeetingModel> Meetings
@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// The day that equals today gets a yellow background and a red day name. Then the presence
         /// strip, date labels and meeting blocks are rebuilt for the new date.
         /// </summary>
-        private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
 
             CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
@@ -269,7 +269,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         }
 
         static private void
-            OnSomeStartDAteTimePropertyChanged
+            OnSomeStartDateTimePropertyChanged
             (DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
@@ -530,7 +530,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
 
         }
 
-        static private void OnSomeEndDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        static private void OnSomeEndDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             CalendarDayUC calendarDayUC = (target) as CalendarDayUC;
             _calendarDayUC = calendarDayUC;

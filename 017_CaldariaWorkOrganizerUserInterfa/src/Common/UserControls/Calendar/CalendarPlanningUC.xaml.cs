@@ -55,7 +55,7 @@ public partial class CalendarPlanningUC : UserControl
         DependencyProperty.Register("UserName", typeof(string), typeof(CalendarPlanningUC), new PropertyMetadata("", new PropertyChangedCallback(OnSomeNamePropertyChanged)));
 
   public static readonly DependencyProperty DateTimeProperty =
-    DependencyProperty.Register("DateTime", typeof(DateTime), typeof(CalendarPlanningUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDAteTimePropertyChanged)));
+    DependencyProperty.Register("DateTime", typeof(DateTime), typeof(CalendarPlanningUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeDateTimePropertyChanged)));
 
   public static readonly DependencyProperty CommandGoToProperty =
         DependencyProperty.Register("CommandGoTo", typeof(ICommand), typeof(CalendarPlanningUC));
@@ -262,7 +262,7 @@ public partial class CalendarPlanningUC : UserControl
   /// <summary>
   /// The day filter and the presence styling both depend on the date, so both are redone.
   /// </summary>
-  private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+  private static void OnSomeDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
   {
     var uc = target as CalendarPlanningUC;
     OnSomeWorktimeIsPropertyChanged(target, e);
