@@ -42,20 +42,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DiscSpaceProg
         private static void OnCountOfOpenTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             //ALWAYS CONVERT DIRECTLY TO THE CONTROL
-            var taskProgressBarUC = target as DiscSpaceProgressBarUC;
+            var discSpaceProgressBarUC = target as DiscSpaceProgressBarUC;
             var valueOfEvent = (int)e.NewValue;
 
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(discSpaceProgressBarUC);
 
         }
 
         private static void OnCountOfClosedTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             //ALWAYS CONVERT DIRECTLY TO THE CONTROL
-            var taskProgressBarUC = target as DiscSpaceProgressBarUC;
+            var discSpaceProgressBarUC = target as DiscSpaceProgressBarUC;
             var valueOfEvent = (int)e.NewValue;
 
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(discSpaceProgressBarUC);
         }
 
 
@@ -64,13 +64,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DiscSpaceProg
         /// space. Example: 300 used and 700 available give 30% and 66.6 px for used, and 70% and
         /// 155.4 px for available.
         /// </summary>
-        private static void CalculateTheTaskProgressBar(DiscSpaceProgressBarUC taskProgressBarUC)
+        private static void CalculateTheTaskProgressBar(DiscSpaceProgressBarUC discSpaceProgressBarUC)
         {
             int itWillGoTo = 222;  //GO ONLY UNTIL HALF THE BORDER
-            var totalValue = taskProgressBarUC.CountOfAvailableDiscSpace + taskProgressBarUC.CountOfUsedDiscSpace;
+            var totalValue = discSpaceProgressBarUC.CountOfAvailableDiscSpace + discSpaceProgressBarUC.CountOfUsedDiscSpace;
             int allInPercent = 100;
 
-            double openTasks = taskProgressBarUC.CountOfUsedDiscSpace;
+            double openTasks = discSpaceProgressBarUC.CountOfUsedDiscSpace;
             double percentOpenTasks = allInPercent * openTasks / totalValue;
             double openWidht = 0;
             if (openTasks > 0)
@@ -79,23 +79,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DiscSpaceProg
                 openWidht = 0;
 
             //OpenTasks
-            taskProgressBarUC.WidthOpenTasksRectangle.Width = openWidht;
+            discSpaceProgressBarUC.WidthOpenTasksRectangle.Width = openWidht;
             // The (int) cast truncates, so 29.97% shows as 29%.
-            taskProgressBarUC.WidthOpenTasksRectangle.ToolTip = $"{(int)percentOpenTasks}% ({openTasks}/{totalValue})";
-            taskProgressBarUC.InOpenLabelName.Content = $"{(int)percentOpenTasks}% ({openTasks}/{totalValue})MB";
+            discSpaceProgressBarUC.WidthOpenTasksRectangle.ToolTip = $"{(int)percentOpenTasks}% ({openTasks}/{totalValue})";
+            discSpaceProgressBarUC.InOpenLabelName.Content = $"{(int)percentOpenTasks}% ({openTasks}/{totalValue})MB";
             // When nothing is used, the whole label row is hidden, including the image that
             // carries the combined tooltip.
             if (openTasks == 0)
             {
-                taskProgressBarUC.InOpenPanelName.Visibility = Visibility.Collapsed;
+                discSpaceProgressBarUC.InOpenPanelName.Visibility = Visibility.Collapsed;
             }
             else
             {
-                taskProgressBarUC.InOpenPanelName.Visibility = Visibility.Visible;
+                discSpaceProgressBarUC.InOpenPanelName.Visibility = Visibility.Visible;
             }
 
 
-            double closedTasks = taskProgressBarUC.CountOfAvailableDiscSpace;
+            double closedTasks = discSpaceProgressBarUC.CountOfAvailableDiscSpace;
             double percentClosedTasks = allInPercent * closedTasks / totalValue;
             double closedWidht = 0;
             // The available rectangle is drawn beneath the used one and also starts at the left
@@ -107,14 +107,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DiscSpaceProg
                 closedWidht = openWidht;
 
             //ClosedTasks
-            taskProgressBarUC.WidthClosedTasksRectangle.Width = closedWidht;
-            taskProgressBarUC.WidthClosedTasksRectangle.ToolTip = $"{(int)percentClosedTasks}% ({closedTasks}/{totalValue})";
+            discSpaceProgressBarUC.WidthClosedTasksRectangle.Width = closedWidht;
+            discSpaceProgressBarUC.WidthClosedTasksRectangle.ToolTip = $"{(int)percentClosedTasks}% ({closedTasks}/{totalValue})";
 
 
 
-            taskProgressBarUC.InOpenImageName.ToolTip =
-                $"Used: {taskProgressBarUC.CountOfUsedDiscSpace}MB {(int)percentOpenTasks}% ({openTasks}/{totalValue}){Environment.NewLine}" +
-                $"Available: {taskProgressBarUC.CountOfAvailableDiscSpace}MB {(int)percentClosedTasks}% ({closedTasks}/{totalValue}){Environment.NewLine} " +
+            discSpaceProgressBarUC.InOpenImageName.ToolTip =
+                $"Used: {discSpaceProgressBarUC.CountOfUsedDiscSpace}MB {(int)percentOpenTasks}% ({openTasks}/{totalValue}){Environment.NewLine}" +
+                $"Available: {discSpaceProgressBarUC.CountOfAvailableDiscSpace}MB {(int)percentClosedTasks}% ({closedTasks}/{totalValue}){Environment.NewLine} " +
                 $"Total: {totalValue}MB";
         }
     }

@@ -79,30 +79,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
 
         private static void OnCountOfOpenTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            EmailProgressBarUC taskProgressBarUC = target as EmailProgressBarUC;
+            EmailProgressBarUC emailProgressBarUC = target as EmailProgressBarUC;
             int countOfOpenTasks = (int)e.NewValue;
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(emailProgressBarUC);
         }
 
         private static void OnCountOfInWorkTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            EmailProgressBarUC taskProgressBarUC = target as EmailProgressBarUC;
+            EmailProgressBarUC emailProgressBarUC = target as EmailProgressBarUC;
             int countOfInWorkTasks = (int)e.NewValue;
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(emailProgressBarUC);
         }
 
         private static void OnCountOfLaterTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            EmailProgressBarUC taskProgressBarUC = target as EmailProgressBarUC;
+            EmailProgressBarUC emailProgressBarUC = target as EmailProgressBarUC;
             int countOfLaterTasks = (int)e.NewValue;
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(emailProgressBarUC);
         }
 
         private static void OnCountOfClosedTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            EmailProgressBarUC taskProgressBarUC = target as EmailProgressBarUC;
+            EmailProgressBarUC emailProgressBarUC = target as EmailProgressBarUC;
             int countOfClosedTasks = (int)e.NewValue;
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(emailProgressBarUC);
         }
 
         /// <summary>
@@ -113,15 +113,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
         /// 2, in work 1, later 1, closed 0, total 4 gives widths 111, 166.5, 222 and 222, so the
         /// closed rectangle lies fully hidden under the later one.
         /// </summary>
-        private static void CalculateTheTaskProgressBar(EmailProgressBarUC taskProgressBarUC)
+        private static void CalculateTheTaskProgressBar(EmailProgressBarUC emailProgressBarUC)
         {
             // Must match the Border Width in EmailProgressBarUC.xaml, or a full bar overshoots or
             // falls short of the grey track.
             int overallRectangleWidthInXaml = 222;
-            int overallNumberOfOpenTasks = taskProgressBarUC.CountOfClosedEmails + taskProgressBarUC.CountOfLaterEmails + taskProgressBarUC.CountOfInWorkEmails + taskProgressBarUC.CountOfOpenEmails;
+            int overallNumberOfOpenTasks = emailProgressBarUC.CountOfClosedEmails + emailProgressBarUC.CountOfLaterEmails + emailProgressBarUC.CountOfInWorkEmails + emailProgressBarUC.CountOfOpenEmails;
             int oneHundredPercent = 100;
 
-            double numberOfOpenTasks = taskProgressBarUC.CountOfOpenEmails;
+            double numberOfOpenTasks = emailProgressBarUC.CountOfOpenEmails;
             // This is double division, so a zero total gives NaN here rather than an exception.
             double percentValueOfOpenTasks = oneHundredPercent * numberOfOpenTasks / overallNumberOfOpenTasks;
             double widthOfOpenTasks = 0;
@@ -131,26 +131,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
                 widthOfOpenTasks = percentValueOfOpenTasks * overallRectangleWidthInXaml / oneHundredPercent;
             else
                 widthOfOpenTasks = 0;
-            taskProgressBarUC.WidthOpenTasksRectangle.Width = widthOfOpenTasks;
+            emailProgressBarUC.WidthOpenTasksRectangle.Width = widthOfOpenTasks;
             // The percent is truncated, not rounded, so the legend can sum below 100. Three
             // segments of 1 each show 33% apiece.
-            taskProgressBarUC.WidthOpenTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfOpenTasks);
-            taskProgressBarUC.InOpenLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.WidthOpenTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.InOpenLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfOpenTasks);
 
             if (numberOfOpenTasks == 0)
             {
-                taskProgressBarUC.InOpenPanelName.Visibility = Visibility.Collapsed;
+                emailProgressBarUC.InOpenPanelName.Visibility = Visibility.Collapsed;
                 // With the open entry collapsed, the in-work entry becomes first in its row and
                 // drops the 25 gap that only separates it from a preceding entry.
-                taskProgressBarUC.InWorkPanelName.Margin = new Thickness(0,0,0,0);
+                emailProgressBarUC.InWorkPanelName.Margin = new Thickness(0,0,0,0);
             }
             else
             {
-                taskProgressBarUC.InOpenPanelName.Visibility = Visibility.Visible;
-                taskProgressBarUC.InWorkPanelName.Margin = new Thickness(25, 0, 0, 0);
+                emailProgressBarUC.InOpenPanelName.Visibility = Visibility.Visible;
+                emailProgressBarUC.InWorkPanelName.Margin = new Thickness(25, 0, 0, 0);
             }
 
-            double numberOfInWorkTasks = taskProgressBarUC.CountOfInWorkEmails;
+            double numberOfInWorkTasks = emailProgressBarUC.CountOfInWorkEmails;
             double percentValueOfInWorkTasks = oneHundredPercent * numberOfInWorkTasks / overallNumberOfOpenTasks;
             double widthOfInWorkTasks = 0;
             // This must run after the open width is final, because this width builds on it.
@@ -158,68 +158,68 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
                 widthOfInWorkTasks = percentValueOfInWorkTasks * overallRectangleWidthInXaml / oneHundredPercent + widthOfOpenTasks;
             else
                 widthOfInWorkTasks = widthOfOpenTasks;
-            taskProgressBarUC.WidthInWorkTasksRectangle.Width = widthOfInWorkTasks;
-            taskProgressBarUC.WidthInWorkTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfInWorkTasks, numberOfInWorkTasks, overallNumberOfOpenTasks);
-            taskProgressBarUC.InWorkLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfInWorkTasks, numberOfInWorkTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.WidthInWorkTasksRectangle.Width = widthOfInWorkTasks;
+            emailProgressBarUC.WidthInWorkTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfInWorkTasks, numberOfInWorkTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.InWorkLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfInWorkTasks, numberOfInWorkTasks, overallNumberOfOpenTasks);
 
             if (numberOfInWorkTasks == 0)
             {
-                taskProgressBarUC.InWorkPanelName.Visibility = Visibility.Collapsed; 
+                emailProgressBarUC.InWorkPanelName.Visibility = Visibility.Collapsed; 
             }
             else
-                taskProgressBarUC.InWorkPanelName.Visibility = Visibility.Visible;
+                emailProgressBarUC.InWorkPanelName.Visibility = Visibility.Visible;
 
             // The first row collapses only when both of its entries are empty, so it takes no
             // vertical space.
             if (numberOfOpenTasks == 0 && numberOfInWorkTasks == 0)
             {
-                taskProgressBarUC.FirstStackPanelRowName.Visibility = Visibility.Collapsed;
+                emailProgressBarUC.FirstStackPanelRowName.Visibility = Visibility.Collapsed;
             }
             else
-                taskProgressBarUC.FirstStackPanelRowName.Visibility = Visibility.Visible;
+                emailProgressBarUC.FirstStackPanelRowName.Visibility = Visibility.Visible;
 
 
-            double numberOfLaterTasks = taskProgressBarUC.CountOfLaterEmails;
-            double percentValueOfLaterTAsk = oneHundredPercent * numberOfLaterTasks / overallNumberOfOpenTasks;
+            double numberOfLaterTasks = emailProgressBarUC.CountOfLaterEmails;
+            double percentValueOfLaterTask = oneHundredPercent * numberOfLaterTasks / overallNumberOfOpenTasks;
             double widthOfLaterTasks = 0;
             if (numberOfLaterTasks > 0)
-                widthOfLaterTasks = percentValueOfLaterTAsk * overallRectangleWidthInXaml / oneHundredPercent + widthOfInWorkTasks;
+                widthOfLaterTasks = percentValueOfLaterTask * overallRectangleWidthInXaml / oneHundredPercent + widthOfInWorkTasks;
             else
                 widthOfLaterTasks = widthOfInWorkTasks;
-            taskProgressBarUC.WidthLaterTasksRectangle.Width = widthOfLaterTasks;
-            taskProgressBarUC.WidthLaterTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfLaterTAsk, numberOfLaterTasks, overallNumberOfOpenTasks);
-            taskProgressBarUC.InLaterLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfLaterTAsk, numberOfLaterTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.WidthLaterTasksRectangle.Width = widthOfLaterTasks;
+            emailProgressBarUC.WidthLaterTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfLaterTask, numberOfLaterTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.InLaterLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfLaterTask, numberOfLaterTasks, overallNumberOfOpenTasks);
 
             if (numberOfLaterTasks == 0)
             {
-                taskProgressBarUC.InLaterPanelName.Visibility = Visibility.Collapsed;
+                emailProgressBarUC.InLaterPanelName.Visibility = Visibility.Collapsed;
                 // Same gap rule as the first row: the closed entry loses its left margin when the
                 // later entry before it is hidden.
-                taskProgressBarUC.InClosedPanelName.Margin = new Thickness(0, 0, 0, 0);
+                emailProgressBarUC.InClosedPanelName.Margin = new Thickness(0, 0, 0, 0);
             }    
             else
             {
-                taskProgressBarUC.InLaterPanelName.Visibility = Visibility.Visible;
-                taskProgressBarUC.InClosedPanelName.Margin = new Thickness(25, 0, 0, 0);
+                emailProgressBarUC.InLaterPanelName.Visibility = Visibility.Visible;
+                emailProgressBarUC.InClosedPanelName.Margin = new Thickness(25, 0, 0, 0);
             }
 
-            double numberOfClosedTasks = taskProgressBarUC.CountOfClosedEmails;
+            double numberOfClosedTasks = emailProgressBarUC.CountOfClosedEmails;
             double percentValueOfClosedTasks = oneHundredPercent * numberOfClosedTasks / overallNumberOfOpenTasks;
             double widthOfClosedTasks = 0;
             if (numberOfClosedTasks > 0)
                 widthOfClosedTasks = percentValueOfClosedTasks * overallRectangleWidthInXaml / oneHundredPercent + widthOfLaterTasks;
             else
                 widthOfClosedTasks = widthOfLaterTasks;
-            taskProgressBarUC.WidthClosedTasksRectangle.Width = widthOfClosedTasks;
-            taskProgressBarUC.WidthClosedTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfOpenTasks);
-            taskProgressBarUC.InClosedLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.WidthClosedTasksRectangle.Width = widthOfClosedTasks;
+            emailProgressBarUC.WidthClosedTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfOpenTasks);
+            emailProgressBarUC.InClosedLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfOpenTasks);
 
             if (numberOfClosedTasks == 0)
             {
-                taskProgressBarUC.InClosedPanelName.Visibility = Visibility.Collapsed;
+                emailProgressBarUC.InClosedPanelName.Visibility = Visibility.Collapsed;
             }
             else
-                taskProgressBarUC.InClosedPanelName.Visibility = Visibility.Visible;
+                emailProgressBarUC.InClosedPanelName.Visibility = Visibility.Visible;
         }
         #endregion
     }

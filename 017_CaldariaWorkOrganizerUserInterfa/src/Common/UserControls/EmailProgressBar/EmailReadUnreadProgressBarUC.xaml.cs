@@ -51,16 +51,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
 
         private static void OnCountOfOpenTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            EmailReadUnreadProgressBarUC taskProgressBarUC = target as EmailReadUnreadProgressBarUC;
+            EmailReadUnreadProgressBarUC emailReadUnreadProgressBarUC = target as EmailReadUnreadProgressBarUC;
             int countOfOpenTasks = (int)e.NewValue;
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(emailReadUnreadProgressBarUC);
         }
 
         private static void OnCountOfClosedTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            EmailReadUnreadProgressBarUC taskProgressBarUC = target as EmailReadUnreadProgressBarUC;
+            EmailReadUnreadProgressBarUC emailReadUnreadProgressBarUC = target as EmailReadUnreadProgressBarUC;
             int countOfClosedTasks = (int)e.NewValue;
-            CalculateTheTaskProgressBar(taskProgressBarUC);
+            CalculateTheTaskProgressBar(emailReadUnreadProgressBarUC);
         }
 
         /// <summary>
@@ -68,14 +68,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
         /// read (green) one, so the read width includes the unread width. Example: unread 3, read
         /// 1, total 4 gives unread 166.5 and read 55.5 + 166.5 = 222.
         /// </summary>
-        private static void CalculateTheTaskProgressBar(EmailReadUnreadProgressBarUC taskProgressBarUC)
+        private static void CalculateTheTaskProgressBar(EmailReadUnreadProgressBarUC emailReadUnreadProgressBarUC)
         {
             // Must equal the Border Width in EmailReadUnreadProgressBarUC.xaml.
             int overallRectangleWidthInXaml = 222;
-            int overallNumberOfTasks = taskProgressBarUC.CountOfReadEmails + taskProgressBarUC.CountOfUnreadEmails;
+            int overallNumberOfTasks = emailReadUnreadProgressBarUC.CountOfReadEmails + emailReadUnreadProgressBarUC.CountOfUnreadEmails;
             int oneHundredPercent = 100;
 
-            double numberOfOpenTasks = taskProgressBarUC.CountOfUnreadEmails;
+            double numberOfOpenTasks = emailReadUnreadProgressBarUC.CountOfUnreadEmails;
             // A zero total gives NaN here; the > 0 check below keeps the widths at 0 in that case.
             double percentValueOfOpenTasks = oneHundredPercent * numberOfOpenTasks / overallNumberOfTasks;
             double widthOfOpenTasks = 0;
@@ -83,22 +83,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
                 widthOfOpenTasks = percentValueOfOpenTasks * overallRectangleWidthInXaml / oneHundredPercent;
             else
                 widthOfOpenTasks = 0;
-            taskProgressBarUC.WidthOpenTasksRectangle.Width = widthOfOpenTasks;
+            emailReadUnreadProgressBarUC.WidthOpenTasksRectangle.Width = widthOfOpenTasks;
             // The percent is truncated, so 1 unread of 3 shows 33% and 2 read of 3 shows 66%,
             // summing to 99.
-            taskProgressBarUC.WidthOpenTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfTasks);
-            taskProgressBarUC.InOpenLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfTasks);
+            emailReadUnreadProgressBarUC.WidthOpenTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfTasks);
+            emailReadUnreadProgressBarUC.InOpenLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfOpenTasks, numberOfOpenTasks, overallNumberOfTasks);
 
             if (numberOfOpenTasks == 0)
             {
-                taskProgressBarUC.InOpenPanelName.Visibility = Visibility.Collapsed;
+                emailReadUnreadProgressBarUC.InOpenPanelName.Visibility = Visibility.Collapsed;
             }
             else
             {
-                taskProgressBarUC.InOpenPanelName.Visibility = Visibility.Visible;
+                emailReadUnreadProgressBarUC.InOpenPanelName.Visibility = Visibility.Visible;
             }
 
-            double numberOfClosedTasks = taskProgressBarUC.CountOfReadEmails;
+            double numberOfClosedTasks = emailReadUnreadProgressBarUC.CountOfReadEmails;
             double percentValueOfClosedTasks = oneHundredPercent * numberOfClosedTasks / overallNumberOfTasks;
             double widthOfClosedTasks = 0;
             // This must run after the unread width is final, because this width builds on it.
@@ -106,16 +106,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.EmailProgress
                 widthOfClosedTasks = percentValueOfClosedTasks * overallRectangleWidthInXaml / oneHundredPercent + widthOfOpenTasks;
             else
                 widthOfClosedTasks = widthOfOpenTasks;
-            taskProgressBarUC.WidthClosedTasksRectangle.Width = widthOfClosedTasks;
-            taskProgressBarUC.WidthClosedTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfTasks);
-            taskProgressBarUC.InClosedLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfTasks);
+            emailReadUnreadProgressBarUC.WidthClosedTasksRectangle.Width = widthOfClosedTasks;
+            emailReadUnreadProgressBarUC.WidthClosedTasksRectangle.ToolTip = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfTasks);
+            emailReadUnreadProgressBarUC.InClosedLabelName.Content = string.Format("{0}% ({1}/{2})", (int)percentValueOfClosedTasks, numberOfClosedTasks, overallNumberOfTasks);
 
             if (numberOfClosedTasks == 0)
             {
-                taskProgressBarUC.InClosedPanelName.Visibility = Visibility.Collapsed;
+                emailReadUnreadProgressBarUC.InClosedPanelName.Visibility = Visibility.Collapsed;
             }
             else
-                taskProgressBarUC.InClosedPanelName.Visibility = Visibility.Visible;
+                emailReadUnreadProgressBarUC.InClosedPanelName.Visibility = Visibility.Visible;
         }
         #endregion
     }

@@ -174,7 +174,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.TaskProgressB
         /// </summary>
         private static void CalculateTheTaskProgressBar(TaskProgressBarUC taskProgressBarUC)
         {
-            // This must match the Width of WidthOfTAskProgresBarName in the XAML, or the bar will
+            // This must match the Width of WidthOfTaskProgressBarName in the XAML, or the bar will
             // overrun or fall short of its border.
             int maxWidthOfTaskProgresBar = 272;
             int totalCount = taskProgressBarUC.CountOfRejectedTasks + taskProgressBarUC.CountOfAcceptedTasks + taskProgressBarUC.CountOfClosedTasks + taskProgressBarUC.CountOfLaterTasks + taskProgressBarUC.CountOfAnsweredTasks + taskProgressBarUC.CountOfQuestionTasks + taskProgressBarUC.CountOfInWorkTasks + taskProgressBarUC.CountOfOpenTasks;
