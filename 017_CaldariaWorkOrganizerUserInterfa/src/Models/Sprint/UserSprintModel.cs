@@ -4,24 +4,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
 {
     public class UserSprintModel : BaseViewModel
     {
-        private string _nameLastNAme;
+        private string _nameLastName;
         private double _userMaxEffortInSprint;
         private int _userEffortMeetingsNotPlannedTrasksSupportEtc;
-        private int _countOfFreeDAysOfAUSerInSprint;
+        private int _countOfFreeDaysOfAUserInSprint;
         private double _userRealEffortInSprintInDays;
 
         public long ID { get; set; }
 
         public string NameLastName
         {
-            get => _nameLastNAme;
+            get => _nameLastName;
             set
             {
                 // An unchanged value returns early, so no notifications fire.
-                if (value == _nameLastNAme)
+                if (value == _nameLastName)
                     return;
 
-                _nameLastNAme = value;
+                _nameLastName = value;
                 OnPropertyChanged("NameLastName");
                 OnPropertyChanged("NameLastNameShortText");
             }
@@ -112,16 +112,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
             }
         }
 
-        public int CountOfFreeDAysOfAUSerInSprint
+        public int CountOfFreeDaysOfAUserInSprint
         {
-            get => _countOfFreeDAysOfAUSerInSprint;
+            get => _countOfFreeDaysOfAUserInSprint;
             set
             {
-                if (value == _countOfFreeDAysOfAUSerInSprint)
+                if (value == _countOfFreeDaysOfAUserInSprint)
                     return;
 
-                _countOfFreeDAysOfAUSerInSprint = value;
-                OnPropertyChanged("CountOfFreeDAysOfAUSerInSprint");
+                _countOfFreeDaysOfAUserInSprint = value;
+                OnPropertyChanged("CountOfFreeDaysOfAUserInSprint");
             }
         }
 

@@ -139,7 +139,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // non-working weekdays, and it already includes the half-day and zero-day
                     // booking rules from GetWorkTime.
                     userSprintModel.UserMaxEffortInSprintInMinutues = timeWorkingInCurrentSprintWithOutFreeDays;
-                    userSprintModel.CountOfFreeDAysOfAUSerInSprint = countFreeDaysInSprint;
+                    userSprintModel.CountOfFreeDaysOfAUserInSprint = countFreeDaysInSprint;
                     _userInSelectedSprintModels.Add(userSprintModel);
                 }
                 // This notification is needed because the getter hands out a new collection
