@@ -20,7 +20,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Chat
         private bool _wasRead;
         private string _commonKey;
         private ChatUserOrderType _chatUserOrderType;
-        private bool _userWasAddedToFAvorite;
+        private bool _userWasAddedToFavorite;
 
 
         private string _chatUserName;
@@ -170,13 +170,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Chat
 
         public bool UserWasAddedToFavorite
         {
-            get { return _userWasAddedToFAvorite; }
+            get { return _userWasAddedToFavorite; }
             set
             {
-                if (value == _userWasAddedToFAvorite)
+                if (value == _userWasAddedToFavorite)
                     return;
 
-                _userWasAddedToFAvorite = value;
+                _userWasAddedToFavorite = value;
                 OnPropertyChanged(nameof(UserWasAddedToFavorite));
                 OnPropertyChanged(nameof(UserWasNotAddedToFavorite));
             }
@@ -395,12 +395,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Chat
 
                 _userRole = value;
                 OnPropertyChanged(nameof(UserRole));
-                OnPropertyChanged(nameof(ChatProfileShortUSerRole));
+                OnPropertyChanged(nameof(ChatProfileShortUserRole));
                 OnPropertyChanged(nameof(IsUserRoleTitleAvailable));
             }
         }
 
-        public string ChatProfileShortUSerRole
+        public string ChatProfileShortUserRole
         {
             get
             {
