@@ -151,11 +151,11 @@ public class PresenceTimeBookingModel : BaseViewModel
         {
             _dateToday = value;
             OnPropertyChanged(nameof(DateToday));
-            OnPropertyChanged(nameof(DateTodayShrotDayNAme));
+            OnPropertyChanged(nameof(DateTodayShortDayName));
         }
     }
 
-    public string DateTodayShrotDayNAme
+    public string DateTodayShortDayName
     {
         get
         {
