@@ -44,8 +44,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             // Voters are counted by FirstNameLastName, not by user id. Two answers voted by the
             // same person give a count of 1, and so do two users sharing one full name.
-            var gOPeople = votedMembersFromAllAnswers.GroupBy(ol => ol.FirstNameLastName).ToList();
-            countOfAllVotedMembers = gOPeople.Count;
+            var votersByName = votedMembersFromAllAnswers.GroupBy(ol => ol.FirstNameLastName).ToList();
+            countOfAllVotedMembers = votersByName.Count;
             return countOfAllVotedMembers;
         }
 
@@ -71,10 +71,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             // Names are projected into an anonymous type, whose ToString gives "{ Name = Ann Lee
             // }". Replace strips "Name =", so two voters join as "{  Ann Lee },{  Bo Kim }". For
             // them the text reads "Voted members(2):" followed by that list.
-            var gOPeople = votedMembersFromAllAnswers.GroupBy(ol => ol.FirstNameLastName)
+            var votersByName = votedMembersFromAllAnswers.GroupBy(ol => ol.FirstNameLastName)
                 .Select(grp => new { Name = grp.Key }).ToList();
-            countOfAllVotedMembers = gOPeople.Count;
-            var toolTipText = $"Voted members({countOfAllVotedMembers}):" + string.Join(",", gOPeople).Replace("Name =", "");
+            countOfAllVotedMembers = votersByName.Count;
+            var toolTipText = $"Voted members({countOfAllVotedMembers}):" + string.Join(",", votersByName).Replace("Name =", "");
             return toolTipText;
         }
 
