@@ -492,9 +492,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             userControl.CurrentDayWorkBookTimeLabel.Content = userControl.DateTime.Day;
             // Appends the period text to the comparison text that the colour-by-total branch wrote
             // above.
-            userControl.ColorCurrentWorkBookTimeLabel2.Content += GetVontentOfLabel2(userControl);
+            userControl.ColorCurrentWorkBookTimeLabel2.Content += GetContentOfLabel2(userControl);
         }
-        private static string GetVontentOfLabel2(SupekColorUC supekUC)
+        private static string GetContentOfLabel2(SupekColorUC supekUC)
         {
             // Month tiles add the month name in the current culture and the year, year tiles add
             // only the year, and other tiles add nothing.
