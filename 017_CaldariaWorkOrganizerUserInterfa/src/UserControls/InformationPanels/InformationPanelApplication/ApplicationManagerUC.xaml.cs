@@ -73,13 +73,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
 
             // Fills the drive combos and the recent lists and resets the arrow layout to the
             // default direction, source to target.
-            this.InitializeFolderComander(string.Empty);
+            this.InitializeFolderCommander(string.Empty);
             // ShowAimOrHide is static and reaches the controls through this field, so it must be
             // set before any focus or direction event can fire.
             _applicationMAngerUC = this;
         }
 
-        private void InitializeFolderComander(string pathToFolderComander)
+        private void InitializeFolderCommander(string pathToFolderCommander)
         {
             this.DriveSourceComboBox.ItemsSource = this.LoadDrives();
             this.DriveTargetComboBox.ItemsSource = this.LoadDrives();
@@ -1725,8 +1725,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 else
                 {
                     string name = Path.GetDirectoryName(originalName);
-                    string extensio = Path.GetExtension(originalName);
-                    File.Move(originalName, newName + extensio);
+                    string extension = Path.GetExtension(originalName);
+                    File.Move(originalName, newName + extension);
                     return true;
                 }
             }
