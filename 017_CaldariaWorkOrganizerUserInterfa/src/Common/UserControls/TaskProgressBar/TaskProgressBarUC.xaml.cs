@@ -21,7 +21,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.TaskProgressB
 
         public static readonly DependencyProperty CountOfQuestionTasksProperty =
             DependencyProperty.Register("CountOfQuestionTasks", typeof(int), typeof(TaskProgressBarUC),
-                new PropertyMetadata(0, OnCountOfQuestionTasksropertyChanged));
+                new PropertyMetadata(0, OnCountOfQuestionTasksPropertyChanged));
 
         public static readonly DependencyProperty CountOfAnsweredTasksProperty =
             DependencyProperty.Register("CountOfAnsweredTasks", typeof(int), typeof(TaskProgressBarUC),
@@ -126,7 +126,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.TaskProgressB
             CalculateTheTaskProgressBar(taskProgressBarUC);
         }
 
-        private static void OnCountOfQuestionTasksropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnCountOfQuestionTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             TaskProgressBarUC taskProgressBarUC = target as TaskProgressBarUC;
 
