@@ -11,7 +11,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.PlusMinusSign
 		/// <summary>
 		/// Property IsPlusSign
 		/// </summary>
-		public static readonly DependencyProperty IsPlusSignroperty =
+		public static readonly DependencyProperty IsPlusSignProperty =
 			DependencyProperty.Register("IsPlusSign", typeof(bool), typeof(PlusMinusSignUC), new PropertyMetadata(true, OnSomeIsPlusSignPropertyChanged));
 
 		/// <summary>
@@ -19,8 +19,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.PlusMinusSign
 		/// </summary>
 		public bool IsPlusSign
 		{
-			get => (bool)GetValue(IsPlusSignroperty);
-			set => SetValue(IsPlusSignroperty, value);
+			get => (bool)GetValue(IsPlusSignProperty);
+			set => SetValue(IsPlusSignProperty, value);
 		}
 
 		/// <summary>
