@@ -46,7 +46,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DateTimePicke
 
         public static readonly DependencyProperty DisplayDateEndProperty =
           DependencyProperty.Register("DisplayDateEnd", typeof(DateTime), typeof(DatePicker),
-          new PropertyMetadata(DateTime.MaxValue, OnSomeDisplayDaterEndPropertyChanged));
+          new PropertyMetadata(DateTime.MaxValue, OnSomeDisplayDateEndPropertyChanged));
         public DateTime DisplayDateEnd
         {
             get { return (DateTime)GetValue(DisplayDateEndProperty); }
@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DateTimePicke
 
         public static readonly DependencyProperty DisplayDateStartProperty =
           DependencyProperty.Register("DisplayDateStart", typeof(DateTime), typeof(DatePicker),
-          new PropertyMetadata(DateTime.MinValue, OnSomeDisplayDaterStartPropertyChanged));
+          new PropertyMetadata(DateTime.MinValue, OnSomeDisplayDateStartPropertyChanged));
         public DateTime DisplayDateStart
         {
             get { return (DateTime)GetValue(DisplayDateStartProperty); }
@@ -67,7 +67,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DateTimePicke
 
 
 
-        private static void OnSomeDisplayDaterStartPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDisplayDateStartPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             //ALWAYS CONVERT DIRECTLY TO THE CONTROL
             var someUserControl = target as DatePicker;
@@ -79,7 +79,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DateTimePicke
 
         }
 
-        private static void OnSomeDisplayDaterEndPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDisplayDateEndPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             //ALWAYS CONVERT DIRECTLY TO THE CONTROL
             var someUserControl = target as DatePicker;
