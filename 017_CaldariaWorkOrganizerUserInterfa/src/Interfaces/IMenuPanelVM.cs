@@ -23,9 +23,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Interfaces
 		string CurrentDate { get; set; }
 		CountryType CurrentLanguage { get; set; }
 		IManagePermissions ManagePermissions { get; }
-		ICommand ManaageUsersCommand { get; }
+		ICommand ManageUsersCommand { get; }
 		ICommand PermissionsCommand { get; }
-		string ApplicatioVersion { get; }
+		string ApplicationVersion { get; }
 		/// <summary>
 		/// Null means no skin is selected.
 		/// </summary>

@@ -39,7 +39,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
         private readonly IDialogService _dialogService;
         private readonly IManageLicence _manageLicence;
         private readonly DispatcherTimer _clockTimer;
-        private readonly Lazy<ICommand> _manaageUsersCommand;
+        private readonly Lazy<ICommand> _manageUsersCommand;
         private readonly Lazy<ICommand> _permissionsCommand;
         private readonly Lazy<ICommand> _changePasswordCommand;
         private readonly Lazy<ICommand> _changeDatabaseCommand;
@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             _dialogService = dialogService;
             _manageLicence = manageLicence;
             _currentSkinType = SkinTranslator.Instance.CurrentSkinType;
-            _manaageUsersCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ManageUsersUC)), () => true));
+            _manageUsersCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ManageUsersUC)), () => true));
             _permissionsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(PermissionsUC)), () => true));
             _changePasswordCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ChangePasswordUC)), () => true));
             _changeDatabaseCommand = new Lazy<ICommand>(() => new RelayParameterCommand(obj => OpenSettings(typeof(ChangeDatabaseUC)), () => true));
@@ -174,9 +174,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
 
         public IManagePermissions ManagePermissions { get; }
 
-        public ICommand ManaageUsersCommand
+        public ICommand ManageUsersCommand
         {
-            get { return _manaageUsersCommand.Value; }
+            get { return _manageUsersCommand.Value; }
         }
 
         public ICommand PermissionsCommand
@@ -209,7 +209,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             get { return _languageCommand.Value; }
         }
 
-        public ICommand AboutCommand => new RelayParameterCommand(obj => _dialogService.ShowCustom<AboutInfoDialog>(this, new AboutInfoDialogViewModel(_manageLicence.CurrentLicence, "About", ApplicatioVersion, _manageLicence.LicenceGrantedForCompany)), () => true);
+        public ICommand AboutCommand => new RelayParameterCommand(obj => _dialogService.ShowCustom<AboutInfoDialog>(this, new AboutInfoDialogViewModel(_manageLicence.CurrentLicence, "About", ApplicationVersion, _manageLicence.LicenceGrantedForCompany)), () => true);
 
         /// <summary>
         /// Shows the custom about of each plugin that gives one (ICustomAboutInfo).
@@ -223,7 +223,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels
             }
         }, () => true);
 
-        public string ApplicatioVersion
+        public string ApplicationVersion
         {
             get { return _applicationAgent.ApplicationVersion?.ToString(); }
         }
