@@ -121,15 +121,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                     // file and encrypted again with the same key before saving. Both directions
                     // must use one key, or the value saved to the configuration will not decrypt
                     // later.
-                    string pathToDatabae = StringOperationHelper.DecryptPathToDatabase(databasePath.PathToDatabase, PathEncryptionKey);
+                    string pathToDatabase = StringOperationHelper.DecryptPathToDatabase(databasePath.PathToDatabase, PathEncryptionKey);
                     // A path is written only if the file exists. Otherwise the error is logged and
                     // the earlier configuration value is kept, so the database and chat database
                     // can end up pointing at different sources.
-                    if (!string.IsNullOrEmpty(pathToDatabae) && System.IO.File.Exists(pathToDatabae))
+                    if (!string.IsNullOrEmpty(pathToDatabase) && System.IO.File.Exists(pathToDatabase))
                     {
                         var configuration = this._manageConfiguration.GetConfiguration();
 
-                        configuration.PathToDatabase = StringOperationHelper.EncryptPathToDatabase(pathToDatabae, PathEncryptionKey);
+                        configuration.PathToDatabase = StringOperationHelper.EncryptPathToDatabase(pathToDatabase, PathEncryptionKey);
                         configuration.DatabaseConnectionType = databasePath.DatabaseConnectionType;
                         this._manageConfiguration.SetConfiguration(configuration);
                         ColorType = ColorType.Green;
@@ -404,7 +404,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             // These properties depend on the list contents, so the view is told to re-read them
             // after the list is rebuilt.
             OnPropertyChanged("ScriptNameWithScripts");
-            OnPropertyChanged("ShowSelecDatabaseActive");
+            OnPropertyChanged("ShowSelectDatabaseActive");
             OnPropertyChanged("ShowDefaultDatabase");
 
             var appConfiguration = this._manageConfiguration.GetConfiguration();
@@ -434,12 +434,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // configured.
                 SelectedDatabaseNameLabel = "DEFAULT DATABASE";
                 // True only when there are no active records. It is the exact opposite of
-                // ShowSelecDatabaseActive.
+                // ShowSelectDatabaseActive.
                 return ScriptNameWithScripts == null || ScriptNameWithScripts.Count == 0;
             }
         }
 
-        public Boolean ShowSelecDatabaseActive
+        public Boolean ShowSelectDatabaseActive
         {
             get
             {

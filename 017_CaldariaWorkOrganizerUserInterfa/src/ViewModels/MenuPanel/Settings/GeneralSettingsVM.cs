@@ -177,7 +177,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             }
         }
 
-        public bool ShowSelecDatabaseActive
+        public bool ShowSelectDatabaseActive
         {
             get { return ScriptNameWithScripts != null && ScriptNameWithScripts.Count > 0; }
         }
