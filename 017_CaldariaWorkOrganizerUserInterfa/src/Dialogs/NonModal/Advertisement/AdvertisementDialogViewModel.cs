@@ -30,7 +30,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Advertisement
         /// openings of the dialog.
         /// </summary>
         private static bool _isDialogActive = true;
-        private readonly IManageProcess _mangeProcess;
+        private readonly IManageProcess _manageProcess;
         private string _installedProductsForCompany;
 
         private long _licenceType = 0L;
@@ -48,7 +48,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Advertisement
         /// The process manager is used only to open the advertisement's links. The licence value is
         /// read as LicenceType flags when the view loads.
         /// </summary>
-        public AdvertisementDialogViewModel(IManageProcess mangeProcess, long licenceType
+        public AdvertisementDialogViewModel(IManageProcess manageProcess, long licenceType
                                         , AdvertisementItem advertisementItem
                                         , string headerText = "Header Text"
                                         , string licenceGrantedForCompany = "Caldaria/Brinerex"
@@ -67,7 +67,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Advertisement
             // The company name is wrapped in slashes. For example, "Acme" becomes "Products
             // installed for company /Acme/".
             InstalledProductsForCompany = "Products installed for company /" + licenceGrantedForCompany + "/";
-            _mangeProcess=mangeProcess;
+            _manageProcess=manageProcess;
         }
         private void ViewUnloadedCommandExecute(object obj)
         {
@@ -137,14 +137,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Dialogs.NonModal.Advertisement
                 if (AdvertisementItem.ProxyEnabled)
                 {
                     if(!string.IsNullOrEmpty(AdvertisementItem.UrlToProxy))
-                        _mangeProcess.ProcessStart(AdvertisementItem.UrlToProxy);
+                        _manageProcess.ProcessStart(AdvertisementItem.UrlToProxy);
                 }
                 else
                 {
                     // The client website opens only when the proxy is disabled and the address is
                     // not empty.
                     if (!string.IsNullOrEmpty(AdvertisementItem.UrlToClientWebsite))
-                        _mangeProcess.ProcessStart(AdvertisementItem.UrlToClientWebsite);
+                        _manageProcess.ProcessStart(AdvertisementItem.UrlToClientWebsite);
                 }
             }
             catch (Exception)
