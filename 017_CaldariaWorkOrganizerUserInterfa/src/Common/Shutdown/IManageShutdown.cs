@@ -24,14 +24,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Shutdown
         /// Cursor samples queued over time; the DidNotChanged flag is read from them.
         /// </summary>
         Queue<Point> CursorPositionQueue { get; set; }
-        bool CursorPosiotionDidNotChanged { get; }
+        bool CursorPositionDidNotChanged { get; }
         Queue<bool> KeyPressedOnKeyboardQueue { get; set; }
         bool KeyWasPressedOnKeyboard { get; }
         /// <summary>
         /// The same samples again, kept separately for the per-minute interval.
         /// </summary>
         Queue<Point> CursorPositionQueueMinuteInterval { get; set; }
-        bool CursorPosiotionDidNotChangedMinuteInterval { get; }
+        bool CursorPositionDidNotChangedMinuteInterval { get; }
         Queue<bool> KeyPressedOnKeyboardQueueMinuteInterval { get; set; }
         bool KeyWasPressedOnKeyboardMinuteInterval { get; }
     }

@@ -71,7 +71,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Shutdown
         /// Compares every queued sample with the reference point; any differing X or Y counts as
         /// movement.
         /// </summary>
-        public bool CursorPosiotionDidNotChanged
+        public bool CursorPositionDidNotChanged
         {
             get
             {
@@ -117,7 +117,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Shutdown
                 return false;
             }
         }
-        public bool CursorPosiotionDidNotChangedMinuteInterval
+        public bool CursorPositionDidNotChangedMinuteInterval
         {
             get
             {

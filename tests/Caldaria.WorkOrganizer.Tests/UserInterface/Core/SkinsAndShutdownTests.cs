@@ -58,8 +58,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Core
             shutdown.CursorPositionQueue.Enqueue(new Point(5, 1));
             // The oldest sample is taken out as the reference, so two reads see the move and then
             // only the last two samples.
-            Assert.False(shutdown.CursorPosiotionDidNotChanged);
-            Assert.False(shutdown.CursorPosiotionDidNotChanged);
+            Assert.False(shutdown.CursorPositionDidNotChanged);
+            Assert.False(shutdown.CursorPositionDidNotChanged);
             Assert.Single(shutdown.CursorPositionQueue);
         }
     }
