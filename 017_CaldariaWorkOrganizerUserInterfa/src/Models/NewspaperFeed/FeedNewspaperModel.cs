@@ -19,7 +19,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.NewspaperFeed
         private int _orderNewsNumber;
         private string _title;
         private string _description;
-        private string _imangeUrl;
+        private string _imageUrl;
         /// <summary>
         /// Date from Feed
         /// </summary>
@@ -72,14 +72,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.NewspaperFeed
             }
         }
 
-        public string ImangeUrl
+        public string ImageUrl
         {
-            get => _imangeUrl;
+            get => _imageUrl;
             set
             {
-                if (value == _imangeUrl) return;
-                _imangeUrl = value;
-                this.OnPropertyChanged("ImangeUrl");
+                if (value == _imageUrl) return;
+                _imageUrl = value;
+                this.OnPropertyChanged("ImageUrl");
             }
         }
         /// <summary>

@@ -970,7 +970,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                 feedNewspaperModel.Title = item.Title;
                                 feedNewspaperModel.Description = item.Description;
-                                feedNewspaperModel.ImangeUrl = feed?.Result?.ImageUrl;
+                                feedNewspaperModel.ImageUrl = feed?.Result?.ImageUrl;
 
                               
                                 feedNewspaperModel.PublishingDate = item.PublishingDate;
