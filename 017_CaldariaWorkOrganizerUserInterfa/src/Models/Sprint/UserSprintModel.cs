@@ -41,7 +41,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
             }
         }
 
-        public double UserMaxEffortInSprintInMinutues
+        public double UserMaxEffortInSprintInMinutes
         {
             get => _userMaxEffortInSprint;
             set
@@ -49,11 +49,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
                 if (value == _userMaxEffortInSprint)
                     return;
                 _userMaxEffortInSprint = value;
-                OnPropertyChanged("UserMaxEffortInSprintInMinutues");
+                OnPropertyChanged("UserMaxEffortInSprintInMinutes");
                 OnPropertyChanged("UserMaxEffortInSprintInDays");
                 OnPropertyChanged("UserMaxEffortInSprintInHours");
                 OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc");
-                OnPropertyChanged("RealEffortOfUserIsBiggerThanAlloweEffort");
+                OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
 
@@ -62,25 +62,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
             // Converts minutes to hours, then to days of WorkTimeProDayMiddle hours. For example,
             // 2400 minutes at 8 hours a day gives 5 days. A WorkTimeProDayMiddle of 0 gives
             // Infinity or NaN rather than an exception, as this is double division.
-            get => System.Math.Round(UserMaxEffortInSprintInMinutues / 60 / WorkTimeProDayMiddle, 2);
+            get => System.Math.Round(UserMaxEffortInSprintInMinutes / 60 / WorkTimeProDayMiddle, 2);
         }
 
         public double UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc
         {
             // The meeting hours are taken off before converting. 2400 minutes less 10 hours (600
             // minutes) at 8 hours a day gives 3.75 days.
-            get => System.Math.Round((UserMaxEffortInSprintInMinutues - (_userEffortMeetingsNotPlannedTrasksSupportEtc * 60)) / 60 / WorkTimeProDayMiddle, 2);
+            get => System.Math.Round((UserMaxEffortInSprintInMinutes - (_userEffortMeetingsNotPlannedTrasksSupportEtc * 60)) / 60 / WorkTimeProDayMiddle, 2);
         }
 
         public double UserMaxEffortInSprintInHours
         {
-            get => System.Math.Round(UserMaxEffortInSprintInMinutues / 60, 2);
+            get => System.Math.Round(UserMaxEffortInSprintInMinutes / 60, 2);
         }
 
         /// <summary>
         /// Compares against the capacity left after meetings, not against the full maximum.
         /// </summary>
-        public bool RealEffortOfUserIsBiggerThanAlloweEffort { get => UserRealEffortInSprintInDays > UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc; }
+        public bool RealEffortOfUserIsBiggerThanAllowedEffort { get => UserRealEffortInSprintInDays > UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc; }
 
         /// <summary>
         /// Held in whole hours, unlike the minute-based maximum.
@@ -104,11 +104,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
 
                 _userEffortMeetingsNotPlannedTrasksSupportEtc = value;
                 OnPropertyChanged("UserEffortMeetingsNotPlannedTrasksSupportEtcInHours");
-                OnPropertyChanged("UserMaxEffortInSprintInMinutues");
+                OnPropertyChanged("UserMaxEffortInSprintInMinutes");
                 OnPropertyChanged("UserMaxEffortInSprintInDays");
                 OnPropertyChanged("UserMaxEffortInSprintInHours");
                 OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc");
-                OnPropertyChanged("RealEffortOfUserIsBiggerThanAlloweEffort");
+                OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
 
@@ -135,7 +135,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
 
                 _userRealEffortInSprintInDays = value;
                 OnPropertyChanged("UserRealEffortInSprintInDays");
-                OnPropertyChanged("RealEffortOfUserIsBiggerThanAlloweEffort");
+                OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
 

@@ -138,7 +138,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // This total is in the same minute units. It leaves out free days and
                     // non-working weekdays, and it already includes the half-day and zero-day
                     // booking rules from GetWorkTime.
-                    userSprintModel.UserMaxEffortInSprintInMinutues = timeWorkingInCurrentSprintWithOutFreeDays;
+                    userSprintModel.UserMaxEffortInSprintInMinutes = timeWorkingInCurrentSprintWithOutFreeDays;
                     userSprintModel.CountOfFreeDaysOfAUserInSprint = countFreeDaysInSprint;
                     _userInSelectedSprintModels.Add(userSprintModel);
                 }
