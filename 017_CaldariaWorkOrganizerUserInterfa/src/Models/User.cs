@@ -70,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models
         /// adds "..." (a 100-character name becomes 93). A name of 90 to 93 characters is cut to 90
         /// with no ellipsis. The result is never longer than 93.
         /// </summary>
-        public string FirstNameShortaName
+        public string FirstNameShortName
         {
             get
             {
