@@ -179,7 +179,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
                     ActiveHistoryPathStackChanged = true;
                 }
                 _activeHistoryPathStack = value;
-                NavigateToPreviusOrNextViewStoredInStack(_activeHistoryPathStack);
+                NavigateToPreviousOrNextViewStoredInStack(_activeHistoryPathStack);
             }
         }
         public INavigationParameter NavigationParameter
@@ -194,7 +194,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.Navigation
         /// shown. Right means forward: the top of Left is popped and shown. Example: Right holds
         /// A,B,C with C on top; going back moves C to Left and shows B.
         /// </summary>
-        private void NavigateToPreviusOrNextViewStoredInStack(ActiveStack activeHistoryPathStack)
+        private void NavigateToPreviousOrNextViewStoredInStack(ActiveStack activeHistoryPathStack)
         {
             if (activeHistoryPathStack == ActiveStack.Left)
             {
