@@ -358,11 +358,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             var htmlString = (tmp ?? string.Empty).ToString();
             string outputXamlString = HtmlToXamlConverter.ConvertHtmlToXaml(htmlString, true);
             outputXamlString = outputXamlString.Replace(Environment.NewLine, "<br>").Replace(@"\n", "<br>");
-            var flowDoccumentHtml = XamlReader.Parse(outputXamlString) as FlowDocument;
+            var flowDocumentHtml = XamlReader.Parse(outputXamlString) as FlowDocument;
             // Links are subscribed before the document is attached, so every link in the note
             // opens through HyperlinkNavigate.
-            HyperlinksSubscriptions(flowDoccumentHtml);
-            richText2.Document = flowDoccumentHtml;            
+            HyperlinksSubscriptions(flowDocumentHtml);
+            richText2.Document = flowDocumentHtml;            
         }
 
 
@@ -482,7 +482,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// This builds a Monday-first month grid. Hidden placeholder cells come first, followed by
         /// one visible cell for each day of the month.
         /// </summary>
-        private ObservableCollection<CalendarNoteModel> InitializeCalendarNoteModels(string pathCalendarNotes, bool setDeafultSelectedDay)
+        private ObservableCollection<CalendarNoteModel> InitializeCalendarNoteModels(string pathCalendarNotes, bool setDefaultSelectedDay)
         {
             ObservableCollection<CalendarNoteModel> calendarModels = new ObservableCollection<CalendarNoteModel>();
 
@@ -565,7 +565,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
             // Selection order: today when the current month is shown. Otherwise the first day with
             // a note. Otherwise the first visible day.
-            if (setDeafultSelectedDay)
+            if (setDefaultSelectedDay)
             {
                 if (DateTime.Today.Month == bookkingDate.Month)
                 {

@@ -501,8 +501,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
         private FileType? GetFileType(string f)
         {
-            string fileExtenstion = System.IO.Path.GetExtension(f);
-            return Helper.GetFileType(fileExtenstion);
+            string fileExtension = System.IO.Path.GetExtension(f);
+            return Helper.GetFileType(fileExtension);
 
         }
 

@@ -171,11 +171,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             var allVotedMembersText = "";
             if (opinionPrivacyType == OpinionPrivacyType.NotAnonym)
             {
-                foreach (var votedMemeberFirstAndLastName in votedMembers)
+                foreach (var votedMemberFirstAndLastName in votedMembers)
                 {
                     // Each email is followed by ", ", so a non-empty result always ends with a
                     // trailing separator.
-                    allVotedMembersText = allVotedMembersText + votedMemeberFirstAndLastName.VotedByUser.Email + ", ";
+                    allVotedMembersText = allVotedMembersText + votedMemberFirstAndLastName.VotedByUser.Email + ", ";
                 }
             }
 
@@ -192,9 +192,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             var allVotedMembersText = "";
             if (opinionPrivacyType == OpinionPrivacyType.NotAnonym)
             {
-                foreach (var votedMemeberFirstAndLastName in votedMembers)
+                foreach (var votedMemberFirstAndLastName in votedMembers)
                 {
-                    allVotedMembersText = allVotedMembersText + votedMemeberFirstAndLastName.FirstNameLastName + ", ";
+                    allVotedMembersText = allVotedMembersText + votedMemberFirstAndLastName.FirstNameLastName + ", ";
                 }
             }
 
@@ -417,9 +417,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 return true;
             }
 
-            var allSelectedtamsCount = opinionModel.AnswersModels.Where(x => x.ResultSelectedByUser == true).Count();
+            var allSelectedItemsCount = opinionModel.AnswersModels.Where(x => x.ResultSelectedByUser == true).Count();
             if (opinionModel.AnswerCountType == AnswerCountType.OneAnswer &&
-                allSelectedtamsCount == 1)
+                allSelectedItemsCount == 1)
             {
                 return true;
             }
@@ -429,7 +429,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.TwoAnswers && allSelectedtamsCount <= 2)
+            if (opinionModel.AnswerCountType == AnswerCountType.TwoAnswers && allSelectedItemsCount <= 2)
             {
                 return true;
             }
@@ -439,7 +439,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.ThreeAnswers && allSelectedtamsCount <= 3)
+            if (opinionModel.AnswerCountType == AnswerCountType.ThreeAnswers && allSelectedItemsCount <= 3)
             {
                 return true;
             }
@@ -449,7 +449,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.FourAnswers && allSelectedtamsCount <= 4)
+            if (opinionModel.AnswerCountType == AnswerCountType.FourAnswers && allSelectedItemsCount <= 4)
             {
                 return true;
             }
@@ -459,7 +459,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 return false;
             }
 
-            if (opinionModel.AnswerCountType == AnswerCountType.FiveAnswers && allSelectedtamsCount <= 5)
+            if (opinionModel.AnswerCountType == AnswerCountType.FiveAnswers && allSelectedItemsCount <= 5)
             {
                 return true;
             }
