@@ -341,8 +341,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 if (startDate > item.From & startDate < item.To)
                 {
                     var hourShift = startDate.AddHours((double)-calendarDayUC.StartHourShift);
-                    var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
-                    margin = (int)(minutIntervale * 0.4) - 1;
+                    var minuteInterval = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
+                    margin = (int)(minuteInterval * 0.4) - 1;
 
                     // A −1 offset from a block clipped at the band start counts as 0 for the next
                     // block.
@@ -353,13 +353,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     specialMargin += margin;
                     pozitionMeetingBlockMarginShift = margin;
 
-                    var calculateShiftAbsfromEnd = item.To - startDate;
-                    var cacluateHeightWithMinuts = calculateShiftAbsfromEnd.TotalMinutes;
+                    var calculateShiftAbsFromEnd = item.To - startDate;
+                    var calculateHeightWithMinutes = calculateShiftAbsFromEnd.TotalMinutes;
                     // For zero-length or reversed meetings, MeetingBlockHeight is left as it was,
                     // and specialMargin2 keeps the previous block's height.
-                    if (cacluateHeightWithMinuts > 0)
+                    if (calculateHeightWithMinutes > 0)
                     {
-                        calculatedHeight = cacluateHeightWithMinuts * 0.4;
+                        calculatedHeight = calculateHeightWithMinutes * 0.4;
                         specialMargin2 = calculatedHeight;
                         previewHeight += calculatedHeight;
                         item.MeetingBlockHeight = calculatedHeight;
@@ -371,8 +371,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 {
                     // The meeting runs past the band end, so its height is cut at endDate.
                     var hourShift = item.From.AddHours((double)-calendarDayUC.StartHourShift);
-                    var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
-                    margin = (int)(minutIntervale * 0.4) - 1;
+                    var minuteInterval = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
+                    margin = (int)(minuteInterval * 0.4) - 1;
 
                     if (pozitionMeetingBlockMarginShift < 0) pozitionMeetingBlockMarginShift = 0;
                     item.PositionMeetingBlockMarginShift = (int)(margin - pozitionMeetingBlockMarginShift - specialMargin2);
@@ -381,11 +381,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     specialMargin += margin;
                     pozitionMeetingBlockMarginShift = margin;
 
-                    var calculateShiftAbsfromEnd = endDate - item.From;
-                    var cacluateHeightWithMinuts = calculateShiftAbsfromEnd.TotalMinutes;
-                    if (cacluateHeightWithMinuts > 0)
+                    var calculateShiftAbsFromEnd = endDate - item.From;
+                    var calculateHeightWithMinutes = calculateShiftAbsFromEnd.TotalMinutes;
+                    if (calculateHeightWithMinutes > 0)
                     {
-                        calculatedHeight = cacluateHeightWithMinuts * 0.4;
+                        calculatedHeight = calculateHeightWithMinutes * 0.4;
                         specialMargin2 = calculatedHeight;
                         previewHeight += calculatedHeight;
                         item.MeetingBlockHeight = calculatedHeight;
@@ -397,8 +397,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 {
                     // The meeting lies wholly inside the band, so its height is its full duration.
                     var hourShift = item.From.AddHours((double)-calendarDayUC.StartHourShift);
-                    var minutIntervale = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
-                    margin = (int)(minutIntervale * 0.4) - 1;
+                    var minuteInterval = hourShift.Hour > 0 ? hourShift.Hour * 60 + hourShift.Minute : hourShift.Minute;
+                    margin = (int)(minuteInterval * 0.4) - 1;
 
                     if (pozitionMeetingBlockMarginShift < 0) pozitionMeetingBlockMarginShift = 0;
                     item.PositionMeetingBlockMarginShift = (int)(margin - pozitionMeetingBlockMarginShift - specialMargin2);
@@ -408,10 +408,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     pozitionMeetingBlockMarginShift = margin;
 
                     var meetingDuration = item.To - item.From;
-                    var cacluateHeightWithMinuts = meetingDuration.TotalMinutes;
-                    if (cacluateHeightWithMinuts > 0)
+                    var calculateHeightWithMinutes = meetingDuration.TotalMinutes;
+                    if (calculateHeightWithMinutes > 0)
                     {
-                        calculatedHeight = cacluateHeightWithMinuts * 0.4;
+                        calculatedHeight = calculateHeightWithMinutes * 0.4;
                         specialMargin2 = calculatedHeight;
                         previewHeight += calculatedHeight;
                         item.MeetingBlockHeight = calculatedHeight;
@@ -498,18 +498,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 calendarDayUC.CurrentTimeAreaBorder.Visibility = Visibility.Visible;
 
             var startDateTimeShift = startDateTime.AddHours(-(double)calendarDayUC.StartHourShift);
-            var shitTimewithinMinut = startDateTimeShift.Hour > 0 ? startDateTimeShift.Hour * 60 + startDateTimeShift.Minute : startDateTimeShift.Minute;
+            var shiftTimeWithinMinutes = startDateTimeShift.Hour > 0 ? startDateTimeShift.Hour * 60 + startDateTimeShift.Minute : startDateTimeShift.Minute;
 
 
 
             // The division is integer, so minutes are first cut down to a multiple of 5. For
             // example, 7 minutes after the band start gives 7/5×2+10 = 12.
-            var marginm = (int)((shitTimewithinMinut / 5 * 2) + presetShift);
+            var topMargin = (int)((shiftTimeWithinMinutes / 5 * 2) + presetShift);
 
 
 
             // The 10 px is the height of the top marker row above the hour band.
-            calendarDayUC.CurrentTimeAreaBorder.Margin = new Thickness(0, marginm, 0, 0);
+            calendarDayUC.CurrentTimeAreaBorder.Margin = new Thickness(0, topMargin, 0, 0);
 
             var dif = endDateTime - startDateTime;
             var mins = dif.TotalMinutes;

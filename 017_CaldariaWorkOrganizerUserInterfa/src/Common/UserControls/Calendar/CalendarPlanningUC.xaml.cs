@@ -310,12 +310,12 @@ public partial class CalendarPlanningUC : UserControl
       width3 = margin;
       var duration = meetingCalendar.To - meetingCalendar.From;
 
-      var durancionCurrentMinutes = duration.TotalMinutes;
+      var durationCurrentMinutes = duration.TotalMinutes;
       // Only a positive duration sets a width. Otherwise MeetingBlockWidth and width4 keep their
       // earlier values.
-      if (durancionCurrentMinutes > 0)
+      if (durationCurrentMinutes > 0)
       {
-        width1 = durancionCurrentMinutes * 0.5;
+        width1 = durationCurrentMinutes * 0.5;
         width4 = width1;
         width2 += width1;
 
