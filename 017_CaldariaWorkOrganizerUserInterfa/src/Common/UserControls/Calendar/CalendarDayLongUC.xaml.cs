@@ -290,7 +290,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             {
                 item.BackgroundEmailBrushInView = GetBackgroundEmailBrushInView(item.BackgroundEmailBrush);
                 int value = 0;
-                double value2 = 0;
+                double blockHeight = 0;
                 // The meeting began before the window, so the block is pinned to the top and its
                 // height counts only from startDate. With the window at 8:00, a 7:00–9:00 meeting
                 // gives 60 minutes, which is 24 px.
@@ -321,10 +321,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     double totalMinutes = duration.TotalMinutes;
                     if (totalMinutes > 0)
                     {
-                        value2 = (totalMinutes * 0.4);
-                        backwardsMarginControl = value2;
-                        valueTotalHeight += value2;
-                        item.MeetingBlockHeight = value2;
+                        blockHeight = (totalMinutes * 0.4);
+                        backwardsMarginControl = blockHeight;
+                        valueTotalHeight += blockHeight;
+                        item.MeetingBlockHeight = blockHeight;
                     }
                 }
                 else if (endDate > item.From && endDate < item.To)
@@ -347,10 +347,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     double totalMinutes = duration.TotalMinutes;
                     if (totalMinutes > 0)
                     {
-                        value2 = (totalMinutes * 0.4);
-                        backwardsMarginControl = value2;
-                        valueTotalHeight += value2;
-                        item.MeetingBlockHeight = value2;
+                        blockHeight = (totalMinutes * 0.4);
+                        backwardsMarginControl = blockHeight;
+                        valueTotalHeight += blockHeight;
+                        item.MeetingBlockHeight = blockHeight;
                     }
                 }
                 else
@@ -370,10 +370,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     double totalMinutes = duration.TotalMinutes;
                     if (totalMinutes > 0)
                     {
-                        value2 = (totalMinutes * 0.4);
-                        backwardsMarginControl = value2;
-                        valueTotalHeight += value2;
-                        item.MeetingBlockHeight = value2;
+                        blockHeight = (totalMinutes * 0.4);
+                        backwardsMarginControl = blockHeight;
+                        valueTotalHeight += blockHeight;
+                        item.MeetingBlockHeight = blockHeight;
                     }
                 }
             }
@@ -462,10 +462,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                     // The height is not snapped. A 9:00–10:30 range gives 90 / 5 * 2 = 36 px, and
                     // the inner rectangle gets 34 px to fit inside the 1 px border on each side. A
                     // range of zero or less leaves the previous height in place.
-                    double minutes3 = ((totalMinutes) / 5 * 2);//.2 mrgin for each 5 Minutes
-                    calendarDayLongUC.CurrentTimeAreaBorder.Height = minutes3;
-                    if (minutes3 >= 2)
-                        calendarDayLongUC.CurrentTimeAreaRectangle.Height = minutes3 - 2;
+                    double currentTimeHeight = ((totalMinutes) / 5 * 2);//.2 mrgin for each 5 Minutes
+                    calendarDayLongUC.CurrentTimeAreaBorder.Height = currentTimeHeight;
+                    if (currentTimeHeight >= 2)
+                        calendarDayLongUC.CurrentTimeAreaRectangle.Height = currentTimeHeight - 2;
                 }
             }
             else
