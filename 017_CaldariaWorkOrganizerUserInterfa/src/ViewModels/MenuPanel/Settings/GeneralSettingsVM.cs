@@ -481,11 +481,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // The dialog starts in the executing directory when it is known, and otherwise in
                 // the dialog's own default.
                 value.InitialDirectory = _applicationAgent.CurrentExecutingDirectory == null ? "" : _applicationAgent.CurrentExecutingDirectory;
-                var value2 = value.ShowDialog();
+                var dialogResult = value.ShowDialog();
 
                 // Path changes only when the user confirms, so a cancelled dialog keeps the
                 // previous path.
-                if (value2 == true)
+                if (dialogResult == true)
                 {
                     CurrentEmailFilter.Path = value.FileName;
                 }
