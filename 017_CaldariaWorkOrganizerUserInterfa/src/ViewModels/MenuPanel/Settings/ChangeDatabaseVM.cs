@@ -39,7 +39,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private ColorType _colorType;
         private string _selectedDatabaseNameLabel;
         private readonly Lazy<ICommand> _saveCommand;
-        private readonly IManageDatabase _manageDatabnase;
+        private readonly IManageDatabase _manageDatabase;
         private readonly IManageConfiguration _manageConfiguration;
         private DatabasePath _selectedScriptNameWithScript;
         private ObservableCollection<EnumEnumerationMember> _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             IManageDatabase manageDatabase, ILog log, IManageConfiguration manageConfiguration)
             : base(applicationAgent, manageObservableObject)
         {
-            _manageDatabnase = manageDatabase;
+            _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
             _manageObservableObject = manageObservableObject;
             _manageConfiguration = manageConfiguration;
@@ -156,7 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 }
 
                 //COMMON SETTINGS
-                Setting setting = _manageDatabnase.GetSettings(false).FirstOrDefault();
+                Setting setting = _manageDatabase.GetSettings(false).FirstOrDefault();
                 // The shared settings are edited as one dictionary and saved once after all five
                 // folders are handled. If no settings row is returned, setting is null and the
                 // outer catch reports the failure.
@@ -330,14 +330,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // The settings are written here, after the configuration changes above have
                 // already been saved. A failure from this point on does not undo those earlier
                 // writes.
-                this._manageDatabnase.UpdateSetting(setting.ID, indexSettings);
+                this._manageDatabase.UpdateSetting(setting.ID, indexSettings);
 
 
                 //Mouse
                 System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
                 try
                 {
-                    var admin = this._manageDatabnase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
+                    var admin = this._manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
 
                     var model = admin.Result;
                     var indexUser = model.GetUserSettings();
@@ -347,7 +347,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                     indexUser.LastSelcetedDatabasePathID = databasePath.ID;
                     indexUser.LastSelcetedDatabasePathName = databasePath.Name;
                     model.SetUserSettings(indexUser);
-                    this._manageDatabnase.UpdateUser(model);
+                    this._manageDatabase.UpdateUser(model);
                     var currentConfiguration = this._manageConfiguration.GetConfiguration();
                     currentConfiguration.LastSelcetedDatabasePathName = databasePath.Name;
                     this._manageConfiguration.SetConfiguration(currentConfiguration);
@@ -381,7 +381,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private void InitialiseScriptNameWithScriptValue()
         {
             ScriptNameWithScripts.Clear();
-            var databasePaths = this._manageDatabnase.GetDatabasePathsAsync(false).Result;
+            var databasePaths = this._manageDatabase.GetDatabasePathsAsync(false).Result;
             // Only active records are offered for selection.
             databasePaths = databasePaths.Where(x => x.Inactive == false).ToList();
             if (databasePaths != null && databasePaths.Count > 0)
@@ -449,7 +449,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
 
         private Boolean OldPasswordIsEqualToPasswordInDatabase()
         {
-            var user = this._manageDatabnase.GetUser(_applicationAgent.CurrentUserID.Value);
+            var user = this._manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
             return true;
         }
 
@@ -503,7 +503,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         /// </summary>
         protected override void ViewLoaded(Object obj)
         {
-            var admin = this._manageDatabnase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
+            var admin = this._manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
             var model = admin.Result;
             var indexUser = model.GetUserSettings();
             long id = indexUser.LastSelcetedDatabasePathID;

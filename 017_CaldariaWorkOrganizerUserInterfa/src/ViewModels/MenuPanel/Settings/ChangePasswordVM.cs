@@ -27,12 +27,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
 
         private readonly Lazy<ICommand> _saveCommand;
 
-        private readonly IManageDatabase _manageDatabnase;
+        private readonly IManageDatabase _manageDatabase;
 
         public ChangePasswordVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject,
             IManageDatabase manageDatabase) : base(applicationAgent, manageObservableObject)
         {
-            _manageDatabnase = manageDatabase;
+            _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
             _manageObservableObject = manageObservableObject;
 
@@ -77,19 +77,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         }
         private bool UpdateUser()
         {
-            User currentUser = _manageDatabnase.GetUser(_applicationAgent.CurrentUserID.Value);
+            User currentUser = _manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
 
             string password = StringOperationHelper.Encrypt(NewPassword, currentUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
             currentUser.Password = password;
 
-            bool isUpdated = _manageDatabnase.UpdateUser(currentUser);
+            bool isUpdated = _manageDatabase.UpdateUser(currentUser);
 
             return isUpdated;
         }
 
         private bool OldPasswordIsEqualToPasswordInDatabase()
         {
-            User currentUser = _manageDatabnase.GetUser(_applicationAgent.CurrentUserID.Value);
+            User currentUser = _manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
 
             if (StringOperationHelper.Decrypt(currentUser.Password, currentUser.Login + StringOperationHelper.PRIVATE_KEY_FOR_PASSWORD, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }) != OldPassword)
                 return false;
