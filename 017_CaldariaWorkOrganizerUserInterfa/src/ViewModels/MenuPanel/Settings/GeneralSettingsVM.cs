@@ -46,13 +46,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private DatabasePath _selectedScriptNameWithScript;
         private bool _applicationAutostartIsOn;
         private User _currentLoggedUser;
-        private MenuApp _currentEmailFilter;
+        private MenuApp _currentMenuApp;
         private readonly Lazy<ICommand> _deleteTaskFilterCommand;
         private readonly Lazy<ICommand> _addSaveTaskFilterCommand;
         private readonly Lazy<ICommand> _selectDatabasePathCommand;
-        private MenuApp _currentWorkSpaceFilter;
+        private MenuApp _selectedMenuApp;
         private ObservableCollection<EnumEnumerationMember> _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
-        private ObservableCollection<EnumEnumerationMember> _emailFilters;
+        private ObservableCollection<EnumEnumerationMember> _menuApps;
         private bool _isSaveFilterButtonEnabled;
 
         public GeneralSettingsVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject,IManageDatabase manageDatabase,  ILog log, IManageConfiguration manageConfiguration) : base(applicationAgent, manageObservableObject)
@@ -70,7 +70,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             _addSaveTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveTaskFilterCommandExecute, () => true));
 
             InitialiseScriptNameWithScriptValue();
-            CurrentEmailFilter = new MenuApp();
+            CurrentMenuApp = new MenuApp();
             _deleteTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskFilterCommandExecute, () => true));
             _selectDatabasePathCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(SelectDatabasePathCommandExecute, () => true));
         } 
@@ -260,7 +260,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 ApplicationAutostartIsOn = false;
             }
 
-            CurrentEmailFilter = new MenuApp();
+            CurrentMenuApp = new MenuApp();
             Mouse.OverrideCursor = null;
         }
         protected override void ViewUnloaded(object obj)
@@ -277,14 +277,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         }
 
 
-        public MenuApp CurrentEmailFilter
+        public MenuApp CurrentMenuApp
         {
-            get => _currentEmailFilter;
+            get => _currentMenuApp;
             set
             {
-                if (value == _currentEmailFilter) return;
-                _currentEmailFilter = value;
-                OnPropertyChanged(nameof(CurrentEmailFilter));
+                if (value == _currentMenuApp) return;
+                _currentMenuApp = value;
+                OnPropertyChanged(nameof(CurrentMenuApp));
             }
         }
 
@@ -292,83 +292,83 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         {
             // Both a name and a path are required before anything is stored. When either is
             // missing, the settings are left untouched.
-            if (string.IsNullOrEmpty(CurrentEmailFilter.Name) || string.IsNullOrEmpty(CurrentEmailFilter.Path))
+            if (string.IsNullOrEmpty(CurrentMenuApp.Name) || string.IsNullOrEmpty(CurrentMenuApp.Path))
             {
                 _log.Error("The program name or path can not be empty", true);
                 return;
             }
 
             var userSettings = CurrentLoggedUser.GetUserSettings();
-            List<MenuApp> currentEmailFilter = null;
-            currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>();
-            if (currentEmailFilter == null) currentEmailFilter = new List<MenuApp>();
+            List<MenuApp> menuApps = null;
+            menuApps = userSettings.GetMenuAppsSettings<MenuApp>();
+            if (menuApps == null) menuApps = new List<MenuApp>();
 
             // Entries are matched by Name only. Saving an existing name replaces that entry, and
             // its old path is lost. Name comparison is ordinal and case-sensitive, so "Notepad"
             // and "notepad" are separate entries.
-            var existingMenuApp = currentEmailFilter.FirstOrDefault(x => x?.Name == CurrentEmailFilter?.Name);
+            var existingMenuApp = menuApps.FirstOrDefault(x => x?.Name == CurrentMenuApp?.Name);
 
             if (existingMenuApp != null)
             {
-                currentEmailFilter.Remove(existingMenuApp); 
+                menuApps.Remove(existingMenuApp); 
                 // The replaced entry is appended at the end rather than put back in its old
-                // position. Display order is unaffected because EmailFilters sorts by Name.
-                currentEmailFilter.Add(CurrentEmailFilter);
+                // position. Display order is unaffected because MenuApps sorts by Name.
+                menuApps.Add(CurrentMenuApp);
                 _log.Info("Existing menu application " + existingMenuApp.Name + " was adjusted.Old path " + existingMenuApp.Path + " was removed", true);
                 _log.Warning("Restart the application to see the result", true);
             }
             else
             {
-                currentEmailFilter.Add(CurrentEmailFilter);
-                _log.Info("New menu application " + CurrentEmailFilter.Name + " was added.", true);
+                menuApps.Add(CurrentMenuApp);
+                _log.Info("New menu application " + CurrentMenuApp.Name + " was added.", true);
                 _log.Warning("Restart the application to see the result", true);
             }
 
-            // The whole list is written back and the user is saved. EmailFilters is then raised so
+            // The whole list is written back and the user is saved. MenuApps is then raised so
             // the view rebuilds the list from these settings.
-            userSettings.SetMenuAppsSettings<MenuApp>(currentEmailFilter);
+            userSettings.SetMenuAppsSettings<MenuApp>(menuApps);
             CurrentLoggedUser.SetUserSettings(userSettings);
             _manageDatabase.UpdateUser(CurrentLoggedUser);
-            OnPropertyChanged(nameof(EmailFilters));
+            OnPropertyChanged(nameof(MenuApps));
 
             // A fresh entry clears the input fields for the next addition.
-            CurrentEmailFilter = new MenuApp();
+            CurrentMenuApp = new MenuApp();
 
             Mouse.OverrideCursor = null;
 
         }
 
-        public ObservableCollection<EnumEnumerationMember> EmailFilters
+        public ObservableCollection<EnumEnumerationMember> MenuApps
         {
             get
             {
                 // The same collection instance is cleared and refilled on every read. Bound views
                 // keep their reference and receive reset and add notifications instead of a new
                 // object.
-                if (_emailFilters == null) _emailFilters = new ObservableCollection<EnumEnumerationMember>();
-                _emailFilters.Clear();
+                if (_menuApps == null) _menuApps = new ObservableCollection<EnumEnumerationMember>();
+                _menuApps.Clear();
                 // The first item has a null Value and an empty description, so the selector can
                 // show "nothing selected".
-                _emailFilters.Add(new EnumEnumerationMember() { Value = null, Description = ""});
+                _menuApps.Add(new EnumEnumerationMember() { Value = null, Description = ""});
                 var userSettings = CurrentLoggedUser.GetUserSettings();
                  
-                List<MenuApp> currentEmailFilter = null;
-                currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>();
-                if (currentEmailFilter == null) currentEmailFilter = new List<MenuApp>();
+                List<MenuApp> menuApps = null;
+                menuApps = userSettings.GetMenuAppsSettings<MenuApp>();
+                if (menuApps == null) menuApps = new List<MenuApp>();
 
-                if (currentEmailFilter != null && currentEmailFilter.Count > 0)
+                if (menuApps != null && menuApps.Count > 0)
                 {
                     // The list is sorted by Name for display; for example, ["Word", "Excel"] is
                     // shown as "", "Excel", "Word". A null entry is kept and gets a null
                     // description.
-                    var test = new List<MenuApp>(currentEmailFilter.OrderBy(x => x?.Name));
-                    foreach (var taskFilter in test)
+                    var sortedMenuApps = new List<MenuApp>(menuApps.OrderBy(x => x?.Name));
+                    foreach (var menuApp in sortedMenuApps)
                     {
-                        _emailFilters.Add(new EnumEnumerationMember() { Value = taskFilter, Description = taskFilter?.Name});
+                        _menuApps.Add(new EnumEnumerationMember() { Value = menuApp, Description = menuApp?.Name});
                     }
                 }
 
-                return _emailFilters;
+                return _menuApps;
 
             }
 
@@ -376,17 +376,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
 
         public void GotFocusFilterName(object sender, RoutedEventArgs routedEventArgs)
         {
-            var taskFilterr = sender as TextBox;
-            if (taskFilterr != null)
+            var filterNameTextBox = sender as TextBox;
+            if (filterNameTextBox != null)
             {
                 var userSettings = CurrentLoggedUser.GetUserSettings();
-                List<MenuApp> currentEmailFilter = null;
-                currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>(); 
+                List<MenuApp> menuApps = null;
+                menuApps = userSettings.GetMenuAppsSettings<MenuApp>(); 
 
                 // Saving is disabled when the focused text already names a stored entry, and
                 // enabled for a new name. If no list is stored yet, the result is null and saving
                 // stays enabled.
-                var existingMenuApp = currentEmailFilter?.FirstOrDefault(x => x?.Name == taskFilterr?.Text);
+                var existingMenuApp = menuApps?.FirstOrDefault(x => x?.Name == filterNameTextBox?.Text);
 
                 if (existingMenuApp != null)
                 {
@@ -408,9 +408,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 OnPropertyChanged(nameof(IsSaveFilterButtonEnabled));
             }
         }
-        public MenuApp CurrentEmaillFilter
+        public MenuApp SelectedMenuApp
         {
-            get => _currentWorkSpaceFilter;
+            get => _selectedMenuApp;
             set
             {
                 // A selected entry becomes the edited entry, so a later save under the same name
@@ -418,53 +418,53 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // is cleared, is turned into a new empty entry through a recursive set.
                 if (value != null)
                 {
-                    _currentWorkSpaceFilter = value;
-                    CurrentEmailFilter = _currentWorkSpaceFilter;
-                    InitializeTaskFilter(_currentWorkSpaceFilter);
+                    _selectedMenuApp = value;
+                    CurrentMenuApp = _selectedMenuApp;
+                    InitializeTaskFilter(_selectedMenuApp);
                 }
                 else
                 {
-                    CurrentEmaillFilter = new MenuApp();
-                    OnPropertyChanged(nameof(CurrentEmaillFilter));
+                    SelectedMenuApp = new MenuApp();
+                    OnPropertyChanged(nameof(SelectedMenuApp));
                 }
             }
         }
 
-        private void InitializeTaskFilter(MenuApp emailFilter)
+        private void InitializeTaskFilter(MenuApp menuApp)
         {
-            if (emailFilter == null) return;
+            if (menuApp == null) return;
         }
          
 
         private void DeleteTaskFilterCommandExecute(object obj)
         {
-            if (string.IsNullOrEmpty(CurrentEmailFilter?.Name))
+            if (string.IsNullOrEmpty(CurrentMenuApp?.Name))
             {
                 _log.Error("The Application name can not be empty", true);
                 return;
             }
 
             var userSettings = CurrentLoggedUser.GetUserSettings();
-            List<MenuApp> currentEmailFilter = null;
-            currentEmailFilter = userSettings.GetMenuAppsSettings<MenuApp>();
-            if (currentEmailFilter == null) currentEmailFilter = new List<MenuApp>();
+            List<MenuApp> menuApps = null;
+            menuApps = userSettings.GetMenuAppsSettings<MenuApp>();
+            if (menuApps == null) menuApps = new List<MenuApp>();
 
             // Unlike the add path, this lambda reads x.Name directly, so a null element in the
             // stored list throws here.
-            var existingMenuApp = currentEmailFilter.FirstOrDefault(x => x.Name == CurrentEmailFilter?.Name);
+            var existingMenuApp = menuApps.FirstOrDefault(x => x.Name == CurrentMenuApp?.Name);
 
             // When no entry has that name, nothing is removed, but the unchanged list is still
             // written back and the user saved.
             if (existingMenuApp != null)
             {
                 _log.Info("Appliaction name " + existingMenuApp.Name + " was deleted.", true);
-                currentEmailFilter.Remove(existingMenuApp);
+                menuApps.Remove(existingMenuApp);
             }
 
-            userSettings.SetMenuAppsSettings<MenuApp>(currentEmailFilter);
+            userSettings.SetMenuAppsSettings<MenuApp>(menuApps);
             CurrentLoggedUser.SetUserSettings(userSettings);
             _manageDatabase.UpdateUser(CurrentLoggedUser);
-            OnPropertyChanged(nameof(EmailFilters));
+            OnPropertyChanged(nameof(MenuApps));
             Mouse.OverrideCursor = null;
         }
 
@@ -473,7 +473,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
 
             // The kind chosen on the entry decides the dialog. "Program" opens a file picker
             // defaulting to .exe files, and any other kind opens a folder picker.
-            if (CurrentEmailFilter.ProgramFolderType == ProgramFolderType.Program)
+            if (CurrentMenuApp.ProgramFolderType == ProgramFolderType.Program)
             {
                 var value = new Microsoft.Win32.OpenFileDialog();
                 value.DefaultExt = ".exe";
@@ -487,7 +487,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // previous path.
                 if (dialogResult == true)
                 {
-                    CurrentEmailFilter.Path = value.FileName;
+                    CurrentMenuApp.Path = value.FileName;
                 }
             }
             else
@@ -497,7 +497,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 DialogResult result = value.ShowDialog();
                 if (result == DialogResult.OK)
                 {
-                    CurrentEmailFilter.Path = value.SelectedPath;
+                    CurrentMenuApp.Path = value.SelectedPath;
                 }
             }
 
