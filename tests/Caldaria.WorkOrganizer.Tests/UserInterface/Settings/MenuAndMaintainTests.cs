@@ -121,9 +121,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             File.Create(defaultPaths.PathToChatDatabase).Dispose();
 
             object changeDatabase = _screens.Create("MenuPanel.Settings.ChangeDatabaseVM");
-            var offered = SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(changeDatabase, "ScriptNameWithScripts");
+            var offered = SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(changeDatabase, "DatabasePaths");
             var defaultRecord = (DatabasePath)Assert.Single(offered).Value;
-            SettingsScreens.Set(changeDatabase, "SelectedScriptNameWithScript", defaultRecord);
+            SettingsScreens.Set(changeDatabase, "SelectedDatabasePath", defaultRecord);
             SettingsScreens.Get<ICommand>(changeDatabase, "SaveCommand").Execute(null);
 
             Assert.DoesNotContain(_screens.Logged, message => message.StartsWith("Error"));

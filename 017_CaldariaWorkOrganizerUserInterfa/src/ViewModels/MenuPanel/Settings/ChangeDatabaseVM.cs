@@ -41,8 +41,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private readonly Lazy<ICommand> _saveCommand;
         private readonly IManageDatabase _manageDatabase;
         private readonly IManageConfiguration _manageConfiguration;
-        private DatabasePath _selectedScriptNameWithScript;
-        private ObservableCollection<EnumEnumerationMember> _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
+        private DatabasePath _selectedDatabasePath;
+        private ObservableCollection<EnumEnumerationMember> _databasePaths = new ObservableCollection<EnumEnumerationMember>();
         /// <summary>
         /// 	Constructor of the ChangeDatabaseVM calss
         /// </summary>
@@ -64,34 +64,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             // record is selected.
             _saveCommand = new Lazy<ICommand>(() => new RelayCommand(SaveCommandExecute, () => true));
             _log = log;
-            InitialiseScriptNameWithScriptValue();
+            InitialiseDatabasePaths();
         }
 
-        public ObservableCollection<EnumEnumerationMember> ScriptNameWithScripts
+        public ObservableCollection<EnumEnumerationMember> DatabasePaths
         {
             get
             {
-                if (_scriptNameWithScripts == null)
+                if (_databasePaths == null)
                 {
-                    _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
+                    _databasePaths = new ObservableCollection<EnumEnumerationMember>();
                 }
                 // Each read returns a new collection sorted by Description rather than the stored
                 // instance.
-                _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>(_scriptNameWithScripts.OrderBy(x => x.Description));
-                return _scriptNameWithScripts;
+                _databasePaths = new ObservableCollection<EnumEnumerationMember>(_databasePaths.OrderBy(x => x.Description));
+                return _databasePaths;
             }
         }
 
-        public DatabasePath SelectedScriptNameWithScript
+        public DatabasePath SelectedDatabasePath
         {
             get
             {
-                return _selectedScriptNameWithScript;
+                return _selectedDatabasePath;
             }
             set
             {
-                _selectedScriptNameWithScript = value;
-                OnPropertyChanged("SelectedScriptNameWithScript");
+                _selectedDatabasePath = value;
+                OnPropertyChanged("SelectedDatabasePath");
             }
         }
 
@@ -378,9 +378,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             }
         }
 
-        private void InitialiseScriptNameWithScriptValue()
+        private void InitialiseDatabasePaths()
         {
-            ScriptNameWithScripts.Clear();
+            DatabasePaths.Clear();
             var databasePaths = this._manageDatabase.GetDatabasePathsAsync(false).Result;
             // Only active records are offered for selection.
             databasePaths = databasePaths.Where(x => x.Inactive == false).ToList();
@@ -389,21 +389,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 foreach (var item in databasePaths)
                 {
                     EnumEnumerationMember member = new EnumEnumerationMember();
-                    // The Description is what the list is sorted by in the ScriptNameWithScripts
+                    // The Description is what the list is sorted by in the DatabasePaths
                     // getter.
                     member.Description = item.Name + " ";
                     member.ID = item.ID;
                     member.Value = item;
-                    if (!ScriptNameWithScripts.Contains(member))
+                    if (!DatabasePaths.Contains(member))
                     {
-                        ScriptNameWithScripts.Add(member);
+                        DatabasePaths.Add(member);
                     }
                 }
 
             }
             // These properties depend on the list contents, so the view is told to re-read them
             // after the list is rebuilt.
-            OnPropertyChanged("ScriptNameWithScripts");
+            OnPropertyChanged("DatabasePaths");
             OnPropertyChanged("ShowSelectDatabaseActive");
             OnPropertyChanged("ShowDefaultDatabase");
 
@@ -413,16 +413,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // The match compares the stored encrypted strings directly. A record is found only
                 // if its PathToDatabase was encrypted to exactly the same text as the
                 // configuration value.
-                SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
+                SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
             }
         }
 
         private void SaveCommandExecute()
         {
             // Without a selection there is nothing to save, so the command returns silently.
-            if (SelectedScriptNameWithScript != null)
+            if (SelectedDatabasePath != null)
             {
-                SaveNewDatabasePathToApplicationConfiguration(SelectedScriptNameWithScript);
+                SaveNewDatabasePathToApplicationConfiguration(SelectedDatabasePath);
             }
         }
 
@@ -435,7 +435,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 SelectedDatabaseNameLabel = "DEFAULT DATABASE";
                 // True only when there are no active records. It is the exact opposite of
                 // ShowSelectDatabaseActive.
-                return ScriptNameWithScripts == null || ScriptNameWithScripts.Count == 0;
+                return DatabasePaths == null || DatabasePaths.Count == 0;
             }
         }
 
@@ -443,7 +443,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         {
             get
             {
-                return ScriptNameWithScripts != null && ScriptNameWithScripts.Count > 0;
+                return DatabasePaths != null && DatabasePaths.Count > 0;
             }
         }
 
@@ -516,22 +516,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 var appConfiguration = this._manageConfiguration.GetConfiguration();
                 if (appConfiguration != null && !string.IsNullOrEmpty(appConfiguration.PathToDatabase))
                 {
-                    SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
+                    SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
                 }
             }
             else
             {
-                var existDatabase = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName);
+                var existDatabase = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName);
                 if (existDatabase != null)
                 {
-                    SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName)?.Value as DatabasePath;
+                    SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName)?.Value as DatabasePath;
                 }
                 else
                 {
                     // Used when the saved name no longer matches any active record, for example
                     // after the record was renamed. If the ID is not found either, the selection
                     // becomes null.
-                    SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).ID == id)?.Value as DatabasePath;
+                    SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).ID == id)?.Value as DatabasePath;
                 }
             }
         }

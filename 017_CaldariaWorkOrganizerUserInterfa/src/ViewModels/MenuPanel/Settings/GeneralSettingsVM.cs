@@ -43,7 +43,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private readonly Lazy<ICommand> _saveCommand;
         private readonly IManageDatabase _manageDatabase;
         private readonly IManageConfiguration _manageConfiguration;
-        private DatabasePath _selectedScriptNameWithScript;
+        private DatabasePath _selectedDatabasePath;
         private bool _applicationAutostartIsOn;
         private User _currentLoggedUser;
         private MenuApp _currentMenuApp;
@@ -51,7 +51,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private readonly Lazy<ICommand> _addSaveTaskFilterCommand;
         private readonly Lazy<ICommand> _selectDatabasePathCommand;
         private MenuApp _selectedMenuApp;
-        private ObservableCollection<EnumEnumerationMember> _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
+        private ObservableCollection<EnumEnumerationMember> _databasePaths = new ObservableCollection<EnumEnumerationMember>();
         private ObservableCollection<EnumEnumerationMember> _menuApps;
         private bool _isSaveFilterButtonEnabled;
 
@@ -69,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
             _addSaveTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveTaskFilterCommandExecute, () => true));
 
-            InitialiseScriptNameWithScriptValue();
+            InitialiseDatabasePaths();
             CurrentMenuApp = new MenuApp();
             _deleteTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskFilterCommandExecute, () => true));
             _selectDatabasePathCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(SelectDatabasePathCommandExecute, () => true));
@@ -87,29 +87,29 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         {
             get { return _selectDatabasePathCommand.Value; }
         } 
-        public ObservableCollection<EnumEnumerationMember> ScriptNameWithScripts
+        public ObservableCollection<EnumEnumerationMember> DatabasePaths
         {
             get
             {
-                if (_scriptNameWithScripts == null)
-                    _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
+                if (_databasePaths == null)
+                    _databasePaths = new ObservableCollection<EnumEnumerationMember>();
 
                 // Each read builds a new collection sorted by Description. A binding therefore
                 // gets a fresh instance, and items added to an instance returned earlier are not
                 // kept in order.
-                _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>(_scriptNameWithScripts.OrderBy(x => x.Description));
-                return _scriptNameWithScripts;
+                _databasePaths = new ObservableCollection<EnumEnumerationMember>(_databasePaths.OrderBy(x => x.Description));
+                return _databasePaths;
             }
            
         }
 
-        public DatabasePath SelectedScriptNameWithScript
+        public DatabasePath SelectedDatabasePath
         {
-            get { return _selectedScriptNameWithScript; }
+            get { return _selectedDatabasePath; }
             set
             {
-                _selectedScriptNameWithScript = value;
-                OnPropertyChanged(nameof(SelectedScriptNameWithScript));
+                _selectedDatabasePath = value;
+                OnPropertyChanged(nameof(SelectedDatabasePath));
             }
 
         }
@@ -118,7 +118,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         {
         }
 
-        private void InitialiseScriptNameWithScriptValue()
+        private void InitialiseDatabasePaths()
         {
         }
 
@@ -173,13 +173,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // Reading this getter also sets the label. A binding that only evaluates the
                 // visibility still raises a change for SelectedDatabaseNameLabel the first time.
                 SelectedDatabaseNameLabel = "DEFAULT DATABASE";
-                return ScriptNameWithScripts == null || ScriptNameWithScripts.Count == 0;
+                return DatabasePaths == null || DatabasePaths.Count == 0;
             }
         }
 
         public bool ShowSelectDatabaseActive
         {
-            get { return ScriptNameWithScripts != null && ScriptNameWithScripts.Count > 0; }
+            get { return DatabasePaths != null && DatabasePaths.Count > 0; }
         }
 
         private bool OldPasswordIsEqualToPasswordInDatabase()
