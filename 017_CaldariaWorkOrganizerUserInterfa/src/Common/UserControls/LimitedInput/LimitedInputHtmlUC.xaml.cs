@@ -75,23 +75,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput
         /// </summary>
         private static void OnSomeMaxLengthPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var originalText = target as LimitedInputHtmlUC;
+            var limitedInputHtmlUC = target as LimitedInputHtmlUC;
             var maxLengthValue = (int) e.NewValue;
-            originalText.txtLimitedInput.MaxLength = maxLengthValue;
-            originalText.maxLengthTextBox.Text = maxLengthValue.ToString();
+            limitedInputHtmlUC.txtLimitedInput.MaxLength = maxLengthValue;
+            limitedInputHtmlUC.maxLengthTextBox.Text = maxLengthValue.ToString();
         }
 
         private static void OnSomeTitlePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var originalText = target as LimitedInputHtmlUC;
+            var limitedInputHtmlUC = target as LimitedInputHtmlUC;
             var newTitle = (string) e.NewValue;
         }
 
         private static void OnSomeTekstPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var originalText = target as LimitedInputHtmlUC;
+            var limitedInputHtmlUC = target as LimitedInputHtmlUC;
             var newTekst = (string) e.NewValue;
-            originalText.txtLimitedInput.Text = newTekst;
+            limitedInputHtmlUC.txtLimitedInput.Text = newTekst;
         }
 
         /// <summary>

@@ -73,10 +73,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput
         /// </summary>
         private static void OnSomeMaxLengthPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var originalText = target as LimitedInputUC;
+            var limitedInputUC = target as LimitedInputUC;
             var maxLengthValue = (int) e.NewValue;
-            originalText.txtLimitedInput.MaxLength = maxLengthValue;
-            originalText.maxLengthTextBox.Text = maxLengthValue.ToString();
+            limitedInputUC.txtLimitedInput.MaxLength = maxLengthValue;
+            limitedInputUC.maxLengthTextBox.Text = maxLengthValue.ToString();
         }
 
         /// <summary>
@@ -85,16 +85,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.LimitedInput
         /// </summary>
         private static void OnSomeTitlePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var originalText = target as LimitedInputUC;
+            var limitedInputUC = target as LimitedInputUC;
             var newTitle = (string) e.NewValue;
-            originalText.titleLabel.Content = newTitle;
+            limitedInputUC.titleLabel.Content = newTitle;
         }
 
         private static void OnSomeTekstPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
-            var originalText = target as LimitedInputUC;
+            var limitedInputUC = target as LimitedInputUC;
             var newTekst = (string) e.NewValue;
-            originalText.txtLimitedInput.Text = newTekst;
+            limitedInputUC.txtLimitedInput.Text = newTekst;
         }
 
         /// <summary>

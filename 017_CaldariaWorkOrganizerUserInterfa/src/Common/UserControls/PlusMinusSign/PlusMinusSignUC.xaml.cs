@@ -59,15 +59,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.PlusMinusSign
 		/// </summary>
 		private static void OnSomeIsPlusSignPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
-			var user = target as PlusMinusSignUC;
+			var plusMinusSignUC = target as PlusMinusSignUC;
 
 			if((bool)e.NewValue)
 			{
-				user.ButtonPlusMinus.Content = "+";
+				plusMinusSignUC.ButtonPlusMinus.Content = "+";
 			}
 			else
 			{
-				user.ButtonPlusMinus.Content = "-";
+				plusMinusSignUC.ButtonPlusMinus.Content = "-";
 			}	
 		}
 	}
