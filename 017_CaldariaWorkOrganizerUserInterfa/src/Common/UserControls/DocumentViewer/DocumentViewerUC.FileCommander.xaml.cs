@@ -354,9 +354,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
 
         private void FindListBox_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            var currentCalenderNote = sender as ListBox;
+            var findListBox = sender as ListBox;
 
-            CalendarNoteModel selectedNoteFindCalendar = currentCalenderNote.SelectedItem as CalendarNoteModel;
+            CalendarNoteModel selectedNoteFindCalendar = findListBox.SelectedItem as CalendarNoteModel;
 
             if (selectedNoteFindCalendar == null)
                 return;
