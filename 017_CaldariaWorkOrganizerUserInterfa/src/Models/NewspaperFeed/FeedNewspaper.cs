@@ -15,7 +15,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.NewspaperFeed
         private string _pathToRssFeed;
         private int _orderNewsNumber;
         private int _maxCountOfNews;
-        private ColorDocumentType _programFolderType;
+        private ColorDocumentType _fontColor;
         public int OrderNewsNumber
         {
             get => _orderNewsNumber;
@@ -52,12 +52,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.NewspaperFeed
         }
         public ColorDocumentType FontColor
         {
-            get => _programFolderType;
+            get => _fontColor;
             set
             {
                 // Unlike Name and PathToRssFeed, this raises a notification even when the value is
                 // unchanged.
-                _programFolderType = value;
+                _fontColor = value;
                 this.OnPropertyChanged("FontColor");
             }
         }

@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.NewspaperFeed
         /// Date in String
         /// </summary>
         private string _dateString;
-        private ColorDocumentType _programFolderType;
+        private ColorDocumentType _fontColor;
         /// <summary>
         /// Only this assembly assigns it, and assigning raises no notification.
         /// </summary>
@@ -123,10 +123,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.NewspaperFeed
         }
         public ColorDocumentType FontColor
         {
-            get => _programFolderType;
+            get => _fontColor;
             set
             {
-                _programFolderType = value;
+                _fontColor = value;
                 this.OnPropertyChanged("FontColor");
             }
         }
