@@ -18,7 +18,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
         private string _answerName;
         private string _text;
         private double _number;
-        private int _countOfAllVatedMembers;
+        private int _countOfAllVotedMembers;
         private string _allVotedMembersText;
         public int Index { get; internal set; }
         public long ID { get; internal set; }
@@ -76,7 +76,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
         }
 
         /// <summary>
-        /// Read again only when CountOfAllVatedMembers is set, because that setter re-raises the
+        /// Read again only when CountOfAllVotedMembers is set, because that setter re-raises the
         /// text and bar properties that use it.
         /// </summary>
         public int CountOfAnswers
@@ -89,11 +89,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
             }
         }
 
-        public int CountOfAllVatedMembers
+        public int CountOfAllVotedMembers
         {
-            get { return _countOfAllVatedMembers; }
+            get { return _countOfAllVotedMembers; }
             // Both derived displays below divide by this total, so they are refreshed with it.
-            set { _countOfAllVatedMembers = value;this.OnPropertyChanged("CountOfAllVatedMembers"); this.OnPropertyChanged("AnswerCountToAllAnswersText"); OnPropertyChanged("WidthOfAnswerBar"); }
+            set { _countOfAllVotedMembers = value;this.OnPropertyChanged("CountOfAllVotedMembers"); this.OnPropertyChanged("AnswerCountToAllAnswersText"); OnPropertyChanged("WidthOfAnswerBar"); }
         }
         public string AllVotedMembersText
         {
@@ -108,8 +108,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
                 double whole = 0;
                 // A zero total leaves 0% and avoids dividing by zero. E.g. 3 of 8 votes gives
                 // 37.5, shown as "(3/8) 37.5%".
-                if (CountOfAllVatedMembers != 0) { whole = Math.Round((CountOfAnswers * 100.0) / CountOfAllVatedMembers, 2); }
-                result = string.Format("({0}/{1}) {2}%", CountOfAnswers, CountOfAllVatedMembers,whole);
+                if (CountOfAllVotedMembers != 0) { whole = Math.Round((CountOfAnswers * 100.0) / CountOfAllVotedMembers, 2); }
+                result = string.Format("({0}/{1}) {2}%", CountOfAnswers, CountOfAllVotedMembers,whole);
                 return result;
             }
 
@@ -122,7 +122,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
                 int widthOfAnswerBar = 0;
                 // Integer math truncates twice: 3 of 8 gives 37 percent, then 37 * 524 / 100 = 193
                 // pixels; all votes give the full 524, a zero total gives 0.
-                if (CountOfAllVatedMembers != 0) { whole = CountOfAnswers * 100 / CountOfAllVatedMembers; widthOfAnswerBar = (whole * 524) / 100; }
+                if (CountOfAllVotedMembers != 0) { whole = CountOfAnswers * 100 / CountOfAllVotedMembers; widthOfAnswerBar = (whole * 524) / 100; }
                 return widthOfAnswerBar;
             }
         }

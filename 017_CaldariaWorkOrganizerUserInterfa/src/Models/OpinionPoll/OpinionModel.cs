@@ -15,11 +15,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
         private string _questionName;
         private bool _userVotedYet;
         private int _countOfAllAnswers;
-        private int _countOfAllVatedMembers;
+        private int _countOfAllVotedMembers;
         private string _textToShowAfterVotedOnTextOrNumber;
         private AnswerCountType _answerCountType;
-        private int _countOfAllDistinctVatedMembers;
-        private string _countOfAllDistinctVatedMembersToolTipText;
+        private int _countOfAllDistinctVotedMembers;
+        private string _countOfAllDistinctVotedMembersToolTipText;
         private bool _resultPartIsVisible;
         public long ID { get; internal set; }
         public string QuestionName
@@ -27,20 +27,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.OpinionPoll
             get { return _questionName; }
             set { _questionName = value; this.OnPropertyChanged("QuestionName"); }
         }
-        public int CountOfAllVatedMembers
+        public int CountOfAllVotedMembers
         {
-            get { return _countOfAllVatedMembers; }
-            set { _countOfAllVatedMembers = value; this.OnPropertyChanged("CountOfAllVatedMembers"); }
+            get { return _countOfAllVotedMembers; }
+            set { _countOfAllVotedMembers = value; this.OnPropertyChanged("CountOfAllVotedMembers"); }
         }
-        public int CountOfAllDistinctVatedMembers
+        public int CountOfAllDistinctVotedMembers
         {
-            get { return _countOfAllDistinctVatedMembers; }
-            set { _countOfAllDistinctVatedMembers = value;this.OnPropertyChanged("CountOfAllDistinctVatedMembers"); }
+            get { return _countOfAllDistinctVotedMembers; }
+            set { _countOfAllDistinctVotedMembers = value;this.OnPropertyChanged("CountOfAllDistinctVotedMembers"); }
         }
-        public string CountOfAllDistinctVatedMembersToolTipText
+        public string CountOfAllDistinctVotedMembersToolTipText
         {
-            get { return _countOfAllDistinctVatedMembersToolTipText; }
-            set { _countOfAllDistinctVatedMembersToolTipText = value;this.OnPropertyChanged("CountOfAllDistinctVatedMembersToolTipText"); }
+            get { return _countOfAllDistinctVotedMembersToolTipText; }
+            set { _countOfAllDistinctVotedMembersToolTipText = value;this.OnPropertyChanged("CountOfAllDistinctVotedMembersToolTipText"); }
         }
         public string Guid { get; set; }
         public DateTime CreatedDate { get; set; }

@@ -139,7 +139,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                         ID = answe.ID,
                         AnswerName = answe.AnswerName,
                         AnswerType = answe.AnswerType,
-                        CountOfAllVatedMembers = countOfAllVotedMembers,
+                        CountOfAllVotedMembers = countOfAllVotedMembers,
                         AllVotedMembersText = GetAllVotedMembersText(answe.VotedMembers, opinionPrivacyType),
                         VotedMembers =
                             new ObservableCollection<OpinionVotedMember>(answe.VotedMembers)
