@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.CalendarNote
         private DateTime _dateToday;
         private string _description;
         private bool _hasNote;
-        private bool _hasNoteBeforeCurrenDay;
+        private bool _hasNoteBeforeCurrentDay;
         private bool _isFreeDay;
         private bool _isVisible;
 
@@ -70,13 +70,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.CalendarNote
             }
         }
 
-        public bool HasNoteBeforeCurrenDay
+        public bool HasNoteBeforeCurrentDay
         {
-            get { return _hasNoteBeforeCurrenDay; }
+            get { return _hasNoteBeforeCurrentDay; }
             set
             {
-                _hasNoteBeforeCurrenDay = value;
-                OnPropertyChanged(nameof(HasNoteBeforeCurrenDay));
+                _hasNoteBeforeCurrentDay = value;
+                OnPropertyChanged(nameof(HasNoteBeforeCurrentDay));
             }
         }
 

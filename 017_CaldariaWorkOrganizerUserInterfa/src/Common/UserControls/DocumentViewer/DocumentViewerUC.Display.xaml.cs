@@ -542,10 +542,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 if (calendarNoteCurrent != null)
                 {
                     calendarModel.Description = calendarNoteCurrent.Description;
-                    // HasNote must be set before GetHasNoteBeforeCurrenDay is called, because that
+                    // HasNote must be set before GetHasNoteBeforeCurrentDay is called, because that
                     // method reads it.
                     calendarModel.HasNote = GetHasNote(calendarNoteCurrent.Description);
-                    calendarModel.HasNoteBeforeCurrenDay = GetHasNoteBeforeCurrenDay(calendarModel);
+                    calendarModel.HasNoteBeforeCurrentDay = GetHasNoteBeforeCurrentDay(calendarModel);
                 }
                 else
                 {
@@ -630,7 +630,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
         /// <summary>
         /// This is true only for days that have a note and lie before today.
         /// </summary>
-        private bool GetHasNoteBeforeCurrenDay(CalendarNoteModel calendarNoteModel)
+        private bool GetHasNoteBeforeCurrentDay(CalendarNoteModel calendarNoteModel)
         {
 
             if (calendarNoteModel.HasNote)
