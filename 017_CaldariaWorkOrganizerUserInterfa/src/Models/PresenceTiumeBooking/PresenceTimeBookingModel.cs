@@ -22,7 +22,7 @@ public class PresenceTimeBookingModel : BaseViewModel
     private DateTime _dateToday;
     private bool? _wasPresentDisableOrEnable;
     private bool _isOutsideCompany;
-    private int _WorktimeDayIsManualFreeDay;
+    private int _worktimeDayIsManualFreeDay;
     private int _meetingTimeDayManualFreeDay;
 
     public PresenceTimeBookingModel()
@@ -206,11 +206,11 @@ public class PresenceTimeBookingModel : BaseViewModel
     /// </summary>
     public int WorktimeDayIsManualFreeDay
     {
-        get => _WorktimeDayIsManualFreeDay;
+        get => _worktimeDayIsManualFreeDay;
 
         set
         {
-            _WorktimeDayIsManualFreeDay = value;
+            _worktimeDayIsManualFreeDay = value;
             OnPropertyChanged(nameof(WorktimeDayIsManualFreeDay));
         }
     }
