@@ -15,7 +15,7 @@ using User = CommonLayout.Database.Models.User;
 /// </summary>
 public class ProjectRaportModel : BaseViewModel
 {
-    private User _CreatedBy;
+    private User _createdBy;
     private DateTime _createdDate;
 
     public ProjectRaportModel()
@@ -26,11 +26,11 @@ public class ProjectRaportModel : BaseViewModel
 
     public User CreatedBy
     {
-        get => _CreatedBy;
+        get => _createdBy;
 
         set
         {
-            _CreatedBy = value;
+            _createdBy = value;
             OnPropertyChanged(nameof(CreatedBy));
             // CreatedByText is built from CreatedBy, so it is notified here as well. Without this
             // the shown name would stay stale.
