@@ -6,7 +6,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
     {
         private string _nameLastName;
         private double _userMaxEffortInSprint;
-        private int _userEffortMeetingsNotPlannedTrasksSupportEtc;
+        private int _userEffortMeetingsNotPlannedTasksSupportEtc;
         private int _countOfFreeDaysOfAUserInSprint;
         private double _userRealEffortInSprintInDays;
 
@@ -52,7 +52,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
                 OnPropertyChanged("UserMaxEffortInSprintInMinutes");
                 OnPropertyChanged("UserMaxEffortInSprintInDays");
                 OnPropertyChanged("UserMaxEffortInSprintInHours");
-                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc");
+                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc");
                 OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
@@ -65,11 +65,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
             get => System.Math.Round(UserMaxEffortInSprintInMinutes / 60 / WorkTimeProDayMiddle, 2);
         }
 
-        public double UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc
+        public double UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc
         {
             // The meeting hours are taken off before converting. 2400 minutes less 10 hours (600
             // minutes) at 8 hours a day gives 3.75 days.
-            get => System.Math.Round((UserMaxEffortInSprintInMinutes - (_userEffortMeetingsNotPlannedTrasksSupportEtc * 60)) / 60 / WorkTimeProDayMiddle, 2);
+            get => System.Math.Round((UserMaxEffortInSprintInMinutes - (_userEffortMeetingsNotPlannedTasksSupportEtc * 60)) / 60 / WorkTimeProDayMiddle, 2);
         }
 
         public double UserMaxEffortInSprintInHours
@@ -80,14 +80,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
         /// <summary>
         /// Compares against the capacity left after meetings, not against the full maximum.
         /// </summary>
-        public bool RealEffortOfUserIsBiggerThanAllowedEffort { get => UserRealEffortInSprintInDays > UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc; }
+        public bool RealEffortOfUserIsBiggerThanAllowedEffort { get => UserRealEffortInSprintInDays > UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc; }
 
         /// <summary>
         /// Held in whole hours, unlike the minute-based maximum.
         /// </summary>
-        public int UserEffortMeetingsNotPlannedTrasksSupportEtcInHours
+        public int UserEffortMeetingsNotPlannedTasksSupportEtcInHours
         {
-            get => _userEffortMeetingsNotPlannedTrasksSupportEtc;
+            get => _userEffortMeetingsNotPlannedTasksSupportEtc;
             set
             {
                 // Clamped to the range from 0 to the whole maximum hours. With 37.5 maximum hours,
@@ -99,15 +99,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
                     value = (int)UserMaxEffortInSprintInHours;
 
                 // Checked after clamping, so an input clamped to the current value raises nothing.
-                if (value == _userEffortMeetingsNotPlannedTrasksSupportEtc)
+                if (value == _userEffortMeetingsNotPlannedTasksSupportEtc)
                     return;
 
-                _userEffortMeetingsNotPlannedTrasksSupportEtc = value;
-                OnPropertyChanged("UserEffortMeetingsNotPlannedTrasksSupportEtcInHours");
+                _userEffortMeetingsNotPlannedTasksSupportEtc = value;
+                OnPropertyChanged("UserEffortMeetingsNotPlannedTasksSupportEtcInHours");
                 OnPropertyChanged("UserMaxEffortInSprintInMinutes");
                 OnPropertyChanged("UserMaxEffortInSprintInDays");
                 OnPropertyChanged("UserMaxEffortInSprintInHours");
-                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc");
+                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc");
                 OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }

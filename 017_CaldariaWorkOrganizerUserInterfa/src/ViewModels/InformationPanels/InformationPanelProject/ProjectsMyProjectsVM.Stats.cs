@@ -653,7 +653,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     string overTimeText = "";
                     // A member is marked as overtime only when their real effort in days is
                     // strictly above their reduced max effort. Equal values are not marked.
-                    if (item.UserRealEffortInSprintInDays > item.UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc)
+                    if (item.UserRealEffortInSprintInDays > item.UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc)
                     {
                         overTimeText = "OVERTIME";
                     }
@@ -665,7 +665,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     sprintResult = sprintResult + string.Format("{0} user current real effort in sprint: {1} user max effort in sprint: {2} {3}",
                          item.NameLastName,
                          item.UserRealEffortInSprintInDays,
-                         item.UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc,
+                         item.UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc,
                          overTimeText)
                     + Environment.NewLine;
                 }
@@ -687,7 +687,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 foreach (var item in UserInSelectedSprintModels)
                 {
-                    resultMaxEffortOfSprintInDays = resultMaxEffortOfSprintInDays + item.UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc;
+                    resultMaxEffortOfSprintInDays = resultMaxEffortOfSprintInDays + item.UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc;
                 }
 
                 // Days times 60 times hours per day gives minutes. For example, 10 days at 8 hours
