@@ -355,7 +355,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             RichTextBox richText2 = _documentViewerUC.ShowViewTextContent;
             // A null description becomes an empty string, so the converter always receives a
             // value.
-            var htmlString = (tmp ?? string.Empty).ToString();
+            var htmlString = tmp ?? string.Empty;
             string outputXamlString = HtmlToXamlConverter.ConvertHtmlToXaml(htmlString, true);
             outputXamlString = outputXamlString.Replace(Environment.NewLine, "<br>").Replace(@"\n", "<br>");
             var flowDocumentHtml = XamlReader.Parse(outputXamlString) as FlowDocument;

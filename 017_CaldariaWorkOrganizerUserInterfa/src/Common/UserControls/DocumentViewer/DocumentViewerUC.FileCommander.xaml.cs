@@ -289,7 +289,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 // margin when the aim image is shown beside it.
                 _documentViewerUC.SourcePathTextBox.MaxWidth = 373;
 
-                _documentViewerUC.SourcePathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString();
+                _documentViewerUC.SourcePathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             }
             catch (Exception)
             {

@@ -898,7 +898,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
                 // The drive selection is cleared before the desktop path is placed in the text
                 // box, so the combo box shows no drive for it.
                 _documentViewerUC.DriveSourceComboBox.SelectedItem = null;
-                _documentViewerUC.SourcePathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString();
+                _documentViewerUC.SourcePathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             }
             catch (Exception ex)
             {

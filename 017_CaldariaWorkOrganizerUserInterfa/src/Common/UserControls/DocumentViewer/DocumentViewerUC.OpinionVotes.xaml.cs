@@ -352,7 +352,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.DocumentViewe
             try
             {
                 string path = 
-                    Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString();
+                    Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 // The Guid suffix keeps each export's file name unique. The date-and-time digits
                 // are run together without padding and are read from DateTime.Today, so they carry
                 // only the date.

@@ -1866,7 +1866,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 // The drive is deselected first. The drive handler ignores a null item because it
                 // only sets empty text.
                 this.DriveSourceComboBox.SelectedItem = null;
-                this.SourcePathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString();
+                this.SourcePathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
             }
             catch (Exception ex)
             {
@@ -1880,7 +1880,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
             {
                 _comesFromReturn = true;
                 this.DriveTargetComboBox.SelectedItem = null;
-                this.TargetPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString();
+                this.TargetPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
             }
             catch (Exception ex)
             {
@@ -1996,8 +1996,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 }
                 else
                 {
-                    this.CurrentSourcePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString();
-                    this.SourcePathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString();
+                    this.CurrentSourcePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    this.SourcePathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
                 }
 
                 if (!string.IsNullOrEmpty(settings.LastSelectredTArgetPath))
@@ -2007,8 +2007,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
                 }
                 else
                 {
-                    this.TargetPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString();
-                    this.CurrentTargetPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString();
+                    this.TargetPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    this.CurrentTargetPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
                 }
             }
             catch (Exception ex)
