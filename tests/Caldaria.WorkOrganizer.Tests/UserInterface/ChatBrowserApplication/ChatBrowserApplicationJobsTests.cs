@@ -61,12 +61,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         /// A settings screen of a list, loaded, after its Add and Save buttons stored a record with
         /// the form filled in by the test.
         /// </summary>
-        private object AddInSettings<TModel>(long userId, string viewModel, Action<TModel> fill)
+        private object AddInSettings<TModel>(long userId, string viewModel, string editedModel, Action<TModel> fill)
         {
             object screen = CreateAs(userId, viewModel);
             SettingsScreens.Execute(screen, "ViewLoadedCommand");
             SettingsScreens.ExecuteWithItsListView(screen, "AddCommand");
-            fill(SettingsScreens.Get<TModel>(screen, "CalendarPermissionModel"));
+            fill(SettingsScreens.Get<TModel>(screen, editedModel));
             SettingsScreens.ExecuteWithItsListView(screen, "SaveCommand");
             return screen;
         }
@@ -104,11 +104,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         public void AChatRoomTakesMessagesIsAFavoriteAndIsDeletedByItsCreator()
         {
             long creatorId = _screens.AddUser("creator");
-            object rooms = AddInSettings<ChatRoomModel>(creatorId, "InformationPanelChat.ChatRoomsSettingsVM", room => { room.Name = "Team"; room.CommonKey = "team"; });
+            object rooms = AddInSettings<ChatRoomModel>(creatorId, "InformationPanelChat.ChatRoomsSettingsVM", "EditedChatRoomModel", room => { room.Name = "Team"; room.CommonKey = "team"; });
             // The room is renamed: the list's row is chosen, edited and saved.
-            SettingsScreens.Set(rooms, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "EmailAccountPermissionModels").Single());
+            SettingsScreens.Set(rooms, "SelectedChatRoomModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "ChatRoomModels").Single());
             SettingsScreens.ExecuteWithItsListView(rooms, "EditCommand");
-            SettingsScreens.Get<ChatRoomModel>(rooms, "CalendarPermissionModel").Name = "Team North";
+            SettingsScreens.Get<ChatRoomModel>(rooms, "EditedChatRoomModel").Name = "Team North";
             SettingsScreens.ExecuteWithItsListView(rooms, "SaveCommand");
             Assert.Equal("Team North", ManageChatDatabase.GetChatRoomsAsync(true).Result.Single().Name);
             object chat = Chat(creatorId);
@@ -123,7 +123,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             Assert.Equal("team", stored.CommonKey.DecryptChatFileName());
             Assert.True(_screens.ManageDatabase.GetUser(creatorId).GetUserSettings().PinnedAddedToFavoritesChatUsers.Single(pin => pin.IsChatRoom).ChatUserAddedToFavorite);
 
-            SettingsScreens.Set(rooms, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "EmailAccountPermissionModels").Single());
+            SettingsScreens.Set(rooms, "SelectedChatRoomModel", SettingsScreens.Get<ObservableCollection<ChatRoomModel>>(rooms, "ChatRoomModels").Single());
             SettingsScreens.Execute(rooms, "DeleteCommand");
             Assert.Empty(ManageChatDatabase.GetChatRoomsAsync(true).Result);
         }
@@ -171,7 +171,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             // (WebView2.Source), which Mono has not: the user's own website is stored as it stores it.
             _screens.ManageDatabase.AddBrowserWebsiteAsync(new BrowserWebsite { Name = "Own", WebUrl = "https://example.org/", UpdatedDate = DateTime.Now, CurrentUserId = userId, GUID = Guid.NewGuid() }).Wait();
             // An administrator adds a public website in the browser's settings.
-            object websites = AddInSettings<BrowserWebsiteModel>(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM", website => { website.Name = "Public"; website.WebUrl = "https://example.org/"; });
+            object websites = AddInSettings<BrowserWebsiteModel>(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM", "EditedWebsiteModel", website => { website.Name = "Public"; website.WebUrl = "https://example.org/"; });
             object browser = CreateAs(userId, "InformationPanelBrowser.BrowserVM");
             SettingsScreens.Execute(browser, "ViewLoadedCommand");
             BrowserWebsiteModel own = SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(browser, "ListWithEmailMessageModels").Single(website => !website.IsPublic);
@@ -179,7 +179,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             Assert.Equal(BrowserWebsiteUserOrderType.Order1, _screens.ManageDatabase.GetUser(userId).GetUserSettings().PinnedBrowserWebsiteList.Single(pin => pin.BrowserWebsiteID == own.ID).BrowserWebsiteUserOrderType);
             SettingsScreens.Execute(browser, "DeleteLinkCommand", own);
 
-            SettingsScreens.Set(websites, "SelectedCalendarPermissionModel", SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(websites, "EmailAccountPermissionModels").Single());
+            SettingsScreens.Set(websites, "SelectedWebsiteModel", SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(websites, "WebsiteModels").Single());
             SettingsScreens.Execute(websites, "DeleteCommand");
             Assert.Empty(_screens.ManageDatabase.GetBrowserWebsitesAsync(true).Result);
         }

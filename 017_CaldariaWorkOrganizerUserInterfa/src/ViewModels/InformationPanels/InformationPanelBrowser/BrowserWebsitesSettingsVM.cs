@@ -30,17 +30,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     {
         #region Private members
 
-        private ObservableCollection<BrowserWebsiteModel> _emailAccountPermissionModels;
+        private ObservableCollection<BrowserWebsiteModel> _websiteModels;
 
         private double _widthFirstColumn;
         private double _widthColumnSecond;
 
-        private BrowserWebsiteModel _emailAccountPermissionModel;
+        private BrowserWebsiteModel _editedWebsiteModel;
         private bool _isAddButtonSelected;
         private bool _isEditButtonSelected;
 
-        private BrowserWebsiteModel _selectedEmailAccountPermissionModel;
-        private BrowserWebsiteModel _selectedEmailAccountPermissionModelCache;
+        private BrowserWebsiteModel _selectedWebsiteModel;
+        private BrowserWebsiteModel _selectedWebsiteModelCache;
 
         private readonly BusinessLayout.Database.Interfaces.IManageDatabase _manageDatabase;
         private readonly CommonLayout.Interfaces.IApplicationAgent _applicationAgent;
@@ -91,9 +91,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // value. The role used by Save comes from this user.
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
                  
-            _emailAccountPermissionModels = new ObservableCollection<BrowserWebsiteModel>();
-            _emailAccountPermissionModel = new BrowserWebsiteModel();
-            _selectedEmailAccountPermissionModelCache = new BrowserWebsiteModel();
+            _websiteModels = new ObservableCollection<BrowserWebsiteModel>();
+            _editedWebsiteModel = new BrowserWebsiteModel();
+            _selectedWebsiteModelCache = new BrowserWebsiteModel();
 
             ResetAllActiveButtons();
 
@@ -151,13 +151,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public BrowserWebsiteModel CalendarPermissionModel
+        public BrowserWebsiteModel EditedWebsiteModel
         {
-            get { return _emailAccountPermissionModel; }
+            get { return _editedWebsiteModel; }
             set
             {
-                _emailAccountPermissionModel = value;
-                OnPropertyChanged(nameof(CalendarPermissionModel));
+                _editedWebsiteModel = value;
+                OnPropertyChanged(nameof(EditedWebsiteModel));
             }
         }
 
@@ -250,40 +250,40 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         #endregion Buttons
 
-        public BrowserWebsiteModel SelectedCalendarPermissionModel
+        public BrowserWebsiteModel SelectedWebsiteModel
         {
-            get { return _selectedEmailAccountPermissionModel; }
+            get { return _selectedWebsiteModel; }
             set
             {
                 // This is reference equality, so selecting an equal but different instance still
                 // raises the change.
-                if (value == _selectedEmailAccountPermissionModel)
+                if (value == _selectedWebsiteModel)
                 {
                     return;
                 }
 
-                _selectedEmailAccountPermissionModel = value;
-                OnPropertyChanged(nameof(SelectedCalendarPermissionModel));
+                _selectedWebsiteModel = value;
+                OnPropertyChanged(nameof(SelectedWebsiteModel));
             }
         }
 
-        public BrowserWebsiteModel SelectedEmailAccountPermissionModelCache
+        public BrowserWebsiteModel SelectedWebsiteModelCache
         {
             get
             {
-                return _selectedEmailAccountPermissionModelCache;
+                return _selectedWebsiteModelCache;
             }
             set
             {
                 // This is reference equality. A new instance always replaces the cached one.
-                if (value == _selectedEmailAccountPermissionModelCache)
+                if (value == _selectedWebsiteModelCache)
                 {
                     return;
                 }
 
-                _selectedEmailAccountPermissionModelCache = value;
+                _selectedWebsiteModelCache = value;
                 InitializeTeamModels();
-                OnPropertyChanged(nameof(SelectedEmailAccountPermissionModelCache));
+                OnPropertyChanged(nameof(SelectedWebsiteModelCache));
             }
         }
 
@@ -299,14 +299,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // set again.
                 _selectedUserEmailPermissionAccount = value;
                 OnPropertyChanged(nameof(SelectedUserEmailAccountPermissionList));
-                InitializeEmailAccountPermissionModels();
+                InitializeWebsiteModels();
             }
         }
 
 
 
 
-        public ObservableCollection<BrowserWebsiteModel> EmailAccountPermissionModels
+        public ObservableCollection<BrowserWebsiteModel> WebsiteModels
         {
             get
             {
@@ -314,12 +314,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Every read rebuilds the collection ordered by UpdatedDate and renumbers Index
                 // 0..n-1. The ListView helpers below treat Index as the row position, so raise
                 // this property after any change to the list and before those helpers run.
-                _emailAccountPermissionModels = new ObservableCollection<BrowserWebsiteModel>(_emailAccountPermissionModels.OrderBy(x => x.UpdatedDate));
-                foreach (var item in _emailAccountPermissionModels)
+                _websiteModels = new ObservableCollection<BrowserWebsiteModel>(_websiteModels.OrderBy(x => x.UpdatedDate));
+                foreach (var item in _websiteModels)
                 {
                     item.Index = index++;
                 }
-                return _emailAccountPermissionModels;
+                return _websiteModels;
             }
         }
 
@@ -340,14 +340,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The form gets a blank model. For an edit this discards the copy, and the list entry
             // stays as it was.
-            CalendarPermissionModel = new BrowserWebsiteModel();
+            EditedWebsiteModel = new BrowserWebsiteModel();
         }
 
         private void AddCommandExecute(object userListView)
         {
             // Both flags are cleared first, so Add and Edit are never active at the same time.
             ResetAllActiveButtons();
-            CalendarPermissionModel = new BrowserWebsiteModel();
+            EditedWebsiteModel = new BrowserWebsiteModel();
             IsAddButtonSelected = true;
             // No row is being edited in add mode, so every generated row loses its marker.
             ClearFocusOnCurrentUserListView(userListView);
@@ -355,20 +355,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
-            if (SelectedCalendarPermissionModel == null) { return; }
+            if (SelectedWebsiteModel == null) { return; }
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
 
             // Editing works on a fresh copy of the selected item, so typing in the form never
             // touches the list entry. Save copies the values back, and Cancel simply drops the
             // copy.
-            SelectedEmailAccountPermissionModelCache = new BrowserWebsiteModel();
-            MapData(SelectedEmailAccountPermissionModelCache, SelectedCalendarPermissionModel);
+            SelectedWebsiteModelCache = new BrowserWebsiteModel();
+            MapData(SelectedWebsiteModelCache, SelectedWebsiteModel);
 
-            // From here until Save or Cancel, CalendarPermissionModel and
-            // SelectedEmailAccountPermissionModelCache are the same instance, and the edit branch
+            // From here until Save or Cancel, EditedWebsiteModel and
+            // SelectedWebsiteModelCache are the same instance, and the edit branch
             // of Save relies on that.
-            CalendarPermissionModel = SelectedEmailAccountPermissionModelCache;
+            EditedWebsiteModel = SelectedWebsiteModelCache;
 
             SetFocusOnCurrentUserListViewItem(userListView);
             InitializeTeamModels();
@@ -395,11 +395,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The cast throws if the command parameter is not a ListView.
             var userListView = (ListView)objUserListView;
             // With no selection, no row is marked.
-            if (SelectedCalendarPermissionModel == null) { return; }
+            if (SelectedWebsiteModel == null) { return; }
 
             foreach (BrowserWebsiteModel item in userListView.Items)
             {
-                if (item.Index != SelectedCalendarPermissionModel.Index)
+                if (item.Index != SelectedWebsiteModel.Index)
                 {
                     // ContainerFromIndex returns null for rows whose container has not been
                     // generated, so only generated rows get their marker cleared.
@@ -414,12 +414,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             // The edited row is marked last, so it ends as the only row with AllowDrop true.
-            var listViewItemSelected = (ListViewItem)userListView.ItemContainerGenerator.ContainerFromIndex(SelectedCalendarPermissionModel.Index);
+            var listViewItemSelected = (ListViewItem)userListView.ItemContainerGenerator.ContainerFromIndex(SelectedWebsiteModel.Index);
             if (listViewItemSelected != null)
             {
                 listViewItemSelected.AllowDrop = true;
             }
-            userListView.ScrollIntoView(SelectedCalendarPermissionModel);
+            userListView.ScrollIntoView(SelectedWebsiteModel);
         }
 
         private void DeleteCommandExecute(object obj)
@@ -429,15 +429,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 ResetAllActiveButtons();
 
-                var currentId = SelectedCalendarPermissionModel.ID;
+                var currentId = SelectedWebsiteModel.ID;
                 
-                _manageDatabase.DeleteBrowserWebsiteAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
-                _log.Info($"The browser website with id /{SelectedCalendarPermissionModel.ID}/ was deleted", true);
-                _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
+                _manageDatabase.DeleteBrowserWebsiteAsync(SelectedWebsiteModel.ID).GetAwaiter().GetResult();
+                _log.Info($"The browser website with id /{SelectedWebsiteModel.ID}/ was deleted", true);
+                _websiteModels.Remove(SelectedWebsiteModel);
 
                 // Raising the property makes the next read re-sort and renumber the remaining
                 // entries.
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                OnPropertyChanged(nameof(WebsiteModels));
             }
             catch (Exception ex)
             {
@@ -459,8 +459,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // public-only filter used when the list is loaded.
                     var model = new BrowserWebsite
                     {
-                        Name = CalendarPermissionModel.Name,   
-                        WebUrl = CalendarPermissionModel.WebUrl,
+                        Name = EditedWebsiteModel.Name,   
+                        WebUrl = EditedWebsiteModel.WebUrl,
                         IsPublic = true,
                         IsHistory = false,
                         UpdatedDate = DateTime.Now,
@@ -473,10 +473,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     var returnedId = _manageDatabase.AddBrowserWebsiteAsync(model).Result;
 
                     // The form object itself becomes the list entry once it has the stored ID.
-                    CalendarPermissionModel.ID = returnedId;
-                    _emailAccountPermissionModels.Add(CalendarPermissionModel);
-                    _log.Info($"The browser website with the id:/{CalendarPermissionModel.ID}/ was added",true);
-                    OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                    EditedWebsiteModel.ID = returnedId;
+                    _websiteModels.Add(EditedWebsiteModel);
+                    _log.Info($"The browser website with the id:/{EditedWebsiteModel.ID}/ was added",true);
+                    OnPropertyChanged(nameof(WebsiteModels));
                     ResetAllActiveButtons();
                     // The database ID is used for the lookup because the row position is only
                     // known after the list is re-sorted.
@@ -490,39 +490,39 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // The stored entity is read again and only Name, WebUrl, IsPublic, IsHistory,
                     // UpdatedDate and CurrentUserId are overwritten, so its other fields keep
                     // their stored values.
-                    var editedEmailAccountPermission = _manageDatabase.GetBrowserWebsiteAsync(SelectedEmailAccountPermissionModelCache.ID, false).Result;
+                    var editedWebsite = _manageDatabase.GetBrowserWebsiteAsync(SelectedWebsiteModelCache.ID, false).Result;
                     // If the row no longer exists, nothing is written and the edit flags stay set,
                     // so the form stays open.
-                    if (editedEmailAccountPermission == null) { return; }
+                    if (editedWebsite == null) { return; }
 
-                    editedEmailAccountPermission.Name = SelectedEmailAccountPermissionModelCache.Name;                    
-                    editedEmailAccountPermission.WebUrl = SelectedEmailAccountPermissionModelCache.WebUrl;
+                    editedWebsite.Name = SelectedWebsiteModelCache.Name;                    
+                    editedWebsite.WebUrl = SelectedWebsiteModelCache.WebUrl;
                     // Clearing IsPublic here makes the link drop out of the list on the reload
                     // below, because only public links are loaded.
-                    editedEmailAccountPermission.IsPublic = SelectedEmailAccountPermissionModelCache.IsPublic;
-                    editedEmailAccountPermission.IsHistory = SelectedEmailAccountPermissionModelCache.IsHistory;
-                    editedEmailAccountPermission.UpdatedDate = DateTime.Now;
-                    editedEmailAccountPermission.CurrentUserId = CurrentLoggedUser.ID;
+                    editedWebsite.IsPublic = SelectedWebsiteModelCache.IsPublic;
+                    editedWebsite.IsHistory = SelectedWebsiteModelCache.IsHistory;
+                    editedWebsite.UpdatedDate = DateTime.Now;
+                    editedWebsite.CurrentUserId = CurrentLoggedUser.ID;
                     
-                    _manageDatabase.UpdateBrowserWebsiteAsync(editedEmailAccountPermission).GetAwaiter().GetResult();
+                    _manageDatabase.UpdateBrowserWebsiteAsync(editedWebsite).GetAwaiter().GetResult();
 
                     // The list entry is found by ID, because the form holds a copy and not the
                     // list's own object.
-                    var viewItemToUpdate = _emailAccountPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
+                    var viewItemToUpdate = _websiteModels.Where(x => x.ID == EditedWebsiteModel.ID).FirstOrDefault();
 
                     // The copied UpdatedDate is still the value from before the edit, so the row
                     // keeps its place until the reload below.
-                    MapData(viewItemToUpdate, CalendarPermissionModel);
-                    _log.Info($"The browser website with id :/{CalendarPermissionModel.ID}/ was updated", true);
-                    OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                    MapData(viewItemToUpdate, EditedWebsiteModel);
+                    _log.Info($"The browser website with id :/{EditedWebsiteModel.ID}/ was updated", true);
+                    OnPropertyChanged(nameof(WebsiteModels));
                     ResetAllActiveButtons();
-                    ScrollToListViewIndex((ListView)userListView, CalendarPermissionModel.ID);
+                    ScrollToListViewIndex((ListView)userListView, EditedWebsiteModel.ID);
                 }
                 #endregion
                 // The whole list is reloaded from the database after an add or an edit. This
                 // replaces the locally added or mapped entries with stored values, including
                 // UpdatedDate and the CreatedUser name.
-                InitializeEmailAccountPermissionModels();
+                InitializeWebsiteModels();
             }
             else
             {
@@ -584,7 +584,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (item.ID == freeDayID)
                 {
-                    // Index equals the row position only because the EmailAccountPermissionModels
+                    // Index equals the row position only because the WebsiteModels
                     // getter renumbered it when the list was last read.
                     listView.SelectedItem = listView.Items.GetItemAt(item.Index);
                     listView.ScrollIntoView(listView.Items[item.Index]);
@@ -647,7 +647,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // fails.
                 Mouse.OverrideCursor = null;
                
-                InitializeEmailAccountPermissionModels();
+                InitializeWebsiteModels();
             }
             catch (Exception ex)
             {
@@ -674,9 +674,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        private void InitializeEmailAccountPermissionModels()
+        private void InitializeWebsiteModels()
         {
-            _emailAccountPermissionModels.Clear();
+            _websiteModels.Clear();
 
 
             // Only public links are shown.
@@ -689,7 +689,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         // CreatedUser is built as "LastName FirstName" from the stored entity's
                         // CurrentUser, so every loaded website needs a CurrentUser.
-                        _emailAccountPermissionModels.Add
+                        _websiteModels.Add
                             (new BrowserWebsiteModel()
                             {
                                 ID = model.ID,
@@ -705,7 +705,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             // The change is raised after the list is filled, so the bound view reads the sorted,
             // renumbered collection once.
-            OnPropertyChanged(nameof(EmailAccountPermissionModels));
+            OnPropertyChanged(nameof(WebsiteModels));
         }
 
         protected override void ViewUnloaded(object obj)

@@ -36,7 +36,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     class ChatRoomsSettingsVM : BaseMvvmViewModel, IChatRoomsSettingsVM
     {
 
-        private ObservableCollection<ChatRoomModel> _emailAccountPermissionModels;
+        private ObservableCollection<ChatRoomModel> _chatRoomModels;
         /// <summary>
         /// The width of the first column in the UserListView
         /// </summary>
@@ -46,9 +46,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private double _widthColumnSecond;
         /// <summary>
-        /// The current chosen email account permission Model
+        /// The current chosen chat room model
         /// </summary>
-        private ChatRoomModel _emailAccountPermissionModel;
+        private ChatRoomModel _editedChatRoomModel;
         /// <summary>
         /// True in case if add button is selected
         /// </summary>
@@ -58,13 +58,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private bool _isEditButtonSelected;
         /// <summary>
-        /// The Calendar Permission Model which is currently selected
+        /// The chat room model which is currently selected
         /// </summary>
-        private ChatRoomModel _selectedEmailAccountPermissionModel;
+        private ChatRoomModel _selectedChatRoomModel;
         /// <summary>
-        /// The selected Calendar Permission Model from the Grid
+        /// The selected chat room model from the Grid
         /// </summary>
-        private ChatRoomModel _selectedEmailAccountPermissionModelCache;
+        private ChatRoomModel _selectedChatRoomModelCache;
 
         private User _currentLoggedUser;
         private EnumEnumerationMember _selectedUserEmailPermissionAccount;
@@ -102,9 +102,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // CurrentUserID must have a value when this is constructed, because Nullable.Value
             // throws otherwise. The user is read again in ViewLoaded.
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
-            _emailAccountPermissionModels = new ObservableCollection<ChatRoomModel>();
-            _emailAccountPermissionModel = new ChatRoomModel();
-            _selectedEmailAccountPermissionModelCache = new ChatRoomModel();
+            _chatRoomModels = new ObservableCollection<ChatRoomModel>();
+            _editedChatRoomModel = new ChatRoomModel();
+            _selectedChatRoomModelCache = new ChatRoomModel();
             ResetAllActiveButtons();
             // Add, Save, Delete and Edit receive the ListView as their command parameter.
             // CanExecute is always true, so the buttons are never disabled by these commands.
@@ -174,18 +174,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The Calendar Permission Model which is used for the insert 
+        /// The chat room model which is used for the insert 
         /// </summary>
-        public ChatRoomModel CalendarPermissionModel
+        public ChatRoomModel EditedChatRoomModel
         {
             get
             {
-                return _emailAccountPermissionModel;
+                return _editedChatRoomModel;
             }
             set
             {
-                _emailAccountPermissionModel = value;
-                OnPropertyChanged(nameof(CalendarPermissionModel));
+                _editedChatRoomModel = value;
+                OnPropertyChanged(nameof(EditedChatRoomModel));
             }
         }
         public ICommand AddCommand
@@ -268,46 +268,46 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The Calendar Permission Model which is currently selected
+        /// The chat room model which is currently selected
         /// </summary>
-        public ChatRoomModel SelectedCalendarPermissionModel
+        public ChatRoomModel SelectedChatRoomModel
         {
             get
             {
-                return _selectedEmailAccountPermissionModel;
+                return _selectedChatRoomModel;
             }
             set
             {
-                if (value == _selectedEmailAccountPermissionModel)
+                if (value == _selectedChatRoomModel)
                 {
                     return;
                 }
 
-                _selectedEmailAccountPermissionModel = value;
-                OnPropertyChanged(nameof(SelectedCalendarPermissionModel));
+                _selectedChatRoomModel = value;
+                OnPropertyChanged(nameof(SelectedChatRoomModel));
             }
         }
 
         /// <summary>
-        /// The selected Calendar Permission Model from the Grid
+        /// The selected chat room model from the Grid
         /// </summary>
-        public ChatRoomModel SelectedEmailAccountPermissionModelCache
+        public ChatRoomModel SelectedChatRoomModelCache
         {
             get
             {
-                return _selectedEmailAccountPermissionModelCache;
+                return _selectedChatRoomModelCache;
             }
             set
             {
-                if (value == _selectedEmailAccountPermissionModelCache)
+                if (value == _selectedChatRoomModelCache)
                 {
                     return;
                 }
 
-                _selectedEmailAccountPermissionModelCache = value;
+                _selectedChatRoomModelCache = value;
                 // InitializeTeamModels runs before the change notification is raised.
                 InitializeTeamModels();
-                OnPropertyChanged(nameof(SelectedEmailAccountPermissionModelCache));
+                OnPropertyChanged(nameof(SelectedChatRoomModelCache));
             }
         }
 
@@ -322,11 +322,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _selectedUserEmailPermissionAccount = value;
                 OnPropertyChanged(nameof(SelectedUserEmailAccountPermissionList));
                 // Choosing an entry reloads the room list from the database.
-                InitializeEmailAccountPermissionModels();
+                InitializeChatRoomModels();
             }
         }
 
-        public ObservableCollection<ChatRoomModel> EmailAccountPermissionModels
+        public ObservableCollection<ChatRoomModel> ChatRoomModels
         {
             get
             {
@@ -337,12 +337,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // so rooms loaded with the same UpdatedDate keep their load order. For example,
                 // three such rooms get Index 0, 1 and 2. Raising the change notification makes the
                 // binding fetch the new instance.
-                _emailAccountPermissionModels = new ObservableCollection<ChatRoomModel>(_emailAccountPermissionModels.OrderBy(x => x.UpdatedDate));
-                foreach (var item in _emailAccountPermissionModels)
+                _chatRoomModels = new ObservableCollection<ChatRoomModel>(_chatRoomModels.OrderBy(x => x.UpdatedDate));
+                foreach (var item in _chatRoomModels)
                 {
                     item.Index = index++;
                 }
-                return _emailAccountPermissionModels;
+                return _chatRoomModels;
             }
         }
 
@@ -358,14 +358,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsEditButtonSelected = false;
             // In edit mode the list row was never touched, so dropping the form model is enough to
             // discard the changes.
-            CalendarPermissionModel = new ChatRoomModel();
+            EditedChatRoomModel = new ChatRoomModel();
         }
 
         private void AddCommandExecute(object userListView)
         {
             // Edit mode is switched off first, so only one of the two flags is ever true.
             ResetAllActiveButtons();
-            CalendarPermissionModel = new ChatRoomModel();
+            EditedChatRoomModel = new ChatRoomModel();
             IsAddButtonSelected = true;
             ClearFocusOnCurrentUserListView(userListView);
 
@@ -373,7 +373,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void EditCommandExecute(object userListView)
         {
-            if (SelectedCalendarPermissionModel == null)
+            if (SelectedChatRoomModel == null)
             {
                 return;
             }
@@ -382,9 +382,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Edit works on a copy. The cache and the form model are set to the same new instance,
             // so form changes do not reach the list row until Save. The selection must not be null
             // here, because MapData reads every field of the source.
-            SelectedEmailAccountPermissionModelCache = new ChatRoomModel();
-            MapData(SelectedEmailAccountPermissionModelCache, SelectedCalendarPermissionModel);
-            CalendarPermissionModel = SelectedEmailAccountPermissionModelCache;
+            SelectedChatRoomModelCache = new ChatRoomModel();
+            MapData(SelectedChatRoomModelCache, SelectedChatRoomModel);
+            EditedChatRoomModel = SelectedChatRoomModelCache;
             SetFocusOnCurrentUserListViewItem(userListView);
             InitializeTeamModels();
         }
@@ -405,13 +405,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // The parameter must be a ListView; the cast throws for anything else.
             ListView listView = (ListView)userListView;
-            if (SelectedCalendarPermissionModel == null)
+            if (SelectedChatRoomModel == null)
             {
                 return;
             }
             foreach (ChatRoomModel item in listView.Items)
             {
-                if (item.Index != SelectedCalendarPermissionModel.Index)
+                if (item.Index != SelectedChatRoomModel.Index)
                 {
                     // ContainerFromIndex returns null for rows that have no generated container,
                     // such as rows scrolled out of a virtualized list. Those rows are skipped, so
@@ -423,10 +423,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             // The selected row's container gets AllowDrop set to true. Every other visible row was
             // set to false above, so only the edited row carries the flag.
-            var listiem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedCalendarPermissionModel.Index);
+            var listiem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedChatRoomModel.Index);
             if (listiem != null)
                 listiem.AllowDrop = true;
-            listView.ScrollIntoView(SelectedCalendarPermissionModel);
+            listView.ScrollIntoView(SelectedChatRoomModel);
         }
         private void DeleteCommandExecute(object obj)
         {
@@ -435,10 +435,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The mode flags are reset before the delete, so the form closes even if the
                 // delete throws. The row is removed from the list by reference.
                 ResetAllActiveButtons();
-                _manageChatDatabase.DeleteChatRoomAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
-                _log.Info($"The chat room with id /{SelectedCalendarPermissionModel.ID}/ was deleted", true);
-                _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                _manageChatDatabase.DeleteChatRoomAsync(SelectedChatRoomModel.ID).GetAwaiter().GetResult();
+                _log.Info($"The chat room with id /{SelectedChatRoomModel.ID}/ was deleted", true);
+                _chatRoomModels.Remove(SelectedChatRoomModel);
+                OnPropertyChanged(nameof(ChatRoomModels));
             }
             catch (Exception ex)
             {
@@ -462,8 +462,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 ChatRoom chatRoom = new ChatRoom()
                 {
-                    Name = CalendarPermissionModel.Name,
-                    CommonKey = CalendarPermissionModel.CommonKey.EncryptChatFileName(),
+                    Name = EditedChatRoomModel.Name,
+                    CommonKey = EditedChatRoomModel.CommonKey.EncryptChatFileName(),
                     CreatedDate = DateTime.Now,
                     CreatorUserID = CurrentLoggedUser.ID,
                     GUID = System.Guid.NewGuid()
@@ -471,40 +471,40 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
                 long id = _manageChatDatabase.AddChatRoomAsync(chatRoom).Result;
-                CalendarPermissionModel.ID = id;
-                _emailAccountPermissionModels.Add(CalendarPermissionModel);
-                _log.Info($"The chat room with the id:/{CalendarPermissionModel.ID}/ was added", true);
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                EditedChatRoomModel.ID = id;
+                _chatRoomModels.Add(EditedChatRoomModel);
+                _log.Info($"The chat room with the id:/{EditedChatRoomModel.ID}/ was added", true);
+                OnPropertyChanged(nameof(ChatRoomModels));
                 ResetAllActiveButtons();
                 ScrollToListViewIndex((ListView)userListView, id);
             }
             else if (IsEditButtonSelected)
             {
-                var chat = _manageChatDatabase.GetChatRoomAsync(this.SelectedEmailAccountPermissionModelCache.ID, false).Result;
+                var chat = _manageChatDatabase.GetChatRoomAsync(this.SelectedChatRoomModelCache.ID, false).Result;
                 // If the room is no longer stored, edit mode stays open and the list is not
                 // reloaded.
                 if (chat == null)
                     return;
                 // Only Name and the re-encrypted CommonKey are written back to the stored room.
                 // The other fields of the model are not saved.
-                chat.Name = this.SelectedEmailAccountPermissionModelCache.Name;
-                chat.CommonKey = this.SelectedEmailAccountPermissionModelCache.CommonKey.EncryptChatFileName();
+                chat.Name = this.SelectedChatRoomModelCache.Name;
+                chat.CommonKey = this.SelectedChatRoomModelCache.CommonKey.EncryptChatFileName();
 
                 _manageChatDatabase.UpdateChatRoomAsync(chat).GetAwaiter().GetResult();
                 // Looks up the list row by ID and copies the form values into it. The edited ID is
                 // expected to be in the list, because MapData writes into the row it finds.
-                ChatRoomModel chatRoomModel = _emailAccountPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
-                MapData(chatRoomModel, CalendarPermissionModel);
-                _log.Info($"The chat room with id :/{CalendarPermissionModel.ID}/ was updated", true);
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                ChatRoomModel chatRoomModel = _chatRoomModels.Where(x => x.ID == EditedChatRoomModel.ID).FirstOrDefault();
+                MapData(chatRoomModel, EditedChatRoomModel);
+                _log.Info($"The chat room with id :/{EditedChatRoomModel.ID}/ was updated", true);
+                OnPropertyChanged(nameof(ChatRoomModels));
                 ResetAllActiveButtons();
-                ScrollToListViewIndex((ListView)userListView, CalendarPermissionModel.ID);
+                ScrollToListViewIndex((ListView)userListView, EditedChatRoomModel.ID);
             }
 
             // Runs after either branch, and also when neither mode is active. It rebuilds the list
             // from the database, so the models added or updated above are replaced by fresh
             // instances, and any reference held to an old row no longer points into the list.
-            InitializeEmailAccountPermissionModels();
+            InitializeChatRoomModels();
         }
 
         private void CreateAFolderInPathToEmailAccountsOfTheEmailAccountIfNotExtst(EmailAccount emailAccount)
@@ -561,7 +561,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public void ScrollToListViewIndex(ListView listView, long freeDayID)
         {
             // Matches the row by ID and then addresses it by its Index. This works only while
-            // Index equals the row position, as the EmailAccountPermissionModels getter ensures.
+            // Index equals the row position, as the ChatRoomModels getter ensures.
             // The selection is set so the row can be scrolled to and its container found, and it
             // is then cleared again.
             foreach (ChatRoomModel item in listView.Items)
@@ -613,7 +613,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The cursor is cleared both before loading and in finally, so it is reset even
                 // when loading throws.
                 Mouse.OverrideCursor = null;
-                InitializeEmailAccountPermissionModels();
+                InitializeChatRoomModels();
             }
             catch (Exception ex)
             {
@@ -647,18 +647,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return (actualWidth - currentCommandPanelWidth) * 44.0 / 100.0;
         }
 
-        private void InitializeEmailAccountPermissionModels()
+        private void InitializeChatRoomModels()
         {
             // Only the ID, the Name and the decrypted key are filled. The other fields keep their
             // defaults. With no rooms, the list stays empty and the notification is still raised.
-            _emailAccountPermissionModels.Clear();
+            _chatRoomModels.Clear();
             List<ChatRoom> chatRooms = _manageChatDatabase.GetChatRoomsAsync(false).Result.Where(x => x.CreatorUserID == CurrentLoggedUser.ID)?.ToList();
             if (chatRooms != null && chatRooms.Count > 0)
             {
 
                 foreach (var chatRoom in chatRooms)
                 {
-                    _emailAccountPermissionModels.Add(new ChatRoomModel()
+                    _chatRoomModels.Add(new ChatRoomModel()
                     {
                         ID = chatRoom.ID,
                         Name = chatRoom.Name,
@@ -666,7 +666,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     });
                 }
             }
-            OnPropertyChanged(nameof(EmailAccountPermissionModels));
+            OnPropertyChanged(nameof(ChatRoomModels));
         }
 
         protected override void ViewUnloaded(object obj)
