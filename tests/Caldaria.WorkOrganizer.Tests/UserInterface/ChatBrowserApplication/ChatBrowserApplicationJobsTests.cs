@@ -174,8 +174,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             object websites = AddInSettings<BrowserWebsiteModel>(userId, "InformationPanelBrowser.BrowserWebsitesSettingsVM", "EditedWebsiteModel", website => { website.Name = "Public"; website.WebUrl = "https://example.org/"; });
             object browser = CreateAs(userId, "InformationPanelBrowser.BrowserVM");
             SettingsScreens.Execute(browser, "ViewLoadedCommand");
-            BrowserWebsiteModel own = SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(browser, "ListWithEmailMessageModels").Single(website => !website.IsPublic);
-            SettingsScreens.Execute(browser, "CommandPinnOrder", own);
+            BrowserWebsiteModel own = SettingsScreens.Get<ObservableCollection<BrowserWebsiteModel>>(browser, "WebsiteModels").Single(website => !website.IsPublic);
+            SettingsScreens.Execute(browser, "PinOrderCommand", own);
             Assert.Equal(BrowserWebsiteUserOrderType.Order1, _screens.ManageDatabase.GetUser(userId).GetUserSettings().PinnedBrowserWebsiteList.Single(pin => pin.BrowserWebsiteID == own.ID).BrowserWebsiteUserOrderType);
             SettingsScreens.Execute(browser, "DeleteLinkCommand", own);
 

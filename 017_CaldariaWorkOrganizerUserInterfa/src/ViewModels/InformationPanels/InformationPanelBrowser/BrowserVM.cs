@@ -51,7 +51,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly Lazy<ICommand> _browseBackCommand;
         private readonly Lazy<ICommand> _browseForwardCommand;
         private readonly Lazy<ICommand> _refreshBrowserCommand;
-        private readonly Lazy<ICommand> _openInBrwoserCommand;
+        private readonly Lazy<ICommand> _openInBrowserCommand;
         private readonly Lazy<ICommand> _generalSettingsCommand;
         private readonly Lazy<ICommand> _websitesButtonCommand;
         private readonly IComponentContext _container;
@@ -63,32 +63,32 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
         private readonly Lazy<ICommand> _saveWebBrowserUrlCommand;
-        private Lazy<ICommand> _selectedEmailModelChangedCommand;
+        private Lazy<ICommand> _selectedWebsiteChangedCommand;
         private readonly Lazy<ICommand> _privateFilterCommand;
         private readonly Lazy<ICommand> _publicFilterCommand;
         private readonly Lazy<ICommand> _historyFilterCommand;
         private readonly Lazy<ICommand> _clearCacheCommand;
         private readonly Lazy<ICommand> _openBrowserCommand;
-        private readonly Lazy<ICommand> _commandPinnOrder;
+        private readonly Lazy<ICommand> _pinOrderCommand;
         private readonly Lazy<ICommand> _deleteLinkCommand;
         private readonly Lazy<ICommand> _goToDefaultUserBrowserCommand;
         private readonly INavigationPanelVM _navigationPanelVM;
         private object _locker = new();
         private BrowserUC _browserUC = null;
-        private List<string> _emailAutocompleteList;
+        private List<string> _websiteAutocompleteList;
         private string _webBrowserUrl;
-        private List<PinnedBrowserWebsite> _userPinnedApplications = null;
+        private List<PinnedBrowserWebsite> _userPinnedWebsites = null;
         private bool _isMainContentActive;
         private bool _isButtonGeneralSettingsActive;
         private BrowserUC _browserPartialUC = null;
-        private bool _isBrowserMAinContentActive;
+        private bool _isBrowserMainContentActive;
         private string _homeWebsiteTextBox;
         private string _searchWebsiteTextBox;
         private string _translateWebsiteTextBox;
         private bool _isButtonBrowserViewActive;
         private bool _isButtonWebsitesSettingsActive;
         private string _nameWebBrowserUrl;
-        private ObservableCollection<BrowserWebsiteModel> _listWithEmailMessageModels;
+        private ObservableCollection<BrowserWebsiteModel> _websiteModels;
         private bool _isHistoryFilter;
         private bool _isPrivateFilter;
         private bool _isPublicFilter;
@@ -127,7 +127,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _browseBackCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnBrowseBackWebsiteCommandExecute(obj), () => true));
             _browseForwardCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnBrowseForwardWebsiteCommandExecute(obj), () => true));
             _refreshBrowserCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnRefreshWebsiteCommandExecute(obj), () => true));
-            _openInBrwoserCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnOpenInBrowserhWebsiteCommandExecute(obj), () => true));
+            _openInBrowserCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnOpenInBrowserWebsiteCommandExecute(obj), () => true));
             _generalSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnGeneralSettingsButtonCommandExecute(obj), () => true));
             _websitesButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnWebsitesButtonCommandExecute(obj), () => true));
             _goToHomeWebsiteCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnGoToHomeButtonCommandExecute(obj), () => true));
@@ -135,13 +135,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _goToTranslateWebsiteCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnGoToTranslateButtonCommandExecute(obj), () => true));
             _browserViewButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnBrowserViewButtonCommandExecute(obj), () => true));
             _saveWebBrowserUrlCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnSaveWebBrowserUrlCommandExecute(obj), () => true));
-            _selectedEmailModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnSelectedMeetingModelChangedCommandExecute(obj), () => true));
+            _selectedWebsiteChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnSelectedWebsiteChangedCommandExecute(obj), () => true));
             _privateFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnPrivateFilterChangedCommandExecute(obj), () => true));
             _publicFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnPublicFilterChangedCommandExecute(obj), () => true));
             _historyFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnHistoryFilterChangedCommandExecute(obj), () => true));
             _clearCacheCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnClearCacheCommandExecute(obj), () => true));
             _openBrowserCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnOpenBrowserCommandCommandExecute(obj), () => true));
-            _commandPinnOrder = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnPinApplicationCommandExecute(obj), () => true));
+            _pinOrderCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnPinWebsiteCommandExecute(obj), () => true));
             _deleteLinkCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnDeleteLinkCommandExecute(obj), () => true));
             _goToDefaultUserBrowserCommand = new Lazy<ICommand>(() => new RelayParameterCommand((obj) => OnGoToDefaultUserBrowserCommandExecute(obj), () => true));
 
@@ -216,8 +216,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             // The entry is removed locally before the list is rebuilt from the database and user
             // settings.
-            ListWithEmailMessageModels.Remove(ListWithEmailMessageModels.FirstOrDefault(x => x.ID == CurrentBrowserWebsiteModel.ID));
-            InitializeListWithEmailMessageModels();
+            WebsiteModels.Remove(WebsiteModels.FirstOrDefault(x => x.ID == CurrentBrowserWebsiteModel.ID));
+            InitializeWebsiteModels();
         }
 
         private void OnOpenBrowserCommandCommandExecute(object obj)
@@ -239,7 +239,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// None. Any other value also resets to None. The new order is saved in the user's
         /// settings, keyed by website ID.
         /// </summary>
-        private void OnPinApplicationCommandExecute(object obj)
+        private void OnPinWebsiteCommandExecute(object obj)
         {
             BrowserWebsiteModel CurrentBrowserWebsiteModel = obj as BrowserWebsiteModel;
             if (CurrentBrowserWebsiteModel.BrowserWebsiteUserOrderType == BrowserWebsiteUserOrderType.None) CurrentBrowserWebsiteModel.BrowserWebsiteUserOrderType = BrowserWebsiteUserOrderType.Order1;
@@ -278,13 +278,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The displayed row can be a different instance from the command parameter, so its
             // order is copied across by ID before the list is announced as changed.
-            var currentBrowserWebsiteModel = ListWithEmailMessageModels.FirstOrDefault(x => x.ID == CurrentBrowserWebsiteModel.ID);
+            var currentBrowserWebsiteModel = WebsiteModels.FirstOrDefault(x => x.ID == CurrentBrowserWebsiteModel.ID);
 
             if (currentBrowserWebsiteModel != null) currentBrowserWebsiteModel.BrowserWebsiteUserOrderType = CurrentBrowserWebsiteModel.BrowserWebsiteUserOrderType;
 
             // Raising the change makes bindings read the getter again, and the getter re-sorts so
             // the new pin order shows.
-            OnPropertyChanged("ListWithEmailMessageModels");
+            OnPropertyChanged("WebsiteModels");
 
             CurrentBrowserWebsiteModel.PropertyChangedTrigger(nameof(CurrentBrowserWebsiteModel.BrowserWebsiteUserOrderType));
             
@@ -296,17 +296,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// from the database on every call, so building the list costs one read per public or
         /// private website.
         /// </summary>
-        private BrowserWebsiteUserOrderType GetApplicationUserOrderType(Caldaria.WorkOrganizer.CommonLayout.Database.Models.BrowserWebsite appliation)
+        private BrowserWebsiteUserOrderType GetWebsiteUserOrderType(Caldaria.WorkOrganizer.CommonLayout.Database.Models.BrowserWebsite website)
         {
             CurrentLoggedUser = _manageDatabase.GetUserAsync(CurrentLoggedUser.ID, false).Result;
             UserSettings userSettings = CurrentLoggedUser.GetUserSettings();
             if (userSettings?.PinnedBrowserWebsiteList == null)userSettings.PinnedBrowserWebsiteList = new List<PinnedBrowserWebsite>();
-            _userPinnedApplications = userSettings?.PinnedBrowserWebsiteList?.ToList(); ;
+            _userPinnedWebsites = userSettings?.PinnedBrowserWebsiteList?.ToList(); ;
 
-            var application = _userPinnedApplications.FirstOrDefault(x => x.BrowserWebsiteID == appliation.ID);
-            if (application != null)
+            var pinnedWebsite = _userPinnedWebsites.FirstOrDefault(x => x.BrowserWebsiteID == website.ID);
+            if (pinnedWebsite != null)
             {
-                return application.BrowserWebsiteUserOrderType;
+                return pinnedWebsite.BrowserWebsiteUserOrderType;
             }
             else
             {
@@ -314,11 +314,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public ICommand CommandPinnOrder
+        public ICommand PinOrderCommand
         {
             get
             {
-                return _commandPinnOrder.Value;
+                return _pinOrderCommand.Value;
             }
         }
 
@@ -381,19 +381,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void OnPrivateFilterChangedCommandExecute(object obj)
         {
             IsPrivateFilter = !IsPrivateFilter;
-            InitializeListWithEmailMessageModels();
+            InitializeWebsiteModels();
         }
 
         private void OnPublicFilterChangedCommandExecute(object obj)
         {
             IsPublicFilter = !IsPublicFilter;
-            InitializeListWithEmailMessageModels();
+            InitializeWebsiteModels();
         }
 
         private void OnHistoryFilterChangedCommandExecute(object obj)
         {
             IsHistoryFilter = !IsHistoryFilter;
-            InitializeListWithEmailMessageModels();
+            InitializeWebsiteModels();
         }
 
         public bool IsPublicFilter
@@ -462,11 +462,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public ICommand SelectedEmailModelChangedCommand
+        public ICommand SelectedWebsiteChangedCommand
         {
             get
             {
-                return _selectedEmailModelChangedCommand.Value;
+                return _selectedWebsiteChangedCommand.Value;
             }
         }
 
@@ -474,29 +474,29 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Marks one entry as selected and navigates to it. It runs under the shared lock, so it
         /// can't interleave with loading or unloading of the view.
         /// </summary>
-        private void OnSelectedMeetingModelChangedCommandExecute(object obj)
+        private void OnSelectedWebsiteChangedCommandExecute(object obj)
         {
             lock (_locker)
             {
-                BrowserWebsiteModel meetingModel = obj as BrowserWebsiteModel;
+                BrowserWebsiteModel websiteModel = obj as BrowserWebsiteModel;
 
-                if (!string.IsNullOrEmpty(meetingModel.WebUrl))
+                if (!string.IsNullOrEmpty(websiteModel.WebUrl))
                 {
                     // Every entry is cleared first, so at most one ID or URL match stays marked.
-                    ListWithEmailMessageModels.ToList().ForEach(x => x.IsItemSelected = false);
+                    WebsiteModels.ToList().ForEach(x => x.IsItemSelected = false);
 
-                    meetingModel.IsItemSelected = true;
-                    BrowserWebsiteModel selectedMeetingModel = ListWithEmailMessageModels.FirstOrDefault(x => x.ID == meetingModel.ID);
-                    if (selectedMeetingModel != null) selectedMeetingModel.IsItemSelected = true;
+                    websiteModel.IsItemSelected = true;
+                    BrowserWebsiteModel selectedWebsiteModel = WebsiteModels.FirstOrDefault(x => x.ID == websiteModel.ID);
+                    if (selectedWebsiteModel != null) selectedWebsiteModel.IsItemSelected = true;
                     else
                     {
-                        BrowserWebsiteModel selectedMeetingModel1 = ListWithEmailMessageModels.FirstOrDefault(x => x.WebUrl == meetingModel.WebUrl);
-                        if (selectedMeetingModel1 != null) selectedMeetingModel1.IsItemSelected = true;
+                        BrowserWebsiteModel websiteModelWithSameUrl = WebsiteModels.FirstOrDefault(x => x.WebUrl == websiteModel.WebUrl);
+                        if (websiteModelWithSameUrl != null) websiteModelWithSameUrl.IsItemSelected = true;
                     }
 
                     // Setting the URL navigates through the setter, but only when it differs from
                     // the current one.
-                    WebBrowserUrl = meetingModel.WebUrl;
+                    WebBrowserUrl = websiteModel.WebUrl;
                 }
                 else
                 {
@@ -530,7 +530,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The list is rebuilt after the insert finishes, so the new link appears in the
                 // private section.
                 var id = _manageDatabase.AddBrowserWebsiteAsync(browserWebsite).Result;
-                InitializeListWithEmailMessageModels();
+                InitializeWebsiteModels();
                 NameWebBrowserUrl = "";
             }
             else
@@ -547,34 +547,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// and LINQ sorting is stable, so the last key leads. Rows sort by pin order first (Order3
         /// on top), then non-history before history, then public before private.
         /// </summary>
-        public ObservableCollection<BrowserWebsiteModel> ListWithEmailMessageModels
+        public ObservableCollection<BrowserWebsiteModel> WebsiteModels
         {
             get
             {
-                if (_listWithEmailMessageModels == null)
+                if (_websiteModels == null)
                 {
-                    _listWithEmailMessageModels = new ObservableCollection<BrowserWebsiteModel>();
+                    _websiteModels = new ObservableCollection<BrowserWebsiteModel>();
                 }
                 else
                 {
-                    _listWithEmailMessageModels = new ObservableCollection<BrowserWebsiteModel>(_listWithEmailMessageModels.OrderBy(x => !x.IsPublic)
+                    _websiteModels = new ObservableCollection<BrowserWebsiteModel>(_websiteModels.OrderBy(x => !x.IsPublic)
                                                                 .OrderBy(x => x.IsHistory)
                                                                 .OrderByDescending(p => p.BrowserWebsiteUserOrderType).ToList());
                 }
-                return _listWithEmailMessageModels;
+                return _websiteModels;
             }
         }
 
-        public List<string> EmailAutocompleteList
+        public List<string> WebsiteAutocompleteList
         {
             get
             {
-                return _emailAutocompleteList;
+                return _websiteAutocompleteList;
             }
             set
             {
-                _emailAutocompleteList = value;
-                OnPropertyChanged(nameof(EmailAutocompleteList));
+                _websiteAutocompleteList = value;
+                OnPropertyChanged(nameof(WebsiteAutocompleteList));
             }
         }
 
@@ -582,17 +582,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Builds the address-bar suggestions from the user's stored history. Null or empty entries
         /// are skipped; a missing list gives an empty result.
         /// </summary>
-        private List<string> GetEmailAutocompleteList()
+        private List<string> GetWebsiteAutocompleteList()
         {
             List<string> autolist = new List<string>();
             CurrentLoggedUser = _manageDatabase.GetUserAsync(CurrentLoggedUser.ID, false).Result;
             UserSettings userSettings = CurrentLoggedUser.GetUserSettings();
             if (userSettings?.LastSelectedBrowserWebsitesList != null && userSettings?.LastSelectedBrowserWebsitesList.Count > 0)
             {
-                foreach (var email in userSettings?.LastSelectedBrowserWebsitesList)
+                foreach (var webUrl in userSettings?.LastSelectedBrowserWebsitesList)
                 {
-                    if (!string.IsNullOrEmpty(email))
-                        autolist.Add(email);
+                    if (!string.IsNullOrEmpty(webUrl))
+                        autolist.Add(webUrl);
                 }
             }
 
@@ -605,20 +605,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// added to the field directly, so no re-sort runs between adds; sorting happens on the
         /// next read of the property.
         /// </summary>
-        private void InitializeListWithEmailMessageModels()
+        private void InitializeWebsiteModels()
         {
-            ListWithEmailMessageModels.Clear();
+            WebsiteModels.Clear();
 
             if (IsPublicFilter)
             {
-                var listWithEmailMessages = _manageDatabase.GetBrowserWebsitesAsync(false).Result?.Where(x => x.IsPublic)?.ToList();
-                if (listWithEmailMessages != null && listWithEmailMessages.Count > 0)
+                var storedWebsites = _manageDatabase.GetBrowserWebsitesAsync(false).Result?.Where(x => x.IsPublic)?.ToList();
+                if (storedWebsites != null && storedWebsites.Count > 0)
                 {
-                    foreach (var websites in listWithEmailMessages)
+                    foreach (var websites in storedWebsites)
                     {
-                        var websitesModel = GetbrowserWebsiteModelFrombrowserWebsite(websites, true, false);
+                        var websitesModel = GetBrowserWebsiteModelFromBrowserWebsite(websites, true, false);
 
-                        _listWithEmailMessageModels.Add(websitesModel);
+                        _websiteModels.Add(websitesModel);
                     }
                 }
             }
@@ -627,14 +627,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Private links come from the user object already in memory, not from a new
                 // database read.
-                var listWithEmailMessages = CurrentLoggedUser.BrowserWebsites.Where(x => !x.IsPublic && !x.IsHistory).ToList();
-                if (listWithEmailMessages != null && listWithEmailMessages.Count > 0)
+                var storedWebsites = CurrentLoggedUser.BrowserWebsites.Where(x => !x.IsPublic && !x.IsHistory).ToList();
+                if (storedWebsites != null && storedWebsites.Count > 0)
                 {
-                    foreach (var websites in listWithEmailMessages)
+                    foreach (var websites in storedWebsites)
                     {
-                        var websitesModel = GetbrowserWebsiteModelFrombrowserWebsite(websites, false, false);
+                        var websitesModel = GetBrowserWebsiteModelFromBrowserWebsite(websites, false, false);
 
-                        _listWithEmailMessageModels.Add(websitesModel);
+                        _websiteModels.Add(websitesModel);
                     }
                 }
             }
@@ -661,16 +661,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             UpdatedDate = DateTime.Now,
                             CreatedUser = CurrentLoggedUser.LastName + " " + CurrentLoggedUser.FirstName
                         };
-                        _listWithEmailMessageModels.Add(websitesModel);
+                        _websiteModels.Add(websitesModel);
                     }
                 }
 
             }
-            OnPropertyChanged("ListWithEmailMessageModels");
+            OnPropertyChanged("WebsiteModels");
 
         }
 
-        private BrowserWebsiteModel GetbrowserWebsiteModelFrombrowserWebsite(Caldaria.WorkOrganizer.CommonLayout.Database.Models.BrowserWebsite website, bool isPublic, bool isHistory)
+        private BrowserWebsiteModel GetBrowserWebsiteModelFromBrowserWebsite(Caldaria.WorkOrganizer.CommonLayout.Database.Models.BrowserWebsite website, bool isPublic, bool isHistory)
         {
             var websitesModel = new BrowserWebsiteModel
             {
@@ -681,7 +681,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 IsHistory = isHistory,
                 UpdatedDate = website.UpdatedDate,
                 CreatedUser = website.CurrentUser?.LastName + " " + website.CurrentUser?.FirstName,
-                BrowserWebsiteUserOrderType = GetApplicationUserOrderType(website)
+                BrowserWebsiteUserOrderType = GetWebsiteUserOrderType(website)
             };
             return websitesModel;
         }
@@ -792,11 +792,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public ICommand OpenInBrwoserCommand
+        public ICommand OpenInBrowserCommand
         {
             get
             {
-                return _openInBrwoserCommand.Value;
+                return _openInBrowserCommand.Value;
             }
         }
 
@@ -923,12 +923,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _isBrowserMAinContentActive;
+                return _isBrowserMainContentActive;
             }
             set
             {
-                if (value == _isBrowserMAinContentActive) return;
-                _isBrowserMAinContentActive = value;
+                if (value == _isBrowserMainContentActive) return;
+                _isBrowserMainContentActive = value;
                 OnPropertyChanged(nameof(IsBrowserMainContentActive));
             }
         }
@@ -966,7 +966,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Opens the current address in the system browser. Unlike GoToPage there is no search
         /// fallback, so free text only logs a warning.
         /// </summary>
-        private void OnOpenInBrowserhWebsiteCommandExecute(object obj)
+        private void OnOpenInBrowserWebsiteCommandExecute(object obj)
         {
             try
             {
@@ -1109,7 +1109,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     userSettings.LastSelectedBrowserWebsitesList = lastBrowserWebsites;
                     CurrentLoggedUser.SetUserSettings(userSettings);
                     _manageDatabase.UpdateUser(CurrentLoggedUser);
-                    InitializeListWithEmailMessageModels();
+                    InitializeWebsiteModels();
                 }
                 else
                 {
@@ -1122,11 +1122,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     userSettings.LastSelectedBrowserWebsitesList = lastBrowserWebsites;
                     CurrentLoggedUser.SetUserSettings(userSettings);
                     _manageDatabase.UpdateUser(CurrentLoggedUser);
-                    InitializeListWithEmailMessageModels();
+                    InitializeWebsiteModels();
                 }
                 // Suggestions are refreshed after each save, so the address box offers the URL
                 // just visited.
-                EmailAutocompleteList = GetEmailAutocompleteList();
+                WebsiteAutocompleteList = GetWebsiteAutocompleteList();
             }
         }
 
@@ -1317,8 +1317,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     WebBrowserUrl = userSettings.BrowserLastWebsite;
 
                     GoToPage(WebBrowserUrl);
-                    InitializeListWithEmailMessageModels();
-                    EmailAutocompleteList = GetEmailAutocompleteList();
+                    InitializeWebsiteModels();
+                    WebsiteAutocompleteList = GetWebsiteAutocompleteList();
                 }
                 catch (Exception ex)
                 {
