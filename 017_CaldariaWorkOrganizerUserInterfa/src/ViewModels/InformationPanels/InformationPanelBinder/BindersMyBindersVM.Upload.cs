@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         Thread.Sleep(333);
                     }
                 }
-                catch (Exception errr)
+                catch (Exception)
                 {
                     
                 }
@@ -94,15 +94,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 destinationExists = false;
                             }
                         }
-                        catch (UnauthorizedAccessException errr)
+                        catch (UnauthorizedAccessException)
                         {
                             destinationExists = true;
                         }
-                        catch (IOException erre)
+                        catch (IOException)
                         {
                             destinationExists = true;
                         }
-                        catch (Exception errw)
+                        catch (Exception)
                         {
                             destinationExists = false;
                         }
@@ -209,11 +209,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         What = $"{"In the document " ?? $"{""}"}{this.CurrentAttachementToShow.CurrentDocument.Name ?? $"{""}"} ({this.CurrentAttachementToShow.CurrentDocument.Index ?? $"{""}"}) {"the attachment " ?? $"{""}"}/{this.CurrentAttachementToShow.Name ?? $"{""}"}/ {"was uploaded and refreshed " ?? $"{""}"}" ?? $"{""}{""}{""}"
                                     });
                                 }
-                                catch (Exception erro)
+                                catch (Exception ex)
                                 {
                                     // The prefix code before the message tells this branch's
                                     // warning apart in the log. Only the panel sees it.
-                                    _log.Warning("1305221422vvcWordCouldNotBeConvertedToXps" + erro.Message, isShownInTitlePanel: true);
+                                    _log.Warning("1305221422vvcWordCouldNotBeConvertedToXps" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //end MS. WORD
@@ -239,7 +239,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         var xpsDocument = Helper.ConvertEXCELToXpsFile(attachmentPath ?? "", initialXpsDocument ?? "");
 
                                     }
-                                    catch (Exception errie)
+                                    catch (Exception)
                                     {
                                         try
                                         {
@@ -296,11 +296,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         What = $"{"In the document " ?? $"{""}"}{this.CurrentAttachementToShow.CurrentDocument.Name ?? $"{""}"} ({this.CurrentAttachementToShow.CurrentDocument.Index ?? $"{""}"}) {"the attachment " ?? $"{""}"}/{this.CurrentAttachementToShow.Name ?? $"{""}"}/ {"was uploaded and refreshed " ?? $"{""}"}" ?? $"{""}{""}{""}"
                                     });
                                 }
-                                catch (Exception u)
+                                catch (Exception ex)
                                 {
                                     // The log code names XPS, but this branch does no conversion,
                                     // so the message comes from the refresh or the history call.
-                                    _log.Warning("2505222016rrrrExcelCouldNotBeConvertedToXps" + u.Message, isShownInTitlePanel: true);
+                                    _log.Warning("2505222016rrrrExcelCouldNotBeConvertedToXps" + ex.Message, isShownInTitlePanel: true);
                                 }
                             } //END Excel without conversion
                             else if (Helper.FileIs(extension, FileType.PowerPointFile))
@@ -324,7 +324,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         // once before the branch gives up.
                                         var xpsDocument = Helper.ConvertPowerPointToXpsFile(attachmentPath ?? "", initialXpsDocument ?? "");
                                     }
-                                    catch (Exception err)
+                                    catch (Exception)
                                     {
                                         try
                                         {
@@ -351,11 +351,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     });
                                     
                                 }
-                                catch (Exception r2347)
+                                catch (Exception ex)
                                 {
                                     // On failure the copied file stays in place, and there is no
                                     // refresh or history entry.
-                                    _log.Warning("2605221024PowerPOintCouldNotBeConvertedToXps" + r2347.Message, isShownInTitlePanel: true);
+                                    _log.Warning("2605221024PowerPOintCouldNotBeConvertedToXps" + ex.Message, isShownInTitlePanel: true);
                                 }
                                 
                             } //END MS. POWER POINT PPT
