@@ -330,9 +330,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 //take smaller part of first name
                                 if (attachmentToShow == null)
                                 {
-                                    var splitLengh2 = previuosAttachementName.Length / 3;
-                                    var halfPreviuosAttachementName2 = previuosAttachementName.Substring(0, splitLengh2);
-                                    attachmentToShow = attachmentsToShow.Where(x => x.Name.Contains(halfPreviuosAttachementName2)).FirstOrDefault();
+                                    var thirdLength = previuosAttachementName.Length / 3;
+                                    var previousAttachmentNameThird = previuosAttachementName.Substring(0, thirdLength);
+                                    attachmentToShow = attachmentsToShow.Where(x => x.Name.Contains(previousAttachmentNameThird)).FirstOrDefault();
 
 
                                     if (attachmentToShow == null)
@@ -340,9 +340,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         // With a previous name shorter than 4 chars the length is
                                         // 0, so the prefix is empty and any name containing it
                                         // matches the first candidate.
-                                        var splitLengh3 = previuosAttachementName.Length / 4;
-                                        var halfPreviuosAttachementName3 = previuosAttachementName.Substring(0, splitLengh3);
-                                        attachmentToShow = attachmentsToShow.Where(x => x.Name.Contains(halfPreviuosAttachementName3)).FirstOrDefault();
+                                        var quarterLength = previuosAttachementName.Length / 4;
+                                        var previousAttachmentNameQuarter = previuosAttachementName.Substring(0, quarterLength);
+                                        attachmentToShow = attachmentsToShow.Where(x => x.Name.Contains(previousAttachmentNameQuarter)).FirstOrDefault();
                                     }
 
                                 }

@@ -123,10 +123,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 InitializePublicMembersModels();
                 InitializePupbliEditorsModels();
                 InitializePrivateMembersModels();
-                // The wait cursor is set again here before InitialiseTreeViewTeams. The finally
+                // The wait cursor is set again here before InitialiseTreeViewDocuments. The finally
                 // block always clears it, including on the early return and on an exception.
                 InitializePrivateEditorsModels(); Mouse.OverrideCursor = Cursors.Wait;
-                InitialiseTreeViewTeams();
+                InitialiseTreeViewDocuments();
             }
             catch (Exception)
             {

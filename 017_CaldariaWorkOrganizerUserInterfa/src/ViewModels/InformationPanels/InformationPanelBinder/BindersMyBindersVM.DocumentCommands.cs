@@ -38,7 +38,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         // The checksums that StringOperationHelper accepts.
         private static readonly int[] DocumentPasswordKeyPlaceholder = { 135748, 1748, 28448, 138578, 1444874, 955785 };
 
-        private DocumentItemModel GetTeamThree(DocumentItemModel _documentParent, DocumentItemModel _threeDocument, IList<Document> _documents)
+        private DocumentItemModel GetDocumentTree(DocumentItemModel _documentParent, DocumentItemModel _rootDocument, IList<Document> _documents)
         {
             int number = 0;
             // OrderBy followed by Reverse gives descending Ordinal, so the sibling with the
@@ -98,14 +98,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The first document reached while no tree exists yet becomes the root. It is
                 // expanded, selected and made current, and the returned value then carries this
                 // root through every recursive call.
-                if (_threeDocument == null)
+                if (_rootDocument == null)
                 {
                     item.IsItemExpanded = true;
                     item.IsItemSelected = true;
                     item.IsRoot = true;
                     CurrentDocumentItemModel = item;
                     RootDocumentItemModel = item;
-                    _threeDocument = item;
+                    _rootDocument = item;
                 }
                 else
                 {
@@ -116,11 +116,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // is only set once for the whole walk.
                 if (document.Children?.Count > 0)
                 {
-                    _threeDocument = GetTeamThree(item, _threeDocument, document.Children.ToList());
+                    _rootDocument = GetDocumentTree(item, _rootDocument, document.Children.ToList());
                 }
             }
 
-            return _threeDocument;
+            return _rootDocument;
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void ExpandDocumentItem(DocumentItemModel _documentParent, DocumentItemModel _threeDocument, IList<DocumentItemModel> _documents, long DocumentIdToExpand)
+        private void ExpandDocumentItem(DocumentItemModel _documentParent, DocumentItemModel _rootDocument, IList<DocumentItemModel> _documents, long DocumentIdToExpand)
         {
             try
             {
@@ -160,17 +160,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
 
                     // A parent is visited before its children. It is first collapsed here, and
-                    // then expanded again by ExpandItems2 when its matching descendant is found
+                    // then expanded again by ExpandItemAndParents when its matching descendant is found
                     // further down. Reversing this order would collapse the path to the target.
                     item.IsItemSelected = item.IsItemExpanded = GetIsItemSelected(item, DocumentIdToExpand);
-                    if (_threeDocument == null)
+                    if (_rootDocument == null)
                     {
-                        _threeDocument = item;
+                        _rootDocument = item;
                     }
 
                     if (item.Children?.Count > 0)
                     {
-                        ExpandDocumentItem(item, _threeDocument, item.Children, DocumentIdToExpand);
+                        ExpandDocumentItem(item, _rootDocument, item.Children, DocumentIdToExpand);
                     }
                 }
             }
@@ -187,12 +187,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Making the match the current item is a side effect of this check. It happens only for
         /// the node whose ID equals DocumentIdToExpand.
         /// </summary>
-        private bool GetIsItemSelected(DocumentItemModel teamItem, long DocumentIdToExpand)
+        private bool GetIsItemSelected(DocumentItemModel documentItem, long DocumentIdToExpand)
         {
-            if (DocumentIdToExpand == teamItem.ID)
+            if (DocumentIdToExpand == documentItem.ID)
             {
-                CurrentDocumentItemModel = teamItem;
-                ExpandItems2(teamItem);
+                CurrentDocumentItemModel = documentItem;
+                ExpandItemAndParents(documentItem);
                 return true;
             }
 
@@ -203,16 +203,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// This walks from the item up to the root and expands every ancestor. Only the topmost
         /// node, the one with no Parent, is marked selected here.
         /// </summary>
-        private void ExpandItems2(DocumentItemModel teamItem)
+        private void ExpandItemAndParents(DocumentItemModel documentItem)
         {
-            teamItem.IsItemExpanded = true;
-            if (teamItem.Parent != null)
+            documentItem.IsItemExpanded = true;
+            if (documentItem.Parent != null)
             {
-                ExpandItems2(teamItem.Parent);
+                ExpandItemAndParents(documentItem.Parent);
             }
             else
             {
-                teamItem.IsItemSelected = true;
+                documentItem.IsItemSelected = true;
             }
         }
 
@@ -432,7 +432,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentDocumentItemModel.ID = newDocumentId;
                     SaveDocumentInFolderStructure(newDocumentId, CurrentDocumentItemModel);
                     CurrentParentDocumentItemModel.Children.Add(CurrentDocumentItemModel);
-                    InitialiseTreeViewTeams();
+                    InitialiseTreeViewDocuments();
                     SetAllActiveButtonsOnInactive();
                     InitializeAttachmentVersionsWithNull();
                     InitalizeDocumentViewerOnCurrentDocumentItemModelChanged(CurrentDocumentItemModel);
@@ -554,7 +554,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     });
 
                     AdjustParentDocument(parentDocument);
-                    InitialiseTreeViewTeams();
+                    InitialiseTreeViewDocuments();
                     Task.Run(OnDocumentDeletedAsync);
                     _log.Info("Document was deleted", true);
                 }

@@ -99,7 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             documentFromDatabaseFromPropousedToChangeDocumentItemModel);
 
 
-                        InitialiseTreeViewTeams();
+                        InitialiseTreeViewDocuments();
 
 
                         ExpandDocumentItem(null, null,
@@ -180,7 +180,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             documentFromDatabaseFromPropousedToChangeDocumentItemModel);
 
 
-                        InitialiseTreeViewTeams();
+                        InitialiseTreeViewDocuments();
 
 
                         ExpandDocumentItem(null, null,
@@ -342,10 +342,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         private string? GetPathToDocument(DocumentItemModel documetItemModel,
-            IList<DocumentItemModel> selectedTeamItems)
+            IList<DocumentItemModel> childDocumentItems)
         {
             //dodaj same id dokumentów
-            string allIdsOfDocuments = ExpandItems(documetItemModel); //np: 1/23/
+            string allIdsOfDocuments = GetDocumentIdPath(documetItemModel); //np: 1/23/
             //odwróc
             var items = allIdsOfDocuments.Split('/').AsEnumerable().Reverse().ToList();
             var itemsClean = string.Empty;
@@ -358,13 +358,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return itemsClean; //itemsClean =23/1
         }
 
-        private string? ExpandItems(DocumentItemModel teamItem)
+        private string? GetDocumentIdPath(DocumentItemModel documentItem)
         {
             var name = string.Empty;
-            name = teamItem.ID + "/";
-            if (teamItem.Parent != null)
+            name = documentItem.ID + "/";
+            if (documentItem.Parent != null)
             {
-                name += ExpandItems(teamItem.Parent);
+                name += GetDocumentIdPath(documentItem.Parent);
             }
 
             return name;
@@ -455,7 +455,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsEditDocumentationButtonEnabled = false;
         }
 
-        private void AdjustThreeViewAndCaurrentDocumenmodel(DocumentItemModel selectedDocumenItemModelFromFilter)
+        private void AdjustTreeViewAndCurrentDocumentModel(DocumentItemModel selectedDocumenItemModelFromFilter)
         {
             Mouse.OverrideCursor = Cursors.Wait;
             if (selectedDocumenItemModelFromFilter != null)

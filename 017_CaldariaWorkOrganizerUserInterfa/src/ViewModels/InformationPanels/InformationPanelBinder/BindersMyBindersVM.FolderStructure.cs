@@ -182,7 +182,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         _log.Info("Export started");
                         _dialogResult = exportFolderStructureW._dialogResult;
-                        DirSearch2(CurrentDocumentItemModel);
+                        ExportDocumentWithChildren(CurrentDocumentItemModel);
                         IsEditDocumentationButtonEnabled = false;
                         IsAddDocumentationButtonActive = false;
                     }
@@ -197,25 +197,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             // This must be cleared so the next export records its own starting document in
-            // DirSearch2.
+            // ExportDocumentWithChildren.
             _sourceDocumentID = null;
 
             _log.Info("Export finished");
         }
 
-        public void DirSearch2(DocumentItemModel document)
+        public void ExportDocumentWithChildren(DocumentItemModel document)
         {
             try
             {
                 CurrentDocumentItemModel = document;
-                // The first call records the starting document. ExpandItems222 stops climbing
+                // The first call records the starting document. GetExportPathSegments stops climbing
                 // parents at this ID, so exported paths begin at the chosen item and not at the
                 // binder root.
                 if (_sourceDocumentID == null)
                 {
                     _sourceDocumentID = CurrentDocumentItemModel.ID;
                 }
-                string pathToDocumentString = GetPathToDocument222(document);
+                string pathToDocumentString = GetExportPathToDocument(document);
                 pathToDocumentString = pathToDocumentString.Trim();
                 // The relative path starts at the document where the export began, so each
                 // document gets one nested folder under the chosen export folder.
@@ -262,7 +262,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // visited.
                 foreach (DocumentItemModel subdocument in document.Children.OrderBy(x => x.CreatedDate).Reverse())
                 {
-                    DirSearch2(subdocument);
+                    ExportDocumentWithChildren(subdocument);
                 }
             }
             catch (UnauthorizedAccessException)
@@ -293,14 +293,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
          
         /// <summary>
-        /// ExpandItems222 builds the segments from the child up to the ancestor, separated by "/".
+        /// GetExportPathSegments builds the segments from the child up to the ancestor, separated by "/".
         /// Reversing them puts the ancestor first. Example: "12_Child__2/5_Root__1/" becomes
         /// "5_Root__1\12_Child__2\". Empty segments, including the one after the trailing "/", are
         /// left out.
         /// </summary>
-        private string GetPathToDocument222(DocumentItemModel documetItemModel)
+        private string GetExportPathToDocument(DocumentItemModel documetItemModel)
         {
-            string pathToDocumentString = ExpandItems222(documetItemModel);
+            string pathToDocumentString = GetExportPathSegments(documetItemModel);
             List<string> pathToDocumentStringList = pathToDocumentString.Split('/').AsEnumerable().Reverse().ToList();
             string finalPathOfDocument = string.Empty;
             foreach (string folder in pathToDocumentStringList)
@@ -316,29 +316,29 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// characters are removed. The full Index is appended; the 4-character indexString is never
         /// used. A null name throws here, because itemName.Length is read without a null check.
         /// </summary>
-        private string ExpandItems222(DocumentItemModel teamItem)
+        private string GetExportPathSegments(DocumentItemModel documentItem)
         {
-            string teamItemString = string.Empty;
-            string itemName = teamItem?.Name;
+            string documentItemString = string.Empty;
+            string itemName = documentItem?.Name;
             if (itemName.Length > 24)
             {
                 itemName = itemName.Substring(0, 24);
             }
-            string indexString = teamItem?.Index;
+            string indexString = documentItem?.Index;
             if (indexString?.Length > 4)
             {
                 indexString = indexString.Substring(0, 4);
             }
-            teamItemString = teamItem.ID.ToString() + "_" + itemName.Replace("*", "").Trim().
+            documentItemString = documentItem.ID.ToString() + "_" + itemName.Replace("*", "").Trim().
                 Replace("<", "").Replace(">", "").Replace(".", "").Replace(":", "").Replace(";", "").Replace("\"", "").
-                Replace("/", "").Replace("\\", "").Replace("|", "").Replace("?", "") + "__" + teamItem.Index + "/";
+                Replace("/", "").Replace("\\", "").Replace("|", "").Replace("?", "") + "__" + documentItem.Index + "/";
             // Climbing stops at the export's starting document or at a tree root. Without the ID
             // check, every folder path would repeat the whole ancestor chain.
-            if (teamItem.Parent != null && teamItem.ID != _sourceDocumentID)
+            if (documentItem.Parent != null && documentItem.ID != _sourceDocumentID)
             {
-                teamItemString += ExpandItems222(teamItem.Parent);
+                documentItemString += GetExportPathSegments(documentItem.Parent);
             }
-            return teamItemString;
+            return documentItemString;
         }
 
     
@@ -417,7 +417,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             CreateDocumentsWithFilesFromImportedFiles(folders);
                         }
                         // The tree is reloaded so the newly created documents appear in it.
-                        InitialiseTreeViewTeams();
+                        InitialiseTreeViewDocuments();
                         SetAllActiveButtonsOnInactive();
                         IsEditDocumentationButtonEnabled = false;
                         IsAddDocumentationButtonActive = false;
@@ -452,11 +452,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             foreach (var item in files)
             {
-                string fileName2 = Path.GetFileNameWithoutExtension(item);
-                string[] splittedNameIndex2 = fileName2.Split(new[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
-                string name2 = splittedNameIndex2[0];
-                bool isMainFile = splittedNameIndex2 != null && splittedNameIndex2.Length > 1 ? Convert.ToBoolean(splittedNameIndex2[1].Trim()) : false;
-                FileImport file = new FileImport() { IsFolderAnotherwiseFile = false, Name = name2, PathToFile = item, IsMainFile = isMainFile };
+                string fileName = Path.GetFileNameWithoutExtension(item);
+                string[] splittedFileName = fileName.Split(new[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
+                string attachmentName = splittedFileName[0];
+                bool isMainFile = splittedFileName != null && splittedFileName.Length > 1 ? Convert.ToBoolean(splittedFileName[1].Trim()) : false;
+                FileImport file = new FileImport() { IsFolderAnotherwiseFile = false, Name = attachmentName, PathToFile = item, IsMainFile = isMainFile };
                 root.ChildrenFiles.Add(file);
             }
             return fileImports;

@@ -304,19 +304,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     WwwAddress = _dialogResult.OvertakeOnlyPathsToFiles == true ? $":exampleprefix:{file.PathToFile}" : "",
                 };
 
-                Attachment newAttachment2;
-
-                newAttachment2 = newAttachment;
-
                 // The attachment is saved first so that it has an ID. After that it is placed in
                 // the binder folder structure, copied, and updated with the relative path. The
                 // order matters because the copy step rewrites the path.
-                long newAttachmentID = _manageDatabase.AddAttachmentAsync(newAttachment2).Result;
+                long newAttachmentID = _manageDatabase.AddAttachmentAsync(newAttachment).Result;
 
-                SaveAttachmentInBinderFolderStructure(newAttachment2.ID);
+                SaveAttachmentInBinderFolderStructure(newAttachment.ID);
 
-                CopyAttachmentToFolderAndWriteRelativePathToDatabase(newAttachment2);
-                _manageDatabase.UpdateAttachmentAsync(newAttachment2);
+                CopyAttachmentToFolderAndWriteRelativePathToDatabase(newAttachment);
+                _manageDatabase.UpdateAttachmentAsync(newAttachment);
             }
             catch (Exception ex)
             {
@@ -395,14 +391,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     string fileName = Path.GetFileName(item);
                     string[] fileNameSplited = fileName.Split(new string[] { "__" }, StringSplitOptions.RemoveEmptyEntries);
 
-                    string fileName2 = fileNameSplited[0];
+                    string attachmentName = fileNameSplited[0];
                     // File names follow "name__flag", where the flag before the extension is read
                     // as a boolean: "plan__true.pdf" splits into "plan" and "true.pdf", and "true"
                     // marks a main file. A flag that is not a boolean, or a name without "__",
                     // gives a file that is not main.
                     bool isMain = (fileNameSplited != null && fileNameSplited.Length > 1) ? (bool.TryParse(Path.GetFileNameWithoutExtension(fileNameSplited[1]).Trim(), out bool parsedIsMain) && parsedIsMain) : false;
 
-                    FileImport file = new FileImport() { IsFolderAnotherwiseFile = false, Name = fileName2, PathToFile = item, IsMainFile = isMain };
+                    FileImport file = new FileImport() { IsFolderAnotherwiseFile = false, Name = attachmentName, PathToFile = item, IsMainFile = isMain };
                     folder.ChildrenFiles.Add(file);
                 }
 

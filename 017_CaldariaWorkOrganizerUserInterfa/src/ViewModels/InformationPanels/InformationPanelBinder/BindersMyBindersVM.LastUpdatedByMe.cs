@@ -38,10 +38,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #region Methods
 
         /// <summary>
-        ///     The InitializeLastUpdatedBeMeDocumentsItemModels
+        ///     The InitializeLastUpdatedByMeDocumentsItemModels
         /// </summary>
         /// <returns>The <see cref="Task" /></returns>
-        private async Task InitializeLastUpdatedBeMeDocumentsItemModels()
+        private async Task InitializeLastUpdatedByMeDocumentsItemModels()
         {
             // Every path through this method ends with _lastUpdatedDocumentsTaskFinished set to
             // true in the finally block. The flag only covers the work done on this thread. The

@@ -586,13 +586,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// A fresh responsible is made for each entry with its decision reset, so a copy never
         /// inherits an earlier answer. Inactive users are dropped.
         /// </summary>
-        private IEnumerable<BinderResponsible> GetBinderResponsible(ICollection<BinderResponsible> binderResponsibles1)
+        private IEnumerable<BinderResponsible> GetBinderResponsible(ICollection<BinderResponsible> originalBinderResponsibles)
         {
             IList<BinderResponsible> binderResponsibles = new List<BinderResponsible>();
 
-            if (binderResponsibles1 != null && binderResponsibles1.Count > 0)
+            if (originalBinderResponsibles != null && originalBinderResponsibles.Count > 0)
             {
-                foreach (var item in binderResponsibles1)
+                foreach (var item in originalBinderResponsibles)
                 {
                     var binderResponsible = new BinderResponsible();
 
@@ -640,7 +640,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Shows the selected binder's document as the single root of the tree. If the document
         /// cannot be found, the tree is left as it was.
         /// </summary>
-        private void InitialiseTreeViewTeams()
+        private void InitialiseTreeViewDocuments()
         {
 
             var document = SelectedBinderNow?.Document;
@@ -657,11 +657,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return;
             }
 
-            var teamThreeViewModel = GetTeamThree(null, null, new List<Document> { document });
+            var documentTreeRoot = GetDocumentTree(null, null, new List<Document> { document });
 
             // Clearing first keeps exactly one root. Refresh makes the view pick up the new item.
             _treeViewDocuments?.Items?.Clear();
-            _treeViewDocuments?.Items?.Add(teamThreeViewModel);
+            _treeViewDocuments?.Items?.Add(documentTreeRoot);
             _treeViewDocuments?.Items?.Refresh();
         }
         #endregion

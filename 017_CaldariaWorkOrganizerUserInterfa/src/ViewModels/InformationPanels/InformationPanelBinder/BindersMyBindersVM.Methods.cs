@@ -305,7 +305,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 CurrentDocumentItemModel.ID = AddNewDocumentIntoDatabase(CurrentDocumentItemModel.Parent ?? CurrentParentDocumentItemModel, CurrentDocumentItemModel);
                 SaveDocumentInFolderStructure(CurrentDocumentItemModel.ID, CurrentDocumentItemModel);
-                InitialiseTreeViewTeams();
+                InitialiseTreeViewDocuments();
                 SetAllActiveButtonsOnInactive();
                 IsEditDocumentationButtonEnabled = true;
                 ExpandDocumentItem(null, null, new List<DocumentItemModel> { RootDocumentItemModel }, CurrentDocumentItemModel.ID);
@@ -322,7 +322,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             await InitializeLastUpdatedDocumentsAndMyItemModels();
             await _lastUpdatedDocumentsTask;
-            await InitializeLastUpdatedBeMeDocumentsItemModels();
+            await InitializeLastUpdatedByMeDocumentsItemModels();
         }
 
         /// <summary>

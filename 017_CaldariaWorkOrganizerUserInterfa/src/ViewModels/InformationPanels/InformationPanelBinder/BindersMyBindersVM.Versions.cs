@@ -34,12 +34,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (SelectedBinderNow.BinderType == BinderType.Private)
                 {
-                    var result2 = SelectedBinderNow.PrivateMembers.Union(SelectedBinderNow.Owners)
+                    var membersAndOwners = SelectedBinderNow.PrivateMembers.Union(SelectedBinderNow.Owners)
                         .Distinct();
 
-                    if(result2 != null)
+                    if(membersAndOwners != null)
                     {
-                        foreach (var item in result2)
+                        foreach (var item in membersAndOwners)
                         {
                             // Union compares members by default equality, so matching is done here
                             // on ID rather than by object.
@@ -49,12 +49,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 else if (SelectedBinderNow.BinderType == BinderType.Public)
                 {
-                    var result2 = SelectedBinderNow.PublicMembers.Union(SelectedBinderNow.Owners)
+                    var membersAndOwners = SelectedBinderNow.PublicMembers.Union(SelectedBinderNow.Owners)
                         .Distinct();
 
-                    if (result2 != null)
+                    if (membersAndOwners != null)
                     {
-                        foreach (var item in result2)
+                        foreach (var item in membersAndOwners)
                         {
                             if (item.ID == CurrentLoggedUser.ID) { return true; }
                         }
@@ -66,12 +66,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         if(privateAttachmentIsVisibleForPublicMembers == true)
                         {
-                            var result2 = SelectedBinderNow.PublicMembers.Union(SelectedBinderNow.PrivateMembers).Union(SelectedBinderNow.Owners)
+                            var membersAndOwners = SelectedBinderNow.PublicMembers.Union(SelectedBinderNow.PrivateMembers).Union(SelectedBinderNow.Owners)
                                 .Distinct();
 
-                            if (result2 != null)
+                            if (membersAndOwners != null)
                             {
-                                foreach (var item in result2)
+                                foreach (var item in membersAndOwners)
                                 {
                                     if (item.ID == CurrentLoggedUser.ID) { return true; }
                                 }
@@ -79,12 +79,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                         else
                         {
-                            var result2 = SelectedBinderNow.PrivateMembers.Union(SelectedBinderNow.Owners)
+                            var membersAndOwners = SelectedBinderNow.PrivateMembers.Union(SelectedBinderNow.Owners)
                         .Distinct();
 
-                            if (result2 != null)
+                            if (membersAndOwners != null)
                             {
-                                foreach (var item in result2)
+                                foreach (var item in membersAndOwners)
                                 {
                                     if (item.ID == CurrentLoggedUser.ID) { return true; }
                                 }
@@ -93,12 +93,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     else
                     {
-                        var result2 = SelectedBinderNow.PrivateMembers.Union(SelectedBinderNow.Owners)
+                        var membersAndOwners = SelectedBinderNow.PrivateMembers.Union(SelectedBinderNow.Owners)
                        .Distinct();
 
-                        if (result2 != null)
+                        if (membersAndOwners != null)
                         {
-                            foreach (var item in result2)
+                            foreach (var item in membersAndOwners)
                             {
                                 if (item.ID == CurrentLoggedUser.ID) { return true; }
                             }
@@ -274,9 +274,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // be linked to a database document, and the save stops if storing fails.
                     if (CurrentDocumentItemModel.ID == 0)
                     {
-                        var reuslt0 = AddDefaultDocumentToDatabaseAdjustStructureAndSetToDocumentEdit();
+                        var defaultDocumentSaved = AddDefaultDocumentToDatabaseAdjustStructureAndSetToDocumentEdit();
 
-                        if (!reuslt0)
+                        if (!defaultDocumentSaved)
                             return;
 
 

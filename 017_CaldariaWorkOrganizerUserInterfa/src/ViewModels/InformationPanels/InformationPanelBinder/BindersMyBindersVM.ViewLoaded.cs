@@ -111,7 +111,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // refresh.
                         _treeViewDocuments.Items.IsLiveSorting = true;
 
-                        InitialiseTreeViewTeams();
+                        InitialiseTreeViewDocuments();
                     }
 
                     Mouse.OverrideCursor = Cursors.Wait;
@@ -453,7 +453,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _selectedLastUpdatedDocumentsItemModel = value;
                 OnPropertyChanged(nameof(SelectedLastUpdatedDocumentsItemModel));
                 
-                AdjustThreeViewAndCaurrentDocumentViewer(value);
+                AdjustTreeViewAndCurrentDocumentViewer(value);
             }
         }
 
@@ -463,7 +463,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// CurrentDocumentItemModel. A null pick skips the expansion but still runs the click
         /// handling.
         /// </summary>
-        private void AdjustThreeViewAndCaurrentDocumentViewer(DocumentItemModel value)
+        private void AdjustTreeViewAndCurrentDocumentViewer(DocumentItemModel value)
         {
             Mouse.OverrideCursor = Cursors.Wait;
             
@@ -516,14 +516,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         usersModelReal = await _manageDatabase.GetBindersIdsFromUser(((User)lastUpdatedByFilterEnumEnumerationMember.Value).Login);
                     }
                     
-                    EnumEnumerationMember resposiebleDocumentFilterEnumEnumerationMember = (EnumEnumerationMember)ResponsibleDocumentFilter;
+                    EnumEnumerationMember responsibleDocumentFilterEnumEnumerationMember = (EnumEnumerationMember)ResponsibleDocumentFilter;
                     
-                    string resposiebleDocumentFilterEnumEnumerationMemberStr = null;
+                    string responsibleDocumentFilterEnumEnumerationMemberStr = null;
                     
-                    if (resposiebleDocumentFilterEnumEnumerationMember?.Value != null)
+                    if (responsibleDocumentFilterEnumEnumerationMember?.Value != null)
                     {
-                        resposiebleDocumentFilterEnumEnumerationMemberStr =
-                            resposiebleDocumentFilterEnumEnumerationMember.ID.ToString();
+                        responsibleDocumentFilterEnumEnumerationMemberStr =
+                            responsibleDocumentFilterEnumEnumerationMember.ID.ToString();
                     }
 
                     EnumEnumerationMember numberCommonKeyTypeFilterEnumEnumerationMember = NumberCommonKeyTypeFilter == null ? null : new EnumEnumerationMember { Value = NumberCommonKeyTypeFilter.Value };
@@ -626,7 +626,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             users.ToList().Count <= 0 ? null : string.Join(",", users.ToList()),
                             null,
                             null, 
-                            resposiebleDocumentFilterEnumEnumerationMemberStr,
+                            responsibleDocumentFilterEnumEnumerationMemberStr,
                             numberCommonKeyTypeFilterEnumEnumerationMemberStr,
                             null,
                             !string.IsNullOrEmpty(usersModelReal?.Public) ? "1" : "0",
@@ -644,12 +644,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         
                         // Returns null when the document cannot be found in its binder, and such
                         // entries are skipped.
-                        var tempDocuemntModel = binderModel.SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(modifiedDocument.Value.DocumentGUID, binderModel);
+                        var modifiedDocumentItemModel = binderModel.SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(modifiedDocument.Value.DocumentGUID, binderModel);
                         
                         InvokeOnUIThread(() =>
                         {
-                        if (tempDocuemntModel != null)
-                        _lastUpdatedDocumentsItemModels.Add(tempDocuemntModel);
+                        if (modifiedDocumentItemModel != null)
+                        _lastUpdatedDocumentsItemModels.Add(modifiedDocumentItemModel);
                         
                         // The list is rebuilt after every item: newest first, capped at 33. This
                         // gives the binding a new instance to show, so results appear one by one.
@@ -667,12 +667,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         var binderModel = new BinderModel(modifiedBinderModel, _log);
                         
-                        var tempDocuemntModel = binderModel.SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(modifiedDocument.Value.DocumentGUID, binderModel);
+                        var modifiedDocumentItemModel = binderModel.SearchDocumentItemModelStatusesAndCommentsAndBoundDocumensAndVersions(modifiedDocument.Value.DocumentGUID, binderModel);
                         
                         InvokeOnUIThread(() =>
                         {
-                        if (tempDocuemntModel != null)
-                            _lastUpdatedDocumentsItemModels.Add(tempDocuemntModel);
+                        if (modifiedDocumentItemModel != null)
+                            _lastUpdatedDocumentsItemModels.Add(modifiedDocumentItemModel);
                         
                         _lastUpdatedDocumentsItemModels = new ObservableCollection<DocumentItemModel>(_lastUpdatedDocumentsItemModels.OrderByDescending(x => x.LastUpdatedDate).Take(33));
                         
@@ -718,7 +718,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _selectedLastUpdatedByMeDocumentsItemModel = value;
                 OnPropertyChanged(nameof(SelectedLastUpdatedByMeDocumentsItemModel));
                 
-                AdjustThreeViewAndCaurrentDocumentViewer(value);
+                AdjustTreeViewAndCurrentDocumentViewer(value);
             }
         }
     }

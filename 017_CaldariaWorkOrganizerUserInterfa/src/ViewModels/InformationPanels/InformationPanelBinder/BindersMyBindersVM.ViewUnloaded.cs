@@ -255,7 +255,7 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
 
     private async Task bwi()
     {
-        await InitializeLastUpdatedBeMeDocumentsItemModels();
+        await InitializeLastUpdatedByMeDocumentsItemModels();
     }
 
     #endregion

@@ -58,11 +58,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						var extension = ".xml";
 						var guid = Guid.NewGuid().ToString();
 						string targetDestination = Path.GetFullPath(Path.Combine(subfolderPath, guid + extension));
-						var model1 = new CalendarNotes();
+						var emptyContent = new CalendarNotes();
 						// The attachment folder is emptied before the new file is written, so the
 						// folder only ever holds the current file for this attachment ID.
 						CommonHelper.DeleteContentOfDirectory(new DirectoryInfo(subfolderPath));
-						StringOperationHelper.SerializeUseStreaming(model1, targetDestination,true);
+						StringOperationHelper.SerializeUseStreaming(emptyContent, targetDestination,true);
 						// The attribute is reset to Normal so the file is not left read-only or
 						// hidden.
 						File.SetAttributes(targetDestination, FileAttributes.Normal);
@@ -75,9 +75,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						var extension = ".xml";
 						var guid = Guid.NewGuid().ToString();
 						string targetDestination = Path.GetFullPath(Path.Combine(subfolderPath, guid + extension));
-						var model1 = new TxtFileNotes();
+						var emptyContent = new TxtFileNotes();
 						CommonHelper.DeleteContentOfDirectory(new DirectoryInfo(subfolderPath));
-						StringOperationHelper.SerializeUseStreaming(model1, targetDestination,true);
+						StringOperationHelper.SerializeUseStreaming(emptyContent, targetDestination,true);
 						File.SetAttributes(targetDestination, FileAttributes.Normal);
 						attachment.Path = guid + extension;
 						CurrentAttachmentModel.FileType = FileType.TxtFile;
@@ -89,9 +89,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 						var guid = Guid.NewGuid().ToString();
 						string targetDestination = Path.GetFullPath(Path.Combine(subfolderPath, guid + extension));
 
-						var model1 = new OpinionPollSetting();
+						var emptyContent = new OpinionPollSetting();
 						CommonHelper.DeleteContentOfDirectory(new DirectoryInfo(subfolderPath));
-						StringOperationHelper.SerializeUseStreaming(model1, targetDestination,true);
+						StringOperationHelper.SerializeUseStreaming(emptyContent, targetDestination,true);
 						File.SetAttributes(targetDestination, FileAttributes.Normal);
 						attachment.Path = guid + extension;
 						CurrentAttachmentModel.FileType = FileType.OpinionPoll;
@@ -109,9 +109,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 								DirectoryInfo di = Directory.CreateDirectory(targetDestination);
 							}
 						}
-						catch (IOException en)
+						catch (IOException ex)
 						{
-							_log.Error("ee:"+ en.Message, true);
+							_log.Error("ee:"+ ex.Message, true);
 							// The IOException is logged and rethrown; the outer catch for
 							// IOException then logs it again and ends the method, so Path and
 							// FileType stay unchanged.
@@ -148,11 +148,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 							//Copy Html Images and all files in directory of the Html
 							if (attachment.FileType == FileType.HTML)
 							{
-								var string1 = Path.GetDirectoryName(sourceDestination);
-								var string2 = Path.GetDirectoryName(targetDestination);
-								if (Directory.Exists(string1) && Directory.Exists(string2))
+								var sourceDirectory = Path.GetDirectoryName(sourceDestination);
+								var targetDirectory = Path.GetDirectoryName(targetDestination);
+								if (Directory.Exists(sourceDirectory) && Directory.Exists(targetDirectory))
 								{
-									CommonHelper.Copy(string1, string2);
+									CommonHelper.Copy(sourceDirectory, targetDirectory);
 								}
 							}
 						}
@@ -468,9 +468,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 				}
 			}
 			
-			catch (IOException ee)
+			catch (IOException ex)
 			{
-				_log.Error("qyv::" + ee.Message, true);
+				_log.Error("qyv::" + ex.Message, true);
 
 			}
 		}
@@ -513,8 +513,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Save directly without showing the dialog
                 SaveClipboardImageToFile(img, targetPath);
                 CurrentAttachmentModel.Path = targetPath;
-                var Name1 = Path.GetFileNameWithoutExtension(targetPath);
-                CurrentAttachmentModel.Name = Name1;
+                var attachmentName = Path.GetFileNameWithoutExtension(targetPath);
+                CurrentAttachmentModel.Name = attachmentName;
                 SaveAttachmentCommandExecute(null);
                 AddAttachmentCommandExecute(null);
             }
@@ -530,8 +530,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     var ext = Path.GetExtension(item);
                     var Name = Path.GetFileName(item);
                     CurrentAttachmentModel.Path = item;
-                    var Name1 = Path.GetFileNameWithoutExtension(item);
-                    CurrentAttachmentModel.Name = Name1;
+                    var attachmentName = Path.GetFileNameWithoutExtension(item);
+                    CurrentAttachmentModel.Name = attachmentName;
                     SaveAttachmentCommandExecute(null);
                     AddAttachmentCommandExecute(null);
                 }
@@ -576,14 +576,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 			{
 
 				((sender as ListView)).Focus();
-				var item = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
-				if (item == null) return;
+				var droppedFilePaths = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
+				if (droppedFilePaths == null) return;
 				AddAttachmentCommandExecute(null);
-				foreach (var var in item)
+				foreach (var droppedFilePath in droppedFilePaths)
 				{
-					CurrentAttachmentModel.Path = var;
-					var Name1 = Path.GetFileNameWithoutExtension(var);
-					CurrentAttachmentModel.Name = Name1;
+					CurrentAttachmentModel.Path = droppedFilePath;
+					var attachmentName = Path.GetFileNameWithoutExtension(droppedFilePath);
+					CurrentAttachmentModel.Name = attachmentName;
 					SaveAttachmentCommandExecute(null);
 					AddAttachmentCommandExecute(null);
 				}
