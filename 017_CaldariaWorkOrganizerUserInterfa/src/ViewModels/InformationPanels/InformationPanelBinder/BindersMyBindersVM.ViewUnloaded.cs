@@ -219,9 +219,8 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
 
     #region Private Fields
 
-    private async Task bwa()
+    private async Task RefreshLastUpdatedDocumentsAsync()
     {
-        // bwa, bwb, bwf, bwg and bwh all run the same initialization.
         await InitializeLastUpdatedDocumentsAndMyItemModels();
     }
 
@@ -233,27 +232,7 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
 
     private static bool _lastUpdatedDocumentsTaskFinished = false;
 
-    private async Task bwb()
-    {
-        await InitializeLastUpdatedDocumentsAndMyItemModels();
-    }
-
-    private async Task bwf()
-    {
-        await InitializeLastUpdatedDocumentsAndMyItemModels();
-    }
-
-    private async Task bwg()
-    {
-        await InitializeLastUpdatedDocumentsAndMyItemModels();
-    }
-
-    private async Task bwh()
-    {
-        await InitializeLastUpdatedDocumentsAndMyItemModels();
-    }
-
-    private async Task bwi()
+    private async Task RefreshLastUpdatedByMeDocumentsAsync()
     {
         await InitializeLastUpdatedByMeDocumentsItemModels();
     }
