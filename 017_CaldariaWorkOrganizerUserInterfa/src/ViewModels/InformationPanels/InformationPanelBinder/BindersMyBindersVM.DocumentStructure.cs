@@ -581,8 +581,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (IsDocumentViewerEnabled && !IsReorderingStructureOfTheDocument)
                 {
-                    _bindersMyBindersUC.DocumentViewerName111.Container = _container;
-                    _bindersMyBindersUC.DocumentViewerName111.UserAllowedToEditIDs =
+                    _bindersMyBindersUC.DocumentViewer.Container = _container;
+                    _bindersMyBindersUC.DocumentViewer.UserAllowedToEditIDs =
                         CurrentDocumentItemModel.UsersAllowedToEditDocumentIDs;
 
                     if (BinderTypeIsPrivateAndPublicAndBinderIsPublic(SelectedBinderNow)

@@ -83,8 +83,8 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
                     // The cast yields null for any other argument type, and the next line then
                     // throws. The empty catch swallows that and the save below still runs.
                     var f = (bindersMyBindersWindow as BindersMyBindersUC);
-                    f.DocumentViewerName111.DisposeUserControl();
-                    f.DocumentViewerName111.DataContext = null;
+                    f.DocumentViewer.DisposeUserControl();
+                    f.DocumentViewer.DataContext = null;
                 }
                 catch
                 {

@@ -116,7 +116,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // The script call is not awaited. Printing uses the print flow of the WebView2 page
             // that shows the e-mail.
-            _emailUC.DocumentViewerName111.WebViewer.ExecuteScriptAsync("window.print();");
+            _emailUC.DocumentViewer.WebViewer.ExecuteScriptAsync("window.print();");
         }
 
         /// <summary>
