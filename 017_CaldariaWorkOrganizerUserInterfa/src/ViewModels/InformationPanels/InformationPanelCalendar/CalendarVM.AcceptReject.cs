@@ -31,7 +31,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
     /// Returns the presence of the relevant user on the meeting's start day, or NotDefined when no
     /// meeting is current.
     /// </summary>
-    private PresenceType GEtPresenceTypeDay()
+    private PresenceType GetPresenceTypeOfMeetingDay()
     {
         if (CurrentMeetingModel != null)
         {
@@ -92,13 +92,13 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
             
             var guest = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
 
-            var planningUser = SelectedCalendarUser.Meetings.Where(boo).ToList();
+            var acceptedOtherMeetings = SelectedCalendarUser.Meetings.Where(IsOtherMeetingAcceptedBySelectedUser).ToList();
 
             // Check if there are conflict.
             if (meeting.MessageType == MeetingMessageType.NewMeeting)
             {
                 // Get all meetings where there is a conflict
-                var conflictDates = planningUser.Where(x => x.From >= CurrentMeetingModel.From && x.To <= CurrentMeetingModel.To || 
+                var conflictDates = acceptedOtherMeetings.Where(x => x.From >= CurrentMeetingModel.From && x.To <= CurrentMeetingModel.To || 
                                                                   x.From < CurrentMeetingModel.From && x.To > CurrentMeetingModel.From ||
                                                                   x.From < CurrentMeetingModel.To && x.To > CurrentMeetingModel.To).ToList();
                 
@@ -172,16 +172,16 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
 
             // The cached copy of the meeting is patched by hand after the list reload, so the
             // cache shows the new answer without fetching it again.
-            var f1 = _userMeetingsCache.FirstOrDefault(x => x.ID == CurrentMeetingModel.ID);
+            var cachedMeeting = _userMeetingsCache.FirstOrDefault(x => x.ID == CurrentMeetingModel.ID);
 
-            var f2 = f1?.Guestsss?.Where(g => g.UserID == SelectedCalendarUser.ID)
+            var cachedGuest = cachedMeeting?.Guestsss?.Where(g => g.UserID == SelectedCalendarUser.ID)
                 .FirstOrDefault();
             
             
-            if (f2 != null)
+            if (cachedGuest != null)
             {
-                f2.DecisionType = MeetingDecisionType.Accepted;
-                f2.AnswerToOrganizator = CurrentMeetingModel.AnswerToOrganizator;
+                cachedGuest.DecisionType = MeetingDecisionType.Accepted;
+                cachedGuest.AnswerToOrganizator = CurrentMeetingModel.AnswerToOrganizator;
             }
 
             InitializeListWithEmailMessageModels();
@@ -222,10 +222,10 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
     }
 
     /// <summary>
-    /// Maps a brush to its index in TestDataWitNull: White is 0 and the last hex entry is 13.
+    /// Maps a brush to its index in MeetingBackgroundBrushes: White is 0 and the last hex entry is 13.
     /// Colors not in the list also give 0, so they look the same as White.
     /// </summary>
-    private int GetIndex(SolidColorBrush backgroundEmailBrush)
+    private int GetBackgroundBrushIndex(SolidColorBrush backgroundEmailBrush)
     {
         var brush = backgroundEmailBrush;
 
@@ -295,7 +295,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
     /// Same mapping shifted by one, with WhiteSmoke placed first at 0: White is 1 and the last hex
     /// entry is 14. A null brush or an unknown color also gives 0.
     /// </summary>
-    private int GetIndex222(SolidColorBrush backgroundEmailBrush)
+    private int GetBackgroundBrushIndexWithNull(SolidColorBrush backgroundEmailBrush)
     {
         if (backgroundEmailBrush== null)
         {
@@ -391,16 +391,16 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
 
             // The cached meeting is updated in place so the cache matches the saved answer without
             // a reload.
-            var f1 = _userMeetingsCache.FirstOrDefault(x => x.ID == CurrentMeetingModel.ID);
+            var cachedMeeting = _userMeetingsCache.FirstOrDefault(x => x.ID == CurrentMeetingModel.ID);
 
-            var f2 = f1?.Guestsss?.Where(g => g.UserID == SelectedCalendarUser.ID)
+            var cachedGuest = cachedMeeting?.Guestsss?.Where(g => g.UserID == SelectedCalendarUser.ID)
                 .FirstOrDefault();
 
             
-            if (f2 != null)
+            if (cachedGuest != null)
             {
-                f2.DecisionType = MeetingDecisionType.Declined;
-                f2.AnswerToOrganizator = CurrentMeetingModel.AnswerToOrganizator;
+                cachedGuest.DecisionType = MeetingDecisionType.Declined;
+                cachedGuest.AnswerToOrganizator = CurrentMeetingModel.AnswerToOrganizator;
             }
 
             InitializeListWithEmailMessageModels();
@@ -470,7 +470,7 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
     }
 
     /// <summary>
-    /// Maps each brush of TestDataWitNull to its stored color type, in the same order as GetIndex.
+    /// Maps each brush of MeetingBackgroundBrushes to its stored color type, in the same order as GetBackgroundBrushIndex.
     /// The type names do not describe the shades, so the order here is what has to stay in step
     /// with the list and the index methods.
     /// </summary>
@@ -547,10 +547,10 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
     }
 
     /// <summary>
-    /// The order of this list fixes the indexes that GetIndex returns and the order of the color
+    /// The order of this list fixes the indexes that GetBackgroundBrushIndex returns and the order of the color
     /// types in GetBackGroundColor; adding or moving an entry has to be done in all three places.
     /// </summary>
-    public IEnumerable<SolidColorBrush> TestDataWitNull
+    public IEnumerable<SolidColorBrush> MeetingBackgroundBrushes
     {
         get
         {

@@ -116,7 +116,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // The script call is not awaited. Printing uses the print flow of the WebView2 page
             // that shows the e-mail.
-            _emailUC.DocumentViewer.WebViewer.ExecuteScriptAsync("window.print();");
+            _calendarUC.DocumentViewer.WebViewer.ExecuteScriptAsync("window.print();");
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Mouse.OverrideCursor = Cursors.Wait;
                 // Only the organizer of the selected calendar user's meeting may upload. Both a
                 // missing attachment and a missing right lead to the same permission message.
-                if (CurrentAttachementToShow != null && SelectedCalendarUserIcOrganizatorOfTheMeeting())
+                if (CurrentAttachementToShow != null && IsSelectedCalendarUserOrganizerOfTheMeeting())
                 {
                     string fullFileName = GetAbsolutePathToEmailAttachmentDocumentViewer(CurrentMeetingModel, CurrentAttachementToShow);
                     if (!string.IsNullOrEmpty(fullFileName))

@@ -133,7 +133,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // _usersFromdatabaseCache.
                 InitializeAllCelebretiansPersonsBirthdayEtcString();
                 InitializeCalendarAttachmentPartialConstructor();
-                InitializeCaendarFindContactsPartialConstructor();
+                InitializeCalendarFindContactsPartialConstructor();
                 // Restores the visibility of the guests, location and attachment areas as the user
                 // last left them.
                 IsButtonMeetingEmailsToActive = _userSettings.IsButtonMeetingEmailsActive;
@@ -211,8 +211,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _calendarAddThirdLinkToMeetingDescriptionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnCalendarAddThirdLinkToMeetingDescriptionCommandExecute, () => true));
                 // The view, planning and task-relation partials are initialized after all meeting
                 // commands exist. The task-relation step also takes the lock.
-                InitializeCaendarViewPartialConstructor();
-                InitializeCaendarPlanningViewPartialConstructor();
+                InitializeCalendarViewPartialConstructor();
+                InitializeCalendarPlanningViewPartialConstructor();
                 InitializeCalendarTaskRelationsPartialConstructor();
                 _openCalendarCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnOpenCalendarCommandCommandExecute, () => true));
                 // Until this line, `lock (_lock)` in the partial initializers uses the private
@@ -221,7 +221,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // not synchronize on the same object.
                 _lock = _applicationAgent.CommonLock;
                 // Runs last, once the common lock is in place, with the loaded user.
-                InitialUserCurrentChildrenIfLeader222(CurrentLoggedUser);
+                InitializeUserCurrentChildrenIfLeader(CurrentLoggedUser);
             }
             catch (Exception exception_)
             {
@@ -229,7 +229,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
         /// <summary>
-        /// Creates the acceptance-criteria and task commands, resets their buttons and loads the
+        /// Creates the task-relation and task commands, resets their buttons and loads the
         /// user's projects, selecting the first one.
         /// </summary>
         private void InitializeCalendarTaskRelationsPartialConstructor()
@@ -239,14 +239,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // common one.
             lock (_lock)
             {
-                _addAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddAcceptanceCriteriaCommandExecute, () => true));
+                _addTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddTaskRelationCommandExecute, () => true));
                 _addNewEmailTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddNewEmailTaskCommandExecute, () => true));
                 _createNewEmailTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CreateNewEmailTaskCommandExecute, () => true));
-                _saveAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveAcceptanceCriteriaCommandExecute, () => true));
-                _cancelAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandAceptanceCriteriaExecute, () => true));
-                _deleteAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteAcceptanceCriteriaCommandExecute, () => true));
+                _saveTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveTaskRelationCommandExecute, () => true));
+                _cancelTaskRelationCommand = new Lazy<ICommand>(() => new RelayCommand(CancelTaskRelationCommandExecute, () => true));
+                _deleteTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskRelationCommandExecute, () => true));
                 _selectedEmailTaskChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedEmailTaskChangedChangedCommandExecute, () => true));
-                ResetAllActiveAcceptanceCriteriasButtons();
+                ResetAllActiveTaskRelationButtons();
                 // Depends on CurrentLoggedUser, set at the start of the constructor. If loading
                 // the user failed, execution never reaches this point.
                 InitializeUserProjects(CurrentLoggedUser);
@@ -284,13 +284,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private System.Object _lock = new object();
         private Boolean _newEmailAutocompleteAddressWasAdded = false;
         private Boolean _newEmailAutocompleteAddressWasAddedGuests = false;
-        private CalendarUC _emailUC = null;
+        private CalendarUC _calendarUC = null;
         private Boolean _viewIsLoaded = false;
         private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting> _userMeetingsCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting>();
         private List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting> _allMeetingsCache = new List<Caldaria.WorkOrganizer.CommonLayout.Database.Models.Meeting>();
         private CalendarViewPartialUC _calendarViewPartialUC = null;
         private Lazy<ICommand> _acceptMeetingCommand;
-        private Lazy<ICommand> _addAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _addTaskRelationCommand;
         private Lazy<ICommand> _addNewEmailTaskCommand;
         private Lazy<ICommand> _addNewMeetingCommand;
         private Lazy<ICommand> _businessTravelsButtonCommand;
@@ -303,7 +303,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private string _calendarOwnerToolTip;
         private Lazy<ICommand> _calendarViewButtonCommand;
         private int _calendarWeekNumber;
-        private Lazy<ICommand> _cancelAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _cancelTaskRelationCommand;
         private Lazy<ICommand> _cancelEmailCommand;
         private Lazy<ICommand> _closeTaskCommand;
         private Lazy<ICommand> _contactsButtonCommand;
@@ -316,7 +316,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private MeetingFilter _currentEmailFilter;
         private CalendarTaskRelationModel _currentEmailTaskRelationModel;
         private DateTime _currentPlanningDate;
-        private Lazy<ICommand> _deleteAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _deleteTaskRelationCommand;
         private Lazy<ICommand> _deleteMeetingCommand;
         private Lazy<ICommand> _downloadDocumentCommand;
         private Lazy<ICommand> _editMeetingCommand;
@@ -328,7 +328,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _generalSettingsCommand;
         private Lazy<ICommand> _goToCalendarDayViewFromPlanningViewCommand;
         private Lazy<ICommand> _goToCalendarViewCommand;
-        private bool _isAddAcceptanceCriteriaButtonEnabled;
+        private bool _isAddTaskRelationButtonEnabled;
         private bool _isAddMeetingViewActive;
         private bool _isAddNewEmailTaskButtonEnabled;
         private bool _isButtonCalendarPlanningViewActive;
@@ -338,7 +338,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool _isButtonPermissionsSettingsActive;
         private bool _isButtonRoomsSettingsActive;
         private bool _isCountOfFreeTimeConflictsControlVisible;
-        private bool _isEditAcceptanceCriteriaButtonEnabled;
+        private bool _isEditTaskRelationButtonEnabled;
         private bool _isEditMeetingViewActive;
         private bool _isFilterCalendaPersonsButtonEnabled;
         private bool _isMeetingAttachmentAreaActive;
@@ -377,11 +377,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _returnToCalendarMainViewFromPlanningCommand;
         private bool _rightColumnMeetingmodelWasSelected;
         private Lazy<ICommand> _roomsButtonCommand;
-        private Lazy<ICommand> _saveAcceptanceCriteriaCommand;
+        private Lazy<ICommand> _saveTaskRelationCommand;
         private Lazy<ICommand> _selectCurrentDayForCurrenMeetingsCommand;
         private DateTime _selectaedDate;
         private Caldaria.WorkOrganizer.CommonLayout.Database.Models.User _selectedCalendarUser;
-        private ContactModel _selectedClendarPerson;
+        private ContactModel _selectedCalendarPerson;
         private Lazy<ICommand> _selectedEmailModelChangedCommand;
         private Lazy<ICommand> _selectedEmailTaskChangedCommand;
         private Lazy<ICommand> _selectedFreeTimeChangedCommand;
@@ -442,7 +442,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Point _dragStartPoint;
         private bool _isRefreshEmailAlarmOn;
         private string _allCelebretiansPersonsBirthdayEtcString = "";
-        private List<EnumEnumerationMember> UserCurrentChildrenIfLeader222 = new List<EnumEnumerationMember>();
+        private List<EnumEnumerationMember> _userCurrentChildrenIfLeader = new List<EnumEnumerationMember>();
 
         #region Members the pieces call
 
@@ -451,7 +451,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// list and its filters, and the way to the planning view; and the filter whose name the
         /// view edits before saving the selected persons under it.
         /// </summary>
-        private void InitializeCaendarViewPartialConstructor()
+        private void InitializeCalendarViewPartialConstructor()
         {
             _goToCalendarDayViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OngoToCalendarDayViewChangedCommandExecute, () => true));
             _goToMyCalendarViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGoToMyCalendarViewCommandExecute, () => true));
@@ -467,7 +467,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CalendarFilter = new CalendarFilter();
         }
 
-        private void InitializeCaendarPlanningViewPartialConstructor()
+        private void InitializeCalendarPlanningViewPartialConstructor()
         {
             _goToCalendarDayViewFromPlanningViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnToCalendarDayViewFromPlanningViewCommanddExecute, () => true));
             _returnToCalendarMainViewFromPlanningCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnReturnToCalendarMainViewFromPlanningCommandExecute, () => true));
@@ -477,7 +477,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Every type and visibility filter of the contact list starts on, so all contacts and
         /// rooms are listed until the user narrows them.
         /// </summary>
-        private void InitializeCaendarFindContactsPartialConstructor()
+        private void InitializeCalendarFindContactsPartialConstructor()
         {
             CurrentEmailContactFilter = new EmailContactFilter
             {
@@ -506,9 +506,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Members of the teams the user leads; their presence type stays visible to the user.
         /// </summary>
-        private void InitialUserCurrentChildrenIfLeader222(User user)
+        private void InitializeUserCurrentChildrenIfLeader(User user)
         {
-            UserCurrentChildrenIfLeader222 = (user?.TeamLeaderInTeams ?? new List<Team>())
+            _userCurrentChildrenIfLeader = (user?.TeamLeaderInTeams ?? new List<Team>())
                 .SelectMany(t => t.Members).Distinct()
                 .Select(x => new EnumEnumerationMember { ID = x.ID, Description = x.FirstName + " " + x.LastName, Value = x })
                 .ToList();
@@ -541,7 +541,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Free when no meeting of the list overlaps the time from-to; meetings that only touch it
         /// (one ends when the other starts) do not overlap.
         /// </summary>
-        private bool IsFreeRoomOrGuest2(DateTime from, DateTime to, List<Meeting> meetings)
+        private bool IsFreeRoomOrGuest(DateTime from, DateTime to, List<Meeting> meetings)
         {
             return !meetings.Any(m => m.From < to && m.To > from);
         }
@@ -560,13 +560,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// The selected calendar user's other meetings that they accepted and that are not
         /// removed: the ones a newly accepted meeting can conflict with.
         /// </summary>
-        private bool boo(Meeting meeting)
+        private bool IsOtherMeetingAcceptedBySelectedUser(Meeting meeting)
         {
             return meeting.ID != CurrentMeetingModel.ID && meeting.MessageType != MeetingMessageType.Removed
                 && meeting.Guestsss.Any(g => g.UserID == SelectedCalendarUser.ID && g.DecisionType == MeetingDecisionType.Accepted);
         }
 
-        private void RefreshAddMeAsGAstButton()
+        private void RefreshAddMeAsGuestButton()
         {
             var guestName = $"{SelectedCalendarUser.LastName.Replace(" ", ".")}.{SelectedCalendarUser.FirstName.Replace(" ", ".")}_{SelectedCalendarUser.ID}".Trim();
             IsAddMeAsGastButtonActive = (CurrentMeetingModel.ToListString ?? "").Split(' ', ';').Any(x => x.Trim() == guestName);
@@ -575,7 +575,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Rebuilds the task relation list from the current meeting's relations.
         /// </summary>
-        private void InitializeAcceptanceCriteriaModels()
+        private void InitializeTaskRelationModels()
         {
             _emailTaskRelationModels = new System.Collections.ObjectModel.ObservableCollection<CalendarTaskRelationModel>(
                 (CurrentMeetingModel.TaskRelations ?? new List<TaskRelationOfMeeting>())
@@ -650,7 +650,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 centralHubVmNew = _container.Resolve<ICalendarGeneralSettingsVM>();
             }
 
-            _emailUC.MainContentControl.Content = new CalendarGeneralSettingsUC(centralHubVmNew);
+            _calendarUC.MainContentControl.Content = new CalendarGeneralSettingsUC(centralHubVmNew);
         }
 
         private void OnOpenCalendarCommandCommandExecute(object obj)

@@ -711,7 +711,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 					calendarPlanningViewPartialUC = new CalendarPlanningViewPartialUC(_calendarVM);
 				}
 
-				_emailUC.MainContentControl.Content = calendarPlanningViewPartialUC;
+				_calendarUC.MainContentControl.Content = calendarPlanningViewPartialUC;
 
 				Mouse.OverrideCursor = null;
 			}

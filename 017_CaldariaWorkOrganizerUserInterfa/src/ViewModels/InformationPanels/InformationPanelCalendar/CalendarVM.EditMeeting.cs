@@ -188,7 +188,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 lock (_lock)
                 {
                     //online email contacts
-                    ListOfFGuestRoomModels.Clear();
+                    ListOfGuestRoomModels.Clear();
                     IsEmailToContactsButtonActive = false;
                     IsEmailCcContactsButtonActive = false;
                     IsEmailBccContactsButtonActive = false;
@@ -220,7 +220,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentMeetingModel.MeetingValidationError = false;
                     CurrentMeetingModel.MeetingValidationWarning = false;
                     CurrentMeetingModel.MeetingValidationCorrect = true;
-                    RefreshAddMeAsGAstButton();
+                    RefreshAddMeAsGuestButton();
                     var dateTimeNow = DateTime.Now;
                     var fromMinute = dateTimeNow.Minute;
                     // Rounds the start down to a multiple of five minutes, e.g. 10:37 becomes
@@ -271,7 +271,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             lock (_lock)
             {
                 //online email contacts
-                ListOfFGuestRoomModels.Clear();
+                ListOfGuestRoomModels.Clear();
                 IsEmailToContactsButtonActive = false;
                 IsEmailCcContactsButtonActive = false;
                 IsEmailBccContactsButtonActive = false;
@@ -339,7 +339,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
 
                 //clear room model view
-                ListOfFGuestRoomModels.Clear();
+                ListOfGuestRoomModels.Clear();
 
                 //room target
                 var roomError = string.Empty;
@@ -358,7 +358,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentMeetingModel.MeetingValidationCorrect = false;
                     CurrentMeetingModel.MeetingValidationToolTip = roomError + Environment.NewLine;
                     CurrentMeetingModel.MeetingValidationToolTip += guestError;
-                    OnPropertyChanged("ListOfFGuestRoomModels");
+                    OnPropertyChanged("ListOfGuestRoomModels");
                 }
 
                 if (roomIsbValid == false && guestIsbValid == false)
@@ -368,7 +368,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentMeetingModel.MeetingValidationCorrect = false;
                     CurrentMeetingModel.MeetingValidationToolTip = guestError + Environment.NewLine;
                     CurrentMeetingModel.MeetingValidationToolTip += roomError;
-                    OnPropertyChanged("ListOfFGuestRoomModels");
+                    OnPropertyChanged("ListOfGuestRoomModels");
                 }
                 if (roomIsbValid == true && guestIsbValid == true)
                 {
@@ -376,7 +376,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentMeetingModel.MeetingValidationWarning = false;
                     CurrentMeetingModel.MeetingValidationCorrect = true;
                     CurrentMeetingModel.MeetingValidationToolTip = "Rooms and guests are correct." + Environment.NewLine;
-                    OnPropertyChanged("ListOfFGuestRoomModels");
+                    OnPropertyChanged("ListOfGuestRoomModels");
                 }
 
                 if (e is MeetingEventConfiguration meetingEvent && (meetingEvent.MeetingEventValueType == MeetingEventValueType.LocalizationValue

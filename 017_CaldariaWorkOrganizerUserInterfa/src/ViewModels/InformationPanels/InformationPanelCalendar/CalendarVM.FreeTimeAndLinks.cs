@@ -171,7 +171,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
         #region list/item models
 
-        public ObservableCollection<GuestRoomModel> ListOfFGuestRoomModels
+        public ObservableCollection<GuestRoomModel> ListOfGuestRoomModels
         {
             get
             {
@@ -212,12 +212,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
 
         #region check users whether meeting is from them
-        public bool SelectedCalendarUserIcOrganisatorOfTheMeeting
+        public bool SelectedCalendarUserIsOrganizerOfTheMeeting
         {
-            get { return SelectedCalendarUserIcOrganizatorOfTheMeeting(); }
+            get { return IsSelectedCalendarUserOrganizerOfTheMeeting(); }
         }
 
-        private bool SelectedCalendarUserIcOrganizatorOfTheMeeting()
+        private bool IsSelectedCalendarUserOrganizerOfTheMeeting()
         {
             // This is true when the selected calendar user organises the meeting, or when any of
             // the user's mail accounts has a permission whose creator is the organiser. Every
@@ -321,11 +321,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // When several plugins claim the same button, the first one found wins, and that
                 // follows file enumeration order. The text is appended with no separator, and
                 // nothing is appended when no meeting is open.
-                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberThree);
-                if (aaa != null)
+                var descriptionLinkPlugin = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberThree);
+                if (descriptionLinkPlugin != null)
                 {
                     if (CurrentMeetingModel != null)
-                        CurrentMeetingModel.Description += aaa.ReturnTextToCalendarMeetingDescription();
+                        CurrentMeetingModel.Description += descriptionLinkPlugin.ReturnTextToCalendarMeetingDescription();
                 }
             }
         }
@@ -353,11 +353,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (tValues != null && tValues.Count > 0)
             {
                 // This is the same lookup as the Third handler, for the Second button.
-                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberTwo);
-                if (aaa != null)
+                var descriptionLinkPlugin = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberTwo);
+                if (descriptionLinkPlugin != null)
                 {
                     if (CurrentMeetingModel != null)
-                        CurrentMeetingModel.Description += aaa.ReturnTextToCalendarMeetingDescription();
+                        CurrentMeetingModel.Description += descriptionLinkPlugin.ReturnTextToCalendarMeetingDescription();
                 }
             }
         }
@@ -386,11 +386,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (tValues != null && tValues.Count > 0)
             {
                 // This is the same lookup as the Third handler, for the First button.
-                var aaa = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberOne);
-                if (aaa != null)
+                var descriptionLinkPlugin = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberOne);
+                if (descriptionLinkPlugin != null)
                 {
                     if (CurrentMeetingModel != null)
-                        CurrentMeetingModel.Description += aaa.ReturnTextToCalendarMeetingDescription();
+                        CurrentMeetingModel.Description += descriptionLinkPlugin.ReturnTextToCalendarMeetingDescription();
                 }
             }
         }

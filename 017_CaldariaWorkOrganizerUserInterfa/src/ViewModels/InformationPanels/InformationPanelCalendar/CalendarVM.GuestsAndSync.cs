@@ -103,7 +103,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                                     // Compares the planned From/To against every meeting of the
                                     // guest, on any day.
-                                    var isfreeRoomOrGuest = IsFreeRoomOrGuest2(CurrentMeetingModel.From, CurrentMeetingModel.To, fromCorrectMeetings);
+                                    var isfreeRoomOrGuest = IsFreeRoomOrGuest(CurrentMeetingModel.From, CurrentMeetingModel.To, fromCorrectMeetings);
 
                                     if (!isfreeRoomOrGuest)
                                     {
@@ -116,7 +116,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                         // Decides whether the current user may see this guest's
                                         // presence type. It is computed the same way for busy and
                                         // free guests.
-                                        var checkForUpsanceVisibility = GetUpsanceTypeIsNotVisible(guestUser, isUserPresent, _managePermissions.UserUpsenceTypeIsVisible, UserCurrentChildrenIfLeader222.ToList());
+                                        var checkForUpsanceVisibility = GetUpsanceTypeIsNotVisible(guestUser, isUserPresent, _managePermissions.UserUpsenceTypeIsVisible, _userCurrentChildrenIfLeader.ToList());
 
                                         _listOfFGuestRoomModels.Add(new GuestRoomModel(string.Format("{0}.{1}_{2}", guestUser.LastName, guestUser.FirstName, guestUser.ID),
                                             isUser: true,
@@ -128,7 +128,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     {
                                         var isUserPresent = GetPresenceTypeDay(guestUser, CurrentMeetingModel.From);
 
-                                        var checkForUpsanceVisibility = GetUpsanceTypeIsNotVisible(guestUser, isUserPresent, _managePermissions.UserUpsenceTypeIsVisible, UserCurrentChildrenIfLeader222.ToList());
+                                        var checkForUpsanceVisibility = GetUpsanceTypeIsNotVisible(guestUser, isUserPresent, _managePermissions.UserUpsenceTypeIsVisible, _userCurrentChildrenIfLeader.ToList());
 
                                         _listOfFGuestRoomModels.Add(new GuestRoomModel(string.Format("{0}.{1}_{2}", guestUser.LastName, guestUser.FirstName, guestUser.ID),
                                             isUser: true,
@@ -212,9 +212,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// True when every guest is still NotYetDecided. An empty guest list also gives true (0 ==
         /// 0), so meetings without guests are ignored by the room check.
         /// </summary>
-        private bool AllGuestsDeclinedTheMeeting(List<GuestMeeting> guestsss)
+        private bool AllGuestsDeclinedTheMeeting(List<GuestMeeting> guests)
         {
-            if (guestsss.Where(x => x.DecisionType == MeetingDecisionType.InProgress).Count() == guestsss.Count)
+            if (guests.Where(x => x.DecisionType == MeetingDecisionType.InProgress).Count() == guests.Count)
             {
                 return true;
             }
@@ -283,7 +283,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 {
                                     // A room without parallel booking is free only if no counted
                                     // meeting overlaps the planned time.
-                                    roomIsFree = IsFreeRoomOrGuest2(CurrentMeetingModel.From, CurrentMeetingModel.To, fromCorrectMeetings);
+                                    roomIsFree = IsFreeRoomOrGuest(CurrentMeetingModel.From, CurrentMeetingModel.To, fromCorrectMeetings);
                                 }
 
                                 
@@ -581,7 +581,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (refreshType == RefreshType.HomePage)
             {
-                ViewLoaded(_emailUC);
+                ViewLoaded(_calendarUC);
                 InitializeCalendarTaskRelationsPartialConstructor();
             }
         }

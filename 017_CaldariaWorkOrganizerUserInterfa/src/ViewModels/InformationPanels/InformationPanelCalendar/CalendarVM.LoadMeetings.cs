@@ -59,7 +59,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     IMyCalendarMeetingParameter data = _navigationManager.NavigationParameter as IMyCalendarMeetingParameter;
 
                     System.Windows.Input.Mouse.OverrideCursor = Cursors.Wait;
-                    _emailUC = calendarWindow as CalendarUC;
+                    _calendarUC = calendarWindow as CalendarUC;
                     _navigationPanelVM.IsCalendarButtonActive = true;
 
                     CurrentLoggedUser = _manageDatabaseMeetingContext.GetUser(_applicationAgent.CurrentUserID.Value);
@@ -529,8 +529,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentMeetingModel.OnAnswerToOrganizatorChanged -= NewMeetingModel_OnAnswerToOrganizatorChanged;
             // The answer is written to the selected calendar user's guest entry on the current
             // meeting, where it has one.
-            var currenrtmeetingGuest = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
-            if (currenrtmeetingGuest != null) currenrtmeetingGuest.AnswerToOrganizator = answerToOrganizator;
+            var currentMeetingGuest = CurrentMeetingModel.Guests.Where(g => g.UserID == SelectedCalendarUser.ID).FirstOrDefault();
+            if (currentMeetingGuest != null) currentMeetingGuest.AnswerToOrganizator = answerToOrganizator;
             updatedMeeting.Guestsss = CurrentMeetingModel.Guests;
             _manageDatabaseMeetingContext.UpdateMeetingAsync(updatedMeeting).Wait();
             CurrentMeetingModel.OnAnswerToOrganizatorChanged += NewMeetingModel_OnAnswerToOrganizatorChanged;
@@ -561,9 +561,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private SolidColorBrush GetBackgroundEmailBrush(List<GuestMeeting> meetingGuests, MeetingSourceType meetingSourceType, User planningViewUser = null)
         {
-            var currentMeetgingGuest = GetCurrentMeetingGuest(meetingGuests, meetingSourceType, planningViewUser);
-            if (currentMeetgingGuest != null)
-                return GetBackgroundEmailBrush(currentMeetgingGuest.BackgroundMeetingBrush);
+            var currentMeetingGuest = GetCurrentMeetingGuest(meetingGuests, meetingSourceType, planningViewUser);
+            if (currentMeetingGuest != null)
+                return GetBackgroundEmailBrush(currentMeetingGuest.BackgroundMeetingBrush);
 
             return new SolidColorBrush(System.Windows.Media.Colors.White);
         }
@@ -621,9 +621,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private int GetReminderFromSelectedCalenderUser(List<GuestMeeting> meetingGuests, MeetingSourceType meetingSourceType, User planningViewUser = null)
         {
-            var currentMeetgingGuest = GetCurrentMeetingGuest(meetingGuests, meetingSourceType, planningViewUser);
-            if (currentMeetgingGuest != null)
-                return currentMeetgingGuest.ReminderInMinutes;
+            var currentMeetingGuest = GetCurrentMeetingGuest(meetingGuests, meetingSourceType, planningViewUser);
+            if (currentMeetingGuest != null)
+                return currentMeetingGuest.ReminderInMinutes;
 
             return 0;
         }
@@ -633,9 +633,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private bool GetIsBusinessTravelFromSelectedCalenderUser(List<GuestMeeting> guestMeetings, MeetingSourceType meetingSourceType, User planningViewUser = null)
         {
-            var currentMeetgingGuest = GetCurrentMeetingGuest(guestMeetings, meetingSourceType, planningViewUser);
-            if (currentMeetgingGuest != null)
-                return currentMeetgingGuest.IsBusinessTravel;
+            var currentMeetingGuest = GetCurrentMeetingGuest(guestMeetings, meetingSourceType, planningViewUser);
+            if (currentMeetingGuest != null)
+                return currentMeetingGuest.IsBusinessTravel;
 
             return false;
         }

@@ -405,7 +405,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             var calendarPermissionsUC = new CalendarPermissionsUC(calendarPermissionsVM);
-            _emailUC.MainContentControl.Content = calendarPermissionsUC;
+            _calendarUC.MainContentControl.Content = calendarPermissionsUC;
         }
 
         public User SelectedCalendarUser
@@ -420,7 +420,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 OnPropertyChanged();
                 // The organiser flag depends on the selected user, so its binding is refreshed
                 // too.
-                OnPropertyChanged(nameof(SelectedCalendarUserIcOrganisatorOfTheMeeting));
+                OnPropertyChanged(nameof(SelectedCalendarUserIsOrganizerOfTheMeeting));
             }
         }
 

@@ -83,7 +83,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         #endregion
 
-        private void AddAcceptanceCriteriaCommandExecute(object userListView)
+        private void AddTaskRelationCommandExecute(object userListView)
         {
             lock (_lock)
             {
@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (CurrentMeetingModel != null) CurrentMeetingModel.IsProjectModuleEnabled = _manageLicence.IsProjectModuleEnabled;
 
                 // Lacking organiser rights logs a warning and stops before any button is enabled.
-                if (!this.SelectedCalendarUserIcOrganisatorOfTheMeeting)
+                if (!this.SelectedCalendarUserIsOrganizerOfTheMeeting)
                 {
                     _log.Warning(
                         "You have no permission to add task ",
@@ -102,16 +102,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // Every action button is reset first, so only the button enabled at the end of
                 // this method stays active.
-                ResetAllActiveAcceptanceCriteriasButtons();
-                ClearFocusOnCurrentAceptanceCriteriaListView(userListView);
+                ResetAllActiveTaskRelationButtons();
+                ClearFocusOnCurrentTaskRelationListView(userListView);
                 CurrentEmailTaskRelationModel = new CalendarTaskRelationModel();
 
 
-                IsAddAcceptanceCriteriaButtonEnabled = true;
+                IsAddTaskRelationButtonEnabled = true;
             }
         }
 
-        private void ClearFocusOnCurrentAceptanceCriteriaListView(object userListView)
+        private void ClearFocusOnCurrentTaskRelationListView(object userListView)
         {
             lock (_lock)
             {
@@ -133,12 +133,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void ResetAllActiveAcceptanceCriteriasButtons()
+        private void ResetAllActiveTaskRelationButtons()
         {
             lock (_lock)
             {
-                IsAddAcceptanceCriteriaButtonEnabled = false;
-                IsEditAcceptanceCriteriaButtonEnabled = false;
+                IsAddTaskRelationButtonEnabled = false;
+                IsEditTaskRelationButtonEnabled = false;
                 IsAddNewEmailTaskButtonEnabled = false;
             }
         }
@@ -155,9 +155,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (CurrentMeetingModel != null) CurrentMeetingModel.IsProjectModuleEnabled = _manageLicence.IsProjectModuleEnabled;
 
-                // As in AddAcceptanceCriteriaCommandExecute, lacking organiser rights logs a
+                // As in AddTaskRelationCommandExecute, lacking organiser rights logs a
                 // warning and stops before the button is enabled.
-                if (!this.SelectedCalendarUserIcOrganisatorOfTheMeeting)
+                if (!this.SelectedCalendarUserIsOrganizerOfTheMeeting)
                 {
                     _log.Warning(
                         "You have no permission to add new email task",
@@ -165,7 +165,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return;
                 }
 
-                ResetAllActiveAcceptanceCriteriasButtons();
+                ResetAllActiveTaskRelationButtons();
 
                 IsAddNewEmailTaskButtonEnabled = true;
 
@@ -233,13 +233,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CurrentEmailTaskRelationModel = new CalendarTaskRelationModel();
                 CurrentEmailTaskRelationModel.TaskID = taskID;
                 CurrentEmailTaskRelationModel.TaskName = $"TaskCalendar{taskID}";
-                // The flag is set true before SaveAcceptanceCriteriaCommandExecute runs and reset
+                // The flag is set true before SaveTaskRelationCommandExecute runs and reset
                 // to false after it returns.
-                IsAddAcceptanceCriteriaButtonEnabled = true;
+                IsAddTaskRelationButtonEnabled = true;
 
 
-                SaveAcceptanceCriteriaCommandExecute(null);
-                IsAddAcceptanceCriteriaButtonEnabled = false;
+                SaveTaskRelationCommandExecute(null);
+                IsAddTaskRelationButtonEnabled = false;
                 _log.Info("New calendar task was added", true);
             }
         }

@@ -42,7 +42,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 lock (_lock)
                 {
                     ListOfCurrentDayPLusOneMeetingModels.Clear();
-                    var dateTooday = CurrentDayDateFilter;
+                    var selectedDay = CurrentDayDateFilter;
                     var dateTomorrow = CurrentDayDateFilter.AddDays(1);
 
                     // This blocks on the async call with .Result while holding _lock. The full
@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // today or tomorrow, and has the selected calendar user as a guest who
                     // accepted or declined. The Accepted and Declined filter flags are applied
                     // later in ValidUserDecisionType.
-                    var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && (x.From.Date == dateTooday.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
+                    var results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && (x.From.Date == selectedDay.Date || x.From.Date == dateTomorrow.Date) && x.Guestsss.Count > 0 && x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID).Count() > 0).ToList();
 
                     // If no meeting falls today or tomorrow, the
                     // list then stays empty.
@@ -106,7 +106,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 ListOfCurrentDayMeetingModels.Clear();
                 // The day shown is the selected meeting's date, not CurrentDayDateFilter.
-                var dateTooday = CurrentMeetingModel.From;
+                var meetingDay = CurrentMeetingModel.From;
 
 
                 User selectedUser = _manageDatabaseMeetingContext.GetUser(CurrentMeetingModel.SelectedPlanningUserID);
@@ -118,11 +118,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // cleared above, and presence is recomputed below.
                 if (CurrentMeetingModel.MeetingSourceType != MeetingSourceType.ComesFromCalendarPLanning)
                 {
-                    results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && x.From.Date == dateTooday.Date && x.Guestsss.Count > 0 &&
+                    results = allMeetings.Where(x => (x.MessageType == MeetingMessageType.NewMeeting || x.MessageType == MeetingMessageType.MeetingEdited) && x.From.Date == meetingDay.Date && x.Guestsss.Count > 0 &&
                                                   x.Guestsss.Where(g => (g.DecisionType == MeetingDecisionType.Accepted || g.DecisionType == MeetingDecisionType.Declined) && g.UserID == SelectedCalendarUser.ID)
                                                   .Count() > 0).ToList();
 
-                    var firstResult = results.ToList().FirstOrDefault(x => x.From.Date == dateTooday.Date);
+                    var firstResult = results.ToList().FirstOrDefault(x => x.From.Date == meetingDay.Date);
 
                     if (firstResult != null)
                     {
@@ -153,7 +153,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // ...MeetingModels list.
                 OnPropertyChanged(nameof(ListOfCurrentDayPLusOneMeetings));
 
-                CurrentMeetingModel.PresenceTypeDay = GEtPresenceTypeDay();
+                CurrentMeetingModel.PresenceTypeDay = GetPresenceTypeOfMeetingDay();
             }
         }
 
@@ -463,7 +463,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CurrentMeetingModel.IsProjectModuleEnabled = _manageLicence.IsProjectModuleEnabled;
                 IsBusinessTravelsButtonActive = CurrentMeetingModel.IsBusinessTravel;
 
-                _emailUC.LiveBoxColorMeeting.SelectedIndex = GetIndex222(CurrentMeetingModel.BackgroundEmailBrush);
+                _calendarUC.LiveBoxColorMeeting.SelectedIndex = GetBackgroundBrushIndexWithNull(CurrentMeetingModel.BackgroundEmailBrush);
                 // Handlers are attached each time a model is selected. Selecting the same model
                 // again adds the handlers a second time.
                 CurrentMeetingModel.OnBackgroundEmailBrushChanged += CurrentEmailMessageModel_OnBackgroundEmailBrushChanged;
@@ -495,7 +495,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // or -1.
                 CurrentMeetingModel.StartHourShift = CurrentMeetingModel.From.Hour - 2;
 
-                InitializeAcceptanceCriteriaModels();
+                InitializeTaskRelationModels();
             }
             Mouse.OverrideCursor = null;
         }

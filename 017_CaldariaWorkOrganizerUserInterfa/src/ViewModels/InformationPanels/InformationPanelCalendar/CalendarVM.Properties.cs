@@ -321,7 +321,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CalendarContactsUC calendarContactsUC = new CalendarContactsUC(centralHubVmNew);
             // Each click creates a new contacts control with a freshly resolved view model. If no
             // container is set, the control receives null.
-            _emailUC.MainContentControl.Content = calendarContactsUC;
+            _calendarUC.MainContentControl.Content = calendarContactsUC;
         }
 
         private void OnNotesButtonCommandExecute(object obj)
@@ -338,7 +338,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             CalendarNotesUC calendarNotesUC = new CalendarNotesUC(centralHubVmNew);
-            _emailUC.MainContentControl.Content = calendarNotesUC;
+            _calendarUC.MainContentControl.Content = calendarNotesUC;
         }
 
         private void OnCalendarViewButtonCommandExecute(object obj)
@@ -370,7 +370,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         _calendarViewPartialUC = new CalendarViewPartialUC(centralHubVmNew);
                     }
-                    _emailUC.MainContentControl.Content = _calendarViewPartialUC;
+                    _calendarUC.MainContentControl.Content = _calendarViewPartialUC;
                     // The wait cursor is cleared inside the try block. If an exception occurs, the
                     // catch only logs it.
                     Mouse.OverrideCursor = null;
@@ -478,7 +478,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             CalendarRoomsUC calendarRoomsUC = new CalendarRoomsUC(centralHubVmNew);
-            _emailUC.MainContentControl.Content = calendarRoomsUC;
+            _calendarUC.MainContentControl.Content = calendarRoomsUC;
         }
 
         public bool IsButtonRoomsSettingsActive

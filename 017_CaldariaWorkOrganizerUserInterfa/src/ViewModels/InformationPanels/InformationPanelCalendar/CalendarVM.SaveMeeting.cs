@@ -299,7 +299,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                             var all = user.Meetings.Where(m => m.DeletedDate == null && m.DeleteReason == null
                                                 && m.HasRecurringness == false && m.IsDeletedRecurrence == false).ToList();
 
-                                            var isFree = IsFreeRoomOrGuest2(currentMeetingModel.From, currentMeetingModel.To, all);
+                                            var isFree = IsFreeRoomOrGuest(currentMeetingModel.From, currentMeetingModel.To, all);
 
                                             if (isFree)
                                             {
@@ -328,7 +328,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     var all = user.Meetings.Where(m => m.DeletedDate == null && m.DeleteReason == null 
                                         && m.HasRecurringness == false && m.IsDeletedRecurrence == false ).ToList();
 
-                                    var isFree = IsFreeRoomOrGuest2(currentMeetingModel.From, currentMeetingModel.To, all);
+                                    var isFree = IsFreeRoomOrGuest(currentMeetingModel.From, currentMeetingModel.To, all);
 
                                     if (isFree)
                                     {
@@ -495,7 +495,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 var all = user.Meetings.Where(m => m.DeletedDate == null && m.DeleteReason == null
                                     && m.HasRecurringness == false && m.IsDeletedRecurrence == false).ToList();
 
-                                var isFree = IsFreeRoomOrGuest2(from, to, all);
+                                var isFree = IsFreeRoomOrGuest(from, to, all);
 
                                 if (isFree)
                                 {
@@ -643,22 +643,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     //removed Attachments
                     var forRemovingAttachments = meeting.Attachments.Where(p => EmailAttachmentModels.Any(l => l.IsNewAttachment == false && p.Path == l.PathWithGuid)).ToList(); //Attachments in db, which are kept
-                    var result3 = meeting.Attachments.Except(forRemovingAttachments).ToList(); // only Attachments in db, which are to be deleted
+                    var attachmentsToDelete = meeting.Attachments.Except(forRemovingAttachments).ToList(); // only Attachments in db, which are to be deleted
 
                     // An empty model list means the user removed every attachment, so all stored
                     // ones are deleted.
                     if (EmailAttachmentModels != null && EmailAttachmentModels.Count == 0)
                     {
-                        result3 = meeting.Attachments.ToList();
+                        attachmentsToDelete = meeting.Attachments.ToList();
                     }
 
-                    foreach (var attachment in result3)
+                    foreach (var attachment in attachmentsToDelete)
                     {
                         // A file that cannot be deleted does not stop the database record from
                         // being removed.
                         try { 
-                            string destPath3 = Path.Combine(documentsDirName, attachment.Path);
-                            CommonHelper.DeleteFilesOfDirectory(destPath3);
+                            string removedAttachmentPath = Path.Combine(documentsDirName, attachment.Path);
+                            CommonHelper.DeleteFilesOfDirectory(removedAttachmentPath);
                         }
                         catch (Exception) { }
                                    

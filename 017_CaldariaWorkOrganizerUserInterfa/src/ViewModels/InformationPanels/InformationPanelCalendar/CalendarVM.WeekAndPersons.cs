@@ -276,7 +276,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                // The incoming week is turned into a date with the culture's own rule, which the
                // SelectedDate setter also uses to recompute _calendarWeekNumber.
                SelectedDate = FirstDateOfCalendarWeek(SelectedDate.Year, value, CultureInfo.CurrentCulture.DateTimeFormat.CalendarWeekRule);
-               OnPropertyChanged("MaxCounOfYearWeekNUmber");
+               OnPropertyChanged("MaxCountOfYearWeekNumber");
                OnPropertyChanged("CalendarWeekText");
                OnPropertyChanged("CurrentWeekViewIsSelected");
             }
@@ -387,7 +387,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                // have been reloaded.
                _calendarWeekNumber = GetCalendarWeekKW(value);
                OnPropertyChanged("CalendarWeekNumber");
-               OnPropertyChanged("MaxCounOfYearWeekNUmber");
+               OnPropertyChanged("MaxCountOfYearWeekNumber");
                OnPropertyChanged("CalendarWeekText");
                OnPropertyChanged("CurrentWeekViewIsSelected");
                OnPropertyChanged("SelectedDate");
@@ -400,7 +400,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          }
       }
 
-      public int MaxCounOfYearWeekNUmber
+      public int MaxCountOfYearWeekNumber
       {
          get
          {
@@ -523,19 +523,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       {
          get
          {
-            return _selectedClendarPerson;
+            return _selectedCalendarPerson;
          }
          set
          {
             lock (_lock)
             {
-               _selectedClendarPerson = value;
+               _selectedCalendarPerson = value;
                OnPropertyChanged("SelectedCalendarPerson");
                // The user is only reloaded from the database when the selected contact points to a
                // different user ID than the cached one.
-               if (_selectedClendarPerson != null && (_selectedCalendarPersonUser == null || _selectedCalendarPersonUser.ID != _selectedClendarPerson.UserID))
+               if (_selectedCalendarPerson != null && (_selectedCalendarPersonUser == null || _selectedCalendarPersonUser.ID != _selectedCalendarPerson.UserID))
                {
-                  _selectedCalendarPersonUser = _manageDatabaseMeetingContext.GetUser(_selectedClendarPerson.UserID);
+                  _selectedCalendarPersonUser = _manageDatabaseMeetingContext.GetUser(_selectedCalendarPerson.UserID);
                }
 
                OnPropertyChanged("NameOfSelectedCalendarPerson");

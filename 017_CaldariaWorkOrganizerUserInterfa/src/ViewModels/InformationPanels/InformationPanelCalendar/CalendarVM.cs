@@ -510,7 +510,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (_calendarViewPartialUC != null)
                 {
-                    this._emailUC.MainContentControl.Content = _calendarViewPartialUC;
+                    this._calendarUC.MainContentControl.Content = _calendarViewPartialUC;
                 }                
             }
             else
@@ -530,7 +530,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         #region TaskRelation
 
-        private void DeleteAcceptanceCriteriaCommandExecute(object obj)
+        private void DeleteTaskRelationCommandExecute(object obj)
         {
             lock (_lock)
             {
@@ -539,7 +539,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CurrentEmailTaskRelationModel = obj as CalendarTaskRelationModel;
                 try
                 {
-                    ResetAllActiveAcceptanceCriteriasButtons();
+                    ResetAllActiveTaskRelationButtons();
                     // This blocks on the async load while holding the lock. The update below is
                     // waited on too, so the UI lists change only after the database write
                     // succeeds.
@@ -552,8 +552,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _manageDatabaseMeetingContext.UpdateMeetingAsync(currentMeeting).Wait();
                     var currentUIModel = CurrentMeetingModel.TaskRelations.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
                     CurrentMeetingModel.TaskRelations.Remove(currentUIModel);
-                    var emailModelToDelte = EmailTaskRelationModels.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
-                    EmailTaskRelationModels.Remove(emailModelToDelte);
+                    var taskRelationModelToDelete = EmailTaskRelationModels.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
+                    EmailTaskRelationModels.Remove(taskRelationModelToDelete);
                     OnPropertyChanged("EmailHasGotTaskRelations");
                     OnPropertyChanged("EmailTaskRelationModels");
                 }
@@ -564,11 +564,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void CancelCommandAceptanceCriteriaExecute()
+        private void CancelTaskRelationCommandExecute()
         {
             lock (_lock)
             {
-                ResetAllActiveAcceptanceCriteriasButtons();
+                ResetAllActiveTaskRelationButtons();
                 CurrentEmailTaskRelationModel = new CalendarTaskRelationModel();
             }            
         }
@@ -595,34 +595,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsAddAcceptanceCriteriaButtonEnabled
+        public bool IsAddTaskRelationButtonEnabled
         {
             get
             {
-                return _isAddAcceptanceCriteriaButtonEnabled;
+                return _isAddTaskRelationButtonEnabled;
             }
             set
             {
                 lock (_lock)
                 {
-                    _isAddAcceptanceCriteriaButtonEnabled = value;
-                    OnPropertyChanged("IsAddAcceptanceCriteriaButtonEnabled");
-                    OnPropertyChanged("IsGroupBoxAcceptanceCriteriasVisible");
+                    _isAddTaskRelationButtonEnabled = value;
+                    OnPropertyChanged("IsAddTaskRelationButtonEnabled");
+                    OnPropertyChanged("IsGroupBoxTaskRelationsVisible");
                 }
             }
         }
 
-        public bool IsEditAcceptanceCriteriaButtonEnabled
+        public bool IsEditTaskRelationButtonEnabled
         {
             get
             {
-                return _isEditAcceptanceCriteriaButtonEnabled;
+                return _isEditTaskRelationButtonEnabled;
             }
             set
             {
-                _isEditAcceptanceCriteriaButtonEnabled = value;
-                OnPropertyChanged("IsEditAcceptanceCriteriaButtonEnabled");
-                OnPropertyChanged("IsGroupBoxAcceptanceCriteriasVisible");
+                _isEditTaskRelationButtonEnabled = value;
+                OnPropertyChanged("IsEditTaskRelationButtonEnabled");
+                OnPropertyChanged("IsGroupBoxTaskRelationsVisible");
             }
         }
 
@@ -651,12 +651,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsGroupBoxAcceptanceCriteriasVisible 
+        public bool IsGroupBoxTaskRelationsVisible 
         { 
             get 
             {
-                // The acceptance criteria box stays visible in both add and edit mode.
-                return IsAddAcceptanceCriteriaButtonEnabled || IsEditAcceptanceCriteriaButtonEnabled;
+                // The task relation box stays visible in both add and edit mode.
+                return IsAddTaskRelationButtonEnabled || IsEditTaskRelationButtonEnabled;
             } 
         }
 
@@ -684,17 +684,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand AddNewEmailTaskCommand => _addNewEmailTaskCommand?.Value;
 
-        public ICommand CancelAcceptanceCriteriaCommand => _cancelAcceptanceCriteriaCommand?.Value;
+        public ICommand CancelTaskRelationCommand => _cancelTaskRelationCommand?.Value;
         
-        public ICommand AddAcceptanceCriteriaCommand => _addAcceptanceCriteriaCommand?.Value;
+        public ICommand AddTaskRelationCommand => _addTaskRelationCommand?.Value;
 
-        public ICommand SaveAcceptanceCriteriaCommand => _saveAcceptanceCriteriaCommand?.Value;
+        public ICommand SaveTaskRelationCommand => _saveTaskRelationCommand?.Value;
 
-        public ICommand DeleteAcceptanceCriteriaCommand => _deleteAcceptanceCriteriaCommand.Value;
+        public ICommand DeleteTaskRelationCommand => _deleteTaskRelationCommand.Value;
 
         public ICommand CreateNewEmailTaskCommand => _createNewEmailTaskCommand?.Value;
 
-        private void SaveAcceptanceCriteriaCommandExecute(object userListView)
+        private void SaveTaskRelationCommandExecute(object userListView)
         {
             lock (_lock)
             {
@@ -722,7 +722,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 // Saving only adds a link when the add mode is active. In edit mode the checks
                 // above run, but nothing is saved.
-                if (IsAddAcceptanceCriteriaButtonEnabled)
+                if (IsAddTaskRelationButtonEnabled)
                 {
                     if (CurrentMeetingModel == null)
                     {
@@ -761,11 +761,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (!CurrentMeetingModel.TaskRelations.Contains(currentEmailTaskRelation)) CurrentMeetingModel.TaskRelations.Add(currentEmailTaskRelation);                      
                     // The relation list is rebuilt from the meeting after the add, before the
                     // bound properties are refreshed.
-                    InitializeAcceptanceCriteriaModels();
+                    InitializeTaskRelationModels();
                     _log.Info($"The task relation:/{CurrentEmailTaskRelationModel.TaskID}/ was added", true);
                     OnPropertyChanged("EmailTaskRelationModels");
                     OnPropertyChanged("EmailHasGotTaskRelations");
-                    ResetAllActiveAcceptanceCriteriasButtons();                    
+                    ResetAllActiveTaskRelationButtons();                    
                 }
             }
         }
