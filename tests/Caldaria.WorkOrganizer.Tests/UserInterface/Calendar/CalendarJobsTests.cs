@@ -80,7 +80,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             Assert.True(File.Exists(Path.Combine(Constants.CALENDARMEETING_FOLDER_NAME, Constants.CALENDARMEETING_FOLDER__NAME + stored.ID, Constants.CALENDARMEETINGS_FOLDER_ATTACHMENTS, attachment.Path)));
 
             // The meeting of the day list is opened, moved by an hour without its attachment.
-            SettingsScreens.Execute(calendar, "SelectedRightEmailModelChangedCommand", SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListOfCurrentDayPLusOneMeetingModels").Single());
+            SettingsScreens.Execute(calendar, "SelectedRightMeetingModelChangedCommand", SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListOfCurrentDayPLusOneMeetingModels").Single());
             SettingsScreens.Execute(calendar, "EditMeetingCommand");
             meeting = SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel");
             meeting.From = meeting.From.AddHours(1);
@@ -123,9 +123,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             for (int attempt = 0; attempt < 50 && (undecided == null || undecided.Count == 0); attempt++)
             {
                 System.Threading.Thread.Sleep(100);
-                undecided = SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListWithEmailMessageModels");
+                undecided = SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListWithMeetingModels");
             }
-            SettingsScreens.Execute(calendar, "SelectedEmailModelChangedCommand", Assert.Single(undecided));
+            SettingsScreens.Execute(calendar, "SelectedMeetingModelChangedCommand", Assert.Single(undecided));
             SettingsScreens.Get<MeetingModel>(calendar, "CurrentMeetingModel").AnswerToOrganizator = "On leave";
             SettingsScreens.Execute(calendar, "RejectMeetingCommand");
 

@@ -184,8 +184,8 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
                 cachedGuest.AnswerToOrganizator = CurrentMeetingModel.AnswerToOrganizator;
             }
 
-            InitializeListWithEmailMessageModels();
-            RefreshEmailsCommandExecute(null);
+            InitializeListWithMeetingModels();
+            RefreshMeetingsCommandExecute(null);
 
             SetAllActiveButtonsOnInactive();
 
@@ -403,8 +403,8 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
                 cachedGuest.AnswerToOrganizator = CurrentMeetingModel.AnswerToOrganizator;
             }
 
-            InitializeListWithEmailMessageModels();
-            RefreshEmailsCommandExecute(null);
+            InitializeListWithMeetingModels();
+            RefreshMeetingsCommandExecute(null);
 
             SetAllActiveButtonsOnInactive();
 

@@ -102,12 +102,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _addNewMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAddNewMeetingCommandExecute, () => true));
                 _sendEmailCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSendEmailCommandExecute, () => true));
                 _permissionSettingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnPermissionSettingsCommandExecute, () => true));
-                _refreshEmailsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RefreshEmailsCommandExecute, () => true));
+                _refreshMeetingsCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RefreshMeetingsCommandExecute, () => true));
                 _switchTasksSortCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SwitchTasksSortCommandExecute, () => true));
                 // RelayCommand instead of RelayParameterCommand: these handlers take no command
                 // parameter.
                 _filterCommand = new Lazy<ICommand>(() => new RelayCommand(FilterCommandExecute, () => true));
-                _findDocumentsCommand = new Lazy<ICommand>(() => new RelayCommand(FindEmailsCommandExecute, () => true));
+                _findDocumentsCommand = new Lazy<ICommand>(() => new RelayCommand(FindMeetingsCommandExecute, () => true));
                 _lockUnlockDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(LockUnlockDocumentCommandExecute, () => true));
                 _remoteMeetingCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemoteMeetingCommandExecute, () => true));
                 _meetingDecisionTypeInProgressCommand = new Lazy<ICommand>(() => new RelayCommand(OnMeetingDecisionTypeInProgressCommandExecute, () => true));
@@ -178,8 +178,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     DownloadPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal).ToString();
                 }
-                _selectedEmailModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedMeetingModelChangedCommandExecute, () => true));
-                _selectedRightEmailModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedRightColumnMeetingModelChangedCommandExecute, () => true));
+                _selectedMeetingModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedMeetingModelChangedCommandExecute, () => true));
+                _selectedRightMeetingModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedRightColumnMeetingModelChangedCommandExecute, () => true));
                 // Needs CurrentLoggedUser. Runs after the paths are set, so account setup sees the
                 // final cache and download folders.
                 InitializeEmailAccounts(CurrentLoggedUser);
@@ -370,7 +370,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _permissionSettingsCommand;
         private Lazy<ICommand> _printEmailContentCommand;
         private double _progressBarValue;
-        private Lazy<ICommand> _refreshEmailsCommand;
+        private Lazy<ICommand> _refreshMeetingsCommand;
         private Lazy<ICommand> _rejectMeetingCommand;
         private Lazy<ICommand> _remoteMeetingCommand;
         private Lazy<ICommand> _returnToCalendarMainViewCommand;
@@ -382,10 +382,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private DateTime _selectaedDate;
         private Caldaria.WorkOrganizer.CommonLayout.Database.Models.User _selectedCalendarUser;
         private ContactModel _selectedCalendarPerson;
-        private Lazy<ICommand> _selectedEmailModelChangedCommand;
+        private Lazy<ICommand> _selectedMeetingModelChangedCommand;
         private Lazy<ICommand> _selectedEmailTaskChangedCommand;
         private Lazy<ICommand> _selectedFreeTimeChangedCommand;
-        private Lazy<ICommand> _selectedRightEmailModelChangedCommand;
+        private Lazy<ICommand> _selectedRightMeetingModelChangedCommand;
         private EnumEnumerationMember _selectedUserEmailAccount;
         private Lazy<ICommand> _selectedUserIsOrganizerFilterButtonCommand;
         private Lazy<ICommand> _sendEmailCommand;
@@ -434,7 +434,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private System.Collections.ObjectModel.ObservableCollection<GuestModel> _listOfGuestsOfCurrentMeetingModels;
         private System.Collections.ObjectModel.ObservableCollection<CalendarDayModel> _listOfPlanningCalendarDaysModels;
         private System.Collections.ObjectModel.ObservableCollection<CalendarDayModel> _listOfUserCalendarDaysModels;
-        private System.Collections.ObjectModel.ObservableCollection<MeetingModel> _listWithEmailMessageModels;
+        private System.Collections.ObjectModel.ObservableCollection<MeetingModel> _listWithMeetingModels;
         private System.Collections.ObjectModel.ObservableCollection<EnumEnumerationMember> _repeaMeetingTypes;
         private Caldaria.WorkOrganizer.CommonLayout.Database.Models.User _userLocalCache;
         private List<EnumEnumerationMember> _userProjectList;
@@ -665,7 +665,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnExportMeetingsToTextFileCommandExecute(object obj)
         {
-            var lines = ListWithEmailMessageModels.Select(x => $"{x.From:g}\t{x.To:g}\t{x.Subject}\t{x.BccListString}");
+            var lines = ListWithMeetingModels.Select(x => $"{x.From:g}\t{x.To:g}\t{x.Subject}\t{x.BccListString}");
             var fileName = System.IO.Path.Combine(DownloadPath, $"Meetings_{DateTime.Now:yyyyMMdd_HHmmss}.txt");
             System.IO.File.WriteAllLines(fileName, lines);
             _log.Info($"The meetings were exported to {fileName}", true);

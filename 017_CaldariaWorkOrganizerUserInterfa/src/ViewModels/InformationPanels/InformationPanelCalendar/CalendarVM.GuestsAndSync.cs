@@ -435,10 +435,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     .Where(x => x.Guestsss.Count > 0 && x.Guestsss.Where(g => g.DecisionType == MeetingDecisionType.Modified && g.UserID == SelectedCalendarUser.ID).Count() > 0
                     ).ToList();
 
-                    // A cached meeting that is not yet in ListWithEmailMessageModels counts as new
+                    // A cached meeting that is not yet in ListWithMeetingModels counts as new
                     // and switches the email alarm on.
                     var newTask = _userMeetingsCache.
-                        Where(p => !ListWithEmailMessageModels.ToList().Any(l => l.ID == p.ID)
+                        Where(p => !ListWithMeetingModels.ToList().Any(l => l.ID == p.ID)
                         ).FirstOrDefault();
 
                     if (_userMeetingsCache != null && _userMeetingsCache.Count > 0)

@@ -233,8 +233,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // The visible list is emptied before the worker starts, so stale rows are
                         // not shown while progress runs.
-                        ListWithEmailMessageModels.Clear();
-                        OnPropertyChanged(nameof(ListWithEmailMessageModels));
+                        ListWithMeetingModels.Clear();
+                        OnPropertyChanged(nameof(ListWithMeetingModels));
 
                      
                         _backgroundWorker.RunWorkerAsync();
@@ -317,17 +317,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void BackGroundWorkerSyncCompleted()
         {
-            InitializeListWithEmailMessageModels();
+            InitializeListWithMeetingModels();
         }
 
 
-        private void InitializeListWithEmailMessageModels()
+        private void InitializeListWithMeetingModels()
         {
             lock (_lock)
             {
                 try
                 {
-                    ListWithEmailMessageModels.Clear();
+                    ListWithMeetingModels.Clear();
 
                     // A snapshot copy is iterated, so the cache can be replaced during the loop
                     // without breaking enumeration; a null cache yields an empty list.
@@ -339,11 +339,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             var newMeetingModel = GetMeetingModelFromMeeting(meeting, MeetingSourceType.ComesFromRightPanel);
                             
-                            _listWithEmailMessageModels.Add(newMeetingModel);
+                            _listWithMeetingModels.Add(newMeetingModel);
                         }
                     }
 
-                    OnPropertyChanged(nameof(ListWithEmailMessageModels));
+                    OnPropertyChanged(nameof(ListWithMeetingModels));
 
                     IsFilterButtonEnabled = false;
                     SetAllActiveCommandButtonsOnInactive();
@@ -352,11 +352,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // The search box title is prefixed with the row count, e.g. "(3) " followed by
                     // the title from GetNewFindTextBox.
-                    CurrentEmailFilter.FindTextBox = $"({ListWithEmailMessageModels?.Count}) " + textBoxTitle;
+                    CurrentEmailFilter.FindTextBox = $"({ListWithMeetingModels?.Count}) " + textBoxTitle;
                 }
                 catch (Exception ex)
                 {
-                    _log.Error("CalendarVM.InitializeListWithEmailMessageModels.161220231219.  " + ex.Message, true);
+                    _log.Error("CalendarVM.InitializeListWithMeetingModels.161220231219.  " + ex.Message, true);
                 }
             }
         }

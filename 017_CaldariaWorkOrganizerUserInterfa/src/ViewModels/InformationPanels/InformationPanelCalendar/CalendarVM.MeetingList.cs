@@ -89,16 +89,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (guestMeeting != null) return guestMeeting.AnswerToOrganizator;
             return "";
         }
-        public ObservableCollection<MeetingModel> ListWithEmailMessageModels
+        public ObservableCollection<MeetingModel> ListWithMeetingModels
         {
             get
             {
 
                 // The first read only creates an empty collection; sorting starts from the second
                 // read.
-                if (_listWithEmailMessageModels == null)
+                if (_listWithMeetingModels == null)
                 {
-                    _listWithEmailMessageModels = new ObservableCollection<MeetingModel>();
+                    _listWithMeetingModels = new ObservableCollection<MeetingModel>();
                 }
                 else
                 {
@@ -109,7 +109,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         // Every read builds a new collection, so a reference kept from an earlier
                         // read does not see later sorting or changes.
-                        _listWithEmailMessageModels = new ObservableCollection<MeetingModel>(_listWithEmailMessageModels
+                        _listWithMeetingModels = new ObservableCollection<MeetingModel>(_listWithMeetingModels
                             .OrderBy(p => p.MeetingPriority)
                             .OrderBy(x => x.CreatedDate)
                             .Reverse()
@@ -117,14 +117,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     else
                     {
-                        _listWithEmailMessageModels = new ObservableCollection<MeetingModel>(_listWithEmailMessageModels
+                        _listWithMeetingModels = new ObservableCollection<MeetingModel>(_listWithMeetingModels
                             .OrderBy(p => p.MeetingPriority)
                             .OrderBy(x => x.CreatedDate)
                             .ToList());
                     }
                 }
 
-                return _listWithEmailMessageModels;
+                return _listWithMeetingModels;
             }
         }
 
@@ -325,7 +325,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void RefreshEmailsCommandExecute(object obj)
+        private void RefreshMeetingsCommandExecute(object obj)
         {
             try
             {
@@ -441,8 +441,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     OnPropertyChanged();
                     // The old calendar's meetings are cleared before the new owner is set and data
                     // is synchronised, so meetings from two calendars are not mixed.
-                    ListWithEmailMessageModels.Clear();
-                    OnPropertyChanged(nameof(ListWithEmailMessageModels));
+                    ListWithMeetingModels.Clear();
+                    OnPropertyChanged(nameof(ListWithMeetingModels));
                     // A null selection keeps the previous SelectedCalendarUser.
                     if (value != null) SelectedCalendarUser = ((CalendarPermission)value?.Value)?.Creator;
                     InitialiseViewEmailsList(value != null ? (CalendarPermission)value.Value : null);
@@ -587,9 +587,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Selects the first entry, which is always the user's own calendar when one was added.
             SelectedUserEmailAccount = (CalendarPermission)_userEmailAccountsList.FirstOrDefault()?.Value;
         }
-        private void FindEmailsCommandExecute()
+        private void FindMeetingsCommandExecute()
         {
-            InitializeListWithEmailMessageModelsSeekEmails();
+            InitializeListWithFoundMeetingModels();
         }
     }
 }

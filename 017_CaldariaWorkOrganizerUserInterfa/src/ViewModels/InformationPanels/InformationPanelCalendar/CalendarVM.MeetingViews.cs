@@ -324,8 +324,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 RightColumnMeetingmodelWasSelected = true;
                 // The email list selection is cleared so that only one column shows a selected
                 // item.
-                ListWithEmailMessageModels.ToList().ForEach(x => x.IsItemSelected = false);
-                OnPropertyChanged(nameof(ListWithEmailMessageModels));
+                ListWithMeetingModels.ToList().ForEach(x => x.IsItemSelected = false);
+                OnPropertyChanged(nameof(ListWithMeetingModels));
 
                 MeetingModelWasSelected(meetingModel);
             }

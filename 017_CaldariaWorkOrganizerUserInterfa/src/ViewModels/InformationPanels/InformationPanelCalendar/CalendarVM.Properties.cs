@@ -21,9 +21,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 {
     internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM
     {
-        private void InitializeListWithEmailMessageModelsSeekEmails()
+        private void InitializeListWithFoundMeetingModels()
         {
-            ListWithEmailMessageModels.Clear();
+            ListWithMeetingModels.Clear();
             // This blocks on the async call and reloads the cache on every run, so the list always
             // reflects the database at the moment of filtering.
             _allMeetingsCache = _manageDatabaseMeetingContext.GetMeetingsAsync(false).Result.ToList();
@@ -52,17 +52,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Models built here are tagged as coming from the right panel, which
                     // ListOfCurrentDayPLusOneMeetings uses to pick its source list.
                     var newMeetingModel = GetMeetingModelFromMeeting(meeting, MeetingSourceType.ComesFromRightPanel);
-                    _listWithEmailMessageModels.Add(newMeetingModel);
+                    _listWithMeetingModels.Add(newMeetingModel);
                 }
             }
 
-            OnPropertyChanged("ListWithEmailMessageModels");
+            OnPropertyChanged("ListWithMeetingModels");
             SetAllActiveCommandButtonsOnInactive();
             var editedFindTextBox = GetNewFindTextBox(CurrentEmailFilter.FindTextBox);
             // The match count is written into the same text box the text filter reads, so every
             // reader of FindTextBox passes it through GetNewFindTextBox first. For example, three
             // matches with the search text "budget" show as "(3) budget".
-            CurrentEmailFilter.FindTextBox = $"({ListWithEmailMessageModels?.Count})" + " " + editedFindTextBox;
+            CurrentEmailFilter.FindTextBox = $"({ListWithMeetingModels?.Count})" + " " + editedFindTextBox;
         }
 
         private bool IsValid(Meeting x)
@@ -203,7 +203,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             IsDescendingEnabled = !IsDescendingEnabled;
             // Raising the change makes the view re-read the list with the new sort direction.
-            OnPropertyChanged("ListWithEmailMessageModels");
+            OnPropertyChanged("ListWithMeetingModels");
         }
 
         public void List_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

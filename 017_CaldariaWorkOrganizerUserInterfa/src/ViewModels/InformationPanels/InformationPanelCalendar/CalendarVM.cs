@@ -247,7 +247,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand PrintEmailContentCommand => _printEmailContentCommand?.Value;
 
-        public ICommand RefreshEmailsCommand => _refreshEmailsCommand?.Value;
+        public ICommand RefreshMeetingsCommand => _refreshMeetingsCommand?.Value;
 
         public ICommand RejectMeetingCommand => _rejectMeetingCommand?.Value;
 
@@ -257,11 +257,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand SelectCurrentDayForCurrenMeetingsCommand => _selectCurrentDayForCurrenMeetingsCommand?.Value;
 
-        public ICommand SelectedEmailModelChangedCommand => _selectedEmailModelChangedCommand?.Value;
+        public ICommand SelectedMeetingModelChangedCommand => _selectedMeetingModelChangedCommand?.Value;
 
         public ICommand SelectedFreeTimeChangedCommand => _selectedFreeTimeChangedCommand?.Value;
 
-        public ICommand SelectedRightEmailModelChangedCommand => _selectedRightEmailModelChangedCommand?.Value;
+        public ICommand SelectedRightMeetingModelChangedCommand => _selectedRightMeetingModelChangedCommand?.Value;
 
         public ICommand SelectedUserIsOrganizerFilterButtonCommand => _selectedUserIsOrganizerFilterButtonCommand?.Value;
 
