@@ -21,11 +21,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
       
 
         /// <summary>
-        /// Auto-property, so changing it notifies neither itself nor EmailPermissionTypeText.
+        /// Auto-property, so changing it notifies neither itself nor CalendarPermissionTypeText.
         /// </summary>
         public CalendarPermissionType CalendarPermissionType { get; set; }
 
-        public string EmailPermissionTypeText
+        public string CalendarPermissionTypeText
         {
             // The text comes from Helper.GetDescriptionFromEnumValue for the current
             // CalendarPermissionType.

@@ -182,7 +182,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                     OnGuestsOrEmailsOrFromOrToOrLocalisationChanged(this, new MeetingEventConfiguration(value, MeetingEventValueType.FromValue));
                     EmailsFromToLocalisationChangedFrom = true;
                 }
-                OnPropertyChanged(nameof(EmailIsFromToday222));
+                OnPropertyChanged(nameof(MeetingStartsToday));
                 OnPropertyChanged(nameof(EmailIsFromTomorrow));
                 OnPropertyChanged(nameof(MeetingReminderIsActiveColorOrange));
                 OnPropertyChanged(nameof(MeetingIsNowActiveColorLightGreen));
@@ -939,7 +939,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
             get { return this.CreatedDate.Date == DateTime.Today.Date; }
         }
 
-        public bool EmailIsFromToday222
+        public bool MeetingStartsToday
         {
             // EmailIsFromToday reads CreatedDate, but this and EmailIsFromTomorrow read the
             // meeting start date.

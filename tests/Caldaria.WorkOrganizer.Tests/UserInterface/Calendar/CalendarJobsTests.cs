@@ -184,7 +184,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
             SettingsScreens.ExecuteWithItsListView(permissions, "SaveCommand");
             Assert.Contains("creator creator", SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));
 
-            SettingsScreens.Set(permissions, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<CalendarPermissionModel>>(permissions, "EmailAccountPermissionModels")));
+            SettingsScreens.Set(permissions, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<CalendarPermissionModel>>(permissions, "CalendarPermissionModels")));
             SettingsScreens.Execute(permissions, "DeleteCommand");
 
             Assert.Equal(new[] { "colleague colleague" }, SettingsScreens.Get<List<EnumEnumerationMember>>(Calendar(colleagueId), "UserEmailAccountsList").Select(account => account.Description));

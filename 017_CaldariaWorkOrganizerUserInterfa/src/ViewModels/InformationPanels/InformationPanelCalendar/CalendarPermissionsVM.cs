@@ -29,14 +29,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 {
     internal class CalendarPermissionsVM: BaseMvvmViewModel, ICalendarPermissionsVM
     {
-        private ObservableCollection<CalendarPermissionModel> _emailAccountPermissionModels;
+        private ObservableCollection<CalendarPermissionModel> _calendarPermissionModels;
         private double _widthFirstColumn;
         private double _widthColumnSecond;
-        private CalendarPermissionModel _emailAccountPermissionModel;
+        private CalendarPermissionModel _calendarPermissionModel;
         private bool _isAddButtonSelected;
         private bool _isEditButtonSelected;
-        private CalendarPermissionModel _selectedEmailAccountPermissionModel;
-        private CalendarPermissionModel _selectedEmailAccountPermissionModelCache;
+        private CalendarPermissionModel _selectedCalendarPermissionModel;
+        private CalendarPermissionModel _selectedCalendarPermissionModelCache;
         private ObservableCollection<CalendarPermissionModel> _teamModels;
         private EmailAccountPermission _selectedTeamModel;
         private User _currentLoggedUser;
@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly ILog _log;
         private readonly IComponentContext _container;
         private List<User> _usersFromDatabase;
-        private ObservableCollection<EnumEnumerationMember> _emailPermissionTypes;
+        private ObservableCollection<EnumEnumerationMember> _calendarPermissionTypes;
 
         public CalendarPermissionsVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject,
                                     IManageDatabase manageDatabase, 
@@ -68,9 +68,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentLoggedUser = _manageDatabase.GetUser((long)_applicationAgent.CurrentUserID);
 
 
-            _emailAccountPermissionModels = new ObservableCollection<CalendarPermissionModel>();
-            _emailAccountPermissionModel = new CalendarPermissionModel();
-            _selectedEmailAccountPermissionModelCache = new CalendarPermissionModel();
+            _calendarPermissionModels = new ObservableCollection<CalendarPermissionModel>();
+            _calendarPermissionModel = new CalendarPermissionModel();
+            _selectedCalendarPermissionModelCache = new CalendarPermissionModel();
 
 
             ResetAllActiveButtons();
@@ -129,11 +129,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public CalendarPermissionModel CalendarPermissionModel
         {
-            get => _emailAccountPermissionModel;
+            get => _calendarPermissionModel;
 
             set
             {
-                _emailAccountPermissionModel = value;
+                _calendarPermissionModel = value;
                 OnPropertyChanged(nameof(CalendarPermissionModel));
             }
         }
@@ -182,26 +182,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public CalendarPermissionModel SelectedCalendarPermissionModel
         {
-            get => _selectedEmailAccountPermissionModel;
+            get => _selectedCalendarPermissionModel;
             
             set
             {
-                if (value == _selectedEmailAccountPermissionModel) return;
-                _selectedEmailAccountPermissionModel = value;
+                if (value == _selectedCalendarPermissionModel) return;
+                _selectedCalendarPermissionModel = value;
                 OnPropertyChanged(nameof(SelectedCalendarPermissionModel));
             }
         }
 
-        public CalendarPermissionModel SelectedEmailAccountPermissionModelCache
+        public CalendarPermissionModel SelectedCalendarPermissionModelCache
         {
-            get => _selectedEmailAccountPermissionModelCache;
+            get => _selectedCalendarPermissionModelCache;
             
             set
             {
-                if (value == _selectedEmailAccountPermissionModelCache) return;
-                _selectedEmailAccountPermissionModelCache = value;
+                if (value == _selectedCalendarPermissionModelCache) return;
+                _selectedCalendarPermissionModelCache = value;
                 InitializeTeamModels();
-                OnPropertyChanged(nameof(SelectedEmailAccountPermissionModelCache));
+                OnPropertyChanged(nameof(SelectedCalendarPermissionModelCache));
             }
         }
 
@@ -218,7 +218,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 OnPropertyChanged(nameof(SelectedUserEmailAccountPermissionList));
 
                 // Choosing a different entry reloads the permission list.
-                InitializeEmailAccountPermissionModels();
+                InitializeCalendarPermissionModels();
             }
         }
 
@@ -232,21 +232,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// shows. The focus and scroll helpers pass Index to ContainerFromIndex and GetItemAt, so
         /// raise a change for this property after any add, remove or edit to keep the two in step.
         /// </summary>
-        public ObservableCollection<CalendarPermissionModel> EmailAccountPermissionModels
+        public ObservableCollection<CalendarPermissionModel> CalendarPermissionModels
         {
             get
             {
                 var curIndex = 0;
-                _emailAccountPermissionModels = new ObservableCollection<CalendarPermissionModel>(_emailAccountPermissionModels
+                _calendarPermissionModels = new ObservableCollection<CalendarPermissionModel>(_calendarPermissionModels
                                                                                                   .OrderBy(x => x.UserText));
 
 
-                foreach (var emailAccountModel in _emailAccountPermissionModels)
+                foreach (var permissionModel in _calendarPermissionModels)
                 {
-                    emailAccountModel.Index = curIndex++;
+                    permissionModel.Index = curIndex++;
                 }
 
-                return _emailAccountPermissionModels;
+                return _calendarPermissionModels;
             }
         }
 
@@ -292,9 +292,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             ResetAllActiveButtons();
             IsEditButtonSelected = true;
 
-            SelectedEmailAccountPermissionModelCache = new CalendarPermissionModel();
-            MapData(SelectedEmailAccountPermissionModelCache, SelectedCalendarPermissionModel);
-            CalendarPermissionModel = SelectedEmailAccountPermissionModelCache;
+            SelectedCalendarPermissionModelCache = new CalendarPermissionModel();
+            MapData(SelectedCalendarPermissionModelCache, SelectedCalendarPermissionModel);
+            CalendarPermissionModel = SelectedCalendarPermissionModelCache;
             SetFocusOnCurrentUserListViewItem(userListView);
             InitializeTeamModels();
         }
@@ -353,8 +353,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // Removal matches by reference, so it needs the same instance that is held in the
                 // list.
-                _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                _calendarPermissionModels.Remove(SelectedCalendarPermissionModel);
+                OnPropertyChanged(nameof(CalendarPermissionModels));
             }
             catch (Exception ex)
             {
@@ -392,37 +392,37 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 CalendarPermissionModel.ID = id;
 
-                _emailAccountPermissionModels.Add(CalendarPermissionModel);
+                _calendarPermissionModels.Add(CalendarPermissionModel);
 
                 _log.Info(String.Format("The calender permission with the id:/{0}/ was added", CalendarPermissionModel.ID), true);
 
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                OnPropertyChanged(nameof(CalendarPermissionModels));
 
                 ResetAllActiveButtons();
                 ScrollToListViewIndex((ListView)userListView, id);
             }
             else if (IsEditButtonSelected)
             {
-                // SelectedEmailAccountPermissionModelCache and CalendarPermissionModel are the
+                // SelectedCalendarPermissionModelCache and CalendarPermissionModel are the
                 // same object after EditCommandExecute, so the form's values are read through
                 // either name.
-                var dbEmailAccountPermission = _manageDatabase.GetCalendarPermissionAsync(SelectedEmailAccountPermissionModelCache.ID, false).Result;
+                var dbCalendarPermission = _manageDatabase.GetCalendarPermissionAsync(SelectedCalendarPermissionModelCache.ID, false).Result;
                 // If the record no longer exists, the method returns here and stays in edit mode
                 // without reloading the list.
-                if (dbEmailAccountPermission is null) return;
-                dbEmailAccountPermission.CalendarPermissionType = SelectedEmailAccountPermissionModelCache.CalendarPermissionType;
-                dbEmailAccountPermission.User = SelectedEmailAccountPermissionModelCache.User;
+                if (dbCalendarPermission is null) return;
+                dbCalendarPermission.CalendarPermissionType = SelectedCalendarPermissionModelCache.CalendarPermissionType;
+                dbCalendarPermission.User = SelectedCalendarPermissionModelCache.User;
 
-                _manageDatabase.UpdateCalendarPermissionAsync(dbEmailAccountPermission).GetAwaiter().GetResult();
+                _manageDatabase.UpdateCalendarPermissionAsync(dbCalendarPermission).GetAwaiter().GetResult();
 
                 // Copies the edited values back onto the list's own row, which until now was left
                 // untouched.
-                var calendarPermissionModel = _emailAccountPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
+                var calendarPermissionModel = _calendarPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
                 MapData(calendarPermissionModel, CalendarPermissionModel);
 
                 _log.Info(String.Format("The calender permission  with id :/{0}/ was updated", CalendarPermissionModel.ID), true);
 
-                OnPropertyChanged(nameof(EmailAccountPermissionModels));
+                OnPropertyChanged(nameof(CalendarPermissionModels));
 
                 ResetAllActiveButtons();
                 ScrollToListViewIndex((ListView)userListView, CalendarPermissionModel.ID);
@@ -430,7 +430,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Runs after both branches and rebuilds the list from
             // CurrentLoggedUser.CalendarPermissions.
-            InitializeEmailAccountPermissionModels();
+            InitializeCalendarPermissionModels();
         }
 
         /// <summary>
@@ -495,7 +495,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Finds the row whose ID matches, selects it briefly so ContainerFromItem can locate its
         /// container, flags that container, and then clears the selection again. The lookup by
-        /// Index assumes the list was re-sorted and re-indexed through EmailAccountPermissionModels
+        /// Index assumes the list was re-sorted and re-indexed through CalendarPermissionModels
         /// first.
         /// </summary>
         public void ScrollToListViewIndex(ListView listView, long freeDayID)
@@ -556,8 +556,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 Mouse.OverrideCursor = null;
                 InitializeResponsibleUsersForPermissions();
-                InitializeEmailPermissionType();
-                InitializeEmailAccountPermissionModels();
+                InitializeCalendarPermissionTypes();
+                InitializeCalendarPermissionModels();
 
             }
             catch (Exception e)
@@ -593,16 +593,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Lists only the permissions that the current user created. If there is no current user,
         /// the list stays empty.
         /// </summary>
-        private void InitializeEmailAccountPermissionModels()
+        private void InitializeCalendarPermissionModels()
         {
-            _emailAccountPermissionModels.Clear();
+            _calendarPermissionModels.Clear();
             var calendarPermission = CurrentLoggedUser?.CalendarPermissions.Where(x => x.Creator.ID == CurrentLoggedUser.ID).ToList();
 
             if (calendarPermission != null && calendarPermission.Count > 0)
             {
                 foreach (var item in calendarPermission)
                 {
-                    _emailAccountPermissionModels.Add(new CalendarPermissionModel()
+                    _calendarPermissionModels.Add(new CalendarPermissionModel()
                     {
                         ID = item.ID,
                         CalendarPermissionType = item.CalendarPermissionType,
@@ -612,7 +612,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
 
-            OnPropertyChanged(nameof(EmailAccountPermissionModels));
+            OnPropertyChanged(nameof(CalendarPermissionModels));
         }
 
         protected override void ViewUnloaded(object obj)
@@ -628,41 +628,41 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return LanguageTranslator.Instance["Organisation.ViewTitle.NaviagtionPanelMaintainCosttragers"];
         }
 
-        public ObservableCollection<EnumEnumerationMember> EmailPermissionTypes
+        public ObservableCollection<EnumEnumerationMember> CalendarPermissionTypes
         {
             get
             {
-                if (_emailPermissionTypes == null)
+                if (_calendarPermissionTypes == null)
                 {
-                    _emailPermissionTypes = new ObservableCollection<EnumEnumerationMember>();
+                    _calendarPermissionTypes = new ObservableCollection<EnumEnumerationMember>();
                 }
 
-                return _emailPermissionTypes;
+                return _calendarPermissionTypes;
             }
         }
 
-        private void InitializeEmailPermissionType()
+        private void InitializeCalendarPermissionTypes()
         {
-            _emailPermissionTypes?.Clear();
+            _calendarPermissionTypes?.Clear();
 
 
 
             // Replaces the collection instead of filling it, which is why a change is raised for
-            // EmailPermissionTypes.
+            // CalendarPermissionTypes.
             ObservableCollection<EnumEnumerationMember> _typeInstance =
                 new(Helper.GetEnumValues(typeof(CalendarPermissionType), false));
 
 
-            _emailPermissionTypes = _typeInstance;
+            _calendarPermissionTypes = _typeInstance;
 
             // Sets the form's default level to read. FirstOrDefault returns null if read is
             // missing from the values, and reading Value then throws.
-            CalendarPermissionModel.CalendarPermissionType = (CalendarPermissionType)EmailPermissionTypes.FirstOrDefault(x => (CalendarPermissionType)x.Value == CalendarPermissionType.ReadTitleNoContent).Value;
-            OnPropertyChanged(nameof(EmailPermissionTypes));
+            CalendarPermissionModel.CalendarPermissionType = (CalendarPermissionType)CalendarPermissionTypes.FirstOrDefault(x => (CalendarPermissionType)x.Value == CalendarPermissionType.ReadTitleNoContent).Value;
+            OnPropertyChanged(nameof(CalendarPermissionTypes));
         }
 
         /// <summary>
-        /// Like EmailAccountPermissionModels, every read returns a new collection sorted by
+        /// Like CalendarPermissionModels, every read returns a new collection sorted by
         /// Description and stores it as the backing field.
         /// </summary>
         public ObservableCollection<EnumEnumerationMember> SystemUsers
