@@ -117,7 +117,7 @@ public class BinderRequestModel : CommonLayout.BaseViewModel
     /// <summary>
     /// Shares its condition with the next flag: both are true in every state except InProgress.
     /// </summary>
-    public bool AbsenceRequestIsInEnabled => DecisionType != DecisionType.InProgress;
+    public bool BinderRequestIsNotInProgress => DecisionType != DecisionType.InProgress;
     public bool BinderRequesDeletetIsNotInProgress => DecisionType != DecisionType.InProgress;
     /// <summary>
     /// False only for Declined and ForceDeclined.

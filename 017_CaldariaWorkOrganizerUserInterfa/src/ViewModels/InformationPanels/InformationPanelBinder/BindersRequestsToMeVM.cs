@@ -164,7 +164,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             get { return _declineCommand.Value; }
         }
 
-        public ICommand ImmediatellyAcceptCommand
+        public ICommand ImmediatelyAcceptCommand
         {
             get { return _immediatelyAcceptCommand.Value; }
         }
@@ -188,13 +188,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void FindRequestsCommandExecute(object obj)
         {
-            InitializeBinderRequestModelsModels();
+            InitializeBinderRequestModels();
         }
 
         /// <summary>
         /// Metodo para inicializar a los binders request models
         /// </summary>
-        private void InitializeBinderRequestModelsModels()
+        private void InitializeBinderRequestModels()
         {
             _binderRequestModels.Clear();
             IEnumerable<BinderRequest> copiedForUser = _manageDatabase.GetBinderRequestsAsync().Result.Where(x => x.CopiedForUser?.ID == this.CurrentLoggedUser.ID && x.IsCopy == true);
@@ -418,7 +418,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                        description: "Binder permission request",
                                        GUID: selectedBinderRequestModel.GUID,
                                        alarmType: AlarmType.UserAlarm);
-            this.InitializeBinderRequestModelsModels();
+            this.InitializeBinderRequestModels();
         }
 
         /// <summary>
@@ -617,7 +617,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             try
             {
                 GroupBoxDescription = UserInterface.Common.Localization.Binder.LanguageBinderTranslator.Instance["Binder.BinderRequestToMe.BINDER_REQUESTS_SENDED_TO_ME"];
-                InitializeBinderRequestModelsModels();
+                InitializeBinderRequestModels();
             }
             catch (Exception e)
             {

@@ -24,7 +24,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     internal class BindersRequestsVM : BaseMvvmViewModel, IBindersRequestsVM
     {
         #region ATTRIBUTES
-        private readonly IManageDatabase _managaDatabase;
+        private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
         #endregion ATTRIBUTES
 
@@ -40,12 +40,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public BindersRequestsVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject, IManageDatabase managaDatabase   , IManageConfiguration manageConfiguration, ILog log, IManageDatabase manageDatabase):base(applicationAgent, manageObservableObject)
         {
             _applicationAgent = applicationAgent;
-            _managaDatabase = managaDatabase;
+            _manageDatabase = managaDatabase;
 
             _log = log;
             // Blocks on the async lookup with .Result during construction; CurrentUserID must have
             // a value, otherwise .Value throws.
-            CurrentLoggedUser = _managaDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
+            CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
             // The command is built on first use; its can-execute always returns true, so the
             // delete button is never disabled.
             _deleteCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteCommandExecute, () => true));
@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #region FUNCTIONS
         #region COMMANDS
 
-        private void InitializeAbsenceRequestModelsModels()
+        private void InitializeBinderRequestModels()
         {
             // The field is reset in place; BinderRequestModels must be read before this runs,
             // since the getter is what creates the collection when the field is still null.
@@ -157,23 +157,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     // Copies are matched by GUID plus IsCopy, so the original, which also carries
                     // that GUID, is left for the delete further down.
-                    IEnumerable<CommonLayout.Database.Models.BinderRequest> binderRequestsCopies = _managaDatabase.GetBinderRequestsAsync(false).Result.Where(x=>x.GUID == selectedBinderRequestModel.GUID && x.IsCopy);
+                    IEnumerable<CommonLayout.Database.Models.BinderRequest> binderRequestsCopies = _manageDatabase.GetBinderRequestsAsync(false).Result.Where(x=>x.GUID == selectedBinderRequestModel.GUID && x.IsCopy);
                     foreach(CommonLayout.Database.Models.BinderRequest binderRequestCopy in binderRequestsCopies)
                     {
                         // Each delete is started and not awaited, so an exception from it is not
                         // caught by the surrounding try and the loop does not wait for it to
                         // finish.
-                        _ = _managaDatabase.DeleteBinderRequestAsync(binderRequestCopy.ID);
+                        _ = _manageDatabase.DeleteBinderRequestAsync(binderRequestCopy.ID);
                     }
 
                     // Reminders are matched by GUID alone, so every alarm carrying the request's
                     // GUID is removed.
-                    IEnumerable<Alarm> alarms = _managaDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID);
+                    IEnumerable<Alarm> alarms = _manageDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID);
                     if (alarms != null)
                     {
                         foreach (Alarm alarm in alarms)
                         {
-                            _ = _managaDatabase.DeleteAlarm(alarm.ID);
+                            _ = _manageDatabase.DeleteAlarm(alarm.ID);
                         }
 
                     }
@@ -186,7 +186,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 BinderRequestModel binderRequest = BinderRequestModels.FirstOrDefault(x=>x.ID == selectedBinderRequestModel.ID);
                 BinderRequestModels.Remove(binderRequest);
 
-                _ = _managaDatabase.DeleteBinderRequestAsync(selectedBinderRequestModel.ID);
+                _ = _manageDatabase.DeleteBinderRequestAsync(selectedBinderRequestModel.ID);
                 // The log message is a localization key; the true flag is passed with it as the
                 // shown calls do.
                 _log.Info("Binder.BinderMyRequests.TheBinderRequestWasDeleted", true);
@@ -214,7 +214,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                InitializeAbsenceRequestModelsModels();
+                InitializeBinderRequestModels();
                 GroupBoxDescription = Localization.Binder.LanguageBinderTranslator.Instance["Binder.BinderRequest.BINDER_REQUESTS_TO_JOIN"];
             }
             catch (Exception ex)
