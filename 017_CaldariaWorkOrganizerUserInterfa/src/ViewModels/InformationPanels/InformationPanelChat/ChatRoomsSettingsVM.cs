@@ -743,8 +743,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         EnumEnumerationMember enumEnumerationMember = new EnumEnumerationMember();
                         string str = user.IsExternalEmployee ? "(o.)" : "";
-                        User user2 = _usersFromDatabase?.FirstOrDefault((User x) => x.ID == user.ID);
-                        if (user2 != null)
+                        User databaseUser = _usersFromDatabase?.FirstOrDefault((User x) => x.ID == user.ID);
+                        if (databaseUser != null)
                         {
                             // An external employee gets "LastName FirstName (o.)". Other users get
                             // "LastName FirstName " with a trailing space.
