@@ -415,7 +415,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             DocumentItemModel newdocumentItem)
         {
             var currentParentDocument =
-                _manageDatabase.GetDocumentAsync((long)currentParentDocumentItemModel.ID).Result;
+                _manageDatabase.GetDocumentAsync(currentParentDocumentItemModel.ID).Result;
             var documentToSave = new Document();
             documentToSave.GUID = Guid.NewGuid();
             documentToSave.Binder = SelectedBinderNow;
@@ -643,7 +643,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return;
             }
             
-            var documentFromDatabase = _manageDatabase.GetDocumentAsync((long)CurrentDocumentItemModel.ID,true).Result;
+            var documentFromDatabase = _manageDatabase.GetDocumentAsync(CurrentDocumentItemModel.ID,true).Result;
             CurrentDocumentItemModel.ID = documentFromDatabase.ID;
             CurrentDocumentItemModel.Name = documentFromDatabase.Name;
             CurrentDocumentItemModel.IsVirtual = documentFromDatabase.IsVirtual;
