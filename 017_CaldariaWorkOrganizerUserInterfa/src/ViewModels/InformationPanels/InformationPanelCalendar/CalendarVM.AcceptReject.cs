@@ -194,19 +194,19 @@ internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM, IDataSynchro
 
             // Reload meeting
             var newMeeting = _manageDatabaseMeetingContext.GetMeetingAsync(meeting.ID, false).Result;
-            var model1 = GetMeetingModelFromMeeting(newMeeting, MeetingSourceType.ComesFromRightPanel);
+            var updatedMeetingModel = GetMeetingModelFromMeeting(newMeeting, MeetingSourceType.ComesFromRightPanel);
             
             // The reloaded meeting is selected again only when it is a valid history type, is
             // accepted and still lists the selected user as a guest; otherwise the buttons stay
             // inactive.
-            if (model1 != null && ValidHistoryMeetingType(model1))
+            if (updatedMeetingModel != null && ValidHistoryMeetingType(updatedMeetingModel))
             {
-                if (model1.DecisionType == MeetingDecisionType.Accepted)
+                if (updatedMeetingModel.DecisionType == MeetingDecisionType.Accepted)
                 {
-                    if (model1.Guests.Any(x => x.UserID == SelectedCalendarUser.ID))
+                    if (updatedMeetingModel.Guests.Any(x => x.UserID == SelectedCalendarUser.ID))
                     {
-                        OnSelectedRightColumnMeetingModelChangedCommandExecute(model1);
-                        model1.IsItemSelected = true;
+                        OnSelectedRightColumnMeetingModelChangedCommandExecute(updatedMeetingModel);
+                        updatedMeetingModel.IsItemSelected = true;
 
                         SetAllActiveButtonsOnInactive();
 

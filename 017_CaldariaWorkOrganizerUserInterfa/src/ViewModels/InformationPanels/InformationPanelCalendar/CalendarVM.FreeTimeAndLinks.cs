@@ -119,8 +119,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Each slot is widened by one minute on both sides. For example, 540..600 (09:00 to
             // 10:00) becomes 539..601. The conflict count always starts at 0.
-            var model = new FindFreeTimeModel((guest.FromMinuites - 1), (guest.ToMinutes + 1), 0);
-            return model;
+            return new FindFreeTimeModel((guest.FromMinuites - 1), (guest.ToMinutes + 1), 0);
         }
 
         public int MaximalCountOfFreeTimeConflicts
@@ -251,24 +250,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // is ignored.
                 if (meetingModel.MeetingSourceType == MeetingSourceType.ComesFromCalendar)
                 {
-                    var meetingy = ListOfCalendarPersonMeetingModels.FirstOrDefault(x => x.ID == meetingID);
-                    if (meetingy != null)
+                    var listedMeetingModel = ListOfCalendarPersonMeetingModels.FirstOrDefault(x => x.ID == meetingID);
+                    if (listedMeetingModel != null)
                     {
-                        meetingy.MeetingSourceType = MeetingSourceType.ComesFromCalendar;
-                        MeetingModelWasSelected(meetingy);
+                        listedMeetingModel.MeetingSourceType = MeetingSourceType.ComesFromCalendar;
+                        MeetingModelWasSelected(listedMeetingModel);
                     }
                 }
                 #endregion
                 #region from actualday
                 else if (meetingModel.MeetingSourceType != MeetingSourceType.ComesFromCalendar && !(meetingModel.MeetingSourceType == MeetingSourceType.ComesFromCalendarPLanning))
                 {
-                    var meetingy = ListOfCurrentDayPLusOneMeetingModels.FirstOrDefault(x => x.ID == meetingID);
-                    if (meetingy != null)
+                    var listedMeetingModel = ListOfCurrentDayPLusOneMeetingModels.FirstOrDefault(x => x.ID == meetingID);
+                    if (listedMeetingModel != null)
                     {
 
-                        OnSelectedRightColumnMeetingModelChangedCommandExecute(meetingy);
-                        if (meetingy != null)
-                            meetingy.IsItemSelected = true;
+                        OnSelectedRightColumnMeetingModelChangedCommandExecute(listedMeetingModel);
+                        if (listedMeetingModel != null)
+                            listedMeetingModel.IsItemSelected = true;
                     }
 
                 }
@@ -281,9 +280,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // meeting must also be in that day's list, because the result is used without
                     // a null check.
                     var dayModel = ListOfPlanningCalendarDaysModels.First(x => x.UserID == meetingModel.SelectedPlanningUserID);
-                    var meetingy = dayModel.Meetings.FirstOrDefault(x => x.ID == meetinID);
-                    meetingy.MeetingSourceType = MeetingSourceType.ComesFromCalendarPLanning;
-                    MeetingModelWasSelected(meetingy);
+                    var listedMeetingModel = dayModel.Meetings.FirstOrDefault(x => x.ID == meetinID);
+                    listedMeetingModel.MeetingSourceType = MeetingSourceType.ComesFromCalendarPLanning;
+                    MeetingModelWasSelected(listedMeetingModel);
                 }
                 #endregion
             }
@@ -294,11 +293,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // The plugin directory is scanned, loaded and instantiated again on every click.
             // Nothing is cached between calls.
-            var calenbdarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
+            var calendarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
             var tValues = new List<IAddTextToCalendarMeetingDescription>();
-            if (calenbdarAssemblies != null && calenbdarAssemblies.Count > 0)
+            if (calendarAssemblies != null && calendarAssemblies.Count > 0)
             {
-                foreach (var tz in calenbdarAssemblies)
+                foreach (var tz in calendarAssemblies)
                 {
                     // An assembly whose types cannot be loaded is skipped.
                     IEnumerable<Type> tt;
@@ -331,11 +330,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         private void OnCalendarAddSecondLinkToMeetingDescriptionCommandExecute(object obj)
         {
-            var calenbdarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
+            var calendarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
             var tValues = new List<IAddTextToCalendarMeetingDescription>();
-            if (calenbdarAssemblies != null && calenbdarAssemblies.Count > 0)
+            if (calendarAssemblies != null && calendarAssemblies.Count > 0)
             {
-                foreach (var tz in calenbdarAssemblies)
+                foreach (var tz in calendarAssemblies)
                 {
                     IEnumerable<Type> tt;
                     try
@@ -364,11 +363,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnCalendarAddFirstLinkToMeetingDescriptionCommandExecute(object obj)
         {
-            var calenbdarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
+            var calendarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
             var tValues = new List<IAddTextToCalendarMeetingDescription>();
-            if (calenbdarAssemblies != null && calenbdarAssemblies.Count > 0)
+            if (calendarAssemblies != null && calendarAssemblies.Count > 0)
             {
-                foreach (var tz in calenbdarAssemblies)
+                foreach (var tz in calendarAssemblies)
                 {
                     IEnumerable<Type> tt;
                     try

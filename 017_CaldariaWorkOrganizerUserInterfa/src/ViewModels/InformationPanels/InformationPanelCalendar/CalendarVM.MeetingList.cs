@@ -54,8 +54,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // planningViewUser must be given for planning-view meetings; it defaults to null.
                 userID = planningViewUser.ID;
             }
-            var result = meetingGuests.FirstOrDefault(g => g.UserID == userID);
-            return result;
+            return meetingGuests.FirstOrDefault(g => g.UserID == userID);
         }
         private MeetingDecisionType GetDecisionType(List<GuestMeeting> meetingGuests,
             MeetingSourceType meetingSourceType, User planningViewUser = null)

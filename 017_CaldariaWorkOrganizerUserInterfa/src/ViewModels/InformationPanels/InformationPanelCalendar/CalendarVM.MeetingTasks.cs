@@ -813,9 +813,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 taskToSaveInDb.Tags = "";
                 // .Result blocks while _lock is held, and the returned ID is used as the task's
                 // folder name and relation key.
-                var taskID = _manageDatabaseMeetingContext.AddTaskAsync(taskToSaveInDb).Result;
-
-                return taskID;
+                return _manageDatabaseMeetingContext.AddTaskAsync(taskToSaveInDb).Result;
             }
         }
 

@@ -74,8 +74,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // An empty search keeps every meeting. Otherwise a meeting matches when its ID equals
             // the text exactly or its subject contains the text, ignoring case. A null subject
             // matches only by ID.
-            var res = !string.IsNullOrEmpty(searchText) ? x.ID.ToString() == searchText.Trim() || (x.Subject != null && x.Subject.ToLower().Contains(searchText.ToLower())) : true;
-            return res;
+            return !string.IsNullOrEmpty(searchText) ? x.ID.ToString() == searchText.Trim() || (x.Subject != null && x.Subject.ToLower().Contains(searchText.ToLower())) : true;
         }
 
         private bool IsValidMeetingCreatorFilter(Meeting x)
@@ -86,8 +85,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // which a search for "doe" still matches.
             var metingCreator = (x.Organizer.FirstName?.Trim().ToLower() + " " + x.Organizer.LastName?.Trim().ToLower());
 
-            var res = !string.IsNullOrEmpty(searchText) ? (metingCreator == searchText || metingCreator.Contains(searchText.ToLower())) : true;
-            return res;
+            return !string.IsNullOrEmpty(searchText) ? (metingCreator == searchText || metingCreator.Contains(searchText.ToLower())) : true;
         }
         private bool IsValidMeetingRoomOrLocationFilter(Meeting x)
         {
@@ -95,8 +93,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var metingRoomOrLocation = x.RoomOrLocation?.Trim().ToLower();
 
             // A meeting with no room or location is kept only when the location search is empty.
-            var res = !string.IsNullOrEmpty(searchText) ? (metingRoomOrLocation == searchText || (metingRoomOrLocation != null && metingRoomOrLocation.Contains(searchText.ToLower()))) : true;
-            return res;
+            return !string.IsNullOrEmpty(searchText) ? (metingRoomOrLocation == searchText || (metingRoomOrLocation != null && metingRoomOrLocation.Contains(searchText.ToLower()))) : true;
         }
 
         private bool EmailPriorityIsValid(Meeting x)
@@ -118,8 +115,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Null means the attachment filter is off. When it is set, a meeting is kept only if
             // it has at least one attachment and the filter value is true.
-            var res = hasAttachment != null ? (x.Attachments != null && x.Attachments.Count > 0 && hasAttachment.Value == true) : true;
-            return res;
+            return hasAttachment != null ? (x.Attachments != null && x.Attachments.Count > 0 && hasAttachment.Value == true) : true;
         }
 
         private bool EmailIsSendOnlyToMe(Meeting meeting)
@@ -160,8 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var meetingDateFilter = CurrentEmailFilter.EmailYoungerThanDateTime;
             // A null filter keeps everything. Only the date part of the meeting start is compared,
             // so a meeting starting later on the filter day still passes.
-            var res = meetingDateFilter == null || x.From.Date >= meetingDateFilter.GetValueOrDefault() || x.From.Date >= meetingDateFilter.GetValueOrDefault() ? true : false;
-            return res;
+            return meetingDateFilter == null || x.From.Date >= meetingDateFilter.GetValueOrDefault();
         }
 
         private bool GetMeetingWasSentOnlyToMe(User selectedUserEmailAccount, List<GuestMeeting> toList, string toEmails)

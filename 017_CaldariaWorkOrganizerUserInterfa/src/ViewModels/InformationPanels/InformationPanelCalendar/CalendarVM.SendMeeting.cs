@@ -254,14 +254,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // it is an accepted meeting that includes the selected user as a guest;
                         // otherwise the views are closed.
                         var result = _manageDatabaseMeetingContext.GetMeetingAsync(CurrentMeetingModel.ID, false).Result;
-                        var mMmodel = GetMeetingModelFromMeeting(result, MeetingSourceType.ComesFromRightPanel);
-                        if (mMmodel != null
-                            && ValidHistoryMeetingType(mMmodel)
-                            && mMmodel.DecisionType == MeetingDecisionType.Accepted
-                            && mMmodel.Guests.Any(x => x.UserID == SelectedCalendarUser.ID))
+                        var updatedMeetingModel = GetMeetingModelFromMeeting(result, MeetingSourceType.ComesFromRightPanel);
+                        if (updatedMeetingModel != null
+                            && ValidHistoryMeetingType(updatedMeetingModel)
+                            && updatedMeetingModel.DecisionType == MeetingDecisionType.Accepted
+                            && updatedMeetingModel.Guests.Any(x => x.UserID == SelectedCalendarUser.ID))
                         {
-                            OnSelectedRightColumnMeetingModelChangedCommandExecute(mMmodel);
-                            if(mMmodel != null) mMmodel.IsItemSelected = true;
+                            OnSelectedRightColumnMeetingModelChangedCommandExecute(updatedMeetingModel);
+                            if(updatedMeetingModel != null) updatedMeetingModel.IsItemSelected = true;
                             SetAllActiveButtonsOnInactive();
                             IsEditTaskButtonEnabled = false;
                             IsAddTaskButtonActive = false;
@@ -286,10 +286,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         #region EditRight
 
-                        var mMmodel = ListOfCurrentDayPLusOneMeetingModels.FirstOrDefault(x => x.ID == curenMeetingModelID);
+                        var updatedMeetingModel = ListOfCurrentDayPLusOneMeetingModels.FirstOrDefault(x => x.ID == curenMeetingModelID);
                         
-                        OnSelectedRightColumnMeetingModelChangedCommandExecute(mMmodel);
-                        if(mMmodel != null) mMmodel.IsItemSelected = true;
+                        OnSelectedRightColumnMeetingModelChangedCommandExecute(updatedMeetingModel);
+                        if(updatedMeetingModel != null) updatedMeetingModel.IsItemSelected = true;
                         SetAllActiveButtonsOnInactive();
                         IsEditTaskButtonEnabled = false;
                         IsAddTaskButtonActive = false;

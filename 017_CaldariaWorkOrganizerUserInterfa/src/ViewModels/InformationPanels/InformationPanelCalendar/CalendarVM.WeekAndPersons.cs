@@ -326,8 +326,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                weekNum -= 1;
             }
 
-            var result = firstMonday.AddDays(weekNum * 7);
-            return result;
+            return firstMonday.AddDays(weekNum * 7);
          }
       }
 

@@ -318,10 +318,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var totalMinutes = ((int)SliderValue) * 2;
                 var hours = totalMinutes / 60;
                 var minutes = totalMinutes % 60;
-                var houestext = hours < 10 ? $"0{hours}" : $"{hours}";
+                var hoursText = hours < 10 ? $"0{hours}" : $"{hours}";
                 var minutestext = minutes < 10 ? $"0{minutes}" : $"{minutes}";
-                var diplaystring = $"{houestext}:{minutestext}";
-                return diplaystring;
+                return $"{hoursText}:{minutestext}";
             }
         }
 
