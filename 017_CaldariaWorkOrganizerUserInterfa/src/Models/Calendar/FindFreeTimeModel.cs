@@ -72,9 +72,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 var m = minutes % 60;
                 var hText = h > 0 ? string.Format("{0}h", h) : "";
                 var mText = m > 0 ? string.Format("{0}m", m) : "";
-                var result = "(" + hText + mText + ")";
-
-                return result;
+                return "(" + hText + mText + ")";
             }
         }
 

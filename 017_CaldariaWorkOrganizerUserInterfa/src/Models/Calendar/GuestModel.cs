@@ -79,9 +79,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
             {
                 // Unlike LastNameFirstName, this is never shortened. Missing parts leave extra
                 // spaces.
-                string result = this.LastName + " " + this.FirstName + " " + this.Phone + " " + this.Email;
-               
-                return result;
+                return this.LastName + " " + this.FirstName + " " + this.Phone + " " + this.Email;
             }
         }
 

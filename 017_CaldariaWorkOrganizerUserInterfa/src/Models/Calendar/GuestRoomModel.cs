@@ -99,8 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar {
         public string NameShrotTextToolTip {
             get {
                 // A null name gives an empty tooltip.
-                string tmp = Name ?? "";
-                return tmp;
+                return Name ?? "";
             }
         }
 

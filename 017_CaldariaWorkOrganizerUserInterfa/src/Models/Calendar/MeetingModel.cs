@@ -354,8 +354,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
         {
             get
             {
-                var shortDate = To.Date.ToString("dddd d MMMM yyyy");
-                return shortDate;
+                return To.Date.ToString("dddd d MMMM yyyy");
             }
         }
 
@@ -372,9 +371,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 int minutes = (int)span.TotalMinutes % 60;
                 var hoursText = (hours > 0) ? string.Format("{0}h", hours) : "";
                 var minutesText = (minutes > 0) ? string.Format("{0}m", minutes) : "";
-                var wholeString = "(" + hoursText + minutesText + ")";
-
-                return wholeString;
+                return "(" + hoursText + minutesText + ")";
             }
         }
 
@@ -747,8 +744,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
             {
                 // Each missing part, or a null Organizer, leaves an empty slot between the
                 // separating spaces.
-                var name = $"{Organizer?.FirstName} {Organizer?.LastName} {Organizer?.PhoneNumberMobile} {Organizer?.Email}";
-                return name;
+                return $"{Organizer?.FirstName} {Organizer?.LastName} {Organizer?.PhoneNumberMobile} {Organizer?.Email}";
             }
         }
 
