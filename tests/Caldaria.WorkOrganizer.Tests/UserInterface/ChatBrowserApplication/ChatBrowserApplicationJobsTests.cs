@@ -115,7 +115,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             ChatMessageModel team = Select(chat, room => room.IsChatRoom);
             SettingsScreens.Set(chat, "MessageToSend", "Hello team");
             SettingsScreens.Execute(chat, "SendMessageCommand");
-            SettingsScreens.Execute(chat, "AddChatUSerTofavoriteCommand", team);
+            SettingsScreens.Execute(chat, "AddChatUserToFavoriteCommand", team);
 
             ChatMessage stored = ManageChatDatabase.GetChatMessagesAsync(true).Result.Single();
             Assert.True(stored.IsChatRoom);
@@ -132,7 +132,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
         public void TheChatBrowserAndApplicationSettingsScreensKeepTheirValuesInTheUsersSettings()
         {
             long userId = _screens.AddUser("settings");
-            // The chat's colours (TestData) make some of their brushes with WPF's BrushConverter,
+            // The chat's colours (ChatBackgroundBrushes) make some of their brushes with WPF's BrushConverter,
             // which the stand-ins have not: a brush of the stand-ins is picked.
             object brush = Activator.CreateInstance(typeof(WorkOrganizer.UserInterface.Models.Calendar.MeetingModel).GetProperty("BackgroundEmailBrush").PropertyType);
             var screens = new Dictionary<string, object[]>

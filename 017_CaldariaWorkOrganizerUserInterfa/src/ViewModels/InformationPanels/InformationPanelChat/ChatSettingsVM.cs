@@ -220,7 +220,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Stored enum -> brush -> palette index. For example, a stored Lavender becomes
                 // index 7.
-                view.LiveBoxColor.SelectedIndex = GetIndex(GetBackgroundEmailBrush(userSettings.UserChatBackgrounColorType));
+                view.LiveBoxColor.SelectedIndex = GetIndex(GetBackgroundChatBrush(userSettings.UserChatBackgrounColorType));
             }
 
             userChatLinkOne = userSettings.UserChatLinkOne;
@@ -289,7 +289,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// example, LightYellow is second, so GetIndex returns 1 for it. A new set of brush objects
         /// is built on every enumeration, so callers compare by Color, never by reference.
         /// </summary>
-        public IEnumerable<SolidColorBrush> TestData
+        public IEnumerable<SolidColorBrush> ChatBackgroundBrushes
         {
             get
             {
@@ -314,7 +314,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Turns the stored enum into a brush. Any value not listed, including a new enum member
         /// added later, yields White.
         /// </summary>
-        private SolidColorBrush GetBackgroundEmailBrush(ChatBackgrounColorType backgroundEmailBrush)
+        private SolidColorBrush GetBackgroundChatBrush(ChatBackgrounColorType backgroundEmailBrush)
         {
             switch (backgroundEmailBrush)
             {
@@ -355,8 +355,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Maps a brush to its position in TestData so the view can preselect it. Colours are
-        /// compared by value because TestData creates fresh brushes each time. Any colour not in
+        /// Maps a brush to its position in ChatBackgroundBrushes so the view can preselect it. Colours are
+        /// compared by value because ChatBackgroundBrushes creates fresh brushes each time. Any colour not in
         /// the palette falls through to 0, the White entry.
         /// </summary>
         private int GetIndex(SolidColorBrush backgroundEmailBrush)
@@ -424,9 +424,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Reverse of GetBackgroundEmailBrush: turns the brush chosen in the view into the enum
+        /// Reverse of GetBackgroundChatBrush: turns the brush chosen in the view into the enum
         /// that is stored. Matching is by Color value, checked top to bottom, and the first hit
-        /// wins. A colour with no match, including one not in TestData, is saved as White.
+        /// wins. A colour with no match, including one not in ChatBackgroundBrushes, is saved as White.
         /// </summary>
         private ChatBackgrounColorType GetBackGroundColor(SolidColorBrush newBackGroundColor)
         {

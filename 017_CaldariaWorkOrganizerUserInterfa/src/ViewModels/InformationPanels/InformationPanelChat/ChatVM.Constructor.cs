@@ -62,19 +62,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private User _userLocalCache;
         private User _currentLoggedUser;
         private ChatMessageModel _currentSelectedChatUser;
-        private bool _isMouseOverChatUSers;
+        private bool _isMouseOverChatUsers;
         private bool _isUserProfileActive;
-        private bool _isAddUserToFavoritFromProfileActive;
+        private bool _isAddUserToFavoriteFromProfileActive;
         private string _messageToSend;
         private string _findChatUserTextBox;
         private ObservableCollection<ChatMessageModel> _listWithChatMessageUserModels = new ObservableCollection<ChatMessageModel>();
         private ObservableCollection<ChatMessageModel> _chatMessageModels = new ObservableCollection<ChatMessageModel>();
         private readonly Lazy<ICommand> _sendMessageCommand;
         private readonly Lazy<ICommand> _findChatUsersCommand;
-        private readonly Lazy<ICommand> _mouseIsOverUsersCahtCommand;
-        private readonly Lazy<ICommand> _lostFocusOverLictWithChatUSersCommand;
-        private readonly Lazy<ICommand> _addChatUSerTofavoriteCommand;
-        private readonly Lazy<ICommand> _addChatUSerTofavoriteProgfilCommand;
+        private readonly Lazy<ICommand> _mouseIsOverUsersChatCommand;
+        private readonly Lazy<ICommand> _lostFocusOverListWithChatUsersCommand;
+        private readonly Lazy<ICommand> _addChatUserToFavoriteCommand;
+        private readonly Lazy<ICommand> _addChatUserToFavoriteProfilCommand;
         private readonly Lazy<ICommand> _pinChatUserCommand;
         private readonly Lazy<ICommand> _goToDefaultUserBrowserCommand;
         private readonly Lazy<ICommand> _deleteChatUserFromFavoriteCommand;
@@ -108,10 +108,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentLoggedUser = _manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
             _sendMessageCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnSendMessageCommandExecute));
             _findChatUsersCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnFindChatUsersCommandExecute));
-            _mouseIsOverUsersCahtCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnMouseIsOverUsersCahtCommandExecute));
-            _lostFocusOverLictWithChatUSersCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnLostFocusOverLictWithChatUSersCommandExecute));
-            _addChatUSerTofavoriteCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnAddChatUSerTofavoriteCommandExecute));
-            _addChatUSerTofavoriteProgfilCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnAddChatUSerTofavoriteProgfilCommandExecute));
+            _mouseIsOverUsersChatCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnMouseIsOverUsersChatCommandExecute));
+            _lostFocusOverListWithChatUsersCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnLostFocusOverListWithChatUsersCommandExecute));
+            _addChatUserToFavoriteCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnAddChatUserToFavoriteCommandExecute));
+            _addChatUserToFavoriteProfilCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnAddChatUserToFavoriteProfilCommandExecute));
             _pinChatUserCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnPinChatUserCommandExecute));
             _goToDefaultUserBrowserCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnGoToDefaultUserBrowserCommandExecute));
             _deleteChatUserFromFavoriteCommand = new Lazy<ICommand>(() => new RelayCommand<object>(OnDeleteChatUserFromFavoriteCommandExecute));
@@ -136,7 +136,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// The background of received messages, as the logged-in user chose it in the chat settings.
         /// </summary>
-        public SolidColorBrush CurrentBackgroundChatBrush => GetBackgroundEmailBrush(CurrentLoggedUser.GetUserSettings().UserChatBackgrounColorType);
+        public SolidColorBrush CurrentBackgroundChatBrush => GetBackgroundChatBrush(CurrentLoggedUser.GetUserSettings().UserChatBackgrounColorType);
 
         /// <summary>
         /// The users and rooms the logged-in user can chat with.
@@ -164,10 +164,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand SendMessageCommand => _sendMessageCommand.Value;
         public ICommand FindChatUsersCommand => _findChatUsersCommand.Value;
-        public ICommand MouseIsOverUsersCahtCommand => _mouseIsOverUsersCahtCommand.Value;
-        public ICommand LostFocusOverLictWithChatUSersCommand => _lostFocusOverLictWithChatUSersCommand.Value;
-        public ICommand AddChatUSerTofavoriteCommand => _addChatUSerTofavoriteCommand.Value;
-        public ICommand AddChatUSerTofavoriteProgfilCommand => _addChatUSerTofavoriteProgfilCommand.Value;
+        public ICommand MouseIsOverUsersChatCommand => _mouseIsOverUsersChatCommand.Value;
+        public ICommand LostFocusOverListWithChatUsersCommand => _lostFocusOverListWithChatUsersCommand.Value;
+        public ICommand AddChatUserToFavoriteCommand => _addChatUserToFavoriteCommand.Value;
+        public ICommand AddChatUserToFavoriteProfilCommand => _addChatUserToFavoriteProfilCommand.Value;
         public ICommand PinChatUserCommand => _pinChatUserCommand.Value;
         public ICommand AddChatLinkTextCommand => _addChatLinkTextCommand.Value;
 

@@ -427,7 +427,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         /// <param name="backgroundEmailBrush">The ChatBackgrounColorType.</param>
         /// <returns>Return the brush.</returns>
-        private System.Windows.Media.SolidColorBrush GetBackgroundEmailBrush(ChatBackgrounColorType backgroundEmailBrush)
+        private System.Windows.Media.SolidColorBrush GetBackgroundChatBrush(ChatBackgrounColorType backgroundEmailBrush)
         {
             // A new brush is created on every call, so callers can change the returned brush
             // without affecting others.

@@ -119,7 +119,7 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
     #endregion GetChatMessageModel
 
     #region Commands
-    private void OnLostFocusOverLictWithChatUSersCommandExecute(object obj)
+    private void OnLostFocusOverListWithChatUsersCommandExecute(object obj)
     {
       if(_synchronisationIsAllowed)
       { 
@@ -131,7 +131,7 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
     /// While the pointer is over the chat user list, synchronization is switched off; sending a
     /// message switches it back on.
     /// </summary>
-    private void OnMouseIsOverUsersCahtCommandExecute(object obj)
+    private void OnMouseIsOverUsersChatCommandExecute(object obj)
     {
         if (_synchronisationIsAllowed)
             _synchronisationIsAllowed = false;
@@ -144,13 +144,13 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
 
     #region Properties:
 
-    public bool IsMouseOverChatUSers
+    public bool IsMouseOverChatUsers
     {
-        get => _isMouseOverChatUSers;
+        get => _isMouseOverChatUsers;
         set
         {
-            _isMouseOverChatUSers = value;
-            OnPropertyChanged(nameof(IsMouseOverChatUSers));
+            _isMouseOverChatUsers = value;
+            OnPropertyChanged(nameof(IsMouseOverChatUsers));
         }
     }
 
@@ -536,40 +536,40 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
     /// The profile view passes no parameter, so the flag tells the add method to use the current
     /// selection.
     /// </summary>
-    private void OnAddChatUSerTofavoriteProgfilCommandExecute(object obj)
+    private void OnAddChatUserToFavoriteProfilCommandExecute(object obj)
     {
-        IsAddUserToFavoritFromProfileActive = true;
-        OnAddChatUSerTofavoriteCommandExecute(null);
+        IsAddUserToFavoriteFromProfileActive = true;
+        OnAddChatUserToFavoriteCommandExecute(null);
     }
 
-    public bool IsAddUserToFavoritFromProfileActive
+    public bool IsAddUserToFavoriteFromProfileActive
     {
-        get => _isAddUserToFavoritFromProfileActive;
+        get => _isAddUserToFavoriteFromProfileActive;
         set
         {
-            _isAddUserToFavoritFromProfileActive = value;
-            OnPropertyChanged(nameof(IsAddUserToFavoritFromProfileActive));
+            _isAddUserToFavoriteFromProfileActive = value;
+            OnPropertyChanged(nameof(IsAddUserToFavoriteFromProfileActive));
         }
     }
     #endregion Command DeleteChatUserFromFavoriteProfilCommand
 
-    #region Command AddChatUSerTofavoriteCommand
+    #region Command AddChatUserToFavoriteCommand
     /// <summary>
     /// Marks a user or room as favorite in the stored settings and in the visible list.
     /// </summary>
-    private void OnAddChatUSerTofavoriteCommandExecute(object obj)
+    private void OnAddChatUserToFavoriteCommandExecute(object obj)
     {
         //When user selected an user and want to add this, the user ID (SenderID) delivers
         //the ChatMessageModelUser
         var ChatMessageModel = CurrentSelectedChatUser;
-        if (!IsAddUserToFavoritFromProfileActive)
+        if (!IsAddUserToFavoriteFromProfileActive)
         {
             // From the list, the parameter must be a ChatMessageModel; a null parameter here
             // causes a NullReferenceException when IsChatRoom is read.
             ChatMessageModel = (ChatMessageModel)obj;
             CurrentSelectedChatUser = ChatMessageModel;
         }
-        IsAddUserToFavoritFromProfileActive = false;
+        IsAddUserToFavoriteFromProfileActive = false;
         //-------Add User in pinned chats into the database
         //First all an the database will be readed
         CurrentLoggedUser = _manageDatabase.GetUser(CurrentLoggedUser.ID);
@@ -664,7 +664,7 @@ internal partial class ChatVM : BaseMvvmViewModel, IChatVM, IDataSynchronization
         OnPropertyChanged(nameof(ListWithChatMessageUserModels));
         Mouse.OverrideCursor = null;
     }
-    #endregion Command AddChatUSerTofavoriteCommand
+    #endregion Command AddChatUserToFavoriteCommand
 
     #region Command PinChatUserCommand
     /// <summary>
