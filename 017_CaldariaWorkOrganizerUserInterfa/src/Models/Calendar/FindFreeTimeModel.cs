@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
         /// ToMinutes is capped at 1440, the number of minutes in one day. Only the constructor
         /// applies this cap; the setter stores any value, and FromMinuites is stored unchecked.
         /// </summary>
-        public FindFreeTimeModel(int fromMinuites, int toMinutes, int countNotMacht)
+        public FindFreeTimeModel(int fromMinuites, int toMinutes, int countNotMatched)
         {
             FromMinuites = fromMinuites;
 
@@ -26,7 +26,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 ToMinutes = toMinutes;
             }
            
-            CountNotMacht = countNotMacht;
+            CountNotMatched = countNotMatched;
         }
 
         public int FromMinuites
@@ -118,6 +118,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 return result;
             }
         }
-        public int CountNotMacht { get; set; }
+        public int CountNotMatched { get; set; }
     }
 }

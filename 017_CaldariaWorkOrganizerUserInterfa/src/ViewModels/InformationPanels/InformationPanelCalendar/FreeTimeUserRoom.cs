@@ -24,20 +24,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     }
 
     /// <summary>
-    /// Holds a minute range from FromMinuites to ToMinutes together with a CountNotMacht count; the
+    /// Holds a minute range from FromMinuites to ToMinutes together with a CountNotMatched count; the
     /// constructor stores the values as given and checks no order or range.
     /// </summary>
     public class FindFreeTime
     {
-        public FindFreeTime(int fromMinuites, int toMinutes, int countNotMacht)
+        public FindFreeTime(int fromMinuites, int toMinutes, int countNotMatched)
         {
             FromMinuites = fromMinuites;
             ToMinutes = toMinutes;
-            CountNotMacht = countNotMacht;
+            CountNotMatched = countNotMatched;
         }
 
         public int FromMinuites { get; set; }
         public int ToMinutes { get; set; }
-        public int CountNotMacht { get; set; }
+        public int CountNotMatched { get; set; }
     }
 }
