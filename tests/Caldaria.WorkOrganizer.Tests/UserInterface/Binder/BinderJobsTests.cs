@@ -113,7 +113,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             object myBinders = MyBinders(userId);
             DocumentItemModel document = AddDocument(myBinders, "Offer", "open sesame");
 
-            SettingsScreens.Execute(myBinders, "AddFVersionCommand", new ListView());
+            SettingsScreens.Execute(myBinders, "AddVersionCommand", new ListView());
             SettingsScreens.Get<dynamic>(myBinders, "CurrentVersionModel").VersionName = "1.0";
             SettingsScreens.Execute(myBinders, "SaveVersionCommand", new ListView());
             string file = Path.Combine(Environment.CurrentDirectory, "offer.pdf");

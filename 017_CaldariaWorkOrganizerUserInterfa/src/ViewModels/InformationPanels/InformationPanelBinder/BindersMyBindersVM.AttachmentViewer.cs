@@ -366,7 +366,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void ShowHideVersionsElements(DocumentItemModel currentDocumentItemModel)
         {
             // Both flags are cleared first so a previous document's state never shows through.
-            this.ResetShovVersionsElements();
+            this.ResetShowVersionsElements();
             var allDocumentVersions = currentDocumentItemModel.Versions;
             if (allDocumentVersions.Count == 1)
             {
@@ -452,7 +452,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return result;
         }
 
-        private void ResetShovVersionsElements()
+        private void ResetShowVersionsElements()
         {
             this.ShowVersionComboBox = false;
             this.ShowVersionLabel = false;

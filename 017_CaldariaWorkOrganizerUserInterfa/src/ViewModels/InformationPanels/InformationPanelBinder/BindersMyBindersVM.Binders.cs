@@ -66,14 +66,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 UserBindersList = _userBinderList.ToList();
                 // Selection must run after _userBinderList is filled, because it looks the stored
                 // ID up in that list.
-                SelectLastActiveBinderChoosenByUserTahShoulBeSeleted();
+                SelectLastActiveBinderChosenByUser();
                 OnPropertyChanged("UserBindersList");
             }
 
             Mouse.OverrideCursor = null;
         }
 
-        private void SelectLastActiveBinderChoosenByUserTahShoulBeSeleted()
+        private void SelectLastActiveBinderChosenByUser()
         {
             CommonLayout.Models.UserSettings userSettings = CurrentLoggedUser.GetUserSettings();
             // The setting is copied into the application agent before the lookup, so other code
@@ -121,7 +121,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 InitializeOwnerModels();
                 InitializePublicMembersModels();
-                InitializePupbliEditorsModels();
+                InitializePublicEditorsModels();
                 InitializePrivateMembersModels();
                 // The wait cursor is set again here before InitialiseTreeViewDocuments. The finally
                 // block always clears it, including on the early return and on an exception.
@@ -192,7 +192,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             OnPropertyChanged("PublicMembersModels");
         }
 
-        private void InitializePupbliEditorsModels()
+        private void InitializePublicEditorsModels()
         {
             PublicEditorsModels.Clear();
 

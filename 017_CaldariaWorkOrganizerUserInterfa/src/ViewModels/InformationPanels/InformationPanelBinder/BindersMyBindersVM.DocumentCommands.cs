@@ -260,7 +260,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return;
             }
 
-            if (!DocumentIsOpenDirectlyMimoToKonutynuowac())
+            if (!ContinueEvenIfDocumentIsOpenDirectly())
             {
                 return;
             }
@@ -287,7 +287,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else
             {
-                CurrentDocumentItemModel.Ordinal = GetHeigestOrdinalToSortItems(parent);
+                CurrentDocumentItemModel.Ordinal = GetHighestOrdinalToSortItems(parent);
             }
             CurrentDocumentItemModel.Parent = parent;
             CurrentDocumentItemModel.CurrentLoggedUserID = CurrentLoggedUser.ID;
@@ -322,7 +322,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return;
             }
 
-            if (!DocumentIsOpenDirectlyMimoToKonutynuowac())
+            if (!ContinueEvenIfDocumentIsOpenDirectly())
             {
                 return;
             }
@@ -366,7 +366,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// The start value is 0, so the result is always at least 1. For example, child Ordinals 3
         /// and 5 give 6, and no children give 1.
         /// </summary>
-        private long GetHeigestOrdinalToSortItems(DocumentItemModel parentDocumentItemModel)
+        private long GetHighestOrdinalToSortItems(DocumentItemModel parentDocumentItemModel)
         {
             long ordinal = 0L;
             if (parentDocumentItemModel.Children != null && parentDocumentItemModel.Children.Count > 0)
@@ -662,7 +662,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The direct-open state is saved before the refresh and set again afterwards, so a
             // refresh keeps the document open directly.
             bool isDocumentOpenedDirectly = IsDocumentOpenedDirectly;
-            if (!DocumentIsOpenDirectlyMimoToKonutynuowac())
+            if (!ContinueEvenIfDocumentIsOpenDirectly())
             {
                 return;
             }

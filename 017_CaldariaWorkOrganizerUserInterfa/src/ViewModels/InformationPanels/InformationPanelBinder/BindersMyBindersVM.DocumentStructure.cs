@@ -54,7 +54,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return;
                 }
 
-                if (!DocumentIsOpenDirectlyMimoToKonutynuowac())
+                if (!ContinueEvenIfDocumentIsOpenDirectly())
                 {
                     return;
                 }
@@ -136,7 +136,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     return;
                 }
 
-                if (!DocumentIsOpenDirectlyMimoToKonutynuowac())
+                if (!ContinueEvenIfDocumentIsOpenDirectly())
                 {
                     return;
                 }
@@ -455,12 +455,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsEditDocumentationButtonEnabled = false;
         }
 
-        private void AdjustTreeViewAndCurrentDocumentModel(DocumentItemModel selectedDocumenItemModelFromFilter)
+        private void AdjustTreeViewAndCurrentDocumentModel(DocumentItemModel selectedDocumentItemModelFromFilter)
         {
             Mouse.OverrideCursor = Cursors.Wait;
-            if (selectedDocumenItemModelFromFilter != null)
+            if (selectedDocumentItemModelFromFilter != null)
                 ExpandDocumentItem(null, null,
-                    new List<DocumentItemModel> { RootDocumentItemModel }, selectedDocumenItemModelFromFilter.ID);
+                    new List<DocumentItemModel> { RootDocumentItemModel }, selectedDocumentItemModelFromFilter.ID);
             SelectedTreeViewItemClickedCommandExecute(CurrentDocumentItemModel);
             Mouse.OverrideCursor = null;
         }
@@ -481,7 +481,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private bool DocumentIsOpenDirectlyMimoToKonutynuowac()
+        private bool ContinueEvenIfDocumentIsOpenDirectly()
         {
             if (IsDocumentOpenedDirectly)
             {
@@ -528,7 +528,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
 
 
-                if (!DocumentIsOpenDirectlyMimoToKonutynuowac())
+                if (!ContinueEvenIfDocumentIsOpenDirectly())
                 {
                     return;
                 }

@@ -538,7 +538,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     IEnumerable<Type> classes;
                     try
                     {
-                        classes = assemby.GetTypes().Where(IShowAdditionalMenuInBinder);
+                        classes = assemby.GetTypes().Where(ImplementsShowAdditionalMenuInBinder);
                     }
                     catch (ReflectionTypeLoadException)
                     {
@@ -593,7 +593,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         private static T Instantiate<T>(Type t) => (T)Activator.CreateInstance(t);
-        private static bool IShowAdditionalMenuInBinder(Type t) =>
+        private static bool ImplementsShowAdditionalMenuInBinder(Type t) =>
             typeof(IShowAdditionalMenuInBinder).IsAssignableFrom(t) && t.IsClass;
 
 
@@ -653,12 +653,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             pluginUser.IsInactive = user.IsInactive;
             pluginUser.IsExternalEmployee = user.IsExternalEmployee;
 
-            pluginUser.Teams = GetUsertTeams(user.Teams);
+            pluginUser.Teams = GetUserTeams(user.Teams);
 
             return pluginUser;
         }
 
-        private static IList<IPluginTeam> GetUsertTeams(ICollection<Team> userTeams)
+        private static IList<IPluginTeam> GetUserTeams(ICollection<Team> userTeams)
         {
             IList<IPluginTeam> pluginUserTeamsList = new List<IPluginTeam>();
             if (userTeams != null && userTeams.Count > 0)

@@ -68,7 +68,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // The member and editor view lists are rebuilt from the changed collections
                     // before the property notifications, so the bindings reread up-to-date data.
                     InitializePublicMembersModels();
-                    InitializePupbliEditorsModels();
+                    InitializePublicEditorsModels();
 
                     binderModel.PropertyChangedTrigger("UserBelongsToBinder");
 

@@ -195,7 +195,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             get { return IsAddVersionButtonEnabled || IsEditVersionButtonEnabled; }
         }
 
-        public ICommand AddFVersionCommand
+        public ICommand AddVersionCommand
         {
             get { return _addVersionCommand.Value; }
         }
@@ -436,14 +436,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void EditVersionCommandExecute(object versopnObject)
+        private void EditVersionCommandExecute(object versionObject)
         {
             ResetAllActiveVersionsButtons();
 
             IsEditVersionButtonEnabled = true;
             // If the argument is not a VersionModel, `as` yields null and CurrentVersionModel
             // becomes null.
-            CurrentVersionModel = versopnObject as VersionModel;
+            CurrentVersionModel = versionObject as VersionModel;
         }
 
         private void SetFocusOnCurrentUserListViewItem(object userListView)
