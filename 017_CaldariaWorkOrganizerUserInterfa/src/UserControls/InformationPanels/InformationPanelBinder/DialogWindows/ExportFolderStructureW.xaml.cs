@@ -42,18 +42,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         /// The chosen path is stored untrimmed in the result, while the text box shows the trimmed
         /// form; cancelling the browser keeps any earlier choice.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void PathToFolderName_Click(object sender, RoutedEventArgs e)
         {
-            var fBD = new FolderBrowserDialog();
+            var folderBrowserDialog = new FolderBrowserDialog();
             // It should contain a value of
             // true to include a button to create new folders in the
             // dialog box;
-            fBD.ShowNewFolderButton = true;
-            System.Windows.Forms.DialogResult dialogResult = fBD.ShowDialog();
+            folderBrowserDialog.ShowNewFolderButton = true;
+            System.Windows.Forms.DialogResult dialogResult = folderBrowserDialog.ShowDialog();
             if (dialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                _dialogResult.PathToExportFolderName = fBD.SelectedPath;
-                SelectedlinkPath.Text = fBD.SelectedPath.Trim();
+                _dialogResult.PathToExportFolderName = folderBrowserDialog.SelectedPath;
+                SelectedlinkPath.Text = folderBrowserDialog.SelectedPath.Trim();
                 return;
             }
         }
