@@ -294,16 +294,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The plugin directory is scanned, loaded and instantiated again on every click.
             // Nothing is cached between calls.
             var calendarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
-            var tValues = new List<IAddTextToCalendarMeetingDescription>();
+            var descriptionPlugins = new List<IAddTextToCalendarMeetingDescription>();
             if (calendarAssemblies != null && calendarAssemblies.Count > 0)
             {
-                foreach (var tz in calendarAssemblies)
+                foreach (var pluginAssembly in calendarAssemblies)
                 {
                     // An assembly whose types cannot be loaded is skipped.
-                    IEnumerable<Type> tt;
+                    IEnumerable<Type> pluginTypes;
                     try
                     {
-                        tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                        pluginTypes = pluginAssembly.GetTypes().Where(ImplementsAddTextToCalendarMeetingDescription);
                     }
                     catch (ReflectionTypeLoadException)
                     {
@@ -311,16 +311,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     // Every matching class is created through its parameterless constructor. A
                     // class without a public one makes Activator throw.
-                    tValues.AddRange(tt.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
+                    descriptionPlugins.AddRange(pluginTypes.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
                 }
             }
 
-            if (tValues != null && tValues.Count > 0)
+            if (descriptionPlugins != null && descriptionPlugins.Count > 0)
             {
                 // When several plugins claim the same button, the first one found wins, and that
                 // follows file enumeration order. The text is appended with no separator, and
                 // nothing is appended when no meeting is open.
-                var descriptionLinkPlugin = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberThree);
+                var descriptionLinkPlugin = descriptionPlugins.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberThree);
                 if (descriptionLinkPlugin != null)
                 {
                     if (CurrentMeetingModel != null)
@@ -331,28 +331,28 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void OnCalendarAddSecondLinkToMeetingDescriptionCommandExecute(object obj)
         {
             var calendarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
-            var tValues = new List<IAddTextToCalendarMeetingDescription>();
+            var descriptionPlugins = new List<IAddTextToCalendarMeetingDescription>();
             if (calendarAssemblies != null && calendarAssemblies.Count > 0)
             {
-                foreach (var tz in calendarAssemblies)
+                foreach (var pluginAssembly in calendarAssemblies)
                 {
-                    IEnumerable<Type> tt;
+                    IEnumerable<Type> pluginTypes;
                     try
                     {
-                        tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                        pluginTypes = pluginAssembly.GetTypes().Where(ImplementsAddTextToCalendarMeetingDescription);
                     }
                     catch (ReflectionTypeLoadException)
                     {
                         continue;
                     }
-                    tValues.AddRange(tt.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
+                    descriptionPlugins.AddRange(pluginTypes.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
                 }
             }
 
-            if (tValues != null && tValues.Count > 0)
+            if (descriptionPlugins != null && descriptionPlugins.Count > 0)
             {
                 // This is the same lookup as the Third handler, for the Second button.
-                var descriptionLinkPlugin = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberTwo);
+                var descriptionLinkPlugin = descriptionPlugins.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberTwo);
                 if (descriptionLinkPlugin != null)
                 {
                     if (CurrentMeetingModel != null)
@@ -364,28 +364,28 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void OnCalendarAddFirstLinkToMeetingDescriptionCommandExecute(object obj)
         {
             var calendarAssemblies = LoadAllBinDirectoryAssemblies().ToList();
-            var tValues = new List<IAddTextToCalendarMeetingDescription>();
+            var descriptionPlugins = new List<IAddTextToCalendarMeetingDescription>();
             if (calendarAssemblies != null && calendarAssemblies.Count > 0)
             {
-                foreach (var tz in calendarAssemblies)
+                foreach (var pluginAssembly in calendarAssemblies)
                 {
-                    IEnumerable<Type> tt;
+                    IEnumerable<Type> pluginTypes;
                     try
                     {
-                        tt = tz.GetTypes().Where(ISAddTextToCalendarMeetingDescription);
+                        pluginTypes = pluginAssembly.GetTypes().Where(ImplementsAddTextToCalendarMeetingDescription);
                     }
                     catch (ReflectionTypeLoadException)
                     {
                         continue;
                     }
-                    tValues.AddRange(tt.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
+                    descriptionPlugins.AddRange(pluginTypes.Select(Instantiate<IAddTextToCalendarMeetingDescription>).ToList());
                 }
             }
 
-            if (tValues != null && tValues.Count > 0)
+            if (descriptionPlugins != null && descriptionPlugins.Count > 0)
             {
                 // This is the same lookup as the Third handler, for the First button.
-                var descriptionLinkPlugin = tValues.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberOne);
+                var descriptionLinkPlugin = descriptionPlugins.FirstOrDefault(x => x.ButtonNumber == CalendarMeetingLinkButtonType.ButtonNumberOne);
                 if (descriptionLinkPlugin != null)
                 {
                     if (CurrentMeetingModel != null)
@@ -398,7 +398,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Interfaces are filtered out, but any class that implements the interface passes.
         /// </summary>
-        private static bool ISAddTextToCalendarMeetingDescription(Type t) => typeof(IAddTextToCalendarMeetingDescription).IsAssignableFrom(t) && t.IsClass;
+        private static bool ImplementsAddTextToCalendarMeetingDescription(Type t) => typeof(IAddTextToCalendarMeetingDescription).IsAssignableFrom(t) && t.IsClass;
 
         public IList<Assembly> LoadAllBinDirectoryAssemblies()
         {
