@@ -531,14 +531,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var AllImplementedClasses = new List<IShowAdditionalMenuInBinder>();
             if (allAssemblies != null && allAssemblies.Count > 0)
             {
-                foreach (var assemby in allAssemblies)
+                foreach (var assembly in allAssemblies)
                 {
                     // An assembly whose types cannot be loaded is skipped. Each matching class
                     // needs a public parameterless constructor for Activator.
                     IEnumerable<Type> classes;
                     try
                     {
-                        classes = assemby.GetTypes().Where(ImplementsShowAdditionalMenuInBinder);
+                        classes = assembly.GetTypes().Where(ImplementsShowAdditionalMenuInBinder);
                     }
                     catch (ReflectionTypeLoadException)
                     {

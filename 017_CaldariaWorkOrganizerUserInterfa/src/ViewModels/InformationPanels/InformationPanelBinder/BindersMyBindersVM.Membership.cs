@@ -160,14 +160,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         // An earlier request is looked up by binder ID only, whether it was for
                         // membership or editing.
-                        var tmp = CurrentLoggedUser.BinderRequests.FirstOrDefault(x => x.Binder.ID == binderModel.ID);
+                        var earlierBinderRequest = CurrentLoggedUser.BinderRequests.FirstOrDefault(x => x.Binder.ID == binderModel.ID);
 
                         // A new request is sent only when there is none, or when the earlier one
                         // ended in a decision other than Allow or NotDecidedYet. A pending or
                         // allowed request blocks a resend.
-                        if (tmp == null || (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet))
+                        if (earlierBinderRequest == null || (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.Accepted && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet))
                         {
-                            if (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet)
+                            if (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.Accepted && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet)
                             {
                                 _log.Warning("The decision was declined once yet but the request was send.", true);
                             }
@@ -327,13 +327,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // Here the match includes IsPublicBinder, so a public and a private editor
                     // request for the same binder are tracked apart.
-                    var tmp = CurrentLoggedUser.BinderRequests.FirstOrDefault(x =>
+                    var earlierBinderRequest = CurrentLoggedUser.BinderRequests.FirstOrDefault(x =>
                     x.Binder.ID == binderModel.ID && 
                     x.IsPublicBinder == binderModel.IsPublicBinder );
 
-                    if (tmp == null || (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet))
+                    if (earlierBinderRequest == null || (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.Accepted && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet))
                     {
-                        if (tmp != null && tmp.DecisionType != DecisionType.Accepted && tmp.DecisionType != DecisionType.NotDecidedYet && tmp.IsPublicBinder == binderModel.IsPublicBinder)
+                        if (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.Accepted && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet && earlierBinderRequest.IsPublicBinder == binderModel.IsPublicBinder)
                         {
                             _log.Warning("The decision was declined once yet but the request was send.", true);
                         }
