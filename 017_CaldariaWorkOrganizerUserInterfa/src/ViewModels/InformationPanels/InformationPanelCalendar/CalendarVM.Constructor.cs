@@ -125,7 +125,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Filter and refresh-alarm controls start off. The filter and meeting initializers
                 // below run afterwards.
                 IsFilterButtonEnabled = false;
-                IsRefreshEmailAlarmOn = false;
+                IsRefreshMeetingsAlarmOn = false;
                 // Blocks the constructing thread until the async user query finishes. The copied
                 // list is the colleague cache used by the rest of the view model.
                 _usersFromdatabaseCache = _manageDatabaseMeetingContext.GetUsersAsync(false).Result.ToList();
@@ -440,7 +440,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private List<EnumEnumerationMember> _userProjectList;
         private EnumEnumerationMember _selectedUserBinderListItem;
         private Point _dragStartPoint;
-        private bool _isRefreshEmailAlarmOn;
+        private bool _isRefreshMeetingsAlarmOn;
         private string _allCelebretiansPersonsBirthdayEtcString = "";
         private List<EnumEnumerationMember> _userCurrentChildrenIfLeader = new List<EnumEnumerationMember>();
 

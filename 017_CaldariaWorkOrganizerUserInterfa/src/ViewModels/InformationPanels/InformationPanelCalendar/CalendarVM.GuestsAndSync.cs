@@ -63,7 +63,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     {
         private bool ValidateGuests(ref string descritptionGuestsToolTip)
         {
-            // Shares _lock with the background refresh in UpadateEmailOnAndRefreshButtonOnAsync,
+            // Shares _lock with the background refresh in UpdateRefreshMeetingsAlarm,
             // so the guest check and the alarm update never run at the same time.
             lock (_lock)
             {
@@ -408,12 +408,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (_synchronisationIsAllowed)
             {
-                var thread = new Thread(UpadateEmailOnAndRefreshButtonOnAsync);
+                var thread = new Thread(UpdateRefreshMeetingsAlarm);
                 thread.Start();
             }
         }
 
-        private void UpadateEmailOnAndRefreshButtonOnAsync()
+        private void UpdateRefreshMeetingsAlarm()
         {
 
             lock (_lock)
@@ -452,7 +452,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             // on. Later runs leave it to the newTask check below.
                             if (!_navigationPanelVM.IsCalendarRedAlarmOn)
                             {
-                                IsRefreshEmailAlarmOn = true;
+                                IsRefreshMeetingsAlarmOn = true;
                                 _navigationPanelVM.IsCalendarRedAlarmOn = true;
                             }
                         }), System.Windows.Threading.DispatcherPriority.Background);
@@ -462,9 +462,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             //mail sound off
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                if (IsRefreshEmailAlarmOn)
+                                if (IsRefreshMeetingsAlarmOn)
                                 {
-                                    IsRefreshEmailAlarmOn = false;
+                                    IsRefreshMeetingsAlarmOn = false;
                                 }
                             }), System.Windows.Threading.DispatcherPriority.Background);
                         }
@@ -473,9 +473,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             //mail sound on
                             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                if (!IsRefreshEmailAlarmOn)
+                                if (!IsRefreshMeetingsAlarmOn)
                                 {
-                                    IsRefreshEmailAlarmOn = true;
+                                    IsRefreshMeetingsAlarmOn = true;
                                 }
                             }), System.Windows.Threading.DispatcherPriority.Background);
 
@@ -489,7 +489,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             if (_navigationPanelVM.IsCalendarRedAlarmOn)
                             {
-                                IsRefreshEmailAlarmOn = false;
+                                IsRefreshMeetingsAlarmOn = false;
                                 _navigationPanelVM.IsCalendarRedAlarmOn = false;
                             }
                         }), System.Windows.Threading.DispatcherPriority.Background);
@@ -564,13 +564,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsRefreshEmailAlarmOn
+        public bool IsRefreshMeetingsAlarmOn
         {
-            get => _isRefreshEmailAlarmOn;
+            get => _isRefreshMeetingsAlarmOn;
             set
             {
-                _isRefreshEmailAlarmOn = value;
-                OnPropertyChanged(nameof(IsRefreshEmailAlarmOn));
+                _isRefreshMeetingsAlarmOn = value;
+                OnPropertyChanged(nameof(IsRefreshMeetingsAlarmOn));
             }
         }
 

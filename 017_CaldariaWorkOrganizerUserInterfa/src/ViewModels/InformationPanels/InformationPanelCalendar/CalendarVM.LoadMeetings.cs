@@ -196,7 +196,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #region Private Functions
 
 
-        private void SynchroniseEmailsFromServerAndWriteIntoDatabase()
+        private void LoadMeetingsOfSelectedCalendarUser()
         {
             lock (_lock)
             {

@@ -331,8 +331,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The filter is reset before synchronising so the refreshed list is not narrowed
                 // by the old filter.
                 InitializeEmailFilter();
-                SynchroniseEmailsFromServerAndWriteIntoDatabase();
-                IsRefreshEmailAlarmOn = false;
+                LoadMeetingsOfSelectedCalendarUser();
+                IsRefreshMeetingsAlarmOn = false;
                 _navigationPanelVM.IsCalendarRedAlarmOn = false;
             }
             catch (Exception exp)
@@ -461,7 +461,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitialiseViewEmailsList(CalendarPermission emailAccount)
         {
-            SynchroniseEmailsFromServerAndWriteIntoDatabase();
+            LoadMeetingsOfSelectedCalendarUser();
             SetAllActiveButtonsOnInactive();
             IsEmailMainContentActive = true;
             IsTaskShowViewActive = false;
