@@ -134,7 +134,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
             object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
             SettingsScreens.ExecuteWithItsListView(databasePaths, "AddCommand");
-            var form = SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel");
+            var form = SettingsScreens.Get<DatabasePathModel>(databasePaths, "DatabasePathModel");
             form.Name = "Branch office";
             form.SelecteDatabaseConnectionType = DatabaseConnectionType.MySQL;
             form.ConnectionStringEntityFramework = "Server=127.0.0.1;Database=branch";
@@ -144,9 +144,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             Assert.Equal(DatabaseConnectionType.MySQL, stored.DatabaseConnectionType);
             Assert.Equal("Server=127.0.0.1;Database=branch", StringOperationHelper.DecryptString(stored.ConnectionStringEntityFramework));
 
-            SettingsScreens.Set(databasePaths, "SelectedCalendarPermissionModel", Assert.Single(SettingsScreens.Get<ObservableCollection<DatabasePathModel>>(databasePaths, "EmailAccountPermissionModels")));
+            SettingsScreens.Set(databasePaths, "SelectedDatabasePathModel", Assert.Single(SettingsScreens.Get<ObservableCollection<DatabasePathModel>>(databasePaths, "DatabasePathModels")));
             SettingsScreens.ExecuteWithItsListView(databasePaths, "EditCommand");
-            SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").IsInactive = true;
+            SettingsScreens.Get<DatabasePathModel>(databasePaths, "DatabasePathModel").IsInactive = true;
             SettingsScreens.ExecuteWithItsListView(databasePaths, "SaveCommand");
             Assert.True(_screens.ManageDatabase.GetDatabasePathAsync(stored.ID, true).Result.Inactive);
 

@@ -46,14 +46,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       /// the same array.
       /// </summary>
       private static readonly int[] PathEncryptionKey = { 135748, 1748, 28448, 138578, 1444874, 955785 };
-      private ObservableCollection<DatabasePathModel> _emailAccountPermissionModels;
+      private ObservableCollection<DatabasePathModel> _databasePathModels;
       private double _widthFirstColumn;
       private double _widthColumnSecond;
-      private DatabasePathModel _emailAccountPermissionModel;
+      private DatabasePathModel _databasePathModel;
       private bool _isAddButtonSelected;
       private bool _isEditButtonSelected;
-      private DatabasePathModel _selectedEmailAccountPermissionModel;
-      private DatabasePathModel _selectedEmailAccountPermissionModelCache;
+      private DatabasePathModel _selectedDatabasePathModel;
+      private DatabasePathModel _selectedDatabasePathModelCache;
       private User _currentLoggedUser;
       private EnumEnumerationMember _selectedUserEmailPermissionAccount;
       private ObservableCollection<EnumEnumerationMember> _systemUsers;
@@ -92,9 +92,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          // the constructor until the user is loaded.
          CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID!.Value).Result;
 
-         _emailAccountPermissionModels = new ObservableCollection<DatabasePathModel>();
-         _emailAccountPermissionModel = new DatabasePathModel();
-         _selectedEmailAccountPermissionModelCache = new DatabasePathModel();
+         _databasePathModels = new ObservableCollection<DatabasePathModel>();
+         _databasePathModel = new DatabasePathModel();
+         _selectedDatabasePathModelCache = new DatabasePathModel();
          // The fields are still false here and the setters return early on equal values, so this
          // raises no notifications.
          ResetAllActiveButtons();
@@ -122,8 +122,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          // These are relative paths, and only the form model is changed. Nothing is stored until
          // Save. They are the program's default paths.
          var defaultPaths = new CommonLayout.Models.DatabaseConfiguration();
-         CalendarPermissionModel.PathToDatabase = defaultPaths.PathToDatabase;
-         CalendarPermissionModel.PathToChatDatabase = defaultPaths.PathToChatDatabase;
+         DatabasePathModel.PathToDatabase = defaultPaths.PathToDatabase;
+         DatabasePathModel.PathToChatDatabase = defaultPaths.PathToChatDatabase;
       }
 
       #endregion Constructors
@@ -149,7 +149,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Only Ok applies the chosen folder. Cancelling leaves the current value.
             if (result == CommonFileDialogResult.Ok)
             {
-               CalendarPermissionModel.PathToApplicationFolder = dlg.FileName;
+               DatabasePathModel.PathToApplicationFolder = dlg.FileName;
             }
          }
          catch (Exception e)
@@ -168,7 +168,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var result = dlg.ShowDialog();
             if (result == CommonFileDialogResult.Ok)
             {
-               CalendarPermissionModel.PathToCalendarFolder = dlg.FileName;
+               DatabasePathModel.PathToCalendarFolder = dlg.FileName;
             }
          }
          catch (Exception e)
@@ -187,7 +187,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var result = dlg.ShowDialog();
             if (result == CommonFileDialogResult.Ok)
             {
-               CalendarPermissionModel.PathToProjectFolder = dlg.FileName;
+               DatabasePathModel.PathToProjectFolder = dlg.FileName;
             }
          }
          catch (Exception e)
@@ -206,7 +206,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var result = dlg.ShowDialog();
             if (result == CommonFileDialogResult.Ok)
             {
-               CalendarPermissionModel.PathToBinderFolder = dlg.FileName;
+               DatabasePathModel.PathToBinderFolder = dlg.FileName;
             }
          }
          catch (Exception e)
@@ -225,7 +225,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var result = dlg.ShowDialog();
             if (result == CommonFileDialogResult.Ok)
             {
-               CalendarPermissionModel.PathToEmailFolder = dlg.FileName;
+               DatabasePathModel.PathToEmailFolder = dlg.FileName;
             }
          }
          catch (Exception e)
@@ -247,7 +247,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          // the path unchanged.
          if (result == true)
          {
-            CalendarPermissionModel.PathToChatDatabase = openFileDialog.FileName;
+            DatabasePathModel.PathToChatDatabase = openFileDialog.FileName;
          }
       }
 
@@ -260,7 +260,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          bool? result = openFileDialog.ShowDialog();
          if (result == true)
          {
-            CalendarPermissionModel.PathToDatabase = openFileDialog.FileName;
+            DatabasePathModel.PathToDatabase = openFileDialog.FileName;
          }
       }
 
@@ -298,12 +298,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          }
       }
 
-      public DatabasePathModel CalendarPermissionModel
+      public DatabasePathModel DatabasePathModel
       {
-         get => _emailAccountPermissionModel;
+         get => _databasePathModel;
          set
          {
-            _emailAccountPermissionModel = value;
+            _databasePathModel = value;
             OnPropertyChanged();
          }
       }
@@ -361,30 +361,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          }
       }
 
-      public DatabasePathModel SelectedCalendarPermissionModel
+      public DatabasePathModel SelectedDatabasePathModel
       {
-         get => _selectedEmailAccountPermissionModel;
+         get => _selectedDatabasePathModel;
          set
          {
             // This is a reference comparison, so assigning an equal but different object still
             // raises a notification.
-            if (value == _selectedEmailAccountPermissionModel)
+            if (value == _selectedDatabasePathModel)
                return;
 
-            _selectedEmailAccountPermissionModel = value;
+            _selectedDatabasePathModel = value;
             OnPropertyChanged();
          }
       }
 
-      public DatabasePathModel SelectedEmailAccountPermissionModelCache
+      public DatabasePathModel SelectedDatabasePathModelCache
       {
-         get => _selectedEmailAccountPermissionModelCache;
+         get => _selectedDatabasePathModelCache;
          set
          {
-            if (value == _selectedEmailAccountPermissionModelCache)
+            if (value == _selectedDatabasePathModelCache)
                return;
 
-            _selectedEmailAccountPermissionModelCache = value;
+            _selectedDatabasePathModelCache = value;
             InitializeTeamModels();
             OnPropertyChanged();
          }
@@ -398,11 +398,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _selectedUserEmailPermissionAccount = value;
             OnPropertyChanged();
             // Each new selection reloads the whole profile list from the database.
-            InitializeEmailAccountPermissionModels();
+            InitializeDatabasePathModels();
          }
       }
 
-      public ObservableCollection<DatabasePathModel> EmailAccountPermissionModels
+      public ObservableCollection<DatabasePathModel> DatabasePathModels
       {
          get
          {
@@ -412,13 +412,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // with UpdatedDate day 3, day 1 and day 2 come back as day 1, day 2, day 3 with Index
             // 0, 1, 2. The ListView helpers pass Index to ContainerFromIndex and Items.GetItemAt,
             // so this renumbering must stay.
-            _emailAccountPermissionModels = new ObservableCollection<DatabasePathModel>(_emailAccountPermissionModels.OrderBy(x => x.UpdatedDate));
-            foreach (var emailAccountPermissionModel in _emailAccountPermissionModels)
+            _databasePathModels = new ObservableCollection<DatabasePathModel>(_databasePathModels.OrderBy(x => x.UpdatedDate));
+            foreach (var databasePathModel in _databasePathModels)
             {
-               emailAccountPermissionModel.Index = index++;
+               databasePathModel.Index = index++;
             }
 
-            return _emailAccountPermissionModels;
+            return _databasePathModels;
          }
       }
 
@@ -436,13 +436,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       {
          IsAddButtonSelected = false;
          IsEditButtonSelected = false;
-         CalendarPermissionModel = new DatabasePathModel();
+         DatabasePathModel = new DatabasePathModel();
       }
 
       private void AddCommandExecute(object userListView)
       {
          ResetAllActiveButtons();
-         CalendarPermissionModel = new DatabasePathModel();
+         DatabasePathModel = new DatabasePathModel();
          IsAddButtonSelected = true;
          // Sets AllowDrop to false on every generated container. Rows without a container are
          // skipped.
@@ -451,17 +451,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
       private void EditCommandExecute(object userListView)
       {
-         if (SelectedCalendarPermissionModel == null) return;
+         if (SelectedDatabasePathModel == null) return;
          ResetAllActiveButtons();
          IsEditButtonSelected = true;
 
          // Editing works on a copy. The cache receives the selected row's values and the form is
          // bound to that same cache object. Changes therefore never touch the list item, and
-         // Cancel discards them by replacing CalendarPermissionModel.
-         SelectedEmailAccountPermissionModelCache = new DatabasePathModel();
+         // Cancel discards them by replacing DatabasePathModel.
+         SelectedDatabasePathModelCache = new DatabasePathModel();
          // This needs a selected row. With none, the method returns above before editing starts.
-         MapData(SelectedEmailAccountPermissionModelCache, SelectedCalendarPermissionModel);
-         CalendarPermissionModel = SelectedEmailAccountPermissionModelCache;
+         MapData(SelectedDatabasePathModelCache, SelectedDatabasePathModel);
+         DatabasePathModel = SelectedDatabasePathModelCache;
 
          SetFocusOnCurrentUserListViewItem(userListView);
          InitializeTeamModels();
@@ -496,10 +496,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       private void SetFocusOnCurrentUserListViewItem(object userListView)
       {
          var _userListView = (ListView)userListView;
-         if (SelectedCalendarPermissionModel == null) return;
+         if (SelectedDatabasePathModel == null) return;
          foreach (DatabasePathModel item in _userListView.Items)
          {
-            if (item.Index != SelectedCalendarPermissionModel.Index)
+            if (item.Index != SelectedDatabasePathModel.Index)
             {
                // ContainerFromIndex returns null for rows whose container has not been generated,
                // such as rows scrolled out of view, so each result is checked before use.
@@ -508,10 +508,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
          }
 
-         var _containerUserListView = (ListViewItem)_userListView.ItemContainerGenerator.ContainerFromIndex(SelectedCalendarPermissionModel.Index);
+         var _containerUserListView = (ListViewItem)_userListView.ItemContainerGenerator.ContainerFromIndex(SelectedDatabasePathModel.Index);
          if (_containerUserListView != null) _containerUserListView.AllowDrop = true;
 
-         _userListView.ScrollIntoView(SelectedCalendarPermissionModel);
+         _userListView.ScrollIntoView(SelectedDatabasePathModel);
       }
 
       private void DeleteCommandExecute(object obj)
@@ -519,11 +519,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          try
          {
             ResetAllActiveButtons();
-            long previousID = SelectedCalendarPermissionModel.ID;
-            _manageDatabase.DeleteDatabasePathAsync(SelectedCalendarPermissionModel.ID).GetAwaiter().GetResult();
-            _log.Info($"The database path with id /{SelectedCalendarPermissionModel.ID}/ was deleted");
-            _emailAccountPermissionModels.Remove(SelectedCalendarPermissionModel);
-            OnPropertyChanged(nameof(EmailAccountPermissionModels));
+            long previousID = SelectedDatabasePathModel.ID;
+            _manageDatabase.DeleteDatabasePathAsync(SelectedDatabasePathModel.ID).GetAwaiter().GetResult();
+            _log.Info($"The database path with id /{SelectedDatabasePathModel.ID}/ was deleted");
+            _databasePathModels.Remove(SelectedDatabasePathModel);
+            OnPropertyChanged(nameof(DatabasePathModels));
          }
          catch (Exception ex)
          {
@@ -548,7 +548,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             // Names are compared with ==, which is an exact, case-sensitive match.
-            var existingName = databasePaths.FirstOrDefault(x => x.Name == CalendarPermissionModel.Name);
+            var existingName = databasePaths.FirstOrDefault(x => x.Name == DatabasePathModel.Name);
             if (existingName != null)
             {
                _log.Error("The database with the name exists yet");
@@ -556,21 +556,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             // Paths go through EncryptPathToDatabase with PathEncryptionKey, while the connection
-            // string goes through EncryptString. InitializeEmailAccountPermissionModels uses the
+            // string goes through EncryptString. InitializeDatabasePathModels uses the
             // matching Decrypt calls, so any change here must be mirrored there.
             var databasePath = new DatabasePath
             {
-               DatabaseConnectionType = CalendarPermissionModel.SelecteDatabaseConnectionType,
-               ConnectionStringEntityFramework = StringOperationHelper.EncryptString(CalendarPermissionModel.ConnectionStringEntityFramework),
-               Name = CalendarPermissionModel.Name,
-               Inactive = CalendarPermissionModel.IsInactive,
-               PathToDatabase = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToDatabase, PathEncryptionKey),
-               PathToChatDatabase = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToChatDatabase, PathEncryptionKey),
-               PathToEmailFolder = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToEmailFolder, PathEncryptionKey),
-               PathToBinderFolder = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToBinderFolder, PathEncryptionKey),
-               PathToProjectFolder = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToProjectFolder, PathEncryptionKey),
-               PathToCalendarFolder = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToCalendarFolder, PathEncryptionKey),
-               PathToApplicationFolder = StringOperationHelper.EncryptPathToDatabase(CalendarPermissionModel.PathToApplicationFolder, PathEncryptionKey),
+               DatabaseConnectionType = DatabasePathModel.SelecteDatabaseConnectionType,
+               ConnectionStringEntityFramework = StringOperationHelper.EncryptString(DatabasePathModel.ConnectionStringEntityFramework),
+               Name = DatabasePathModel.Name,
+               Inactive = DatabasePathModel.IsInactive,
+               PathToDatabase = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToDatabase, PathEncryptionKey),
+               PathToChatDatabase = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToChatDatabase, PathEncryptionKey),
+               PathToEmailFolder = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToEmailFolder, PathEncryptionKey),
+               PathToBinderFolder = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToBinderFolder, PathEncryptionKey),
+               PathToProjectFolder = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToProjectFolder, PathEncryptionKey),
+               PathToCalendarFolder = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToCalendarFolder, PathEncryptionKey),
+               PathToApplicationFolder = StringOperationHelper.EncryptPathToDatabase(DatabasePathModel.PathToApplicationFolder, PathEncryptionKey),
                CreatedDate = DateTime.Now,
                CreatorUserID = CurrentLoggedUser.ID,
                GUID = Guid.NewGuid()
@@ -580,37 +580,37 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // and to scroll to the new row.
             var newlyCreatedDatabasePathID = _manageDatabase.AddDatabasePathAsync(databasePath).Result;
 
-            CalendarPermissionModel.ID = newlyCreatedDatabasePathID;
-            _emailAccountPermissionModels.Add(CalendarPermissionModel);
+            DatabasePathModel.ID = newlyCreatedDatabasePathID;
+            _databasePathModels.Add(DatabasePathModel);
 
-            _log.Info($"The chat room with the id:/{CalendarPermissionModel.ID}/ was added");
+            _log.Info($"The chat room with the id:/{DatabasePathModel.ID}/ was added");
 
-            OnPropertyChanged(nameof(EmailAccountPermissionModels));
+            OnPropertyChanged(nameof(DatabasePathModels));
             ResetAllActiveButtons();
 
             ScrollToListViewIndex((ListView)userListView, newlyCreatedDatabasePathID);
          }
          else if (IsEditButtonSelected)
          {
-            // The cache and CalendarPermissionModel are the same object during an edit, so the
-            // cache ID and CalendarPermissionModel.ID below refer to the same row.
-            var databasePath = _manageDatabase.GetDatabasePathAsync(SelectedEmailAccountPermissionModelCache.ID).Result;
+            // The cache and DatabasePathModel are the same object during an edit, so the
+            // cache ID and DatabasePathModel.ID below refer to the same row.
+            var databasePath = _manageDatabase.GetDatabasePathAsync(SelectedDatabasePathModelCache.ID).Result;
 
             // If the row no longer exists, the method returns before the reload at the end and
             // edit mode stays on.
             if (databasePath == null) return;
 
-            databasePath.DatabaseConnectionType = SelectedEmailAccountPermissionModelCache.SelecteDatabaseConnectionType;
-            databasePath.ConnectionStringEntityFramework = StringOperationHelper.EncryptString(SelectedEmailAccountPermissionModelCache.ConnectionStringEntityFramework);
-            databasePath.Name = SelectedEmailAccountPermissionModelCache.Name;
-            databasePath.Inactive = SelectedEmailAccountPermissionModelCache.IsInactive;
-            databasePath.PathToDatabase = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToDatabase, PathEncryptionKey);
-            databasePath.PathToChatDatabase = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToChatDatabase, PathEncryptionKey);
-            databasePath.PathToEmailFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToEmailFolder, PathEncryptionKey);
-            databasePath.PathToBinderFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToBinderFolder, PathEncryptionKey);
-            databasePath.PathToProjectFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToProjectFolder, PathEncryptionKey);
-            databasePath.PathToCalendarFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToCalendarFolder, PathEncryptionKey);
-            databasePath.PathToApplicationFolder = StringOperationHelper.EncryptPathToDatabase(SelectedEmailAccountPermissionModelCache.PathToApplicationFolder, PathEncryptionKey);
+            databasePath.DatabaseConnectionType = SelectedDatabasePathModelCache.SelecteDatabaseConnectionType;
+            databasePath.ConnectionStringEntityFramework = StringOperationHelper.EncryptString(SelectedDatabasePathModelCache.ConnectionStringEntityFramework);
+            databasePath.Name = SelectedDatabasePathModelCache.Name;
+            databasePath.Inactive = SelectedDatabasePathModelCache.IsInactive;
+            databasePath.PathToDatabase = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToDatabase, PathEncryptionKey);
+            databasePath.PathToChatDatabase = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToChatDatabase, PathEncryptionKey);
+            databasePath.PathToEmailFolder = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToEmailFolder, PathEncryptionKey);
+            databasePath.PathToBinderFolder = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToBinderFolder, PathEncryptionKey);
+            databasePath.PathToProjectFolder = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToProjectFolder, PathEncryptionKey);
+            databasePath.PathToCalendarFolder = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToCalendarFolder, PathEncryptionKey);
+            databasePath.PathToApplicationFolder = StringOperationHelper.EncryptPathToDatabase(SelectedDatabasePathModelCache.PathToApplicationFolder, PathEncryptionKey);
             try
             {
                _manageDatabase.UpdateDatabasePathAsync(databasePath).GetAwaiter().GetResult();
@@ -621,19 +621,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                return;
             }
 
-            var existingDatabasePathModel = _emailAccountPermissionModels.Where(x => x.ID == CalendarPermissionModel.ID).FirstOrDefault();
-            MapData(existingDatabasePathModel, CalendarPermissionModel);
-            _log.Info($"The chat room with id :/{CalendarPermissionModel.ID}/ was updated");
-            OnPropertyChanged(nameof(EmailAccountPermissionModels));
+            var existingDatabasePathModel = _databasePathModels.Where(x => x.ID == DatabasePathModel.ID).FirstOrDefault();
+            MapData(existingDatabasePathModel, DatabasePathModel);
+            _log.Info($"The chat room with id :/{DatabasePathModel.ID}/ was updated");
+            OnPropertyChanged(nameof(DatabasePathModels));
             ResetAllActiveButtons();
 
-            ScrollToListViewIndex((ListView)userListView, CalendarPermissionModel.ID);
+            ScrollToListViewIndex((ListView)userListView, DatabasePathModel.ID);
          }
 
          // Runs after add, after edit, and also when neither mode is active. It clears the list
          // and reloads it from the database, so the entries just added or mapped locally are
          // replaced by the stored rows.
-         InitializeEmailAccountPermissionModels();
+         InitializeDatabasePathModels();
       }
 
       /// <summary>
@@ -690,16 +690,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       }
 
       /// <summary>
-      /// freeDayID is compared with DatabasePathModel.ID. Every row with that ID is handled.
+      /// databasePathID is compared with DatabasePathModel.ID. Every row with that ID is handled.
       /// </summary>
-      public void ScrollToListViewIndex(ListView listView, long freeDayID)
+      public void ScrollToListViewIndex(ListView listView, long databasePathID)
       {
          foreach (DatabasePathModel selector in listView.Items)
          {
-            if (selector.ID == freeDayID)
+            if (selector.ID == databasePathID)
             {
                // This relies on Index equalling the item's position, which the
-               // EmailAccountPermissionModels getter guarantees. Selection is cleared again below,
+               // DatabasePathModels getter guarantees. Selection is cleared again below,
                // so the row is scrolled to and its container gets AllowDrop = true without staying
                // selected.
                listView.SelectedItem = listView.Items.GetItemAt(selector.Index);
@@ -749,7 +749,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          // Setting Mouse.OverrideCursor to null restores the normal cursor for the whole
          // application.
          System.Windows.Input.Mouse.OverrideCursor = null;
-         InitializeEmailAccountPermissionModels();
+         InitializeDatabasePathModels();
       }
 
       private double GetWidthColumnManageUsers(double actualWidth, double currentCommandPanelWidth)
@@ -767,17 +767,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
          return (actualWidth - currentCommandPanelWidth) * 44.0 / 100.0;
       }
 
-      private void InitializeEmailAccountPermissionModels()
+      private void InitializeDatabasePathModels()
       {
          // The list is cleared before the fetch. If the fetch throws, the list stays empty, and
          // .Result wraps the error in an AggregateException.
-         _emailAccountPermissionModels.Clear();
+         _databasePathModels.Clear();
          var databasePaths = _manageDatabase.GetDatabasePathsAsync().Result.ToList();
          if (databasePaths != null && databasePaths.Count > 0)
          {
             foreach (var databasePath in databasePaths)
             {
-               _emailAccountPermissionModels.Add(new DatabasePathModel
+               _databasePathModels.Add(new DatabasePathModel
                {
                   ID = databasePath.ID,
                   SelecteDatabaseConnectionType = databasePath.DatabaseConnectionType,
@@ -795,7 +795,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
          }
 
-         OnPropertyChanged(nameof(EmailAccountPermissionModels));
+         OnPropertyChanged(nameof(DatabasePathModels));
       }
 
       protected override void ViewUnloaded(object obj)
