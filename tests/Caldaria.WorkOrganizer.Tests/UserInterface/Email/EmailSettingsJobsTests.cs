@@ -79,7 +79,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
 
             contacts = Create(_screens, "EmailContactsVM", userId);
             SettingsScreens.Execute(contacts, "ViewLoadedCommand");
-            ContactModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<ContactModel>>(contacts, "EmailAccountSignaturesModels"));
+            ContactModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<ContactModel>>(contacts, "ContactModels"));
             Assert.Equal("Suppliers", shown.Name);
             Assert.Equal(ContactType.Group, shown.ContactType);
             Assert.Equal(new[] { "a@example.org", "b@example.org" }, shown.Emails.Split(new[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries));

@@ -38,10 +38,10 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
         _container = container;
         // Blocks the constructor until the database returns the user.
         CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value).Result;
-        _emailAccountSignaturesModels = new ObservableCollection<ContactModel>();
+        _contactModels = new ObservableCollection<ContactModel>();
         _contactModel = new ContactModel();
 
-        _selectedEmailAccountPermissionModelCache = new ContactModel();
+        _selectedContactModelCache = new ContactModel();
         ResetAllActiveButtons();
 
         // Commands are created on first access, and their CanExecute always returns true.
@@ -174,24 +174,24 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
     public ContactModel SelectedContactModel
     {
-        get { return _selectedEmailAccountPermissionModel; }
+        get { return _selectedContactModel; }
         set
         {
-            if (value == _selectedEmailAccountPermissionModel) return;
+            if (value == _selectedContactModel) return;
 
-            _selectedEmailAccountPermissionModel = value;
+            _selectedContactModel = value;
             OnPropertyChanged("SelectedContactModel");
         }
     }
 
     public ContactModel SelectedContactModelCache
     {
-        get { return _selectedEmailAccountPermissionModelCache; }
+        get { return _selectedContactModelCache; }
         set
         {
-            if (value == _selectedEmailAccountPermissionModelCache) return;
+            if (value == _selectedContactModelCache) return;
 
-            _selectedEmailAccountPermissionModelCache = value;
+            _selectedContactModelCache = value;
             InitializeTeamModels();
             OnPropertyChanged("SelectedContactModelCache");
         }
@@ -207,7 +207,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
         {
             _selectedUserEmailPermissionAccount = value;
             OnPropertyChanged("SelectedUserEmailAccountSignatureList");
-            InitializeEmailAccountSignatureModels();
+            InitializeContactModels();
         }
     }
 
@@ -217,7 +217,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
     {
     }
 
-    public ObservableCollection<ContactModel>? EmailAccountSignaturesModels
+    public ObservableCollection<ContactModel>? ContactModels
     {
         get
         {
@@ -226,8 +226,8 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             // sequence, and because LINQ sorting is stable the last key wins and the earlier keys
             // only break ties: non-debtors come first, then non-customers, then non-public
             // contacts.
-            _emailAccountSignaturesModels = new ObservableCollection<ContactModel>(_emailAccountSignaturesModels.OrderBy(x => x.IsPublic).OrderBy(x => x.ContactType == ContactType.Person).OrderBy(x => x.ContactType == ContactType.Group));
-            return _emailAccountSignaturesModels;
+            _contactModels = new ObservableCollection<ContactModel>(_contactModels.OrderBy(x => x.IsPublic).OrderBy(x => x.ContactType == ContactType.Person).OrderBy(x => x.ContactType == ContactType.Group));
+            return _contactModels;
         }
     }
 
@@ -301,26 +301,26 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
     private void SetFocusOnCurrentUserListViewItem(object? userListView)
     {
-        var a = (ListView)userListView!;
+        var listView = (ListView)userListView!;
         if (SelectedContactModel == null) return;
 
 #pragma warning disable CS8602 // Dereference of a possibly null reference.
         // This assumes each item's Index equals its position in the ListView. ContainerFromIndex
         // returns null for rows that are not realised, which is why the results are null-checked.
-        foreach (ContactModel uv in a.Items)
+        foreach (ContactModel uv in listView.Items)
         {
             if (uv.Index == SelectedContactModel.Index) continue;
 
-            var item = (ListViewItem)a.ItemContainerGenerator.ContainerFromIndex(uv.Index);
+            var item = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(uv.Index);
             if (item != null) item.AllowDrop = false;
         }
 
         // Only the selected row keeps AllowDrop set to true, and every other realised row is set
         // to false.
-        var b = (ListViewItem)a.ItemContainerGenerator.ContainerFromIndex(SelectedContactModel.Index);
-        if (b != null) b.AllowDrop = true;
+        var selectedContainer = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedContactModel.Index);
+        if (selectedContainer != null) selectedContainer.AllowDrop = true;
 
-        a.ScrollIntoView(SelectedContactModel);
+        listView.ScrollIntoView(SelectedContactModel);
 #pragma warning restore CS8602 // Dereference of a possibly null reference.
     }
 
@@ -334,8 +334,8 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             // waiting for it to finish.
             _manageDatabase.DeleteContactAsync(SelectedContactModel.UserID);
             _log.Info($"The email signature with id /{SelectedContactModel.UserID}/ was deleted", true);
-            _emailAccountSignaturesModels.Remove(SelectedContactModel);
-            OnPropertyChanged("EmailAccountSignaturesModels");
+            _contactModels.Remove(SelectedContactModel);
+            OnPropertyChanged("ContactModels");
         }
         catch (Exception e)
         {
@@ -352,7 +352,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             // The name check is exact and case-sensitive. It covers only the contacts currently in
             // the list, and that list is narrowed by the search text.
             var checkIfCompanyNameIsAlreadyInListModels =
-                _emailAccountSignaturesModels.FirstOrDefault(x => x.Name == ContactModel!.Name);
+                _contactModels.FirstOrDefault(x => x.Name == ContactModel!.Name);
             if (checkIfCompanyNameIsAlreadyInListModels != null)
             {
                 _log.Error("The email account with the user " + ContactModel!.Name + " exist yet ", true);
@@ -360,13 +360,13 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             }
 
             // The argument is unused in add mode, because validation there reads the form model.
-            if (ValidateEmailMessage(checkIfCompanyNameIsAlreadyInListModels) == false) return;
+            if (ValidateContactEmails(checkIfCompanyNameIsAlreadyInListModels) == false) return;
 
 
 
             var user = _manageDatabase.GetUserAsync(CurrentLoggedUser.ID).Result;
 
-            var email = new Contact()
+            var newContact = new Contact()
             {
                 ContactType = ContactModel!.ContactType,
                 Name = ContactModel.Name,
@@ -381,48 +381,48 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
             };
 
-            AddOwnersToBinder(email, _ownerCopyModels);
+            AddOwnersToContact(newContact, _ownerCopyModels);
 
             
 
             // Blocks until the database returns the new ID. That ID is stored on the model and
             // later used to scroll to the new row.
-            var res = _manageDatabase.AddContactAsync(email).Result;
+            var res = _manageDatabase.AddContactAsync(newContact).Result;
             ContactModel.UserID = res;
-            _emailAccountSignaturesModels.Add(ContactModel);
+            _contactModels.Add(ContactModel);
             _log.Info($"The contact with the id:/{ContactModel.UserID}/ was added", true);
-            OnPropertyChanged("EmailAccountSignaturesModels");
+            OnPropertyChanged("ContactModels");
             ResetAllActiveButtons();
             ScrollToListViewIndex((ListView)userListView, res);
         }
         else if (IsEditButtonSelected)
         {
-            if (ValidateEmailMessage(SelectedContactModelCache) == false) return;
+            if (ValidateContactEmails(SelectedContactModelCache) == false) return;
 
-            var emailAccountSignature = _manageDatabase.GetContactAsync(SelectedContactModelCache.UserID).Result;
-            if (emailAccountSignature == null) return;
+            var contact = _manageDatabase.GetContactAsync(SelectedContactModelCache.UserID).Result;
+            if (contact == null) return;
 
-            emailAccountSignature.ContactType = SelectedContactModelCache.ContactType;
-            emailAccountSignature.Name = SelectedContactModelCache.Name;
-            emailAccountSignature.Email = SelectedContactModelCache.Email;
-            emailAccountSignature.Phone = SelectedContactModelCache.Phone;
-            emailAccountSignature.IsPublic = SelectedContactModelCache.IsPublic;
-            emailAccountSignature.Emails = SelectedContactModelCache.Emails;
-            emailAccountSignature.OwnsEmails = SelectedContactModelCache.OwnsEmails;
-            emailAccountSignature.Description = SelectedContactModelCache.Description;
+            contact.ContactType = SelectedContactModelCache.ContactType;
+            contact.Name = SelectedContactModelCache.Name;
+            contact.Email = SelectedContactModelCache.Email;
+            contact.Phone = SelectedContactModelCache.Phone;
+            contact.IsPublic = SelectedContactModelCache.IsPublic;
+            contact.Emails = SelectedContactModelCache.Emails;
+            contact.OwnsEmails = SelectedContactModelCache.OwnsEmails;
+            contact.Description = SelectedContactModelCache.Description;
 
-            AddOwnersToBinder(emailAccountSignature, _ownerCopyModels);
+            AddOwnersToContact(contact, _ownerCopyModels);
 
 
-            _manageDatabase.UpdateContactAsync(emailAccountSignature).GetAwaiter().GetResult();
+            _manageDatabase.UpdateContactAsync(contact).GetAwaiter().GetResult();
             // The list entry is matched by UserID and refreshed from the edited form model.
-            var model = _emailAccountSignaturesModels
+            var model = _contactModels
                 .Where(x => x.UserID == ContactModel!.UserID).FirstOrDefault();
             MapData(model, ContactModel);
             _log.Info(
                 $"The email signature with id :/{ContactModel!.UserID}/ was updated",
                 true);
-            OnPropertyChanged("EmailAccountSignaturesModels");
+            OnPropertyChanged("ContactModels");
 
             ResetAllActiveButtons();
             ScrollToListViewIndex((ListView)userListView, ContactModel.UserID);
@@ -431,13 +431,13 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
         FindOwnerTextBox = String.Empty;
         // Reloads the list from the database, so the local Add and MapData above are replaced by
         // stored data.
-        InitializeEmailAccountSignatureModels();
+        InitializeContactModels();
     }
     /// <summary>
     /// Replaces the contact's owners with the users that are flagged IsMember in ownerModels. The
     /// Contains check keeps a user from being added twice.
     /// </summary>
-    private void AddOwnersToBinder(Contact contact, ObservableCollection<OwnerUser?> ownerModels)
+    private void AddOwnersToContact(Contact contact, ObservableCollection<OwnerUser?> ownerModels)
     {
         contact.OwnsEmails.Clear();
         foreach (var owner in ownerModels)
@@ -505,16 +505,16 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
     /// Matches rows by UserID and uses Index as the row position. The row is selected only long
     /// enough to scroll it into view and mark it with AllowDrop, then the selection is cleared.
     /// </summary>
-    public void ScrollToListViewIndex(ListView listView, long freeDayID)
+    public void ScrollToListViewIndex(ListView listView, long contactID)
     {
         //scroll to selected Item in listView
         foreach (var item in listView.Items)
         {
-            var todo = (ContactModel)item;
-            if (todo.UserID != freeDayID) continue;
+            var contactModel = (ContactModel)item;
+            if (contactModel.UserID != contactID) continue;
 
-            listView.SelectedItem = listView.Items.GetItemAt(todo.Index);
-            listView.ScrollIntoView(listView.Items[todo.Index]);
+            listView.SelectedItem = listView.Items.GetItemAt(contactModel.Index);
+            listView.ScrollIntoView(listView.Items[contactModel.Index]);
             var listViewItem = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
             if (listViewItem != null) listViewItem.AllowDrop = true;
 
@@ -526,10 +526,10 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
     private void ClearFocusOnCurrentUserListView(object? userListView)
     {
-        var a = (ListView)userListView!;
-        foreach (ContactModel uv in a.Items)
+        var listView = (ListView)userListView!;
+        foreach (ContactModel uv in listView.Items)
         {
-            var item = (ListViewItem)a.ItemContainerGenerator.ContainerFromIndex(uv.Index);
+            var item = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(uv.Index);
             if (item != null) item.AllowDrop = false;
         }
     }
@@ -563,7 +563,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             InitializeResponsibleUsersForSignaturess();
             // If this throws, the catch below skips the list load that follows.
             InitializeEmailSignatureType();
-            InitializeEmailAccountSignatureModels();
+            InitializeContactModels();
             
             
         }
@@ -592,12 +592,12 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
 
     private void FindUsersCommandExecute(object? obj)
     {
-        InitializeEmailAccountSignatureModels();
+        InitializeContactModels();
     }
 
-    private void InitializeEmailAccountSignatureModels()
+    private void InitializeContactModels()
     {
-        _emailAccountSignaturesModels.Clear();
+        _contactModels.Clear();
 
         // Combines the user's own non-meeting contacts of any type with the public debtor and
         // customer contacts from the database.
@@ -621,7 +621,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
                                 continue;
                 }
 
-                _emailAccountSignaturesModels.Add(
+                _contactModels.Add(
                     new ContactModel()
                     {
                         UserID = contact.ID,
@@ -637,12 +637,12 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
             }
         }
         // Notifies even when nothing matched, so an empty result clears the view.
-        OnPropertyChanged("EmailAccountSignaturesModels");
+        OnPropertyChanged("ContactModels");
 
 
     }
 
-    private bool ValidateEmailMessage(ContactModel? contactModel)
+    private bool ValidateContactEmails(ContactModel? contactModel)
     {
         var result = true;
         // In add mode the addresses come from the form model, and in edit mode from the argument.
@@ -724,7 +724,7 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
     private readonly Lazy<ICommand> _editCommand;
     private readonly ILog _log;
     private readonly IComponentContext _container;
-    private ObservableCollection<ContactModel> _emailAccountSignaturesModels;
+    private ObservableCollection<ContactModel> _contactModels;
     private List<User> _usersFromDatabase;
     private double _widthFirstColumn;
     private double _widthColumnSecond;
@@ -732,8 +732,8 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
     private ContactModel _contactModel;
     private bool _isAddButtonSelected;
     private bool _isEditButtonSelected;
-    private ContactModel _selectedEmailAccountPermissionModel;
-    private ContactModel _selectedEmailAccountPermissionModelCache;
+    private ContactModel _selectedContactModel;
+    private ContactModel _selectedContactModelCache;
     private ObservableCollection<ContactModel> _teamModels;
     private EmailAccountPermission _selectedTeamModel;
 
