@@ -34,9 +34,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool _isAddButtonSelected;
         private bool _isEditButtonSelected;
         private EmailAccountModel _selectedEmailAccountModel;
-        private EmailAccountModel _selectedCosttragerModelCache;
-        private ObservableCollection<EmailAccountPermissionModel> _teamModels;
-        private EmailAccountPermission _selectedTeamModel;
+        private EmailAccountModel _selectedEmailAccountModelCache;
+        private ObservableCollection<EmailAccountPermissionModel> _permissionModels;
+        private EmailAccountPermission _selectedPermission;
         private User _currentLoggedUser;
         private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
@@ -46,8 +46,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly Lazy<ICommand> _deleteCommand;
         private readonly Lazy<ICommand> _editCommand;
         private readonly ILog _log;
-        private readonly Lazy<ICommand> _addTeamToCosttragerCommand;
-        private readonly Lazy<ICommand> _removeTeamFormCosttragerCommand;
+        private readonly Lazy<ICommand> _addPermissionToEmailAccountCommand;
+        private readonly Lazy<ICommand> _removePermissionFromEmailAccountCommand;
         private readonly IComponentContext _container;
         private ObservableCollection<EnumEnumerationMember> _emailFilters;
         private EmailAccountPreConfiguration _currentEmailAccountPreConfiguration;
@@ -71,19 +71,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             _emailAccountModels = new ObservableCollection<EmailAccountModel>();
             _emailAccountModel = new EmailAccountModel();
-            _selectedCosttragerModelCache = new EmailAccountModel();
+            _selectedEmailAccountModelCache = new EmailAccountModel();
 
             ResetAllActiveButtons();
-            _addCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddCosttragerCommandExecute, () => true));
+            _addCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddCommandExecute, () => true));
             _cancelCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandExecute, () => true));
             _saveCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveCommandExecute, () => true));
             _deleteCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteCommandExecute, () => true));
             _editCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditCommandExecute, () => true));
             InitializeEmailAccountModels();
 
-            _teamModels = new ObservableCollection<EmailAccountPermissionModel>();
-            _addTeamToCosttragerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddTeamToCosttragerCommandExecute, () => true));
-            _removeTeamFormCosttragerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemoveTeamFormCosttragerCommandExecute, () => true));
+            _permissionModels = new ObservableCollection<EmailAccountPermissionModel>();
+            _addPermissionToEmailAccountCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddPermissionToEmailAccountCommandExecute, () => true));
+            _removePermissionFromEmailAccountCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemovePermissionFromEmailAccountCommandExecute, () => true));
             _resetSynchoniseEmailsFromServerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetRulesFilterCommandExecute, () => true));
 
             OnPropertyChanged("IsGroupBoxEmailAccountDescriptionVisible");
@@ -312,13 +312,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedCosttragerModelCache;
+                return _selectedEmailAccountModelCache;
             }
             set
             {
-                if (value == _selectedCosttragerModelCache) return;
-                _selectedCosttragerModelCache = value;
-                InitializeTeamModels();
+                if (value == _selectedEmailAccountModelCache) return;
+                _selectedEmailAccountModelCache = value;
+                InitializePermissionModels();
                 OnPropertyChanged("SelectedEmailAccountModelCache");
             }
         }
@@ -351,14 +351,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             EmailAccountModel = new EmailAccountModel();
         }
 
-        private void AddCosttragerCommandExecute(object userListView)
+        private void AddCommandExecute(object userListView)
         {
             ResetAllActiveButtons();
             EmailAccountModel = new EmailAccountModel();
             EmailAccountModel.LastSynchronisedDate = DateTime.Now;
             IsAddButtonSelected = true;
             ClearFocusOnCurrentUserListView(userListView);
-            InitializeTeamModels();
+            InitializePermissionModels();
         }
 
         private void EditCommandExecute(object userListView)
@@ -370,7 +370,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             MapData(SelectedEmailAccountModelCache, SelectedEmailAccountModel);
             EmailAccountModel = SelectedEmailAccountModelCache;
             SetFocusOnCurrentUserListViewItem(userListView);
-            InitializeTeamModels();
+            InitializePermissionModels();
         }
         private void MapData(EmailAccountModel target, EmailAccountModel source)
         {
@@ -592,11 +592,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return directoryEmailAccountPath;
         }
 
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long emailAccountID)
         {
             foreach (EmailAccountModel emailAccountModel in listView.Items)
             {
-                if (emailAccountModel.ID == freeDayID)
+                if (emailAccountModel.ID == emailAccountID)
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(emailAccountModel.Index);
                     listView.ScrollIntoView(listView.Items[emailAccountModel.Index]);
@@ -641,7 +641,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 WidthFirstColumn = GetWidthColumnManageUsers(_applicationAgent.NavigationPanel.ActualWidth, _applicationAgent.CurrentCommandPanelWidth);
                 System.Windows.Input.Mouse.OverrideCursor = null;
                 InitializeEmailAccountModels();
-                InitializeTeamModels();
+                InitializePermissionModels();
             }
             catch (Exception exc)
             {
@@ -702,51 +702,51 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             return LanguageTranslator.Instance["Organisation.ViewTitle.NaviagtionPanelMaintainCosttragers"];
         }
-        public ICommand AddTeamToCosttragerCommand
+        public ICommand AddPermissionToEmailAccountCommand
         {
-            get { return _addTeamToCosttragerCommand.Value; }
+            get { return _addPermissionToEmailAccountCommand.Value; }
         }
-        public ICommand RemoveTeamFormCosttragerCommand
+        public ICommand RemovePermissionFromEmailAccountCommand
         {
-            get { return _removeTeamFormCosttragerCommand.Value; }
+            get { return _removePermissionFromEmailAccountCommand.Value; }
         }
-        public EmailAccountPermission SelectedTeamModel
+        public EmailAccountPermission SelectedPermission
         {
             get
             {
-                return _selectedTeamModel;
+                return _selectedPermission;
             }
             set
             {
-                if (value == _selectedTeamModel) return;
-                _selectedTeamModel = value;
-                OnPropertyChanged("SelectedTeamModel");
+                if (value == _selectedPermission) return;
+                _selectedPermission = value;
+                OnPropertyChanged("SelectedPermission");
             }
         }
-        public ObservableCollection<EmailAccountPermissionModel> TeamModels
+        public ObservableCollection<EmailAccountPermissionModel> PermissionModels
         {
             get
             {
-                _teamModels = new ObservableCollection<EmailAccountPermissionModel>(_teamModels.OrderByDescending(x => x.User.FirstName));
-                return _teamModels;
+                _permissionModels = new ObservableCollection<EmailAccountPermissionModel>(_permissionModels.OrderByDescending(x => x.User.FirstName));
+                return _permissionModels;
             }
         }
-        private void AddTeamToCosttragerCommandExecute(object obj)
+        private void AddPermissionToEmailAccountCommandExecute(object obj)
         {
-            EmailAccountPermission team = _manageDatabase.GetEmailAccountPermissionAsync(SelectedTeamModel.ID, false).Result;
-            EmailAccountModel.Permissions.Add(team);
+            EmailAccountPermission permission = _manageDatabase.GetEmailAccountPermissionAsync(SelectedPermission.ID, false).Result;
+            EmailAccountModel.Permissions.Add(permission);
 
-            InitializeTeamModels();
+            InitializePermissionModels();
         }
-        private void RemoveTeamFormCosttragerCommandExecute(object obj)
+        private void RemovePermissionFromEmailAccountCommandExecute(object obj)
         {
-            EmailAccountPermission team = _manageDatabase.GetEmailAccountPermissionAsync(SelectedTeamModel.ID, false).Result;
-            EmailAccountModel.Permissions.Remove(team);
+            EmailAccountPermission permission = _manageDatabase.GetEmailAccountPermissionAsync(SelectedPermission.ID, false).Result;
+            EmailAccountModel.Permissions.Remove(permission);
 
-            InitializeTeamModels();
+            InitializePermissionModels();
         }
         #region
-        private void InitializeTeamModels()
+        private void InitializePermissionModels()
         {
 
         }
