@@ -29,7 +29,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private double _widthColumnSecond;
         private readonly IApplicationAgent _applicationAgent;
         private bool _isAddFreeDayButtonSelected;
-        private bool _isEditUserButtonSelected;
+        private bool _isEditFreeDayButtonSelected;
         private readonly Lazy<ICommand> _addFreeDayCommand;
         private readonly ILog _log;
         private ObservableCollection<FreeDayModel> _freeDayModels;
@@ -129,7 +129,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsGroupBoxVisible => IsAddFreeDayButtonSelected || IsEditUserButtonSelected;
+        public bool IsGroupBoxVisible => IsAddFreeDayButtonSelected || IsEditFreeDayButtonSelected;
 
         public bool IsAddFreeDayButtonSelected
         {
@@ -144,14 +144,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsEditUserButtonSelected
+        public bool IsEditFreeDayButtonSelected
         {
-            get => _isEditUserButtonSelected;
+            get => _isEditFreeDayButtonSelected;
             set
             {
-                if (value == _isEditUserButtonSelected) return;
-                _isEditUserButtonSelected = value;
-                OnPropertyChanged(nameof(IsEditUserButtonSelected));
+                if (value == _isEditFreeDayButtonSelected) return;
+                _isEditFreeDayButtonSelected = value;
+                OnPropertyChanged(nameof(IsEditFreeDayButtonSelected));
                 OnPropertyChanged(nameof(IsGroupBoxVisible));
             }
         }
@@ -240,9 +240,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     };
                     // The value returned by the add becomes the new entry's ID. The scroll below
                     // also uses it to find the new row.
-                    var selectedFreeDay = _manageDatabase.AddFreeDayAsync(newFreeDay).Result;
+                    var newFreeDayID = _manageDatabase.AddFreeDayAsync(newFreeDay).Result;
                     // The description is trimmed the same way as the stored record.
-                    _freeDayModels.Add(GetNewFreeDayModel(selectedFreeDay, SelectedFreeDayDate.Date, Description.Trim()));
+                    _freeDayModels.Add(GetNewFreeDayModel(newFreeDayID, SelectedFreeDayDate.Date, Description.Trim()));
                     if (SelectedFreeDayDate < DateTime.Today)
                         _log.Warning("The selected date  was added" + SelectedFreeDayDate.ToShortDateString() + " but it is smaller than " + DateTime.Today.ToShortDateString(), true);
                     else
@@ -254,10 +254,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     OnPropertyChanged(nameof(FreeDayModels));
                     // Leaving add mode hides the group box once the entry is saved.
                     ResetAllActiveButtons();
-                    ScrollToListViewIndex((ListView) userListView,selectedFreeDay);
+                    ScrollToListViewIndex((ListView) userListView,newFreeDayID);
                 }
             }
-            else if (IsEditUserButtonSelected)
+            else if (IsEditFreeDayButtonSelected)
             {
                 // Uses the ID captured when editing began, not the current selection, so changing
                 // the selection after Edit does not change which record is saved.
@@ -310,7 +310,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             ResetAllActiveButtons();
             Description = SelectedFreeDayModel.Description;
             SelectedFreeDayDate = SelectedFreeDayModel.FreeDayDate;
-            IsEditUserButtonSelected = true;
+            IsEditFreeDayButtonSelected = true;
             SelectedFreeDayModelID = SelectedFreeDayModel.ID;
             SetFocusOnCurrentUserListViewItem(userListView);
         }
@@ -394,7 +394,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void CancelCommandExecute()
         {
             IsAddFreeDayButtonSelected = false;
-            IsEditUserButtonSelected = false;
+            IsEditFreeDayButtonSelected = false;
             Description = string.Empty;
             SelectedFreeDayDate = DateTime.Today;
         }
@@ -402,7 +402,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void ResetAllActiveButtons()
         {
             IsAddFreeDayButtonSelected = false;
-            IsEditUserButtonSelected = false;
+            IsEditFreeDayButtonSelected = false;
         }
 
         /// <summary>
