@@ -170,7 +170,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             form.Name = "Fleet";
             ChangeTeam(teamId, "AddTeamToCosttragerCommand");
             ChangeTeam(removedTeamId, "AddTeamToCosttragerCommand");
-            ChangeTeam(removedTeamId, "RemoveTeamFormCosttragerCommand");
+            ChangeTeam(removedTeamId, "RemoveTeamFromCosttragerCommand");
             SettingsScreens.ExecuteWithItsListView(costtragers, "SaveCommand");
             Assert.Equal("Controlling", Assert.Single(Assert.Single(_screens.ManageDatabase.GetCosttragersAsync().Result).Teams).Name);
 

@@ -27,12 +27,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     internal class CosttragersVM : BaseMvvmViewModel, ICosttragersVM
     {
         //MVVM private fields
-        private ObservableCollection<CosttragerModel> _costragerModels;
+        private ObservableCollection<CosttragerModel> _costtragerModels;
         private double _widthFirstColumn;
         private double _widthColumnSecond;
         private CosttragerModel _costtragerModel;
-        private bool _isAddFreeDayButtonSelected;
-        private bool _isEditUserButtonSelected;
+        private bool _isAddCosttragerButtonSelected;
+        private bool _isEditCosttragerButtonSelected;
         private CosttragerModel _selectedCosttragerModel;
         private CosttragerModel _selectedCosttragerModelCache;
 
@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public CosttragersVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject, IManageDatabase manageDatabase, ILog log, MvvmDialogs.IDialogService dialogService) : base(applicationAgent, manageObservableObject)
         {
             _applicationAgent = applicationAgent;
-            _costragerModels = new ObservableCollection<CosttragerModel>();
+            _costtragerModels = new ObservableCollection<CosttragerModel>();
             _manageDatabase = manageDatabase;
             _costtragerModel = new CosttragerModel();
             // Assigned to the field, not the property, because the property setter calls
@@ -75,7 +75,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // uses only these teams.
             _teamsFromDatabase = _manageDatabase.GetTeams().Where(x=>!x.IsVirtual).ToList();
             _addTeamToCosttragerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddTeamToCosttragerCommandExecute, () => true));
-            _removeTeamFormCosttragerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemoveTeamFormCosttragerCommandExecute, () => true));
+            _removeTeamFromCosttragerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemoveTeamFromCosttragerCommandExecute, () => true));
         }
 
         public double WidthColumnSecond
@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand AddCosttragerCommand => _addCosttragerCommand.Value;
 
-        public bool IsGroupBoxVisible => IsAddFreeDayButtonSelected || IsEditUserButtonSelected;
+        public bool IsGroupBoxVisible => IsAddCosttragerButtonSelected || IsEditCosttragerButtonSelected;
 
         public ICommand CancelCommand => _cancelCommand.Value;
 
@@ -124,27 +124,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand EditCommand => _editCommand.Value;
 
-        public bool IsAddFreeDayButtonSelected
+        public bool IsAddCosttragerButtonSelected
         {
-            get => _isAddFreeDayButtonSelected;
+            get => _isAddCosttragerButtonSelected;
             set
             {
-                if (value == _isAddFreeDayButtonSelected)
+                if (value == _isAddCosttragerButtonSelected)
                     return;
-                _isAddFreeDayButtonSelected = value;
-                OnPropertyChanged(nameof(IsAddFreeDayButtonSelected));
+                _isAddCosttragerButtonSelected = value;
+                OnPropertyChanged(nameof(IsAddCosttragerButtonSelected));
                 OnPropertyChanged(nameof(IsGroupBoxVisible));
             }
         }
 
-        public bool IsEditUserButtonSelected
+        public bool IsEditCosttragerButtonSelected
         {
-            get => _isEditUserButtonSelected; set
+            get => _isEditCosttragerButtonSelected; set
             {
-                if (value == _isEditUserButtonSelected)
+                if (value == _isEditCosttragerButtonSelected)
                     return;
-                _isEditUserButtonSelected = value;
-                OnPropertyChanged(nameof(IsEditUserButtonSelected));
+                _isEditCosttragerButtonSelected = value;
+                OnPropertyChanged(nameof(IsEditCosttragerButtonSelected));
                 OnPropertyChanged(nameof(IsGroupBoxVisible));
             }
         }
@@ -182,27 +182,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // and renumbers Index from 0. Index is later used as the row position in the
                 // ListView, so it only matches after this getter has run. Example: names "A", "C",
                 // "B" get Index 0 for C, 1 for B and 2 for A.
-                _costragerModels = new ObservableCollection<CosttragerModel>(_costragerModels.OrderByDescending(x => x.Name));
-                foreach (var item in _costragerModels)
+                _costtragerModels = new ObservableCollection<CosttragerModel>(_costtragerModels.OrderByDescending(x => x.Name));
+                foreach (var item in _costtragerModels)
                 {
                     item.Index = index++;
                 }
-                return _costragerModels;
+                return _costtragerModels;
             }
         }
 
         private void ResetAllActiveButtons()
         {
-            IsAddFreeDayButtonSelected = false;
-            IsEditUserButtonSelected = false;
+            IsAddCosttragerButtonSelected = false;
+            IsEditCosttragerButtonSelected = false;
         }
 
         private void CancelCommandExecute()
         {
             // Only the form model is dropped. The list item is unchanged because editing worked on
             // the cache.
-            IsAddFreeDayButtonSelected = false;
-            IsEditUserButtonSelected = false;
+            IsAddCosttragerButtonSelected = false;
+            IsEditCosttragerButtonSelected = false;
             CosttragerModel = new CosttragerModel();
         }
 
@@ -212,7 +212,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // A fresh model makes sure no values from an earlier add or edit carry over into the
             // form.
             CosttragerModel = new CosttragerModel();
-            IsAddFreeDayButtonSelected = true;
+            IsAddCosttragerButtonSelected = true;
             ClearFocusOnCurrentUserListView(userListView);
             // Runs after the add flag is set, so membership is read from the new empty model and
             // no team starts as a member.
@@ -224,7 +224,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (SelectedCosttragerModel == null)
                 return;
             ResetAllActiveButtons();
-            IsEditUserButtonSelected = true;
+            IsEditCosttragerButtonSelected = true;
             //Clone the data from SelectedCosttragerModel to SelectedCosttragerModelCache for working on the data
             SelectedCosttragerModelCache = new CosttragerModel();
             MapData(SelectedCosttragerModelCache, SelectedCosttragerModel);
@@ -285,7 +285,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _log.Info(string.Format("The costtrager with id /{0}/ was deleted", SelectedCosttragerModel.ID), true);
                 // Removing the item and raising CosttragerModels re-sorts the list and renumbers
                 // Index. A null selection throws here and is caught and logged.
-                _ = _costragerModels.Remove(SelectedCosttragerModel);
+                _ = _costtragerModels.Remove(SelectedCosttragerModel);
                 OnPropertyChanged(nameof(CosttragerModels));
             }
             catch (Exception ex)
@@ -296,11 +296,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void SaveCommandExecute(object userListView)
         {
-            if (IsAddFreeDayButtonSelected)
+            if (IsAddCosttragerButtonSelected)
             {
                 // Number must be unique among the loaded cost bearers. On a duplicate the error is
                 // logged and the form stays open in add mode.
-                CosttragerModel existID = _costragerModels.FirstOrDefault(x => x.Number.CompareTo(CosttragerModel.Number) == 0);
+                CosttragerModel existID = _costtragerModels.FirstOrDefault(x => x.Number.CompareTo(CosttragerModel.Number) == 0);
                 if (existID != null)
                 {
                     _log.Error(string.Format("The costrager with the number {0} exist yet ", CosttragerModel.Number), true);
@@ -323,7 +323,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 long newCosttragerID = _manageDatabase.AddCosttragerAsync(newCosttrager).Result;
                 CosttragerModel.ID = newCosttragerID;
 
-                _costragerModels.Add(CosttragerModel);
+                _costtragerModels.Add(CosttragerModel);
 
                 _log.Info(string.Format("The costrager with the id:/{0}/ was added", CosttragerModel.ID), true);
                 OnPropertyChanged(nameof(CosttragerModels));
@@ -333,7 +333,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // values match the ListView rows.
                 ScrollToListViewIndex((ListView)userListView, newCosttragerID);
             }
-            else if (IsEditUserButtonSelected)
+            else if (IsEditCosttragerButtonSelected)
             {
                CommonLayout.Database.Models.Costtrager   costtrager = _manageDatabase.GetCosttragerAsync(SelectedCosttragerModelCache.ID).Result;
                 // If the record is no longer in the database, nothing is saved and the form stays
@@ -353,7 +353,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // CosttragerModel is the cache in edit mode, so this finds the list item that the
                 // cache was copied from.
-                CosttragerModel model = _costragerModels.Where(x => x.ID == CosttragerModel.ID).FirstOrDefault();
+                CosttragerModel model = _costtragerModels.Where(x => x.ID == CosttragerModel.ID).FirstOrDefault();
 
                 MapData(model, CosttragerModel);
 
@@ -364,11 +364,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long costtragerID)
         {
             foreach (CosttragerModel item in listView.Items)
             {
-                if (item.ID == freeDayID)
+                if (item.ID == costtragerID)
                 {
                     // The row is selected only long enough to get its container. The selection is
                     // then cleared, leaving AllowDrop as the only marker.
@@ -447,13 +447,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitializeCosttragerModels()
         {
-            _costragerModels.Clear();
+            _costtragerModels.Clear();
             // Blocks until all cost bearers are loaded. Teams are copied into a new collection for
             // each model.
             var costragerModels = _manageDatabase.GetCosttragersAsync().Result;
             foreach (CommonLayout.Database.Models.Costtrager item in costragerModels)
             {
-                _costragerModels.Add(new CosttragerModel
+                _costtragerModels.Add(new CosttragerModel
                 {
                     ID = item.ID,
                     Number = item.Number,
@@ -488,11 +488,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         //Deklaration RelayCommands
         private readonly Lazy<ICommand> _addTeamToCosttragerCommand;
 
-        private readonly Lazy<ICommand> _removeTeamFormCosttragerCommand;
+        private readonly Lazy<ICommand> _removeTeamFromCosttragerCommand;
 
         public ICommand AddTeamToCosttragerCommand => _addTeamToCosttragerCommand.Value;
 
-        public ICommand RemoveTeamFormCosttragerCommand => _removeTeamFormCosttragerCommand.Value;
+        public ICommand RemoveTeamFromCosttragerCommand => _removeTeamFromCosttragerCommand.Value;
 
      
 
@@ -529,7 +529,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             InitializeTeamModels();
         }
 
-        private void RemoveTeamFormCosttragerCommandExecute(object obj)
+        private void RemoveTeamFromCosttragerCommandExecute(object obj)
         {
             Team team = _manageDatabase.GetTeam(SelectedTeamModel.ID);
             CosttragerModel.Teams.Remove(team);
@@ -553,7 +553,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     IsMember = false
                 };
 
-                if (IsAddFreeDayButtonSelected)
+                if (IsAddCosttragerButtonSelected)
                 {
                     if (CosttragerModel != null)
                     {
@@ -567,7 +567,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                     }
                 }
-                else if (IsEditUserButtonSelected)
+                else if (IsEditCosttragerButtonSelected)
                 {
                     if (SelectedCosttragerModelCache != null)
                     {
