@@ -139,7 +139,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             editor.webBrowserEditor = (WpfWebBrowser)SettingsScreens.View(typeof(WpfWebBrowser));
             editor.webBrowserEditor.htmlDocument = _editorDocument;
             object view = SettingsScreens.View(typeof(EmailUC));
-            typeof(EmailUC).GetField("HtmlEmailEditor3422", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, editor);
+            typeof(EmailUC).GetField("HtmlEmailEditor", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, editor);
             SettingsScreens.Execute(email, "ViewLoadedCommand", view);
             return email;
         }

@@ -20,7 +20,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 {
     partial class EmailVM:BaseMvvmViewModel, IEmailVM, IDataSynchronizationObserver
     {
-        private List<EmailAddress> GetEmaiklList(IList<string> enumerable)
+        private List<EmailAddress> GetEmailAddressList(IList<string> enumerable)
         {
             List<EmailAddress> emailAddresses = new List<EmailAddress>();
 
@@ -453,7 +453,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (signature == null) return;
             var textPrepared = signature.Text.Replace(System.Environment.NewLine, "<br>");
-            _emailUC.HtmlEmailEditor3422.InsertNewLineWithText(textPrepared);
+            _emailUC.HtmlEmailEditor.InsertNewLineWithText(textPrepared);
         }
 
         public ObservableCollection<EnumEnumerationMember> EmailFolderTypesWithNUll
@@ -487,7 +487,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 var textPrepared = ((EmailAccountSignature)first.Value).Text.Replace(System.Environment.NewLine, "<br>");
 
-                _emailUC.HtmlEmailEditor3422.InsertNewLineWithText(textPrepared);
+                _emailUC.HtmlEmailEditor.InsertNewLineWithText(textPrepared);
             }
             else
             {
@@ -503,7 +503,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 var textPrepared = ((EmailAccountSignature)second.Value).Text.Replace(System.Environment.NewLine, "<br>");
 
-                _emailUC.HtmlEmailEditor3422.InsertNewLineWithText(textPrepared);
+                _emailUC.HtmlEmailEditor.InsertNewLineWithText(textPrepared);
             }
             else
             {

@@ -45,7 +45,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #endregion
 
         #region Fields
-        private IList<FreeDay> _freeDaysTemplate111 = new List<FreeDay>();
+        private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
 
         /// <summary>
         /// This offset is passed to InitializeLastMonths as the count of months to go back; being

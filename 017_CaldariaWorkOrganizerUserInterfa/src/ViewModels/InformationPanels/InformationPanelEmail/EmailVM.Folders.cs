@@ -226,7 +226,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     /// keep the expanded state. Null entries are skipped, and any exception ends the walk without
     /// being reported.
     /// </summary>
-    private void ExpandEmailFolderStructureItem(EmailFolderModel? _mailFolderParent, EmailFolderModel? _threeEmailFolder, IList<EmailFolderModel> _emails, long emailFolderIdToExpand)
+    private void ExpandEmailFolderStructureItem(EmailFolderModel? _mailFolderParent, EmailFolderModel? _rootEmailFolder, IList<EmailFolderModel> _emails, long emailFolderIdToExpand)
     {
         try
         {
@@ -240,14 +240,14 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
                 _item.IsItemSelected = _item.IsItemExpanded = GetIsItemStructureSelected(_item, emailFolderIdToExpand);
 
                 // The first top-level item is captured and handed down the recursion unchanged.
-                if (_threeEmailFolder == null)
+                if (_rootEmailFolder == null)
                 {
-                    _threeEmailFolder = _item;
+                    _rootEmailFolder = _item;
                 }
 
                 if (_item.Children?.Count > 0)
                 {
-                    ExpandEmailFolderStructureItem(_item, _threeEmailFolder, _item.Children, emailFolderIdToExpand);
+                    ExpandEmailFolderStructureItem(_item, _rootEmailFolder, _item.Children, emailFolderIdToExpand);
                 }
             }
         }
@@ -264,7 +264,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     {
         if (emailFolderIdToExpand == emailFolderModelItem.ID)
         {
-            ExpandItems222(emailFolderModelItem);
+            ExpandWithParents(emailFolderModelItem);
             return true;
         }
 
@@ -275,13 +275,13 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     /// Expands the folder and climbs the Parent chain up to the top. Only the topmost folder is
     /// also marked selected here.
     /// </summary>
-    private void ExpandItems222(EmailFolderModel emailFolderItem)
+    private void ExpandWithParents(EmailFolderModel emailFolderItem)
     {
         emailFolderItem.IsItemExpanded = true;
 
         if (emailFolderItem.Parent != null)
         {
-            ExpandItems222(emailFolderItem.Parent);
+            ExpandWithParents(emailFolderItem.Parent);
         }
         else
         {
@@ -521,19 +521,19 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     /// Parent. The result is null when no top-level item matches, and the expansion walk skips null
     /// entries.
     /// </summary>
-    private EmailFolderModel GetRootEmailFolderStructureModel(EmailFolderModel currentTaskModel)
+    private EmailFolderModel GetRootEmailFolderStructureModel(EmailFolderModel emailFolderModel)
     {
-        if (currentTaskModel.Parent != null)
-            return GetRootEmailFolderStructureModel(currentTaskModel.Parent);
+        if (emailFolderModel.Parent != null)
+            return GetRootEmailFolderStructureModel(emailFolderModel.Parent);
         else
-            return GetTaskItemFromTaskStructureThree(currentTaskModel);
+            return GetEmailFolderFromTreeView(emailFolderModel);
     }
 
-    private EmailFolderModel GetTaskItemFromTaskStructureThree(EmailFolderModel currentTaskModel)
+    private EmailFolderModel GetEmailFolderFromTreeView(EmailFolderModel emailFolderModel)
     {
         foreach (var s in _treeViewEmailFolders.Items)
         {
-            if (((EmailFolderModel)s).ID == currentTaskModel.ID)
+            if (((EmailFolderModel)s).ID == emailFolderModel.ID)
             {
                 return (EmailFolderModel)s;
             }
@@ -667,7 +667,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     private void OnWriteNewEmailCommandExecute(object obj)
     {
         ResetContactEmailButtons();
-        _emailUC.HtmlEmailEditor3422.DownloadPath = DownloadPath;
+        _emailUC.HtmlEmailEditor.DownloadPath = DownloadPath;
         // Marked as a new message before the permission check, so this flag is set even when
         // writing is refused.
         ResponseEmailProxyMessageModel.IsNewEmail = true;

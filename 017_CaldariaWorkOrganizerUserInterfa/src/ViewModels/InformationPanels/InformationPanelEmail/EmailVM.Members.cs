@@ -471,7 +471,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     OnPropertyChanged(nameof(EmailAttachmentModels));
                     if (!string.IsNullOrEmpty(data.DescriptionSolution))
                     {
-                        _emailUC?.HtmlEmailEditor3422.InsertNewLineWithText(data.DescriptionSolution.Replace(Environment.NewLine, "<br>"));
+                        _emailUC?.HtmlEmailEditor.InsertNewLineWithText(data.DescriptionSolution.Replace(Environment.NewLine, "<br>"));
                     }
                 }
             }

@@ -79,7 +79,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 
 
 
-                _emailUC.HtmlEmailEditor3422.DownloadPath = DownloadPath;
+                _emailUC.HtmlEmailEditor.DownloadPath = DownloadPath;
                 AbsolutePathToEmailBodyHtmlEditor = CurrentEmailMessageModel.AbsolutePathToEmailBodyDocumentViewer;
                 ResponseEmailProxyMessageModel.EmailPriority = EmailPriority.NotSet;
                 ResponseEmailProxyMessageModel.Subject = CurrentEmailMessageModel.Subject;
@@ -141,7 +141,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             EmailAttachmentModels.Add(emailAttachmentModel); 
                         }
                         OnPropertyChanged("EmailAttachmentModels");
-                        _emailUC.EmailAttachmentExpander342.IsExpanded = true;
+                        _emailUC.EmailAttachmentExpander.IsExpanded = true;
                     }
                 }
                 // The cursor is reset both here and in finally. The finally line alone covers
@@ -212,7 +212,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsEditTaskButtonEnabled = true;
             IsAddTaskButtonActive = false;
 
-            _emailUC.HtmlEmailEditor3422.DownloadPath = DownloadPath;
+            _emailUC.HtmlEmailEditor.DownloadPath = DownloadPath;
             AbsolutePathToEmailBodyHtmlEditor = CurrentEmailMessageModel.AbsolutePathToEmailBodyDocumentViewer;
             ResponseEmailProxyMessageModel.EmailPriority = EmailPriority.NotSet;
             ResponseEmailProxyMessageModel.Subject = CurrentEmailMessageModel.Subject;
@@ -246,7 +246,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsEditTaskButtonEnabled = true;
             IsAddTaskButtonActive = false;
 
-            _emailUC.HtmlEmailEditor3422.DownloadPath = DownloadPath;
+            _emailUC.HtmlEmailEditor.DownloadPath = DownloadPath;
             AbsolutePathToEmailBodyHtmlEditor = CurrentEmailMessageModel.AbsolutePathToEmailBodyDocumentViewer;
             ResponseEmailProxyMessageModel.Subject = CurrentEmailMessageModel.Subject;
             
@@ -263,7 +263,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     EmailAttachmentModels.Add(emailAttachmentModel);
                 }
                 OnPropertyChanged("EmailAttachmentModels");
-                _emailUC.EmailAttachmentExpander342.IsExpanded = true;
+                _emailUC.EmailAttachmentExpander.IsExpanded = true;
             }
             Mouse.OverrideCursor = null;
         }
@@ -312,7 +312,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             Mouse.OverrideCursor = Cursors.Wait;
             // The body is read straight from the live editor DOM, not from the proxy model, so it
             // reflects what is on screen at the moment of sending.
-            var m_AbsolutePathToEmailBodyHtmlEditor = _emailUC.HtmlEmailEditor3422.webBrowserEditor.htmlDocument.documentElement.innerHTML;
+            var m_AbsolutePathToEmailBodyHtmlEditor = _emailUC.HtmlEmailEditor.webBrowserEditor.htmlDocument.documentElement.innerHTML;
             string? messageBody = m_AbsolutePathToEmailBodyHtmlEditor;
             
             if (ValidateEmailMessage(ResponseEmailProxyMessageModel) == false)
@@ -517,7 +517,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 emailBodyFilename = Guid.NewGuid().ToString();
                 emailBodyPathAndfilename =
                     Path.GetFullPath(Path.Combine(emailBodyFolderPath, emailBodyFilename+extensionWithPoint));
-                var htmlString = _emailUC.HtmlEmailEditor3422.webBrowserEditor.htmlDocument.documentElement.innerHTML;
+                var htmlString = _emailUC.HtmlEmailEditor.webBrowserEditor.htmlDocument.documentElement.innerHTML;
                 var htmlString2 = GetResponseMessageBody(htmlString, emailBodyFolderPath);
                 File.WriteAllText(emailBodyPathAndfilename ?? "", htmlString2);
                 emailMessage.PathBodyName = emailBodyFilename + extensionWithPoint;
@@ -598,9 +598,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     : EmailFolderType.Sent,
                 CreatedDate = DateTime.Now,
                 References = new List<string>(),
-                ToList = GetEmaiklList(ResponseEmailProxyMessageModel.ToListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),
-                CcList = GetEmaiklList(ResponseEmailProxyMessageModel.CcListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),
-                BccList = GetEmaiklList(ResponseEmailProxyMessageModel.BccListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),
+                ToList = GetEmailAddressList(ResponseEmailProxyMessageModel.ToListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),
+                CcList = GetEmailAddressList(ResponseEmailProxyMessageModel.CcListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),
+                BccList = GetEmailAddressList(ResponseEmailProxyMessageModel.BccListString?.Split(new char[] { ';', ' ' }).ToList().Distinct().ToList()),
             };
             return emailMessageResult;
         }

@@ -357,14 +357,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // The general free-day list is loaded from the database once and reused from the
                 // template field on later calls, so repeated searches avoid reloading it.
-                if (_freeDaysTemplate111?.Count == 0)
+                if (_freeDaysTemplate?.Count == 0)
                 {
                     _freeDays = _manageDatabase.GetFreeDaysAsync().Result;
-                    _freeDaysTemplate111 = _freeDays;
+                    _freeDaysTemplate = _freeDays;
                 }
                 else
                 {
-                    _freeDays = _freeDaysTemplate111;
+                    _freeDays = _freeDaysTemplate;
                 }
             }
 
