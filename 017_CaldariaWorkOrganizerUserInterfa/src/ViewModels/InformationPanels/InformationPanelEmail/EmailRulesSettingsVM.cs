@@ -43,8 +43,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private ObservableCollection<EmailAccountSignatureModel> _teamModels;
         private EmailAccountPermission _selectedTeamModel;
         private User _currentLoggedUser;
-        private EnumEnumerationMember _selectedUserEmailPermissionAccount;
-        private List<EnumEnumerationMember> _userEmailAccountsSignatureList;
+        private EnumEnumerationMember _selectedUserEmailAccountListItem;
+        private List<EnumEnumerationMember> _userEmailAccountsList;
         private ObservableCollection<EnumEnumerationMember> _systemUsers;
         private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
@@ -452,7 +452,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if(emailFilterModel!=null)
                 {
                     emailFilterModel.IsItemSelected = true;
-                    _emailRulesSettingUC.ListEmailMessages455454.BringIntoView();
+                    _emailRulesSettingUC.EmailRulesListView.BringIntoView();
                 }
                 return _emailFiltersModels;
             }
@@ -554,7 +554,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (emailFilter == null) return;
             // The index chosen here must follow the order of the TestDataWitNull palette. A null
             // or unmatched brush selects index 0.
-            _emailRulesSettingUC.LiveBoxColorFilter.SelectedIndex = GetIndex222(CurrentEmailRulesFilter.BackgroundEmailBrushFilter);
+            _emailRulesSettingUC.LiveBoxColorFilter.SelectedIndex = GetColorIndex(CurrentEmailRulesFilter.BackgroundEmailBrushFilter);
 
             // Setting the folder type first also switches the folder picker on or off for Inbox.
             EmailFolderFilterType = emailFilter.EmailRulesFolderFilterType;
@@ -576,7 +576,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// TestDataWitNull, and null or any unlisted colour gives 0. Colours are compared by value
         /// because every call creates new brush instances.
         /// </summary>
-        internal static int GetIndex222(SolidColorBrush backgroundEmailBrush)
+        internal static int GetColorIndex(SolidColorBrush backgroundEmailBrush)
         {
             SolidColorBrush solidColorBrush = backgroundEmailBrush as SolidColorBrush;
 
@@ -946,16 +946,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        public List<EnumEnumerationMember> UserEmailAccountsSignatureList
+        public List<EnumEnumerationMember> UserEmailAccountsList
         {
             get
             {
-                return _userEmailAccountsSignatureList;
+                return _userEmailAccountsList;
             }
             set
             {
-                _userEmailAccountsSignatureList = value;
-                OnPropertyChanged("UserEmailAccountsSignatureList");
+                _userEmailAccountsList = value;
+                OnPropertyChanged("UserEmailAccountsList");
             }
         }
         private Guid? _currentEmaillFilterFolderGuid;
@@ -990,18 +990,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        public EnumEnumerationMember SelectedUserEmailAccountSignatureList
+        public EnumEnumerationMember SelectedUserEmailAccountListItem
         {
             get
             {
-                return _selectedUserEmailPermissionAccount;
+                return _selectedUserEmailAccountListItem;
             }
             set
             {
-                _selectedUserEmailPermissionAccount = value;
+                _selectedUserEmailAccountListItem = value;
                 // Changing the account reloads its signatures, autocomplete addresses and folder
                 // state.
-                OnPropertyChanged("SelectedUserEmailAccountSignatureList");
+                OnPropertyChanged("SelectedUserEmailAccountListItem");
                 InitializeEmailAccountSignatureModels();
                 RefreshListOfInitialisesEmails();
 
@@ -1014,12 +1014,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return SelectedUserEmailAccountSignatureList != null ? (EmailAccount)SelectedUserEmailAccountSignatureList.Value : null;
+                return SelectedUserEmailAccountListItem != null ? (EmailAccount)SelectedUserEmailAccountListItem.Value : null;
             }
             set
             {
                 // The account is matched by ID against the listed entries, not by reference.
-                SelectedUserEmailAccountSignatureList = UserEmailAccountsSignatureList.FirstOrDefault(x => x.ID == value.ID);
+                SelectedUserEmailAccountListItem = UserEmailAccountsList.FirstOrDefault(x => x.ID == value.ID);
                 OnPropertyChanged("SelectedUserEmailAccount");
             }
         }
@@ -1030,11 +1030,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (currentUser == null) return;
 
-            if (_userEmailAccountsSignatureList == null)
+            if (_userEmailAccountsList == null)
             {
-                _userEmailAccountsSignatureList = new List<EnumEnumerationMember>();
+                _userEmailAccountsList = new List<EnumEnumerationMember>();
             }
-            UserEmailAccountsSignatureList.Clear();
+            UserEmailAccountsList.Clear();
             // Lists only accounts the user created or may write to, ordered by SMTP address. An
             // account already listed by ID is not added twice.
             var selectedEmailAccounts = currentUser.EmailAccounts?.Where(x =>
@@ -1050,13 +1050,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     enumEnumerationMember.Description = emailAccount.EmailSmtp ?? "";
                     enumEnumerationMember.ID = emailAccount.ID;
                     enumEnumerationMember.Value = emailAccount;
-                    if (_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == emailAccount.ID) == null)
+                    if (_userEmailAccountsList.FirstOrDefault(x => x.ID == emailAccount.ID) == null)
                     {
-                        UserEmailAccountsSignatureList.Add(enumEnumerationMember);
+                        UserEmailAccountsList.Add(enumEnumerationMember);
                     }
                 }
-                UserEmailAccountsSignatureList = _userEmailAccountsSignatureList.ToList();
-                OnPropertyChanged("UserEmailAccountsSignatureList");
+                UserEmailAccountsList = _userEmailAccountsList.ToList();
+                OnPropertyChanged("UserEmailAccountsList");
                 SelectLastActiveUserEmailAccount();
 
             }
@@ -1069,11 +1069,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // taken.
             if (_applicationAgent.SelectLastActiveUserEmailAccountID != 0)
             {
-                SelectedUserEmailAccount = (EmailAccount)(_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == _applicationAgent.SelectLastActiveUserEmailAccountID) ?? _userEmailAccountsSignatureList.FirstOrDefault())?.Value;
+                SelectedUserEmailAccount = (EmailAccount)(_userEmailAccountsList.FirstOrDefault(x => x.ID == _applicationAgent.SelectLastActiveUserEmailAccountID) ?? _userEmailAccountsList.FirstOrDefault())?.Value;
             }
             else
             {
-                SelectedUserEmailAccount = (EmailAccount)_userEmailAccountsSignatureList.FirstOrDefault()?.Value;
+                SelectedUserEmailAccount = (EmailAccount)_userEmailAccountsList.FirstOrDefault()?.Value;
             }
         }
 
@@ -1454,7 +1454,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return s;
         }
         /// <summary>
-        /// The order of this palette sets the indices returned by GetIndex222.
+        /// The order of this palette sets the indices returned by GetColorIndex.
         /// </summary>
         public IEnumerable<SolidColorBrush> TestDataWitNull
         {

@@ -97,7 +97,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The background colours offered by the colour filter, in the order GetIndex222 counts
+        /// The background colours offered by the colour filter, in the order GetColorIndex counts
         /// them.
         /// </summary>
         private void InitializeColors()

@@ -459,7 +459,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentEmailFilter.LastMonthCount = emailLastMonth != null && emailLastMonth.Value != null ? (NumberType)emailLastMonth.Value : null;
 
             // The colour box is set by hand to the index that matches the filter's brush.
-            _emailUC.LiveBoxColorFilter.SelectedIndex = EmailRulesSettingsVM.GetIndex222(CurrentEmailFilter.BackgroundEmailBrushFilter);
+            _emailUC.LiveBoxColorFilter.SelectedIndex = EmailRulesSettingsVM.GetColorIndex(CurrentEmailFilter.BackgroundEmailBrushFilter);
 
         }
 
