@@ -1027,7 +1027,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private bool UserIsLeaderOrDeputyOrVacationConfirmator2(long? currentUserID)
         {
-            bool result = false;
             if (currentUserID == CurrentTeamItem?.TeamDeputyId || currentUserID == CurrentTeamItem?.TeamLeaderId)
             {
                 return true;
@@ -1041,12 +1040,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            return result;
+            return false;
         }
 
         private bool UserIsLeaderOrDeputyOrVacationConfirmator(long? currentUserID)
         {
-            bool result = false;
             if (currentUserID == UserCurrentTeam?.TeamDeputyId || currentUserID == UserCurrentTeam?.TeamLeaderId)
             {
                 return true;
@@ -1054,7 +1052,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (UserCurrentTeam == null)
             {
-                return result;
+                return false;
             }
 
             foreach (CommonLayout.Database.Models.User user in UserCurrentTeam.SicknessConfirmators)
@@ -1065,7 +1063,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            return result;
+            return false;
         }
 
 

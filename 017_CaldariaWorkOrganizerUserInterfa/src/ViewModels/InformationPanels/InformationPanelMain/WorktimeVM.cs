@@ -103,8 +103,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool UserIsLeaderOrDeputyOrVacationConfirmator2(long? currentUserID)
         {
-            var isLeaderOrDeputyOrConfirmator = false;
-
             if (currentUserID == CurrentTeamItem?.TeamDeputyId ||
                 currentUserID == CurrentTeamItem?.TeamLeaderId)
             {
@@ -119,13 +117,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            return isLeaderOrDeputyOrConfirmator;
+            return false;
         }
 
         private bool UserIsLeaderOrDeputyOrVacationConfirmator(long? currentUserID)
         {
-            var isLeaderOrDeputyOrConfirmator = false;
-
             if (currentUserID == UserCurrentTeam?.TeamDeputyId ||
                 currentUserID == UserCurrentTeam?.TeamLeaderId)
             {
@@ -134,7 +130,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (UserCurrentTeam == null)
             {
-                return isLeaderOrDeputyOrConfirmator;
+                return false;
             }
 
             foreach (var confirmator in UserCurrentTeam.SicknessConfirmators)
@@ -145,7 +141,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            return isLeaderOrDeputyOrConfirmator;
+            return false;
         }
 
         #endregion
