@@ -955,7 +955,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     InitializeUsers();
                     Mouse.OverrideCursor = null;
                 }
-                else if (IsTeamButtonActive && UserIsLeaderOrDeputyOrVacationConfirmator2(_applicationAgent.CurrentUserID))
+                else if (IsTeamButtonActive && UserIsLeaderOrDeputyOrVacationConfirmatorOfSelectedTeam(_applicationAgent.CurrentUserID))
                 {
                     Mouse.OverrideCursor = Cursors.Wait;
                     InitializeUsers();
@@ -1000,7 +1000,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                    InitializeUsers();
                    Mouse.OverrideCursor = null;
                 }
-                else if (IsTeamButtonActive && UserIsLeaderOrDeputyOrVacationConfirmator2(_applicationAgent.CurrentUserID))
+                else if (IsTeamButtonActive && UserIsLeaderOrDeputyOrVacationConfirmatorOfSelectedTeam(_applicationAgent.CurrentUserID))
                 {
                     Mouse.OverrideCursor = Cursors.Wait;
                     InitializeUsers();
@@ -1025,7 +1025,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Checks the team selected in the tree; the variant below checks the user's own current
         /// team. Both consult SicknessConfirmators only, not VacationConfirmators.
         /// </summary>
-        private bool UserIsLeaderOrDeputyOrVacationConfirmator2(long? currentUserID)
+        private bool UserIsLeaderOrDeputyOrVacationConfirmatorOfSelectedTeam(long? currentUserID)
         {
             if (currentUserID == CurrentTeamItem?.TeamDeputyId || currentUserID == CurrentTeamItem?.TeamLeaderId)
             {

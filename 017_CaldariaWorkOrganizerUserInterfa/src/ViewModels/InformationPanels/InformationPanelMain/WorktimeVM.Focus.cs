@@ -43,10 +43,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            var userListViewItem2 = (ListViewItem)workTimeListView.ItemContainerGenerator.ContainerFromIndex(this.SelectedPresenceWorktimeBookingModel.Index);
-            if (userListViewItem2 != null)
+            var selectedItemContainer = (ListViewItem)workTimeListView.ItemContainerGenerator.ContainerFromIndex(this.SelectedPresenceWorktimeBookingModel.Index);
+            if (selectedItemContainer != null)
             {
-                userListViewItem2.AllowDrop = true;
+                selectedItemContainer.AllowDrop = true;
             }
 
             var selectedIndex = this.SelectedPresenceWorktimeBookingModel.Index;

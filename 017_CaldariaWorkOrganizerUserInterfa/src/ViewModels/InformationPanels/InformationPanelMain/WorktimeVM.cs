@@ -101,7 +101,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        private bool UserIsLeaderOrDeputyOrVacationConfirmator2(long? currentUserID)
+        private bool UserIsLeaderOrDeputyOrVacationConfirmatorOfSelectedTeam(long? currentUserID)
         {
             if (currentUserID == CurrentTeamItem?.TeamDeputyId ||
                 currentUserID == CurrentTeamItem?.TeamLeaderId)
