@@ -137,12 +137,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
         private static readonly object _locker = new object();
 
-        public AbsenceAbsenceVM(IApplicationAgent applicationAgent , IManageObservableObject manageObservableObject, IManageDatabase managaDatabase, IManageConfiguration manageConfiguration, ILog log, IManageSynchronizationData manageSynchronizationData, IDialogService dialogService, IManageAlarm manageAlarm)
+        public AbsenceAbsenceVM(IApplicationAgent applicationAgent , IManageObservableObject manageObservableObject, IManageDatabase manageDatabase, IManageConfiguration manageConfiguration, ILog log, IManageSynchronizationData manageSynchronizationData, IDialogService dialogService, IManageAlarm manageAlarm)
             : base(applicationAgent, manageObservableObject)
         {
             try
             {
-                _manageDatabase = managaDatabase;
+                _manageDatabase = manageDatabase;
                 _applicationAgent = applicationAgent;
                 _manageConfiguration = manageConfiguration;
                 _log = log;

@@ -118,14 +118,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Data is loaded synchronously by blocking on .Result. Any exception is only logged, and
         /// the fields set up to that point remain.
         /// </summary>
-        public PresenceVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject, IManageDatabase managaDatabase, IManageConfiguration manageConfiguration, ILog log, IManageSynchronizationData manageSynchronizationData, IDialogService dialogService, INavigationManager navigationManager, IManagePermissions managePermissions) : base(applicationAgent, manageObservableObject)
+        public PresenceVM(IApplicationAgent applicationAgent, IManageObservableObject manageObservableObject, IManageDatabase manageDatabase, IManageConfiguration manageConfiguration, ILog log, IManageSynchronizationData manageSynchronizationData, IDialogService dialogService, INavigationManager navigationManager, IManagePermissions managePermissions) : base(applicationAgent, manageObservableObject)
         {
             try
             {
                 _log = log;
                 _dialogService = dialogService;
                 _applicationAgent = applicationAgent;
-                _manageDatabase = managaDatabase;
+                _manageDatabase = manageDatabase;
                 _manageConfiguration = manageConfiguration;
                 _manageSynchronizationData = manageSynchronizationData;
                 _navigationManager = navigationManager;
@@ -716,7 +716,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (relevantPresenceTimeBooking == null)
                 {
                     // This path selects this model and works on it.
-                    PresentCommandExecuteFoLockDay(model);
+                    PresentCommandExecuteForLockDay(model);
                     relevantPresenceTimeBooking = _manageDatabase.GetUserAsync(userID).Result.PresenceTimeBookings.Where(ptb => ptb.DateToday == model.DateToday).FirstOrDefault();
                 }
                 if (relevantPresenceTimeBooking != null)
@@ -1179,7 +1179,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 PhoneNumberOffice = user.PhoneNumberOffice,
                 PhoneNumberMobile = user.PhoneNumberMobile,
                 PathToImage = !string.IsNullOrEmpty(user.PathToImage) ? Path.Combine(pathToUserImages, user.PathToImage ?? "") : Path.Combine(pathToUserImages, "default_user_image.png"),
-                PresenceTimeBookingModels = GetPresenceTimeBookingMOdels(user),
+                PresenceTimeBookingModels = GetPresenceTimeBookingModels(user),
             };
 
             // A missing image file falls back to the default image packed with the application.
@@ -1191,7 +1191,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _users.Add(selectedUser);
         }
 
-        private ObservableCollection<PresenceTimeBookingModel> GetPresenceTimeBookingMOdels(CommonLayout.Database.Models.User user)
+        private ObservableCollection<PresenceTimeBookingModel> GetPresenceTimeBookingModels(CommonLayout.Database.Models.User user)
         {
             var presenceTimeBookingModels = new ObservableCollection<PresenceTimeBookingModel>();
             // The strip starts at today plus PrefixInDays. Example: PrefixInDays -12 starts it
@@ -1476,11 +1476,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // booking is stored, nothing is written.
             if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.DateToday <= DateTime.Today && (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.Neutral) && !IsFreeDay(SelectedPresenceTimeBookingModel.DateToday, SelectedPresenceTimeBookingModel, userID) && !IsCurrentMonthLocked)
             {
-                var currentPresenceTimeBoking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
-                if (currentPresenceTimeBoking != null)
+                var currentPresenceTimeBooking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
+                if (currentPresenceTimeBooking != null)
                 {
-                    currentPresenceTimeBoking.WasPresent = false;
-                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID).Wait();
+                    currentPresenceTimeBooking.WasPresent = false;
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBooking, userID).Wait();
                 }
 
                 // Refreshed because the holiday lookups read per-user free days from this list.
@@ -1492,12 +1492,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             else if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.DateToday <= DateTime.Today && (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.FreeDay) && IsFreeDay(SelectedPresenceTimeBookingModel.DateToday, SelectedPresenceTimeBookingModel, userID) && !IsCurrentMonthLocked)
             {  
-                var currentPresenceTimeBoking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
-                if (currentPresenceTimeBoking != null)
+                var currentPresenceTimeBooking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
+                if (currentPresenceTimeBooking != null)
                 {
-                    currentPresenceTimeBoking.WasPresent = false;
-                    currentPresenceTimeBoking.PresenceType = PresenceType.FreeDay;
-                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID).Wait();
+                    currentPresenceTimeBooking.WasPresent = false;
+                    currentPresenceTimeBooking.PresenceType = PresenceType.FreeDay;
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBooking, userID).Wait();
                 }
 
                 _usersFromDatabase = _manageDatabase.GetUsersAsync().Result.Where(x => !x.IsInactive).ToList();
@@ -1563,11 +1563,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.DateToday <= DateTime.Today && 
                 (SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.Neutral) && SelectedPresenceTimeBookingModel.WasPresent != true && Helper.IsWorkDay(SelectedPresenceTimeBookingModel) && !IsCurrentMonthLocked)
             {
-                var currentPresenceTimeBoking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
-                if (currentPresenceTimeBoking != null)
+                var currentPresenceTimeBooking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
+                if (currentPresenceTimeBooking != null)
                 {
-                    currentPresenceTimeBoking.WasPresent = true;
-                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID).Wait();
+                    currentPresenceTimeBooking.WasPresent = true;
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBooking, userID).Wait();
                 }
                 else
                 {
@@ -1620,7 +1620,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// The present path used before locking a day. Unlike Present it has no date limit, so
         /// future days can be booked, and it leaves out free days itself.
         /// </summary>
-        private void PresentCommandExecuteFoLockDay(object parameter)
+        private void PresentCommandExecuteForLockDay(object parameter)
         {
             var model = parameter as PresenceTimeBookingModel;
             long userID = _applicationAgent.CurrentUserID.Value;
@@ -1635,11 +1635,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsMyPresenceButtonActive = true;
             if ((SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHomeOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnHome || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnOffice || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.WorkOnVisit || SelectedPresenceTimeBookingModel.PresenceType == PresenceType.NotSet) && !IsFreeDay(SelectedPresenceTimeBookingModel.DateToday, SelectedPresenceTimeBookingModel, userID) && Helper.IsWorkDay(SelectedPresenceTimeBookingModel) && !IsCurrentMonthLocked)
             {
-                var currentPresenceTimeBoking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
-                if (currentPresenceTimeBoking != null)
+                var currentPresenceTimeBooking = _manageDatabase.GetPresenceTimeBookingAsync(SelectedPresenceTimeBookingModel.DateToday, userID).Result;
+                if (currentPresenceTimeBooking != null)
                 {
-                    currentPresenceTimeBoking.WasPresent = true;
-                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBoking, userID);
+                    currentPresenceTimeBooking.WasPresent = true;
+                    _manageDatabase.UpdatePresenceTimeBookingAsync(currentPresenceTimeBooking, userID);
                 }
                 else
                 {
@@ -2061,11 +2061,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void InitialiseTreeViewTeams()
         {
-            List<CommonLayout.Database.Models.Team> ownToolTips = new List<CommonLayout.Database.Models.Team>();     
+            List<CommonLayout.Database.Models.Team> rootTeams = new List<CommonLayout.Database.Models.Team>();     
 
-            ownToolTips.Add(_manageDatabase.GetTeams()?.FirstOrDefault());
+            rootTeams.Add(_manageDatabase.GetTeams()?.FirstOrDefault());
 
-            TeamItem teamItemRoot = GetTeamThree(null, null, ownToolTips);
+            TeamItem teamItemRoot = GetTeamTree(null, null, rootTeams);
             _treeViewTeams.Items.Add(teamItemRoot);
 
             CurrentTeamItem = _treeViewTeams.SelectedItem as TeamItem;
@@ -2081,48 +2081,48 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// selected and set as CurrentTeamItem. Later teams are attached under the parent passed
         /// in. A disabled team is skipped together with its whole subtree. Returns the root.
         /// </summary>
-        private TeamItem GetTeamThree(TeamItem _teamParent, TeamItem _threeTeam, IList<CommonLayout.Database.Models.Team> _teams)
+        private TeamItem GetTeamTree(TeamItem _teamParent, TeamItem _rootTeam, IList<CommonLayout.Database.Models.Team> _teams)
         {
-            TeamItem threeTeam = _teamParent;
-            foreach (var role in _teams)
+            TeamItem parentTeam = _teamParent;
+            foreach (var team in _teams)
             {
-                if(!role.IsEnabled)
+                if(!team.IsEnabled)
                     continue;
 
                 TeamItem _newTeam = new TeamItem
                 {
-                    Name = role.Name,
-                    Parent = threeTeam,
-                    ID = role.ID,
-                    IsVirtual = role.IsVirtual,
-                    Description = role.Description,
-                    IsEnabled = role.IsEnabled,
-                    DocumantationFolderPath = role.DocumantationFolderPath,
-                    Members = role.Members,
-                    TeamDeputyId = role.TeamDeputyId,
-                    TeamLeaderId = role.TeamLeaderId,
-                    VacationConfirmators = role.VacationConfirmators,
-                    SicknessConfirmators = role.SicknessConfirmators
+                    Name = team.Name,
+                    Parent = parentTeam,
+                    ID = team.ID,
+                    IsVirtual = team.IsVirtual,
+                    Description = team.Description,
+                    IsEnabled = team.IsEnabled,
+                    DocumantationFolderPath = team.DocumantationFolderPath,
+                    Members = team.Members,
+                    TeamDeputyId = team.TeamDeputyId,
+                    TeamLeaderId = team.TeamLeaderId,
+                    VacationConfirmators = team.VacationConfirmators,
+                    SicknessConfirmators = team.SicknessConfirmators
                 };
 
-                if (_threeTeam == null)
+                if (_rootTeam == null)
                 {
                     _newTeam.IsExpanded = true;
                     _newTeam.IsItemSelected = true;
                     _newTeam.IsRoot = true;
                     CurrentTeamItem = _newTeam;
-                    _threeTeam = _newTeam;
+                    _rootTeam = _newTeam;
                 }
                 else
                 {
-                    threeTeam.TeamItems.Add(_newTeam);
+                    parentTeam.TeamItems.Add(_newTeam);
                 }
 
-                if (role.Children?.Count > 0 && role.IsEnabled)
-                    _threeTeam = GetTeamThree(_newTeam, _threeTeam, role.Children.ToList());
+                if (team.Children?.Count > 0 && team.IsEnabled)
+                    _rootTeam = GetTeamTree(_newTeam, _rootTeam, team.Children.ToList());
             }
 
-            return _threeTeam;
+            return _rootTeam;
         }
 
         public void SelectedItemChanged(object sender, RoutedEventArgs routedEventArgs)

@@ -23,7 +23,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// starting at the first, preceded by hidden padding cells. In month mode the result also
         /// becomes PresenceTimeBookingModelsMonthDays and sets the selection.
         /// </summary>
-        private ObservableCollection<PresenceTimeBookingModel> GetPresenceTimeBookingMOdels(User user)
+        private ObservableCollection<PresenceTimeBookingModel> GetPresenceTimeBookingModels(User user)
         {
             var returnCollection = new ObservableCollection<PresenceTimeBookingModel>();
             

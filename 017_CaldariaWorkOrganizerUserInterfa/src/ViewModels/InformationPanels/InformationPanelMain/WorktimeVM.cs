@@ -257,7 +257,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 PhoneNumberOffice = user.PhoneNumberOffice,
                 PhoneNumberMobile = user.PhoneNumberMobile,
                 PathToImage = !string.IsNullOrEmpty(user.PathToImage) ? Path.Combine(pathToUserImages, user.PathToImage??"") : Path.Combine(pathToUserImages, @"default_user_image.png"),
-                PresenceTimeBookingModels = GetPresenceTimeBookingMOdels(user),
+                PresenceTimeBookingModels = GetPresenceTimeBookingModels(user),
                 PresenceTimeBookingMonthModels = GetPresenceTimeBookingMonthMOdels(user),
                 PresenceTimeBookingYearModels = GetPresenceTimeBookingYearMOdels(user),
                 PresenceTimeBookingMonthReportModels = GetPresenceTimeBookingMonthReportModels(user),
