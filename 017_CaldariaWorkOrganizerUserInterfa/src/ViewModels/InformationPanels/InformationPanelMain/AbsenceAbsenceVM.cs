@@ -219,23 +219,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var monthreports = CurrentUser.MonthReports.Where(x => x.Month == DateTime.Today.Month || x.IsLocked);
             var yearreports = CurrentUser.YearReports.ToList();
             double countWorkTimeMinutesNextMonth = 0;
-            foreach (var stuff in monthreports)
+            foreach (var monthReport in monthreports)
             {
-                countWorkTimeMinutesNextMonth += stuff.OverTime;                              
+                countWorkTimeMinutesNextMonth += monthReport.OverTime;                              
             }
 
             // Includes only locked months other than the current month of the current year.
             var monthreportsWithoutCurrentMonth = CurrentUser.MonthReports.Where(x => !(x.Month == DateTime.Today.Month && x.Year == DateTime.Today.Year) && x.IsLocked);
             double countWorkTimeMinutes = 0;
-            foreach (var stuff in monthreportsWithoutCurrentMonth)
+            foreach (var monthReport in monthreportsWithoutCurrentMonth)
             {
-                countWorkTimeMinutes += stuff.OverTime;                
+                countWorkTimeMinutes += monthReport.OverTime;                
             }
 
             double countOvertimeVacationMinutes = 0;
-            foreach (var stuff in yearreports)
+            foreach (var yearReport in yearreports)
             {
-                countOvertimeVacationMinutes += stuff.CountOfOvertimeVacationMinutes;                
+                countOvertimeVacationMinutes += yearReport.CountOfOvertimeVacationMinutes;                
             }
 
             // A zero monthly total gives a balance of 0, whatever overtime vacation was booked.
@@ -278,21 +278,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 SaldoCountWithoutCurrentMonth = countWorkTimeMinutes < 0 ? countWorkTimeMinutes + countOvertimeVacationMinutes : countWorkTimeMinutes - countOvertimeVacationMinutes;
             }
 
-            var currectTerxt = string.Empty;
+            var currentText = string.Empty;
 
             if (SaldoCountWithoutCurrentMonth < 0)
             {
-                currectTerxt = "-";
+                currentText = "-";
             }
             else if (SaldoCountWithoutCurrentMonth > 0)
             {
-                currectTerxt = "+";
+                currentText = "+";
             }
             else if (SaldoCountWithoutCurrentMonth == 0)
             {
-                currectTerxt = "";
+                currentText = "";
             }
-            SaldoCountWithoutCurrentMonthText = currectTerxt + StringOperationHelper.GetTimeFormatFromMinutesOnlyHours((int)SaldoCountWithoutCurrentMonth);
+            SaldoCountWithoutCurrentMonthText = currentText + StringOperationHelper.GetTimeFormatFromMinutesOnlyHours((int)SaldoCountWithoutCurrentMonth);
         }
 
         public bool IsCurrentLoggedUserEquelToSelectedUser
@@ -2326,22 +2326,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsSickWithoutAcknowledgedButtonActive = false;
             IsPaidLeaveButtonActive = false;
             Description = string.Empty;
-            RestetSelectedAbsenceDay();
+            ResetSelectedAbsenceDay();
         }
 
-        private void RestetSelectedAbsenceDay()
+        private void ResetSelectedAbsenceDay()
         {
             // Only days in the shown month are restored. Snapshots for other months are dropped
             // together with the selections.
             foreach(var original in OriginalRequestAbsencesPresenceTimeBookingModels)
             {
-                foreach(var djeSelected in PresenceTimeBookingModelsMonthDays)
+                foreach(var monthDay in PresenceTimeBookingModelsMonthDays)
                 {
-                    if (original.DateToday.Date.CompareTo(djeSelected.DateToday.Date) == 0)
+                    if (original.DateToday.Date.CompareTo(monthDay.DateToday.Date) == 0)
                     {
-                        djeSelected.IsSelected = false;
-                        djeSelected.PresenceType = GetOriginalPresenceType(djeSelected);
-                        djeSelected.WasPresent = djeSelected.WasPresent == false ? null : djeSelected.WasPresent;
+                        monthDay.IsSelected = false;
+                        monthDay.PresenceType = GetOriginalPresenceType(monthDay);
+                        monthDay.WasPresent = monthDay.WasPresent == false ? null : monthDay.WasPresent;
                         break;
                     }
                 }
