@@ -247,7 +247,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // The booked overtime-vacation minutes are subtracted from the total, whatever its
                 // sign. Example: 600 - 120 = 480.
-                SaldoCount = countWorkTimeMinutesNextMonth > 0 ? countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes : countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes;
+                SaldoCount = countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes;
             }
 
             var currText = string.Empty;
