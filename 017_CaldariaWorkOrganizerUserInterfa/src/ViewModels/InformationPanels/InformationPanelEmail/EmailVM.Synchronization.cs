@@ -732,8 +732,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // The message is added before the rules run. Changes the rules make are only
                 // persisted by the later UpdateEmailMessageAsync call in DoWork.
-                var addEmailMessageAsync = _manageDatabase.AddEmailMessageAsync(emailMessage);
-                addEmailMessageAsync.GetAwaiter().GetResult();
+                _manageDatabase.AddEmailMessageAsync(emailMessage).GetAwaiter().GetResult();
 
                 if (_emailRulesFilters != null && _emailRulesFilters.Count > 0)
                 {

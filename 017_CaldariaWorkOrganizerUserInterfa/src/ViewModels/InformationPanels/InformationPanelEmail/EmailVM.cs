@@ -351,7 +351,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (user != null && user.UserFreeDays != null && user.UserFreeDays.Count > 0)
             {
-                _freeDays = GetFreeDays(user.UserFreeDays).ToList();
+                _freeDays = GetFreeDays(user.UserFreeDays);
             }
             else
             {
