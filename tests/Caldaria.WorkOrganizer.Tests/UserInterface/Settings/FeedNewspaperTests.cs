@@ -37,7 +37,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             portFinder.Stop();
             string address = $"http://127.0.0.1:{port}/news.rss";
 
-            // AddSaveTaskFilterCommandExecute of FeedNewspaperVM keeps the user's feeds in the user
+            // AddSaveFeedNewspaperCommandExecute of FeedNewspaperVM keeps the user's feeds in the user
             // settings through UpdateUser.
             long userId = _screens.AddUser("reader");
             User user = _screens.ManageDatabase.GetUser(userId);
@@ -73,7 +73,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
                 SettingsScreens.Run(feedNewspaper, "OnRefreshCommandExecute");
                 serving.Wait();
 
-                var news = SettingsScreens.Get<ObservableCollection<FeedNewspaperModel>>(feedNewspaper, "ListWithEmailMessageModels");
+                var news = SettingsScreens.Get<ObservableCollection<FeedNewspaperModel>>(feedNewspaper, "ListWithFeedNewspaperModels");
                 Assert.Equal(new[] { "Newer", "Older" }, news.Select(item => item.Title));
                 Assert.Equal("http://127.0.0.1/newer", news.First().Link);
                 Assert.Equal("Local", news.First().Name);

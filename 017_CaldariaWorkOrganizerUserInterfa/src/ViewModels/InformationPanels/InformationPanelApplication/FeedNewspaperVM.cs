@@ -56,20 +56,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// true.
         /// </summary>
         private static bool _synchronisationIsAllowed = true;
-        private readonly Lazy<ICommand> _addSaveTaskFilterCommand;
-        private readonly Lazy<ICommand> _deleteTaskFilterCommand;
+        private readonly Lazy<ICommand> _addSaveFeedNewspaperCommand;
+        private readonly Lazy<ICommand> _deleteFeedNewspaperCommand;
         private readonly Lazy<ICommand> _goWebsiteCommand;
         private readonly Lazy<ICommand> _browseBackCommand;
         private readonly Lazy<ICommand> _browseForwardCommand;
         private readonly Lazy<ICommand> _refreshBrowserCommand;
-        private readonly Lazy<ICommand> _openInBrwoserCommand;
+        private readonly Lazy<ICommand> _openInBrowserCommand;
         private readonly IManageProcess _manageProcess;
         private readonly Lazy<ICommand> _refreshCommand;
-        private Lazy<ICommand> _selectedEmailModelChangedCommand;
-        private FeedNewspaper _currentEmailFilter;
+        private Lazy<ICommand> _selectedNewsModelChangedCommand;
+        private FeedNewspaper _currentFeedNewspaper;
         private bool _isSaveFilterButtonEnabled = false;
-        private ObservableCollection<EnumEnumerationMember> _emailFilters;
-        private FeedNewspaper _currentWorkSpaceFilter;
+        private ObservableCollection<EnumEnumerationMember> _feedNewspapers;
+        private FeedNewspaper _selectedFeedNewspaper;
 
         private ObservableCollection<EnumEnumerationMember> _fontColorsTypes;
 
@@ -83,7 +83,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool _isFilterButtonEnabled;
         private FeedNewspaperUC _browserUC = null;
-        private ObservableCollection<FeedNewspaperModel> _listWithEmailMessageModels;
+        private ObservableCollection<FeedNewspaperModel> _listWithFeedNewspaperModels;
         private readonly Lazy<ICommand> _filterCommand;
 
         /// <summary>
@@ -112,30 +112,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
 
 
-            _addSaveTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveTaskFilterCommandExecute, () => true));
+            _addSaveFeedNewspaperCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveFeedNewspaperCommandExecute, () => true));
 
-            _deleteTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskFilterCommandExecute, () => true));
+            _deleteFeedNewspaperCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteFeedNewspaperCommandExecute, () => true));
 
 
             _goWebsiteCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnGoToWebsiteCommandExecute, () => true));
             _browseBackCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnBrowseBackWebsiteCommandExecute, () => true));
             _browseForwardCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnBrowseForwardWebsiteCommandExecute, () => true));
             _refreshBrowserCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnRefreshWebsiteCommandExecute, () => true));
-            _openInBrwoserCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnOpenInBrowserhWebsiteCommandExecute, () => true));
+            _openInBrowserCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnOpenInBrowserWebsiteCommandExecute, () => true));
 
             _filterCommand = new Lazy<ICommand>(() => new RelayCommand(FilterCommandExecute, () => true));
             _refreshCommand = new Lazy<ICommand>(() => new RelayCommand(OnRefreshCommandExecute, () => true));
-            CurrentEmailFilter = new FeedNewspaper();
+            CurrentFeedNewspaper = new FeedNewspaper();
             IsFilterButtonEnabled = false;
-            _selectedEmailModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedMeetingModelChangedCommandExecute, () => true));
+            _selectedNewsModelChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedNewsModelChangedCommandExecute, () => true));
         }
 
 
-        public ICommand SelectedEmailModelChangedCommand
+        public ICommand SelectedNewsModelChangedCommand
         {
             get
             {
-                return _selectedEmailModelChangedCommand.Value;
+                return _selectedNewsModelChangedCommand.Value;
             }
         }
 
@@ -143,27 +143,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
 
-        public ICommand AddSaveTaskFilterCommand
+        public ICommand AddSaveFeedNewspaperCommand
         {
             get
             {
-                return _addSaveTaskFilterCommand?.Value;
+                return _addSaveFeedNewspaperCommand?.Value;
             }
         }
 
-        public ICommand DeleteTaskFilterCommand
+        public ICommand DeleteFeedNewspaperCommand
         {
             get
             {
-                return _deleteTaskFilterCommand?.Value;
+                return _deleteFeedNewspaperCommand?.Value;
             }
         }
 
-        public ICommand OpenInBrwoserCommand
+        public ICommand OpenInBrowserCommand
         {
             get
             {
-                return _openInBrwoserCommand.Value;
+                return _openInBrowserCommand.Value;
             }
         }
         public ICommand GoWebsiteCommand
@@ -205,7 +205,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void OnRefreshCommandExecute()
         {
-            InitializeListWithEmailMessageModels();
+            InitializeListWithFeedNewspaperModels();
         }
 
 
@@ -275,7 +275,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             GoToPage(WebBrowserUrl);
         }
 
-        private void OnOpenInBrowserhWebsiteCommandExecute(object obj)
+        private void OnOpenInBrowserWebsiteCommandExecute(object obj)
         {
             try
             {
@@ -384,7 +384,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               
             IsFilterButtonEnabled = false;
             Mouse.OverrideCursor = null;
-            InitializeListWithEmailMessageModels();
+            InitializeListWithFeedNewspaperModels();
         }
 
         protected override void ViewUnloaded(object obj)
@@ -407,25 +407,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         }
 
-        public FeedNewspaper CurrentEmailFilter
+        public FeedNewspaper CurrentFeedNewspaper
         {
             get
             {
-                return _currentEmailFilter;
+                return _currentFeedNewspaper;
             }
             set
             {
-                if (value == _currentEmailFilter)
+                if (value == _currentFeedNewspaper)
                     return;
-                _currentEmailFilter = value;
-                OnPropertyChanged(nameof(CurrentEmailFilter));
+                _currentFeedNewspaper = value;
+                OnPropertyChanged(nameof(CurrentFeedNewspaper));
             }
         }
 
-        private void AddSaveTaskFilterCommandExecute(object obj)
+        private void AddSaveFeedNewspaperCommandExecute(object obj)
         {
             // Name and address are both required. Without them, nothing is stored.
-            if (string.IsNullOrEmpty(CurrentEmailFilter.Name) || string.IsNullOrEmpty(CurrentEmailFilter.PathToRssFeed))
+            if (string.IsNullOrEmpty(CurrentFeedNewspaper.Name) || string.IsNullOrEmpty(CurrentFeedNewspaper.PathToRssFeed))
             {
                 _log.Error("The FeedRssAddress  and Name can not be empty", true);
             }
@@ -435,43 +435,43 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
 
-                List<FeedNewspaper> currentReminderFilters = null;
+                List<FeedNewspaper> currentFeedNewspapers = null;
 
-                currentReminderFilters = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
-                if (currentReminderFilters == null)
+                currentFeedNewspapers = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
+                if (currentFeedNewspapers == null)
                 {
-                    currentReminderFilters = new List<FeedNewspaper>();
+                    currentFeedNewspapers = new List<FeedNewspaper>();
                 }
 
                 // Feeds are matched by name, so a name is unique within the user's list. Saving
                 // under an existing name replaces that entry, and the new entry goes to the end of
                 // the stored list.
-                var existingFilter = currentReminderFilters.FirstOrDefault(x => x?.Name == CurrentEmailFilter?.Name);
+                var existingFilter = currentFeedNewspapers.FirstOrDefault(x => x?.Name == CurrentFeedNewspaper?.Name);
                 if (existingFilter != null)
                 {
-                    currentReminderFilters.Remove(existingFilter);
-                    currentReminderFilters.Add(CurrentEmailFilter);
-                    _log.Info("Existing feed rss address application " + existingFilter.Name + " was adjusted.Old path " + CurrentEmailFilter.Name + " was removed", true);
+                    currentFeedNewspapers.Remove(existingFilter);
+                    currentFeedNewspapers.Add(CurrentFeedNewspaper);
+                    _log.Info("Existing feed rss address application " + existingFilter.Name + " was adjusted.Old path " + CurrentFeedNewspaper.Name + " was removed", true);
                 }
                 else
                 {
-                    currentReminderFilters.Add(CurrentEmailFilter);
-                    _log.Info("New rss feed address application " + CurrentEmailFilter.Name + " was added.", true);
+                    currentFeedNewspapers.Add(CurrentFeedNewspaper);
+                    _log.Info("New rss feed address application " + CurrentFeedNewspaper.Name + " was added.", true);
                 }
 
 
                 // The list is written into the settings, and then the settings are written back to
                 // the user before the database update. Skipping either step leaves the database
                 // unchanged.
-                userSettings.SetFeedNewspaperSettings(currentReminderFilters);
+                userSettings.SetFeedNewspaperSettings(currentFeedNewspapers);
                 CurrentLoggedUser.SetUserSettings(userSettings);
                 _manageDatabase.UpdateUser(CurrentLoggedUser);
 
-                // EmailFilters is rebuilt whenever it is read, so raising this notification is
+                // FeedNewspapers is rebuilt whenever it is read, so raising this notification is
                 // enough to refresh the list in the view.
-                OnPropertyChanged(nameof(EmailFilters));
+                OnPropertyChanged(nameof(FeedNewspapers));
                 // A fresh empty feed clears the edit form after saving.
-                CurrentEmailFilter = new FeedNewspaper();
+                CurrentFeedNewspaper = new FeedNewspaper();
                 Mouse.OverrideCursor = null;
             }
 
@@ -487,10 +487,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
 
                 var userSettings = CurrentLoggedUser.GetUserSettings();
-                List<FeedNewspaper> currentReminderFilters = null;
-                currentReminderFilters = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
+                List<FeedNewspaper> currentFeedNewspapers = null;
+                currentFeedNewspapers = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
                 // Save is enabled only while the typed name is not already used by a stored feed.
-                var existingFilter = currentReminderFilters != null ? currentReminderFilters.FirstOrDefault(x => x?.Name == textBoxTaskFilter?.Text) : null;
+                var existingFilter = currentFeedNewspapers != null ? currentFeedNewspapers.FirstOrDefault(x => x?.Name == textBoxTaskFilter?.Text) : null;
                 if (existingFilter != null)
                 {
                     IsSaveFilterButtonEnabled = false;
@@ -517,7 +517,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public ObservableCollection<EnumEnumerationMember> EmailFilters
+        public ObservableCollection<EnumEnumerationMember> FeedNewspapers
         {
             get
             {
@@ -525,68 +525,68 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Every read rebuilds the same collection instance. It starts with an empty entry
                 // so that no feed can be selected, and then lists the feeds ordered by
                 // OrderNewsNumber.
-                if (_emailFilters == null)
+                if (_feedNewspapers == null)
                 {
-                    _emailFilters = new ObservableCollection<EnumEnumerationMember>();
+                    _feedNewspapers = new ObservableCollection<EnumEnumerationMember>();
                 }
-                _emailFilters.Clear();
-                _emailFilters.Add(new EnumEnumerationMember() { Value = null, Description = "" });
+                _feedNewspapers.Clear();
+                _feedNewspapers.Add(new EnumEnumerationMember() { Value = null, Description = "" });
 
                 var userSettings = CurrentLoggedUser.GetUserSettings();
-                List<FeedNewspaper> currentReminderFilters = null;
-                currentReminderFilters = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
+                List<FeedNewspaper> currentFeedNewspapers = null;
+                currentFeedNewspapers = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
 
-                if (currentReminderFilters == null)
+                if (currentFeedNewspapers == null)
                 {
-                    currentReminderFilters = new List<FeedNewspaper>();
+                    currentFeedNewspapers = new List<FeedNewspaper>();
                 }
 
-                if (currentReminderFilters != null)
+                if (currentFeedNewspapers != null)
                 {
-                    if (currentReminderFilters.Count > 0)
+                    if (currentFeedNewspapers.Count > 0)
                     {
-                        var list = new List<FeedNewspaper>(currentReminderFilters.OrderBy(x => x?.OrderNewsNumber));
+                        var list = new List<FeedNewspaper>(currentFeedNewspapers.OrderBy(x => x?.OrderNewsNumber));
                         foreach (FeedNewspaper existingFilter in list)
                         {
 
-                            _emailFilters.Add(new EnumEnumerationMember() { Value = existingFilter, Description = existingFilter?.Name });
+                            _feedNewspapers.Add(new EnumEnumerationMember() { Value = existingFilter, Description = existingFilter?.Name });
 
                         }
 
                     }
 
                 }
-                return _emailFilters;
+                return _feedNewspapers;
             }
 
 
 
         }
 
-        public FeedNewspaper CurrentEmaillFilter
+        public FeedNewspaper SelectedFeedNewspaper
         {
 
             get
             {
-                return _currentWorkSpaceFilter;
+                return _selectedFeedNewspaper;
             }
             set
             {
                 // A null selection, such as the empty first entry, is turned into a new empty
-                // feed, so CurrentEmailFilter is never set to null through this path.
+                // feed, so CurrentFeedNewspaper is never set to null through this path.
                 if (value != null)
                 {
-                    _currentWorkSpaceFilter = value;
+                    _selectedFeedNewspaper = value;
                     // The selected feed object itself becomes the edit target, not a copy, so
                     // editing it changes the entry held in the list until the user is reloaded.
-                    CurrentEmailFilter = _currentWorkSpaceFilter;
-                    InitializeTaskFilter(_currentWorkSpaceFilter);
+                    CurrentFeedNewspaper = _selectedFeedNewspaper;
+                    InitializeTaskFilter(_selectedFeedNewspaper);
 
                 }
                 else
                 {
-                    CurrentEmaillFilter = new FeedNewspaper();
-                    OnPropertyChanged(nameof(CurrentEmaillFilter));
+                    SelectedFeedNewspaper = new FeedNewspaper();
+                    OnPropertyChanged(nameof(SelectedFeedNewspaper));
                 }
 
 
@@ -620,39 +620,39 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _fontColorsTypes = fontColorsTypesTypes;
             // New feeds default to the LightGreen colour. This sets the colour on the filter being
             // edited each time the view loads.
-            if (CurrentEmailFilter != null) CurrentEmailFilter.FontColor = (ColorDocumentType)_fontColorsTypes.FirstOrDefault(x => (ColorDocumentType)x.Value == ColorDocumentType.LightGreen).Value;
+            if (CurrentFeedNewspaper != null) CurrentFeedNewspaper.FontColor = (ColorDocumentType)_fontColorsTypes.FirstOrDefault(x => (ColorDocumentType)x.Value == ColorDocumentType.LightGreen).Value;
             OnPropertyChanged(nameof(FontColorsTypes));
         }
 
 
-        private void DeleteTaskFilterCommandExecute(object obj)
+        private void DeleteFeedNewspaperCommandExecute(object obj)
         {
-            if (string.IsNullOrEmpty(CurrentEmailFilter?.Name))
+            if (string.IsNullOrEmpty(CurrentFeedNewspaper?.Name))
             {
                 _log.Error("The Rss feed name can not be empty", true);
             }
             else
             {
                 var userSettings = CurrentLoggedUser.GetUserSettings();
-                List<FeedNewspaper> currentReminderFilters = null;
-                currentReminderFilters = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
+                List<FeedNewspaper> currentFeedNewspapers = null;
+                currentFeedNewspapers = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
 
-                if (currentReminderFilters == null)
+                if (currentFeedNewspapers == null)
                 {
-                    currentReminderFilters = new List<FeedNewspaper>();
+                    currentFeedNewspapers = new List<FeedNewspaper>();
                 }
 
                 // When no feed has that name, the unchanged list is still written back and saved.
-                var existingFilter = currentReminderFilters.FirstOrDefault(x => x.Name == CurrentEmailFilter?.Name);
+                var existingFilter = currentFeedNewspapers.FirstOrDefault(x => x.Name == CurrentFeedNewspaper?.Name);
                 if (existingFilter != null)
                 {
                     _log.Info("Rss feed name " + existingFilter.Name + " was deleted.", true);
-                    currentReminderFilters.Remove(existingFilter);
+                    currentFeedNewspapers.Remove(existingFilter);
                 }
-                userSettings.SetFeedNewspaperSettings(currentReminderFilters);
+                userSettings.SetFeedNewspaperSettings(currentFeedNewspapers);
                 CurrentLoggedUser.SetUserSettings(userSettings);
                 _manageDatabase.UpdateUser(CurrentLoggedUser);
-                OnPropertyChanged(nameof(EmailFilters));
+                OnPropertyChanged(nameof(FeedNewspapers));
                 Mouse.OverrideCursor = null;
             }
         }
@@ -860,13 +860,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             IsFilterButtonEnabled = !IsFilterButtonEnabled;
         }
-        public ObservableCollection<FeedNewspaperModel> ListWithEmailMessageModels
+        public ObservableCollection<FeedNewspaperModel> ListWithFeedNewspaperModels
         {
             get
             {
-                if (_listWithEmailMessageModels == null)
+                if (_listWithFeedNewspaperModels == null)
                 {
-                    _listWithEmailMessageModels = new ObservableCollection<FeedNewspaperModel>();
+                    _listWithFeedNewspaperModels = new ObservableCollection<FeedNewspaperModel>();
                 }
                 else
                 {
@@ -874,24 +874,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // is a stable sort, so items with the same PublishingDate stay in
                     // OrderNewsNumber order. Because the instance is replaced, a reference kept
                     // before the read no longer points at what the view shows.
-                    _listWithEmailMessageModels = new ObservableCollection<FeedNewspaperModel>(_listWithEmailMessageModels.OrderBy(x => x.OrderNewsNumber).OrderByDescending(x => x.PublishingDate).ToList());
+                    _listWithFeedNewspaperModels = new ObservableCollection<FeedNewspaperModel>(_listWithFeedNewspaperModels.OrderBy(x => x.OrderNewsNumber).OrderByDescending(x => x.PublishingDate).ToList());
                 }
-                return _listWithEmailMessageModels;
+                return _listWithFeedNewspaperModels;
             }
 
         }
 
-        private void InitializeListWithEmailMessageModels()
+        private void InitializeListWithFeedNewspaperModels()
         {
             // Reading the property here may replace the backing field with a freshly sorted copy,
             // and then clears it. The loop below adds to that same instance, which stays the
             // current one until the next read of the property.
-            ListWithEmailMessageModels.Clear();
+            ListWithFeedNewspaperModels.Clear();
             // The counter for Ids starts again from zero on every rebuild.
             int i = 0;
             
             // The user is reloaded before the feeds are read, so feed settings saved through
-            // AddSaveTaskFilterCommand or DeleteTaskFilterCommand are the ones used.
+            // AddSaveFeedNewspaperCommand or DeleteFeedNewspaperCommand are the ones used.
             CurrentLoggedUser = _manageDatabase.GetUserAsync(CurrentLoggedUser.ID).Result;
             var userSettings = CurrentLoggedUser.GetUserSettings();
             var feedNewspaperSettings = userSettings.GetFeedNewspaperSettings<FeedNewspaper>();
@@ -980,7 +980,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // Items go into the backing field, not the property. Reading the
                                 // property here would re-sort and replace the collection on every
                                 // item.
-                                _listWithEmailMessageModels.Add(feedNewspaperModel);
+                                _listWithFeedNewspaperModels.Add(feedNewspaperModel);
 
                                 if (counter > endReadingRssItem)
                                 {
@@ -1004,37 +1004,37 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             // One notification after the whole rebuild. Its read of the property returns the items
             // sorted newest first, with ties kept in OrderNewsNumber order.
-            OnPropertyChanged(nameof(ListWithEmailMessageModels));
+            OnPropertyChanged(nameof(ListWithFeedNewspaperModels));
         }
-        private void OnSelectedMeetingModelChangedCommandExecute(object obj)
+        private void OnSelectedNewsModelChangedCommandExecute(object obj)
         {
             lock (_locker)
             {
 
-                FeedNewspaperModel meetingModel = obj as FeedNewspaperModel;
+                FeedNewspaperModel newsModel = obj as FeedNewspaperModel;
 
 
                 // The item is matched by Id, and if that fails, by Link. This marks the item in
                 // the current list even when obj is an instance from a list that was rebuilt
                 // since.
-                if (!string.IsNullOrEmpty(meetingModel.Link))
+                if (!string.IsNullOrEmpty(newsModel.Link))
                 {
 
 
-                    WebBrowserUrl = meetingModel.Link;
+                    WebBrowserUrl = newsModel.Link;
                     // All items are cleared first, so only one item stays marked as selected.
-                    ListWithEmailMessageModels.ToList().ForEach(x => x.IsItemSelected = false);
-                    meetingModel.IsItemSelected = true;
-                    var sameMeetingModel = ListWithEmailMessageModels.FirstOrDefault(x => x.Id == meetingModel.Id);
-                    if (sameMeetingModel != null)
-                        sameMeetingModel.IsItemSelected = true;
+                    ListWithFeedNewspaperModels.ToList().ForEach(x => x.IsItemSelected = false);
+                    newsModel.IsItemSelected = true;
+                    var sameNewsModel = ListWithFeedNewspaperModels.FirstOrDefault(x => x.Id == newsModel.Id);
+                    if (sameNewsModel != null)
+                        sameNewsModel.IsItemSelected = true;
                     else
                     {
-                        var sameMeetingModel2 = ListWithEmailMessageModels.FirstOrDefault(x => x.Link == meetingModel.Link);
-                        if (sameMeetingModel2 != null)
-                            sameMeetingModel2.IsItemSelected = true;
+                        var sameLinkNewsModel = ListWithFeedNewspaperModels.FirstOrDefault(x => x.Link == newsModel.Link);
+                        if (sameLinkNewsModel != null)
+                            sameLinkNewsModel.IsItemSelected = true;
                     }
-                    GoToPage(meetingModel.Link);
+                    GoToPage(newsModel.Link);
                 }
                 else
                 {
