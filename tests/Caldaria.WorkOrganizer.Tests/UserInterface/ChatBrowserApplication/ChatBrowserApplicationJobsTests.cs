@@ -216,9 +216,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.ChatBrowserApplication
             AddApplicationRequestWithCopy(requesterId, _screens.AddUser("responsible"));
             object myRequests = CreateAs(requesterId, "InformationPanelApplication.ApplicationMyRequestsVM");
             // The view's list binds the requests before the view loads.
-            SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels");
+            SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "ApplicationRequestModels");
             SettingsScreens.Execute(myRequests, "ViewLoadedCommand");
-            SettingsScreens.Execute(myRequests, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "BinderRequestModels").Single());
+            SettingsScreens.Execute(myRequests, "DeleteCommand", SettingsScreens.Get<ObservableCollection<ApplicationRequestModel>>(myRequests, "ApplicationRequestModels").Single());
 
             Assert.Empty(_screens.ManageDatabase.GetApplicationRequestsAsync(true).Result);
         }

@@ -28,10 +28,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     /// </summary>
     internal class ApplicationMyRequestsVM : BaseMvvmViewModel, IApplicationMyRequestsVM
     {
-        private readonly IManageDatabase _managaDatabase;
+        private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
 
-        private ObservableCollection<ApplicationRequestModel> _binderRequestModels;
+        private ObservableCollection<ApplicationRequestModel> _applicationRequestModels;
         private User _currentLoggedUser;
 
         private string _groupBoxDescription;
@@ -45,11 +45,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                      IManageDatabase manageDatabase)
                                   : base(applicationAgent, manageObservableObject)
         {
-            _managaDatabase = managaDatabase;
+            _manageDatabase = managaDatabase;
             _applicationAgent = applicationAgent;
             _log = log;
             // Blocks on the async call; CurrentUserID must have a value or Value throws.
-            CurrentLoggedUser = _managaDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
+            CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
             _deleteCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteCommandExecute, () => true));
 
         }
@@ -77,24 +77,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// different instance each time and changes to it are lost unless they also reach the
         /// field.
         /// </summary>
-        public ObservableCollection<ApplicationRequestModel> BinderRequestModels
+        public ObservableCollection<ApplicationRequestModel> ApplicationRequestModels
         {
             get
             {
-                if (_binderRequestModels == null)
-                    _binderRequestModels = new ObservableCollection<ApplicationRequestModel>();
+                if (_applicationRequestModels == null)
+                    _applicationRequestModels = new ObservableCollection<ApplicationRequestModel>();
 
-                _binderRequestModels = new ObservableCollection<ApplicationRequestModel>(_binderRequestModels.OrderByDescending(x => x.UpdatedDate));
-                return _binderRequestModels;
+                _applicationRequestModels = new ObservableCollection<ApplicationRequestModel>(_applicationRequestModels.OrderByDescending(x => x.UpdatedDate));
+                return _applicationRequestModels;
             }
         }
         public ICommand DeleteCommand => _deleteCommand.Value;
 
-        private void InitializeAbsenceRequestModelsModels()
+        private void InitializeApplicationRequestModels()
         {
-            // Clears the field directly; this needs BinderRequestModels to have been read once so
+            // Clears the field directly; this needs ApplicationRequestModels to have been read once so
             // the field is not null.
-            _binderRequestModels.Clear();
+            _applicationRequestModels.Clear();
 
             if (CurrentLoggedUser.ApplicationRequests != null && CurrentLoggedUser.ApplicationRequests.Count > 0)
             {
@@ -104,7 +104,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 foreach (var request in requests)
                 {
-                    _binderRequestModels.Add(new ApplicationRequestModel()
+                    _applicationRequestModels.Add(new ApplicationRequestModel()
                     {
                         ID = request.ID,
                         UpdatedDate = request.UpdatedDate,
@@ -125,7 +125,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Raising the change makes the binding read the getter again, which returns a sorted
             // copy of what was added.
-            OnPropertyChanged(nameof(BinderRequestModels));
+            OnPropertyChanged(nameof(ApplicationRequestModels));
         }
 
         /// <summary>
@@ -136,39 +136,39 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                var selectedBinderRequestModel = obj as ApplicationRequestModel;
+                var selectedApplicationRequestModel = obj as ApplicationRequestModel;
 
                 // Copies and alarms sharing the GUID are removed only while the decision is still
                 // Unknown; decided requests lose only their own record.
-                if (selectedBinderRequestModel.DecisionType == DecisionType.Unknown)
+                if (selectedApplicationRequestModel.DecisionType == DecisionType.Unknown)
                 {
-                    var requestToBeDeleted = _managaDatabase.GetApplicationRequestsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID && x.IsCopy == true);
+                    var requestToBeDeleted = _manageDatabase.GetApplicationRequestsAsync(false).Result.Where(x => x.GUID == selectedApplicationRequestModel.GUID && x.IsCopy == true);
                     foreach (var item in requestToBeDeleted)
                     {
                         // Each delete is waited for, so a failure reaches the catch below and later
                         // steps run only after it completes.
-                        _managaDatabase.DeleteApplicationRequestAsync(item.ID).GetAwaiter().GetResult();
+                        _manageDatabase.DeleteApplicationRequestAsync(item.ID).GetAwaiter().GetResult();
                     }
 
-                    var alarmToCBeDeleted = _managaDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID);
+                    var alarmsToBeDeleted = _manageDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedApplicationRequestModel.GUID);
 
-                    if (alarmToCBeDeleted != null)
+                    if (alarmsToBeDeleted != null)
                     {
-                        foreach (var item in alarmToCBeDeleted)
+                        foreach (var item in alarmsToBeDeleted)
                         {
-                            _managaDatabase.DeleteAlarm(item.ID);
+                            _manageDatabase.DeleteAlarm(item.ID);
                         }
                     }
                 }
 
                 // Because the getter returns a fresh collection, this removal affects only that
                 // copy; the row disappears on refresh through the property change below.
-                _managaDatabase.DeleteApplicationRequestAsync(selectedBinderRequestModel.ID).GetAwaiter().GetResult();
-                var itemToRemove = BinderRequestModels.FirstOrDefault(x => x.ID == selectedBinderRequestModel.ID);
-                BinderRequestModels.Remove(itemToRemove);
+                _manageDatabase.DeleteApplicationRequestAsync(selectedApplicationRequestModel.ID).GetAwaiter().GetResult();
+                var itemToRemove = ApplicationRequestModels.FirstOrDefault(x => x.ID == selectedApplicationRequestModel.ID);
+                ApplicationRequestModels.Remove(itemToRemove);
 
                 _log.Info(LanguageApplicationTranslator.Instance["Application.ApplicationMyRequests.TheApplicationRequestWasDeleted"], true);
-                OnPropertyChanged(nameof(BinderRequestModels));
+                OnPropertyChanged(nameof(ApplicationRequestModels));
             }
             catch (Exception ex)
             {
@@ -190,7 +190,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                InitializeAbsenceRequestModelsModels();
+                InitializeApplicationRequestModels();
                 GroupBoxDescription = LanguageApplicationTranslator.Instance["Application.ApplicationRequest.APPLICATION_MY_REQUESTS"];
             }
             catch (Exception ex)
