@@ -9,6 +9,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.Info
     {
         ICommand ViewLoadedCommand { get; }
         ICommand ViewUnloadedCommand { get; }
-        bool RefreshCurrentLooggedUser();
+        bool RefreshCurrentLoggedUser();
     }
 }

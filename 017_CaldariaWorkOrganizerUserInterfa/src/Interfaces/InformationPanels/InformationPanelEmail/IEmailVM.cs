@@ -8,7 +8,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Interfaces.InformationPanels.Info
     /// </summary>
     public interface IEmailVM
     {
-        bool RefreshCurrentLooggedUser();
+        bool RefreshCurrentLoggedUser();
         void InitializeEmailAccounts(User currentUser);
         void AdjustEmailClientConfiguration();
         void NewUserLoggedRefreshViewWithViewModel();

@@ -309,7 +309,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool RefreshCurrentLooggedUser()
+        public bool RefreshCurrentLoggedUser()
         {
             try
             {

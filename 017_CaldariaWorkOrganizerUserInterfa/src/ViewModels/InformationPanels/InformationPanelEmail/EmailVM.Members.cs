@@ -520,7 +520,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Returns false on any failure and leaves CurrentLoggedUser unchanged in that case.
         /// </summary>
-        public bool RefreshCurrentLooggedUser()
+        public bool RefreshCurrentLoggedUser()
         {
             try
             {
