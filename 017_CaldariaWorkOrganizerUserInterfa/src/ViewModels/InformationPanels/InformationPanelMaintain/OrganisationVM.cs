@@ -88,7 +88,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _manageSicknessResponsibilityCommand =
                 new Lazy<ICommand>(() => new RelayParameterCommand(ManageSicknessResponsibilityCommandExecute, () => true));
             _manageAddTeamLeaderCommand =
-                new Lazy<ICommand>(() => new RelayParameterCommand(ManageAddTEamLeaderCommandExecute, () => true));
+                new Lazy<ICommand>(() => new RelayParameterCommand(ManageAddTeamLeaderCommandExecute, () => true));
             _manageAddTeamDeputyCommand =
                 new Lazy<ICommand>(() => new RelayParameterCommand(ManageAddTeamDeputyCommandExecute, () => true));
             _selectDocumantationFolderPathCommand =
@@ -348,14 +348,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// In leader or deputy mode only current team members are offered, because those roles are
         /// chosen from the team. In every other mode, or with no team, every user is listed.
         /// </summary>
-        private void AddUserToList(Team currentTeamFromaDatabase, User newUser)
+        private void AddUserToList(Team currentTeamFromDatabase, User newUser)
         {
             if ((IsManageAddTeamLeaderTeamButtonActive || IsManageAddTeamDeputyButtonActive) &&
-                currentTeamFromaDatabase != null)
+                currentTeamFromDatabase != null)
             {
-                foreach (var userFromTeamFromaDatabase in currentTeamFromaDatabase?.Members)
+                foreach (var userFromTeamFromDatabase in currentTeamFromDatabase?.Members)
                 {
-                    if (userFromTeamFromaDatabase.ID == newUser.ID)
+                    if (userFromTeamFromDatabase.ID == newUser.ID)
                     {
                         _users.Add(newUser);
                     }
@@ -403,7 +403,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void ManageAddTEamLeaderCommandExecute(object obj)
+        private void ManageAddTeamLeaderCommandExecute(object obj)
         {
             SetAllActiveButtonsOnInactive();
             IsEditButtonEnabled = true;
@@ -1159,7 +1159,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // from Children. With no teams, a null entry is added, reading its Name throws, and
             // ViewLoaded logs the error.
             rootTeams.Add(_manageDatabase.GetTeams()?.FirstOrDefault());
-            var rootTeam = GetTeamThree(null, null, rootTeams);
+            var rootTeam = GetTeamTree(null, null, rootTeams);
             _treeViewTeams.Items.Add(rootTeam);
             var treeViewItem = _treeViewTeams.SelectedItem as TeamItem;
             // The name is empty when the tree has no TeamItem selected at this point.
@@ -1170,7 +1170,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Recursively turns database teams into TeamItem nodes under the given parent and returns
         /// the root node. The first call passes null for both the parent and the root.
         /// </summary>
-        private TeamItem GetTeamThree(TeamItem? _teamParent, TeamItem? _threeTeam, IList<Team?> _teams)
+        private TeamItem GetTeamTree(TeamItem? _teamParent, TeamItem? _rootTeam, IList<Team?> _teams)
         {
             var teamParent = _teamParent;
             foreach (var team in _teams)
@@ -1186,13 +1186,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 };
                 // While no root exists, the team becomes the root, expanded and selected.
                 // Assigning CurrentTeamItem also loads the user list for it.
-                if (_threeTeam == null)
+                if (_rootTeam == null)
                 {
                     teamItem.IsExpanded = true;
                     teamItem.IsItemSelected = true;
                     teamItem.IsRoot = true;
                     CurrentTeamItem = teamItem;
-                    _threeTeam = teamItem;
+                    _rootTeam = teamItem;
                 }
                 else
                 {
@@ -1203,11 +1203,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     // The nested call returns the root it was given, so this reassignment keeps
                     // the same root.
-                    _threeTeam = GetTeamThree(teamItem, _threeTeam, team.Children.ToList());
+                    _rootTeam = GetTeamTree(teamItem, _rootTeam, team.Children.ToList());
                 }
             }
 
-            return _threeTeam;
+            return _rootTeam;
         }
 
         protected override void ViewUnloaded(object obj)
