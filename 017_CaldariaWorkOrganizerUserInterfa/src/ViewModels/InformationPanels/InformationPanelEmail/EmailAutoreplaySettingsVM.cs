@@ -111,7 +111,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
            // The browser is updated only after ViewLoaded has captured the control. Before that,
            // only Text changes.
-           _mailAutoreplaySettingsUC?.DocumentViewerName222.NavigateToString(Text);
+           _mailAutoreplaySettingsUC?.AutoreplayTextWebView.NavigateToString(Text);
             // Visibility depends on the same address, so it is raised after every change.
             OnPropertyChanged("IsGroupBoxEmailAccountDescriptionVisible");
         }
@@ -806,7 +806,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         protected override void ViewLoaded(object obj)
         {
             _mailAutoreplaySettingsUC = obj as EmailAutoreplaySettingsUC;
-            _mailAutoreplaySettingsUC.DocumentViewerName222.EnsureCoreWebView2Async(null, null);
+            _mailAutoreplaySettingsUC.AutoreplayTextWebView.EnsureCoreWebView2Async(null, null);
         }
 
         /// <summary>

@@ -663,7 +663,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             InitializeAcceptanceCriteriaModels();
             if (AbsolutePathToEmailBodyDocumentViewer != null)
             {
-                _emailUC?.DocumentViewerName222.CoreWebView2?.Navigate(new Uri(AbsolutePathToEmailBodyDocumentViewer).AbsoluteUri);
+                _emailUC?.EmailBodyWebView.CoreWebView2?.Navigate(new Uri(AbsolutePathToEmailBodyDocumentViewer).AbsoluteUri);
             }
         }
 
@@ -699,7 +699,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnPrintEmailCommandExecute(object obj)
         {
-            _emailUC?.DocumentViewerName222.CoreWebView2?.ShowPrintUI();
+            _emailUC?.EmailBodyWebView.CoreWebView2?.ShowPrintUI();
         }
 
         /// <summary>

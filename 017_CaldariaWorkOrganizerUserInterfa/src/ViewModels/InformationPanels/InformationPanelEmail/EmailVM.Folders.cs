@@ -168,7 +168,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
 
                 CurrentEmailMessageModel = null;
                 // Blanks the message viewer, because the new folder has no messages to show.
-                _emailUC.DocumentViewerName222.NavigateToString(" ");
+                _emailUC.EmailBodyWebView.NavigateToString(" ");
                 ListWithEmailMessageModels.Clear();
                 OnPropertyChanged("ListWithEmailMessageModels");
             }
