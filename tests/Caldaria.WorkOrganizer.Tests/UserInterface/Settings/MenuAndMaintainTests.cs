@@ -111,7 +111,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
             SettingsScreens.ExecuteWithItsListView(databasePaths, "AddCommand");
             SettingsScreens.Get<ICommand>(databasePaths, "SetDefaultPathCommand").Execute(null);
-            SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").Name = "Default";
+            SettingsScreens.Get<DatabasePathModel>(databasePaths, "DatabasePathModel").Name = "Default";
             SettingsScreens.ExecuteWithItsListView(databasePaths, "SaveCommand");
             _screens.ManageDatabase.AddDatabasePathAsync(new DatabasePath { Name = "Archive", Inactive = true, CreatedDate = DateTime.Now }).Wait();
             // The first start's databases where the default paths point (under Mono the Windows
