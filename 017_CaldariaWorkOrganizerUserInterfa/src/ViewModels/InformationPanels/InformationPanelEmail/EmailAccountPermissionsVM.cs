@@ -399,12 +399,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var listView = (ListView)userListView;
             if (SelectedEmailAccountPermissionModel == null)
                 return;
-            foreach (EmailAccountPermissionModel v in listView.Items)
+            foreach (EmailAccountPermissionModel permissionModel in listView.Items)
             {
-                if (v.Index == SelectedEmailAccountPermissionModel.Index) continue;
-                var r = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(v.Index);
-                if (r != null)
-                    r.AllowDrop = false;
+                if (permissionModel.Index == SelectedEmailAccountPermissionModel.Index) continue;
+                var container = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(permissionModel.Index);
+                if (container != null)
+                    container.AllowDrop = false;
             }
             var item = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(SelectedEmailAccountPermissionModel.Index);
             if (item != null)
@@ -530,11 +530,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Creates the folder for one account under the main directory when it does not exist yet.
         /// Returns null if an IOException occurs.
         /// </summary>
-        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
         {
             string pathToEmailAccount = null;
             try {
-                var accountName = _applicationAgent.EmailAccountFolderName(binderID);
+                var accountName = _applicationAgent.EmailAccountFolderName(emailAccountID);
                 pathToEmailAccount = System.IO.Path.Combine(pathToEmailAccountMainDirectoryName, accountName);
                 if (!System.IO.Directory.Exists(pathToEmailAccount))
                 {
@@ -551,19 +551,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// freeDayID is matched against the permission model IDs. The row is selected only long
+        /// permissionID is matched against the permission model IDs. The row is selected only long
         /// enough to scroll to it and get its container. It ends unselected, with AllowDrop marking
         /// it.
         /// </summary>
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long permissionID)
         {
             //neuer Eintrag soll markiert und im Focus liegen
-            foreach (EmailAccountPermissionModel v in listView.Items)
+            foreach (EmailAccountPermissionModel permissionModel in listView.Items)
             {
-                if (v.ID == freeDayID)
+                if (permissionModel.ID == permissionID)
                 {
-                    listView.SelectedItem = listView.Items.GetItemAt(v.Index);
-                    listView.ScrollIntoView(listView.Items[v.Index]);
+                    listView.SelectedItem = listView.Items.GetItemAt(permissionModel.Index);
+                    listView.ScrollIntoView(listView.Items[permissionModel.Index]);
                     var item = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
                     if (item != null)
                         item.AllowDrop = true;
@@ -580,9 +580,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void ClearFocusOnCurrentUserListView(object userListView)
         {
             var listView = (ListView)userListView;
-            foreach (EmailAccountPermissionModel v in listView.Items)
+            foreach (EmailAccountPermissionModel permissionModel in listView.Items)
             {
-                var item = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(v.Index);
+                var item = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(permissionModel.Index);
                 if (item != null)
                     item.AllowDrop = false;
             }
