@@ -33,11 +33,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private ObservableCollection<EmailAccountSignatureModel> _emailAccountSignaturesModels;
         private double _widthFirstColumn;
         private double _widthColumnSecond;
-        private EmailAccountSignatureModel _emailAccountPermissionModel;
+        private EmailAccountSignatureModel _emailAccountSignatureModel;
         private bool _isAddButtonSelected;
         private bool _isEditButtonSelected;
-        private EmailAccountSignatureModel _selectedEmailAccountPermissionModel;
-        private EmailAccountSignatureModel _selectedEmailAccountPermissionModelCache;
+        private EmailAccountSignatureModel _selectedEmailAccountSignatureModel;
+        private EmailAccountSignatureModel _selectedEmailAccountSignatureModelCache;
 
         private ObservableCollection<EmailAccountSignatureModel> _teamModels;
 
@@ -82,8 +82,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // compares against this user's ID. CurrentUserID must have a value here.
             CurrentLoggedUser = _manageDatabase.GetUserAsync((long)_applicationAgent.CurrentUserID!, false).Result;
             _emailAccountSignaturesModels = new ObservableCollection<EmailAccountSignatureModel>();
-            _emailAccountPermissionModel = new EmailAccountSignatureModel();
-            _selectedEmailAccountPermissionModelCache = new EmailAccountSignatureModel();
+            _emailAccountSignatureModel = new EmailAccountSignatureModel();
+            _selectedEmailAccountSignatureModelCache = new EmailAccountSignatureModel();
             ResetAllActiveButtons();
             OnPropertyChanged("IsGroupBoxEmailAccountDescriptionVisible");
         }
@@ -250,12 +250,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _emailAccountPermissionModel;
+                return _emailAccountSignatureModel;
             }
 
             set
             {
-                _emailAccountPermissionModel = value;
+                _emailAccountSignatureModel = value;
                 OnPropertyChanged("EmailAccountSignatureModel");
             }
         }
@@ -317,17 +317,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedEmailAccountPermissionModel;
+                return _selectedEmailAccountSignatureModel;
             }
 
             set
             {
-                if (value == _selectedEmailAccountPermissionModel)
+                if (value == _selectedEmailAccountSignatureModel)
                 {
                     return;
                 }
 
-                _selectedEmailAccountPermissionModel = value;
+                _selectedEmailAccountSignatureModel = value;
                 OnPropertyChanged("SelectedEmailAccountSignatureModel");
             }
         }
@@ -340,17 +340,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedEmailAccountPermissionModelCache;
+                return _selectedEmailAccountSignatureModelCache;
             }
 
             set
             {
-                if (value == _selectedEmailAccountPermissionModelCache)
+                if (value == _selectedEmailAccountSignatureModelCache)
                 {
                     return;
                 }
 
-                _selectedEmailAccountPermissionModelCache = value;
+                _selectedEmailAccountSignatureModelCache = value;
                 InitializeTeamModels();
                 OnPropertyChanged("SelectedEmailAccountSignatureModelCache");
             }
@@ -722,12 +722,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// An existing folder is reused. On an IO error the error is logged and null is returned,
         /// so callers can stop.
         /// </summary>
-        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
         {
             string pathToEmailAccountDirectory = null;
             try
             {
-                var folderName = _applicationAgent.EmailAccountFolderName(binderID);
+                var folderName = _applicationAgent.EmailAccountFolderName(emailAccountID);
                 pathToEmailAccountDirectory = Path.Combine(pathToEmailAccountMainDirectoryName, folderName);
 
                 if (!Directory.Exists(pathToEmailAccountDirectory))
@@ -749,11 +749,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Selecting the item realises and scrolls to its row. The row is marked for drop, and then
         /// the selection is cleared again so no row stays selected.
         /// </summary>
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long signatureID)
         {
             foreach (EmailAccountSignatureModel? item in listView.Items)
             {
-                if (item.ID == freeDayID)
+                if (item.ID == signatureID)
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(item.Index);
                     listView.ScrollIntoView(listView.Items[item.Index]);

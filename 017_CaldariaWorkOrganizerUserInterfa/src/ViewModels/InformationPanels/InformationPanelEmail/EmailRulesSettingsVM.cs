@@ -35,11 +35,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private ObservableCollection<EmailAccountSignatureModel> _emailAccountSignaturesModels;
         private double _widthFirstColumn;
         private double _widthColumnSecond;
-        private EmailAccountSignatureModel _emailAccountPermissionModel;
+        private EmailAccountSignatureModel _emailAccountSignatureModel;
         private bool _isAddButtonSelected;
         private bool _isEditButtonSelected;
-        private EmailAccountSignatureModel _selectedEmailAccountPermissionModel;
-        private EmailAccountSignatureModel _selectedEmailAccountPermissionModelCache;
+        private EmailAccountSignatureModel _selectedEmailAccountSignatureModel;
+        private EmailAccountSignatureModel _selectedEmailAccountSignatureModelCache;
         private ObservableCollection<EmailAccountSignatureModel> _teamModels;
         private EmailAccountPermission _selectedTeamModel;
         private User _currentLoggedUser;
@@ -91,8 +91,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // again in ViewLoaded.
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
             _emailAccountSignaturesModels = new ObservableCollection<EmailAccountSignatureModel>();
-            _emailAccountPermissionModel = new EmailAccountSignatureModel();
-            _selectedEmailAccountPermissionModelCache = new EmailAccountSignatureModel();
+            _emailAccountSignatureModel = new EmailAccountSignatureModel();
+            _selectedEmailAccountSignatureModelCache = new EmailAccountSignatureModel();
             ResetAllActiveButtons();
             _addCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddCommandExecute, () => true));
             _cancelCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandExecute, () => true));
@@ -815,11 +815,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _emailAccountPermissionModel;
+                return _emailAccountSignatureModel;
             }
             set
             {
-                _emailAccountPermissionModel = value;
+                _emailAccountSignatureModel = value;
                 OnPropertyChanged("EmailAccountSignatureModel");
             }
         }
@@ -914,15 +914,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedEmailAccountPermissionModel;
+                return _selectedEmailAccountSignatureModel;
             }
             set
             {
-                if (value == _selectedEmailAccountPermissionModel)
+                if (value == _selectedEmailAccountSignatureModel)
                 {
                     return;
                 }
-                _selectedEmailAccountPermissionModel = value;
+                _selectedEmailAccountSignatureModel = value;
                 OnPropertyChanged("SelectedEmailAccountSignatureModel");
             }
         }
@@ -931,15 +931,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedEmailAccountPermissionModelCache;
+                return _selectedEmailAccountSignatureModelCache;
             }
             set
             {
-                if (value == _selectedEmailAccountPermissionModelCache)
+                if (value == _selectedEmailAccountSignatureModelCache)
                 {
                     return;
                 }
-                _selectedEmailAccountPermissionModelCache = value;
+                _selectedEmailAccountSignatureModelCache = value;
                 InitializeTeamModels();
                 OnPropertyChanged("SelectedEmailAccountSignatureModelCache");
             }
@@ -1223,22 +1223,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 // Blocks until the database returns the new ID, which the model needs before it is
                 // added and scrolled to.
-                long addedActionCodeID = _manageDatabase.AddEmailAccountSignatureAsync(emailAccountSignature).Result;
-                EmailAccountSignatureModel.ID = addedActionCodeID;
+                long addedSignatureID = _manageDatabase.AddEmailAccountSignatureAsync(emailAccountSignature).Result;
+                EmailAccountSignatureModel.ID = addedSignatureID;
 
                 _emailAccountSignaturesModels.Add(EmailAccountSignatureModel);
                 _log.Info(String.Format("The signature with the id:/{0}/ was added", EmailAccountSignatureModel.ID), true);
                 OnPropertyChanged("EmailAccountSignaturesModels");
                 ResetAllActiveButtons();
-                ScrollToListViewIndex((ListView)userListView, addedActionCodeID);
+                ScrollToListViewIndex((ListView)userListView, addedSignatureID);
 
             }
             else if (IsEditButtonSelected)
             {
                 // The edit is saved from the copy. If the record no longer exists in the database,
                 // the save stops silently and the edit panel stays open.
-                EmailAccountSignature actionCode = _manageDatabase.GetEmailAccountSignatureAsync(SelectedEmailAccountSignatureModelCache.ID, false).Result;
-                if (actionCode == null)
+                EmailAccountSignature storedSignature = _manageDatabase.GetEmailAccountSignatureAsync(SelectedEmailAccountSignatureModelCache.ID, false).Result;
+                if (storedSignature == null)
                 {
                     return;
                 }
@@ -1250,10 +1250,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // delete olded default as  by default for new
                     ResetAllDefaultSignatures(SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType);
                 }
-                    actionCode.EmailSignatureDefaultType = SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType;
-                actionCode.Name = SelectedEmailAccountSignatureModelCache.Name;
-                actionCode.Text = SelectedEmailAccountSignatureModelCache.TextDescription;
-                _manageDatabase.UpdateEmailAccountSignatureAsync(actionCode);
+                    storedSignature.EmailSignatureDefaultType = SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType;
+                storedSignature.Name = SelectedEmailAccountSignatureModelCache.Name;
+                storedSignature.Text = SelectedEmailAccountSignatureModelCache.TextDescription;
+                _manageDatabase.UpdateEmailAccountSignatureAsync(storedSignature);
                 // EmailAccountSignatureModel is the edited copy here. Its values are copied onto
                 // the matching row in the list.
                 EmailAccountSignatureModel emailAccountModel = _emailAccountSignaturesModels.Where(x => x.ID == EmailAccountSignatureModel.ID).FirstOrDefault();
@@ -1319,14 +1319,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
         {
             string path = null;
             try
             {
                 // Returns null if creating the folder fails with an IO error. CreateDirectory does
                 // nothing when the folder already exists.
-                string emailAccountFolderName = _applicationAgent.EmailAccountFolderName(binderID);
+                string emailAccountFolderName = _applicationAgent.EmailAccountFolderName(emailAccountID);
                 path = System.IO.Path.Combine(pathToEmailAccountMainDirectoryName, emailAccountFolderName);
                 if (!System.IO.Directory.Exists(path))
                 {
@@ -1340,17 +1340,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             return path;
         }
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long signatureID)
         {
             // Finds the row by ID and uses its Index as the position, which holds because
             // EmailAccountSignaturesModels renumbers Index on every read. The selection is cleared
             // again after scrolling.
-            foreach (EmailAccountSignatureModel freeDayModel in listView.Items)
+            foreach (EmailAccountSignatureModel signatureModel in listView.Items)
             {
-                if (freeDayModel.ID == freeDayID)
+                if (signatureModel.ID == signatureID)
                 {
-                    listView.SelectedItem = listView.Items.GetItemAt(freeDayModel.Index);
-                    listView.ScrollIntoView(listView.Items[freeDayModel.Index]);
+                    listView.SelectedItem = listView.Items.GetItemAt(signatureModel.Index);
+                    listView.ScrollIntoView(listView.Items[signatureModel.Index]);
                     //found the listview item
                     ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
                     if (listViewItem != null)
