@@ -570,12 +570,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
         {
             string directoryEmailAccountPath = null;
             try
             {
-                string emailAccountFolderName = _applicationAgent.EmailAccountFolderName(binderID);
+                string emailAccountFolderName = _applicationAgent.EmailAccountFolderName(emailAccountID);
                 directoryEmailAccountPath = System.IO.Path.Combine(pathToEmailAccountMainDirectoryName, emailAccountFolderName);
 
                 if (!System.IO.Directory.Exists(directoryEmailAccountPath))

@@ -480,12 +480,12 @@ internal class EmailContactsVM : BaseMvvmViewModel, IEmailContactsVM
     /// UnauthorizedAccessException, are not caught here. CreateDirectory also creates any missing
     /// parent folders.
     /// </summary>
-    private string? GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+    private string? GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
     {
         string? newPathEmailAccountFolder = null;
         try
         {           
-            var lastPartPathToEmailAccount = _applicationAgent.EmailAccountFolderName(binderID);
+            var lastPartPathToEmailAccount = _applicationAgent.EmailAccountFolderName(emailAccountID);
             newPathEmailAccountFolder = Path.Combine(pathToEmailAccountMainDirectoryName, lastPartPathToEmailAccount);
             if (!Directory.Exists(newPathEmailAccountFolder))
             {

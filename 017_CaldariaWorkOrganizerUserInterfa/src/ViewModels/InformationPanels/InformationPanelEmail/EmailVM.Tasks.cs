@@ -641,11 +641,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Selects and scrolls to the item whose ID matches. Items are addressed by their Index,
         /// which must equal their position. AllowDrop marks the focused row.
         /// </summary>
-        public void ScrollToListViewAcceptanceCriteriaIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewAcceptanceCriteriaIndex(ListView listView, long acceptanceCriteriaID)
         {
             foreach (TaskAcceptanceCriteriaModel item in listView.Items)
             {
-                if (item.ID == freeDayID)
+                if (item.ID == acceptanceCriteriaID)
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(item.Index);
                     listView.ScrollIntoView(listView.Items[item.Index]);

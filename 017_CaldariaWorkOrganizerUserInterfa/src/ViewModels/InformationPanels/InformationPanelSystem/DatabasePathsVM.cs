@@ -668,12 +668,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       /// yields null, while other exceptions, such as UnauthorizedAccessException, are passed to
       /// the caller.
       /// </summary>
-      private string? GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+      private string? GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
       {
          string? mailFolderPath = null;
          try
          {
-            var emailAccountFolderName = _applicationAgent.EmailAccountFolderName(binderID);
+            var emailAccountFolderName = _applicationAgent.EmailAccountFolderName(emailAccountID);
             mailFolderPath = Path.Combine(pathToEmailAccountMainDirectoryName, emailAccountFolderName);
             if (!Directory.Exists(mailFolderPath))
             {
