@@ -37,7 +37,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Creates the acceptance-criteria and task commands, resets their buttons and loads the
         /// user's projects, selecting the first one.
         /// </summary>
-        private void InitializeAcceptanceCriteriAPartialConstructor()
+        private void InitializeAcceptanceCriteriaPartialConstructor()
         {
             _addAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddAcceptanceCriteriaCommandExecute, () => true));
             _addNewEmailTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddNewEmailTaskCommandExecute, () => true));

@@ -140,7 +140,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // themselves through the command.
             _addNewEmailFolderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddNewEmailFolderCommandExecute, () => true));
 
-            _saveEmilFolderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveAddEditEmailFolderCommandExecute, () => true));
+            _saveEmailFolderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveAddEditEmailFolderCommandExecute, () => true));
 
             _editEmailFolderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnEditEmailFolderCommandExecute, () => true));
 
@@ -313,7 +313,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             #region add to control
             // These partial constructors set up the attachment, contact search and document viewer
             // parts of this class and run only after the commands and the filter exist.
-            InitializeAcceptanceCriteriAPartialConstructor();
+            InitializeAcceptanceCriteriaPartialConstructor();
             InitializeEmailAttachmentPartialConstructor();
             InitializeEmailFindContactsPartialConstructor();
             InitializeDocumentViewerPartialConstructor();

@@ -634,11 +634,11 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
             }
             else
             {
-                var emailAcountPermission = SelectedUserEmailAccount?.Permissions.FirstOrDefault(x => x.User.ID == CurrentLoggedUser.ID);
+                var emailAccountPermission = SelectedUserEmailAccount?.Permissions.FirstOrDefault(x => x.User.ID == CurrentLoggedUser.ID);
 
-                if (emailAcountPermission != null)
+                if (emailAccountPermission != null)
                 {
-                    if (emailAcountPermission.EmailPermissionType == EmailPermissionType.All)
+                    if (emailAccountPermission.EmailPermissionType == EmailPermissionType.All)
                     {
                         return true;
                     }

@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _responseOneEmailCommand;
         private Lazy<ICommand> _rulesSettingsCommand;
         private Lazy<ICommand> _saveAcceptanceCriteriaCommand;
-        private Lazy<ICommand> _saveEmilFolderCommand;
+        private Lazy<ICommand> _saveEmailFolderCommand;
         private Lazy<ICommand> _secondSignatureCommand;
         private Lazy<ICommand> _selectedEmailModelChangedCommand;
         private Lazy<ICommand> _selectedEmailTaskChangedCommand;
@@ -203,7 +203,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand ResponseEmailForwardCommand => _responseEmailForwardCommand.Value;
         public ICommand ResponseOneEmailCommand => _responseOneEmailCommand.Value;
         public ICommand RulesSettingsCommand => _rulesSettingsCommand.Value;
-        public ICommand SaveEmilFolderCommand => _saveEmilFolderCommand.Value;
+        public ICommand SaveEmailFolderCommand => _saveEmailFolderCommand.Value;
         public ICommand SecondSignatureCommand => _secondSignatureCommand.Value;
         public ICommand SelectedEmailModelChangedCommand => _selectedEmailModelChangedCommand.Value;
         public ICommand SelectedHistoryEmailChangedCommand => _selectedHistoryEmailChangedCommand.Value;

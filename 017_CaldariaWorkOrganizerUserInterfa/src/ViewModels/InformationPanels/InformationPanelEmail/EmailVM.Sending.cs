@@ -450,9 +450,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                var emailAccauntsFolderPath =
+                var emailAccountsFolderPath =
                     _applicationAgent.PathToEmailAccountsMainDirectoryName(EmailAccountsFolderName);
-                var pathToEmailAccountEmails = GetPathToEmailAccountDirectory(emailAccauntsFolderPath,
+                var pathToEmailAccountEmails = GetPathToEmailAccountDirectory(emailAccountsFolderPath,
                     SelectedUserEmailAccount.ID);
                 if (pathToEmailAccountEmails == null)
                 {
@@ -500,9 +500,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                var emailAccauntsFolderPath =
+                var emailAccountsFolderPath =
                     _applicationAgent.PathToEmailAccountsMainDirectoryName(EmailAccountsFolderName);
-                var pathToEmailAccountEmails = GetPathToEmailAccountDirectory(emailAccauntsFolderPath,
+                var pathToEmailAccountEmails = GetPathToEmailAccountDirectory(emailAccountsFolderPath,
                     SelectedUserEmailAccount.ID);
                 if (pathToEmailAccountEmails == null)
                 {
@@ -533,7 +533,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// bare file name, so the stored body points next to itself. Missing files keep their
         /// original src.
         /// </summary>
-        public string GetResponseMessageBody(string htmlString, string pathToEmailtBodyFolder)
+        public string GetResponseMessageBody(string htmlString, string pathToEmailBodyFolder)
         {
             var doc = new HtmlDocument();
             doc.LoadHtml(htmlString);
@@ -556,7 +556,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         var ext = Path.GetExtension(pathFromHtml2);
                         var guid = Guid.NewGuid();
                         var newFilename = $"{guid.ToString()}{ext}";
-                        var newPath = Path.Combine(pathToEmailtBodyFolder,newFilename);
+                        var newPath = Path.Combine(pathToEmailBodyFolder,newFilename);
                         File.Copy(pathFromHtml2, newPath);
                         node.SetAttributeValue("src","file:" + newFilename);
                     }

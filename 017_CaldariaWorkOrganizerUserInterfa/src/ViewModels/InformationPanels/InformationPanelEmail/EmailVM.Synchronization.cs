@@ -89,7 +89,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 this.IsEmailMainContentActive = true;
                 this.IsTaskShowViewActive = false;
 
-                this.CalulateCurrebntDiscSizeOfEmails();
+                this.CalculateCurrentDiscSizeOfEmails();
                 this.CalculateEmailSpaceSize();
                 this.CalculateCalendarValues();
 
@@ -226,7 +226,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     BackGroundWorkerSyncCompleted();
                 }
 
-                this.CalulateCurrebntDiscSizeOfEmails();
+                this.CalculateCurrentDiscSizeOfEmails();
                 this.CalculateCalendarValues();
             }
 
@@ -240,7 +240,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Calculate email space size.
         /// </summary>
-        private void CalulateCurrebntDiscSizeOfEmails()
+        private void CalculateCurrentDiscSizeOfEmails()
         {
         }
 

@@ -38,7 +38,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void FindEmailContacts()
         {
-            int amountContacs = 0;
+            int amountContacts = 0;
 
             // The search text is read once here, before the list is rebuilt, so every contact and
             // user is matched against the same text.
@@ -88,7 +88,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         continue;
                     }
-                    amountContacs++;
+                    amountContacts++;
 
                     FoundRaportsFilter.Add(singleContactModel);
                 }
@@ -131,7 +131,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         continue;
                     }
 
-                    amountContacs++;
+                    amountContacts++;
                     FoundRaportsFilter.Add(singleContactModel);
                 }
             }
@@ -142,7 +142,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             string newFindRaportTextBox = GetNewFindTextBox(FindRaportTextBox);
             // The match count is placed in front of the search text, for example 3 hits for "ber"
             // give "(3) ber"; the text is passed through GetNewFindTextBox first.
-            FindRaportTextBox = $"({amountContacs}) " + newFindRaportTextBox;
+            FindRaportTextBox = $"({amountContacts}) " + newFindRaportTextBox;
         }
         #endregion
 
@@ -203,7 +203,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Emails = user.Email,
                 Description = user.Description,
                 PresenceType = presenceType,
-                UpsanceTypeIsNotVisible = GetUpsanceTypeIsNotVisible(user,
+                UpsanceTypeIsNotVisible = GetAbsenceTypeIsNotVisible(user,
                                                                     presenceType,
                                                                     _managePermissions.UserUpsenceTypeIsVisible,
                                                                     UserCurrentChildrenIfLeader222.ToList()),
@@ -216,8 +216,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         #endregion
 
-        #region GetUpsanceTypeIsNotVisible
-        private bool GetUpsanceTypeIsNotVisible(User user, 
+        #region GetAbsenceTypeIsNotVisible
+        private bool GetAbsenceTypeIsNotVisible(User user, 
                                                 PresenceType presenceType,
                                                 bool userUpsenceTypeIsVisible, 
                                                 List<EnumEnumerationMember> enumEnumerationMembers)
@@ -418,7 +418,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // which is stored on that user and reused on later calls.
             if (_userLocalCache.WorkTimeTemplate == null)
             {
-                _userLocalCache.WorkTimeTemplate = GetDefaultUSerWorktimeTemplate();
+                _userLocalCache.WorkTimeTemplate = GetDefaultUserWorktimeTemplate();
             }
 
             switch (bookkingDate.DayOfWeek)
@@ -476,7 +476,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Returns an all-zero template when no default template exists, which makes every weekday
         /// count as a non-working day.
         /// </summary>
-        private WorkTimeUserTemaplate GetDefaultUSerWorktimeTemplate()
+        private WorkTimeUserTemaplate GetDefaultUserWorktimeTemplate()
         {
             WorkTimeUserTemaplate userTemplate = new WorkTimeUserTemaplate();
             WorkTimeTemplate workTimeTemplate = _manageDatabase.GetDefaultWorkTimeTemplateAsync().Result;
