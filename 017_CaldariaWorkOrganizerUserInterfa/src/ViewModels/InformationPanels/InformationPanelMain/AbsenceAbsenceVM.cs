@@ -154,7 +154,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _halfDayVacationAndHomeOfficeButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(HalfDayVacationAndHomeOfficeButtonExecute, () => true)); ;
                 _overtimeVacationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OvertimeVacationButtonExecute, () => true)); ;
                 _businessTripButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(BusinessTripButtonExecute, () => true)); ;
-                _anotherAbsenceDayButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AnotherAbsenceDaypButtonExecute, () => true)); ;
+                _anotherAbsenceDayButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AnotherAbsenceDayButtonExecute, () => true)); ;
                 _notPaidVacationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(NotPaidVacationButtonExecute, () => true)); ;
                 _workPresenceButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(WorkPresenceButtonExecute, () => true)); ;
                 _babyVacationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(BabyVacationButtonExecute, () => true)); ;
@@ -295,7 +295,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             SaldoCountWithoutCurrentMonthText = currentText + StringOperationHelper.GetTimeFormatFromMinutesOnlyHours((int)SaldoCountWithoutCurrentMonth);
         }
 
-        public bool IsCurrentLoggedUserEquelToSelectedUser
+        public bool IsCurrentLoggedUserEqualToSelectedUser
         {
             get { return CurrentLoggedUser.ID == CurrentUser.ID; }
         }
@@ -489,7 +489,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _currentUser = value;
                 OnPropertyChanged(nameof(CurrentUser));
                 CalculateRestVacationCount();
-                OnPropertyChanged(nameof(IsCurrentLoggedUserEquelToSelectedUser));
+                OnPropertyChanged(nameof(IsCurrentLoggedUserEqualToSelectedUser));
             }
         }
         public User CurrentLoggedUser
@@ -1372,14 +1372,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void CreateCopiesForAbsenceRequestResponsibles(AbsenceRequest absenceRequestOriginal)
         {
-            foreach (var absenceResposible in absenceRequestOriginal.AbsenceResponsibles)
+            foreach (var absenceResponsible in absenceRequestOriginal.AbsenceResponsibles)
             {
                 var absenceRequestCopy = new AbsenceRequest();
                 absenceRequestCopy.AbsenceDaysCount = absenceRequestOriginal.AbsenceDaysCount;
                 absenceRequestCopy.AbsenceDecisionType = absenceRequestOriginal.AbsenceDecisionType;
                 absenceRequestCopy.IsCopy = true;
                 absenceRequestCopy.GUID = absenceRequestOriginal.GUID;
-                absenceRequestCopy.CopiedForUser = absenceResposible.User;
+                absenceRequestCopy.CopiedForUser = absenceResponsible.User;
                 if (absenceRequestCopy.AbsenceResponsibles == null)
                     absenceRequestCopy.AbsenceResponsibles = new Collection<AbsenceResponsible>();
                 // The approver list is worked out again for each copy rather than taken from the
@@ -1406,7 +1406,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 absenceRequestCopy.RequestedBy = absenceRequestOriginal.RequestedBy;
                 absenceRequestCopy.UpdatedDate = absenceRequestOriginal.UpdatedDate;
-                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, absenceResposible.User, AlarmEventType.Task, typeof(AbsenceRequestsUC), typeof(CommandPanelMainVM), "Vacation request", absenceRequestCopy.GUID, AlarmType.ObservableObject);                
+                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, absenceResponsible.User, AlarmEventType.Task, typeof(AbsenceRequestsUC), typeof(CommandPanelMainVM), "Vacation request", absenceRequestCopy.GUID, AlarmType.ObservableObject);                
                 _manageDatabase.AddAbsenceRequestAsync(absenceRequestCopy);
             }
 
@@ -1641,7 +1641,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // A missing template is replaced with the default one on the User object itself,
                 // so later calls reuse it.
-                currentUser.WorkTimeTemplate = GetDefaultUSerWorktimeTemplate();
+                currentUser.WorkTimeTemplate = GetDefaultUserWorktimeTemplate();
             }
             switch (selectedPresenceTimeBookingModel?.DateToday.DayOfWeek)
             {
@@ -2129,7 +2129,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (_userLocalCache.WorkTimeTemplate == null)
             {
-                _userLocalCache.WorkTimeTemplate = GetDefaultUSerWorktimeTemplate();
+                _userLocalCache.WorkTimeTemplate = GetDefaultUserWorktimeTemplate();
             }
 
             switch (bookkingDate.DayOfWeek)
@@ -2226,7 +2226,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return false;
         }
 
-        private WorkTimeUserTemaplate GetDefaultUSerWorktimeTemplate()
+        private WorkTimeUserTemaplate GetDefaultUserWorktimeTemplate()
         {
             var defaultWorkTimeUserTemaplate = new WorkTimeUserTemaplate();
             var defaultWorkTimeTemplate = _manageDatabase.GetDefaultWorkTimeTemplateAsync().Result;
@@ -2405,7 +2405,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsBusinessTripButtonActive = true;
         }
 
-        private void AnotherAbsenceDaypButtonExecute(object obj)
+        private void AnotherAbsenceDayButtonExecute(object obj)
         {
             SetAllActiveButtonsOnInactive();
             IsAnotherAbsenceDayButtonActive = true;

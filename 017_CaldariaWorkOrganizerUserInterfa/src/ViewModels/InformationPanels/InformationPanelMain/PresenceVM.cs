@@ -1237,7 +1237,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     presenceTimeBookingModel.PresenceModelType = PresenceModelType.IsAbsent;
                 }
                 IsFreeDay(presenceTimeBookingModel.DateToday, presenceTimeBookingModel, user.ID);
-                presenceTimeBookingModel.UpsanceTypeIsNotVisible = GetUpsanceTypeIsNotVisible(user, presenceTimeBookingModel.PresenceType, _managePermissions.UserUpsenceTypeIsVisible, UserCurrentChildrenIfLeader.ToList());
+                presenceTimeBookingModel.UpsanceTypeIsNotVisible = GetAbsenceTypeIsNotVisible(user, presenceTimeBookingModel.PresenceType, _managePermissions.UserUpsenceTypeIsVisible, UserCurrentChildrenIfLeader.ToList());
                 presenceTimeBookingModel.ToolTip = !presenceTimeBookingModel.UpsanceTypeIsNotVisible ? presenceTimeBookingModel.ToolTip + Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceTimeBookingModel.PresenceType, typeof(PresenceType)) + Environment.NewLine + Helper.GetDescriptionFromEnumValue(presenceTimeBookingModel.PresenceModelType, typeof(PresenceModelType)) : presenceTimeBookingModel.ToolTip + Environment.NewLine + "Absence";
                                               
                 presenceTimeBookingModels.Add(presenceTimeBookingModel);
@@ -1332,7 +1332,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     presenceTimeBookingModel.PresenceType = GetPresenceModelType(bookkingDate, presenceTimeBookingModel, user.ID);
                 }
-                presenceTimeBookingModel.UpsanceTypeIsNotVisible = GetUpsanceTypeIsNotVisible(user, presenceTimeBookingModel.PresenceType, _managePermissions.UserUpsenceTypeIsVisible, UserCurrentChildrenIfLeader.ToList());
+                presenceTimeBookingModel.UpsanceTypeIsNotVisible = GetAbsenceTypeIsNotVisible(user, presenceTimeBookingModel.PresenceType, _managePermissions.UserUpsenceTypeIsVisible, UserCurrentChildrenIfLeader.ToList());
 
                 // When the type must stay hidden, the tooltip shows "Absence" in place of the
                 // type, so restricted absence kinds are not revealed.
@@ -1377,7 +1377,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// permission flag is off and the type is one of the listed absence kinds. Working and
         /// unset types always stay visible.
         /// </summary>
-        private bool GetUpsanceTypeIsNotVisible(CommonLayout.Database.Models.User user, PresenceType presenceType, bool userUpsenceTypeIsVisible, List<EnumEnumerationMember> enumEnumerationMembers)
+        private bool GetAbsenceTypeIsNotVisible(CommonLayout.Database.Models.User user, PresenceType presenceType, bool userUpsenceTypeIsVisible, List<EnumEnumerationMember> enumEnumerationMembers)
         {
             // Sonderregelung für User GUide und Maintainer können immer alles sehen. 
             if (CurrentUser?.Role == UserRole.Administrator || CurrentUser?.Role == UserRole.Maintainer)
@@ -1715,7 +1715,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // counts as a day without work.
             if (_userLocalCache.WorkTimeTemplate == null)
             {
-                _userLocalCache.WorkTimeTemplate = GetUSerWorktimeTemplate();
+                _userLocalCache.WorkTimeTemplate = GetUserWorktimeTemplate();
             }
  
             switch (bookkingDate.DayOfWeek)
@@ -1803,7 +1803,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// template. When there is no default template, the new object's own initial values are
         /// used.
         /// </summary>
-        private WorkTimeUserTemaplate GetUSerWorktimeTemplate()
+        private WorkTimeUserTemaplate GetUserWorktimeTemplate()
         {
             var worktimeTemplate = new WorkTimeUserTemaplate();
 

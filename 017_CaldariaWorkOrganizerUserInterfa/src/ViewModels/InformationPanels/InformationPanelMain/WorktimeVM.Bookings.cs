@@ -377,7 +377,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Acts only on a day without work bookings, and then creates the automatic work and
             // pause entries.
-            IfNoWorktimeBokkingsExistAddDefaultItems();
+            IfNoWorktimeBookingsExistAddDefaultItems();
 
             ClearFocusOnCurrentUserListView(worktimeListView);
         }
@@ -651,7 +651,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// This method add default items if no items exists in the list.
         /// </summary>
-        private void IfNoWorktimeBokkingsExistAddDefaultItems()
+        private void IfNoWorktimeBookingsExistAddDefaultItems()
         {
             // A null list and an empty list are both treated as a day without bookings.
             if (SelectedPresenceTimeBookingModel != null && SelectedPresenceTimeBookingModel.PresenceTimeBooking != null && (SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings == null || SelectedPresenceTimeBookingModel.PresenceWorkTimeBookings.Count == 0))

@@ -99,7 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool _userIsInMOreThanOneTeam;
         private bool _isAddPresenceWorktimeBookingButtonSelected;
         private bool _isEditPresenceWorktimeBookingButtonSelected;
-        private bool _isMyTeamDayButtonEnabledy;
+        private bool _isMyTeamDayButtonEnabled;
         private bool _isMyTeamMonthButtonEnabled;
         private bool _isMyTeamYearButtonEnabled;
         private int _worktimeDayShouldBe;
@@ -614,7 +614,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private int GetTemplateMinutes(CommonLayout.Database.Models.User user, DateTime date, bool pause)
         {
-            WorkTimeUserTemaplate template = user?.WorkTimeTemplate ?? GetDefaultUSerWorktimeTemplate();
+            WorkTimeUserTemaplate template = user?.WorkTimeTemplate ?? GetDefaultUserWorktimeTemplate();
             if (template == null)
             {
                 return 0;

@@ -330,7 +330,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsMyWorktimeButtonActive = true;
 
 
-            SelectedPresenceTimeBookingModel = GetPreviousPresenceTimeBiookingModel();
+            SelectedPresenceTimeBookingModel = GetPreviousPresenceTimeBookingModel();
         }
 
         private void NextCommandExecute(object obj)
@@ -353,7 +353,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Walks down from the selected day number to the nearest earlier day marked present. If
         /// none is found, or nothing is selected, the current selection is kept.
         /// </summary>
-        private PresenceTimeBookingModel GetPreviousPresenceTimeBiookingModel()
+        private PresenceTimeBookingModel GetPreviousPresenceTimeBookingModel()
         {
             var presenceTimeBookingModel = SelectedPresenceTimeBookingModel;
 
@@ -487,7 +487,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // The fallback is stored on the cached user object, so later calls for the same
                 // cached user reuse it.
-                _userLocalCache.WorkTimeTemplate = GetDefaultUSerWorktimeTemplate();
+                _userLocalCache.WorkTimeTemplate = GetDefaultUserWorktimeTemplate();
             }
 
             switch (bookkingDate.DayOfWeek)
@@ -569,7 +569,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Copies the default work time template into a user template. If no default is stored, a
         /// newly constructed template is returned unchanged.
         /// </summary>
-        private WorkTimeUserTemaplate GetDefaultUSerWorktimeTemplate()
+        private WorkTimeUserTemaplate GetDefaultUserWorktimeTemplate()
         {
             var returnValue = new WorkTimeUserTemaplate();
             var workTimeTemplate = _manageDatabase.GetDefaultWorkTimeTemplateAsync().Result;

@@ -152,16 +152,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _isMyTeamDayButtonEnabledy;
+                return _isMyTeamDayButtonEnabled;
             }
             set
             {
-                if (value == _isMyTeamDayButtonEnabledy)
+                if (value == _isMyTeamDayButtonEnabled)
                 {
                     return;
                 }
 
-                _isMyTeamDayButtonEnabledy = value;
+                _isMyTeamDayButtonEnabled = value;
                 this.OnPropertyChanged(nameof(IsMyTeamDayButtonEnabled));
             }
         }

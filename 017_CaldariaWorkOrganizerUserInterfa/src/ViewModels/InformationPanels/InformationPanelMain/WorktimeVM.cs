@@ -258,8 +258,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 PhoneNumberMobile = user.PhoneNumberMobile,
                 PathToImage = !string.IsNullOrEmpty(user.PathToImage) ? Path.Combine(pathToUserImages, user.PathToImage??"") : Path.Combine(pathToUserImages, @"default_user_image.png"),
                 PresenceTimeBookingModels = GetPresenceTimeBookingModels(user),
-                PresenceTimeBookingMonthModels = GetPresenceTimeBookingMonthMOdels(user),
-                PresenceTimeBookingYearModels = GetPresenceTimeBookingYearMOdels(user),
+                PresenceTimeBookingMonthModels = GetPresenceTimeBookingMonthModels(user),
+                PresenceTimeBookingYearModels = GetPresenceTimeBookingYearModels(user),
                 PresenceTimeBookingMonthReportModels = GetPresenceTimeBookingMonthReportModels(user),
             };
 
@@ -414,7 +414,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Returns an empty list unless the month view is enabled. Otherwise it gives one entry per
         /// stored report of the chosen year, in month order.
         /// </summary>
-        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingMonthMOdels(CommonLayout.Database.Models.User userFromDatabase)
+        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingMonthModels(CommonLayout.Database.Models.User userFromDatabase)
         {
             var presenceTimeBookingMonthModels = new ObservableCollection<PresenceTimeBookingMonthModel>();
 
@@ -475,7 +475,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Returns an empty list unless the year view is enabled. Otherwise it returns four
         /// entries, one per year from year-3 to year, each summing that year's month reports.
         /// </summary>
-        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingYearMOdels(CommonLayout.Database.Models.User userFromDatabase)
+        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingYearModels(CommonLayout.Database.Models.User userFromDatabase)
         {
             var presenceTimeBookingMonthModels = new ObservableCollection<PresenceTimeBookingMonthModel>();
 
