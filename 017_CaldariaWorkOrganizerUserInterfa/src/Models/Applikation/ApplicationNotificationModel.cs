@@ -234,9 +234,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Applikation
             }
         }
 
-        public string Description { get { return _description; } set { _description = value; OnPropertyChanged("Description"); OnPropertyChanged("DescriptionShort"); OnPropertyChanged("ToolTipOfPassword"); OnPropertyChanged("DescriotionToShowIn"); } }
+        public string Description { get { return _description; } set { _description = value; OnPropertyChanged("Description"); OnPropertyChanged("DescriptionShort"); OnPropertyChanged("ToolTipOfPassword"); OnPropertyChanged("DescriptionToShowIn"); } }
 
-        public string DescriotionToShowIn
+        public string DescriptionToShowIn
         {
             get
             {

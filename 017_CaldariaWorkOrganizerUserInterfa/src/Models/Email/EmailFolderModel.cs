@@ -231,7 +231,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
             }
         }
 
-        public bool IsNumberCommonKeyAvailabel { get { return NumberCommonKey.HasValue; } }
+        public bool IsNumberCommonKeyAvailable { get { return NumberCommonKey.HasValue; } }
         public NumberCommonKeyType? NumberCommonKey
         {
             get
@@ -242,7 +242,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
             {
                 _numberCommonKey = value;
                 OnPropertyChanged("NumberCommonKey");
-                OnPropertyChanged("IsNumberCommonKeyAvailabel");
+                OnPropertyChanged("IsNumberCommonKeyAvailable");
             }
         }
 

@@ -572,18 +572,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
                 return _numberCommonKey;
             }
 
-            // Null clears the key and makes IsNumberCommonKeyAvailabel false. Listeners get the
+            // Null clears the key and makes IsNumberCommonKeyAvailable false. Listeners get the
             // nullable value after PropertyChanged has been raised.
             set
             {
                 _numberCommonKey = value;
                 OnPropertyChanged("NumberCommonKey");
-                OnPropertyChanged("IsNumberCommonKeyAvailabel");
+                OnPropertyChanged("IsNumberCommonKeyAvailable");
                 OnNumberCommonKeyChanged?.Invoke(this, value);
             }
         }
 
-        public bool IsNumberCommonKeyAvailabel
+        public bool IsNumberCommonKeyAvailable
         {
             get
             {
