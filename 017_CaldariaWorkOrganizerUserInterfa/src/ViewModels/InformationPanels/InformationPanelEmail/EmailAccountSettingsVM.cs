@@ -51,7 +51,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly IComponentContext _container;
         private ObservableCollection<EnumEnumerationMember> _emailFilters;
         private EmailAccountPreConfiguration _currentEmailAccountPreConfiguration;
-        private readonly Lazy<ICommand> _resetSynchoniseEmailsFromServerCommand;
+        private readonly Lazy<ICommand> _resetSynchroniseEmailsFromServerCommand;
         private readonly BusinessLayout.Email.Interfaces.IManageEmailClient _manageEmailClient;
         private readonly IDialogService _dialogService;
         #endregion
@@ -84,7 +84,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _permissionModels = new ObservableCollection<EmailAccountPermissionModel>();
             _addPermissionToEmailAccountCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddPermissionToEmailAccountCommandExecute, () => true));
             _removePermissionFromEmailAccountCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemovePermissionFromEmailAccountCommandExecute, () => true));
-            _resetSynchoniseEmailsFromServerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetRulesFilterCommandExecute, () => true));
+            _resetSynchroniseEmailsFromServerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetRulesFilterCommandExecute, () => true));
 
             OnPropertyChanged("IsGroupBoxEmailAccountDescriptionVisible");
         }
@@ -109,9 +109,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public ICommand ResetSynchoniseEmailsFromServerCommand
+        public ICommand ResetSynchroniseEmailsFromServerCommand
         {
-            get { return _resetSynchoniseEmailsFromServerCommand?.Value; }
+            get { return _resetSynchroniseEmailsFromServerCommand?.Value; }
         }
 
         public ObservableCollection<EnumEnumerationMember> EmailFilters

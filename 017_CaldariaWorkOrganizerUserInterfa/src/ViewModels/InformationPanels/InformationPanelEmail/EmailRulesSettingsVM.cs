@@ -701,14 +701,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 List<EmailFolder> emailFolders = new List<EmailFolder>();
                 emailFolders.Add(SelectedUserEmailAccount?.EmailFolder);
-                var emailFoldersFromThree = GetEmailFoldersFromThreee(emailFolders);
-                if (emailFoldersFromThree == null)
+                var emailFoldersFromTree = GetEmailFoldersFromTree(emailFolders);
+                if (emailFoldersFromTree == null)
                 {
-                    emailFoldersFromThree = new List<EmailFolder>();
+                    emailFoldersFromTree = new List<EmailFolder>();
                 }
-                if (emailFoldersFromThree != null && emailFoldersFromThree.Count > 0)
+                if (emailFoldersFromTree != null && emailFoldersFromTree.Count > 0)
                 {
-                    var orderList = new List<EmailFolder>(emailFoldersFromThree.OrderBy(x => x?.Name));
+                    var orderList = new List<EmailFolder>(emailFoldersFromTree.OrderBy(x => x?.Name));
                     foreach (var item in orderList)
                     {
                         _emailFolders.Add(new EnumEnumerationMember()
@@ -726,7 +726,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Depth-first walk that lists each folder before its children and skips null entries. Any
         /// exception ends the walk, and the folders gathered so far are returned.
         /// </summary>
-        private IList<EmailFolder> GetEmailFoldersFromThreee(List<EmailFolder> _tasks)
+        private IList<EmailFolder> GetEmailFoldersFromTree(List<EmailFolder> _tasks)
         {
             List<EmailFolder> emailFolders = null;
             if (emailFolders == null)
@@ -745,7 +745,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     emailFolders.Add(item);
                     if (item.Children?.Count > 0)
                     {
-                        emailFolders.AddRange(GetEmailFoldersFromThreee(item.Children.ToList()));
+                        emailFolders.AddRange(GetEmailFoldersFromTree(item.Children.ToList()));
                     }
                 }
 

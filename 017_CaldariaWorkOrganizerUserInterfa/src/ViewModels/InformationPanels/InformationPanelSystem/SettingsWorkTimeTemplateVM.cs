@@ -481,7 +481,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
          // The loaded values go through the public properties, not the fields, so each one raises
          // change notifications for the view and for both sums.
-         InitialiseDefaultWorkTimeTEmplate(_workTimeTemplate);
+         InitialiseDefaultWorkTimeTemplate(_workTimeTemplate);
 
          // Any cursor override is cleared here, so the normal cursor returns once the values are
          // in place.
@@ -492,7 +492,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
       /// Initialise default time template
       /// </summary>
       /// <param name="workTimeTemplate">Work TTime Template</param>
-      private void InitialiseDefaultWorkTimeTEmplate(in WorkTimeTemplate workTimeTemplate)
+      private void InitialiseDefaultWorkTimeTemplate(in WorkTimeTemplate workTimeTemplate)
       {
          MondayWorkTime = workTimeTemplate.MondayWorkTime;
          MondayPause = workTimeTemplate.MondayPause;
