@@ -84,12 +84,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _permissionModels = new ObservableCollection<EmailAccountPermissionModel>();
             _addPermissionToEmailAccountCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddPermissionToEmailAccountCommandExecute, () => true));
             _removePermissionFromEmailAccountCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemovePermissionFromEmailAccountCommandExecute, () => true));
-            _resetSynchroniseEmailsFromServerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetRulesFilterCommandExecute, () => true));
+            _resetSynchroniseEmailsFromServerCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetSynchroniseEmailsFromServerCommandExecute, () => true));
 
             OnPropertyChanged("IsGroupBoxEmailAccountDescriptionVisible");
         }
 
-        private void OnResetRulesFilterCommandExecute(object obj)
+        private void OnResetSynchroniseEmailsFromServerCommandExecute(object obj)
         {
             QuestionDialogViewModel current = new QuestionDialogViewModel(LanguageTranslator.Instance["Email.RESET_EMAIL_SYNCHRONISATION"], 
                                                                           string.Format(LanguageTranslator.Instance["Email.DoYouReallyWantToResetEmailSynchronisationOnlEmailFromLast24HoursWillBeSynchronised"], "..."));
