@@ -39,12 +39,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly IApplicationAgent _applicationAgent;
         private readonly IManageDatabase _manageDatabase;
         private readonly ILog _log;
-        private readonly Lazy<ICommand> _addSaveTaskFilterCommand;
-        private readonly Lazy<ICommand> _deleteTaskFilterCommand;
-        private readonly Lazy<ICommand> _resetRulesFilterCommand;
+        private readonly Lazy<ICommand> _addSavePreConfigurationCommand;
+        private readonly Lazy<ICommand> _deletePreConfigurationCommand;
+        private readonly Lazy<ICommand> _resetPreConfigurationCommand;
         private readonly Lazy<ICommand> _setDefaultPathCommand;
         private bool _isSaveFilterButtonEnabled;
-        private ObservableCollection<EnumEnumerationMember> _emailFilters;
+        private ObservableCollection<EnumEnumerationMember> _emailAccountPreConfigurations;
 
         public SettingsEmailVM(
             IApplicationAgent applicationAgent,
@@ -58,13 +58,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
             _manageConfiguration = manageConfiguration;
-            _selectEmailPathCommand = new Lazy<ICommand>(() => new RelayCommand(SelectBinderPathCommandExecute));
+            _selectEmailPathCommand = new Lazy<ICommand>(() => new RelayCommand(SelectEmailPathCommandExecute));
             // The second argument is passed as true; the shown code does not take it apart.
             _saveCommand = new Lazy<ICommand>(() => new RelayCommand(SaveCommandExecute, true));
             var configuration = _manageConfiguration.GetConfiguration();
-            _addSaveTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSaveTaskFilterCommandExecute));
-            _deleteTaskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskFilterCommandExecute));
-            _resetRulesFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetRulesFilterCommandExecute));
+            _addSavePreConfigurationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSavePreConfigurationCommandExecute));
+            _deletePreConfigurationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeletePreConfigurationCommandExecute));
+            _resetPreConfigurationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnResetPreConfigurationCommandExecute));
             // Starts with an empty preset so bindings never see a null object.
             CurrentEmailAccountPreConfiguration = new EmailAccountPreConfiguration();
             _setDefaultPathCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSetDefaultPathCommandExecute));
@@ -82,9 +82,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand SetDefaultPathCommand => _setDefaultPathCommand?.Value;
 
-        public ICommand ResetRulesFilterCommand => _resetRulesFilterCommand?.Value;
+        public ICommand ResetPreConfigurationCommand => _resetPreConfigurationCommand?.Value;
 
-        public ICommand AddSaveTaskFilterCommand => _addSaveTaskFilterCommand?.Value;
+        public ICommand AddSavePreConfigurationCommand => _addSavePreConfigurationCommand?.Value;
 
         public EmailAccountPreConfiguration CurrentEmailAccountPreConfiguration
         {
@@ -99,7 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void AddSaveTaskFilterCommandExecute(object obj)
+        private void AddSavePreConfigurationCommandExecute(object obj)
         {
             // An empty name is logged and rejected, so no preset is ever saved or looked up with
             // an empty key.
@@ -147,26 +147,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The save button stays off until focus in the name box finds a name that is not
             // stored yet.
             IsSaveFilterButtonEnabled = false;
-            OnPropertyChanged(nameof(EmailFilters));
+            OnPropertyChanged(nameof(EmailAccountPreConfigurations));
 
             // This only clears the wait cursor; this method never sets it.
             Mouse.OverrideCursor = null;
         }
 
-        public ObservableCollection<EnumEnumerationMember> EmailFilters
+        public ObservableCollection<EnumEnumerationMember> EmailAccountPreConfigurations
         {
             get
             {
-                if (_emailFilters == null)
+                if (_emailAccountPreConfigurations == null)
                 {
-                    _emailFilters = new ObservableCollection<EnumEnumerationMember>();
+                    _emailAccountPreConfigurations = new ObservableCollection<EnumEnumerationMember>();
                 }
                 // The getter rebuilds the whole collection on every read, so raising a change for
-                // EmailFilters is what reloads the list after an add or a delete.
-                _emailFilters.Clear();
+                // EmailAccountPreConfigurations is what reloads the list after an add or a delete.
+                _emailAccountPreConfigurations.Clear();
                 // The first entry has a null Value and an empty Description, so the list always
                 // starts with an empty choice ahead of the stored presets.
-                _emailFilters.Add(new EnumEnumerationMember
+                _emailAccountPreConfigurations.Add(new EnumEnumerationMember
                 {
                     Value = null,
                     Description = ""
@@ -191,7 +191,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     foreach (var filter in orderEmailAccountPreConfiguration)
                     {
-                        _emailFilters.Add(new EnumEnumerationMember
+                        _emailAccountPreConfigurations.Add(new EnumEnumerationMember
                         {
                             Value = filter,
                             Description = filter?.EmailProviderName
@@ -202,19 +202,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Reading the list also clears the edited preset, so each refresh after a save or
                 // delete leaves the form empty.
                 CurrentEmailAccountPreConfiguration = new EmailAccountPreConfiguration();
-                return _emailFilters;
+                return _emailAccountPreConfigurations;
             }
         }
 
-        private void OnResetRulesFilterCommandExecute(object obj)
+        private void OnResetPreConfigurationCommandExecute(object obj)
         {
             CurrentEmailAccountPreConfiguration = new EmailAccountPreConfiguration();
         }
 
         public void GotFocusFilterName(object sender, RoutedEventArgs routedEventArgs)
         {
-            var taskFilterr = sender as TextBox;
-            if (taskFilterr != null)
+            var providerNameTextBox = sender as TextBox;
+            if (providerNameTextBox != null)
             {
                 var setting = _manageDatabase.GetSettings()
                     .FirstOrDefault();
@@ -224,7 +224,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // If no presets are stored, data is null, no match is found, and the button is
                 // switched on.
-                var currentFilter = data?.FirstOrDefault(x => x?.EmailProviderName == taskFilterr?.Text);
+                var currentFilter = data?.FirstOrDefault(x => x?.EmailProviderName == providerNameTextBox?.Text);
                 if (currentFilter != null)
                 {
                     IsSaveFilterButtonEnabled = false;
@@ -246,9 +246,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public ICommand DeleteTaskFilterCommand => _deleteTaskFilterCommand?.Value;
+        public ICommand DeletePreConfigurationCommand => _deletePreConfigurationCommand?.Value;
 
-        private void DeleteTaskFilterCommandExecute(object obj)
+        private void DeletePreConfigurationCommandExecute(object obj)
         {
             // The same empty-name check as adding; without it an empty name would be compared
             // against stored entries.
@@ -281,7 +281,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             setting.SetEmailAccountPreConfigurationSettings(data);
             _manageDatabase.UpdateSetting(setting);
-            OnPropertyChanged(nameof(EmailFilters));
+            OnPropertyChanged(nameof(EmailAccountPreConfigurations));
             Mouse.OverrideCursor = null;
         }
 
@@ -317,7 +317,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand SaveCommand => _saveCommand.Value;
         public ICommand SelectEmailPathCommand => _selectEmailPathCommand.Value;
 
-        private void SelectBinderPathCommandExecute()
+        private void SelectEmailPathCommandExecute()
         {
             // Starts the folder picker at the current path. A cancelled dialog leaves the path
             // unchanged.
