@@ -25,8 +25,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     internal class SettingsApplicationVM : BaseMvvmViewModel, ISettingsApplicationVM
     {
         private readonly Lazy<ICommand> _saveCommand;
-        private string _binderPathTextBox;
-        private readonly Lazy<ICommand> _selectBinderPathCommand;
+        private string _applicationPathTextBox;
+        private readonly Lazy<ICommand> _selectApplicationPathCommand;
         private readonly IManageConfiguration _manageConfiguration;
         private readonly IApplicationAgent _applicationAgent;
         private readonly IManageDatabase _manageDatabase;
@@ -38,7 +38,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
             _manageConfiguration = manageConfiguration;
-            _selectBinderPathCommand = new Lazy<ICommand>(() => new RelayCommand(SelectBinderPathCommandExecute, () => true));
+            _selectApplicationPathCommand = new Lazy<ICommand>(() => new RelayCommand(SelectApplicationPathCommandExecute, () => true));
             _saveCommand = new Lazy<ICommand>(()=>new RelayCommand(SaveCommandExecute, true));
             var tempLocalConfigValue = _manageConfiguration.GetConfiguration();
             this._setDefaultPathCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSetDefaultPathCommandExecute, () => true));
@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnSetDefaultPathCommandExecute(object obj)
         {
-            this.BinderPathTextBox = "";
+            this.ApplicationPathTextBox = "";
         }
         private readonly Lazy<ICommand> _setDefaultPathCommand;
         public ICommand SetDefaultPathCommand
@@ -78,38 +78,38 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return true;
             }
         }
-        public string BinderPathTextBox
+        public string ApplicationPathTextBox
         {
-            get => _binderPathTextBox;
+            get => _applicationPathTextBox;
             set
             {
                 // Skips the change notification when the value is the same, so a reload or a
                 // cancelled browse does not raise it.
-                if (_binderPathTextBox == value)
+                if (_applicationPathTextBox == value)
                 {
                     return;
                 }
 
-                _binderPathTextBox = value;
-                OnPropertyChanged(nameof(BinderPathTextBox));
+                _applicationPathTextBox = value;
+                OnPropertyChanged(nameof(ApplicationPathTextBox));
             }
         }
         public ICommand SaveCommand => _saveCommand.Value;
 
-        public ICommand SelectBinderPathCommand => _selectBinderPathCommand.Value;
+        public ICommand SelectApplicationPathCommand => _selectApplicationPathCommand.Value;
 
-        private void SelectBinderPathCommandExecute()
+        private void SelectApplicationPathCommandExecute()
         {
             var dialog = new CommonOpenFileDialog();
             // Starts browsing from the folder currently shown; after a reset this is the empty
             // string.
-            dialog.InitialDirectory = BinderPathTextBox;
+            dialog.InitialDirectory = ApplicationPathTextBox;
 
             dialog.IsFolderPicker = true;
             // A cancelled dialog leaves the text box unchanged.
             if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
             {
-                BinderPathTextBox = dialog.FileName;
+                ApplicationPathTextBox = dialog.FileName;
             }
         }
 
@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var tempPersonalUrl = tempSetting.GetSettings();
                 // The indexer adds the key when absent and overwrites it otherwise, so a save
                 // works whether or not the folder was stored before.
-                tempPersonalUrl[SettingType.PersonalUrl] = this.BinderPathTextBox;
+                tempPersonalUrl[SettingType.PersonalUrl] = this.ApplicationPathTextBox;
                 _manageDatabase.UpdateSetting(tempSetting.ID, tempPersonalUrl);
                 _log.Info(LanguageTranslator.Instance["SettingsBinder.TheMainFolderOfTheApplicationsWasChanged"], true);
                 // Raised after the update so the binding re-reads the default flag from the saved
@@ -161,11 +161,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             if (!string.IsNullOrEmpty(tempDefaultPath))
             {
-                BinderPathTextBox = tempDefaultPath;
+                ApplicationPathTextBox = tempDefaultPath;
             }
             else
             {
-                BinderPathTextBox = _applicationAgent.CurrentExecutingDirectory;
+                ApplicationPathTextBox = _applicationAgent.CurrentExecutingDirectory;
             }
         }
 

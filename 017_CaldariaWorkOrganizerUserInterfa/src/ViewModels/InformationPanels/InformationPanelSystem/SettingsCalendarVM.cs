@@ -25,8 +25,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     internal class SettingsCalendarVM : BaseMvvmViewModel, ISettingsCalendarVM
     {
         private readonly Lazy<ICommand> _saveCommand;
-        private string _binderPathTextBox;
-        private readonly Lazy<ICommand> _selectBinderPathCommand;
+        private string _calendarPathTextBox;
+        private readonly Lazy<ICommand> _selectCalendarPathCommand;
         private readonly IManageConfiguration _manageConfiguration;
         private readonly IApplicationAgent _applicationAgent;
         private readonly IManageDatabase _manageDatabase;
@@ -38,7 +38,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
             _manageConfiguration = manageConfiguration;
-            _selectBinderPathCommand = new Lazy<ICommand>(() => new RelayCommand(SelectBinderPathCommandExecute, () => true));
+            _selectCalendarPathCommand = new Lazy<ICommand>(() => new RelayCommand(SelectCalendarPathCommandExecute, () => true));
             _saveCommand = new Lazy<ICommand>(()=>new RelayCommand(SaveCommandExecute, true));
             var tempLocalConfigValue = _manageConfiguration.GetConfiguration();
             this._setDefaultPathCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSetDefaultPathCommandExecute, () => true));
@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnSetDefaultPathCommandExecute(object obj)
         {
-            this.BinderPathTextBox = "";
+            this.CalendarPathTextBox = "";
         }
         private readonly Lazy<ICommand> _setDefaultPathCommand;
         public ICommand SetDefaultPathCommand
@@ -78,38 +78,38 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return true;
             }
         }
-        public string BinderPathTextBox
+        public string CalendarPathTextBox
         {
-            get => _binderPathTextBox;
+            get => _calendarPathTextBox;
             set
             {
                 // Skips the change notification when the value is the same, so a reload or a
                 // cancelled browse does not raise it.
-                if (_binderPathTextBox == value)
+                if (_calendarPathTextBox == value)
                 {
                     return;
                 }
 
-                _binderPathTextBox = value;
-                OnPropertyChanged(nameof(BinderPathTextBox));
+                _calendarPathTextBox = value;
+                OnPropertyChanged(nameof(CalendarPathTextBox));
             }
         }
         public ICommand SaveCommand => _saveCommand.Value;
 
-        public ICommand SelectBinderPathCommand => _selectBinderPathCommand.Value;
+        public ICommand SelectCalendarPathCommand => _selectCalendarPathCommand.Value;
 
-        private void SelectBinderPathCommandExecute()
+        private void SelectCalendarPathCommandExecute()
         {
             var dialog = new CommonOpenFileDialog();
             // Starts browsing from the folder currently shown; after a reset this is the empty
             // string.
-            dialog.InitialDirectory = BinderPathTextBox;
+            dialog.InitialDirectory = CalendarPathTextBox;
 
             dialog.IsFolderPicker = true;
             // A cancelled dialog leaves the text box unchanged.
             if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
             {
-                BinderPathTextBox = dialog.FileName;
+                CalendarPathTextBox = dialog.FileName;
             }
         }
 
@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var tempCalendar = tempSetting.GetSettings();
                 // The indexer adds the key when absent and overwrites it otherwise, other setting
                 // entries stay as they were.
-                tempCalendar[SettingType.Calendar] = this.BinderPathTextBox;
+                tempCalendar[SettingType.Calendar] = this.CalendarPathTextBox;
                 _manageDatabase.UpdateSetting(tempSetting.ID, tempCalendar);
                 _log.Info(LanguageTranslator.Instance["SettingsBinder.TheMainFolderOfTheCalendarMeetingWasChanged"], true);
                 // Raised after the update so the binding re-reads the default flag from the saved
@@ -161,11 +161,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             if (!string.IsNullOrEmpty(tempDefaultPath))
             {
-                BinderPathTextBox = tempDefaultPath;
+                CalendarPathTextBox = tempDefaultPath;
             }
             else
             {
-                BinderPathTextBox = _applicationAgent.CurrentExecutingDirectory;
+                CalendarPathTextBox = _applicationAgent.CurrentExecutingDirectory;
             }
         }
 
