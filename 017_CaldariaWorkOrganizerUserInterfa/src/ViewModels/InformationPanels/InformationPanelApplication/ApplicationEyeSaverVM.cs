@@ -208,7 +208,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         private static bool _synchronisationIsAllowed = true;
 
-        private async void UpadateAlarmsAsync()
+        private async void UpdateAlarmsAsync()
         {
             try
             {
