@@ -399,22 +399,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             ListView view = (ListView)userListView;
             if (SelectedEmailAccountModel == null) return;
-            ListViewItem rvItemCurrent = null;
-            foreach (EmailAccountModel userModel in view.Items)
+            ListViewItem listViewItem = null;
+            foreach (EmailAccountModel emailAccountModel in view.Items)
             {
-                if (userModel.Index != SelectedEmailAccountModel.Index)
+                if (emailAccountModel.Index != SelectedEmailAccountModel.Index)
                 {
-                    rvItemCurrent = (ListViewItem)(view.ItemContainerGenerator.ContainerFromIndex(userModel.Index));
-                    if (rvItemCurrent != null)
+                    listViewItem = (ListViewItem)(view.ItemContainerGenerator.ContainerFromIndex(emailAccountModel.Index));
+                    if (listViewItem != null)
                     {
-                        rvItemCurrent.AllowDrop = false;
+                        listViewItem.AllowDrop = false;
                     }
                 }
             }
-            rvItemCurrent = (ListViewItem)view.ItemContainerGenerator.ContainerFromIndex(SelectedEmailAccountModel.Index);
-            if (rvItemCurrent != null)
+            listViewItem = (ListViewItem)view.ItemContainerGenerator.ContainerFromIndex(SelectedEmailAccountModel.Index);
+            if (listViewItem != null)
             {
-                rvItemCurrent.AllowDrop = true;
+                listViewItem.AllowDrop = true;
             }
 
             view.ScrollIntoView(SelectedEmailAccountModel);
@@ -600,25 +600,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(emailAccountModel.Index);
                     listView.ScrollIntoView(listView.Items[emailAccountModel.Index]);
-                    ListViewItem rvItemCurrent = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
-                    if (rvItemCurrent != null)
+                    ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
+                    if (listViewItem != null)
                     {
-                        rvItemCurrent.AllowDrop = true;
+                        listViewItem.AllowDrop = true;
                     }
                     listView.SelectedItem = null;
-                    listView.ScrollIntoView(rvItemCurrent);
+                    listView.ScrollIntoView(listViewItem);
                 }
             }
         }
         private void ClearFocusOnCurrentUserListView(object userListView)
         {
             ListView view = (ListView)userListView;
-            foreach (EmailAccountModel userModel in view.Items)
+            foreach (EmailAccountModel emailAccountModel in view.Items)
             {
-                ListViewItem rvItemCurrent = (ListViewItem)(view.ItemContainerGenerator.ContainerFromIndex(userModel.Index));
-                if (rvItemCurrent != null)
+                ListViewItem listViewItem = (ListViewItem)(view.ItemContainerGenerator.ContainerFromIndex(emailAccountModel.Index));
+                if (listViewItem != null)
                 {
-                    rvItemCurrent.AllowDrop = false;
+                    listViewItem.AllowDrop = false;
                 }
             }
         }

@@ -420,12 +420,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // Accounts come from currentUser, but ownership and write permission are checked
             // against CurrentLoggedUser. An account shows only if the logged-in user created it or
             // holds UserPermissionWrite on it, and the list is ordered by SMTP address.
-            var ss = currentUser.EmailAccounts?.Where(x => x.CreatedBy.ID == CurrentLoggedUser.ID || x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.All)).OrderBy(x=> x.EmailSmtp).ToList(); 
+            var emailAccounts = currentUser.EmailAccounts?.Where(x => x.CreatedBy.ID == CurrentLoggedUser.ID || x.Permissions.Any(y => y.User.ID == CurrentLoggedUser.ID && y.EmailPermissionType == EmailPermissionType.All)).OrderBy(x=> x.EmailSmtp).ToList(); 
             // When no account qualifies, the list is emptied in place and the current selection
             // stays as it was.
-            if (ss != null && ss.Count > 0)
+            if (emailAccounts != null && emailAccounts.Count > 0)
             {
-                foreach (var emailAccount in ss)
+                foreach (var emailAccount in emailAccounts)
                 {
                     EnumEnumerationMember? chkItem = null;
                     EnumEnumerationMember? newItem = new EnumEnumerationMember();

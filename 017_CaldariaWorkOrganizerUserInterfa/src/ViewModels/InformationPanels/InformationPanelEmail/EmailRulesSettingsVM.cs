@@ -1440,18 +1440,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         private List<string> GetEmailAutocompleteList()
         {
-            List<string> s = new List<string>();
+            List<string> emailAutocompleteList = new List<string>();
             // Addresses come from the selected account, and empty entries are skipped. With no
             // account, the list is empty.
             if (SelectedUserEmailAccount?.EmailAutoCompleteList != null && SelectedUserEmailAccount?.EmailAutoCompleteList.Count > 0)
             {
                 foreach (var item in SelectedUserEmailAccount.EmailAutoCompleteList)
                 {
-                    if (!string.IsNullOrEmpty(item.Email)) s.Add(item.Email);
+                    if (!string.IsNullOrEmpty(item.Email)) emailAutocompleteList.Add(item.Email);
                 }
             }
 
-            return s;
+            return emailAutocompleteList;
         }
         /// <summary>
         /// The order of this palette sets the indices returned by GetColorIndex.

@@ -383,13 +383,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
 
 
-                    EnumEnumerationMember lo = new EnumEnumerationMember();
-                    lo.Description = emailAccount.EmailSmtp ?? "";
-                    lo.ID = emailAccount.ID;
-                    lo.Value = emailAccount;
+                    EnumEnumerationMember emailAccountItem = new EnumEnumerationMember();
+                    emailAccountItem.Description = emailAccount.EmailSmtp ?? "";
+                    emailAccountItem.ID = emailAccount.ID;
+                    emailAccountItem.Value = emailAccount;
                     if (_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == emailAccount.ID) == null)
                     {
-                        UserEmailAccountsSignatureList.Add(lo);
+                        UserEmailAccountsSignatureList.Add(emailAccountItem);
                     }
                 }
                 UserEmailAccountsSignatureList = _userEmailAccountsSignatureList.ToList();
@@ -930,7 +930,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (user.IsInactive)
                         continue;
 
-                    EnumEnumerationMember lo = new EnumEnumerationMember();
+                    EnumEnumerationMember userItem = new EnumEnumerationMember();
                     string isextern = user.IsExternalEmployee ? "(o.)" : "";
 
                     User userSearch = _usersFromDatabase?.FirstOrDefault(x => x.ID == user.ID);
@@ -938,13 +938,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (userSearch != null)
                     {
 
-                        lo.Description = user.LastName + " " + user.FirstName + " " + isextern;
-                        lo.ID = user.ID;
-                        lo.Value = _usersFromDatabase?.FirstOrDefault(x => x.ID == user.ID);
+                        userItem.Description = user.LastName + " " + user.FirstName + " " + isextern;
+                        userItem.ID = user.ID;
+                        userItem.Value = _usersFromDatabase?.FirstOrDefault(x => x.ID == user.ID);
 
                         if (_systemUsers.FirstOrDefault(x => x.ID == user.ID) == null)
                         {
-                            _systemUsers.Add(lo);
+                            _systemUsers.Add(userItem);
                         }
                     }
 

@@ -556,11 +556,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 foreach (TaskAcceptanceCriteriaModel item in listView.Items)
                 {
-                    var itemleave = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(item.Index);
+                    var listViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(item.Index);
 
-                    if (itemleave != null)
+                    if (listViewItem != null)
                     {//all others needs false
-                        itemleave.AllowDrop = false;
+                        listViewItem.AllowDrop = false;
                     }
                 }
             }
@@ -650,13 +650,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     listView.SelectedItem = listView.Items.GetItemAt(item.Index);
                     listView.ScrollIntoView(listView.Items[item.Index]);
 
-                    var itemleave = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
-                    if (itemleave != null)
+                    var listViewItem = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
+                    if (listViewItem != null)
                     {
-                        itemleave.AllowDrop = true;
+                        listViewItem.AllowDrop = true;
                     }
 
-                    listView.ScrollIntoView(itemleave);
+                    listView.ScrollIntoView(listViewItem);
                 }
             }
         }
@@ -680,22 +680,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     continue;
                 }
 
-                var itemleave = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(item.Index);
+                var listViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(item.Index);
 
-                if (itemleave != null)
+                if (listViewItem != null)
                 {//all others needs false
-                    itemleave.AllowDrop = false;
+                    listViewItem.AllowDrop = false;
                 }
             }
 
-            var itemleaveFoc = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(CurrentEmailTaskRelationModel.Index);
+            var selectedListViewItem = (ListViewItem)listView.ItemContainerGenerator.ContainerFromIndex(CurrentEmailTaskRelationModel.Index);
 
-            if (itemleaveFoc != null)
+            if (selectedListViewItem != null)
             {
-                itemleaveFoc.AllowDrop = true;
+                selectedListViewItem.AllowDrop = true;
             }
 
-            listView.ScrollIntoView(itemleaveFoc);
+            listView.ScrollIntoView(selectedListViewItem);
         }
 
         /// <summary>
