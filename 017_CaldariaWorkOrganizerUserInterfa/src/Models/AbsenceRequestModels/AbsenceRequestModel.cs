@@ -145,12 +145,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.AbsenceRequestModels
         {
            
 
-            foreach(var absenesResponsibleUser in absenceResponsibles)
+            foreach(var absenceResponsibleUser in absenceResponsibles)
             {
-                if(absenesResponsibleUser.User.ID != CurrentLoggedUserID)
+                if(absenceResponsibleUser.User.ID != CurrentLoggedUserID)
                 {
-                 if(  absenesResponsibleUser.AbsenceDecisionType == AbsenceDecisionType.Pending ||
-                        absenesResponsibleUser.AbsenceDecisionType == AbsenceDecisionType.Declined)
+                 if(  absenceResponsibleUser.AbsenceDecisionType == AbsenceDecisionType.Pending ||
+                        absenceResponsibleUser.AbsenceDecisionType == AbsenceDecisionType.Declined)
                     {
                         return false;
                     }
@@ -159,11 +159,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.AbsenceRequestModels
 
            // When the current user is not among the responsibles, this is null and the result is
            // false.
-           var absenesResponsibleUser2 =  absenceResponsibles.FirstOrDefault(x => x.User.ID == CurrentLoggedUserID);
-            if (absenesResponsibleUser2 == null)
+           var currentUserResponsible =  absenceResponsibles.FirstOrDefault(x => x.User.ID == CurrentLoggedUserID);
+            if (currentUserResponsible == null)
                 return false;
             // This reduces to the user's own decision being Accepted, Pending or Declined.
-            if ( !(absenesResponsibleUser2.AbsenceDecisionType != AbsenceDecisionType.Accepted && absenesResponsibleUser2.AbsenceDecisionType != AbsenceDecisionType.Pending) || absenesResponsibleUser2.AbsenceDecisionType == AbsenceDecisionType.Declined)
+            if ( !(currentUserResponsible.AbsenceDecisionType != AbsenceDecisionType.Accepted && currentUserResponsible.AbsenceDecisionType != AbsenceDecisionType.Pending) || currentUserResponsible.AbsenceDecisionType == AbsenceDecisionType.Declined)
                     {
                         return true;
                     }
