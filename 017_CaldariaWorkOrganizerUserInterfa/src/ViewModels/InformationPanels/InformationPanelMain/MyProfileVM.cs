@@ -41,9 +41,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly IManageDatabase _managaDatabase;
         private readonly IApplicationAgent _applicationAgent;
-        private User _currenUser;
+        private User _currentUser;
         private GenderType _gender;
-        private DateTime _birtday = DateTime.Now;
+        private DateTime _birthday = DateTime.Now;
         private bool _showMyBirthdayDateAnother;
         private string _description;
         private readonly Lazy<ICommand> _saveCommand;
@@ -325,7 +325,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         string imageExtension = Path.GetExtension(this.UserPicturePathTextBox);
                         // A GUID file name keeps copies in the shared folder from overwriting each
                         // other, and the original extension is kept. Only the file name goes to
-                        // the database, and GetCurrentUSer rebuilds the full path from the folder.
+                        // the database, and GetCurrentUser rebuilds the full path from the folder.
                         string newImageName = string.Format("{0}{1}", Guid.NewGuid(), imageExtension);
 
                         string destinationFile = Path.Combine(userImageDirectory, newImageName ?? "");
@@ -450,7 +450,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                CurrentUser = GetCurrentUSer(_currentUserFromDatabase);
+                CurrentUser = GetCurrentUser(_currentUserFromDatabase);
                 // ReportProgress needs WorkerReportsProgress set to true before the run starts.
                 _backgroundWorker.WorkerReportsProgress = true;
                 _backgroundWorker.DoWork += BackgroundWorker_DoWork;
@@ -599,11 +599,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public DateTime Birthday
         {
-            get => _birtday;
+            get => _birthday;
             set
             {
-                if (value == _birtday) return;
-                _birtday = value;
+                if (value == _birthday) return;
+                _birthday = value;
                 OnPropertyChanged(nameof(Birthday));
             }
         }
@@ -652,7 +652,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Copies the database fields into the display model and also sets the matching editable
         /// properties of this view model. A birthday equal to DateTime.MinValue is shown as today.
         /// </summary>
-        private User GetCurrentUSer(CommonLayout.Database.Models.User user)
+        private User GetCurrentUser(CommonLayout.Database.Models.User user)
         {
             User currentUSer = new User();
 
@@ -716,7 +716,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public bool IsProgressBarVisible { get => _isProgressBarVisible; set { if (_isProgressBarVisible == value) return; _isProgressBarVisible = value; OnPropertyChanged(nameof(IsProgressBarVisible)); } }
 
-        public User CurrentUser { get => _currenUser; private set { if (_currenUser == value) return; _currenUser = value; OnPropertyChanged(nameof(CurrentUser)); } }
+        public User CurrentUser { get => _currentUser; private set { if (_currentUser == value) return; _currentUser = value; OnPropertyChanged(nameof(CurrentUser)); } }
 
         #region public Commands
         /// <summary>

@@ -26,8 +26,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         readonly IManageDatabase _managaDatabase;
         readonly IApplicationAgent _applicationAgent;
 
-        User _currenUser;
-        DateTime _birtday = DateTime.Now;
+        User _currentUser;
+        DateTime _birthday = DateTime.Now;
         GenderType _gender;
         bool _showMyBirthdayDateAnother;
         string _description;
