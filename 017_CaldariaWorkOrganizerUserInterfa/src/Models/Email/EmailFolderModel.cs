@@ -94,7 +94,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
                     OnPropertyChanged("Name");
                     OnPropertyChanged("ShortName");
                     OnPropertyChanged("ShortNameRightPanel");
-                    OnPropertyChanged("ShortNameThreeView");
+                    OnPropertyChanged("ShortNameTreeView");
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Email
         /// A null Name is returned as null because the length test is then false. A name over 58
         /// characters keeps 55 plus "... ", giving 59.
         /// </summary>
-        public string ShortNameThreeView
+        public string ShortNameTreeView
         {
             get
             {
