@@ -70,7 +70,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
         // database insert, and its ordinal places it after every existing sibling.
         CurrentEmailFolderModel = new EmailFolderModel
         {
-            Ordinal = GetHeigestOrdinalToSortItems(currentFile),
+            Ordinal = GetHighestOrdinalToSortItems(currentFile),
             Parent = currentFile,
             CurrentLoggedUserID = CurrentLoggedUser.ID,
             Level = GetLevel(currentFile),
@@ -109,7 +109,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     /// last. With no children, or a null list, the result is 1. For example, children with ordinals
     /// 2 and 5 give 6.
     /// </summary>
-    private long GetHeigestOrdinalToSortItems(EmailFolderModel parentEmailFolderModel)
+    private long GetHighestOrdinalToSortItems(EmailFolderModel parentEmailFolderModel)
     {
         long ordinal = 0;
 
@@ -145,7 +145,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
             {
                 // The database insert comes first, so the model gets its real ID before it joins
                 // the parent's children and before the tree is expanded by that ID.
-                long emailFolderID = AddNewDocumentIntoDatabase(CurrentParentEmailFolderModel, CurrentEmailFolderModel);
+                long emailFolderID = AddNewEmailFolderIntoDatabase(CurrentParentEmailFolderModel, CurrentEmailFolderModel);
 
                 CurrentEmailFolderModel.ID = emailFolderID;
 
@@ -178,7 +178,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
                 // Parent, ordinal and creator keep their stored values.
                 EmailFolder xamlFileToUpdate;
                 xamlFileToUpdate = _manageDatabase.GetEmailFolderAsync(CurrentEmailFolderModel.ID).Result;
-                xamlFileToUpdate = MapUpdateDocument(xamlFileToUpdate, CurrentEmailFolderModel);
+                xamlFileToUpdate = MapUpdateEmailFolder(xamlFileToUpdate, CurrentEmailFolderModel);
                 _manageDatabase.UpdateEmailFolderAsync(xamlFileToUpdate);
 
                 long emailFolderToExpandID = CurrentEmailFolderModel.ID;
@@ -207,16 +207,16 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
         }
     }
 
-    private EmailFolder MapUpdateDocument(EmailFolder documentToUpdate, EmailFolderModel currentDocumentItemModel)
+    private EmailFolder MapUpdateEmailFolder(EmailFolder emailFolderToUpdate, EmailFolderModel currentEmailFolderModel)
     {
-        documentToUpdate.Name = currentDocumentItemModel.Name;
-        documentToUpdate.Index = currentDocumentItemModel.Index;
-        documentToUpdate.FontColor = currentDocumentItemModel.FontColor;
-        documentToUpdate.FontIsBold = currentDocumentItemModel.FontIsBold;
-        documentToUpdate.NumberCommonKey = currentDocumentItemModel.NumberCommonKey;
-        documentToUpdate.Password = StringOperationHelper.EncryptWithDefaultPublicKey(currentDocumentItemModel.Password, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
+        emailFolderToUpdate.Name = currentEmailFolderModel.Name;
+        emailFolderToUpdate.Index = currentEmailFolderModel.Index;
+        emailFolderToUpdate.FontColor = currentEmailFolderModel.FontColor;
+        emailFolderToUpdate.FontIsBold = currentEmailFolderModel.FontIsBold;
+        emailFolderToUpdate.NumberCommonKey = currentEmailFolderModel.NumberCommonKey;
+        emailFolderToUpdate.Password = StringOperationHelper.EncryptWithDefaultPublicKey(currentEmailFolderModel.Password, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
 
-        return documentToUpdate;
+        return emailFolderToUpdate;
     }
 
     /// <summary>
@@ -226,11 +226,11 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     /// keep the expanded state. Null entries are skipped, and any exception ends the walk without
     /// being reported.
     /// </summary>
-    private void ExpandEmailFolderStructureItem(EmailFolderModel? _mailFolderParent, EmailFolderModel? _rootEmailFolder, IList<EmailFolderModel> _emails, long emailFolderIdToExpand)
+    private void ExpandEmailFolderStructureItem(EmailFolderModel? _mailFolderParent, EmailFolderModel? _rootEmailFolder, IList<EmailFolderModel> _emailFolders, long emailFolderIdToExpand)
     {
         try
         {
-            foreach (EmailFolderModel _item in _emails)
+            foreach (EmailFolderModel _item in _emailFolders)
             {
                 if (_item == null)
                 {
@@ -547,7 +547,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     /// The parent entity is loaded from the database so the new folder is linked to a stored parent
     /// rather than to the view model. The returned ID is the one produced by the insert.
     /// </summary>
-    private long AddNewDocumentIntoDatabase(EmailFolderModel currentParentEmailFolderModel, EmailFolderModel newEmailFolderModel)
+    private long AddNewEmailFolderIntoDatabase(EmailFolderModel currentParentEmailFolderModel, EmailFolderModel newEmailFolderModel)
     {
         var parentEmailFolder = _manageDatabase.GetEmailFolderAsync(currentParentEmailFolderModel.ID).Result;
 
