@@ -235,11 +235,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             // The member chooses the team in the help desk's team tree, the project, and its label.
             object view = SettingsScreens.View(typeof(ProjectHelpDeskUC));
             object helpDesk = ShowMyProjects(member, view);
-            object teamTree = view.GetType().GetField("TreeViewTeams222", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-            teamTree.GetType().GetProperty("SelectedItem").SetValue(teamTree, Assert.Single(Items(view, "TreeViewTeams222")));
-            SettingsScreens.Raise(helpDesk, "SelectedItemChanged222", teamTree);
+            object teamTree = view.GetType().GetField("TreeViewTeams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            teamTree.GetType().GetProperty("SelectedItem").SetValue(teamTree, Assert.Single(Items(view, "TreeViewTeams")));
+            SettingsScreens.Raise(helpDesk, "TeamSelectedItemChanged", teamTree);
             SettingsScreens.Get<ICommand>(helpDesk, "SelectedProjectChangedCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(helpDesk, "ProjectModels").Single(model => model.ID == projectId));
-            SettingsScreens.Get<ICommand>(helpDesk, "SelectedSupportChangedCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(helpDesk, "ProjectSupportLabelModels222")));
+            SettingsScreens.Get<ICommand>(helpDesk, "SelectedSupportChangedCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(helpDesk, "HelpDeskSupportLabelModels")));
             SettingsScreens.Get<TaskModel>(helpDesk, "CurrentTaskModel").Name = "Cannot log in";
             SettingsScreens.Get<ICommand>(helpDesk, "SaveDocumentCommand").Execute(null);
 

@@ -16,8 +16,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.UserControls.InformationPanels.In
         public ProjectHelpDeskUC(IProjectsMyProjectsVM projectsMyProjectsVM)
         {
             InitializeComponent();
-            TreeViewTeams222.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).SelectedItemChanged222;
-            FindProjectTextBox.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocus222;
+            TreeViewTeams.SelectedItemChanged += ((ProjectsMyProjectsVM)projectsMyProjectsVM).TeamSelectedItemChanged;
+            FindProjectTextBox.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusFindProject;
             SupportTITLE.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusSupportTITLETextChanged;
             SupportTITLE.LostFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).LostFocusSupportTITLE;
             FindSupport.GotFocus += ((ProjectsMyProjectsVM)projectsMyProjectsVM).GotFocusFindSupport;

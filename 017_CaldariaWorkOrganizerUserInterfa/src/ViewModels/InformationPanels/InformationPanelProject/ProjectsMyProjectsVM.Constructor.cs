@@ -52,7 +52,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Kept apart from _tasksCache. Both start empty and are filled independently.
         /// </summary>
-        private ICollection<Taask> _tasksCache222 = new List<Taask>();
+        private ICollection<Taask> _supportTasksCache = new List<Taask>();
 
         #endregion private fields > caches
 

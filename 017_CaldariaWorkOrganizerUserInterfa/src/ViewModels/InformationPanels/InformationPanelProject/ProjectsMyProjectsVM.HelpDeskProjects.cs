@@ -346,13 +346,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             set { commentText = value; OnPropertyChanged(nameof(CommentText)); }
         }
 
-        public ObservableCollection<TaskModel> LastUpdatedDocumentsItemModels222
+        public ObservableCollection<TaskModel> LastUpdatedSupportTaskModels
         {
             get
             {
-                if (_lastUpdatedDocumentsItemModels222 == null)
+                if (_lastUpdatedSupportTaskModels == null)
                 {
-                    _lastUpdatedDocumentsItemModels222 = new ObservableCollection<TaskModel>();
+                    _lastUpdatedSupportTaskModels = new ObservableCollection<TaskModel>();
                 }
                 else
                 {
@@ -360,20 +360,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // replaces the field with a new collection, so items added to an earlier
                     // returned instance land in a collection the getter no longer holds; take the
                     // instance once into a local before several Adds.
-                    _lastUpdatedDocumentsItemModels222 = new ObservableCollection<TaskModel>(_lastUpdatedDocumentsItemModels222.OrderByDescending(x => x.LastUpdatedDate).Take(111));
+                    _lastUpdatedSupportTaskModels = new ObservableCollection<TaskModel>(_lastUpdatedSupportTaskModels.OrderByDescending(x => x.LastUpdatedDate).Take(111));
                 }
 
-                return _lastUpdatedDocumentsItemModels222;
+                return _lastUpdatedSupportTaskModels;
             }
         }
 
-        private void InitializeLastUpdatedSupportTsksItemModels()
+        private void InitializeLastUpdatedSupportTaskModels()
         {
             // The clear and rebuild of both caches happen under one lock, so another holder of
             // _lock never sees a half-filled cache.
             lock (_lock)
             {
-                _tasksCache222.Clear();
+                _supportTasksCache.Clear();
                 _projectsCache.Clear();
 
                 // A task is kept when either its last update or its creation falls after this
@@ -420,17 +420,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // from two projects is cached once; tasksTemp is null when a project's Tasks
                     // is null.
                     if (tasksTemp != null)
-                        _tasksCache222 = _tasksCache222.Union(tasksTemp).ToList();
+                        _supportTasksCache = _supportTasksCache.Union(tasksTemp).ToList();
                 }
 
                 // Clear works on a fresh collection built from the current field; the Adds below
                 // each read the getter again, which re-sorts and trims, so the final list stays in
                 // LastUpdatedDate order and never exceeds 111 items.
-                LastUpdatedDocumentsItemModels222.Clear();
+                LastUpdatedSupportTaskModels.Clear();
 
                 // At most 111 of the newest tasks by LastUpdatedDate go through the filters below,
                 // so after skips fewer than 111 can be shown even when more tasks qualify.
-                var selectedTasks = _tasksCache222?.OrderByDescending(x => x.LastUpdatedDate).Take(111).ToList();
+                var selectedTasks = _supportTasksCache?.OrderByDescending(x => x.LastUpdatedDate).Take(111).ToList();
 
                 if (selectedTasks != null && selectedTasks.Count > 0)
                 {
@@ -457,21 +457,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
 
                         TaskModel taskModel = GetTaskModelFromTask(task);
-                        LastUpdatedDocumentsItemModels222.Add(taskModel);
+                        LastUpdatedSupportTaskModels.Add(taskModel);
                     }
                 }
-                OnPropertyChanged(nameof(LastUpdatedDocumentsItemModels222));
+                OnPropertyChanged(nameof(LastUpdatedSupportTaskModels));
             }
         }
 
-        private void InitialiseTreeViewTeams222()
+        private void InitialiseHelpDeskTreeViewTeams()
         {
             // Only the first team returned becomes the root, and any other top-level teams are not
             // added; the list holds one entry even when GetTeams gives nothing.
             var f = new List<Team>() { _manageDatabase.GetTeams()?.FirstOrDefault() };
-            TeamItem t = GetTeamThree222(null, null, f);
+            TeamItem t = GetHelpDeskTeamTree(null, null, f);
 
-            _treeViewTeams222.Items.Add(t);
+            _helpDeskTreeViewTeams.Items.Add(t);
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// becomes the expanded, selected root, and every later team is added under _teamParent;
         /// the root is passed down and returned unchanged.
         /// </summary>
-        private TeamItem GetTeamThree222(TeamItem _teamParent, TeamItem _threeTeam, IList<Team> _teams)
+        private TeamItem GetHelpDeskTeamTree(TeamItem _teamParent, TeamItem _threeTeam, IList<Team> _teams)
         {
             TeamItem _currentSelectedTeam = _teamParent;
 
@@ -525,7 +525,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (team.Children?.Count > 0 && team.IsEnabled)
                 {
-                    _threeTeam = GetTeamThree222(th, _threeTeam, team.Children.ToList());
+                    _threeTeam = GetHelpDeskTeamTree(th, _threeTeam, team.Children.ToList());
                 }
             }
 
@@ -544,14 +544,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public void SelectedItemChanged222(object sender, RoutedEventArgs routedEventArgs)
+        public void TeamSelectedItemChanged(object sender, RoutedEventArgs routedEventArgs)
         {
             ResetSupportLabelModels();
 
-            ProjectSupportLabelModels222.Clear();
-            OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+            HelpDeskSupportLabelModels.Clear();
+            OnPropertyChanged(nameof(HelpDeskSupportLabelModels));
 
-            TeamItem selTeamItem = _treeViewTeams222.SelectedItem as TeamItem;
+            TeamItem selTeamItem = _helpDeskTreeViewTeams.SelectedItem as TeamItem;
             UserSelectedTeam = selTeamItem;
 
             InitializeProjectsModels();
@@ -594,7 +594,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // unselects every model, and the flag is set again just after.
                         SelectedProjectByUser = projectModel;
                         SelectedProjectByUser.IsItemSelected = true;
-                        InitializeProjectSupportLabelModels222(projectModel);
+                        InitializeHelpDeskSupportLabelModels(projectModel);
                     }
                     else
                     {
@@ -607,8 +607,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         SelectedProjectByUser = null;
 
-                        ProjectSupportLabelModels222.Clear();
-                        OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+                        HelpDeskSupportLabelModels.Clear();
+                        OnPropertyChanged(nameof(HelpDeskSupportLabelModels));
 
                         SelectedSupportByUser = null;
                     }
@@ -656,9 +656,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void ResetSupportLabelModels()
         {
-            if (ProjectSupportLabelModels222 != null && ProjectSupportLabelModels222.Count > 0)
+            if (HelpDeskSupportLabelModels != null && HelpDeskSupportLabelModels.Count > 0)
             {
-                foreach (var projectModel in ProjectSupportLabelModels222)
+                foreach (var projectModel in HelpDeskSupportLabelModels)
                 {
                     projectModel.IsItemSelected = false;
                 }
@@ -697,8 +697,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             int foundWeight = 0;
             int counter = 0;
             ProjectModels.Clear();
-            ProjectSupportLabelModels222.Clear();
-            OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+            HelpDeskSupportLabelModels.Clear();
+            OnPropertyChanged(nameof(HelpDeskSupportLabelModels));
             // This placeholder always comes first, and its counts are set to int.MaxValue so any
             // ranking by clicks or match weight keeps it on top; it is not counted in counter.
             var allProject = new Caldaria.WorkOrganizer.UserInterface.Models.Project.ProjectModel
@@ -740,7 +740,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // 0.
                     if (!string.IsNullOrEmpty(x))
                     {
-                        if (!IsValid222(project, ref foundWords, ref foundWeight))
+                        if (!IsProjectValid(project, ref foundWords, ref foundWeight))
                             continue;
                     }
 
@@ -778,7 +778,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Name 3, Tags 2 and Description 1. For example, text found in both Name and Tags gives
         /// foundWords 2 and foundWeight 5.
         /// </summary>
-        private bool IsValid222(Project x, ref int foundWords, ref int foundWeight)
+        private bool IsProjectValid(Project x, ref int foundWords, ref int foundWeight)
         {
 
             string fndXx = GetNewFindTextBox(FindTextBox).Trim();

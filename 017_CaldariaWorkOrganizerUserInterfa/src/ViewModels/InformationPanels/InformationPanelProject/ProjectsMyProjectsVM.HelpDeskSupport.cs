@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     {
         //Find Project House
 
-        public void GotFocus222(object sender, RoutedEventArgs routedEventArgs)
+        public void GotFocusFindProject(object sender, RoutedEventArgs routedEventArgs)
         {
             // Rewrites the box text through GetNewFindTextBox when it gains focus, so the user
             // edits the normalized form rather than the displayed one.
@@ -22,7 +22,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         //projectsSupportLabels
 
-        public ObservableCollection<SupportLabelModel> ProjectSupportLabelModels222
+        public ObservableCollection<SupportLabelModel> HelpDeskSupportLabelModels
         {
             // Each read re-sorts by Name and replaces the collection instance, so bindings and
             // callers get a fresh ObservableCollection, not the one they held before.
@@ -30,36 +30,36 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 int counter = 1;
 
-                if (_projectSupportLabelModels222 == null)
+                if (_helpDeskSupportLabelModels == null)
                 {
-                    _projectSupportLabelModels222 = new ObservableCollection<SupportLabelModel>();
+                    _helpDeskSupportLabelModels = new ObservableCollection<SupportLabelModel>();
                 }
                 else
                 {
                     // Callers that Add through this getter still work because the new instance is
                     // stored back into the field before it is returned.
-                    _projectSupportLabelModels222 = new ObservableCollection<SupportLabelModel>(
-                        _projectSupportLabelModels222
+                    _helpDeskSupportLabelModels = new ObservableCollection<SupportLabelModel>(
+                        _helpDeskSupportLabelModels
                         .OrderBy(x => x.Name)
                         );
                 }
 
                 // Index is 1-based here and reassigned on every read, so it always follows the
                 // current alphabetical order.
-                foreach (var model in _projectSupportLabelModels222)
+                foreach (var model in _helpDeskSupportLabelModels)
                 {
                     model.Index = counter++;
                 }
 
-                return _projectSupportLabelModels222;
+                return _helpDeskSupportLabelModels;
             }
         }
 
-        private void InitializeProjectSupportLabelModels222(Models.Project.ProjectModel projectModel)
+        private void InitializeHelpDeskSupportLabelModels(Models.Project.ProjectModel projectModel)
         {
             // Clearing before refilling keeps labels from a previously selected project out of the
             // list.
-            ProjectSupportLabelModels222.Clear();
+            HelpDeskSupportLabelModels.Clear();
 
             // A null project or a project without labels leaves the list empty, but the change
             // notification still fires below.
@@ -79,13 +79,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         Project = supportLabel.Project,
                     };
 
-                    ProjectSupportLabelModels222.Add(model);
+                    HelpDeskSupportLabelModels.Add(model);
                 }
             }
 
             // The collection is replaced by each getter call, so the view has to rebind to the new
             // instance.
-            OnPropertyChanged(nameof(ProjectSupportLabelModels222));
+            OnPropertyChanged(nameof(HelpDeskSupportLabelModels));
         }
 
         //top part of UI
@@ -604,8 +604,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             FoundSupportTasksAfterFilter.Clear();
 
-            // The loop runs over a snapshot list of _tasksCache222.
-            var tasksSortedCopy = _tasksCache222?.ToList();
+            // The loop runs over a snapshot list of _supportTasksCache.
+            var tasksSortedCopy = _supportTasksCache?.ToList();
 
             if (tasksSortedCopy != null && tasksSortedCopy.Count > 0)
             {

@@ -714,14 +714,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         /// <summary>
         /// The help desk shows its support tasks in its own task tree and chooses the team in its
-        /// own team tree (SelectedItemChanged222).
+        /// own team tree (TeamSelectedItemChanged).
         /// </summary>
         private void InitializeHelpDeskPartialConstructor()
         {
             _treeViewTasks = _projectHelpDeskUC.TreeViewDocuments;
             _treeViewTasks.Items.IsLiveSorting = true;
-            _treeViewTeams222 = _projectHelpDeskUC.TreeViewTeams222;
-            InitialiseTreeViewTeams222();
+            _helpDeskTreeViewTeams = _projectHelpDeskUC.TreeViewTeams;
+            InitialiseHelpDeskTreeViewTeams();
             _treeViewTaskStructure = _projectHelpDeskUC.TreeViewTaskStructure;
             _treeViewTaskStructure.Items.IsLiveSorting = true;
         }

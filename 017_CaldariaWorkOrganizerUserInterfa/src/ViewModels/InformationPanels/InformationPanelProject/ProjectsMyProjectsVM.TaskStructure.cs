@@ -140,7 +140,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // In help-desk mode the support items are refreshed instead of the task list.
                     if (IsMyHelpDeskActive)
                     {
-                        InitializeLastUpdatedSupportTsksItemModels();
+                        InitializeLastUpdatedSupportTaskModels();
                     }
                     else
                     {

@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// DispatcherObjects they may only be touched on the thread that created them, normally the
         /// UI thread.
         /// </summary>
-        private TreeView _treeViewTeams222;
+        private TreeView _helpDeskTreeViewTeams;
 
         private TreeView _treeViewTasks;
 
@@ -478,13 +478,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private TaskPriority _starySupportTaskPriority;
 
-        private ObservableCollection<Models.SupportLabel.SupportLabelModel> _projectSupportLabelModels222;
+        private ObservableCollection<Models.SupportLabel.SupportLabelModel> _helpDeskSupportLabelModels;
 
         private Models.Project.ProjectModel _selectedProjectByUser;
 
         private Models.SupportLabel.SupportLabelModel _selectedSupportByUser;
 
-        private ObservableCollection<Models.Task.TaskModel> _lastUpdatedDocumentsItemModels222;
+        private ObservableCollection<Models.Task.TaskModel> _lastUpdatedSupportTaskModels;
 
         private ObservableCollection<Models.User> _publicMembersModelsWWW;
 
