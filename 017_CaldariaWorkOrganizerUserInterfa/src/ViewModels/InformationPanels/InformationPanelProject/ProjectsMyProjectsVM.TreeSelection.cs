@@ -192,7 +192,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         // The first marked TaskModel in the visible list is scrolled into view.
                         // Items that are not TaskModel are skipped.
-                        foreach (var item in _projectDashboardUC?.CurrentSprintTaskItemModelsNameListBox2222?.Items)
+                        foreach (var item in _projectDashboardUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
                             if (item is TaskModel && (item as TaskModel).IsItemSelected)
                             {
@@ -200,10 +200,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 break;
                             }
                         }
-                        if (selectedTaskModel != null) _projectDashboardUC.CurrentSprintTaskItemModelsNameListBox2222.ScrollIntoView(selectedTaskModel);
+                        if (selectedTaskModel != null) _projectDashboardUC.CurrentSprintTaskItemModelsNameListBox.ScrollIntoView(selectedTaskModel);
                     }else
                     {
-                        foreach (var item in _projectPlanningUC?.CurrentSprintTaskItemModelsNameListBox2222?.Items)
+                        foreach (var item in _projectPlanningUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
                             if (item is TaskModel && (item as TaskModel).IsItemSelected)
                             {
@@ -211,7 +211,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 break;
                             }
                         }
-                        if (selectedTaskModel != null) _projectPlanningUC.CurrentSprintTaskItemModelsNameListBox2222.ScrollIntoView(selectedTaskModel);
+                        if (selectedTaskModel != null) _projectPlanningUC.CurrentSprintTaskItemModelsNameListBox.ScrollIntoView(selectedTaskModel);
                     }
                 }
             }
@@ -245,7 +245,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     object selectedTaskModel = null; 
                     if (IsMyDashboardActive)
                     {
-                        foreach (var item in _projectDashboardUC?.CurrentSprintTaskItemModelsNameListBox2222?.Items)
+                        foreach (var item in _projectDashboardUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
                             if (item is TaskModel && (item as TaskModel).IsItemSelected)
                             {
@@ -253,10 +253,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 break;
                             }
                         }
-                        if (selectedTaskModel != null) _projectDashboardUC.CurrentSprintTaskItemModelsNameListBox2222.ScrollIntoView(selectedTaskModel);
+                        if (selectedTaskModel != null) _projectDashboardUC.CurrentSprintTaskItemModelsNameListBox.ScrollIntoView(selectedTaskModel);
                     }else
                     {
-                        foreach (var item in _projectPlanningUC?.CurrentSprintTaskItemModelsNameListBox2222?.Items)
+                        foreach (var item in _projectPlanningUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
                             if (item is TaskModel && (item as TaskModel).IsItemSelected)
                             {
@@ -264,7 +264,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 break;
                             }
                         }
-                        if (selectedTaskModel!= null) _projectPlanningUC.CurrentSprintTaskItemModelsNameListBox2222.ScrollIntoView(selectedTaskModel);
+                        if (selectedTaskModel!= null) _projectPlanningUC.CurrentSprintTaskItemModelsNameListBox.ScrollIntoView(selectedTaskModel);
                     }
                 }
             }
