@@ -227,21 +227,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 if (user != null && user.UserFreeDays != null && user.UserFreeDays.Count > 0)
                 {
-                    _freeDays = GetFreeDays111(user.UserFreeDays);
+                    _freeDays = GetPresenceFreeDays(user.UserFreeDays);
                 }
                 else
                 {
                     // Cache-Lock, holen der freien Tag aus der DB
-                    if (_freeDaysTemplate111?.Count == 0)
+                    if (_presenceFreeDaysTemplate?.Count == 0)
                     {
                         // Blocks on the async call while holding _lock; the result is kept in
-                        // _freeDaysTemplate111 so later lookups for other users skip the database.
+                        // _presenceFreeDaysTemplate so later lookups for other users skip the database.
                         _freeDays = _manageDatabase.GetFreeDaysAsync().Result;
-                        _freeDaysTemplate111 = _freeDays;
+                        _presenceFreeDaysTemplate = _freeDays;
                     }
                     else
                     {
-                        _freeDays = _freeDaysTemplate111;
+                        _freeDays = _presenceFreeDaysTemplate;
                     }
                 }
 
@@ -261,7 +261,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Abruf der Freie-Tage-Listen für den Nutzer
         /// </summary>
-        private IList<FreeDay> GetFreeDays111(ICollection<UserFreeDay> userFreeDays)
+        private IList<FreeDay> GetPresenceFreeDays(ICollection<UserFreeDay> userFreeDays)
         {
             lock (_lock)
             {

@@ -116,7 +116,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// loaded.
         /// </summary>
         private IList<FreeDay> _freeDays = new List<FreeDay>();
-        private IList<FreeDay> _freeDaysTemplate111 = new List<FreeDay>();
+        private IList<FreeDay> _presenceFreeDaysTemplate = new List<FreeDay>();
 
         #endregion private fields > tasks
 
@@ -142,7 +142,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         #region private fields > work time
 
         /// <summary>
-        /// Kept apart from _freeDays and _freeDaysTemplate111. Each list is filled independently.
+        /// Kept apart from _freeDays and _presenceFreeDaysTemplate. Each list is filled independently.
         /// </summary>
         private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
         /// <summary>

@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // A blank user is passed here. The member lookups only match if a private member
                 // has the default ID. Otherwise the shared free-day template and the default
                 // work-time template decide which days are free.
-                var holyDay = DaisIsAFreeday(dateTime, new Models.User());
+                var holyDay = DayIsAFreeDay(dateTime, new Models.User());
                 if (holyDay == true)
                 {
                     countFreeDaysInSprint = countFreeDaysInSprint + 1;
@@ -114,17 +114,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     countFreeDaysInSprint = 0;
                     // The result can be null when the member is not found among the private
                     // members or has no bookings list.
-                    List<PresenceTimeBooking> presencTimeBookings = GetPresenceTimeBookingsDaysInCurrenSprintOfAUser(member) ?? new List<PresenceTimeBooking>();
+                    List<PresenceTimeBooking> presenceTimeBookings = GetPresenceTimeBookingsDaysInCurrenSprintOfAUser(member) ?? new List<PresenceTimeBooking>();
                 
                     foreach (DateTime dateTime in dateTimes)
                     {
-                        var holyDay = DaisIsAFreeday(dateTime, member);
+                        var holyDay = DayIsAFreeDay(dateTime, member);
                         if (holyDay == true)
                         {
                             countFreeDaysInSprint = countFreeDaysInSprint + 1;
                         }
                         else
-                            timeWorkingInCurrentSprintWithOutFreeDays = timeWorkingInCurrentSprintWithOutFreeDays + GetWorktimeDayShouldBe(member, dateTime, presencTimeBookings);
+                            timeWorkingInCurrentSprintWithOutFreeDays = timeWorkingInCurrentSprintWithOutFreeDays + GetWorktimeDayShouldBe(member, dateTime, presenceTimeBookings);
 
                     }
                    
@@ -155,7 +155,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <param name="presenceTimeDate">first time of working for this day</param>
         /// <param name="member">the user to check</param>
         /// <returns></returns>
-        private bool DaisIsAFreeday(DateTime presenceTimeDate, Models.User member)
+        private bool DayIsAFreeDay(DateTime presenceTimeDate, Models.User member)
         {
             lock (_lock)
             {
@@ -499,9 +499,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Checks what kind of day is calculated.
         /// </summary>
         /// <param name="selectedDateTime"> A single day of the sprint.</param>
-        /// <param name="presencTimeBookings"></param>
+        /// <param name="presenceTimeBookings"></param>
         /// <returns></returns>
-        private int GetWorktimeDayShouldBe(Models.User member, DateTime selectedDateTime, List<PresenceTimeBooking> presencTimeBookings)
+        private int GetWorktimeDayShouldBe(Models.User member, DateTime selectedDateTime, List<PresenceTimeBooking> presenceTimeBookings)
         {
             //Get users
             User? user = BinderModel?.PrivateMembers?.Where(x => x.ID == member.ID).FirstOrDefault();
@@ -519,7 +519,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             // A booking matches only when its DateToday equals the sprint day at midnight.
-            PresenceTimeBooking? currentPresenceTimeBooking = presencTimeBookings
+            PresenceTimeBooking? currentPresenceTimeBooking = presenceTimeBookings
                 .Where(fd => fd.DateToday.CompareTo(selectedDateTime.Date) == 0)
                 .FirstOrDefault();
 

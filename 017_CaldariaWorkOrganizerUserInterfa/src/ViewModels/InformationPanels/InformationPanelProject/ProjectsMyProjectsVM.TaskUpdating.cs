@@ -761,7 +761,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private string GetPathToTask(TaskModel taskItemModel, IList<TaskModel> selectedTeamItems)
         {
-            string completePath = ExpandItems(taskItemModel);
+            string completePath = GetIdPathToRoot(taskItemModel);
 
             // Splitting "42/7/3/" gives "42", "7", "3" and a trailing empty part. Reversing puts
             // the root first, so the folder path runs from the root task down to this task.
@@ -788,14 +788,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// slash. For a task 42 under 7 under 3 the result is "42/7/3/". Recursion depth equals the
         /// task's depth in the tree.
         /// </summary>
-        private string ExpandItems(TaskModel teamItem)
+        private string GetIdPathToRoot(TaskModel taskItem)
         {
             string result = string.Empty;
             {
-                result = teamItem.ID.ToString() + "/";
-                if (teamItem.Parent != null)
+                result = taskItem.ID.ToString() + "/";
+                if (taskItem.Parent != null)
                 {
-                    result += ExpandItems(teamItem.Parent);
+                    result += GetIdPathToRoot(taskItem.Parent);
                 }
             }
             return result;

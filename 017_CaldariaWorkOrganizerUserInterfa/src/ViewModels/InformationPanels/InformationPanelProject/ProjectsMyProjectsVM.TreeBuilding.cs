@@ -468,7 +468,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (DocumentIdToExpand == taskModelItem.ID)
             {
-                ExpandItems222(taskModelItem);
+                ExpandStructureItemAncestors(taskModelItem);
                 return true;
             }
             return false;
@@ -478,12 +478,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Walks up the Parent chain and expands each item on the way. Only the item that has no
         /// parent is marked selected.
         /// </summary>
-        private void ExpandItems222(TaskModel taskItem)
+        private void ExpandStructureItemAncestors(TaskModel taskItem)
         {
             taskItem.IsItemExpanded = true;
             if (taskItem.Parent != null)
             {
-                ExpandItems222(taskItem.Parent);
+                ExpandStructureItemAncestors(taskItem.Parent);
             }
             else
             {
@@ -541,18 +541,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if(DocumentIdToExpand == taskModelItem.ID)
             {
                 CurrentTaskModel = taskModelItem;
-                ExpandItems2(taskModelItem);
+                ExpandDocumentItemAncestors(taskModelItem);
                 return true;
             }
             return false;
         }
 
-        private void ExpandItems2(TaskModel taskItem)
+        private void ExpandDocumentItemAncestors(TaskModel taskItem)
         {
             taskItem.IsItemExpanded = true;
             if (taskItem.Parent != null)
             {
-                ExpandItems2(taskItem.Parent);
+                ExpandDocumentItemAncestors(taskItem.Parent);
             }
             else
             {
