@@ -134,7 +134,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         private bool _testIsRequired;
         private bool? _testWasSuccesfull;
         private User _testedBy;
-        private bool _isThreeViewActiveListViewInactive = true;
+        private bool _isTreeViewActiveListViewInactive = true;
         private ObservableCollection<TaskAcceptanceCriteria> _taskAcceptanceCriterias;
         private DateTime? _activatedDate;
         private EffortType _effortType;
@@ -205,13 +205,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                     return false;
                 }
 
-                if (!IsThreeViewActiveListViewInactive)
+                if (!IsTreeViewActiveListViewInactive)
                 {
                     return true;
                 }
 
                 if (
-                    IsThreeViewActiveListViewInactive == true && (MainType == TaskMainType.Task ||
+                    IsTreeViewActiveListViewInactive == true && (MainType == TaskMainType.Task ||
                      MainType == TaskMainType.None) && StructureType == TaskStructureType.Root)
                 {
                     return true;
@@ -312,7 +312,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                     // the root's flag instead. If Parent is null but StructureType is neither Root
                     // nor Parent, the root found is this model itself, so the flag stays as it
                     // was. Set Parent and StructureType before this property.
-                    var rooTaskModel =GetRootTaskMOdel(this);
+                    var rooTaskModel =GetRootTaskModel(this);
                     _taskIsPlanned = rooTaskModel.TaskIsPlanned;
                 }
 
@@ -448,13 +448,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             }
         }
 
-        public bool IsThreeViewActiveListViewInactive
+        public bool IsTreeViewActiveListViewInactive
         {
-            get => _isThreeViewActiveListViewInactive;
+            get => _isTreeViewActiveListViewInactive;
             set
             {
-                _isThreeViewActiveListViewInactive = value;
-                OnPropertyChanged("IsThreeViewActiveListViewInactive");
+                _isTreeViewActiveListViewInactive = value;
+                OnPropertyChanged("IsTreeViewActiveListViewInactive");
             }
         }
 
@@ -620,7 +620,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                 {
                     // Same rule as TaskIsPlanned: only main tasks take the value. Other tasks copy
                     // the root's flag, or keep their own when they have no parent.
-                    var rooTaskModel = GetRootTaskMOdel(this);
+                    var rooTaskModel = GetRootTaskModel(this);
                     _isActive = rooTaskModel.IsActive;
                 }
 
@@ -1154,7 +1154,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                     return false;
                 }
 
-                if (IsThreeViewActiveListViewInactive == false)
+                if (IsTreeViewActiveListViewInactive == false)
                 {
                     return false;
                 }
@@ -2153,7 +2153,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                 {
                     // A task that is not a main task shares the root's collection object instead
                     // of the one passed in. Unlike Sprints, this setter raises no PropertyChanged.
-                    var rooTaskModel = GetRootTaskMOdel(this);
+                    var rooTaskModel = GetRootTaskModel(this);
                     _versions = rooTaskModel.Versions;
                 }
             }
@@ -2172,7 +2172,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                 {
                     // A task that is not a main task shares the root's Sprints collection, so
                     // adding a sprint through either model changes both.
-                    var rooTaskModel = GetRootTaskMOdel(this);
+                    var rooTaskModel = GetRootTaskModel(this);
                     _sprints = rooTaskModel.Sprints;
                 }
 
@@ -2235,10 +2235,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         /// Walks up the Parent links until it reaches a model without a parent, and returns that
         /// model. A model with no parent returns itself.
         /// </summary>
-        private TaskModel GetRootTaskMOdel(TaskModel currentTaskModel)
+        private TaskModel GetRootTaskModel(TaskModel currentTaskModel)
         {
             if (currentTaskModel.Parent != null)
-                return GetRootTaskMOdel(currentTaskModel.Parent);
+                return GetRootTaskModel(currentTaskModel.Parent);
             else
                 return currentTaskModel;
 

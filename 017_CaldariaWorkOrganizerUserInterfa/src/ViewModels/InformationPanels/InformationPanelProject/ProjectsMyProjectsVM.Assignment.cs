@@ -225,7 +225,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     // Expansion starts from the root of the current task so that every ancestor of
                     // the saved item is opened down to its ID.
-                    TaskModel root = GetRootTaskMOdel(CurrentTaskModel);
+                    TaskModel root = GetRootTaskModel(CurrentTaskModel);
                     ExpandDocumentItem(null, null,
                     new List<TaskModel>() { root }, CurrentTaskModel.ID);
                 }
@@ -317,10 +317,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         IsEditTaskFromTaskViewEnabled = false;
                         if (IsMyWorkspaceActive)
                         {
-                            if (!IsThreeViewActiveListViewInactive)
+                            if (!IsTreeViewActiveListViewInactive)
                             {
                                 InitialiseTreeViewTeams();
-                                TaskModel taskModel = GetTAskModelFromThree(CurrentTaskModel.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
+                                TaskModel taskModel = GetTaskModelFromTree(CurrentTaskModel.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                                 if (taskModel != null)
                                     taskModel.IsItemSelected = true;
@@ -328,7 +328,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             else
                             {
                                 InitialiseTreeViewTeams();
-                                TaskModel root = GetRootTaskMOdel(CurrentTaskModel);
+                                TaskModel root = GetRootTaskModel(CurrentTaskModel);
 
                                 ExpandDocumentItem(null, null,
                                 new List<TaskModel>() { root }, CurrentTaskModel.ID);
@@ -413,7 +413,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // After the save the tree is rebuilt, so item instances change. The node
                         // for the task is looked up again by ID before it is selected.
                         InitialiseTreeViewTeams();
-                        TaskModel root = GetRootTaskMOdel(CurrentTaskModel);
+                        TaskModel root = GetRootTaskModel(CurrentTaskModel);
 
                         ExpandDocumentItem(null, null,
                         new List<TaskModel>() { root }, CurrentTaskModel.ID);
@@ -421,7 +421,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             SelectItemInCurrentSprintTaskItemModels();
                         }
-                        TaskModel taskModel = GetTAskModelFromThree(CurrentTaskModel.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
+                        TaskModel taskModel = GetTaskModelFromTree(CurrentTaskModel.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         // This lookup result is not null-checked, unlike the InWork path. A task
                         // not found in the rebuilt tree throws, which lands in the catch below.
@@ -476,7 +476,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         SaveAddEditDocumentCommandExecute(obj);
                         IsEditTaskFromTaskViewEnabled = false;
                         InitialiseTreeViewTeams();
-                        TaskModel root = GetRootTaskMOdel(CurrentTaskModel);
+                        TaskModel root = GetRootTaskModel(CurrentTaskModel);
 
                         ExpandDocumentItem(null, null,
                         new List<TaskModel>() { root }, CurrentTaskModel.ID);
@@ -485,7 +485,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             SelectItemInCurrentSprintTaskItemModels();
                         }
 
-                        TaskModel taskModel = GetTAskModelFromThree(CurrentTaskModel.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
+                        TaskModel taskModel = GetTaskModelFromTree(CurrentTaskModel.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
                         if (taskModel != null)
                         {
                             taskModel.IsItemSelected = true;

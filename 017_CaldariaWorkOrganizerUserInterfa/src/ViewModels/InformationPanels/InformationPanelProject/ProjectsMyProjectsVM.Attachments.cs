@@ -661,8 +661,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     InitialiseTreeViewTeams();
                     SetAllActiveButtonsOnInactive();
                     IsEditTaskButtonEnabled = true;
-                    var rootTaskMOdel = GetRootTaskMOdel(CurrentTaskModel);
-                    ExpandDocumentItem(null, null, new List<TaskModel> { rootTaskMOdel }, CurrentTaskModel.ID);
+                    var rootTaskModel = GetRootTaskModel(CurrentTaskModel);
+                    ExpandDocumentItem(null, null, new List<TaskModel> { rootTaskModel }, CurrentTaskModel.ID);
                     return true;
                 }
                 catch (Exception ex)

@@ -272,7 +272,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _acceptStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AcceptStateCommandExecute, () => (true)));
                 _rejectedStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RejectedStateCommandExecute, () => (true)));
 
-                _switchTaskThreeViewListViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SwitchTaskThreeViewListViewCommandExecute, () => (true)));
+                _switchTaskTreeViewListViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SwitchTaskTreeViewListViewCommandExecute, () => (true)));
                 _refreshTasksCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RefreshTasksCommandExecute, () => (true)));
 
                 _ideaTaskFilterButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(IdeaTaskFilterButtonCommandExecute, () => (true)));

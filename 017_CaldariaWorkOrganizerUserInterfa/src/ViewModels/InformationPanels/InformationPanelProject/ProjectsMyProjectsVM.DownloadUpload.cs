@@ -75,7 +75,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // This runs after the change notification, so listeners see the new selection
                 // before the tree and viewer are adjusted. It also runs when value is null.
-                AdjustThreeViewAndCaurrentDocumentViewer(value);
+                AdjustTreeViewAndCurrentDocumentViewer(value);
             }
         }
         private void InitializeLastUpdatedBeMeDocumentsItemModels()

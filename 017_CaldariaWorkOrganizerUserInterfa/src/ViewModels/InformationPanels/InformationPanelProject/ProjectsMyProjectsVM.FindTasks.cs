@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The tree gets the filtered and sorted list, while _tasksCache still holds the
             // unfiltered one.
-            InitializeThreeViewTasks(tasks);
+            InitializeTreeViewTasks(tasks);
 
             // Sets the cursor back to the default once the tree is rebuilt.
             Mouse.OverrideCursor = null;

@@ -322,7 +322,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand ShowAdditionalMenuInProjectCommand => _showAdditionalMenuInProjectCommand.Value;
         public ICommand SupportFilterButtonCommand => _supportFilterButtonCommand.Value;
         public ICommand SwitchBetweenPlanningAndTaskViewCommand => _switchBetweenPlanningAndTaskViewCommand.Value;
-        public ICommand SwitchTaskThreeViewListViewCommand => _switchTaskThreeViewListViewCommand.Value;
+        public ICommand SwitchTaskTreeViewListViewCommand => _switchTaskTreeViewListViewCommand.Value;
         public ICommand SwitchTasksSortCommand => _switchTasksSortCommand.Value;
         public ICommand TaskFilterButtonCommand => _taskFilterButtonCommand.Value;
         public ICommand TaskHAsSprintsFilterCommand => _taskHAsSprintsFilterCommand.Value;
@@ -475,11 +475,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Builds TeamItem nodes depth first. The first enabled team seen while _threeTeam is null
+        /// Builds TeamItem nodes depth first. The first enabled team seen while _rootTeam is null
         /// becomes the expanded, selected root, and every later team is added under _teamParent;
         /// the root is passed down and returned unchanged.
         /// </summary>
-        private TeamItem GetHelpDeskTeamTree(TeamItem _teamParent, TeamItem _threeTeam, IList<Team> _teams)
+        private TeamItem GetHelpDeskTeamTree(TeamItem _teamParent, TeamItem _rootTeam, IList<Team> _teams)
         {
             TeamItem _currentSelectedTeam = _teamParent;
 
@@ -507,14 +507,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     SicknessConfirmators = team.SicknessConfirmators
                 };
 
-                if (_threeTeam == null)
+                if (_rootTeam == null)
                 {
                     // root
                     th.IsExpanded = true;
                     th.IsItemSelected = true;
                     th.IsRoot = true;
 
-                    _threeTeam = th;
+                    _rootTeam = th;
                 }
                 else
                 {
@@ -525,11 +525,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (team.Children?.Count > 0 && team.IsEnabled)
                 {
-                    _threeTeam = GetHelpDeskTeamTree(th, _threeTeam, team.Children.ToList());
+                    _rootTeam = GetHelpDeskTeamTree(th, _rootTeam, team.Children.ToList());
                 }
             }
 
-            return _threeTeam;
+            return _rootTeam;
         }
 
         public bool ShowAttachmentsInHelpDesk {

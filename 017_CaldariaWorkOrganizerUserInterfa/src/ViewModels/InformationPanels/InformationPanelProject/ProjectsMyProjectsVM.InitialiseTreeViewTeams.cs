@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Guard that lets callers stop the tree from being rebuilt; when it is false, the tree
             // and the task cache keep their current contents.
-            if (_inizialiseThreeViewIsAllowed == false)
+            if (_initialiseTreeViewIsAllowed == false)
             {
                 return;
             }
@@ -229,7 +229,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The tree is built from the filtered, ordered list. The unfiltered copy stays in
             // _tasksCache.
-            InitializeThreeViewTasks(tasks);
+            InitializeTreeViewTasks(tasks);
 
             // The sprint's planned tasks are loaded after the tree is filled, and only in planning
             // mode.

@@ -404,11 +404,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Switch list view and three view
         /// </summary>
         /// <param name="obj"></param>
-        private void SwitchTaskThreeViewListViewCommandExecute(object obj)
+        private void SwitchTaskTreeViewListViewCommandExecute(object obj)
         {
             // Changing the view mode resets the team tree, the buttons and the selected task so
             // nothing from the old view stays selected.
-            IsThreeViewActiveListViewInactive = !IsThreeViewActiveListViewInactive;
+            IsTreeViewActiveListViewInactive = !IsTreeViewActiveListViewInactive;
             InitialiseTreeViewTeams();
             SetAllActiveButtonsOnInactive();
             CurrentTaskModel = null;
@@ -476,30 +476,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Return true view is three and listview is nonactive
         /// </summary>
-        public bool IsThreeViewActiveListViewInactive
+        public bool IsTreeViewActiveListViewInactive
         {
             get
             {
-                return _isThreeViewActiveListViewInactive;
+                return _isTreeViewActiveListViewInactive;
             }
             set
             {
-                _isThreeViewActiveListViewInactive = value;
-                OnPropertyChanged("IsThreeViewActiveListViewInactive");
+                _isTreeViewActiveListViewInactive = value;
+                OnPropertyChanged("IsTreeViewActiveListViewInactive");
                 // Also raised for the inverse property, which has no setter of its own, so both
                 // bindings update.
-                OnPropertyChanged("IsThreeViewInActiveListViewAactive");
+                OnPropertyChanged("IsTreeViewInactiveListViewActive");
             }
         }
 
         /// <summary>
         /// Only to sawp view listview and three view
         /// </summary>
-        public bool IsThreeViewInActiveListViewAactive
+        public bool IsTreeViewInactiveListViewActive
         {
             get
             {
-                return !(IsThreeViewActiveListViewInactive);
+                return !(IsTreeViewActiveListViewInactive);
             }
         }
 

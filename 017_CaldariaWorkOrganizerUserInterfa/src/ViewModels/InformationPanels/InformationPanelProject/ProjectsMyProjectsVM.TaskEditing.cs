@@ -413,7 +413,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     SetAllActiveButtonsOnInactive();
 
 
-                    TaskModel theTaskModelItem = GetRootTaskMOdel(CurrentTaskModel);
+                    TaskModel theTaskModelItem = GetRootTaskModel(CurrentTaskModel);
                     // Expands the root branch of the new task and selects it by its ID, so the
                     // user sees what was just added.
                     ExpandDocumentItem(null, null, new List<TaskModel>() { theTaskModelItem }, temporaryID);
@@ -484,7 +484,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     long taskId = this.CurrentTaskModel.ID;
                     SetAllActiveButtonsOnInactive();
 
-                    TaskModel theTaskModelItem = GetRootTaskMOdel(CurrentTaskModel);
+                    TaskModel theTaskModelItem = GetRootTaskModel(CurrentTaskModel);
 
                     // The team tree is only reloaded when the active state changed or in planning
                     // mode. In all other cases a refresh of the existing items is enough.
@@ -549,14 +549,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Goes up the Parent chain to the root, then finds the matching item among the top-level
         /// entries of the structure tree by ID. It returns null when the root is not among them.
         /// </summary>
-        private TaskModel GetRootTaskStructureMOdel(TaskModel currentTaskModel)
+        private TaskModel GetRootTaskStructureModel(TaskModel currentTaskModel)
         {
             if (currentTaskModel.Parent != null)
-                return GetRootTaskStructureMOdel(currentTaskModel.Parent);
+                return GetRootTaskStructureModel(currentTaskModel.Parent);
 
-            return GetTaskItemFromTaskStructureThree(currentTaskModel);
+            return GetTaskItemFromTaskStructureTree(currentTaskModel);
         }
-        private TaskModel GetTaskItemFromTaskStructureThree(TaskModel currentTaskModel)
+        private TaskModel GetTaskItemFromTaskStructureTree(TaskModel currentTaskModel)
         {
             foreach (TaskModel item in (System.Collections.IEnumerable)this._treeViewTaskStructure.Items)
             {
@@ -573,12 +573,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (currentTask?.Parent != null)
                 return GetRootTask(currentTask.Parent);
 
-            return GetTaaskItemFromThree(currentTask);
+            return GetTaaskItemFromTree(currentTask);
         }
         /// <summary>
         /// Hands back the task it is given, or null when given null.
         /// </summary>
-        private Caldaria.WorkOrganizer.CommonLayout.Database.Models.Taask GetTaaskItemFromThree(Caldaria.WorkOrganizer.CommonLayout.Database.Models.Taask currentTask)
+        private Caldaria.WorkOrganizer.CommonLayout.Database.Models.Taask GetTaaskItemFromTree(Caldaria.WorkOrganizer.CommonLayout.Database.Models.Taask currentTask)
         {
             if (currentTask != null) return currentTask;
 
@@ -590,14 +590,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// entries of the tasks tree by ID. It returns null when the tree is missing or the root is
         /// not among them.
         /// </summary>
-        private TaskModel GetRootTaskMOdel(TaskModel currentTaskModel)
+        private TaskModel GetRootTaskModel(TaskModel currentTaskModel)
         {
             if (currentTaskModel?.Parent != null)
-                return GetRootTaskMOdel(currentTaskModel.Parent);
+                return GetRootTaskModel(currentTaskModel.Parent);
 
-            return GetTaskItemFromThree(currentTaskModel);
+            return GetTaskItemFromTree(currentTaskModel);
         }
-        private TaskModel GetTaskItemFromThree(TaskModel currentTaskModel)
+        private TaskModel GetTaskItemFromTree(TaskModel currentTaskModel)
         {
             if (_treeViewTasks != null && _treeViewTasks?.Items != null)
             {

@@ -175,7 +175,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Adjust three view and caurrent documen,odel
         /// </summary>
         /// <param name="selectedDocumenItemModelFromFilter"></param>
-        private void AdjustThreeViewAndCaurrentDocumenmodel(TaskModel selectedDocumenItemModelFromFilter)
+        private void AdjustTreeViewAndCurrentDocumentModel(TaskModel selectedDocumenItemModelFromFilter)
         {
             // The wait cursor is reset at the end but not in a finally block, so an exception from
             // the expand or select call leaves it set.
@@ -183,7 +183,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (selectedDocumenItemModelFromFilter != null)
             {
                 //check for task
-                TaskModel taskModel = GetRootTaskMOdel(selectedDocumenItemModelFromFilter);
+                TaskModel taskModel = GetRootTaskModel(selectedDocumenItemModelFromFilter);
                 // Expansion starts from the root of the selected task so every ancestor down to
                 // the task with this ID is opened.
                 ExpandDocumentItem(null, null, new List<TaskModel> { taskModel },
@@ -312,13 +312,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (IsMyPlaningActive || IsMyDashboardActive || IsMyWorkspaceActive || IsMySupportActive
                         || IsMyNotWorkspaceActive || IsMyHelpDeskActive)
                     {
-                        TaskModel taskModel = GetRootTaskMOdel(refreshedTask);
+                        TaskModel taskModel = GetRootTaskModel(refreshedTask);
                         ExpandDocumentItem(null, null, new List<TaskModel> { taskModel },
                             refreshedTask.ID);
                     }
 
                     //refresh after aktualize the root document   
-                    var taskToSelect = GetTAskModelFromThree(CurrentTaskModel.ID,
+                    var taskToSelect = GetTaskModelFromTree(CurrentTaskModel.ID,
                         _treeViewTasks.Items.OfType<TaskModel>().ToList());
                     // Every selected item is cleared first so only the task matching the current
                     // ID ends up marked.
@@ -394,8 +394,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Browse the treview for find old selected tasmodel
         /// </summary>
         /// <param name="treeView"></param>
-        /// <param name="selectedTAskMOdel"></param>
-        public static TreeViewItem BrowseTreeViewItems(TreeView treeView, TaskModel selectedTAskMOdel)
+        /// <param name="selectedTaskModel"></param>
+        public static TreeViewItem BrowseTreeViewItems(TreeView treeView, TaskModel selectedTaskModel)
         {
             // Breadth-first walk: the list grows while being iterated, and each item whose child
             // containers are already generated adds its own generator. Collapsed or
@@ -426,7 +426,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Assumes every container's DataContext is a TaskModel; any other item would
                     // throw on the ID access.
                     var taskModelChild = item.DataContext as TaskModel;
-                    if (taskModelChild.ID == selectedTAskMOdel.ID) return item;
+                    if (taskModelChild.ID == selectedTaskModel.ID) return item;
                 }
             }
 
@@ -468,10 +468,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The stored people are copied with the change handlers off, so taking them over is
             // not handled, and saved, as the user's own change.
             original.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
-            original.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
+            original.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
             original.Responsible = task.Responsible;
             original.Assignee = task.Assignee;
-            RegisterOnAsiigneeResponsibleTesterChanged(original);
+            RegisterOnAssigneeResponsibleTesterChanged(original);
             // Watchers are only replaced when the count differs; a swap of watchers with the same
             // count keeps the old list.
             if (task.Watchers.Count != original.Watchers.Count)

@@ -99,7 +99,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Projects already gathered in the first pass are skipped only in the
                     // three-view mode. Otherwise they are scanned again, and Union keeps their
                     // tasks unique.
-                    if(allProjectsInNewDashboard.Any(x => x.ID == project.ID) && IsThreeViewActiveListViewInactive) continue;
+                    if(allProjectsInNewDashboard.Any(x => x.ID == project.ID) && IsTreeViewActiveListViewInactive) continue;
 
                     // Second pass rule: the window is 13 months, the task must be active, and the
                     // current user must be its assignee, its responsible person or one of its

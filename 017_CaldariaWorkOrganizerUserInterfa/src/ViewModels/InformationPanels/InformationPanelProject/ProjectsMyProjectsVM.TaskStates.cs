@@ -95,7 +95,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // The root of the current task is expanded so the changed task is visible
                         // again after the rebuild.
-                        var objectToSelect = GetRootTaskMOdel(CurrentTaskModel);
+                        var objectToSelect = GetRootTaskModel(CurrentTaskModel);
 
 
                         ExpandDocumentItem(null, null, new List<TaskModel> { objectToSelect }, CurrentTaskModel.ID);
@@ -107,7 +107,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         // The task is looked up by ID in the rebuilt tree. The lookup yields null
                         // when the task is not found, and then nothing is selected.
-                        var taskModelDoc = GetTAskModelFromThree(CurrentTaskModel.ID,
+                        var taskModelDoc = GetTaskModelFromTree(CurrentTaskModel.ID,
                             _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         if (taskModelDoc != null)
@@ -240,7 +240,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         InitialiseTreeViewTeams();
 
 
-                        var objectToSelect = GetRootTaskMOdel(CurrentTaskModel);
+                        var objectToSelect = GetRootTaskModel(CurrentTaskModel);
 
 
                         ExpandDocumentItem(null, null, new List<TaskModel> { objectToSelect }, CurrentTaskModel.ID);
@@ -250,7 +250,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             SelectItemInCurrentSprintTaskItemModels();
                         }
 
-                        var taskModelDoc = GetTAskModelFromThree(CurrentTaskModel.ID,
+                        var taskModelDoc = GetTaskModelFromTree(CurrentTaskModel.ID,
                             _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         if (taskModelDoc != null)
@@ -334,7 +334,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         InitialiseTreeViewTeams();
 
 
-                        var objectToSelect = GetRootTaskMOdel(CurrentTaskModel);
+                        var objectToSelect = GetRootTaskModel(CurrentTaskModel);
 
 
                         ExpandDocumentItem(null, null, new List<TaskModel> { objectToSelect }, CurrentTaskModel.ID);
@@ -345,7 +345,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             SelectItemInCurrentSprintTaskItemModels();
                         }
 
-                        var taskModelDoc = GetTAskModelFromThree(CurrentTaskModel.ID,
+                        var taskModelDoc = GetTaskModelFromTree(CurrentTaskModel.ID,
                             _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         if (taskModelDoc != null)
@@ -455,7 +455,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         InitialiseTreeViewTeams();
 
 
-                        var objectToSelect = GetRootTaskMOdel(CurrentTaskModel);
+                        var objectToSelect = GetRootTaskModel(CurrentTaskModel);
 
 
                         ExpandDocumentItem(null, null, new List<TaskModel> { objectToSelect }, CurrentTaskModel.ID);
@@ -465,7 +465,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             SelectItemInCurrentSprintTaskItemModels();
                         }
 
-                        var taskModelDoc = GetTAskModelFromThree(CurrentTaskModel.ID,
+                        var taskModelDoc = GetTaskModelFromTree(CurrentTaskModel.ID,
                             _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         if (taskModelDoc != null)
@@ -600,7 +600,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         InitialiseTreeViewTeams();
 
-                        var objectToSelect = GetRootTaskMOdel(CurrentTaskModel);
+                        var objectToSelect = GetRootTaskModel(CurrentTaskModel);
 
 
                         ExpandDocumentItem(null, null, new List<TaskModel> { objectToSelect }, CurrentTaskModel.ID);
@@ -610,7 +610,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             SelectItemInCurrentSprintTaskItemModels();
                         }
 
-                        var taskModelDoc = GetTAskModelFromThree(CurrentTaskModel.ID,
+                        var taskModelDoc = GetTaskModelFromTree(CurrentTaskModel.ID,
                             _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         if (taskModelDoc != null)
@@ -734,7 +734,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         InitialiseTreeViewTeams();
 
 
-                        var objectToSelect = GetRootTaskMOdel(CurrentTaskModel);
+                        var objectToSelect = GetRootTaskModel(CurrentTaskModel);
 
 
                         ExpandDocumentItem(null, null, new List<TaskModel> { objectToSelect }, CurrentTaskModel.ID);
@@ -760,7 +760,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             SelectItemInCurrentSprintTaskItemModels();
                         }
 
-                        var taskModelDoc = GetTAskModelFromThree(CurrentTaskModel.ID,
+                        var taskModelDoc = GetTaskModelFromTree(CurrentTaskModel.ID,
                             _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
                         if (taskModelDoc != null)

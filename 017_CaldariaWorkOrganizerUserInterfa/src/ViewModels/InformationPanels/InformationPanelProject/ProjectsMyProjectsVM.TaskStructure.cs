@@ -177,9 +177,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Only cache entries whose ID matches the root are passed on, so the tree is built
                 // from that root alone.
                 var tasks = _tasksCache?.Where(x => x.ID == rootTaskModel.ID).ToList();
-                var rootTaskModelOfThreeViewStructure = InitializeThreeViewTaskStructureReturnRootTaskModel(tasks);
+                var rootTaskModelOfTreeViewStructure = InitializeTreeViewTaskStructureReturnRootTaskModel(tasks);
                 // Expands the new tree down to the current task.
-                ExpandTaskStructureItem(null, null, new List<TaskModel>() { rootTaskModelOfThreeViewStructure }, CurrentTaskModel.ID);
+                ExpandTaskStructureItem(null, null, new List<TaskModel>() { rootTaskModelOfTreeViewStructure }, CurrentTaskModel.ID);
             }
            
         }
@@ -188,7 +188,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Clears the tree, then adds every top-level task the current user may see. Returns the
         /// last root it added, or null if no task passed the checks.
         /// </summary>
-        private TaskModel InitializeThreeViewTaskStructureReturnRootTaskModel(ICollection<Taask> tasks)
+        private TaskModel InitializeTreeViewTaskStructureReturnRootTaskModel(ICollection<Taask> tasks)
         {
 
             TaskModel rootTask = null;
@@ -215,7 +215,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     continue;
                 }
                
-                rootTask = GetTaskThree(null, null, new List<Taask>() { task },true);
+                rootTask = GetTaskTree(null, null, new List<Taask>() { task },true);
                 _treeViewTaskStructure?.Items?.Add(rootTask);
             }
 

@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 return true;
             }
-            else if (IsThreeViewActiveListViewInactive)
+            else if (IsTreeViewActiveListViewInactive)
             {
                 if (SomeChildrenOfTheTaskAssigneeResponsibleOrWatcherIsCurrentLoggedUser(task))
                 {
@@ -200,7 +200,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             if (e.Argument is Taask backgroundWorkerArgument)
             {
-                GetTaskThree2(null, null, new List<Taask>() { backgroundWorkerArgument }, true);
+                CacheTaskTree(null, null, new List<Taask>() { backgroundWorkerArgument }, true);
             }
             (sender as BackgroundWorker).ReportProgress(1);
             e.Result = 111;
@@ -225,7 +225,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// scratch. The lock keeps two rebuilds from clearing and filling the shared cache and
         /// items at the same time.
         /// </summary>
-        private void InitializeThreeViewTasks(ICollection<Taask> tasks)
+        private void InitializeTreeViewTasks(ICollection<Taask> tasks)
         {
             lock (_lock)
             {
@@ -287,7 +287,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                          // lambda captures its own root task.
                          System.Threading.Tasks.Task n = System.Threading.Tasks.Task.Factory.StartNew(() =>
                         {
-                            GetTaskThree2(null, null, new List<Taask>() { item }, true);
+                            CacheTaskTree(null, null, new List<Taask>() { item }, true);
                         });
                         nn.Add(n);
                     }
@@ -317,7 +317,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // In tree view only root tasks are listed and their children hang
                                 // below them. In the flat list every visible task, child or not,
                                 // is its own row.
-                                if (IsThreeViewActiveListViewInactive)
+                                if (IsTreeViewActiveListViewInactive)
                                 {
                                     if (task?.Parent != null)
                                     {
@@ -346,33 +346,33 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                   ref countOfRejectedTasks);
 
                                     ///find task in cache
-                                    name::TaskModel documentThreeRoot = null;
+                                    name::TaskModel documentTreeRoot = null;
                                     // A root with no cache entry is skipped. It is still counted
                                     // in the progress bar, because counting happened above.
-                                    _treeViewTasksCacheDictionary.TryGetValue(task.ID, out documentThreeRoot);
-                                    if (documentThreeRoot == null)
+                                    _treeViewTasksCacheDictionary.TryGetValue(task.ID, out documentTreeRoot);
+                                    if (documentTreeRoot == null)
                                     {
                                         continue;
                                     }
-                                    documentThreeRoot.IsThreeViewActiveListViewInactive = IsThreeViewActiveListViewInactive;
+                                    documentTreeRoot.IsTreeViewActiveListViewInactive = IsTreeViewActiveListViewInactive;
                                     // This runs after the cache lookup, so HasSubTasks reflects
                                     // the children the build produced.
-                                    InitializeIfNeceserryForPerformanceBetter(task, documentThreeRoot);
+                                    InitializeIfNeceserryForPerformanceBetter(task, documentTreeRoot);
 
                                     // Removing a handler before adding it keeps one subscription
                                     // per model. The same cached model can pass through here on
                                     // every rebuild, and without the removal its handler would run
                                     // once more after each rebuild.
-                                    documentThreeRoot.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
-                                    documentThreeRoot.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
+                                    documentTreeRoot.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
+                                    documentTreeRoot.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
 
-                                    documentThreeRoot.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
-                                    documentThreeRoot.OnAssigneeChanged += DocumentThreeRoot_OnAssigneeChanged;
+                                    documentTreeRoot.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
+                                    documentTreeRoot.OnAssigneeChanged += CurrentTaskModel_OnAssigneeChanged;
 
-                                    documentThreeRoot.OnTestedByChanged -= DocumentThreeRoot_OnTestedByChanged;
-                                    documentThreeRoot.OnTestedByChanged += DocumentThreeRoot_OnTestedByChanged;
+                                    documentTreeRoot.OnTestedByChanged -= CurrentTaskModel_OnTestedByChanged;
+                                    documentTreeRoot.OnTestedByChanged += CurrentTaskModel_OnTestedByChanged;
 
-                                    _treeViewTasks?.Items?.Add(documentThreeRoot);
+                                    _treeViewTasks?.Items?.Add(documentTreeRoot);
                                 }
                                 else
                                 {
@@ -390,9 +390,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     ref countOfRejectedTasks);
 
                                     ///find task in cache
-                                    name::TaskModel documentThreeRoot = null;
-                                    _treeViewTasksCacheDictionary.TryGetValue(task.ID, out documentThreeRoot);
-                                    if (documentThreeRoot == null)
+                                    name::TaskModel documentTreeRoot = null;
+                                    _treeViewTasksCacheDictionary.TryGetValue(task.ID, out documentTreeRoot);
+                                    if (documentTreeRoot == null)
                                     {
                                         continue;
                                     }
@@ -400,36 +400,36 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // model rather than to the source task.
                                     if (FindButtonIsActive)
                                     {
-                                        if (!(IsActiveTask(documentThreeRoot) && TaskHasSprints(documentThreeRoot) && IsTaskPlanned(documentThreeRoot) && IsTaskInTime(documentThreeRoot) && IsSprint(documentThreeRoot) && IsVersion(documentThreeRoot) && IsSupportTaskVisibleForHelpDesk(documentThreeRoot)))
+                                        if (!(IsActiveTask(documentTreeRoot) && TaskHasSprints(documentTreeRoot) && IsTaskPlanned(documentTreeRoot) && IsTaskInTime(documentTreeRoot) && IsSprint(documentTreeRoot) && IsVersion(documentTreeRoot) && IsSupportTaskVisibleForHelpDesk(documentTreeRoot)))
                                         {
                                             continue;
                                         }
                                     }
 
 
-                                    documentThreeRoot.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
-                                    documentThreeRoot.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
+                                    documentTreeRoot.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
+                                    documentTreeRoot.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
 
-                                    documentThreeRoot.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
-                                    documentThreeRoot.OnAssigneeChanged += DocumentThreeRoot_OnAssigneeChanged;
+                                    documentTreeRoot.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
+                                    documentTreeRoot.OnAssigneeChanged += CurrentTaskModel_OnAssigneeChanged;
 
-                                    documentThreeRoot.OnTestedByChanged -= DocumentThreeRoot_OnTestedByChanged;
-                                    documentThreeRoot.OnTestedByChanged += DocumentThreeRoot_OnTestedByChanged;
+                                    documentTreeRoot.OnTestedByChanged -= CurrentTaskModel_OnTestedByChanged;
+                                    documentTreeRoot.OnTestedByChanged += CurrentTaskModel_OnTestedByChanged;
 
 
-                                    documentThreeRoot.IsThreeViewActiveListViewInactive = IsThreeViewActiveListViewInactive;
+                                    documentTreeRoot.IsTreeViewActiveListViewInactive = IsTreeViewActiveListViewInactive;
 
 
                                     // This is called before Children is cleared, so HasSubTasks
                                     // still records whether the task really has subtasks even
                                     // though the flat row shows none.
-                                    InitializeIfNeceserryForPerformanceBetter(task, documentThreeRoot);
+                                    InitializeIfNeceserryForPerformanceBetter(task, documentTreeRoot);
 
                                     // Clearing Children keeps the flat list one level deep. The
                                     // model is shared with the tree cache, but the cache is
                                     // rebuilt from scratch on every call.
-                                    documentThreeRoot.Children.Clear();
-                                    _treeViewTasks?.Items?.Add(documentThreeRoot);
+                                    documentTreeRoot.Children.Clear();
+                                    _treeViewTasks?.Items?.Add(documentTreeRoot);
                                 }
 
 
@@ -438,7 +438,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                         catch (Exception ex)
                         {
-                            _log.Error("ProjectsMyProjectsVM.InitializeThreeViewTasks 2805202309351 " + ex.Message, false);
+                            _log.Error("ProjectsMyProjectsVM.InitializeTreeViewTasks 2805202309351 " + ex.Message, false);
                         }
 
                     }
@@ -468,13 +468,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                     catch (Exception ex)
                     {
-                         _log.Warning("ProjectsMyProjectsVM.InitializeThreeViewTasks 111 " + ex.Message, true);
+                         _log.Warning("ProjectsMyProjectsVM.InitializeTreeViewTasks 111 " + ex.Message, true);
                     }
 
                 }
                 catch (Exception ex)
                 {
-                     _log.Warning("ProjectsMyProjectsVM.InitializeThreeViewTasks " + ex.Message, true);
+                     _log.Warning("ProjectsMyProjectsVM.InitializeTreeViewTasks " + ex.Message, true);
                 }
 
             }
@@ -486,59 +486,59 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// model already held. Selection and expansion are always reset, so a rebuilt tree starts
         /// fully collapsed.
         /// </summary>
-        private static void InitializeIfNeceserryForPerformanceBetter(Taask task, name::TaskModel documentThreeRoot)
+        private static void InitializeIfNeceserryForPerformanceBetter(Taask task, name::TaskModel documentTreeRoot)
         {
-            documentThreeRoot.HasSubTasks = documentThreeRoot.Children?.Count > 0;
+            documentTreeRoot.HasSubTasks = documentTreeRoot.Children?.Count > 0;
 
             if (task.Sprints?.Count > 0)
             {
-                documentThreeRoot.Sprints.Clear();
-                documentThreeRoot.Sprints = new ObservableCollection<ProjectSprint>(task.Sprints);
+                documentTreeRoot.Sprints.Clear();
+                documentTreeRoot.Sprints = new ObservableCollection<ProjectSprint>(task.Sprints);
             }
 
             if (task.Versions?.Count > 0)
             {
-                documentThreeRoot.Versions.Clear();
-                documentThreeRoot.Versions = new ObservableCollection<ProjectVersion>(task.Versions);
+                documentTreeRoot.Versions.Clear();
+                documentTreeRoot.Versions = new ObservableCollection<ProjectVersion>(task.Versions);
             }
 
             if (task.History?.Count > 0)
             {
-                documentThreeRoot.Histories.Clear();
-                documentThreeRoot.Histories = new ObservableCollection<TaskHistory>(task.History);
+                documentTreeRoot.Histories.Clear();
+                documentTreeRoot.Histories = new ObservableCollection<TaskHistory>(task.History);
             }
 
-            documentThreeRoot.IsItemSelected = false;
-            documentThreeRoot.IsItemExpanded = false;
+            documentTreeRoot.IsItemSelected = false;
+            documentTreeRoot.IsItemExpanded = false;
 
             if (task.Attachments?.Count > 0)
             {
-                documentThreeRoot.Attachments.Clear();
-                documentThreeRoot.Attachments = new ObservableCollection<AttachmentTask>(task.Attachments);
+                documentTreeRoot.Attachments.Clear();
+                documentTreeRoot.Attachments = new ObservableCollection<AttachmentTask>(task.Attachments);
             }
 
             if (task.Watchers?.Count > 0)
             {
-                documentThreeRoot.Watchers.Clear();
-                documentThreeRoot.Watchers = new ObservableCollection<User>(task.Watchers);
+                documentTreeRoot.Watchers.Clear();
+                documentTreeRoot.Watchers = new ObservableCollection<User>(task.Watchers);
             }
 
             if (task.TaskRelations?.Count > 0)
             {
-                documentThreeRoot.TaskRelations.Clear();
-                documentThreeRoot.TaskRelations = new ObservableCollection<TaskRelation>(task.TaskRelations);
+                documentTreeRoot.TaskRelations.Clear();
+                documentTreeRoot.TaskRelations = new ObservableCollection<TaskRelation>(task.TaskRelations);
             }
 
             if (task.AcceptanceCriterias?.Count > 0)
             {
-                documentThreeRoot.TaskAcceptanceCriterias.Clear();
-                documentThreeRoot.TaskAcceptanceCriterias = new ObservableCollection<TaskAcceptanceCriteria>(task.AcceptanceCriterias);
+                documentTreeRoot.TaskAcceptanceCriterias.Clear();
+                documentTreeRoot.TaskAcceptanceCriterias = new ObservableCollection<TaskAcceptanceCriteria>(task.AcceptanceCriterias);
             }
 
             if (task.Comments?.Count > 0)
             {
-                documentThreeRoot.Comments.Clear();
-                documentThreeRoot.Comments = new ObservableCollection<TaskComment>(task.Comments);
+                documentTreeRoot.Comments.Clear();
+                documentTreeRoot.Comments = new ObservableCollection<TaskComment>(task.Comments);
             }
         }
 
@@ -552,13 +552,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// that is itself a root is not found, because only the children of each root are searched.
         /// It returns null when nothing matches.
         /// </summary>
-        private name::TaskModel GetRootTaskMOdel2(name::TaskModel currentTaskModel)
+        private name::TaskModel GetCachedRootTaskModel(name::TaskModel currentTaskModel)
         {
             foreach (name::TaskModel subTask in _treeViewTasksCache)
             {
                 if (subTask != null && subTask.Children != null)
                 {
-                    if (GetTaskItemFromThreeViewTaskStructur2e(currentTaskModel, subTask.Children.ToList()))
+                    if (TreeViewTaskStructureContains(currentTaskModel, subTask.Children.ToList()))
                     {
                         return subTask;
                     }
@@ -572,7 +572,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Matching is by ID, not by reference, so a different instance of the same task is found.
         /// The search is depth first and returns at the first hit.
         /// </summary>
-        private bool GetTaskItemFromThreeViewTaskStructur2e(name::TaskModel currentTaskModel, List<name::TaskModel> treeViewTasksCache)
+        private bool TreeViewTaskStructureContains(name::TaskModel currentTaskModel, List<name::TaskModel> treeViewTasksCache)
         {
             foreach (name::TaskModel task in treeViewTasksCache)
             {
@@ -582,7 +582,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 if (task?.Children != null && task.Children.Count > 0)
                 {
-                    if (GetTaskItemFromThreeViewTaskStructur2e(currentTaskModel, task?.Children?.ToList()))
+                    if (TreeViewTaskStructureContains(currentTaskModel, task?.Children?.ToList()))
                     {
                         return true;
                     }

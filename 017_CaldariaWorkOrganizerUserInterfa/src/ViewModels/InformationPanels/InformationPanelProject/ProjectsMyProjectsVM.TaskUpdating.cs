@@ -322,7 +322,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // to the moved item so it stays visible.
                         InitialiseTreeViewTeams();
 
-                        TaskModel rootItem = GetRootTaskMOdel(documentItem);
+                        TaskModel rootItem = GetRootTaskModel(documentItem);
                         ExpandDocumentItem(null, null, new List<TaskModel>() { rootItem }, firstDocument.ID);
                     }
 
@@ -396,7 +396,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                         InitialiseTreeViewTeams();
 
-                        TaskModel rootItem = GetRootTaskMOdel(documentItem);
+                        TaskModel rootItem = GetRootTaskModel(documentItem);
                         ExpandDocumentItem(null, null, new List<TaskModel>() { rootItem }, firstDocument.ID);
 
                     }

@@ -148,7 +148,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// call. Tasks that are null, or whose model cannot be built, are skipped and take no
         /// number.
         /// </summary>
-        private TaskModel GetTaskThree(TaskModel _taskParent, TaskModel _threeTask, IList<Taask> _tasks, bool IsThreeViewActiveListViewInactive)
+        private TaskModel GetTaskTree(TaskModel _taskParent, TaskModel _treeRoot, IList<Taask> _tasks, bool IsTreeViewActiveListViewInactive)
         {
             int counter = 0;
 
@@ -168,15 +168,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (taskModel is null) continue;
 
-                taskModel.IsThreeViewActiveListViewInactive = IsThreeViewActiveListViewInactive;
+                taskModel.IsTreeViewActiveListViewInactive = IsTreeViewActiveListViewInactive;
 
-                RegisterOnAsiigneeResponsibleTesterChanged(taskModel);
+                RegisterOnAssigneeResponsibleTesterChanged(taskModel);
 
-                // _threeTask is null only for the very first task of the whole walk. That task
+                // _treeRoot is null only for the very first task of the whole walk. That task
                 // becomes the root and is not added to any Children list.
-                if (_threeTask == null)
+                if (_treeRoot == null)
                 {
-                    _threeTask = taskModel;
+                    _treeRoot = taskModel;
                 }
                 else
                 {
@@ -187,14 +187,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     // The result of the recursive call is assigned back, so a root created deeper
                     // down, when the top level had no usable task, is still returned.
-                    _threeTask = GetTaskThree(taskModel, _threeTask, task.Children.ToList(), IsThreeViewActiveListViewInactive);
+                    _treeRoot = GetTaskTree(taskModel, _treeRoot, task.Children.ToList(), IsTreeViewActiveListViewInactive);
                 }
             }
 
-            return _threeTask;
+            return _treeRoot;
         }
 
-        private async System.Threading.Tasks.Task GetTaskThree3(TaskModel _taskParent, TaskModel _threeTask, IList<Taask> _tasks, bool IsThreeViewActiveListViewInactive)
+        private async System.Threading.Tasks.Task GetTaskTreeAsync(TaskModel _taskParent, TaskModel _treeRoot, IList<Taask> _tasks, bool IsTreeViewActiveListViewInactive)
         {
             int counter = 0;
 
@@ -216,14 +216,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     if (taskModel is null) continue;
 
-                    taskModel.IsThreeViewActiveListViewInactive = IsThreeViewActiveListViewInactive;
+                    taskModel.IsTreeViewActiveListViewInactive = IsTreeViewActiveListViewInactive;
                 }
 
-                RegisterOnAsiigneeResponsibleTesterChanged(taskModel);
+                RegisterOnAssigneeResponsibleTesterChanged(taskModel);
 
-                if (_threeTask == null)
+                if (_treeRoot == null)
                 {
-                    _threeTask = taskModel;
+                    _treeRoot = taskModel;
                 }
                 else
                 {
@@ -233,14 +233,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (task.Children?.Count > 0)
                 {
                    // A root created in a deeper call is not passed back to this level. The
-                   // top-level _threeTask therefore has to be non-null, or later siblings would
+                   // top-level _treeRoot therefore has to be non-null, or later siblings would
                    // each become their own root.
-                   await GetTaskThree3(taskModel, _threeTask, task.Children.ToList(), IsThreeViewActiveListViewInactive);
+                   await GetTaskTreeAsync(taskModel, _treeRoot, task.Children.ToList(), IsTreeViewActiveListViewInactive);
                 }
             }
         }
 
-        private void GetTaskThree2(TaskModel _taskParent, TaskModel _threeTask, IList<Taask> _tasks, bool IsThreeViewActiveListViewInactive)
+        private void CacheTaskTree(TaskModel _taskParent, TaskModel _treeRoot, IList<Taask> _tasks, bool IsTreeViewActiveListViewInactive)
         {
             int counter = 0;
 
@@ -257,16 +257,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 lock(_lock2)
                 {
                     taskModel = GetTaskModel(ref counter, taskParent, task);
-                    if(taskModel != null) taskModel.IsThreeViewActiveListViewInactive = IsThreeViewActiveListViewInactive;
+                    if(taskModel != null) taskModel.IsTreeViewActiveListViewInactive = IsTreeViewActiveListViewInactive;
 
-                    RegisterOnAsiigneeResponsibleTesterChanged(taskModel);
+                    RegisterOnAssigneeResponsibleTesterChanged(taskModel);
                 }
 
                 if (taskModel is null) continue;
 
-                if (_threeTask == null)
+                if (_treeRoot == null)
                 {
-                    _threeTask = taskModel;
+                    _treeRoot = taskModel;
                 }
                 else
                 {
@@ -277,7 +277,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     // As in the async version, a root assigned inside the recursion does not reach
                     // the caller.
-                    GetTaskThree2(taskModel, _threeTask, task.Children.ToList(), IsThreeViewActiveListViewInactive);
+                    CacheTaskTree(taskModel, _treeRoot, task.Children.ToList(), IsTreeViewActiveListViewInactive);
                 }
             }
         }
@@ -287,7 +287,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// never attaches a handler twice. The model is cached by ID with GetOrAdd, so when an ID
         /// repeats, the first cached model stays in place.
         /// </summary>
-        private void RegisterOnAsiigneeResponsibleTesterChanged(TaskModel taskModel)
+        private void RegisterOnAssigneeResponsibleTesterChanged(TaskModel taskModel)
         {
             if (taskModel is null) return;
 
@@ -295,13 +295,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             taskModel.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
 
-            taskModel.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
+            taskModel.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
 
-            taskModel.OnAssigneeChanged += DocumentThreeRoot_OnAssigneeChanged;
+            taskModel.OnAssigneeChanged += CurrentTaskModel_OnAssigneeChanged;
 
-            taskModel.OnTestedByChanged -= DocumentThreeRoot_OnTestedByChanged;
+            taskModel.OnTestedByChanged -= CurrentTaskModel_OnTestedByChanged;
 
-            taskModel.OnTestedByChanged += DocumentThreeRoot_OnTestedByChanged;
+            taskModel.OnTestedByChanged += CurrentTaskModel_OnTestedByChanged;
 
             _treeViewTasksCacheDictionary.GetOrAdd(taskModel.ID, taskModel);
         }
@@ -313,11 +313,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private TaskModel GetTaskModel(ref int counter, TaskModel taskParent, Taask task)
         {
-            TaskModel documentThreeRoot = null;
+            TaskModel documentTreeRoot = null;
 
             try
             {
-                documentThreeRoot = new TaskModel()
+                documentTreeRoot = new TaskModel()
                 {
                     Name = task.Name,
                     Parent = taskParent,
@@ -363,14 +363,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 };
                 // This runs after the object initializer, so it sees a fully filled model. If it
                 // throws, the model is dropped as well.
-                InitializeIfNeceserryForPerformanceBetter(task, documentThreeRoot);
+                InitializeIfNeceserryForPerformanceBetter(task, documentTreeRoot);
             }
             catch (Exception ex)
             {
                 return null;
             }
 
-            return documentThreeRoot;
+            return documentTreeRoot;
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void ExpandTaskStructureItem(TaskModel _taskParent, TaskModel _threeTask, IList<TaskModel> _tasks,
+        private void ExpandTaskStructureItem(TaskModel _taskParent, TaskModel _treeRoot, IList<TaskModel> _tasks,
             long taskIdToExpand)
         {
             try
@@ -435,9 +435,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     //test if the item is selected
                     task.IsItemSelected = task.IsItemExpanded = GetIsItemStructureSelected(task, taskIdToExpand);
                    
-                    if (_threeTask == null)
+                    if (_treeRoot == null)
                     {
-                        _threeTask = task;
+                        _treeRoot = task;
                     }
                     else
                     {
@@ -445,7 +445,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     if (task.Children?.Count > 0)
                     {
-                        ExpandTaskStructureItem(task, _threeTask, task.Children,
+                        ExpandTaskStructureItem(task, _treeRoot, task.Children,
                             taskIdToExpand);
                     }
                 }
@@ -491,7 +491,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void ExpandDocumentItem(TaskModel _taskParent, TaskModel _threeTask, IList<TaskModel> _tasks,
+        private void ExpandDocumentItem(TaskModel _taskParent, TaskModel _treeRoot, IList<TaskModel> _tasks,
             long taskIdToExpand)
         {
             try
@@ -507,9 +507,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     //test if the item is selected
                     task.IsItemSelected = task.IsItemExpanded = GetIsItemSelected(task, taskIdToExpand);
 
-                    if (_threeTask == null)
+                    if (_treeRoot == null)
                     {
-                        _threeTask = task;
+                        _treeRoot = task;
                     }
                     else
                     {
@@ -517,7 +517,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     if (task.Children?.Count > 0)
                     {
-                        ExpandDocumentItem(task, _threeTask, task.Children,
+                        ExpandDocumentItem(task, _treeRoot, task.Children,
                             taskIdToExpand);
                     }
                 }

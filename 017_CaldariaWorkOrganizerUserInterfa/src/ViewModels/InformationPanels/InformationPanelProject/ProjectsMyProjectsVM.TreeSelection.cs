@@ -171,8 +171,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentTaskModel.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
                     CurrentTaskModel.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
 
-                    CurrentTaskModel.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
-                    CurrentTaskModel.OnAssigneeChanged += DocumentThreeRoot_OnAssigneeChanged;
+                    CurrentTaskModel.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
+                    CurrentTaskModel.OnAssigneeChanged += CurrentTaskModel_OnAssigneeChanged;
 
                     // All marks are cleared before one is set, so at most one sprint item is
                     // marked as selected.
@@ -231,8 +231,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentTaskModel.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
                     CurrentTaskModel.OnResponsibleChanged += CurrentTaskModel_OnResponsibleChanged;
 
-                    CurrentTaskModel.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
-                    CurrentTaskModel.OnAssigneeChanged += DocumentThreeRoot_OnAssigneeChanged;
+                    CurrentTaskModel.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
+                    CurrentTaskModel.OnAssigneeChanged += CurrentTaskModel_OnAssigneeChanged;
 
                     CurrentSprintTaskItemModels
                                 .Where(x => x.IsItemSelected)

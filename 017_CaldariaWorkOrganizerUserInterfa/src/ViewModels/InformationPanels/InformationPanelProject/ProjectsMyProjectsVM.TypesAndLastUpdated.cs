@@ -239,7 +239,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 _selectedLastUpdatedDocumentsItemModel = value;
                 OnPropertyChanged(nameof(SelectedLastUpdatedDocumentsItemModel));
-                AdjustThreeViewAndCaurrentDocumentViewer(value);
+                AdjustTreeViewAndCurrentDocumentViewer(value);
             }
         }
 
@@ -249,7 +249,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// cached node is expanded and selected, so the selection is the instance the tree shows.
         /// On a miss the teams tree is rebuilt and the passed task is selected instead.
         /// </summary>
-        private void AdjustThreeViewAndCaurrentDocumentViewer(TaskModel value)
+        private void AdjustTreeViewAndCurrentDocumentViewer(TaskModel value)
         {
             if (value is null)
             {
@@ -265,7 +265,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
             var taskModelFromTree = 
-                GetTAskModelFromThree(value.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
+                GetTaskModelFromTree(value.ID, _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
             // The cache keyed by task ID is what decides between expanding the tree and rebuilding
             // it.
@@ -273,7 +273,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (taskModel != null)
             {
-                var rootTask = GetRootTaskMOdel(taskModel);
+                var rootTask = GetRootTaskModel(taskModel);
                 if (rootTask != null)
                 {
                     ExpandDocumentItem(null, null, new List<TaskModel>(){taskModel}, taskModel.ID);
@@ -299,14 +299,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Depth-first, pre-order search over the tree. It returns the first node whose ID matches,
         /// and null for a null or empty list or when no node matches.
         /// </summary>
-        private TaskModel GetTAskModelFromThree(long seekingTaskMOdelId, IList<TaskModel> TasksFromThree)
+        private TaskModel GetTaskModelFromTree(long seekingTaskModelId, IList<TaskModel> TasksFromTree)
         {
             TaskModel taskModelFromTree = null;
-            if (TasksFromThree != null && TasksFromThree.Count > 0)
+            if (TasksFromTree != null && TasksFromTree.Count > 0)
             {
-                foreach (var singleTaskFromTree in TasksFromThree)
+                foreach (var singleTaskFromTree in TasksFromTree)
                 {
-                    if (seekingTaskMOdelId == singleTaskFromTree.ID)
+                    if (seekingTaskModelId == singleTaskFromTree.ID)
                     {
                         taskModelFromTree = singleTaskFromTree;
                         return singleTaskFromTree;
@@ -314,7 +314,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     if (singleTaskFromTree.Children != null && singleTaskFromTree.Children.Count > 0)
                     {
-                        taskModelFromTree = GetTAskModelFromThree(seekingTaskMOdelId, singleTaskFromTree.Children.ToList());
+                        taskModelFromTree = GetTaskModelFromTree(seekingTaskModelId, singleTaskFromTree.Children.ToList());
                         if (taskModelFromTree != null)
                         {
                             return taskModelFromTree;

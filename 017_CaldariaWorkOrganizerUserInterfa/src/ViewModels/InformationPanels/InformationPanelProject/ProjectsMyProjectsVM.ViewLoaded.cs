@@ -46,12 +46,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
           // Tree initialisation stays off until a selected project is known further down; it is
           // only switched back on when SelectedProjectNow is not null.
-          _inizialiseThreeViewIsAllowed = false;
+          _initialiseTreeViewIsAllowed = false;
 
 
           // Every mode flag is reset first so that no flag from a previously shown screen
           // survives; each branch below then sets just the flags of its own mode.
-          IsThreeViewActiveListViewInactive = true;
+          IsTreeViewActiveListViewInactive = true;
 
           IsMyWorkspaceActive = false;
           IsMySupportActive = false;
@@ -109,7 +109,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           }
           else if (projectSupport != null)
           {
-            IsThreeViewActiveListViewInactive = true;
+            IsTreeViewActiveListViewInactive = true;
 
             IsMyPlaningActive = false;
             IsMyDashboardActive = false;
@@ -127,7 +127,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           }
           else if (projectHelpDesk != null)
           {
-            IsThreeViewActiveListViewInactive = true;
+            IsTreeViewActiveListViewInactive = true;
 
             IsMyPlaningActive = false;
             IsMyDashboardActive = false;
@@ -147,7 +147,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           }
           else if (projectPlanningReport != null)
           {
-            IsThreeViewActiveListViewInactive = true;
+            IsTreeViewActiveListViewInactive = true;
 
             IsMyPlaningActive = false;
             IsMyDashboardActive = false;
@@ -169,7 +169,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           {
             // Workspace is the only mode that starts in list view instead of tree view; the
             // assignee change handler branches on this flag.
-            IsThreeViewActiveListViewInactive = false;
+            IsTreeViewActiveListViewInactive = false;
 
             IsMyPlaningActive = false;
             IsMyDashboardActive = false;
@@ -191,7 +191,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           }
           else if (projectPlanning != null)
           {
-            IsThreeViewActiveListViewInactive = true;
+            IsTreeViewActiveListViewInactive = true;
 
             IsMyPlaningActive = true;
             IsMyDashboardActive = false;
@@ -215,7 +215,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           }
           else if (projectDashboard != null)
           {
-            IsThreeViewActiveListViewInactive = true;
+            IsTreeViewActiveListViewInactive = true;
 
             // The dashboard sets the planning flag as well, so every IsMyPlaningActive check
             // (filters, sprint day count, effort calculation) also applies to the dashboard.
@@ -239,7 +239,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           }
           else
           {
-            IsThreeViewActiveListViewInactive = true;
+            IsTreeViewActiveListViewInactive = true;
 
             IsMyPlaningActive = false;
             IsMyDashboardActive = false;
@@ -283,7 +283,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           {
             ShowBinderContent = true;
 
-            _inizialiseThreeViewIsAllowed = true;
+            _initialiseTreeViewIsAllowed = true;
 
             _projectsMyProjectsUC = bindersMyBindersWindow as ProjectsMyProjectsUC;
 
@@ -651,7 +651,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     /// Saves the task after its assignee was changed in the tree. The presence information is
     /// computed first so that it is updated even when the rights check below stops the save.
     /// </summary>
-    private void DocumentThreeRoot_OnAssigneeChanged(object sender, User user)
+    private void CurrentTaskModel_OnAssigneeChanged(object sender, User user)
     {
       try
       {
@@ -700,11 +700,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           {
             // In list view the rebuilt tree is searched for the task so it can be selected again;
             // in tree view the path from its root task is expanded down to it.
-            if (!IsThreeViewActiveListViewInactive)
+            if (!IsTreeViewActiveListViewInactive)
             {
               InitialiseTreeViewTeams();
 
-              var taskModel = GetTAskModelFromThree(CurrentTaskModel.ID,
+              var taskModel = GetTaskModelFromTree(CurrentTaskModel.ID,
                 _treeViewTasks.Items.OfType<TaskModel>().ToList());
 
               if (taskModel != null)  taskModel.IsItemSelected = true;
@@ -713,7 +713,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {             
               InitialiseTreeViewTeams();
 
-              var taskModel = GetRootTaskMOdel(CurrentTaskModel);
+              var taskModel = GetRootTaskModel(CurrentTaskModel);
               ExpandDocumentItem(null, null, new List<TaskModel>() { taskModel }, CurrentTaskModel.ID);
             }
           }
@@ -747,7 +747,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     /// and only the assignee, the responsible user or the owner may change it. Unlike the assignee
     /// handler, this handler has no try/catch.
     /// </summary>
-    private void DocumentThreeRoot_OnTestedByChanged(object sender, User e)
+    private void CurrentTaskModel_OnTestedByChanged(object sender, User e)
     {
       if (IsTaskShowViewActive || IsPlanningViewActive)
       {

@@ -50,8 +50,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (CurrentTaskModel != null)
                     {
                         CurrentTaskModel.OnResponsibleChanged -= CurrentTaskModel_OnResponsibleChanged;
-                        CurrentTaskModel.OnAssigneeChanged -= DocumentThreeRoot_OnAssigneeChanged;
-                        CurrentTaskModel.OnTestedByChanged -= DocumentThreeRoot_OnTestedByChanged;
+                        CurrentTaskModel.OnAssigneeChanged -= CurrentTaskModel_OnAssigneeChanged;
+                        CurrentTaskModel.OnTestedByChanged -= CurrentTaskModel_OnTestedByChanged;
                     }
 
                     // An ID of 0 is treated as no real project, and nothing is saved for it.

@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private double _widthColumnTasks;
 
-        private bool _isThreeViewActiveListViewInactive;
+        private bool _isTreeViewActiveListViewInactive;
 
         private ObservableCollection<EnumEnumerationMember> _workspaceFilters;
 
@@ -545,7 +545,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Setting it from one panel changes it for all the others, and it outlives any single
         /// instance.
         /// </summary>
-        private static bool _inizialiseThreeViewIsAllowed;
+        private static bool _initialiseTreeViewIsAllowed;
 
         private bool _isMyReportActive;
 
@@ -745,7 +745,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _rejectedStateCommand;
 
-        private readonly Lazy<ICommand> _switchTaskThreeViewListViewCommand;
+        private readonly Lazy<ICommand> _switchTaskTreeViewListViewCommand;
 
         private readonly Lazy<ICommand> _refreshTasksCommand;
 
