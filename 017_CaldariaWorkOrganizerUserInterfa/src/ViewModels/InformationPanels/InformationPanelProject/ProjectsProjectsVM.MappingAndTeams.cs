@@ -465,41 +465,41 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
         
-        private TeamItem GetTeamItemFromThree(long iD, TeamItem teamItem)
+        private TeamItem GetTeamItemFromTree(long iD, TeamItem teamItem)
         {
             if (teamItem?.ID == iD)
             {
                 return teamItem;
             }
-            return GetTeamFromThree(iD, teamItem?.TeamItems);
+            return GetTeamFromTree(iD, teamItem?.TeamItems);
         }
 
         /// <summary>
         /// Depth-first search by ID through the children. It returns the first match or null.
         /// </summary>
-        private TeamItem GetTeamFromThree(long teamID, IList<TeamItem> TasksFromThree)
+        private TeamItem GetTeamFromTree(long teamID, IList<TeamItem> TeamsFromTree)
         {
-            TeamItem taskItem = null;
-            if (TasksFromThree != null && TasksFromThree.Count > 0)
+            TeamItem teamItem = null;
+            if (TeamsFromTree != null && TeamsFromTree.Count > 0)
             {
-                foreach (var project in TasksFromThree)
+                foreach (var team in TeamsFromTree)
                 {
-                    if (teamID == project.ID)
+                    if (teamID == team.ID)
                     {
-                        taskItem = project;
-                        return project;
+                        teamItem = team;
+                        return team;
                     }
 
-                    else if (project.TeamItems != null && project.TeamItems.Count > 0)
+                    else if (team.TeamItems != null && team.TeamItems.Count > 0)
                     {
-                        taskItem = GetTeamFromThree(teamID, project.TeamItems.ToList());
-                        if (taskItem != null)
-                            return taskItem;
+                        teamItem = GetTeamFromTree(teamID, team.TeamItems.ToList());
+                        if (teamItem != null)
+                            return teamItem;
                     }
                 }
             }
 
-            return taskItem;
+            return teamItem;
         }
 
         private void ClearTreeViewTeams(TeamItem teamItemRoot)
@@ -510,17 +510,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void InitialiseTreeViewTeams()
         {
             // Only the first team returned is used as the root. The rest of the tree comes from
-            // its Children. When no team exists, the list holds null and GetTeamThree fails on it.
-            _teamThreeRoot = GetTeamThree(null, null, new List<CommonLayout.Database.Models.Team>() { _manageDatabase.GetTeams()?.FirstOrDefault() });
-            _treeViewTeams.Items.Add(_teamThreeRoot);
+            // its Children. When no team exists, the list holds null and GetTeamTree fails on it.
+            _teamTreeRoot = GetTeamTree(null, null, new List<CommonLayout.Database.Models.Team>() { _manageDatabase.GetTeams()?.FirstOrDefault() });
+            _treeViewTeams.Items.Add(_teamTreeRoot);
             TeamItem myTeamItem = _treeViewTeams.SelectedItem as TeamItem;
         }
 
         /// <summary>
-        /// Builds TeamItems recursively. The first item created, when _threeTeam is null, becomes
+        /// Builds TeamItems recursively. The first item created, when _rootTeam is null, becomes
         /// the root and is returned. Later items are attached to their parent.
         /// </summary>
-        private TeamItem GetTeamThree(TeamItem _teamParent, TeamItem _threeTeam, IList<CommonLayout.Database.Models.Team> _teams)
+        private TeamItem GetTeamTree(TeamItem _teamParent, TeamItem _rootTeam, IList<CommonLayout.Database.Models.Team> _teams)
         {
             TeamItem parentTeamItem = _teamParent;
             foreach (var _team in _teams)
@@ -541,7 +541,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _teamItem.IsItemSelected = GetIsItemSelected(_teamItem, SelectedTeamItems);
                 _teamItem.OnTeamItemSelectzionChanged += TeamItem_OnTeamItemSelectzionChanged;
 
-                if (_threeTeam == null)
+                if (_rootTeam == null)
                 {
                     _teamItem.IsExpanded = true;
                     _teamItem.IsRoot = true;
@@ -552,7 +552,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // same result.
                     _teamItem.IsItemSelected = GetIsItemSelected(_teamItem, SelectedTeamItems);
 
-                    _threeTeam = _teamItem;
+                    _rootTeam = _teamItem;
                 }
 
                 else
@@ -562,11 +562,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (_team.Children?.Count > 0)
                 {
-                    _threeTeam = GetTeamThree(_teamItem, _threeTeam, _team.Children.ToList());
+                    _rootTeam = GetTeamTree(_teamItem, _rootTeam, _team.Children.ToList());
                 }
             }
 
-            return _threeTeam;
+            return _rootTeam;
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             newBinder.DescriptionToShow = descriptionToShow;
             newBinder.Description = project.Description;
             // UserCurrentTeam is left unset for projects without a team.
-            if (project.Team != null) newBinder.UserCurrentTeam = GetTeamItemFromThree(project.Team.ID, _teamThreeRoot);
+            if (project.Team != null) newBinder.UserCurrentTeam = GetTeamItemFromTree(project.Team.ID, _teamTreeRoot);
             newBinder.ColorProjectType = project.ColorProjectType;
             newBinder.ProjectType = project.ProjectType;
             newBinder.CurrentLoggedUser = CurrentLoggedUser;
@@ -202,11 +202,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Turning on all teams resets the find text and collapses the team tree.
                     // Turning it off expands the tree again.
                     FindTextBox = GetNewFindTextBox(FindTextBox);
-                    _teamThreeRoot.IsExpanded = false;
+                    _teamTreeRoot.IsExpanded = false;
                 }
                 else
                 {
-                    _teamThreeRoot.IsExpanded = true;
+                    _teamTreeRoot.IsExpanded = true;
                 }
 
                 // Runs after the flag and the tree state are updated, so the reload sees the new

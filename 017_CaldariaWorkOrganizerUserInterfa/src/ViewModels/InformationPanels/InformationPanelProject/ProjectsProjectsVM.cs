@@ -131,7 +131,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private readonly ICommandPanelProjectVM _commandPanelProjectVM;
         private ObservableCollection<EnumEnumerationMember> _userCurrentTeams;
         private ObservableCollection<EnumEnumerationMember> _binderColorTypes;
-        private TeamItem _teamThreeRoot;
+        private TeamItem _teamTreeRoot;
         #endregion
 
         #region Constructor
