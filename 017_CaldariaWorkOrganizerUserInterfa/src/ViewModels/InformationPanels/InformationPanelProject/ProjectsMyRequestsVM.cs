@@ -25,9 +25,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     /// </summary>
     internal class ProjectsMyRequestsVM : BaseMvvmViewModel, IProjectMyRequestsVM
     {
-        private readonly IManageDatabase _managaDatabase;
+        private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
-        private ObservableCollection<ProjectRequestModel> _binderRequestModels;
+        private ObservableCollection<ProjectRequestModel> _projectRequestModels;
         private User _currentLoggedUser;
         private string _groupBoxDescription;
         private readonly Lazy<ICommand> _deleteCommand;
@@ -44,11 +44,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             : base(applicationAgent, manageObservableObject)
         {
             this._applicationAgent = applicationAgent;
-            this._managaDatabase = managaDatabase;
+            this._manageDatabase = managaDatabase;
             this._log = log;
             // Blocks on the user lookup in the constructor; CurrentUserID must have a value, or
             // .Value throws.
-            this.CurrentLoggedUser = this._managaDatabase.GetUserAsync(this._applicationAgent.CurrentUserID.Value, false).Result;
+            this.CurrentLoggedUser = this._manageDatabase.GetUserAsync(this._applicationAgent.CurrentUserID.Value, false).Result;
             this._deleteCommand = new Lazy<ICommand>(() => new RelayParameterCommand(this.DeleteCommandExecute, () => true));
         }
 
@@ -80,19 +80,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Each read re-sorts into a new collection, newest UpdatedDate first, so callers never
         /// hold the same instance across two reads.
         /// </summary>
-        public ObservableCollection<ProjectRequestModel> BinderRequestModels
+        public ObservableCollection<ProjectRequestModel> ProjectRequestModels
         {
             get
             {
-                if (this._binderRequestModels == null)
+                if (this._projectRequestModels == null)
                 {
-                    this._binderRequestModels = new ObservableCollection<ProjectRequestModel>();
+                    this._projectRequestModels = new ObservableCollection<ProjectRequestModel>();
                 }
 
                 // Changes made to an instance read earlier are lost at the next read, which
                 // rebuilds from the field.
-                this._binderRequestModels = new ObservableCollection<ProjectRequestModel>(this._binderRequestModels.OrderByDescending(x => x.UpdatedDate));
-                return this._binderRequestModels;
+                this._projectRequestModels = new ObservableCollection<ProjectRequestModel>(this._projectRequestModels.OrderByDescending(x => x.UpdatedDate));
+                return this._projectRequestModels;
             }
         }
         public ICommand DeleteCommand
@@ -101,34 +101,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         /// <summary>
         /// Rebuilds the list from the user's requests; expects the backing collection to exist
-        /// already, which a prior read of BinderRequestModels ensures.
+        /// already, which a prior read of ProjectRequestModels ensures.
         /// </summary>
-        private void InitializeAbsenceRequestModelsModels()
+        private void InitializeProjectRequestModels()
         {
-            this._binderRequestModels.Clear();
+            this._projectRequestModels.Clear();
             if (this.CurrentLoggedUser.ProjectRequests != null && this.CurrentLoggedUser.ProjectRequests.Count > 0)
             {
                 // Keeps only the user's own originals updated after today's date two years back;
                 // with today as 2 March, a request updated on 2 March two years earlier is
                 // excluded by the strict comparison.
                 var Requests = this.CurrentLoggedUser.ProjectRequests.Where(x => x.RequestedBy.ID == this.CurrentLoggedUser.ID && x.UpdatedDate > DateTime.Today.AddYears(-2) && x.IsCopy == false);
-                foreach (var binderRequest in Requests)
+                foreach (var projectRequest in Requests)
                 {
-                    this._binderRequestModels.Add(new ProjectRequestModel()
+                    this._projectRequestModels.Add(new ProjectRequestModel()
                     {
-                        ID = binderRequest.ID,
-                        UpdatedDate = binderRequest.UpdatedDate,
-                        Index = binderRequest.Project.Index,
-                        Name = binderRequest.Project.Name,
-                        DecisionType = binderRequest.DecisionType,
-                        PermissionType = binderRequest.PermissionType,
-                        GUID = binderRequest.GUID,
-                        ProjectResponsibles = binderRequest.ProjectResponsibles,
+                        ID = projectRequest.ID,
+                        UpdatedDate = projectRequest.UpdatedDate,
+                        Index = projectRequest.Project.Index,
+                        Name = projectRequest.Project.Name,
+                        DecisionType = projectRequest.DecisionType,
+                        PermissionType = projectRequest.PermissionType,
+                        GUID = projectRequest.GUID,
+                        ProjectResponsibles = projectRequest.ProjectResponsibles,
                         CurrentLoggedUserID = this.CurrentLoggedUser.ID,
                     });
                 }
             }
-            this.OnPropertyChanged("BinderRequestModels");
+            this.OnPropertyChanged("ProjectRequestModels");
         }
         /// <summary>
         /// Removes the request from the list and the database; for a cancelled request its copies
@@ -138,35 +138,35 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             try
             {
-                var selectedBinderRequestModel = obj as ProjectRequestModel;
-                if (selectedBinderRequestModel.DecisionType == DecisionType.Cancel)
+                var selectedProjectRequestModel = obj as ProjectRequestModel;
+                if (selectedProjectRequestModel.DecisionType == DecisionType.Cancel)
                 {
                     // Only copies are fetched here, so the original is not deleted twice; the
                     // original is removed further down.
-                    var requests = _managaDatabase.GetProjectRequestsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID && x.IsCopy);
+                    var requests = _manageDatabase.GetProjectRequestsAsync(false).Result.Where(x => x.GUID == selectedProjectRequestModel.GUID && x.IsCopy);
                     foreach (var request in requests)
                     {
                         // Each delete is waited on, so its failures reach the catch below.
-                        this._managaDatabase.DeleteProjectRequestAsync(request.ID).GetAwaiter().GetResult();
+                        this._manageDatabase.DeleteProjectRequestAsync(request.ID).GetAwaiter().GetResult();
                     }
-                    var alarm = _managaDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedBinderRequestModel.GUID);
+                    var alarm = _manageDatabase.GetAlarmsAsync(false).Result.Where(x => x.GUID == selectedProjectRequestModel.GUID);
                     if (alarm != null)
                     {
                         foreach (var alarm2 in alarm)
                         {
-                            this._managaDatabase.DeleteAlarm(alarm2.ID);
+                            this._manageDatabase.DeleteAlarm(alarm2.ID);
                         }
                     }
                 }
                 // Looks the item up by ID in the sorted collection, which is the instance the view
                 // binds to after the re-sort.
-                var itemToDelete = BinderRequestModels.FirstOrDefault(x => x.ID == selectedBinderRequestModel.ID);
-                this._managaDatabase.DeleteProjectRequestAsync(selectedBinderRequestModel.ID).GetAwaiter().GetResult();
-                this.BinderRequestModels.Remove(itemToDelete);
+                var itemToDelete = ProjectRequestModels.FirstOrDefault(x => x.ID == selectedProjectRequestModel.ID);
+                this._manageDatabase.DeleteProjectRequestAsync(selectedProjectRequestModel.ID).GetAwaiter().GetResult();
+                this.ProjectRequestModels.Remove(itemToDelete);
                 this._log.Info("Project.ProjectMyRequests.TheProjectRequestWasDeleted", true);
                 // Raising the change makes the view read the property again and so get a freshly
                 // sorted collection.
-                this.OnPropertyChanged("BinderRequestModels");
+                this.OnPropertyChanged("ProjectRequestModels");
             }
             catch (Exception exc)
             {
@@ -182,7 +182,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // The list must be built before the group box title is set; a failure in either
                 // step is only logged.
-                this.InitializeAbsenceRequestModelsModels();
+                this.InitializeProjectRequestModels();
                 this.GroupBoxDescription = LanguageProjectTranslator.Instance["Project.ProjectRequest.PROJECT_REQUESTS_TO_JOIN"];
             }
             catch (Exception exc)
