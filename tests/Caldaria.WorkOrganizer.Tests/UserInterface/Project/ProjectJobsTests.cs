@@ -173,7 +173,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             long taskId = tasks[0].ID, relatedTaskId = tasks[1].ID;
             SettingsScreens.Get<ICommand>(myProjects, "SelectedTreeViewItemClickedCommand").Execute(tasks[0]);
 
-            SettingsScreens.ExecuteWithItsListView(myProjects, "AddTAskRelationCommand");
+            SettingsScreens.ExecuteWithItsListView(myProjects, "AddTaskRelationCommand");
             var relation = SettingsScreens.Get<TaskRelationModel>(myProjects, "CurrentTaskRelationModel");
             relation.RelationTaskId = relatedTaskId.ToString();
             relation.TaskRelationType = TaskRelationType.Blocks;
@@ -184,7 +184,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.True(SpinWait.SpinUntil(() => Related(relatedTaskId).SequenceEqual(new[] { taskId }), 5000));
             Assert.Equal(new[] { relatedTaskId }, Related(taskId));
 
-            SettingsScreens.Get<ICommand>(myProjects, "DeleteTaskRelationCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<TaskRelationModel>>(myProjects, "TAskRelationModels")));
+            SettingsScreens.Get<ICommand>(myProjects, "DeleteTaskRelationCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<TaskRelationModel>>(myProjects, "SortedTaskRelationModels")));
             Assert.True(SpinWait.SpinUntil(() => !Related(taskId).Any() && !Related(relatedTaskId).Any(), 5000));
         }
 

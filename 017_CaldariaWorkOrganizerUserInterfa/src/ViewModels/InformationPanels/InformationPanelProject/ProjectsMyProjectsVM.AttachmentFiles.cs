@@ -612,11 +612,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// container marks the highlighted row, and the container is null while the row has not
         /// been generated.
         /// </summary>
-        public void ScrollToAttachmentListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToAttachmentListViewIndex(ListView listView, long attachmentID)
         {
             foreach (AttachmentTaskModel item in listView.Items)
             {
-                if (item.ID == freeDayID)
+                if (item.ID == attachmentID)
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(item.Index);
                     listView.ScrollIntoView(listView.Items[item.Index]);
@@ -636,11 +636,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// MIDDLE_TEXT is taken out so the editor shows the plain directory path, matching what
         /// GetAbsoluteAttachmentPath does when reading.
         /// </summary>
-        private void EditAttachmentCommandExecute(object versopnObject)
+        private void EditAttachmentCommandExecute(object attachmentObject)
         {
             ResetAllActiveAttachmentsButtons();
             IsEditAttachmentButtonEnabled = true;
-            CurrentAttachmentModel = versopnObject as AttachmentTaskModel;
+            CurrentAttachmentModel = attachmentObject as AttachmentTaskModel;
 
             if (CurrentAttachmentModel.FileType == FileType.OnlyPathToDirectory)
             {

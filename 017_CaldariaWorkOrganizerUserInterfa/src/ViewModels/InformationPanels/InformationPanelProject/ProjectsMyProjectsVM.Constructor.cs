@@ -239,8 +239,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _selectedAttachmentOfCurrentDocumentChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedAttachmentOfCurrentDocumentChangedCommandExecute, () => (true)));
                 _selectedLastTaskUpdatedChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedLastTaskUpdatedChangedCommandExecute, () => (true)));
                 _selectedProjectBinderChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedProjectBinderChangedCommandExecute, () => (true)));
-                _selectedTAskRelationChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedTAskRelationChangedCommandExecute, () => (true)));
-                _selectedTAskAcceptanceCriteriaChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedTAskAcceptanceCriteriaChangedCommandExecute, () => (true)));
+                _selectedTaskRelationChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedTaskRelationChangedCommandExecute, () => (true)));
+                _selectedTaskAcceptanceCriteriaChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnSelectedTaskAcceptanceCriteriaChangedCommandExecute, () => (true)));
 
                 _downloadDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDownloadDocumentCommandExecute, () => (true)));
                 _uploadDocumentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnUploadDocumentCommandExecute, () => (true)));

@@ -315,8 +315,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand SelectedAttachmentOfCurrentDocumentChangedCommand => _selectedAttachmentOfCurrentDocumentChangedCommand.Value;
         public ICommand SelectedLastTaskUpdatedChangedCommand => _selectedLastTaskUpdatedChangedCommand.Value;
         public ICommand SelectedProjectBinderChangedCommand => _selectedProjectBinderChangedCommand.Value;
-        public ICommand SelectedTAskAcceptanceCriteriaChangedCommand => _selectedTAskAcceptanceCriteriaChangedCommand.Value;
-        public ICommand SelectedTAskRelationChangedCommand => _selectedTAskRelationChangedCommand.Value;
+        public ICommand SelectedTaskAcceptanceCriteriaChangedCommand => _selectedTaskAcceptanceCriteriaChangedCommand.Value;
+        public ICommand SelectedTaskRelationChangedCommand => _selectedTaskRelationChangedCommand.Value;
         public ICommand SelectedTreeViewItemClickedCommand => _selectedTreeViewItemClickedCommand.Value;
         public ICommand SelectedTreeViewItemClickedPreviewCommand => _selectedTreeViewItemClickedPreviewCommand.Value;
         public ICommand ShowAdditionalMenuInProjectCommand => _showAdditionalMenuInProjectCommand.Value;

@@ -770,39 +770,39 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         //ADD VERSION
-        public bool IsAddVersionButtonEnabled
+        public bool IsAddTaskRelationButtonEnabled
         {
-            get { return _isAddVersionButtonEnabled; }
+            get { return _isAddTaskRelationButtonEnabled; }
             set
             {
-                _isAddVersionButtonEnabled = value;
-                OnPropertyChanged(nameof(IsAddVersionButtonEnabled));
-                // IsGroupBoxVersionsVisible is computed from both button flags, so it is raised
+                _isAddTaskRelationButtonEnabled = value;
+                OnPropertyChanged(nameof(IsAddTaskRelationButtonEnabled));
+                // IsGroupBoxTaskRelationsVisible is computed from both button flags, so it is raised
                 // whenever either flag changes.
-                OnPropertyChanged(nameof(IsGroupBoxVersionsVisible));
+                OnPropertyChanged(nameof(IsGroupBoxTaskRelationsVisible));
             }
         }
 
-        public bool IsEditVersionButtonEnabled
+        public bool IsEditTaskRelationButtonEnabled
         {
-            get { return _isEditVersionButtonEnabled; }
+            get { return _isEditTaskRelationButtonEnabled; }
             set
             {
-                _isEditVersionButtonEnabled = value;
-                OnPropertyChanged(nameof(IsEditVersionButtonEnabled));
-                OnPropertyChanged(nameof(IsGroupBoxVersionsVisible));
+                _isEditTaskRelationButtonEnabled = value;
+                OnPropertyChanged(nameof(IsEditTaskRelationButtonEnabled));
+                OnPropertyChanged(nameof(IsGroupBoxTaskRelationsVisible));
             }
         }
 
         //TaskRelations
 
-        public ObservableCollection<Models.TaskRelation.TaskRelationModel> TAskRelationModels
+        public ObservableCollection<Models.TaskRelation.TaskRelationModel> SortedTaskRelationModels
         {
             get
             {
-                if (_versionModels == null)
+                if (_sortedTaskRelationModels == null)
                 {
-                    _versionModels = new ObservableCollection<Models.TaskRelation.TaskRelationModel>();
+                    _sortedTaskRelationModels = new ObservableCollection<Models.TaskRelation.TaskRelationModel>();
                 }
 
                 int counter = 0;
@@ -810,17 +810,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Like the other collections, this list is re-sorted and replaced on every read,
                 // here by TaskRelationType descending. Index is 0-based, unlike the support label
                 // list.
-                _versionModels = new ObservableCollection<Models.TaskRelation.TaskRelationModel>(
-                        _versionModels
+                _sortedTaskRelationModels = new ObservableCollection<Models.TaskRelation.TaskRelationModel>(
+                        _sortedTaskRelationModels
                         .OrderByDescending(x => x.TaskRelationType)
                         );
 
-                foreach (var model in _versionModels)
+                foreach (var model in _sortedTaskRelationModels)
                 {
                     model.Index = counter++;
                 }
 
-                return _versionModels;
+                return _sortedTaskRelationModels;
             }
         }
 
@@ -836,11 +836,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsGroupBoxVersionsVisible
+        public bool IsGroupBoxTaskRelationsVisible
         {
             get
             {
-                return IsAddVersionButtonEnabled || IsEditVersionButtonEnabled;
+                return IsAddTaskRelationButtonEnabled || IsEditTaskRelationButtonEnabled;
             }
         }
     }

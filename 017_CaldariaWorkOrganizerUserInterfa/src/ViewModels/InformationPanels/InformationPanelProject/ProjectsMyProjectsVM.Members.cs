@@ -696,11 +696,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void InitializeRelationsPartialConstructor()
         {
-            _addTAskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddVersionCommandExecute, () => true));
-            _saveTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveVersionCommandExecute, () => true));
-            _cancelTaskRelationCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandExecute, () => true));
-            _editTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditVersionCommandExecute, () => true));
-            _deleteTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteVersionCommandExecute, () => true));
+            _addTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddTaskRelationCommandExecute, () => true));
+            _saveTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveTaskRelationCommandExecute, () => true));
+            _cancelTaskRelationCommand = new Lazy<ICommand>(() => new RelayCommand(CancelTaskRelationCommandExecute, () => true));
+            _editTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditTaskRelationCommandExecute, () => true));
+            _deleteTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskRelationCommandExecute, () => true));
         }
 
         private void InitializeAcceptanceCriteriAPartialConstructor()
@@ -1052,12 +1052,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             BinderModel = obj as ProjectModel ?? BinderModel;
         }
 
-        private void OnSelectedTAskAcceptanceCriteriaChangedCommandExecute(object obj)
+        private void OnSelectedTaskAcceptanceCriteriaChangedCommandExecute(object obj)
         {
             CurrentAcceptanceCriteriaModel = obj as Models.Task.TaskAcceptanceCriteriaModel;
         }
 
-        private void OnSelectedTAskRelationChangedCommandExecute(object obj)
+        private void OnSelectedTaskRelationChangedCommandExecute(object obj)
         {
             CurrentTaskRelationModel = obj as Models.TaskRelation.TaskRelationModel;
         }

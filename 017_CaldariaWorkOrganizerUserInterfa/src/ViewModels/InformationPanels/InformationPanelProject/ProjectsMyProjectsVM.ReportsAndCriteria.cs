@@ -607,11 +607,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Selects the row with the given criterion ID, scrolls to it, and marks it with AllowDrop.
         /// This relies on Index matching the row position.
         /// </summary>
-        public void ScrollToListViewAcceptanceCriteriaIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewAcceptanceCriteriaIndex(ListView listView, long acceptanceCriteriaID)
         {
             foreach (TaskAcceptanceCriteriaModel item in listView.Items)
             {
-                if (item.ID == freeDayID)
+                if (item.ID == acceptanceCriteriaID)
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(item.Index);
                     listView.ScrollIntoView(listView.Items[item.Index]);
@@ -626,7 +626,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void EditAcceptanceCriteriaCommandExecute(object versopnObject)
+        private void EditAcceptanceCriteriaCommandExecute(object acceptanceCriteriaObject)
         {
             if (CurrentTaskStateIsAaceptedOrRejected()) return;
 
@@ -635,7 +635,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsEditAcceptanceCriteriaButtonEnabled = true;
             // Edit mode works on the list item itself, so typing changes the shown row before
             // saving.
-            CurrentAcceptanceCriteriaModel = versopnObject as TaskAcceptanceCriteriaModel;
+            CurrentAcceptanceCriteriaModel = acceptanceCriteriaObject as TaskAcceptanceCriteriaModel;
         }
 
         /// <summary>

@@ -27,11 +27,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public bool IsAddTaskButtonActive { get; set; }
 
-        public ICommand AddTAskRelationCommand
+        public ICommand AddTaskRelationCommand
         {
             get
             {
-                return this._addTAskRelationCommand.Value;
+                return this._addTaskRelationCommand.Value;
             }
         }
 
@@ -67,21 +67,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void AddVersionCommandExecute(object userListView)
+        private void AddTaskRelationCommandExecute(object userListView)
         {
-            this.ResetAllActiveVersionsButtons();
-            this.ClearFocusOnCurrentUserListView(userListView);
+            this.ResetAllActiveTaskRelationButtons();
+            this.ClearFocusOnCurrentTaskRelationListView(userListView);
             this.CurrentTaskRelationModel = new TaskRelationModel();
-            this.IsAddVersionButtonEnabled = true;
+            this.IsAddTaskRelationButtonEnabled = true;
         }
 
-        private void CancelCommandExecute()
+        private void CancelTaskRelationCommandExecute()
         {
-            this.ResetAllActiveVersionsButtons();
+            this.ResetAllActiveTaskRelationButtons();
             this.CurrentTaskRelationModel = new TaskRelationModel();
         }
 
-        private void ClearFocusOnCurrentUserListView(object userListView)
+        private void ClearFocusOnCurrentTaskRelationListView(object userListView)
         {
             var listViewControl = (ListView)userListView;
             if (listViewControl != null)
@@ -97,9 +97,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void SaveVersionCommandExecute(object userListView)
+        private void SaveTaskRelationCommandExecute(object userListView)
         {
-            if (this.IsAddVersionButtonEnabled)
+            if (this.IsAddTaskRelationButtonEnabled)
             {
                 // An unsaved task (ID 0) is stored first so the relation gets a real owner ID; if
                 // that fails nothing is written.
@@ -152,7 +152,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 };
 
                 // The returned ID is copied into the model before it is added to the list, because
-                // ScrollToListViewIndex and later edits and deletes find rows by ID.
+                // ScrollToTaskRelationListViewIndex and later edits and deletes find rows by ID.
                 var addedRelationId = this._manageDatabase.AddTaskRelationAsync(task1Relation).Result;
                 this.CurrentTaskRelationModel.ID = addedRelationId;
                 // Rewrites the typed text with the stored task's ID, so input such as "007" shows
@@ -160,12 +160,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 this.CurrentTaskRelationModel.RelationTaskId = relatedTask.ID.ToString();
                 this.CurrentTaskRelationModel.RelationTask = relatedTask;
                 this.CurrentTaskRelationModel.GUID = guid;
-                this.TAskRelationModels.Add(this.CurrentTaskRelationModel);
+                this.SortedTaskRelationModels.Add(this.CurrentTaskRelationModel);
                 // Keeps the in-memory task's relation list in step with the database without
                 // reloading it.
                 this.CurrentTaskModel?.TaskRelations.Add(task1Relation);
                 this._log.Info("The task relation:/" + this.CurrentTaskRelationModel.RelationTaskId + "/ was added", true);
-                this.OnPropertyChanged("TAskRelationModels");
+                this.OnPropertyChanged("SortedTaskRelationModels");
 
                 // The mirror lives on the related task and points back at the current task, with
                 // the same type, description and GUID.
@@ -181,10 +181,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // below, and a failure here is not reported.
                 this._manageDatabase.AddTaskRelationAsync(task2Relation);
 
-                this.ResetAllActiveVersionsButtons();
-                this.ScrollToListViewIndex((ListView)userListView, addedRelationId);
+                this.ResetAllActiveTaskRelationButtons();
+                this.ScrollToTaskRelationListViewIndex((ListView)userListView, addedRelationId);
             }
-            else if (this.IsEditVersionButtonEnabled)
+            else if (this.IsEditTaskRelationButtonEnabled)
             {
                 // Loaded before the input checks so the mirror can be found through the stored
                 // relation's old target, before that target is replaced.
@@ -224,7 +224,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // Both the list row and the task's own relation entry are updated in place, so the
                 // view matches without a reload.
-                var editedTaskRelationModel = this.TAskRelationModels.Where(x => x.ID == this.CurrentTaskRelationModel.ID).FirstOrDefault();
+                var editedTaskRelationModel = this.SortedTaskRelationModels.Where(x => x.ID == this.CurrentTaskRelationModel.ID).FirstOrDefault();
 
                 editedTaskRelationModel.RelationTask = relatedTask;
                 editedTaskRelationModel.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
@@ -235,9 +235,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 currentTaskRelation.TaskRelationType = this.CurrentTaskRelationModel.TaskRelationType;
                 currentTaskRelation.Description = this.CurrentTaskRelationModel.Description;
 
-                this.OnPropertyChanged("TAskRelationModels");
-                this.ResetAllActiveVersionsButtons();
-                this.ScrollToListViewIndex((ListView)userListView, this.CurrentTaskRelationModel.ID);
+                this.OnPropertyChanged("SortedTaskRelationModels");
+                this.ResetAllActiveTaskRelationButtons();
+                this.ScrollToTaskRelationListViewIndex((ListView)userListView, this.CurrentTaskRelationModel.ID);
 
                 if (task2Relation != null)
                 {
@@ -285,7 +285,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void InitializeTAskRelationTypes()
+        private void InitializeTaskRelationTypes()
         {
             // The old collection is cleared before it is replaced, so any view still bound to it
             // shows empty until the property change below.
@@ -305,7 +305,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             this.OnPropertyChanged("TaskRelationTypes");
         }
 
-        private TaskRelationModel GetNewVersionModel(long versionID, string versionName, CommonLayout.Database.Models.Taask task)
+        private TaskRelationModel GetNewTaskRelationModel(long versionID, string versionName, CommonLayout.Database.Models.Taask task)
         {
             TaskRelationModel newVersionModel = new TaskRelationModel { ID = versionID, CurrentTask = task };
             return newVersionModel;
@@ -315,13 +315,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Rows are matched by ID, not position; the matching row is selected, scrolled to and
         /// marked through AllowDrop, which these panels use as the highlight flag.
         /// </summary>
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToTaskRelationListViewIndex(ListView listView, long taskRelationID)
         {
             if (listView != null)
             {
                 foreach (TaskRelationModel item in listView?.Items)
                 {
-                    if (item.ID == freeDayID)
+                    if (item.ID == taskRelationID)
                     {
                         // item.Index is taken as the row's position in Items; if it differs,
                         // another row gets selected.
@@ -339,16 +339,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void EditVersionCommandExecute(object versopnObject)
+        private void EditTaskRelationCommandExecute(object taskRelationObject)
         {
-            this.ResetAllActiveVersionsButtons();
-            this.IsEditVersionButtonEnabled = true;
-            this.CurrentTaskRelationModel = versopnObject as TaskRelationModel;
+            this.ResetAllActiveTaskRelationButtons();
+            this.IsEditTaskRelationButtonEnabled = true;
+            this.CurrentTaskRelationModel = taskRelationObject as TaskRelationModel;
             // The text field is filled from the linked task so Save can parse it as on add.
             this.CurrentTaskRelationModel.RelationTaskId = this.CurrentTaskRelationModel.RelationTask.ID.ToString();
         }
 
-        private void SetFocusOnCurrentUserListViewItem(object userListView)
+        private void SetFocusOnCurrentTaskRelationListViewItem(object userListView)
         {
             var listViewControl = (ListView)userListView;
             if (this.CurrentTaskRelationModel == null)
@@ -381,7 +381,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             listViewControl.ScrollIntoView(listViewItemCurrent);
         }
 
-        private void DeleteVersionCommandExecute(object obj)
+        private void DeleteTaskRelationCommandExecute(object obj)
         {
             this.CurrentTaskRelationModel = obj as TaskRelationModel;
             // The mirror is looked up before any delete, while the stored relation and its target
@@ -391,7 +391,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             try
             {
-                this.ResetAllActiveVersionsButtons();
+                this.ResetAllActiveTaskRelationButtons();
                 this._manageDatabase.DeleteTaskRelationAsync(Convert.ToInt64(this.CurrentTaskRelationModel.ID));
                 // With no mirror the ID becomes 0 through Convert.ToInt64(null), and a delete for
                 // ID 0 is still sent.
@@ -403,8 +403,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 task2Relation?.CurrentTask?.TaskRelations?.Remove(task2Relation?.CurrentTask?.TaskRelations?.Where(x => x.GUID == this.CurrentTaskRelationModel.GUID).FirstOrDefault());
                 this.CurrentTaskModel?.TaskRelations?.Remove(this.CurrentTaskModel?.TaskRelations?.Where(x => x.ID == this.CurrentTaskRelationModel.ID).FirstOrDefault());
 
-                this.TAskRelationModels.Remove(this.CurrentTaskRelationModel);
-                this.OnPropertyChanged("TAskRelationModels");
+                this.SortedTaskRelationModels.Remove(this.CurrentTaskRelationModel);
+                this.OnPropertyChanged("SortedTaskRelationModels");
                 this.InitializeTaskRelationsModels();
             }
             catch (Exception e)
@@ -416,13 +416,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Add and edit modes exclusively select the branch in SaveVersionCommandExecute; with both
+        /// Add and edit modes exclusively select the branch in SaveTaskRelationCommandExecute; with both
         /// off, Save only reloads the lists.
         /// </summary>
-        private void ResetAllActiveVersionsButtons()
+        private void ResetAllActiveTaskRelationButtons()
         {
-            this.IsAddVersionButtonEnabled = false;
-            this.IsEditVersionButtonEnabled = false;
+            this.IsAddTaskRelationButtonEnabled = false;
+            this.IsEditTaskRelationButtonEnabled = false;
         }
     }
 }

@@ -518,15 +518,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private ObservableCollection<Models.Task.TaskModel> _foundSupportTasksAfterFilter;
 
-        private bool _isAddVersionButtonEnabled;
+        private bool _isAddTaskRelationButtonEnabled;
 
-        private bool _isEditVersionButtonEnabled;
+        private bool _isEditTaskRelationButtonEnabled;
 
         /// <summary>
         /// Typed as task relation models, even though the name and the version commands refer to
         /// versions.
         /// </summary>
-        private ObservableCollection<Models.TaskRelation.TaskRelationModel> _versionModels;
+        private ObservableCollection<Models.TaskRelation.TaskRelationModel> _sortedTaskRelationModels;
 
         private Models.TaskRelation.TaskRelationModel _currentTaskRelationModel;
 
@@ -631,7 +631,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _findSupportTasksCommand;
 
-        private Lazy<ICommand> _addTAskRelationCommand;
+        private Lazy<ICommand> _addTaskRelationCommand;
 
         private Lazy<ICommand> _cancelTaskRelationCommand;
 
@@ -713,9 +713,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private Lazy<ICommand> _selectedProjectBinderChangedCommand;
 
-        private Lazy<ICommand> _selectedTAskRelationChangedCommand;
+        private Lazy<ICommand> _selectedTaskRelationChangedCommand;
 
-        private Lazy<ICommand> _selectedTAskAcceptanceCriteriaChangedCommand;
+        private Lazy<ICommand> _selectedTaskAcceptanceCriteriaChangedCommand;
 
         private readonly Lazy<ICommand> _assigneTaskToMeCommand;
 
