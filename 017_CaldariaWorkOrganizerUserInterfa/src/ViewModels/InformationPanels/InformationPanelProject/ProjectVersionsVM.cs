@@ -482,11 +482,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             };
             return model;
         }
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long versionID)
         {
             foreach (ProjectVersionModel item in listView.Items)
             {
-                if (item.ID == freeDayID)
+                if (item.ID == versionID)
                 {
                     // Finds the row by ID but reaches it through Index, so Index must match its
                     // position in listView.Items.
@@ -506,13 +506,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /* EDIT */
-        private void EditVersionCommandExecute(object versopnObject)
+        private void EditVersionCommandExecute(object versionObject)
         {
             ResetAllActiveVersionsButtons();
             IsEditVersionButtonEnabled = true;
             // The form is bound to the list entry itself, not a copy. Cancel replaces
             // CurrentVersionModel but does not restore that entry.
-            CurrentVersionModel = versopnObject as ProjectVersionModel;
+            CurrentVersionModel = versionObject as ProjectVersionModel;
         }
 
         private void SetFocusOnCurrentUserListViewItem(object userListView)
