@@ -225,11 +225,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             object projects = ShowProjects(owner);
             SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
             SettingsScreens.Get<ProjectModel>(projects, "BinderModel").SupportIsEnabled = true;
-            SettingsScreens.ExecuteWithItsListView(projects, "AddFVersionCommand");
+            SettingsScreens.ExecuteWithItsListView(projects, "AddSupportLabelCommand");
             var label = SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel");
             label.Name = "Login";
             label.Responsible = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(projects, "SupportResponsibleUsers").Single(user => user.ID == owner.ID).Value;
-            SettingsScreens.ExecuteWithItsListView(projects, "SaveVersionCommand");
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
             SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
 
             // The member chooses the team in the help desk's team tree, the project, and its label.
@@ -431,7 +431,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             object projects = ShowProjects(owner);
 
             SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
-            SettingsScreens.Get<ICommand>(projects, "DeleteVersionCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels")));
+            SettingsScreens.Get<ICommand>(projects, "DeleteSupportLabelCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels")));
 
             Assert.DoesNotContain(labelId, Manager.GetSupportLabelsAsync(true).Result.Select(label => label.ID));
             Assert.Contains(versionId, Manager.GetVersionsAsync(true).Result.Select(version => version.ID));

@@ -32,15 +32,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     internal partial class ProjectsProjectsVM : BaseMvvmViewModel, IProjectsProjectsVM
     {
         #region Private attributes
-        private Lazy<ICommand> _addVersionCommand;
-        private bool _isAddVersionButtonEnabled;
-        private bool _isEditVersionButtonEnabled;
+        private Lazy<ICommand> _addSupportLabelCommand;
+        private bool _isAddSupportLabelButtonEnabled;
+        private bool _isEditSupportLabelButtonEnabled;
         private ObservableCollection<SupportLabelModel> _supportLabelModels;
         private SupportLabelModel _currentSupportLabelModel;
-        private Lazy<ICommand> _cancelVersionCommand;
-        private Lazy<ICommand> _saveVersionCommand;
-        private Lazy<ICommand> _deleteVersionCommand;
-        private Lazy<ICommand> _editVersionCommand;
+        private Lazy<ICommand> _cancelSupportLabelCommand;
+        private Lazy<ICommand> _saveSupportLabelCommand;
+        private Lazy<ICommand> _deleteSupportLabelCommand;
+        private Lazy<ICommand> _editSupportLabelCommand;
         private ObservableCollection<EnumEnumerationMember> _supportResponsibleUsers;
         private TreeView _treeViewTeams;
         private readonly IManageDatabase _manageDatabase;
@@ -152,11 +152,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
             BinderModel = new ProjectModel();
 
-            _addVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddVersionCommandExecute, () => true));
-            _cancelVersionCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(CancelCommandExecute, () => true));
-            _saveVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveVersionCommandExecute, () => true));
-            _deleteVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteVersionCommandExecute, () => true));
-            _editVersionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditVersionCommandExecute, () => true));
+            _addSupportLabelCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddSupportLabelCommandExecute, () => true));
+            _cancelSupportLabelCommand = new Lazy<ICommand>(() => new GalaSoft.MvvmLight.Command.RelayCommand(CancelSupportLabelCommandExecute, () => true));
+            _saveSupportLabelCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveSupportLabelCommandExecute, () => true));
+            _deleteSupportLabelCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteSupportLabelCommandExecute, () => true));
+            _editSupportLabelCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditSupportLabelCommandExecute, () => true));
             _goToButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(GoToButtonExecute, () => true));
             _userFollowsOrUnfollowsBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(UserFollowsOrUnfollowsBinderCommandExecute, () => true));
             _addOrRemoveUserFromBinderCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddOrRemoveUserFromBinderCommandExecute, () => true));
@@ -174,31 +174,31 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         #region Properties
         /// <summary>
-        /// IsGroupBoxVersionsVisible derives from this flag, so its change is raised here too.
+        /// IsGroupBoxSupportLabelsVisible derives from this flag, so its change is raised here too.
         /// </summary>
-        public bool IsAddVersionButtonEnabled
+        public bool IsAddSupportLabelButtonEnabled
         {
-            get { return _isAddVersionButtonEnabled; }
+            get { return _isAddSupportLabelButtonEnabled; }
             set
             {
-                _isAddVersionButtonEnabled = value;
-                OnPropertyChanged(nameof(IsAddVersionButtonEnabled));
-                OnPropertyChanged(nameof(IsGroupBoxVersionsVisible));
+                _isAddSupportLabelButtonEnabled = value;
+                OnPropertyChanged(nameof(IsAddSupportLabelButtonEnabled));
+                OnPropertyChanged(nameof(IsGroupBoxSupportLabelsVisible));
             }
         }
 
         /// <summary>
-        /// Raises IsGroupBoxVersionsVisible as well, for the same reason as
-        /// IsAddVersionButtonEnabled.
+        /// Raises IsGroupBoxSupportLabelsVisible as well, for the same reason as
+        /// IsAddSupportLabelButtonEnabled.
         /// </summary>
-        public bool IsEditVersionButtonEnabled
+        public bool IsEditSupportLabelButtonEnabled
         {
-            get { return _isEditVersionButtonEnabled; }
+            get { return _isEditSupportLabelButtonEnabled; }
             set
             {
-                _isEditVersionButtonEnabled = value;
-                OnPropertyChanged(nameof(IsEditVersionButtonEnabled));
-                OnPropertyChanged(nameof(IsGroupBoxVersionsVisible));
+                _isEditSupportLabelButtonEnabled = value;
+                OnPropertyChanged(nameof(IsEditSupportLabelButtonEnabled));
+                OnPropertyChanged(nameof(IsGroupBoxSupportLabelsVisible));
             }
         }
 
@@ -241,34 +241,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// The version form shows only while adding or editing.
         /// </summary>
-        public bool IsGroupBoxVersionsVisible
+        public bool IsGroupBoxSupportLabelsVisible
         {
-            get { return IsAddVersionButtonEnabled || IsEditVersionButtonEnabled; }
+            get { return IsAddSupportLabelButtonEnabled || IsEditSupportLabelButtonEnabled; }
         }
 
-        public ICommand AddFVersionCommand
+        public ICommand AddSupportLabelCommand
         {
-            get { return _addVersionCommand.Value; }
+            get { return _addSupportLabelCommand.Value; }
         }
 
-        public ICommand CancelVersionCommand
+        public ICommand CancelSupportLabelCommand
         {
-            get { return _cancelVersionCommand.Value; }
+            get { return _cancelSupportLabelCommand.Value; }
         }
 
-        public ICommand SaveVersionCommand
+        public ICommand SaveSupportLabelCommand
         {
-            get { return _saveVersionCommand.Value; }
+            get { return _saveSupportLabelCommand.Value; }
         }
 
-        public ICommand DeleteVersionCommand
+        public ICommand DeleteSupportLabelCommand
         {
-            get { return _deleteVersionCommand.Value; }
+            get { return _deleteSupportLabelCommand.Value; }
         }
 
-        public ICommand EditVersionCommand
+        public ICommand EditSupportLabelCommand
         {
-            get { return _editVersionCommand.Value; }
+            get { return _editSupportLabelCommand.Value; }
         }
 
         public ICommand AddBinderBookingCommand
@@ -351,27 +351,27 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Both modes are cleared before add mode is set, so only one mode is active at a time. A
         /// fresh model gives the form empty fields.
         /// </summary>
-        private void AddVersionCommandExecute(object userListView)
+        private void AddSupportLabelCommandExecute(object userListView)
         {
-            ResetAllActiveVersionsButtons();
-            ClearFocusOnCurrentUserListView(userListView);
+            ResetAllActiveSupportLabelButtons();
+            ClearFocusOnCurrentSupportLabelListView(userListView);
             CurrentSupportLabelModel = new SupportLabelModel();
-            IsAddVersionButtonEnabled = true;
+            IsAddSupportLabelButtonEnabled = true;
         }
 
         /// <summary>
         /// Leaves an empty model rather than null, so the form bindings still have a target.
         /// </summary>
-        private void CancelCommandExecute()
+        private void CancelSupportLabelCommandExecute()
         {
-            ResetAllActiveVersionsButtons();
+            ResetAllActiveSupportLabelButtons();
             CurrentSupportLabelModel = new SupportLabelModel();
         }
 
         /// <summary>
         /// userListView must be a ListView; any other argument makes the cast throw.
         /// </summary>
-        private void ClearFocusOnCurrentUserListView(object userListView)
+        private void ClearFocusOnCurrentSupportLabelListView(object userListView)
         {
             ListView listView = (ListView)userListView;
             foreach (SupportLabelModel supportLabelModel in listView.Items)
@@ -385,7 +385,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void SaveVersionCommandExecute(object userListView)
+        private void SaveSupportLabelCommandExecute(object userListView)
         {
             // The blank-name check comes before the mode check, so it applies to both adding and
             // editing.
@@ -393,7 +393,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 _log.Error(string.Format(LanguageBinderTranslator.Instance["Projectr.ProjectsProjects.TheNameCanNotBeEmpty"], ""), true);
             }
-            else if (IsAddVersionButtonEnabled)
+            else if (IsAddSupportLabelButtonEnabled)
             {
                 // CompareTo checks the untrimmed name, case and culture sensitive, against every
                 // existing entry.
@@ -424,21 +424,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // The insert runs first because its returned ID becomes the model's ID, and the
                 // scroll below uses that ID to find the row.
                 long supportLabelID = _manageDatabase.AddSupportLabelAsync(supportLabel).Result;
-                SupportLabelModels.Add(GetNewVersionModel(supportLabelID, supportLabel, supportLabel.Project));
+                SupportLabelModels.Add(GetNewSupportLabelModel(supportLabelID, supportLabel, supportLabel.Project));
                 BinderModel?.SupportLabels.Add(supportLabel);
                 _log.Info("The suport label:/" + CurrentSupportLabelModel.Name + "/ was added", true);
                 // Raised before scrolling so the ListView rebinds to the rebuilt collection and
-                // its renumbered Index values; ScrollToListViewIndex then finds the new row by its
+                // its renumbered Index values; ScrollToSupportLabelListViewIndex then finds the new row by its
                 // database ID.
                 OnPropertyChanged(nameof(SupportLabelModels));
-                ResetAllActiveVersionsButtons();
-                ScrollToListViewIndex((ListView)userListView, supportLabelID);
+                ResetAllActiveSupportLabelButtons();
+                ScrollToSupportLabelListViewIndex((ListView)userListView, supportLabelID);
             }
-            else if (IsEditVersionButtonEnabled)
+            else if (IsEditSupportLabelButtonEnabled)
             {
                 DbSupportLabel supportLabel = _manageDatabase.GetSupportLabelAsync(CurrentSupportLabelModel.ID, false).Result;
                 // CurrentSupportLabelModel is the list entry itself (see
-                // EditVersionCommandExecute), so it matches its own name once. A count above one
+                // EditSupportLabelCommandExecute), so it matches its own name once. A count above one
                 // means another entry has the same name.
                 long sameNameCount = SupportLabelModels.Where(x => x.Name.CompareTo(CurrentSupportLabelModel.Name) == 0).Count();
                 if (sameNameCount > 1L)
@@ -473,8 +473,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 binderSupportLabel.Project = _manageDatabase.GetProjectAsync(BinderModel.ID, false)?.Result;
 
                 OnPropertyChanged(nameof(SupportLabelModels));
-                ResetAllActiveVersionsButtons();
-                ScrollToListViewIndex((ListView)userListView, CurrentSupportLabelModel.ID);
+                ResetAllActiveSupportLabelButtons();
+                ScrollToSupportLabelListViewIndex((ListView)userListView, CurrentSupportLabelModel.ID);
             }
         }
 
@@ -529,7 +529,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private SupportLabelModel GetNewVersionModel(long supportLabelID, DbSupportLabel suppportLabel, DbProject project)
+        private SupportLabelModel GetNewSupportLabelModel(long supportLabelID, DbSupportLabel suppportLabel, DbProject project)
         {
             return new SupportLabelModel()
             {
@@ -546,11 +546,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Selects the row whose ID matches, using its Index as the position, and highlights it
         /// through AllowDrop.
         /// </summary>
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToSupportLabelListViewIndex(ListView listView, long supportLabelID)
         {
             foreach (SupportLabelModel supportLabelModel in listView.Items)
             {
-                if (supportLabelModel.ID == freeDayID)
+                if (supportLabelModel.ID == supportLabelID)
                 {
                     listView.SelectedItem = listView.Items.GetItemAt(supportLabelModel.Index);
                     // Scrolling first lets the ListView generate the row container, which
@@ -568,18 +568,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Takes the clicked list entry itself, not a copy. A non-SupportLabelModel argument yields
         /// null.
         /// </summary>
-        private void EditVersionCommandExecute(object versopnObject)
+        private void EditSupportLabelCommandExecute(object supportLabelObject)
         {
-            ResetAllActiveVersionsButtons();
-            IsEditVersionButtonEnabled = true;
-            CurrentSupportLabelModel = versopnObject as SupportLabelModel;
+            ResetAllActiveSupportLabelButtons();
+            IsEditSupportLabelButtonEnabled = true;
+            CurrentSupportLabelModel = supportLabelObject as SupportLabelModel;
         }
 
         /// <summary>
         /// Does nothing without a current entry. Otherwise it unhighlights all other generated
         /// rows, then highlights and scrolls to the current one.
         /// </summary>
-        private void SetFocusOnCurrentUserListViewItem(object userListView)
+        private void SetFocusOnCurrentSupportLabelListViewItem(object userListView)
         {
             ListView listView = (ListView)userListView;
             if (CurrentSupportLabelModel == null)
@@ -605,12 +605,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// The row is removed from the database, from BinderModel.SupportLabels and from the list,
         /// in that order.
         /// </summary>
-        private void DeleteVersionCommandExecute(object obj)
+        private void DeleteSupportLabelCommandExecute(object obj)
         {
             CurrentSupportLabelModel = obj as SupportLabelModel;
             try
             {
-                ResetAllActiveVersionsButtons();
+                ResetAllActiveSupportLabelButtons();
                 _manageDatabase.DeleteSupportLabelAsync(Convert.ToInt64(CurrentSupportLabelModel.ID));
                 _log.Info("The version /" + CurrentSupportLabelModel.Name + "/ was deleted", true);
                 if (BinderModel != null)
@@ -633,10 +633,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Clearing both flags also hides the version group box.
         /// </summary>
-        private void ResetAllActiveVersionsButtons()
+        private void ResetAllActiveSupportLabelButtons()
         {
-            IsAddVersionButtonEnabled = false;
-            IsEditVersionButtonEnabled = false;
+            IsAddSupportLabelButtonEnabled = false;
+            IsEditSupportLabelButtonEnabled = false;
         }
         #endregion
 
