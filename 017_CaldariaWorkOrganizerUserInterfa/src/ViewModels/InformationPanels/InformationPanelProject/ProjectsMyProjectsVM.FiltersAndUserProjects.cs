@@ -899,13 +899,13 @@ try
           enumerationMember.Value =
           project;
 
-          var xx =
+          var existingEntry =
               _userProjectList
               .FirstOrDefault(x => x.ID == project?.ID);
 
           // The ID check keeps the ID-0 "all" entry from being doubled by a project with the same
           // ID and keeps every project once.
-          if(xx==null)
+          if(existingEntry==null)
           _userProjectList
           .Add(enumerationMember);
       }
@@ -923,12 +923,12 @@ try
    (nameof(UserProjectsList));
    }
 }
-catch (Exception greasfd)
+catch (Exception ex)
 {
 _log
 .Error("ProjectsMyProjectsVM.InitializeUserProjects 100520231749"
 +
-greasfd.Message);
+ex.Message);
 }
 finally
 {
@@ -1013,7 +1013,7 @@ try
 
            if (IsMyPlaningActive)
            {
-           IsPlanningButtoActive =
+           IsPlanningButtonActive =
            true;
 
            IsPlanningViewActive

@@ -334,13 +334,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsPlanningButtoActive
+        public bool IsPlanningButtonActive
         {
-            get => _isPlanningButtoActive;
+            get => _isPlanningButtonActive;
             set
             {
-                _isPlanningButtoActive = value;
-                OnPropertyChanged(nameof(IsPlanningButtoActive));
+                _isPlanningButtonActive = value;
+                OnPropertyChanged(nameof(IsPlanningButtonActive));
             }
         }
 

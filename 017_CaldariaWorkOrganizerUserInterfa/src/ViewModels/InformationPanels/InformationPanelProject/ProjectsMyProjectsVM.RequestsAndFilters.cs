@@ -448,8 +448,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return;
             }
 
-            IsPlanningButtoActive = !IsPlanningButtoActive;
-            if (IsPlanningButtoActive)
+            IsPlanningButtonActive = !IsPlanningButtonActive;
+            if (IsPlanningButtonActive)
             {
                 SetAllActiveButtonsOnInactive();
                 IsPlanningViewActive = true;

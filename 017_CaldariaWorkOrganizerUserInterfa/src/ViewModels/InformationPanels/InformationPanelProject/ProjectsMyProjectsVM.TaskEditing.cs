@@ -517,7 +517,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // After saving, planning returns to the planning view when its button is active.
                 // Every other case shows the task view.
-                if (IsMyPlaningActive && this.IsPlanningButtoActive)
+                if (IsMyPlaningActive && this.IsPlanningButtonActive)
                 {
                     this.IsPlanningViewActive = true;
                 }

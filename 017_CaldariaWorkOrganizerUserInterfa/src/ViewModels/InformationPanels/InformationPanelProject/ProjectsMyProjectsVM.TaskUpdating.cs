@@ -112,7 +112,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // switched back.
             RefreshCurrenTaskModel();
 
-            if (IsMyPlaningActive && IsPlanningButtoActive)
+            if (IsMyPlaningActive && IsPlanningButtonActive)
             {
                 IsPlanningViewActive = true;
             }
@@ -155,7 +155,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 SetAllActiveButtonsOnInactive();
 
-                if (IsMyPlaningActive && IsPlanningButtoActive)
+                if (IsMyPlaningActive && IsPlanningButtonActive)
                 {
                     IsPlanningViewActive = true;
                 }
@@ -197,9 +197,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // In planning or dashboard mode, closing a task returns to the planning view
                     // if it is not already active.
-                    if (!IsPlanningButtoActive && (IsMyPlaningActive || IsMyDashboardActive))
+                    if (!IsPlanningButtonActive && (IsMyPlaningActive || IsMyDashboardActive))
                     {
-                        IsPlanningButtoActive = true;
+                        IsPlanningButtonActive = true;
                         IsPlanningViewActive = true;
                     }
 
@@ -225,7 +225,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 SetAllActiveButtonsOnInactive();
 
-                if (IsMyPlaningActive && IsPlanningButtoActive)
+                if (IsMyPlaningActive && IsPlanningButtonActive)
                 {
                     IsPlanningViewActive = true;
                 }

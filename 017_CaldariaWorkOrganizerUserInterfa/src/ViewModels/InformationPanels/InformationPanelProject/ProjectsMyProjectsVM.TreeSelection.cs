@@ -309,7 +309,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // task view ends up active.
             SetAllActiveButtonsOnInactive();
 
-            if (IsMyPlaningActive && IsPlanningButtoActive)
+            if (IsMyPlaningActive && IsPlanningButtonActive)
             {
                 if (CurrentTaskModel != null) IsPlanningViewActive = true;
             }

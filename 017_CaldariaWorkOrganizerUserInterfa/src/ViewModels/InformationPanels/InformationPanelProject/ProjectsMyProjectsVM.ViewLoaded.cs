@@ -492,7 +492,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           if (IsMyPlaningActive)
           {
             IsDescendingEnabled = true;
-            IsPlanningButtoActive = true;
+            IsPlanningButtonActive = true;
             ProjectPlanningTaskArePlanned = true;
           }
 

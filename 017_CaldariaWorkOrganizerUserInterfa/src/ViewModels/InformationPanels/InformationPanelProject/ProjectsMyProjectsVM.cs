@@ -321,7 +321,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool _isPlanningViewActive;
 
-        private bool _isPlanningButtoActive;
+        private bool _isPlanningButtonActive;
 
         /// <summary>
         /// The sprint currently shown in planning. The next and current sprint flags below describe
