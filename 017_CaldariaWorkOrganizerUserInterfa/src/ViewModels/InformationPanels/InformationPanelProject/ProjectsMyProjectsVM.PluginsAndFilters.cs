@@ -38,12 +38,9 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 
 namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.InformationPanelProject
 {
-    // TKT-C41424/PROJEKTE [VM] Shows the projects information  and relationships
+    // [VM] Shows the projects information  and relationships
     internal partial class ProjectsMyProjectsVM : BaseMvvmViewModel, IProjectsMyProjectsVM, IBindersMyBindersVM
     {
-        /// <summary>
-        /// TKT-C4603     
-        /// </summary>
         private void OnShowAdditionalMenuInProjectCommandExecute()
         {
             var pluginAssemblies = LoadAllBinDirectoryAssemblies().ToList();
@@ -229,7 +226,7 @@ ProjectID:{CurrentTaskModel?.Project?.ID};";
         }
 
         /// <summary>
-        /// ///TKT-C4716 E-Mail Antwort mit Tickettext [VM] Сreates email parameters for e.g responsing an email
+        /// [VM] Сreates email parameters for e.g responsing an email
         /// </summary>
         /// <param name="obj"></param>
         private void OnResponseEmailButtonCommandExecute(object obj)
