@@ -115,13 +115,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // Presence is recalculated for the new assignee before the task model is updated;
                 // a null selection or a null Value passes null.
-                SetAssignePresenceType(value != null && value != null && value.Value != null ? value?.Value as User : null);
+                SetAssignePresenceType(value != null && value.Value != null ? value.Value as User : null);
 
                 // wenn neue Task, ist modell = null
                 if (CurrentTaskModel != null)
                 {
                     // Marking the item selected flags the task as changed by this selection.
-                    CurrentTaskModel.Assignee = value != null && value != null && value.Value != null ? value?.Value as User : null;
+                    CurrentTaskModel.Assignee = value != null && value.Value != null ? value.Value as User : null;
 
                     CurrentTaskModel.IsItemSelected = true;
                 }

@@ -239,8 +239,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _cacheReports.Remove(_cacheReports.FirstOrDefault(x => x.ID == raport.ID));
             // The returned task is waited on, so the list is refreshed only after the delete has
             // finished.
-            var raportResult = _manageDatabase.DeleteProjectReportAsync(raport.ID);
-            raportResult.Wait();
+            _manageDatabase.DeleteProjectReportAsync(raport.ID).Wait();
 
             FindReports();
 

@@ -139,7 +139,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // document history.
             HistoryOfDocument = string.Empty;
 
-            if (obj as TaskModel == null)
+            if (!(obj is TaskModel taskModel))
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.NoTaskWasSelected"], true);
                 // The override cursor is reset on every exit path, so a rejected selection does
@@ -147,20 +147,20 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Mouse.OverrideCursor = null;
                 return;
             }
-            else if ((obj as TaskModel).OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, (obj as TaskModel).Project))
+            else if (taskModel.OnlyProjectMembersCanSee && !UserIsMemberOfTheProject(CurrentLoggedUser, taskModel.Project))
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.OnlyProjectMemberCanWatchTheTask"], true);
                 Mouse.OverrideCursor = null;
                 return;
             }
-            else if ((obj as TaskModel).OnlyInternUserCanSee && CurrentLoggedUser.IsExternalEmployee)
+            else if (taskModel.OnlyInternUserCanSee && CurrentLoggedUser.IsExternalEmployee)
             {
                 _log.Error(LanguageTranslator.Instance["Projects.ProjectsMyProjects.OnlyInternUsersCanWatchTheTask"], true);
                 Mouse.OverrideCursor = null;
                 return;
             }
 
-            CurrentTaskModel = obj as TaskModel;
+            CurrentTaskModel = taskModel;
             if (CurrentTaskModel != null)
             {
                 CurrentTaskModelExists = true;
@@ -194,7 +194,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // Items that are not TaskModel are skipped.
                         foreach (var item in _projectDashboardUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
-                            if (item is TaskModel && (item as TaskModel).IsItemSelected)
+                            if (item is TaskModel taskItem && taskItem.IsItemSelected)
                             {
                                 selectedTaskModel = item;
                                 break;
@@ -205,7 +205,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         foreach (var item in _projectPlanningUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
-                            if (item is TaskModel && (item as TaskModel).IsItemSelected)
+                            if (item is TaskModel taskItem && taskItem.IsItemSelected)
                             {
                                 selectedTaskModel = item;
                                 break;
@@ -247,7 +247,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         foreach (var item in _projectDashboardUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
-                            if (item is TaskModel && (item as TaskModel).IsItemSelected)
+                            if (item is TaskModel taskItem && taskItem.IsItemSelected)
                             {
                                 selectedTaskModel = item;
                                 break;
@@ -258,7 +258,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         foreach (var item in _projectPlanningUC?.CurrentSprintTaskItemModelsNameListBox?.Items)
                         {
-                            if (item is TaskModel && (item as TaskModel).IsItemSelected)
+                            if (item is TaskModel taskItem && taskItem.IsItemSelected)
                             {
                                 selectedTaskModel = item;
                                 break;
