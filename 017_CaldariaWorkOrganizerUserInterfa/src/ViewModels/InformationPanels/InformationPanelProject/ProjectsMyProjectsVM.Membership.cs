@@ -450,11 +450,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void AddOrRemoveUserFromBinderCommandExecute(object obj)
         {
 
-            var binderView = obj as ProjectsMyProjectsVM;
+            var viewModel = obj as ProjectsMyProjectsVM;
             
-            var binderModel = binderView.BinderModel;
-            var project = _manageDatabase.GetProjectsAsync(false).Result;
-            var binder = project.FirstOrDefault(x => x.ID == binderModel.ID);
+            var binderModel = viewModel.BinderModel;
+            var projects = _manageDatabase.GetProjectsAsync(false).Result;
+            var project = projects.FirstOrDefault(x => x.ID == binderModel.ID);
             if (binderModel.IsPublicBinder == true)
             {
                 if (binderModel.UserBelongsToBinder)
@@ -485,8 +485,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserIsOwner));
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserIsEditor));
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.CountOfMembers));
-                    binder.PublicMembers = binderModel.PublicMembers;
-                    binder.PublicEditors = binderModel.PublicEditors;
+                    project.PublicMembers = binderModel.PublicMembers;
+                    project.PublicEditors = binderModel.PublicEditors;
                 }
                 else
                 {
@@ -499,7 +499,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserIsOwner));
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserIsEditor));
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.CountOfMembers));
-                    binder.PublicMembers = binderModel.PublicMembers;
+                    project.PublicMembers = binderModel.PublicMembers;
 
                 }
             }
@@ -543,8 +543,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserIsOwner));
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.UserIsEditor));
                     binderModel.PropertyChangedTrigger(nameof(ProjectModel.CountOfMembers));
-                    binder.PrivateMembers = binderModel.PrivateMembers;
-                    binder.PrivateEditors = binderModel.PrivateEditors;
+                    project.PrivateMembers = binderModel.PrivateMembers;
+                    project.PrivateEditors = binderModel.PrivateEditors;
                 }
                 else
                 {
@@ -571,7 +571,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             projectRequestToCreate.GUID = Guid.NewGuid();
                             projectRequestToCreate.RequestedBy = CurrentLoggedUser;
                             projectRequestToCreate.UpdatedDate = DateTime.Now;
-                            Project project1 = project.FirstOrDefault(x => x.ID == binderModel.ID);
+                            Project project1 = projects.FirstOrDefault(x => x.ID == binderModel.ID);
                             projectRequestToCreate.Project = project1;
                             projectRequestToCreate.PermissionType = PermissionType.Read;
                             if (projectRequestToCreate.BelongsToUsers == null)
@@ -610,7 +610,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
                 // The project is saved in every branch that reaches this point, including those
                 // where only a message was logged.
-                _manageDatabase.UpdateProjectAsync(binder);
+                _manageDatabase.UpdateProjectAsync(project);
             Mouse.OverrideCursor = null;
         }
         /// <summary>

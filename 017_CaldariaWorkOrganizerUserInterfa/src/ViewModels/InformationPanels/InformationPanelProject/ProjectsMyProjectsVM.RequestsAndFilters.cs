@@ -25,10 +25,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void UserFollowsOrUnfollowsBinderCommandExecute(object obj)
         {
-            var ownerBinder = obj as ProjectsMyProjectsVM;
-            var projectModel = ownerBinder.BinderModel;
-            var binders = _manageDatabase.GetProjectsAsync(false).Result;
-            var binder = binders.FirstOrDefault(x => x.ID == projectModel.ID);
+            var viewModel = obj as ProjectsMyProjectsVM;
+            var projectModel = viewModel.BinderModel;
+            var projects = _manageDatabase.GetProjectsAsync(false).Result;
+            var project = projects.FirstOrDefault(x => x.ID == projectModel.ID);
             // A null IsPublicBinder counts as private here, so the private follower list is used.
             if (projectModel.IsPublicBinder.HasValue && projectModel.IsPublicBinder.Value)
             {
@@ -43,7 +43,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     projectModel.PropertyChangedTrigger("UserFollowsBinder");
                     // The stored project gets the same collection instance as the model, so both
                     // share one follower list.
-                    binder.PublicFollowers = projectModel.PublicFollowers;
+                    project.PublicFollowers = projectModel.PublicFollowers;
                 }
                 else
                 {
@@ -53,7 +53,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         projectModel.PublicFollowers = new Collection<User>();
                     projectModel.PublicFollowers.Add(CurrentLoggedUser);
                     projectModel.PropertyChangedTrigger("UserFollowsBinder");
-                    binder.PublicFollowers = projectModel.PublicFollowers;
+                    project.PublicFollowers = projectModel.PublicFollowers;
                 }
             }
             else
@@ -64,7 +64,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     projectModel.PrivateFollowers.Remove(CurrentLoggedUser);
                     projectModel.PropertyChangedTrigger("UserFollowsBinder");
-                    binder.PrivateFollowers = projectModel.PrivateFollowers;
+                    project.PrivateFollowers = projectModel.PrivateFollowers;
                 }
                 else
                 {
@@ -72,13 +72,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         projectModel.PrivateFollowers = new Collection<User>();
                     projectModel.PrivateFollowers.Add(CurrentLoggedUser);
                     projectModel.PropertyChangedTrigger("UserFollowsBinder");
-                    binder.PrivateFollowers = projectModel.PrivateFollowers;
+                    project.PrivateFollowers = projectModel.PrivateFollowers;
                 }
             }
 
             // Started without waiting, so the cursor is reset before the save finishes and save
             // errors are not seen here.
-            _manageDatabase.UpdateProjectAsync(binder);
+            _manageDatabase.UpdateProjectAsync(project);
 
             // Clears the wait cursor that the command set before running; every exit path in these
             // commands resets it.
@@ -102,8 +102,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
 
-            var ownerBinder = obj as ProjectsMyProjectsVM;
-            var projectModel = ownerBinder.BinderModel;
+            var viewModel = obj as ProjectsMyProjectsVM;
+            var projectModel = viewModel.BinderModel;
             // Stops unless the user is a member without editor rights on the project's own
             // visibility side; the validator logs the reason.
             if (!ValidateUserIsMemberButNotEditor(CurrentLoggedUser, projectModel))
@@ -112,18 +112,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return;
             }
 
-            var binders = _manageDatabase.GetProjectsAsync(false).Result;
-            var binder = binders.FirstOrDefault(x => x.ID == projectModel.ID);
+            var projects = _manageDatabase.GetProjectsAsync(false).Result;
+            var project = projects.FirstOrDefault(x => x.ID == projectModel.ID);
             // Looks for an earlier request of this user for the same project and the same
             // visibility (public or private).
-            var binderRequested = CurrentLoggedUser.ProjectRequests.FirstOrDefault(x => x.Project.ID == projectModel.ID && x.IsPublicProject == projectModel.IsPublicBinder);
+            var existingRequest = CurrentLoggedUser.ProjectRequests.FirstOrDefault(x => x.Project.ID == projectModel.ID && x.IsPublicProject == projectModel.IsPublicBinder);
 
             // A new request is sent when there is none, or when the earlier one was decided other
             // than Declined or Requested. A pending or declined request blocks a new one.
-            if (binderRequested == null || (binderRequested != null && (binderRequested.DecisionType != DecisionType.Declined && binderRequested.DecisionType != DecisionType.Requested)))
+            if (existingRequest == null || (existingRequest != null && (existingRequest.DecisionType != DecisionType.Declined && existingRequest.DecisionType != DecisionType.Requested)))
             {
                 // show message, that the binder was declined once but request was send again
-                if (binderRequested != null && binderRequested.DecisionType != DecisionType.Declined && binderRequested.DecisionType != DecisionType.Requested && binderRequested.IsPublicProject == projectModel.IsPublicBinder)
+                if (existingRequest != null && existingRequest.DecisionType != DecisionType.Declined && existingRequest.DecisionType != DecisionType.Requested && existingRequest.IsPublicProject == projectModel.IsPublicBinder)
                 {
                     _log.Warning("The decision was declined once yet but the request was send.", true);
                 }
@@ -138,8 +138,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 projectRequest.GUID = Guid.NewGuid();
                 projectRequest.RequestedBy = CurrentLoggedUser;
                 projectRequest.UpdatedDate = DateTime.Now;
-                var binderItem = binders.FirstOrDefault(x => x.ID == projectModel.ID);
-                projectRequest.Project = binderItem;
+                var requestedProject = projects.FirstOrDefault(x => x.ID == projectModel.ID);
+                projectRequest.Project = requestedProject;
                 projectRequest.PermissionType = PermissionType.Edit;
                 projectRequest.IsPublicProject = projectModel.IsPublicBinder;
 
