@@ -333,10 +333,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _selectedSupportChangedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SelectedSupportChangedCommandExecute, () => (true)));
 
                 // Commands for managing public members of a binder.
-                // FindPublicMembersWWWCommandExecute takes no parameter.
-                _addPublicMemberToBinderCommandWWW = new Lazy<ICommand>(() => new RelayParameterCommand(AddPublicMemberToBinderWWWCommandExecute, () => (true)));
-                _deletePublicMemberFromBinderCommandWWW = new Lazy<ICommand>(() => new RelayParameterCommand(DeletePublicMemberFromBinderWWWCommandExecute, () => (true)));
-                _findPublicMembersCommandWWW = new Lazy<ICommand>(() => new RelayCommand(FindPublicMembersWWWCommandExecute, () => (true)));
+                // FindTaskWatchersCommandExecute takes no parameter.
+                _addTaskWatcherCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddTaskWatcherCommandExecute, () => (true)));
+                _deleteTaskWatcherCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskWatcherCommandExecute, () => (true)));
+                _findTaskWatchersCommand = new Lazy<ICommand>(() => new RelayCommand(FindTaskWatchersCommandExecute, () => (true)));
 
                 _lowPriorityCommand = new Lazy<ICommand>(() => new RelayParameterCommand(LowPriorityCommandExecute, () => (true)));
                 _highPriorityCommand = new Lazy<ICommand>(() => new RelayParameterCommand(HighPriorityCommandExecute, () => (true)));

@@ -227,11 +227,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand SelectedProjectChangedCommand => _selectedProjectChangedCommand?.Value;
 
-        public ICommand AddPublicMemberToBinderCommandWWW => _addPublicMemberToBinderCommandWWW.Value;
+        public ICommand AddTaskWatcherCommand => _addTaskWatcherCommand.Value;
 
-        public ICommand DeletePublicMemberFromBinderCommandWWW => _deletePublicMemberFromBinderCommandWWW.Value;
+        public ICommand DeleteTaskWatcherCommand => _deleteTaskWatcherCommand.Value;
 
-        public ICommand FindPublicMembersCommandWWW => _findPublicMembersCommandWWW.Value;
+        public ICommand FindTaskWatchersCommand => _findTaskWatchersCommand.Value;
 
         public ICommand LowPriorityCommand => _lowPriorityCommand?.Value;
         public ICommand HighPriorityCommand => _highPriorityCommand?.Value;

@@ -258,63 +258,63 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         //AddPublicMemberToTaskWATCHER
 
-        public string FindPublicMemberTextBoxWWW
+        public string FindTaskWatcherTextBox
         {
-            get { return _findPublicMemberTextBoxWWW; }
+            get { return _findTaskWatcherTextBox; }
             set
             {
-                if (value == _findPublicMemberTextBoxWWW) return;
+                if (value == _findTaskWatcherTextBox) return;
 
-                _findPublicMemberTextBoxWWW = value;
-                OnPropertyChanged(nameof(FindPublicMemberTextBoxWWW));
+                _findTaskWatcherTextBox = value;
+                OnPropertyChanged(nameof(FindTaskWatcherTextBox));
             }
         }
 
         /// <summary>
-        /// The source list is _publicMembersCopyModelsWWW. This getter rebuilds the visible list on
+        /// The source list is _watcherCandidateCopyModels. This getter rebuilds the visible list on
         /// every read from the current search text.
         /// </summary>
-        public ObservableCollection<Models.User> PublicMembersModelsWWW
+        public ObservableCollection<Models.User> WatcherCandidateModels
         {
             get
             {
-                if (_publicMembersModelsWWW == null)
+                if (_watcherCandidateModels == null)
                 {
-                    _publicMembersModelsWWW = new ObservableCollection<Models.User>();
-                    _publicMembersCopyModelsWWW = new ObservableCollection<Models.User>();
+                    _watcherCandidateModels = new ObservableCollection<Models.User>();
+                    _watcherCandidateCopyModels = new ObservableCollection<Models.User>();
                 }
 
-                if (!string.IsNullOrEmpty(FindPublicMemberTextBoxWWW))
+                if (!string.IsNullOrEmpty(FindTaskWatcherTextBox))
                 {
                     // The match is case-sensitive and checks "First Last First", so the text can
                     // match either name order, for example "Anna Smith" or "Smith Anna". Inactive
                     // users are always excluded.
-                    _publicMembersModelsWWW = new ObservableCollection<Models.User>(
-                        _publicMembersCopyModelsWWW
+                    _watcherCandidateModels = new ObservableCollection<Models.User>(
+                        _watcherCandidateCopyModels
                         .Where(x => !x.IsInactive)
-                        .Where(x => (x.FirstName + " " + x.LastName + " " + x.FirstName).Contains(FindPublicMemberTextBoxWWW))
+                        .Where(x => (x.FirstName + " " + x.LastName + " " + x.FirstName).Contains(FindTaskWatcherTextBox))
                         .OrderBy(x => x.LastName)
                         .OrderByDescending(x => x.IsMember));
                 }
                 else
                 {
-                    _publicMembersModelsWWW = new ObservableCollection<Models.User>(
-                       _publicMembersCopyModelsWWW
+                    _watcherCandidateModels = new ObservableCollection<Models.User>(
+                       _watcherCandidateCopyModels
                        .Where(x => !x.IsInactive)
                        .OrderBy(x => x.LastName)
                        .OrderByDescending(x => x.IsMember));
                 }
 
 
-                return _publicMembersModelsWWW;
+                return _watcherCandidateModels;
             }
         }
 
-        private void InitializePublicMembersModelsWWW()
+        private void InitializeWatcherCandidateModels()
         {
             // This rebuilds the copy list from _usersFromDatabase and marks as members the users
             // whose ID appears in CurrentTaskModel.Watchers.
-            _publicMembersCopyModelsWWW.Clear();
+            _watcherCandidateCopyModels.Clear();
 
             foreach (var user in _usersFromDatabase)
             {
@@ -342,11 +342,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
 
-                _publicMembersCopyModelsWWW.Add(model);
+                _watcherCandidateCopyModels.Add(model);
 
                 // The notification is raised once per user. With N users the view is told to
                 // refresh N times.
-                OnPropertyChanged(nameof(PublicMembersModelsWWW));
+                OnPropertyChanged(nameof(WatcherCandidateModels));
             }
         }
 
@@ -362,7 +362,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void AddPublicMemberToBinderWWWCommandExecute(object obj)
+        private void AddTaskWatcherCommandExecute(object obj)
         {
             // The clicked user also becomes the selected watcher.
             SelectedTaskWatcherMemberModel = obj as Models.User;
@@ -393,8 +393,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentTaskModel.PropertyChangedTrigger(nameof(TaskModel.UserWatchsTask));
                 }
 
-                InitializePublicMembersModelsWWW();
-                OnPropertyChanged(nameof(PublicMembersModelsWWW));
+                InitializeWatcherCandidateModels();
+                OnPropertyChanged(nameof(WatcherCandidateModels));
             }
         }
 
@@ -402,7 +402,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// This command only removes the user. If the user is not a watcher, nothing in Watchers
         /// changes, but the list is still rebuilt.
         /// </summary>
-        private void DeletePublicMemberFromBinderWWWCommandExecute(object obj)
+        private void DeleteTaskWatcherCommandExecute(object obj)
         {
             SelectedTaskWatcherMemberModel = obj as Models.User;
 
@@ -418,14 +418,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     CurrentTaskModel.PropertyChangedTrigger(nameof(TaskModel.UserWatchsTask));
                 }
 
-                InitializePublicMembersModelsWWW();
-                OnPropertyChanged(nameof(PublicMembersModelsWWW));
+                InitializeWatcherCandidateModels();
+                OnPropertyChanged(nameof(WatcherCandidateModels));
             }
         }
 
-        private void FindPublicMembersWWWCommandExecute()
+        private void FindTaskWatchersCommandExecute()
         {
-            OnPropertyChanged(nameof(PublicMembersModelsWWW));
+            OnPropertyChanged(nameof(WatcherCandidateModels));
         }
 
         //CriticalPriorityFindTask

@@ -486,15 +486,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private ObservableCollection<Models.Task.TaskModel> _lastUpdatedSupportTaskModels;
 
-        private ObservableCollection<Models.User> _publicMembersModelsWWW;
+        private ObservableCollection<Models.User> _watcherCandidateModels;
 
         /// <summary>
-        /// A second member list kept next to _publicMembersModelsWWW, used together with
-        /// _findPublicMemberTextBoxWWW.
+        /// A second member list kept next to _watcherCandidateModels, used together with
+        /// _findTaskWatcherTextBox.
         /// </summary>
-        private ObservableCollection<Models.User> _publicMembersCopyModelsWWW;
+        private ObservableCollection<Models.User> _watcherCandidateCopyModels;
 
-        private string _findPublicMemberTextBoxWWW;
+        private string _findTaskWatcherTextBox;
 
         private Models.User _selectedTaskWatcherMemberModel;
 
@@ -615,11 +615,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private Lazy<ICommand> _selectedSupportChangedCommand;
 
-        private readonly Lazy<ICommand> _addPublicMemberToBinderCommandWWW;
+        private readonly Lazy<ICommand> _addTaskWatcherCommand;
 
-        private readonly Lazy<ICommand> _deletePublicMemberFromBinderCommandWWW;
+        private readonly Lazy<ICommand> _deleteTaskWatcherCommand;
 
-        private readonly Lazy<ICommand> _findPublicMembersCommandWWW;
+        private readonly Lazy<ICommand> _findTaskWatchersCommand;
 
         private Lazy<ICommand> _lowPriorityCommand;
 
