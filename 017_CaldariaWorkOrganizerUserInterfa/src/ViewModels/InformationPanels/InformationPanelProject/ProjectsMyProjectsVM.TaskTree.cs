@@ -213,7 +213,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             // The counter is raised even when the work failed, so it counts finished workers
             // rather than successful ones.
-            _countOdfThreads++;
+            _countOfThreads++;
         }
 
         private void ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -231,7 +231,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 try
                 {
-                    _countOdfThreads = 0;
+                    _countOfThreads = 0;
                     Mouse.OverrideCursor = Cursors.Wait;
                     _treeViewTasks?.Items?.Clear();
 
@@ -246,7 +246,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     _treeViewTasksCache = new List<name::TaskModel>();
                     _treeViewTasksCacheDictionary.Clear();
-                    var taskx = new List<Taask>();
+                    var rootTasks = new List<Taask>();
                     // The first pass picks the root tasks to build, after the visibility rules.
                     // Tasks with a parent are skipped here because building a root builds its
                     // whole subtree.
@@ -270,7 +270,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         {
                             continue;
                         }
-                        taskx.Add(task);
+                        rootTasks.Add(task);
 
                         
                     }
@@ -278,24 +278,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Each root task is built on its own thread-pool task. Every 20th start pauses
                     // for 3 ms, which spreads out the start of a large batch.
                     uint i = 0;
-                    List<System.Threading.Tasks.Task> nn = new List<System.Threading.Tasks.Task>();
-                    foreach (var item in taskx)
+                    List<System.Threading.Tasks.Task> buildTasks = new List<System.Threading.Tasks.Task>();
+                    foreach (var item in rootTasks)
                     {
                         i++;
                         if (i % 20 == 0) System.Threading.Thread.Sleep(3);
                          // Since C# 5 the foreach variable is fresh on each iteration, so every
                          // lambda captures its own root task.
-                         System.Threading.Tasks.Task n = System.Threading.Tasks.Task.Factory.StartNew(() =>
+                         System.Threading.Tasks.Task buildTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                         {
                             CacheTaskTree(null, null, new List<Taask>() { item }, true);
                         });
-                        nn.Add(n);
+                        buildTasks.Add(buildTask);
                     }
 
                     // The second pass reads _treeViewTasksCacheDictionary, which the build work
                     // fills. Every build must finish before that pass starts, or roots would look
                     // missing and be skipped.
-                    System.Threading.Tasks.Task.WaitAll(nn.ToArray());
+                    System.Threading.Tasks.Task.WaitAll(buildTasks.ToArray());
                     if (IsMyDashboardActive == false)
                     {
                         try

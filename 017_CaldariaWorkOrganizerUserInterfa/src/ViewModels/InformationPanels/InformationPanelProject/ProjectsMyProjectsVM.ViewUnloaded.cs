@@ -104,7 +104,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Static, so the value is shared by all instances of this panel.
         /// </summary>
         private static bool _lockAktualizacjeStareDaneZTasku = false;
-        private static int _countOdfThreads = 0;
+        private static int _countOfThreads = 0;
 
         private async Task RefreshStareZadaniaOnTaskAsync()
         {
@@ -156,7 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Requires CurrentLoggedUser to be non-null; users are matched by ID.
         /// </summary>
-        private bool CzyEBit(User x) => x.ID == CurrentLoggedUser.ID;
+        private bool IsCurrentLoggedUser(User x) => x.ID == CurrentLoggedUser.ID;
 
         private async Task InitializationView()
         {
