@@ -384,7 +384,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                    
                                     try
                                     {
-                                        var prr = Helper.ConvertEXCELToXpsFile(currentAttachementAbsolutePath ?? "", pathToFile ?? "");
+                                        Helper.ConvertEXCELToXpsFile(currentAttachementAbsolutePath ?? "", pathToFile ?? "");
                                     }
                                     catch (Exception)
                                     {
@@ -435,7 +435,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                    
                                     try
                                     {
-                                        var ppp = Helper.ConvertPowerPointToXpsFile(currentAttachementAbsolutePath ?? "", pathToFile ?? "");
+                                        Helper.ConvertPowerPointToXpsFile(currentAttachementAbsolutePath ?? "", pathToFile ?? "");
                                     }
                                     catch (Exception)
                                     {

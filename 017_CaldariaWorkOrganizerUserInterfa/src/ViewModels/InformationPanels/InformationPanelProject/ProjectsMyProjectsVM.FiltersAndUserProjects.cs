@@ -824,11 +824,11 @@ try
    // ones first.
    foreach (var project in currentUser?.OwnsProjects)
    {
-   var pr =
+   var existingProject =
    projects
    .FirstOrDefault(x => x.ID == project.ID);
 
-   if (pr==null)
+   if (existingProject==null)
    {
     projects.Add(project);
    }
@@ -836,11 +836,11 @@ try
 
    foreach (var project in currentUser?.PrivateMemberInProjects)
    {
-   var pr =
+   var existingProject =
    projects
    .FirstOrDefault(x => x.ID == project.ID);
 
-   if (pr == null)
+   if (existingProject == null)
    {
    projects.Add(project);
    }
@@ -848,11 +848,11 @@ try
 
    foreach (var project in currentUser?.PublicMemberInProjects)
    {
-   var pr =
+   var existingProject =
    projects
    .FirstOrDefault(x => x.ID == project.ID);
 
-   if (pr == null)
+   if (existingProject == null)
    {
    projects.Add(project);
    }

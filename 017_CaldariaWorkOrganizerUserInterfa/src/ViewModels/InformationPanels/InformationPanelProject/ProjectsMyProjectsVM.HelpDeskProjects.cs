@@ -468,10 +468,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Only the first team returned becomes the root, and any other top-level teams are not
             // added; the list holds one entry even when GetTeams gives nothing.
-            var f = new List<Team>() { _manageDatabase.GetTeams()?.FirstOrDefault() };
-            TeamItem t = GetHelpDeskTeamTree(null, null, f);
+            var rootTeams = new List<Team>() { _manageDatabase.GetTeams()?.FirstOrDefault() };
+            TeamItem rootTeamItem = GetHelpDeskTeamTree(null, null, rootTeams);
 
-            _helpDeskTreeViewTeams.Items.Add(t);
+            _helpDeskTreeViewTeams.Items.Add(rootTeamItem);
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     continue;
                 }
 
-                TeamItem th = new TeamItem()
+                TeamItem teamItem = new TeamItem()
                 {
                     Name = team.Name,
                     Parent = _currentSelectedTeam,
@@ -510,22 +510,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if (_rootTeam == null)
                 {
                     // root
-                    th.IsExpanded = true;
-                    th.IsItemSelected = true;
-                    th.IsRoot = true;
+                    teamItem.IsExpanded = true;
+                    teamItem.IsItemSelected = true;
+                    teamItem.IsRoot = true;
 
-                    _rootTeam = th;
+                    _rootTeam = teamItem;
                 }
                 else
                 {
                     // _teamParent is null on the first call, so a second enabled team at the top
                     // level would reach this line with no parent.
-                    _currentSelectedTeam.TeamItems.Add(th);
+                    _currentSelectedTeam.TeamItems.Add(teamItem);
                 }
 
                 if (team.Children?.Count > 0 && team.IsEnabled)
                 {
-                    _rootTeam = GetHelpDeskTeamTree(th, _rootTeam, team.Children.ToList());
+                    _rootTeam = GetHelpDeskTeamTree(teamItem, _rootTeam, team.Children.ToList());
                 }
             }
 
@@ -692,7 +692,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             UserSelectedTeam = null;
 
-            string x = GetNewFindTextBox(FindTextBox).Trim();
+            string findText = GetNewFindTextBox(FindTextBox).Trim();
             int foundWords = 0;
             int foundWeight = 0;
             int counter = 0;
@@ -738,7 +738,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // With no search text every cached project passes, and its match counts stay
                     // 0.
-                    if (!string.IsNullOrEmpty(x))
+                    if (!string.IsNullOrEmpty(findText))
                     {
                         if (!IsProjectValid(project, ref foundWords, ref foundWeight))
                             continue;
@@ -781,34 +781,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool IsProjectValid(Project x, ref int foundWords, ref int foundWeight)
         {
 
-            string fndXx = GetNewFindTextBox(FindTextBox).Trim();
+            string findText = GetNewFindTextBox(FindTextBox).Trim();
 
-            if (string.IsNullOrEmpty(fndXx))
+            if (string.IsNullOrEmpty(findText))
                 return true;
 
-            bool isValid = x.ID.ToString() == fndXx
-                    || (x.Description != null && x.Description.ToLower().Contains(fndXx.ToLower()))
-                     || (x.Tags != null && x.Tags.ToLower().Contains(fndXx.ToLower()))
-                      || (x.Name != null && x.Name.ToLower().Contains(fndXx.ToLower()));
+            bool isValid = x.ID.ToString() == findText
+                    || (x.Description != null && x.Description.ToLower().Contains(findText.ToLower()))
+                     || (x.Tags != null && x.Tags.ToLower().Contains(findText.ToLower()))
+                      || (x.Name != null && x.Name.ToLower().Contains(findText.ToLower()));
 
             if (isValid)
             {
-                if (x.ID.ToString() == fndXx)
+                if (x.ID.ToString() == findText)
                 {
                     foundWeight = foundWeight + 4;
                     foundWords = foundWords + 1;
                 }
-                if (x.Name != null && x.Name.ToLower().Contains(fndXx.ToLower()))
+                if (x.Name != null && x.Name.ToLower().Contains(findText.ToLower()))
                 {
                     foundWeight = foundWeight + 3;
                     foundWords = foundWords + 1;
                 }
-                if (x.Tags != null && x.Tags.ToLower().Contains(fndXx.ToLower()))
+                if (x.Tags != null && x.Tags.ToLower().Contains(findText.ToLower()))
                 {
                     foundWeight = foundWeight + 2;
                     foundWords = foundWords + 1;
                 }
-                if (x.Description != null && x.Description.ToLower().Contains(fndXx.ToLower()))
+                if (x.Description != null && x.Description.ToLower().Contains(findText.ToLower()))
                 {
                     foundWeight = foundWeight + 1;
                     foundWords = foundWords + 1;

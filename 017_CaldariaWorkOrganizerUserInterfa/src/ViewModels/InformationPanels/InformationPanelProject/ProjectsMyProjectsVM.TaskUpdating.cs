@@ -463,7 +463,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // A history entry is added on every save, even when nothing changed. It records the
             // assignee and responsible person as they are at save time.
-            ObservableCollection<TaskHistory> fi = CurrentTaskModel.Histories;
+            ObservableCollection<TaskHistory> histories = CurrentTaskModel.Histories;
             var taskhistory = new TaskHistory();
             taskhistory.Who = CurrentLoggedUser;
             taskhistory.When = DateTime.Now;
@@ -471,7 +471,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 + "Assignee: " + (CurrentTaskModel.Assignee?.FirstName + " " + CurrentTaskModel.Assignee?.LastName)
                                 + " Responsible: " + (CurrentTaskModel.Responsible?.FirstName + " " + CurrentTaskModel.Responsible?.LastName);
             taskhistory.CurrentTaskId = CurrentTaskModel.ID;
-            fi.Add(taskhistory);
+            histories.Add(taskhistory);
 
             #endregion
 
