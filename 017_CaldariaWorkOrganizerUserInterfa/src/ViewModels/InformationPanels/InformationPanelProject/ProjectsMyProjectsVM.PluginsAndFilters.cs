@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     IEnumerable<Type> types;
                     try
                     {
-                        types = pluginAssembly.GetTypes().Where(IShowAdditionalMenuInProject);
+                        types = pluginAssembly.GetTypes().Where(IsAdditionalMenuPlugin);
                     }
                     catch (ReflectionTypeLoadException)
                     {
@@ -107,7 +107,7 @@ ProjectID:{CurrentTaskModel?.Project?.ID};";
             RefreshDocumentCommandExecute(null);
         }
         private static T Instantiate<T>(Type t) => (T)Activator.CreateInstance(t);
-        private static bool IShowAdditionalMenuInProject(Type t) => typeof(IShowAdditionalMenuInProject).IsAssignableFrom(t) && t.IsClass;
+        private static bool IsAdditionalMenuPlugin(Type t) => typeof(IShowAdditionalMenuInProject).IsAssignableFrom(t) && t.IsClass;
 
         /// <summary>
         /// Load all dynamic assemblies no matter if they are plugins or not
