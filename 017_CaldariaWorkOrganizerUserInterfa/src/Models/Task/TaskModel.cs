@@ -1885,7 +1885,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             }
         }
 
-        public bool TaskHasGotTreeSprints
+        public bool TaskHasGotThreeSprints
         {
             get
             {
@@ -1899,7 +1899,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         }
 
 
-        public bool TaskHasGotMoreThanTreeSprints
+        public bool TaskHasGotMoreThanThreeSprints
         {
             get
             {
@@ -1912,7 +1912,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             }
         }
 
-        public string TaskHasGotMoreThanTreeSprintsToolTip
+        public string TaskHasGotMoreThanThreeSprintsToolTip
         {
             get { return string.Format("Task made in /{0}/ sprints", CountOfSprints); }
         }
@@ -2182,8 +2182,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
                 OnPropertyChanged("TaskHasGotCurrentSprint");
                 OnPropertyChanged("TaskHasGotSprints");
                 OnPropertyChanged("TaskHasGotTwoSprints");
-                OnPropertyChanged("TaskHasGotTreeSprints");
-                OnPropertyChanged("TaskHasGotMoreThanTreeSprints");
+                OnPropertyChanged("TaskHasGotThreeSprints");
+                OnPropertyChanged("TaskHasGotMoreThanThreeSprints");
                 OnPropertyChanged("CountOfSprints");
                 OnPropertyChanged("TaskHasGotOneSprint");
                 OnPropertyChanged("SprintsTextToolTip");
