@@ -104,7 +104,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Both orders use OrderBy twice; OrderBy is stable, so CreatedDate decides the
                     // order and MeetingPriority only orders meetings with equal dates. Reverse
                     // then puts the newest first.
-                    if (!IsDescendingEnabled)
+                    if (!IsAscendingEnabled)
                     {
                         // Every read builds a new collection, so a reference kept from an earlier
                         // read does not see later sorting or changes.

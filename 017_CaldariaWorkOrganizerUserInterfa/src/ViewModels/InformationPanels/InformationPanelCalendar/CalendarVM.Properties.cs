@@ -196,7 +196,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void SwitchTasksSortCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
             // Raising the change makes the view re-read the list with the new sort direction.
             OnPropertyChanged("ListWithMeetingModels");
         }
@@ -673,7 +673,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool _isEmailToContactsButtonActive;
         private bool _isEmailCcContactsButtonActive;
         private bool _isEmailBccContactsButtonActive;
-        private bool _isDescendingEnabled;
+        private bool _isAscendingEnabled;
         private bool _isDocumentViewerEnabled;
         private bool _isButtonGeneralSettingsActive;
         private ObservableCollection<Models.Email.EmailAttachmentModel> _emailAttachmentModels = new ObservableCollection<Models.Email.EmailAttachmentModel>();
@@ -991,16 +991,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsDescendingEnabled
+        public bool IsAscendingEnabled
         {
             get
             {
-                return _isDescendingEnabled;
+                return _isAscendingEnabled;
             }
             set
             {
-                _isDescendingEnabled = value;
-                OnPropertyChanged(nameof(IsDescendingEnabled));
+                _isAscendingEnabled = value;
+                OnPropertyChanged(nameof(IsAscendingEnabled));
             }
         }
 

@@ -566,21 +566,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void SwitchTasksSortCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
             // Raising the change makes the view re-read the list with the new sort direction.
             OnPropertyChanged(nameof(ListWithEmailMessageModels));
         }
 
-        public bool IsDescendingEnabled
+        public bool IsAscendingEnabled
         {
-            get { return _isDescendingEnabled; }
+            get { return _isAscendingEnabled; }
             set
             {
-                _isDescendingEnabled = value;
-                OnPropertyChanged(nameof(IsDescendingEnabled));
+                _isAscendingEnabled = value;
+                OnPropertyChanged(nameof(IsAscendingEnabled));
             }
         }
-        private bool _isDescendingEnabled;
+        private bool _isAscendingEnabled;
 
         private void SwitchEmailReadUnreadtCommandExecute(object obj)
         {

@@ -360,7 +360,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // These defaults are applied after the partial constructors. Any value those
                 // methods set for these two properties is overwritten here.
-                IsDescendingEnabled = true;
+                IsAscendingEnabled = true;
                 ProjectPlanningTaskArePlanned = true;
 
                 // Created after the partial constructors run, like the two commands below it. They

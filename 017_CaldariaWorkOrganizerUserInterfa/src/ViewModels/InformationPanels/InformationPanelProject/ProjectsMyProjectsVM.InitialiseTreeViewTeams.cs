@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Planning mode does not test IsActive or the support-desk flag. Instead it keeps
                 // the tasks accepted by
                 // IsActiveFalseOrAssigneAndResponsibleAreNullEmptyAndOnlyTaskOrIdea.
-                if (IsDescendingEnabled)
+                if (IsAscendingEnabled)
                 {
                     // In this branch the innermost tiebreaker is an ascending OrderBy, so the
                     // oldest CreatedDate comes first among ties.

@@ -184,13 +184,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsDescendingEnabled
+        public bool IsAscendingEnabled
         {
-            get => _isDescendingEnabled;
+            get => _isAscendingEnabled;
             set
             {
-                _isDescendingEnabled = value;
-                OnPropertyChanged(nameof(IsDescendingEnabled));
+                _isAscendingEnabled = value;
+                OnPropertyChanged(nameof(IsAscendingEnabled));
             }
         }
 
@@ -1015,7 +1015,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void ManuallySortIsActiveCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
         }
 
         private void ReturnToMainTaskFromRelationTaskViewCommandExecute(object obj)

@@ -422,7 +422,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <param name="obj"></param>
         private void SwitchTasksSortCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
 
             InitialiseTreeViewTeams();
             SetAllActiveButtonsOnInactive();

@@ -491,7 +491,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
           if (IsMyPlaningActive)
           {
-            IsDescendingEnabled = true;
+            IsAscendingEnabled = true;
             IsPlanningButtonActive = true;
             ProjectPlanningTaskArePlanned = true;
           }

@@ -317,7 +317,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool _isMyPlaningButtonActive;
 
-        private bool _isDescendingEnabled;
+        private bool _isAscendingEnabled;
 
         private bool _isPlanningViewActive;
 
