@@ -413,7 +413,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Get<ICommand>(planning, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
             var sprintTasks = SettingsScreens.Get<ObservableCollection<TaskModel>>(planning, "CurrentSprintTaskItemModels");
             Assert.Equal(new[] { "Login", "Logout" }, sprintTasks.Select(task => task.Name));
-            SettingsScreens.Get<ICommand>(planning, "UpPlanningTaksItemCommand").Execute(sprintTasks.Single(task => task.Name == "Logout"));
+            SettingsScreens.Get<ICommand>(planning, "UpPlanningTaskItemCommand").Execute(sprintTasks.Single(task => task.Name == "Logout"));
 
             object shownAgain = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectPlanningUC)));
             SettingsScreens.Get<ICommand>(shownAgain, "SelectCurrentProjectSprintPlanningCommand").Execute(null);

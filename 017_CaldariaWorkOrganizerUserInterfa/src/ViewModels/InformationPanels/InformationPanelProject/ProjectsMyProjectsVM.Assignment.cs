@@ -48,7 +48,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void AddRemoceSprintFromTaskCommandExecute(object obj)
+        private void AddRemoveSprintFromTaskCommandExecute(object obj)
         {
             if (IsTaskShowViewActive|| IsPlanningViewActive)
             {
@@ -132,7 +132,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 return false;
             }
         }
-        private void AddRemoceNextSprintToTaskCommandExecute(object obj)
+        private void AddRemoveNextSprintToTaskCommandExecute(object obj)
         {
             if (IsTaskShowViewActive || IsPlanningViewActive)
             {
@@ -513,7 +513,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 Mouse.OverrideCursor = null;
             }
         }
-        private TreeViewItem GEtTreeViewItwemFormHeaderNAme(TreeView treeView, string headerName)
+        private TreeViewItem GetTreeViewItemFromHeaderName(TreeView treeView, string headerName)
         {
             // Assumes the tree is grouped. Every top-level item must be a CollectionViewGroup
             // whose Name is a string, or the casts throw.

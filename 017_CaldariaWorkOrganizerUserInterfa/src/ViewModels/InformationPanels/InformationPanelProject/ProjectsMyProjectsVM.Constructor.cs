@@ -257,8 +257,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _addNewTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddNewTaskCommandExecute, () => (true)));
 
                 _assigneTaskToMeCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AssigneTaskToMeCommandExecute, () => (true)));
-                _addRemoceSprintFromTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddRemoceSprintFromTaskCommandExecute, () => (true)));
-                _addRemoceNextSprintToTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddRemoceNextSprintToTaskCommandExecute, () => (true)));
+                _addRemoveSprintFromTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddRemoveSprintFromTaskCommandExecute, () => (true)));
+                _addRemoveNextSprintToTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddRemoveNextSprintToTaskCommandExecute, () => (true)));
                 _assigneTestedByToMeCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AssigneTestedByToMeCommandExecute, () => (true)));
                 _saveTaskSolutionCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveTaskSolutionCommandExecute, () => (true)));
                 _assigneTaskToResponsibleCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AssigneTaskToResponsibleCommandExecute, () => (true)));
@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _inWorkStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(InWorkStateCommandExecute, () => (true)));
                 _openStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OpenStateCommandExecute, () => (true)));
                 _questionStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(QuestionStateCommandExecute, () => (true)));
-                _asnswerStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AnswerStateCommandExecute, () => (true)));
+                _answerStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AnswerStateCommandExecute, () => (true)));
                 _laterStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(LaterStateCommandExecute, () => (true)));
                 _closeStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CloseStateCommandExecute, () => (true)));
                 _acceptStateCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AcceptStateCommandExecute, () => (true)));
@@ -290,14 +290,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 _taskIsPlannedFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsPlannedFilterCommandExecute, () => (true)));
                 _taskIsInTimeFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsInTimeFilterCommandExecute, () => (true)));
-                _taskIsVisibleForSupportHelpDeskilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsVisibleForSupportHelpDeskilterCommandExecute, () => (true)));
+                _taskIsVisibleForSupportHelpDeskFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsVisibleForSupportHelpDeskFilterCommandExecute, () => (true)));
                 _projectPlanningTaskArePlannedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ProjectPlanningTaskArePlannedCommandExecute, () => (true)));
 
-                _taskIsTestedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsTestedommandExecute, () => (true)));
+                _taskIsTestedCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsTestedCommandExecute, () => (true)));
                 _taskIsActiveFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskIsActiveFilterCommandExecute, () => (true)));
 
-                _taskHAsSprintsFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskHasSprintsFilterCommandExecute, () => (true)));
-                _refreshLatUpdatedTasksCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RefreshLatUpdatedTasksCommandExecute, () => (true)));
+                _taskHasSprintsFilterCommand = new Lazy<ICommand>(() => new RelayParameterCommand(TaskHasSprintsFilterCommandExecute, () => (true)));
+                _refreshLastUpdatedTasksCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RefreshLastUpdatedTasksCommandExecute, () => (true)));
                 _calculateEffortRefreshCommand = new Lazy<ICommand>(() => new RelayParameterCommand(CalculateEffortRefreshCommandExecute, () => (true)));
 
                 _returnToTaskViewCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ReturnToTaskViewCommandExecute, () => (true)));
@@ -323,7 +323,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _removeTaskFromPlanningFromSelectedSprintCommand = new Lazy<ICommand>(() => new RelayParameterCommand(RemoveTaskFromPlanningFromSelectedSprintCommandExecute, () => (true)));
                 _manuallySortIsActiveCommand = new Lazy<ICommand>(() => new RelayParameterCommand(ManuallySortIsActiveCommandExecute, () => (true)));
                 _downPlanningTaskItemCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DownPlanningTaskItemCommandExecute, () => (true)));
-                _upPlanningTaksItemCommand = new Lazy<ICommand>(() => new RelayParameterCommand(UpPlanningTaksItemCommandExecute, () => (true)));
+                _upPlanningTaskItemCommand = new Lazy<ICommand>(() => new RelayParameterCommand(UpPlanningTaskItemCommandExecute, () => (true)));
 
                 #endregion sprint
 

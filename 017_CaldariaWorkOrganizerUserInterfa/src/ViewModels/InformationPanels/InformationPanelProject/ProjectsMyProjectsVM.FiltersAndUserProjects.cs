@@ -917,7 +917,7 @@ try
 
    Mouse.OverrideCursor = Cursors.Wait;
 
-   SelectLastActiveProjectChoosenByUserTahShoulBeSeleted();
+   SelectLastActiveProjectChosenByUser();
 
    OnPropertyChanged
    (nameof(UserProjectsList));
@@ -938,10 +938,10 @@ Mouse.OverrideCursor = null;
 }
 
 /// <summary>
-/// SelectLastActiveProjectChoosenByUserTahShoulBeSeleted
+/// SelectLastActiveProjectChosenByUser
 /// </summary>
 private void
-SelectLastActiveProjectChoosenByUserTahShoulBeSeleted()
+SelectLastActiveProjectChosenByUser()
 {
 UserSettings
 settings =
@@ -1138,10 +1138,10 @@ return _taskWatcherModels;
 }
 
 /// <summary>
-/// InitializeTAskWatchers
+/// InitializeTaskWatchers
 /// </summary>
 private void
-InitializeTAskWatchers()
+InitializeTaskWatchers()
 {
 // TaskWatcherModels builds a new collection on each read, so this Clear and each Add below reach a
 // fresh copy rather than one shared list.

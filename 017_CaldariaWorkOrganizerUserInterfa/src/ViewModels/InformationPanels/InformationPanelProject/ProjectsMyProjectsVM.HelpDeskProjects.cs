@@ -247,15 +247,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand AddNewDocumentCommentCommand => _addNewDocumentCommentCommand.Value;
         public ICommand AddNewTaskCommand => _addNewTaskCommand.Value;
         public ICommand AddOrRemoveUserFromBinderCommand => _addOrRemoveUserFromBinderCommand.Value;
-        public ICommand AddRemoceNextSprintToTaskCommand => _addRemoceNextSprintToTaskCommand.Value;
-        public ICommand AddRemoceSprintFromTaskCommand => _addRemoceSprintFromTaskCommand.Value;
+        public ICommand AddRemoveNextSprintToTaskCommand => _addRemoveNextSprintToTaskCommand.Value;
+        public ICommand AddRemoveSprintFromTaskCommand => _addRemoveSprintFromTaskCommand.Value;
         public ICommand AddRemoveUserFromWatchingTheTaskCommand => _addRemoveUserFromWatchingTheTaskCommand.Value;
         public ICommand AddSaveTaskFilterCommand => _addSaveTaskFilterCommand.Value;
         public ICommand AddTaskToPlanningToSelectedSprintCommand => _addTaskToPlanningToSelectedSprintCommand.Value;
         public ICommand AddUserToEditorsCommand => _addUserToEditorsCommand.Value;
         public ICommand AnswerDocumentCommentCommand => _answerDocumentCommentCommand.Value;
         public ICommand AnswerStateFilterCommand => _answerStateFilterCommand.Value;
-        public ICommand AsnswerStateCommand => _asnswerStateCommand.Value;
+        public ICommand AnswerStateCommand => _answerStateCommand.Value;
         public ICommand AssigneTaskToMeCommand => _assigneTaskToMeCommand.Value;
         public ICommand AssigneTaskToResponsibleCommand => _assigneTaskToResponsibleCommand.Value;
         public ICommand AssigneTestedByToMeCommand => _assigneTestedByToMeCommand.Value;
@@ -290,7 +290,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand LaterStateFilterCommand => _laterStateFilterCommand.Value;
         public ICommand LockUnlockDocumentCommand => _lockUnlockDocumentCommand.Value;
         public ICommand ManuallySortIsActiveCommand => _manuallySortIsActiveCommand.Value;
-        public ICommand OnlyInternalUsersEmplyeeCanSeeTheCommentCommand => _onlyInternalUsersEmplyeeCanSeeTheCommentCommand.Value;
+        public ICommand OnlyInternalUsersEmployeeCanSeeTheCommentCommand => _onlyInternalUsersEmployeeCanSeeTheCommentCommand.Value;
         public ICommand OnlyProjectMembersCanSeeTheCommentCommand => _onlyProjectMembersCanSeeTheCommentCommand.Value;
         public ICommand OpenDocumentDirectCommand => _openDocumentDirectCommand.Value;
         public ICommand OpenStateCommand => _openStateCommand.Value;
@@ -300,7 +300,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand QuestionStateFilterCommand => _questionStateFilterCommand.Value;
         public ICommand RefreshDocumentCommand => _refreshDocumentCommand.Value;
         public ICommand RefreshDocumentCommentsCommand => _refreshDocumentCommentsCommand.Value;
-        public ICommand RefreshLatUpdatedTasksCommand => _refreshLatUpdatedTasksCommand.Value;
+        public ICommand RefreshLastUpdatedTasksCommand => _refreshLastUpdatedTasksCommand.Value;
         public ICommand RefreshTasksCommand => _refreshTasksCommand.Value;
         public ICommand RejectedStateCommand => _rejectedStateCommand.Value;
         public ICommand RejectedStateFilterCommand => _rejectedStateFilterCommand.Value;
@@ -325,14 +325,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand SwitchTaskTreeViewListViewCommand => _switchTaskTreeViewListViewCommand.Value;
         public ICommand SwitchTasksSortCommand => _switchTasksSortCommand.Value;
         public ICommand TaskFilterButtonCommand => _taskFilterButtonCommand.Value;
-        public ICommand TaskHAsSprintsFilterCommand => _taskHAsSprintsFilterCommand.Value;
+        public ICommand TaskHasSprintsFilterCommand => _taskHasSprintsFilterCommand.Value;
         public ICommand TaskIsActiveFilterCommand => _taskIsActiveFilterCommand.Value;
         public ICommand TaskIsInTimeFilterCommand => _taskIsInTimeFilterCommand.Value;
         public ICommand TaskIsPlannedFilterCommand => _taskIsPlannedFilterCommand.Value;
         public ICommand TaskIsTestedCommand => _taskIsTestedCommand.Value;
-        public ICommand TaskIsVisibleForSupportHelpDeskilterCommand => _taskIsVisibleForSupportHelpDeskilterCommand.Value;
+        public ICommand TaskIsVisibleForSupportHelpDeskFilterCommand => _taskIsVisibleForSupportHelpDeskFilterCommand.Value;
         public ICommand UpDocumentItemCommand => _upDocumentItemCommand.Value;
-        public ICommand UpPlanningTaksItemCommand => _upPlanningTaksItemCommand.Value;
+        public ICommand UpPlanningTaskItemCommand => _upPlanningTaskItemCommand.Value;
         public ICommand UploadDocumentCommand => _uploadDocumentCommand.Value;
         public ICommand UserFollowsOrUnfollowsBinderCommand => _userFollowsOrUnfollowsBinderCommand.Value;
         public ICommand VersionComboBoxChangedCommand => _versionComboBoxChangedCommand.Value;
@@ -587,10 +587,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                             Description = projectModel.Team?.Description
                         };
 
-                        ResteProjectModels();
+                        ResetProjectModels();
                         SelectedSupportByUser = null;
                         UserSelectedTeam = teamItem;
-                        // The assignment is repeated after the reset because ResteProjectModels
+                        // The assignment is repeated after the reset because ResetProjectModels
                         // unselects every model, and the flag is set again just after.
                         SelectedProjectByUser = projectModel;
                         SelectedProjectByUser.IsItemSelected = true;
@@ -600,7 +600,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         UserSelectedTeam = null;
 
-                        ResteProjectModels();
+                        ResetProjectModels();
 
                         if (SelectedProjectByUser != null)
                             SelectedProjectByUser.IsItemSelected = false;
@@ -643,7 +643,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public bool ShowAddNewSupport { get; set; }
 
-        private void ResteProjectModels()
+        private void ResetProjectModels()
         {
             if (ProjectModels != null && ProjectModels.Count > 0)
             {

@@ -246,8 +246,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 OnPropertyChanged(nameof(SelectedSupportByUser));
                 // Both properties are computed from SelectedSupportByUser, so they are raised here
                 // to keep the filter state and its tooltip in sync.
-                OnPropertyChanged(nameof(IsSupperLabelEnabled));
-                OnPropertyChanged(nameof(IsSupperLabelEnabledToolTip));
+                OnPropertyChanged(nameof(IsSupportLabelEnabled));
+                OnPropertyChanged(nameof(IsSupportLabelEnabledToolTip));
             }
         }
 
@@ -511,7 +511,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         //SupportLabelFind
-        public bool IsSupperLabelEnabled
+        public bool IsSupportLabelEnabled
         {
             get => SelectedSupportByUser != null;
         }
@@ -520,7 +520,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// The tooltip describes the project and label filter from SelectedSupportByUser. Without a
         /// selection, it says tasks from all projects are searched.
         /// </summary>
-        public string IsSupperLabelEnabledToolTip
+        public string IsSupportLabelEnabledToolTip
         {
             get
             {

@@ -474,13 +474,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public double ResultMAxEffortOfSprintInHours
+        public double ResultMaxEffortOfSprintInHours
         {
-            get => _resultMAxEffortOfSprint;
+            get => _resultMaxEffortOfSprint;
             set
             {
-                _resultMAxEffortOfSprint = value;
-                OnPropertyChanged(nameof(ResultMAxEffortOfSprintInHours));
+                _resultMaxEffortOfSprint = value;
+                OnPropertyChanged(nameof(ResultMaxEffortOfSprintInHours));
             }
         }
 
@@ -650,9 +650,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public bool UserCanAddNewTask => UserIsOwnerOfProject || UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow);
 
-        public double ResultMAxEffortOfSprintInDays => WorkTimeProDayMiddle > 0 ? ResultMAxEffortOfSprintInHours / 60 / WorkTimeProDayMiddle : 0;
+        public double ResultMaxEffortOfSprintInDays => WorkTimeProDayMiddle > 0 ? ResultMaxEffortOfSprintInHours / 60 / WorkTimeProDayMiddle : 0;
 
-        public string ResultMAxEffortOfSprintInDaysText => string.Format("{0:0.##}", ResultMAxEffortOfSprintInDays);
+        public string ResultMaxEffortOfSprintInDaysText => string.Format("{0:0.##}", ResultMaxEffortOfSprintInDays);
 
         public double MiddleEffortUserInProject => WorkTimeProDayMiddle;
 
@@ -690,7 +690,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _deleteDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDeleteDocumentCommentCommandExecute, () => true));
             _answerDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAnswerDocumentCommentCommandExecute, () => true));
             _onlyProjectMembersCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectMembersCanSeeTheComment = !_onlyProjectMembersCanSeeTheComment, () => true));
-            _onlyInternalUsersEmplyeeCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectInternalUsersCanSeeTheComment = !_onlyProjectInternalUsersCanSeeTheComment, () => true));
+            _onlyInternalUsersEmployeeCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectInternalUsersCanSeeTheComment = !_onlyProjectInternalUsersCanSeeTheComment, () => true));
             _documentHasGotNewComments = false;
         }
 
@@ -855,7 +855,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnRefreshDocumentCommentsCommandExecute(object obj)
         {
-            RefreshCurrenTaskModel();
+            RefreshCurrentTaskModel();
             InitializeDocumentComments(false);
             OnPropertyChanged(nameof(CurrentTaskModel));
         }
@@ -939,7 +939,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             SelectItemInCurrentSprintTaskItemModels();
         }
 
-        private void UpPlanningTaksItemCommandExecute(object obj)
+        private void UpPlanningTaskItemCommandExecute(object obj)
         {
             MovePlanningTaskItem(obj as Models.Task.TaskModel, -1);
         }

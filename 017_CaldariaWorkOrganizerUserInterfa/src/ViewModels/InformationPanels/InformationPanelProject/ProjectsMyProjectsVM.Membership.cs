@@ -655,7 +655,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _manageDatabase.UpdateTaskAsync(taskForWatchers);
                 // The watcher list is rebuilt after saving. The team tree is refreshed only while
                 // My Workspace is active, since it is only shown there.
-                InitializeTAskWatchers();
+                InitializeTaskWatchers();
                 if (IsMyWorkspaceActive)
                 {
                     InitialiseTreeViewTeams();

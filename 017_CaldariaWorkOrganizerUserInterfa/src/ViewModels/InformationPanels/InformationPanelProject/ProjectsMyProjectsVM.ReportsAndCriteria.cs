@@ -117,7 +117,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                     // The model is built from the list row itself, so CurrentProject and Sprint
                     // point to the same objects as the cached entity.
-                    var projectRaport = GetRaportkModelFromRaport(raport);
+                    var projectRaport = GetRaportModelFromRaport(raport);
 
                     // The count is the number of rows shown, for example "(3) sprint" when three
                     // reports match "sprint".
@@ -138,7 +138,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Copies every report field onto a fresh model, one to one, with no conversion. A field
         /// added to the report needs a line here too, or it stays at its default in the list.
         /// </summary>
-        private ProjectRaportModel GetRaportkModelFromRaport(ProjectReport report)
+        private ProjectRaportModel GetRaportModelFromRaport(ProjectReport report)
         {
             var projectRaport = new ProjectRaportModel();
             projectRaport.ID = report.ID;
@@ -199,11 +199,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 OnPropertyChanged(nameof(SelectedProjectRaportModel));
                 // The active flag is computed from the selection, so it has to be raised again
                 // whenever the selection changes.
-                OnPropertyChanged(nameof(IsSelectedRaportAcive));
+                OnPropertyChanged(nameof(IsSelectedRaportActive));
             }
         }
 
-        public bool IsSelectedRaportAcive => SelectedProjectRaportModel != null;
+        public bool IsSelectedRaportActive => SelectedProjectRaportModel != null;
 
         private void OnSelectedRaportChangedCommandExecute(object obj)
         {

@@ -46,7 +46,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// It calculates for example if the capacity of a planed maximal effort is bigger as the time of a task what a user has to deal with.
         /// </summary>
         /// <remarks>Calculates free day of a user - for example if a user has 10 working days but 2 free-days then he has only 8 days there is available in a sprint.</remarks>
-        private int GetCountOfWorkDayInSprin()
+        private int GetCountOfWorkDaysInSprint()
         {
             int countFreeDaysInSprint = 0;
             List<DateTime> dateTimes = GetSprintDates();
@@ -77,7 +77,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // Any exception thrown by the calculation is discarded here, and nothing reports
                 // it.
-                this.ResultMAxEffortOfSprintInHours = this.CalculateMaxEffortOfUsersInCurrentSprintWithoutFreeDaysHalfVacationWithTheWorkProDayOfUserSupportTimeAndNotPlannedTaskAreNotRemoved();
+                this.ResultMaxEffortOfSprintInHours = this.CalculateMaxEffortOfUsersInCurrentSprintWithoutFreeDaysHalfVacationWithTheWorkProDayOfUserSupportTimeAndNotPlannedTaskAreNotRemoved();
             }
             catch
             {
@@ -100,7 +100,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Clear works on the fresh instance that the getter just stored in the field. The
                 // Adds below go to that same field.
                 UserInSelectedSprintModels.Clear();
-                ResultMAxEffortOfSprintInHours = 0;
+                ResultMaxEffortOfSprintInHours = 0;
                 double timeWorkingInCurrentSprintWithOutFreeDays = 0.0;
                 int countFreeDaysInSprint = 0;
                 List<DateTime> dateTimes = GetSprintDates();
@@ -114,7 +114,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     countFreeDaysInSprint = 0;
                     // The result can be null when the member is not found among the private
                     // members or has no bookings list.
-                    List<PresenceTimeBooking> presenceTimeBookings = GetPresenceTimeBookingsDaysInCurrenSprintOfAUser(member) ?? new List<PresenceTimeBooking>();
+                    List<PresenceTimeBooking> presenceTimeBookings = GetPresenceTimeBookingsDaysInCurrentSprintOfAUser(member) ?? new List<PresenceTimeBooking>();
                 
                     foreach (DateTime dateTime in dateTimes)
                     {
@@ -132,7 +132,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // The sum runs across all members and uses the template work-time units, which
                     // GetWorkTimeProDay treats as minutes. For example, two members with 4800 each
                     // give 9600.
-                    _resultMAxEffortOfSprint = _resultMAxEffortOfSprint + timeWorkingInCurrentSprintWithOutFreeDays;
+                    _resultMaxEffortOfSprint = _resultMaxEffortOfSprint + timeWorkingInCurrentSprintWithOutFreeDays;
                     userSprintModel.ID = member.ID;
                     userSprintModel.NameLastName = member?.FirstName + " " + member?.LastName;
                     // This total is in the same minute units. It leaves out free days and
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // This notification is needed because the getter hands out a new collection
                 // instance, and bindings have to be pointed at it.
                 this.OnPropertyChanged(nameof(UserInSelectedSprintModels));
-                return _resultMAxEffortOfSprint;
+                return _resultMaxEffortOfSprint;
             }
         }
 
@@ -479,7 +479,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        private List<PresenceTimeBooking>? GetPresenceTimeBookingsDaysInCurrenSprintOfAUser(Models.User member)
+        private List<PresenceTimeBooking>? GetPresenceTimeBookingsDaysInCurrentSprintOfAUser(Models.User member)
         {
             lock (_lock)
             {
@@ -620,30 +620,30 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Setting the empty string first raises a separate change notification before the new
             // text is set.
-            InfoOfSelectedSpriontText = string.Empty;
-            InfoOfSelectedSpriontText = GetInfoOfSelectedSpriontText();
+            InfoOfSelectedSprintText = string.Empty;
+            InfoOfSelectedSprintText = GetInfoOfSelectedSprintText();
             // This restores the default mouse cursor once the text is built.
             Mouse.OverrideCursor = null;
         }
 
-        public string InfoOfSelectedSpriontText
+        public string InfoOfSelectedSprintText
         {
             get
             {
-                return _infoOfSelectedSpriontText;
+                return _infoOfSelectedSprintText;
             }
             set
             {
-                _infoOfSelectedSpriontText = value;
-                OnPropertyChanged(nameof(InfoOfSelectedSpriontText));
+                _infoOfSelectedSprintText = value;
+                OnPropertyChanged(nameof(InfoOfSelectedSprintText));
             }
         }
 
-        private string GetInfoOfSelectedSpriontText()
+        private string GetInfoOfSelectedSprintText()
         {
             string sprintResult = "";
             sprintResult = sprintResult + string.Format("Worktime per day {0}h", WorkTimeProDayMiddle) + Environment.NewLine;
-            sprintResult = sprintResult + string.Format("Current effort of sprint: {0} Max effort:{1} ", StaticticCurrentSprintProgressBarModel.EffortOfTasks, ResultMAxEffortOfSprintInDaysText) + Environment.NewLine;
+            sprintResult = sprintResult + string.Format("Current effort of sprint: {0} Max effort:{1} ", StaticticCurrentSprintProgressBarModel.EffortOfTasks, ResultMaxEffortOfSprintInDaysText) + Environment.NewLine;
 
 
             if (UserInSelectedSprintModels != null && UserInSelectedSprintModels.Count > 0)
@@ -692,19 +692,19 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 // Days times 60 times hours per day gives minutes. For example, 10 days at 8 hours
                 // gives 10 * 60 * 8 = 4800.
-                ResultMAxEffortOfSprintInHours = resultMaxEffortOfSprintInDays * 60 * WorkTimeProDayMiddle;
+                ResultMaxEffortOfSprintInHours = resultMaxEffortOfSprintInDays * 60 * WorkTimeProDayMiddle;
             }
-            this.OnPropertyChanged(nameof(RealEffortIsBiggerThanAlloweEffort));
+            this.OnPropertyChanged(nameof(RealEffortIsBiggerThanAllowedEffort));
             Mouse.OverrideCursor = null;
         }
 
-        public bool RealEffortIsBiggerThanAlloweEffort
+        public bool RealEffortIsBiggerThanAllowedEffort
         {
             get
             {
                 // The comparison uses the day-based max effort, and the overload is flagged only
                 // when the task effort is strictly greater.
-                return this.StaticticCurrentSprintProgressBarModel.EffortOfTasks > this.ResultMAxEffortOfSprintInDays;
+                return this.StaticticCurrentSprintProgressBarModel.EffortOfTasks > this.ResultMaxEffortOfSprintInDays;
             }
         }
 
@@ -752,7 +752,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // not been recalculated first, the values saved are the ones last shown.
             projectReport.EffortProOneDay = MiddleEffortUserInProject;
             projectReport.EffortOfTasks = StaticticCurrentSprintProgressBarModel.EffortOfTasks;
-            projectReport.MaxEffortOfAllProjectMembers = ResultMAxEffortOfSprintInDays;
+            projectReport.MaxEffortOfAllProjectMembers = ResultMaxEffortOfSprintInDays;
             projectReport.CountOfProjectMembers = BinderModel.CountOfMembers;
             projectReport.ReallySprintDurationInDays = ReallyCountOfDaysOfSprint;
             projectReport.CountOfPlannedTasks = StaticticCurrentSprintProgressBarModel.CountOfPlannedTask;

@@ -31,7 +31,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 {
     internal partial class ProjectsMyProjectsVM : BaseMvvmViewModel, IProjectsMyProjectsVM, IBindersMyBindersVM
     {
-        private void TaskIsTestedommandExecute(object sender)
+        private void TaskIsTestedCommandExecute(object sender)
         {
             // Test results can only change while the task view is showing; otherwise only the
             // cursor is reset.
@@ -120,7 +120,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Same three-way cycle as the active filter.
         /// </summary>
-        private void TaskIsVisibleForSupportHelpDeskilterCommandExecute(object obj)
+        private void TaskIsVisibleForSupportHelpDeskFilterCommandExecute(object obj)
         {
             if (CurrentTaskFilter.IsSupportTaskVisibleForHelpDesk is null) CurrentTaskFilter.IsSupportTaskVisibleForHelpDesk = true;
             else if (CurrentTaskFilter.IsSupportTaskVisibleForHelpDesk == true) CurrentTaskFilter.IsSupportTaskVisibleForHelpDesk = false;
@@ -130,7 +130,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             Mouse.OverrideCursor = null;
         }
 
-        private void RefreshLatUpdatedTasksCommandExecute(object obj)
+        private void RefreshLastUpdatedTasksCommandExecute(object obj)
         {
             // The lock stops two refreshes from running at the same time.
             lock (_lock)
@@ -154,7 +154,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 catch (Exception e)
                 {
                     // A failed refresh is logged as a warning and not thrown further.
-                    _log.Warning("ProjectsMyProject.RefreshLatUpdatedTasksCommandExecute " + e.Message, true);
+                    _log.Warning("ProjectsMyProject.RefreshLastUpdatedTasksCommandExecute " + e.Message, true);
                 }
                 finally
                 {

@@ -620,7 +620,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
         /// <summary>
-        /// RealEffortIsBiggerThanAlloweEffort is raised as well because it is expected to depend on
+        /// RealEffortIsBiggerThanAllowedEffort is raised as well because it is expected to depend on
         /// the sprint model just replaced.
         /// </summary>
         private void InitializeSelectedSprintStaticProgressBar(int countOfOpenTasks,
@@ -664,7 +664,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
 
             OnPropertyChanged("StaticticCurrentSprintProgressBarModel");
-            OnPropertyChanged("RealEffortIsBiggerThanAlloweEffort");
+            OnPropertyChanged("RealEffortIsBiggerThanAllowedEffort");
         }
 
 

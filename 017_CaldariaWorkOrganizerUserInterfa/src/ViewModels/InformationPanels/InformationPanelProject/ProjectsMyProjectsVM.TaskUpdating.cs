@@ -110,7 +110,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             SetAllActiveButtonsOnInactive();
             // The refresh reloads the current item, discarding edits made to it before the view is
             // switched back.
-            RefreshCurrenTaskModel();
+            RefreshCurrentTaskModel();
 
             if (IsMyPlaningActive && IsPlanningButtonActive)
             {
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
-            RefreshCurrenTaskModel();
+            RefreshCurrentTaskModel();
 
             Mouse.OverrideCursor = null;
         }

@@ -344,7 +344,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Methode fragt einen einzelnen task von der Datenbank ab und übernimmt dessen Werte in das aktuelle TaskModel.
         /// </summary>
-        private void RefreshCurrenTaskModel()
+        private void RefreshCurrentTaskModel()
         {
             // ID 0 means the task has no database row, so there is nothing to reload.
             if (CurrentTaskModel == null || CurrentTaskModel.ID == 0)

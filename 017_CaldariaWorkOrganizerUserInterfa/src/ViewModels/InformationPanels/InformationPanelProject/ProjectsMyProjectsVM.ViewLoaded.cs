@@ -524,7 +524,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
           if (_viewWasLoaded && (IsMyDashboardActive || IsMyPlaningActive))
           {
-            ReallyCountOfDaysOfSprint = GetCountOfWorkDayInSprin();
+            ReallyCountOfDaysOfSprint = GetCountOfWorkDaysInSprint();
           }
 
           if (_viewWasLoaded && (IsMyDashboardActive || IsMyPlaningActive))

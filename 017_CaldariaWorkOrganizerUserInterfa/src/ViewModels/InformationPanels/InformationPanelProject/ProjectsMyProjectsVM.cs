@@ -349,7 +349,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private int _reallyCountOfDaysOfSprint;
 
-        private double _resultMAxEffortOfSprint;
+        private double _resultMaxEffortOfSprint;
 
         private double _workTimeProDayMiddle;
 
@@ -358,7 +358,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Info text and report name are strings built for the selected sprint.
         /// </summary>
-        private string _infoOfSelectedSpriontText;
+        private string _infoOfSelectedSprintText;
 
         private ObservableCollection<Models.Task.TaskModel> _currentSprintOpenTaskItemModels;
 
@@ -510,7 +510,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool lowPriorityActive;
 
-        private bool _isSupperLabelEnabled;
+        private bool _isSupportLabelEnabled;
 
         private string _findSupportTasksTextBox;
 
@@ -607,7 +607,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private Lazy<ICommand> _onlyProjectMembersCanSeeTheCommentCommand;
 
-        private Lazy<ICommand> _onlyInternalUsersEmplyeeCanSeeTheCommentCommand;
+        private Lazy<ICommand> _onlyInternalUsersEmployeeCanSeeTheCommentCommand;
 
         private Lazy<ICommand> _findProjectsCommand;
 
@@ -719,9 +719,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _assigneTaskToMeCommand;
 
-        private readonly Lazy<ICommand> _addRemoceSprintFromTaskCommand;
+        private readonly Lazy<ICommand> _addRemoveSprintFromTaskCommand;
 
-        private readonly Lazy<ICommand> _addRemoceNextSprintToTaskCommand;
+        private readonly Lazy<ICommand> _addRemoveNextSprintToTaskCommand;
 
         private readonly Lazy<ICommand> _assigneTestedByToMeCommand;
 
@@ -735,7 +735,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _questionStateCommand;
 
-        private readonly Lazy<ICommand> _asnswerStateCommand;
+        private readonly Lazy<ICommand> _answerStateCommand;
 
         private readonly Lazy<ICommand> _laterStateCommand;
 
@@ -775,7 +775,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _taskIsInTimeFilterCommand;
 
-        private readonly Lazy<ICommand> _taskIsVisibleForSupportHelpDeskilterCommand;
+        private readonly Lazy<ICommand> _taskIsVisibleForSupportHelpDeskFilterCommand;
 
         private readonly Lazy<ICommand> _projectPlanningTaskArePlannedCommand;
 
@@ -783,7 +783,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _taskIsActiveFilterCommand;
 
-        private readonly Lazy<ICommand> _refreshLatUpdatedTasksCommand;
+        private readonly Lazy<ICommand> _refreshLastUpdatedTasksCommand;
 
         private readonly Lazy<ICommand> _calculateEffortRefreshCommand;
 
@@ -819,11 +819,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _downPlanningTaskItemCommand;
 
-        private readonly Lazy<ICommand> _upPlanningTaksItemCommand;
+        private readonly Lazy<ICommand> _upPlanningTaskItemCommand;
 
         private readonly Lazy<ICommand> _responseEmailButtonCommand;
 
-        private readonly Lazy<ICommand> _taskHAsSprintsFilterCommand;
+        private readonly Lazy<ICommand> _taskHasSprintsFilterCommand;
 
         private readonly Lazy<ICommand> _showAdditionalMenuInProjectCommand;
 
