@@ -244,13 +244,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private void AddBindersToProject(Project project, ObservableCollection<BinderModel> binderModels)
         {
             project.Binders.Clear();
-            foreach (BinderModel binderMOdel in binderModels)
+            foreach (BinderModel binderModel in binderModels)
             {
-                if (binderMOdel.IsProjectMember)
+                if (binderModel.IsProjectMember)
                 {
-                    // Binders are resolved against the cached _binderssFromDatabase list. An ID
+                    // Binders are resolved against the cached _bindersFromDatabase list. An ID
                     // missing from it adds null, as with users.
-                    CommonLayout.Database.Models.Binder dbBinder = _binderssFromDatabase.Where(x => x.ID == binderMOdel.ID).FirstOrDefault();
+                    CommonLayout.Database.Models.Binder dbBinder = _bindersFromDatabase.Where(x => x.ID == binderModel.ID).FirstOrDefault();
                     if (!project.Binders.Contains(dbBinder))
                     {
                         project.Binders.Add(dbBinder);

@@ -87,7 +87,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private ProjectType? _BinderTypeFilter;
         private ObservableCollection<EnumEnumerationMember> _binderTypesWithNull;
         private List<DbUser> _usersFromDatabase;
-        private List<DbBinder> _binderssFromDatabase;
+        private List<DbBinder> _bindersFromDatabase;
         private ObservableCollection<UserModel> _ownerModels;
         private ObservableCollection<BinderModel> _binderModels;
         private ObservableCollection<UserModel> _ownerCopyModels;
@@ -529,15 +529,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private SupportLabelModel GetNewSupportLabelModel(long supportLabelID, DbSupportLabel suppportLabel, DbProject project)
+        private SupportLabelModel GetNewSupportLabelModel(long supportLabelID, DbSupportLabel supportLabel, DbProject project)
         {
             return new SupportLabelModel()
             {
                 ID = supportLabelID,
-                Name = suppportLabel.Name,
-                Description = suppportLabel.Description,
-                Responsible = suppportLabel.Responsible,
-                PathToImage = suppportLabel.PathToImage,
+                Name = supportLabel.Name,
+                Description = supportLabel.Description,
+                Responsible = supportLabel.Responsible,
+                PathToImage = supportLabel.PathToImage,
                 Project = project
             };
         }
@@ -778,8 +778,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _binderModels = new ObservableCollection<BinderModel>();
             }
 
-            _binderssFromDatabase = _manageDatabase.GetBindersAsync().Result.ToList();
-            _bindersCopyModels = new ObservableCollection<BinderModel>(_binderssFromDatabase.Select(binder => new BinderModel
+            _bindersFromDatabase = _manageDatabase.GetBindersAsync().Result.ToList();
+            _bindersCopyModels = new ObservableCollection<BinderModel>(_bindersFromDatabase.Select(binder => new BinderModel
             {
                 ID = binder.ID,
                 Name = binder.Name,
