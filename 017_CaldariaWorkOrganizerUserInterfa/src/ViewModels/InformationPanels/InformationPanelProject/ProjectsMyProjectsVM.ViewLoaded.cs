@@ -29,7 +29,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
     /// dashboard or my projects) selects the view mode. All setup runs under _lock, so a second
     /// load waits until the first has finished.
     /// </summary>
-    protected override void ViewLoaded(object bindersMyBindersWindow)
+    protected override void ViewLoaded(object view)
     {
       lock (_lock)
       {
@@ -69,16 +69,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
           // to the user control type checks.
           var parameter = _navigationManager.NavigationParameter as IMyProjectsParameter;
 
-          var projectDashboard = bindersMyBindersWindow as ProjectDashboardUC;
-          var projectSupport = bindersMyBindersWindow as ProjectSupportUC;
-          var projectHelpDesk = bindersMyBindersWindow as ProjectHelpDeskUC;
+          var projectDashboard = view as ProjectDashboardUC;
+          var projectSupport = view as ProjectSupportUC;
+          var projectHelpDesk = view as ProjectHelpDeskUC;
 
-          var projectPlanningReport = bindersMyBindersWindow as ProjectPlanningReportUC;
-          var projectPlanning = bindersMyBindersWindow as ProjectPlanningUC;
+          var projectPlanningReport = view as ProjectPlanningReportUC;
+          var projectPlanning = view as ProjectPlanningUC;
 
-          var projectMyWorkspace = bindersMyBindersWindow as ProjectMyWorkspaceUC;
+          var projectMyWorkspace = view as ProjectMyWorkspaceUC;
 
-          var projectMyProjects = bindersMyBindersWindow as ProjectsMyProjectsUC;
+          var projectMyProjects = view as ProjectsMyProjectsUC;
 
 
 
@@ -285,7 +285,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             _initialiseTreeViewIsAllowed = true;
 
-            _projectsMyProjectsUC = bindersMyBindersWindow as ProjectsMyProjectsUC;
+            _projectsMyProjectsUC = view as ProjectsMyProjectsUC;
 
             if (_projectsMyProjectsUC != null)
             {
@@ -302,7 +302,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               _treeViewTaskStructure.Items.IsLiveSorting = true;
             }
 
-            _projectSupportUC = bindersMyBindersWindow as ProjectSupportUC;
+            _projectSupportUC = view as ProjectSupportUC;
 
             if (_projectSupportUC != null)
             {
@@ -315,7 +315,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               _treeViewTaskStructure.Items.IsLiveSorting = true;
             }
 
-            _projectHelpDeskUC = bindersMyBindersWindow as ProjectHelpDeskUC;
+            _projectHelpDeskUC = view as ProjectHelpDeskUC;
 
             if (_projectHelpDeskUC != null)
             {
@@ -324,14 +324,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               InitializeHelpDeskPartialConstructor();
             }
 
-            _projectPlanningReportUC = bindersMyBindersWindow as ProjectPlanningReportUC;
+            _projectPlanningReportUC = view as ProjectPlanningReportUC;
 
             if (_projectPlanningReportUC != null)
             {
               InitializePlanningReportPartialConstructor();
             }
 
-            _projectMyWorkspaceUC = bindersMyBindersWindow as ProjectMyWorkspaceUC;
+            _projectMyWorkspaceUC = view as ProjectMyWorkspaceUC;
 
             if (_projectMyWorkspaceUC != null)
             {
@@ -344,7 +344,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               _treeViewTaskStructure.Items.IsLiveSorting = true;
             }
 
-            _projectPlanningUC = bindersMyBindersWindow as ProjectPlanningUC;
+            _projectPlanningUC = view as ProjectPlanningUC;
 
             if (_projectPlanningUC != null)
             {
@@ -357,7 +357,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
               _treeViewTaskStructure.Items.IsLiveSorting = true;
             }
 
-            _projectDashboardUC = bindersMyBindersWindow as ProjectDashboardUC;
+            _projectDashboardUC = view as ProjectDashboardUC;
 
             if (_projectDashboardUC != null)
             {
