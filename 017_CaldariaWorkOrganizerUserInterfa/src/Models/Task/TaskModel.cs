@@ -2013,7 +2013,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
         /// Only criteria whose IsSuccesfull is true count. For example, 1 of 4 gives " (1/4 -
         /// 25%)". The result is empty when there are no criteria.
         /// </summary>
-        public string TAskAcceptanceCriteriasPercantageText
+        public string TaskAcceptanceCriteriasPercantageText
         {
             get
             {
@@ -2213,7 +2213,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Task
             {
                 _taskAcceptanceCriterias = value;
                 OnPropertyChanged("TaskAcceptanceCriterias");
-                OnPropertyChanged("TAskAcceptanceCriteriasPercantageText");
+                OnPropertyChanged("TaskAcceptanceCriteriasPercantageText");
             }
         }
 

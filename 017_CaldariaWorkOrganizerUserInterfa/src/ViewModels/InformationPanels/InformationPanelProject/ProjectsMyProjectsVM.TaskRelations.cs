@@ -293,8 +293,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             ObservableCollection<EnumEnumerationMember> taskRelationTypes = new ObservableCollection<EnumEnumerationMember>();
 
-            var allTAskRelationTypes = Helper.GetEnumValues(typeof(TaskRelationType), false);
-            foreach (var type in allTAskRelationTypes)
+            var allTaskRelationTypes = Helper.GetEnumValues(typeof(TaskRelationType), false);
+            foreach (var type in allTaskRelationTypes)
             {
                 taskRelationTypes.Add(type);
             }

@@ -457,7 +457,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// fields. Tags, priority, types, visibility flags and similar fields are copied without
         /// touching the stamp.
         /// </summary>
-        private Taask MapUpdateDocument(Taask taskToUpdate, TaskModel currentTAskItemModel)
+        private Taask MapUpdateDocument(Taask taskToUpdate, TaskModel currentTaskItemModel)
         {
             #region TaskHistory
 
@@ -475,25 +475,25 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             #endregion
 
-            if (taskToUpdate.Name != currentTAskItemModel.Name)
+            if (taskToUpdate.Name != currentTaskItemModel.Name)
             {
-                taskToUpdate.Name = currentTAskItemModel.Name;
+                taskToUpdate.Name = currentTaskItemModel.Name;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
 
-            if (taskToUpdate.IsActive != currentTAskItemModel.IsActive)
+            if (taskToUpdate.IsActive != currentTaskItemModel.IsActive)
             {
-                taskToUpdate.IsActive = currentTAskItemModel.IsActive;
+                taskToUpdate.IsActive = currentTaskItemModel.IsActive;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
 
             // A cleared activated date on the model is never written back. Only a new non-null
             // date with a different day replaces the stored one.
-            if (currentTAskItemModel.ActivatedDate != null && taskToUpdate.ActivatedDate?.Date != currentTAskItemModel.ActivatedDate?.Date)
+            if (currentTaskItemModel.ActivatedDate != null && taskToUpdate.ActivatedDate?.Date != currentTaskItemModel.ActivatedDate?.Date)
             {
-                taskToUpdate.ActivatedDate = currentTAskItemModel.ActivatedDate;
+                taskToUpdate.ActivatedDate = currentTaskItemModel.ActivatedDate;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
@@ -510,7 +510,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // The entity's versions are replaced wholesale, and the model receives a new
             // collection built from the saved set.
             UpdateTaskVersion(taskToUpdate, GetTaskVersions(SelectedTaskVersions));
-            currentTAskItemModel.Versions = new ObservableCollection<ProjectVersion>(taskToUpdate.Versions);
+            currentTaskItemModel.Versions = new ObservableCollection<ProjectVersion>(taskToUpdate.Versions);
 
             if (taskToUpdate.Sprints.Count != SelectedTaskSprints.Count)
             {
@@ -518,95 +518,95 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
             UpdateTaskSprint(taskToUpdate, GetTaskSprints(SelectedTaskSprints));
-            currentTAskItemModel.Sprints = new ObservableCollection<ProjectSprint>(taskToUpdate.Sprints);
+            currentTaskItemModel.Sprints = new ObservableCollection<ProjectSprint>(taskToUpdate.Sprints);
 
             // The history collection is assigned from the model, which already holds the entry
             // added at the top of this method.
-            taskToUpdate.History = currentTAskItemModel.Histories;
-            taskToUpdate.Index = currentTAskItemModel.Index;
+            taskToUpdate.History = currentTaskItemModel.Histories;
+            taskToUpdate.Index = currentTaskItemModel.Index;
 
-            if (taskToUpdate.Description != currentTAskItemModel.Description)
+            if (taskToUpdate.Description != currentTaskItemModel.Description)
             {
-                taskToUpdate.Description = currentTAskItemModel.Description;
+                taskToUpdate.Description = currentTaskItemModel.Description;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
-            if (taskToUpdate.Solution != currentTAskItemModel.Solution)
+            if (taskToUpdate.Solution != currentTaskItemModel.Solution)
             {
-                taskToUpdate.Solution = currentTAskItemModel.Solution;
+                taskToUpdate.Solution = currentTaskItemModel.Solution;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
 
-            taskToUpdate.Tags = currentTAskItemModel.Tags;
+            taskToUpdate.Tags = currentTaskItemModel.Tags;
 
-            taskToUpdate.Priority = currentTAskItemModel.Priority;
-            taskToUpdate.FinishedDate = currentTAskItemModel.ExpectedFinishedDate;
+            taskToUpdate.Priority = currentTaskItemModel.Priority;
+            taskToUpdate.FinishedDate = currentTaskItemModel.ExpectedFinishedDate;
             // This value is read from CurrentTaskModel rather than the parameter. The two differ
             // only if a different model is passed in.
             taskToUpdate.PriorityOrdinalPLanning = CurrentTaskModel.PriorityOrdinalPLanning;
 
-            if (taskToUpdate.Responsible?.ID != currentTAskItemModel?.Responsible?.ID)
+            if (taskToUpdate.Responsible?.ID != currentTaskItemModel?.Responsible?.ID)
             {
-                taskToUpdate.Responsible = currentTAskItemModel.Responsible;
+                taskToUpdate.Responsible = currentTaskItemModel.Responsible;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
 
-            taskToUpdate.CreatedBy = currentTAskItemModel.CreatedBy;
+            taskToUpdate.CreatedBy = currentTaskItemModel.CreatedBy;
 
-            if (taskToUpdate.Assignee?.ID != currentTAskItemModel?.Assignee?.ID)
+            if (taskToUpdate.Assignee?.ID != currentTaskItemModel?.Assignee?.ID)
             {
-                taskToUpdate.Assignee = currentTAskItemModel.Assignee;
+                taskToUpdate.Assignee = currentTaskItemModel.Assignee;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
 
-            taskToUpdate.SupportLabel = currentTAskItemModel.SupportLabel;
+            taskToUpdate.SupportLabel = currentTaskItemModel.SupportLabel;
 
-            if (taskToUpdate.TestedBy?.ID != currentTAskItemModel.TestedBy?.ID)
+            if (taskToUpdate.TestedBy?.ID != currentTaskItemModel.TestedBy?.ID)
             {
-                taskToUpdate.TestedBy = currentTAskItemModel.TestedBy;
+                taskToUpdate.TestedBy = currentTaskItemModel.TestedBy;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
-            if (taskToUpdate.TestWasSuccesfull != currentTAskItemModel.TestWasSuccesfull)
+            if (taskToUpdate.TestWasSuccesfull != currentTaskItemModel.TestWasSuccesfull)
             {
-                taskToUpdate.TestWasSuccesfull = currentTAskItemModel.TestWasSuccesfull;
-                taskToUpdate.LastUpdatedDate = DateTime.Now;
-                taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
-            }
-
-
-            taskToUpdate.FontColor = currentTAskItemModel.FontColor;
-
-            taskToUpdate.EffortType = currentTAskItemModel.EffortType;
-            taskToUpdate.MainType = currentTAskItemModel.MainType;
-            taskToUpdate.TaskType = currentTAskItemModel.TaskType;
-            taskToUpdate.SupportTaskComesFromoSupportDesk = currentTAskItemModel.SupportTaskComesFromoSupportDesk;
-            taskToUpdate.SupportTaskIsVisibleForSupportDesk = currentTAskItemModel.SupportTaskIsVisibleForSupportDesk;
-
-
-            if (taskToUpdate.TaskIsPlanned != currentTAskItemModel.TaskIsPlanned)
-            {
-                taskToUpdate.TaskIsPlanned = currentTAskItemModel.TaskIsPlanned;
+                taskToUpdate.TestWasSuccesfull = currentTaskItemModel.TestWasSuccesfull;
                 taskToUpdate.LastUpdatedDate = DateTime.Now;
                 taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
             }
 
 
-            taskToUpdate.TestIsRequired = currentTAskItemModel.TestIsRequired;
-            taskToUpdate.OnlyInternUserCanSee = currentTAskItemModel.OnlyInternUserCanSee;
-            taskToUpdate.OnlyProjectMembersCanSee = currentTAskItemModel.OnlyProjectMembersCanSee;
+            taskToUpdate.FontColor = currentTaskItemModel.FontColor;
+
+            taskToUpdate.EffortType = currentTaskItemModel.EffortType;
+            taskToUpdate.MainType = currentTaskItemModel.MainType;
+            taskToUpdate.TaskType = currentTaskItemModel.TaskType;
+            taskToUpdate.SupportTaskComesFromoSupportDesk = currentTaskItemModel.SupportTaskComesFromoSupportDesk;
+            taskToUpdate.SupportTaskIsVisibleForSupportDesk = currentTaskItemModel.SupportTaskIsVisibleForSupportDesk;
+
+
+            if (taskToUpdate.TaskIsPlanned != currentTaskItemModel.TaskIsPlanned)
+            {
+                taskToUpdate.TaskIsPlanned = currentTaskItemModel.TaskIsPlanned;
+                taskToUpdate.LastUpdatedDate = DateTime.Now;
+                taskToUpdate.LastUpdatedBy = CurrentLoggedUser;
+            }
+
+
+            taskToUpdate.TestIsRequired = currentTaskItemModel.TestIsRequired;
+            taskToUpdate.OnlyInternUserCanSee = currentTaskItemModel.OnlyInternUserCanSee;
+            taskToUpdate.OnlyProjectMembersCanSee = currentTaskItemModel.OnlyProjectMembersCanSee;
 
             // A state change takes its stamp from the model's own last-updated values instead of
             // the current time and user.
-            if (taskToUpdate.StateType != currentTAskItemModel.StateType)
+            if (taskToUpdate.StateType != currentTaskItemModel.StateType)
             {
 
-                taskToUpdate.StateType = currentTAskItemModel.StateType;
-                taskToUpdate.LastUpdatedDate = currentTAskItemModel.LastUpdatedDate;
-                taskToUpdate.LastUpdatedBy = currentTAskItemModel.LastUpdatedBy;
+                taskToUpdate.StateType = currentTaskItemModel.StateType;
+                taskToUpdate.LastUpdatedDate = currentTaskItemModel.LastUpdatedDate;
+                taskToUpdate.LastUpdatedBy = currentTaskItemModel.LastUpdatedBy;
             }
 
             return taskToUpdate;
