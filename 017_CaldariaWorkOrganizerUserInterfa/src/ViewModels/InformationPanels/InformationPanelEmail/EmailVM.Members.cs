@@ -388,7 +388,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// The colleagues the logged user leads; they see their absence reasons.
         /// </summary>
-        public ObservableCollection<EnumEnumerationMember> UserCurrentChildrenIfLeader222 { get; } = new ObservableCollection<EnumEnumerationMember>();
+        public ObservableCollection<EnumEnumerationMember> UserCurrentChildrenIfLeader { get; } = new ObservableCollection<EnumEnumerationMember>();
 
         public string CachePath { get; set; }
 

@@ -206,7 +206,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 UpsanceTypeIsNotVisible = GetAbsenceTypeIsNotVisible(user,
                                                                     presenceType,
                                                                     _managePermissions.UserUpsenceTypeIsVisible,
-                                                                    UserCurrentChildrenIfLeader222.ToList()),
+                                                                    UserCurrentChildrenIfLeader.ToList()),
 
                 IsFromSystem = true
 
