@@ -100,7 +100,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         {
             // Runs before the initializer is built, so any mapping added there would be part of
             // the model the initializer creates the schema from.
-            OnnModelCreating(modelBuilder);
+            ConfigureMapping(modelBuilder);
             SqliteInitializerBase<ChatDatabaseSQLiteContext> databaseContextInitializer;
 
             // The choice comes from the configuration passed to the constructor. Any value other
@@ -148,7 +148,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// Method to perform model creation. No custom mapping is performed here.
         /// </summary>
         /// <param name="modelBuilder">The model builder.</param>
-        private void OnnModelCreating(DbModelBuilder modelBuilder)
+        private void ConfigureMapping(DbModelBuilder modelBuilder)
         {
         }
 
@@ -180,10 +180,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// Gets the reload async.
         /// </summary>
         /// <returns>For EntityFramework the insert, delete or update will be returned, for SQLite it's only reload completed</returns>
-        public int ReloadAsync()
+        public int Reload()
         {
-            // Tracked entries are never null, so the filter keeps every entry.
-            foreach (DbEntityEntry entry in ChangeTracker.Entries().Where(entity => entity != null))
+            foreach (DbEntityEntry entry in ChangeTracker.Entries())
             {
                 // Each entry is reloaded before the next one, so the reloads never overlap.
                 entry.Reload();
@@ -201,7 +200,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// Gets the users skills invert.
         /// </summary>
         /// <returns></returns>
-        public IList<string> GetAllUsersSkillsReverseBehavior()
+        public IList<string> GetAllUsersIdWithName()
         {
             // A fixed list that is returned as is; the database is not read.
             return new List<string>() { "amber_111", "bruno_222", "cedric_333", "dorian_444", "elmar_555", "fabian_666", "gordon_777", "henrik_888", "henrik_999", "ivo_000", "jasper_-111", "konrad_-222", };
@@ -250,25 +249,25 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
 
                 using (SQLiteCommand sqLiteCommand = new SQLiteCommand(sqlQuery, connection))
                 {
-                    using (SQLiteDataReader sQliteReader = sqLiteCommand.ExecuteReader())
+                    using (SQLiteDataReader sqLiteReader = sqLiteCommand.ExecuteReader())
                     {
-                        while (sQliteReader.Read())
+                        while (sqLiteReader.Read())
                         {
                             // The column count is worked out once, on the first row, and reused
                             // for all later rows. If there are no rows it is never worked out and
                             // the result is an empty list.
                             if (0 == count)
                             {
-                                count = GetCountOfColumns(sQliteReader);
+                                count = GetCountOfColumns(sqLiteReader);
                             }
 
                             Dictionary<string, object> dictionaryReader = new Dictionary<string, object>();
 
-                            for (int row = 0; row < count; row++)
+                            for (int column = 0; column < count; column++)
                             {
                                 // Duplicate column names in the query, e.g. two unaliased "ID"
                                 // columns, make Add throw.
-                                dictionaryReader.Add(sQliteReader.GetName(row), sQliteReader.GetValue(row));
+                                dictionaryReader.Add(sqLiteReader.GetName(column), sqLiteReader.GetValue(column));
                             }
 
                             result.Add(dictionaryReader);
@@ -285,9 +284,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         /// <summary>
         /// Gets the count of columns.
         /// </summary>
-        /// <param name="sQliteReader">The s qlite reader.</param>
+        /// <param name="sqLiteReader">The s qlite reader.</param>
         /// <returns>The count of columns as int</returns>
-        private int GetCountOfColumns(SQLiteDataReader sQliteReader)
+        private int GetCountOfColumns(SQLiteDataReader sqLiteReader)
         {
             int result = 0;
 
@@ -297,7 +296,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
             {
                 try
                 {
-                    object value = sQliteReader.GetValue(result);
+                    object value = sqLiteReader.GetValue(result);
                     result++;
                 }
                 catch
@@ -369,7 +368,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatMessage> GetChatMessageAsync(long chatMessageId, bool reload = false)
         {
             // Reload on a null result (ID not found) throws.
-            ChatMessage chatMessage = await ChatMessages.FirstOrDefaultAsync(u => u.ID.Equals((long)chatMessageId));
+            ChatMessage chatMessage = await ChatMessages.FirstOrDefaultAsync(u => u.ID.Equals(chatMessageId));
 
             if (reload)
             {
@@ -472,14 +471,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatAttachment> GetChatAttachmentAsync(long chatAttachmentId, bool reload = false)
         {
             // Reload on a null result (ID not found) throws.
-            ChatAttachment ChatAttachment = await ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals((long)chatAttachmentId));
+            ChatAttachment chatAttachment = await ChatAttachments.FirstOrDefaultAsync(u => u.ID.Equals(chatAttachmentId));
 
             if (reload)
             {
-                Entry(ChatAttachment).Reload();
+                Entry(chatAttachment).Reload();
             }
 
-            return ChatAttachment;
+            return chatAttachment;
         }
 
         /// <summary>
@@ -575,14 +574,14 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
         public async Task<ChatRoom> GetChatRoomAsync(long chatRoomId, bool reload = false)
         {
             // Synchronous query; a null result with reload set throws.
-            ChatRoom ChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals((long)chatRoomId));
+            ChatRoom chatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoomId));
 
             if (reload)
             {
-                Entry(ChatRoom).Reload();
+                Entry(chatRoom).Reload();
             }
 
-            return ChatRoom;
+            return chatRoom;
         }
 
         /// <summary>
@@ -620,11 +619,9 @@ namespace Caldaria.WorkOrganizer.DataLayout.ChatDatabaseSQLite
                 // the stored room and saves.
                 ChatRoom currentChatRoom = ChatRooms.FirstOrDefault(u => u.ID.Equals(chatRoom.ID));
 
-                if (currentChatRoom != null
-                    && currentChatRoom != null)
+                if (currentChatRoom != null)
                 {
-                    ChatRoom ChatRoomResult = currentChatRoom;
-                    Entry(ChatRoomResult).CurrentValues.SetValues(chatRoom);
+                    Entry(currentChatRoom).CurrentValues.SetValues(chatRoom);
                 }
                 else
                 {

@@ -13,8 +13,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
     /// </summary>
     public interface IDatabaseClient : IDisposable
     {
-        int ReloadAsync();
-        IList<string> GetAllUsersSkillsReverseBehavior();
+        int Reload();
+        IList<string> GetAllUsersIdWithName();
         IList<Dictionary<string, object>> SQLiteDataReader(string sqlQuery);
         long? Login(string login, string password);
         Task<long> AddWorkTimeTemplateAsync(WorkTimeTemplate workTimeTemplate);
@@ -32,7 +32,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateFreeDayAsync(FreeDay freeDay);
         Task<PresenceTimeBooking> GetPresenceTimeBookingAsync(DateTime dateWithoutTime, long userID);
         Task<PresenceTimeBooking> GetPresenceTimeBookingAsync(long presenceTimeBookingID);
-        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
+        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
         Task<bool> UpdatePresenceTimeBooking(PresenceTimeBooking presenceTimeBooking, long userID);
         Task<long> AddPresenceTimeBooking(PresenceTimeBooking presenceTimeBooking);
         Task<long> AddPresenceTimeBooking(long userID, DateTime dateTimeToday, bool wasPresent, PresenceType presenceType, long activeTimeInMinutes = 0);
@@ -42,7 +42,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         bool DeleteUser(long userId);
         bool UpdateUser(User user);
         Task<IList<User>> GetUsersAsync(bool reload = false);
-        bool SetUserSettingsAsync(long userId, UserSettings userSettings);
+        bool SetUserSettings(long userId, UserSettings userSettings);
         Version CurrentDatabaseVersion { get; }
         IList<Permission> GetPermissions();
         bool SetPermission(long permissionId, Dictionary<UserRole, Dictionary<UserPermission, bool>> permissionSettings);
@@ -50,7 +50,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         IList<Setting> GetSettings();
         bool UpdateSetting(Setting setting);
         bool UpdateSetting(long settingId, Dictionary<SettingType, string> settings);
-        Task<long> AddUAlarmAsync(Alarm alarm);
+        Task<long> AddAlarmAsync(Alarm alarm);
         bool DeleteAlarm(long alarmId);
         Alarm GetAlarm(long? alarmId);
         Task<IList<Alarm>> GetAlarmsAsync(bool reload = false);
@@ -75,20 +75,20 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<IList<UserFreeDay>> GetUserFreeDaysAsync();
         Task<bool> UpdateUserFreeDayAsync(UserFreeDay userFreeDay);
         Task<long> AddUserYearReportAsync(YearReport yearReport);
-        Task<bool> DeleteUserYearReportDayAsync(long userYearReportd);
+        Task<bool> DeleteUserYearReportAsync(long userYearReportId);
         Task<YearReport> GetUserYearReportAsync(long userYearReportId);
         Task<IList<YearReport>> GetUserYearReportsAsync();
         Task<bool> UpdateUserYearReportAsync(YearReport yearReport);
         Task<long> AddAbsenceRequestAsync(AbsenceRequest absenceRequest);
         Task<bool> DeleteAbsenceRequestAsync(long absenceRequestId);
         Task<AbsenceRequest> GetAbsenceRequestAsync(long absenceRequestId);
-        Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false);
-        Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest);
+        Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false);
+        Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest);
         Task<long> AddAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
         Task<bool> DeleteAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
-        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId);
+        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
         Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync();
-        Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
+        Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
         Task<long> AddBinderAsync(Binder binder);
         Task<bool> DeleteBinderAsync(long binderId);
         Task<Binder> GetBinderAsync(long binderId);
@@ -106,7 +106,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateDocumentAsync(Document document);
         Task<long> AddVersionAsync(Verssion version);
         Task<bool> DeleteVersionAsync(long versionId);
-        Task<IList<Verssion>> GetVersionAsync(bool reload = false);
+        Task<IList<Verssion>> GetVersionsAsync(bool reload = false);
         Task<Verssion> GetVersionAsync(long versionId, bool reload = false);
         Task<bool> UpdateVersionAsync(Verssion version);
         Task<long> AddAttachmentAsync(Attachment attachment);
@@ -141,7 +141,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateProjectRequestAsync(ProjectRequest projectRequest);
         Task<long> AddSupportLabelAsync(SupportLabel supportLabel);
         Task<bool> DeleteSupportLabelAsync(long supportLabelId);
-        Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false);
+        Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false);
         Task<SupportLabel> GetSupportLabelAsync(long supportLabelId, bool reload = false);
         Task<bool> UpdateSupportLabelAsync(SupportLabel supportLabel);
         Task<long> AddTaskAsync(Taask task);
@@ -150,7 +150,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<IList<Taask>> GetTasksAsync(bool reload = false);
         Task<bool> UpdateTaskAsync(Taask task);
         Task<long> AddTaskAttachmentAsync(AttachmentTask attachment);
-        Task<bool> DeleteTaskAtachmentAsync(long attachmentId);
+        Task<bool> DeleteTaskAttachmentAsync(long attachmentId);
         Task<AttachmentTask> GetTaskAttachmentAsync(long attachmentId, bool reload = false);
         Task<IList<AttachmentTask>> GetTaskAttachmentsAsync(bool reload = false);
         Task<bool> UpdateTaskAttachmentAsync(AttachmentTask attachment);
@@ -158,7 +158,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> DeleteTaskCommentAsync(long taskCommentId);
         Task<TaskComment> GetTaskCommentAsync(long commentId, bool reload = false);
         Task<IList<TaskComment>> GetTaskCommentsAsync(bool reload = false);
-        Task<bool> UpdateTAskCommentAsync(TaskComment comment);
+        Task<bool> UpdateTaskCommentAsync(TaskComment comment);
         Task<long> AddTaskRelationAsync(TaskRelation taskRelation);
         Task<bool> DeleteTaskRelationAsync(long taskRelationId);
         Task<TaskRelation> GetTaskRelationAsync(long taskRelationId, bool reload = false);
@@ -206,8 +206,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateCalenderNoteAsync(CalenderNote calenderNote);
         Task<long> AddOpinionPollAsync(OpinionPoll opinionPoll);
         Task<bool> DeleteOpinionPollAsync(long opinionPollId);
-        Task<OpinionPoll> GetOpinionPollAsync(long opinionPolId, bool reload = false);
-        Task<IList<OpinionPoll>> GetOpinionsPollsAsync(bool reload = false);
+        Task<OpinionPoll> GetOpinionPollAsync(long opinionPollId, bool reload = false);
+        Task<IList<OpinionPoll>> GetOpinionPollsAsync(bool reload = false);
         Task<bool> UpdateOpinionPollAsync(OpinionPoll opinionPoll);
         Task<long> AddOpinionAsync(Opinion opinion);
         Task<bool> DeleteOpinionAsync(long opinionId);
@@ -226,7 +226,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Contracts
         Task<bool> UpdateOpinionVotedMemberAsync(OpinionVotedMember opinionVotedMember);
         Task<long> AddEmailAccountAsync(EmailAccount emailAccounts);
         Task<bool> DeleteEmailAccountAsync(long emailAccountId);
-        Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false);
+        Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false);
         Task<IList<EmailAccount>> GetEmailAccountsAsync(bool reload = false);
         Task<bool> UpdateEmailAccountAsync(EmailAccount emailAccount);
         Task<long> AddEmailFolderAsync(EmailFolder emailFolder);

@@ -20,12 +20,12 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
     {
         private IDatabaseClient _databaseClient;
         private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> _databaseSQLiteFactory;
-        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySqlactory;
-        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> _databaseMsSQLfactory;
+        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> _databaseMySQLFactory;
+        private readonly Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> _databaseMsSQLFactory;
         private readonly Configuration.Interfaces.IManageConfiguration _manageConfiguration;
         private readonly CommonLayout.Interfaces.IDatabaseConfiguration _databaseConfiguration;
 
-        public ManageDatabase(Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> databaseSQLiteFactory, Configuration.Interfaces.IManageConfiguration manageConfiguration, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> databaseMySqlactory, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> databaseMsSQLfactory)
+        public ManageDatabase(Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClient> databaseSQLiteFactory, Configuration.Interfaces.IManageConfiguration manageConfiguration, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMySQL> databaseMySQLFactory, Func<CommonLayout.Interfaces.IDatabaseConfiguration, IDatabaseClientMsSQL> databaseMsSQLFactory)
         {
             _manageConfiguration = manageConfiguration;
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.SQLite)
@@ -40,31 +40,31 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             }
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySQL)
             {
-                _databaseMySqlactory = databaseMySqlactory;
+                _databaseMySQLFactory = databaseMySQLFactory;
 
                 _databaseConfiguration = new DatabaseConfiguration("MySql no path top database ", _manageConfiguration.DatabaseInitializer, _manageConfiguration.ApplicationVersion,
                     _manageConfiguration.DatabaseVersion, null, "",
                     _manageConfiguration.DatabaseConnectionStringEntityFramework);
-                _databaseClient = _databaseMySqlactory.Invoke(_databaseConfiguration);
+                _databaseClient = _databaseMySQLFactory.Invoke(_databaseConfiguration);
 
             }
             if (manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
             {
-                _databaseMsSQLfactory = databaseMsSQLfactory;
+                _databaseMsSQLFactory = databaseMsSQLFactory;
 
                 _databaseConfiguration = new DatabaseConfiguration("MsSql no path top database ", _manageConfiguration.DatabaseInitializer, _manageConfiguration.ApplicationVersion,
                     _manageConfiguration.DatabaseVersion, null, "",
                     _manageConfiguration.DatabaseConnectionStringEntityFramework);
-                _databaseClient = _databaseMsSQLfactory.Invoke(_databaseConfiguration);
+                _databaseClient = _databaseMsSQLFactory.Invoke(_databaseConfiguration);
 
             }
         }
 
-        public bool ReloadContextAsync()
+        public bool ReloadContext()
         {
             try
             {
-                _databaseClient.ReloadAsync();
+                _databaseClient.Reload();
             }
             catch 
             {
@@ -75,7 +75,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 
         public IList<string> GetAllUsersIdWithName()
         {
-            return _databaseClient.GetAllUsersSkillsReverseBehavior();
+            return _databaseClient.GetAllUsersIdWithName();
         }
 
         public User GetUser(long userId)
@@ -84,17 +84,16 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
         }
         public Task<User> GetUserAsync(long userId, bool reload = false)
         {
-            var s = _databaseClient.GetUserAsync(userId,reload);
-            s.Wait();
-            return s;
+            var userTask = _databaseClient.GetUserAsync(userId,reload);
+            userTask.Wait();
+            return userTask;
             
         }
 
     
         public IList<User> GetUsers()
         {
-            var s = _databaseClient.GetUsersAsync(false).Result;
-            return s;
+            return _databaseClient.GetUsersAsync(false).Result;
         }
         public Task<IList<User>> GetUsersAsync(bool reload = false)
         {
@@ -117,9 +116,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             _databaseClient.Dispose();
         }
 
-        public bool SetUserSettingsAsync(long userId, UserSettings userSettings)
+        public bool SetUserSettings(long userId, UserSettings userSettings)
         {
-            return _databaseClient.SetUserSettingsAsync(userId, userSettings);
+            return _databaseClient.SetUserSettings(userId, userSettings);
         }
 
         public long? Login(string login, string password)
@@ -173,13 +172,13 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
                 if (_manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MySQL)
                 {
                     _databaseClient?.Dispose();
-                    _databaseClient = _databaseMySqlactory.Invoke(_databaseConfiguration);
+                    _databaseClient = _databaseMySQLFactory.Invoke(_databaseConfiguration);
                 }
 
                 if (_manageConfiguration.DatabaseConnectionType == DatabaseConnectionType.MsSQL)
                 {
                     _databaseClient?.Dispose();
-                    _databaseClient = _databaseMsSQLfactory.Invoke(_databaseConfiguration);
+                    _databaseClient = _databaseMsSQLFactory.Invoke(_databaseConfiguration);
                 }
 
                 return _databaseClient.GetSettings();
@@ -199,9 +198,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return _databaseClient.UpdateSetting(setting);
         }
 
-        public async Task<long> AddUAlarmAsync(Alarm alarm)
+        public async Task<long> AddAlarmAsync(Alarm alarm)
         {
-            return await _databaseClient.AddUAlarmAsync(alarm);
+            return await _databaseClient.AddAlarmAsync(alarm);
         }
 
         public bool DeleteAlarm(long alarmId)
@@ -251,9 +250,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetPresenceTimeBookingAsync(dateWithoutTime,userID);
         }
 
-        public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID)
+        public async Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID)
         {
-            return await _databaseClient.GetPresenceTimeBookinsgAsync(fromDateWithoutTime, toDateWithoutTime, userID);
+            return await _databaseClient.GetPresenceTimeBookingsAsync(fromDateWithoutTime, toDateWithoutTime, userID);
         }
 
         public async Task<bool> UpdatePresenceTimeBookingAsync(PresenceTimeBooking presenceTimeBooking, long userID)
@@ -424,9 +423,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddUserYearReportAsync(yearReport);
         }
 
-        public async Task<bool> DeleteUserYearReportDayAsync(long userYearReportd)
+        public async Task<bool> DeleteUserYearReportAsync(long userYearReportId)
         {
-            return await _databaseClient.DeleteUserYearReportDayAsync(userYearReportd);
+            return await _databaseClient.DeleteUserYearReportAsync(userYearReportId);
         }
 
         public async Task<YearReport> GetUserYearReportAsync(long userYearReportId)
@@ -459,14 +458,14 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetAbsenceRequestAsync(absenceRequestId);
         }
 
-        public async Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false)
+        public async Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false)
         {
-            return await _databaseClient.GetAbsenceRequestAsync(reload);
+            return await _databaseClient.GetAbsenceRequestsAsync(reload);
         }
 
-        public async Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest)
+        public async Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest)
         {
-            return await _databaseClient.UpdateAbsencerequestAsync(absenceRequest);
+            return await _databaseClient.UpdateAbsenceRequestAsync(absenceRequest);
         }
 
         public async Task<long> AddAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
@@ -479,9 +478,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.DeleteAbsencePresenceTimeBookingAsync(absencePresenceTimeBookingId);
         }
 
-        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId)
+        public async Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId)
         {
-            return await _databaseClient.GetAbsencePresenceTimeBookingsAsync(absencePresenceTimeBookingsId);
+            return await _databaseClient.GetAbsencePresenceTimeBookingAsync(absencePresenceTimeBookingId);
         }
 
         public async Task<IList<AbsencePresenceTimeBooking>> GetAbsencePresenceTimeBookingsAsync()
@@ -489,9 +488,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetAbsencePresenceTimeBookingsAsync();
         }
 
-        public async Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
+        public async Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking)
         {
-            return await _databaseClient.UpdateabsencePresenceTimeBookingsAsync(absencePresenceTimeBooking);
+            return await _databaseClient.UpdateAbsencePresenceTimeBookingAsync(absencePresenceTimeBooking);
         }
 
         public async Task<long> AddBinderAsync(Binder binder)
@@ -574,19 +573,19 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddVersionAsync(document);
         }
 
-        public async Task<bool> DeleteVersionAsync(long documentId)
+        public async Task<bool> DeleteVersionAsync(long versionId)
         {
-            return await _databaseClient.DeleteVersionAsync(documentId);
+            return await _databaseClient.DeleteVersionAsync(versionId);
         }
 
-        public async Task<CommonLayout.Database.Models.Verssion> GetVersionAsync(long documentId, bool reload = false)
+        public async Task<CommonLayout.Database.Models.Verssion> GetVersionAsync(long versionId, bool reload = false)
         {
-            return await _databaseClient.GetVersionAsync(documentId, reload);
+            return await _databaseClient.GetVersionAsync(versionId, reload);
         }
 
-        public async Task<IList<CommonLayout.Database.Models.Verssion>> GetVersionAsync(bool reload = false)
+        public async Task<IList<CommonLayout.Database.Models.Verssion>> GetVersionsAsync(bool reload = false)
         {
-            return await _databaseClient.GetVersionAsync(reload);
+            return await _databaseClient.GetVersionsAsync(reload);
         }
 
         public async Task<bool> UpdateVersionAsync(CommonLayout.Database.Models.Verssion document)
@@ -599,9 +598,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddAttachmentAsync(attachment);
         }
 
-        public async Task<bool> DeleteAttachmentAsync(long attachmenttId)
+        public async Task<bool> DeleteAttachmentAsync(long attachmentId)
         {
-            return await _databaseClient.DeleteAttachmentAsync(attachmenttId);
+            return await _databaseClient.DeleteAttachmentAsync(attachmentId);
         }
 
         public async Task<Attachment> GetAttachmentAsync(long attachmentId, bool reload = false)
@@ -762,9 +761,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetSupportLabelAsync(supportLabelId, reload) ;
         }
 
-        public async Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false)
+        public async Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false)
         {
-            return await _databaseClient.GetSupportLabelAsync(reload) ;
+            return await _databaseClient.GetSupportLabelsAsync(reload) ;
         }
 
         public async Task<bool> UpdateSupportLabelAsync(SupportLabel supportLabel)
@@ -802,9 +801,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.AddTaskAttachmentAsync( attachment);
         }
 
-        public async Task<bool> DeleteTaskAttachmentAsync(long attachmenttId)
+        public async Task<bool> DeleteTaskAttachmentAsync(long attachmentId)
         {
-            return await _databaseClient.DeleteTaskAtachmentAsync(attachmenttId );
+            return await _databaseClient.DeleteTaskAttachmentAsync(attachmentId );
         }
 
         public async Task<AttachmentTask> GetTaskAttachmentAsync(long attachmentId, bool reload = false)
@@ -842,9 +841,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.GetTaskCommentsAsync( reload);
         }
 
-        public async Task<bool> UpdateTAskCommentAsync(TaskComment comment)
+        public async Task<bool> UpdateTaskCommentAsync(TaskComment comment)
         {
-            return await _databaseClient.UpdateTAskCommentAsync( comment);
+            return await _databaseClient.UpdateTaskCommentAsync( comment);
         }
 
         public async Task<long> AddTaskRelationAsync(TaskRelation taskRelation)
@@ -1064,7 +1063,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
 
         public async Task<IList<OpinionPoll>> GetOpinionPollsAsync(bool reload = false)
         {
-            return await _databaseClient.GetOpinionsPollsAsync(reload);
+            return await _databaseClient.GetOpinionPollsAsync(reload);
         }
 
         public async Task<bool> UpdateOpinionPollAsync(OpinionPoll opinionPoll)
@@ -1184,9 +1183,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return await _databaseClient.DeleteEmailAccountAsync(emailAccountId) ;
         }
 
-        public async Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false)
+        public async Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false)
         {
-            return await _databaseClient.GetEmailAccountAsync(emailAccountsId, reload) ;
+            return await _databaseClient.GetEmailAccountAsync(emailAccountId, reload) ;
         }
 
         public async Task<IList<EmailAccount>> GetEmailAccountsAsync(bool reload = false)
@@ -1718,16 +1717,16 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database
             return list;
         }
 
-        private HashSet<Team> GetChildren(IList<long> teamChildreenIDs)
+        private HashSet<Team> GetChildren(IList<long> teamChildrenIDs)
         {
             var list = new HashSet<Team>();
-            if (teamChildreenIDs != null && teamChildreenIDs.Count > 0)
+            if (teamChildrenIDs != null && teamChildrenIDs.Count > 0)
             {
-                foreach (var id in teamChildreenIDs)
+                foreach (var id in teamChildrenIDs)
                 {
-                    var user = GetTeam(id);
-                    if (user != null)
-                        list.Add(user);
+                    var team = GetTeam(id);
+                    if (team != null)
+                        list.Add(team);
                 }
             }
             return list;

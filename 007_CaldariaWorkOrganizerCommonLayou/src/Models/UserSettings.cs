@@ -43,7 +43,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private bool _isButtonEmailCCActive;
         private long _selectLastActiveUserEmailAccountID;
         private bool _isEmailAttachmentAreaActive;
-        private bool _isButtonMeetingGastsActive;
+        private bool _isButtonMeetingEmailsActive;
         private bool _isButtonMeetingLocationActive;
         private bool _isMeetingAttachmentAreaActive;
         private string _calendarCachePath;
@@ -51,8 +51,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private bool _isMeetingDecisionTypeFilterHistory;
         private bool _isMeetingDecisionTypeFilterDeclined;
         private int _lastStartHourShiftInCalendar;
-        private string _lastSelectredTArgetPath;
-        private string _lastSelectredSourcePath;
+        private string _lastSelectedTargetPath;
+        private string _lastSelectedSourcePath;
         private string _applicationCachePath;
         private string _applicationDownloadPath;
         private bool _isHiderOrShowBinderEnabled;
@@ -71,8 +71,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         private string _chatCachePath;
         private List<KeyValueElement> _ScriptNameWithScriptValueProxy = new List<KeyValueElement>();
         private bool _applicationAutostartIsOn;
-        private long _lastSelcetedDatabasePAthID;
-        private string _lastSelcetedDatabasePathName;
+        private long _lastSelectedDatabasePathID;
+        private string _lastSelectedDatabasePathName;
         #endregion
 
         /// <summary>
@@ -320,8 +320,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "IsButtonMeetingGastsActive")]
         public bool IsButtonMeetingEmailsActive
         {
-            get { return _isButtonMeetingGastsActive; }
-            set { _isButtonMeetingGastsActive = value; }
+            get { return _isButtonMeetingEmailsActive; }
+            set { _isButtonMeetingEmailsActive = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "LastStartHourShiftInCalendar")]
         public int LastStartHourShiftInCalendar
@@ -449,8 +449,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "LastSelcetedDatabasePathID")]
         public long LastSelcetedDatabasePathID
         {
-            get { return this._lastSelcetedDatabasePAthID; }
-            set { this._lastSelcetedDatabasePAthID = value; }
+            get { return this._lastSelectedDatabasePathID; }
+            set { this._lastSelectedDatabasePathID = value; }
         }
         /// <summary>
         /// A string with IsNullable false is left out of the XML when it is null, rather than
@@ -459,8 +459,8 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "LastSelcetedDatabasePathName")]
         public string LastSelcetedDatabasePathName
         {
-            get { return this._lastSelcetedDatabasePathName; }
-            set { this._lastSelcetedDatabasePathName = value; }
+            get { return this._lastSelectedDatabasePathName; }
+            set { this._lastSelectedDatabasePathName = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "IsHiderOrShowBinderEnabled")]
         public bool IsHiderOrShowBinderEnabled
@@ -474,14 +474,14 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         [XmlElement(IsNullable = false, ElementName = "LastSelectredSourcePath")]
         public string LastSelectredSourcePath
         {
-            get { return _lastSelectredSourcePath; }
-            set { _lastSelectredSourcePath = value; }
+            get { return _lastSelectedSourcePath; }
+            set { _lastSelectedSourcePath = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "LastSelectredTArgetPath")]
         public string LastSelectredTArgetPath
         {
-            get { return _lastSelectredTArgetPath; }
-            set { _lastSelectredTArgetPath = value; }
+            get { return _lastSelectedTargetPath; }
+            set { _lastSelectedTargetPath = value; }
         }
         [XmlElement(IsNullable = false, ElementName = "SelectLastActiveUserEmailAccountID")]
         public long SelectLastActiveUserEmailAccountID
@@ -517,11 +517,11 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// WorkspaceFiltersSettingsJSON. The only way out is an exception, since the method always
         /// returns true.
         /// </summary>
-        public bool SetWorkspaceFiltersSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetWorkspaceFiltersSettings<T>(List<T> workspaceFiltersSettings)
         {
             // This must stay the same as the key in GetWorkspaceFiltersSettings.
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.WorkspaceFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.WorkspaceFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(workspaceFiltersSettings, Formatting.Indented), key);
             return true;
         }
         /// <summary>
@@ -677,10 +677,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Serializes and encrypts the list into EmailFiltersSettingsJSON; this always returns
         /// true.
         /// </summary>
-        public bool SetEmailFiltersSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetEmailFiltersSettings<T>(List<T> emailFiltersSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.EmailFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.EmailFiltersSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(emailFiltersSettings, Formatting.Indented), key);
             return true;
         }
         /// <summary>
@@ -692,7 +692,7 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// <summary>
         /// Returns null when nothing is stored; otherwise it decrypts and parses a List&lt;T&gt;.
         /// </summary>
-        public List<T> GetMenuAppssSettings<T>()
+        public List<T> GetMenuAppsSettings<T>()
         {
             if (string.IsNullOrEmpty(MenuAppsSettingsJSON))
             {
@@ -710,10 +710,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Stores the list as encrypted indented JSON in MenuAppsSettingsJSON; this always returns
         /// true.
         /// </summary>
-        public bool SetMenuAppsSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetMenuAppsSettings<T>(List<T> menuAppsSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.MenuAppsSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.MenuAppsSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(menuAppsSettings, Formatting.Indented), key);
             return true;
         }
         [XmlElement(IsNullable = true, ElementName = "FeedNewspaperSettingsJSON")]
@@ -739,10 +739,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Stores the list as encrypted indented JSON in FeedNewspaperSettingsJSON; this always
         /// returns true.
         /// </summary>
-        public bool SetFeedNewspaperSettings<T>(List<T> WorkspaceFiltersSettings)
+        public bool SetFeedNewspaperSettings<T>(List<T> feedNewspaperSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.FeedNewspaperSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(WorkspaceFiltersSettings, Formatting.Indented), key);
+            this.FeedNewspaperSettingsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(feedNewspaperSettings, Formatting.Indented), key);
             return true;
         }
         [XmlElement(IsNullable = true, ElementName = "EmailFilterIncomingRulesSettingsJSON")]
@@ -798,10 +798,10 @@ namespace Caldaria.WorkOrganizer.CommonLayout.Models
         /// Stores the selected persons as encrypted JSON in CalendarFilterSelectedPersonsJSON; this
         /// always returns true.
         /// </summary>
-        public bool SetCalendarFilterSelectedPersonsSettings<T>(List<T> emailRulesFiltersSettings)
+        public bool SetCalendarFilterSelectedPersonsSettings<T>(List<T> calendarFilterSelectedPersonsSettings)
         {
             int[] key = new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 };
-            this.CalendarFilterSelectedPersonsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(emailRulesFiltersSettings, Formatting.Indented), key);
+            this.CalendarFilterSelectedPersonsJSON = StringOperationHelper.EncryptWithDefaultPublicKey(StringOperationHelper.SerializeToJSONString<List<T>>(calendarFilterSelectedPersonsSettings, Formatting.Indented), key);
             return true;
         }
         [XmlElement(IsNullable = true, ElementName = "SupportFiltersSettingsJSON")]

@@ -57,7 +57,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// This method reloads the data context.
         /// </summary>
         /// <returns>returns true</returns>
-        bool ReloadContextAsync();
+        bool ReloadContext();
 
         /// <summary>
         /// This method returns the alles users id in a list.
@@ -130,7 +130,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <param name="userId"></param>
         /// <param name="userSettings"></param>
         /// <returns></returns>
-        bool SetUserSettingsAsync(long userId, UserSettings userSettings);
+        bool SetUserSettings(long userId, UserSettings userSettings);
 
         /// <summary>
         /// This method deletes a user.
@@ -200,7 +200,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="alarm"></param>
         /// <returns></returns>
-        Task<long> AddUAlarmAsync(Alarm alarm);
+        Task<long> AddAlarmAsync(Alarm alarm);
 
         /// <summary>
         /// Diese Methode löscht ein Alarm.
@@ -265,7 +265,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <param name="fromDateWithoutTime"></param>
         /// <param name="toDateWithoutTime"></param>
         /// <returns></returns>
-        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookinsgAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
+        Task<IList<PresenceTimeBooking>> GetPresenceTimeBookingsAsync(DateTime fromDateWithoutTime, DateTime toDateWithoutTime, long userID);
 
         /// <summary>
         /// This mehthod updates a presence time booking.
@@ -536,9 +536,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Diese Methode löscht einen YearReport.
         /// </summary>
-        /// <param name="userYearReportd"></param>
+        /// <param name="userYearReportId"></param>
         /// <returns></returns>
-        Task<bool> DeleteUserYearReportDayAsync(long userYearReportd);
+        Task<bool> DeleteUserYearReportAsync(long userYearReportId);
 
         /// <summary>
         /// Diese Methode gibt einen YearReport zurück.
@@ -589,14 +589,14 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// Diese Methode gibt alle AbsenceRequests zurück.
         /// </summary>
         /// <returns></returns>
-        Task<IList<AbsenceRequest>> GetAbsenceRequestAsync(bool reload = false);
+        Task<IList<AbsenceRequest>> GetAbsenceRequestsAsync(bool reload = false);
 
         /// <summary>
         /// Diese Methode aktualisiert einen Antrag in der Datenbank.
         /// </summary>
         /// <param name="absenceRequest"></param>
         /// <returns></returns>
-        Task<bool> UpdateAbsencerequestAsync(AbsenceRequest absenceRequest);
+        Task<bool> UpdateAbsenceRequestAsync(AbsenceRequest absenceRequest);
 
         #endregion
 
@@ -619,9 +619,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Diese Methode gibt einen AbsencePresenceTimeBooking zurück.
         /// </summary>
-        /// <param name="absencePresenceTimeBookingsId"></param>
+        /// <param name="absencePresenceTimeBookingId"></param>
         /// <returns></returns>
-        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingsAsync(long absencePresenceTimeBookingsId);
+        Task<AbsencePresenceTimeBooking> GetAbsencePresenceTimeBookingAsync(long absencePresenceTimeBookingId);
 
         /// <summary>
         /// Diese Methode gibt alle AbsencePresenceTimeBookings zurück.
@@ -634,7 +634,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="absencePresenceTimeBooking"></param>
         /// <returns></returns>
-        Task<bool> UpdateabsencePresenceTimeBookingsAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
+        Task<bool> UpdateAbsencePresenceTimeBookingAsync(AbsencePresenceTimeBooking absencePresenceTimeBooking);
 
         #endregion
 
@@ -769,22 +769,22 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// This method deletes a Document verssion.
         /// </summary>
-        /// <param name="documentId"></param>
+        /// <param name="versionId"></param>
         /// <returns></returns>
-        Task<bool> DeleteVersionAsync(long documentId);
+        Task<bool> DeleteVersionAsync(long versionId);
 
         /// <summary>
         /// This method returns a Document verssion.
         /// </summary>
-        /// <param name="documentId"></param>
+        /// <param name="versionId"></param>
         /// <returns></returns>
-        Task<Verssion> GetVersionAsync(long documentId, bool reload = false);
+        Task<Verssion> GetVersionAsync(long versionId, bool reload = false);
 
         /// <summary>
         /// This method returns all Document verssions.
         /// </summary>
         /// <returns></returns>
-        Task<IList<Verssion>> GetVersionAsync(bool reload = false);
+        Task<IList<Verssion>> GetVersionsAsync(bool reload = false);
 
         /// <summary>
         /// This method updates a Document verssion.
@@ -1061,7 +1061,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// This method returns all SupportLabels.
         /// </summary>
         /// <returns></returns>
-        Task<IList<SupportLabel>> GetSupportLabelAsync(bool reload = false);
+        Task<IList<SupportLabel>> GetSupportLabelsAsync(bool reload = false);
 
         /// <summary>
         /// This method updates a SupportLabel.
@@ -1181,7 +1181,7 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// </summary>
         /// <param name="comment"></param>
         /// <returns></returns>
-        Task<bool> UpdateTAskCommentAsync(TaskComment comment);
+        Task<bool> UpdateTaskCommentAsync(TaskComment comment);
 
         #endregion
 
@@ -1707,9 +1707,9 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// This method returns a EmailAccount.
         /// </summary>
-        /// <param name="emailAccountsId"></param>
+        /// <param name="emailAccountId"></param>
         /// <returns></returns>
-        Task<EmailAccount> GetEmailAccountAsync(long emailAccountsId, bool reload = false);
+        Task<EmailAccount> GetEmailAccountAsync(long emailAccountId, bool reload = false);
 
         /// <summary>
         /// This method returns all EmailAccounts.

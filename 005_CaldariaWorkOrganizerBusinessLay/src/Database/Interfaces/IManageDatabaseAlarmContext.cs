@@ -12,8 +12,8 @@ namespace Caldaria.WorkOrganizer.BusinessLayout.Database.Interfaces
         /// <summary>
         /// Despite the Async suffix this returns bool synchronously, not a Task.
         /// </summary>
-        bool ReloadContextAsync();
-        Task<long> AddUAlarmAsync(Alarm alarm);
+        bool ReloadContext();
+        Task<long> AddAlarmAsync(Alarm alarm);
         bool DeleteAlarm(long alarmId);
         Alarm GetAlarm(long? alarmId);
         /// <summary>

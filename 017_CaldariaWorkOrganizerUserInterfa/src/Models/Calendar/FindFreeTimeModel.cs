@@ -13,7 +13,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
         /// ToMinutes is capped at 1440, the number of minutes in one day. Only the constructor
         /// applies this cap; the setter stores any value, and FromMinuites is stored unchecked.
         /// </summary>
-        public FindFreeTimeModel(int fromMinuites, int toMinutes, int countNotMacht)
+        public FindFreeTimeModel(int fromMinuites, int toMinutes, int countNotMatched)
         {
             FromMinuites = fromMinuites;
 
@@ -26,7 +26,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 ToMinutes = toMinutes;
             }
            
-            CountNotMacht = countNotMacht;
+            CountNotMatched = countNotMatched;
         }
 
         public int FromMinuites
@@ -72,9 +72,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 var m = minutes % 60;
                 var hText = h > 0 ? string.Format("{0}h", h) : "";
                 var mText = m > 0 ? string.Format("{0}m", m) : "";
-                var result = "(" + hText + mText + ")";
-
-                return result;
+                return "(" + hText + mText + ")";
             }
         }
 
@@ -120,6 +118,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 return result;
             }
         }
-        public int CountNotMacht { get; set; }
+        public int CountNotMatched { get; set; }
     }
 }

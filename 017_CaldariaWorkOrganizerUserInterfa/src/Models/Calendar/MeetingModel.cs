@@ -182,7 +182,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                     OnGuestsOrEmailsOrFromOrToOrLocalisationChanged(this, new MeetingEventConfiguration(value, MeetingEventValueType.FromValue));
                     EmailsFromToLocalisationChangedFrom = true;
                 }
-                OnPropertyChanged(nameof(EmailIsFromToday222));
+                OnPropertyChanged(nameof(MeetingStartsToday));
                 OnPropertyChanged(nameof(EmailIsFromTomorrow));
                 OnPropertyChanged(nameof(MeetingReminderIsActiveColorOrange));
                 OnPropertyChanged(nameof(MeetingIsNowActiveColorLightGreen));
@@ -354,8 +354,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
         {
             get
             {
-                var shortDate = To.Date.ToString("dddd d MMMM yyyy");
-                return shortDate;
+                return To.Date.ToString("dddd d MMMM yyyy");
             }
         }
 
@@ -372,9 +371,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
                 int minutes = (int)span.TotalMinutes % 60;
                 var hoursText = (hours > 0) ? string.Format("{0}h", hours) : "";
                 var minutesText = (minutes > 0) ? string.Format("{0}m", minutes) : "";
-                var wholeString = "(" + hoursText + minutesText + ")";
-
-                return wholeString;
+                return "(" + hoursText + minutesText + ")";
             }
         }
 
@@ -747,8 +744,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
             {
                 // Each missing part, or a null Organizer, leaves an empty slot between the
                 // separating spaces.
-                var name = $"{Organizer?.FirstName} {Organizer?.LastName} {Organizer?.PhoneNumberMobile} {Organizer?.Email}";
-                return name;
+                return $"{Organizer?.FirstName} {Organizer?.LastName} {Organizer?.PhoneNumberMobile} {Organizer?.Email}";
             }
         }
 
@@ -939,7 +935,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Calendar
             get { return this.CreatedDate.Date == DateTime.Today.Date; }
         }
 
-        public bool EmailIsFromToday222
+        public bool MeetingStartsToday
         {
             // EmailIsFromToday reads CreatedDate, but this and EmailIsFromTomorrow read the
             // meeting start date.

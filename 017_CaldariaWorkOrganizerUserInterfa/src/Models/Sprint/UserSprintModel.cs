@@ -4,24 +4,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
 {
     public class UserSprintModel : BaseViewModel
     {
-        private string _nameLastNAme;
+        private string _nameLastName;
         private double _userMaxEffortInSprint;
-        private int _userEffortMeetingsNotPlannedTrasksSupportEtc;
-        private int _countOfFreeDAysOfAUSerInSprint;
+        private int _userEffortMeetingsNotPlannedTasksSupportEtc;
+        private int _countOfFreeDaysOfAUserInSprint;
         private double _userRealEffortInSprintInDays;
 
         public long ID { get; set; }
 
         public string NameLastName
         {
-            get => _nameLastNAme;
+            get => _nameLastName;
             set
             {
                 // An unchanged value returns early, so no notifications fire.
-                if (value == _nameLastNAme)
+                if (value == _nameLastName)
                     return;
 
-                _nameLastNAme = value;
+                _nameLastName = value;
                 OnPropertyChanged("NameLastName");
                 OnPropertyChanged("NameLastNameShortText");
             }
@@ -41,7 +41,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
             }
         }
 
-        public double UserMaxEffortInSprintInMinutues
+        public double UserMaxEffortInSprintInMinutes
         {
             get => _userMaxEffortInSprint;
             set
@@ -49,11 +49,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
                 if (value == _userMaxEffortInSprint)
                     return;
                 _userMaxEffortInSprint = value;
-                OnPropertyChanged("UserMaxEffortInSprintInMinutues");
+                OnPropertyChanged("UserMaxEffortInSprintInMinutes");
                 OnPropertyChanged("UserMaxEffortInSprintInDays");
                 OnPropertyChanged("UserMaxEffortInSprintInHours");
-                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc");
-                OnPropertyChanged("RealEffortOfUserIsBiggerThanAlloweEffort");
+                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc");
+                OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
 
@@ -62,32 +62,32 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
             // Converts minutes to hours, then to days of WorkTimeProDayMiddle hours. For example,
             // 2400 minutes at 8 hours a day gives 5 days. A WorkTimeProDayMiddle of 0 gives
             // Infinity or NaN rather than an exception, as this is double division.
-            get => System.Math.Round(UserMaxEffortInSprintInMinutues / 60 / WorkTimeProDayMiddle, 2);
+            get => System.Math.Round(UserMaxEffortInSprintInMinutes / 60 / WorkTimeProDayMiddle, 2);
         }
 
-        public double UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc
+        public double UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc
         {
             // The meeting hours are taken off before converting. 2400 minutes less 10 hours (600
             // minutes) at 8 hours a day gives 3.75 days.
-            get => System.Math.Round((UserMaxEffortInSprintInMinutues - (_userEffortMeetingsNotPlannedTrasksSupportEtc * 60)) / 60 / WorkTimeProDayMiddle, 2);
+            get => System.Math.Round((UserMaxEffortInSprintInMinutes - (_userEffortMeetingsNotPlannedTasksSupportEtc * 60)) / 60 / WorkTimeProDayMiddle, 2);
         }
 
         public double UserMaxEffortInSprintInHours
         {
-            get => System.Math.Round(UserMaxEffortInSprintInMinutues / 60, 2);
+            get => System.Math.Round(UserMaxEffortInSprintInMinutes / 60, 2);
         }
 
         /// <summary>
         /// Compares against the capacity left after meetings, not against the full maximum.
         /// </summary>
-        public bool RealEffortOfUserIsBiggerThanAlloweEffort { get => UserRealEffortInSprintInDays > UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc; }
+        public bool RealEffortOfUserIsBiggerThanAllowedEffort { get => UserRealEffortInSprintInDays > UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc; }
 
         /// <summary>
         /// Held in whole hours, unlike the minute-based maximum.
         /// </summary>
-        public int UserEffortMeetingsNotPlannedTrasksSupportEtcInHours
+        public int UserEffortMeetingsNotPlannedTasksSupportEtcInHours
         {
-            get => _userEffortMeetingsNotPlannedTrasksSupportEtc;
+            get => _userEffortMeetingsNotPlannedTasksSupportEtc;
             set
             {
                 // Clamped to the range from 0 to the whole maximum hours. With 37.5 maximum hours,
@@ -99,29 +99,29 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
                     value = (int)UserMaxEffortInSprintInHours;
 
                 // Checked after clamping, so an input clamped to the current value raises nothing.
-                if (value == _userEffortMeetingsNotPlannedTrasksSupportEtc)
+                if (value == _userEffortMeetingsNotPlannedTasksSupportEtc)
                     return;
 
-                _userEffortMeetingsNotPlannedTrasksSupportEtc = value;
-                OnPropertyChanged("UserEffortMeetingsNotPlannedTrasksSupportEtcInHours");
-                OnPropertyChanged("UserMaxEffortInSprintInMinutues");
+                _userEffortMeetingsNotPlannedTasksSupportEtc = value;
+                OnPropertyChanged("UserEffortMeetingsNotPlannedTasksSupportEtcInHours");
+                OnPropertyChanged("UserMaxEffortInSprintInMinutes");
                 OnPropertyChanged("UserMaxEffortInSprintInDays");
                 OnPropertyChanged("UserMaxEffortInSprintInHours");
-                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTrasksSupportEtc");
-                OnPropertyChanged("RealEffortOfUserIsBiggerThanAlloweEffort");
+                OnPropertyChanged("UserMaxEffortInSprintInDaysMinusUserEffortMeetingsNotPlannedTasksSupportEtc");
+                OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
 
-        public int CountOfFreeDAysOfAUSerInSprint
+        public int CountOfFreeDaysOfAUserInSprint
         {
-            get => _countOfFreeDAysOfAUSerInSprint;
+            get => _countOfFreeDaysOfAUserInSprint;
             set
             {
-                if (value == _countOfFreeDAysOfAUSerInSprint)
+                if (value == _countOfFreeDaysOfAUserInSprint)
                     return;
 
-                _countOfFreeDAysOfAUSerInSprint = value;
-                OnPropertyChanged("CountOfFreeDAysOfAUSerInSprint");
+                _countOfFreeDaysOfAUserInSprint = value;
+                OnPropertyChanged("CountOfFreeDaysOfAUserInSprint");
             }
         }
 
@@ -135,7 +135,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Models.Sprint
 
                 _userRealEffortInSprintInDays = value;
                 OnPropertyChanged("UserRealEffortInSprintInDays");
-                OnPropertyChanged("RealEffortOfUserIsBiggerThanAlloweEffort");
+                OnPropertyChanged("RealEffortOfUserIsBiggerThanAllowedEffort");
             }
         }
 

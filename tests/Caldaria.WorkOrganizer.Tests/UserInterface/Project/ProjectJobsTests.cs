@@ -173,7 +173,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             long taskId = tasks[0].ID, relatedTaskId = tasks[1].ID;
             SettingsScreens.Get<ICommand>(myProjects, "SelectedTreeViewItemClickedCommand").Execute(tasks[0]);
 
-            SettingsScreens.ExecuteWithItsListView(myProjects, "AddTAskRelationCommand");
+            SettingsScreens.ExecuteWithItsListView(myProjects, "AddTaskRelationCommand");
             var relation = SettingsScreens.Get<TaskRelationModel>(myProjects, "CurrentTaskRelationModel");
             relation.RelationTaskId = relatedTaskId.ToString();
             relation.TaskRelationType = TaskRelationType.Blocks;
@@ -184,7 +184,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.True(SpinWait.SpinUntil(() => Related(relatedTaskId).SequenceEqual(new[] { taskId }), 5000));
             Assert.Equal(new[] { relatedTaskId }, Related(taskId));
 
-            SettingsScreens.Get<ICommand>(myProjects, "DeleteTaskRelationCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<TaskRelationModel>>(myProjects, "TAskRelationModels")));
+            SettingsScreens.Get<ICommand>(myProjects, "DeleteTaskRelationCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<TaskRelationModel>>(myProjects, "SortedTaskRelationModels")));
             Assert.True(SpinWait.SpinUntil(() => !Related(taskId).Any() && !Related(relatedTaskId).Any(), 5000));
         }
 
@@ -225,21 +225,21 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             object projects = ShowProjects(owner);
             SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
             SettingsScreens.Get<ProjectModel>(projects, "BinderModel").SupportIsEnabled = true;
-            SettingsScreens.ExecuteWithItsListView(projects, "AddFVersionCommand");
+            SettingsScreens.ExecuteWithItsListView(projects, "AddSupportLabelCommand");
             var label = SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel");
             label.Name = "Login";
             label.Responsible = (User)SettingsScreens.Get<ObservableCollection<EnumEnumerationMember>>(projects, "SupportResponsibleUsers").Single(user => user.ID == owner.ID).Value;
-            SettingsScreens.ExecuteWithItsListView(projects, "SaveVersionCommand");
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
             SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
 
             // The member chooses the team in the help desk's team tree, the project, and its label.
             object view = SettingsScreens.View(typeof(ProjectHelpDeskUC));
             object helpDesk = ShowMyProjects(member, view);
-            object teamTree = view.GetType().GetField("TreeViewTeams222", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-            teamTree.GetType().GetProperty("SelectedItem").SetValue(teamTree, Assert.Single(Items(view, "TreeViewTeams222")));
-            SettingsScreens.Raise(helpDesk, "SelectedItemChanged222", teamTree);
+            object teamTree = view.GetType().GetField("TreeViewTeams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            teamTree.GetType().GetProperty("SelectedItem").SetValue(teamTree, Assert.Single(Items(view, "TreeViewTeams")));
+            SettingsScreens.Raise(helpDesk, "TeamSelectedItemChanged", teamTree);
             SettingsScreens.Get<ICommand>(helpDesk, "SelectedProjectChangedCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(helpDesk, "ProjectModels").Single(model => model.ID == projectId));
-            SettingsScreens.Get<ICommand>(helpDesk, "SelectedSupportChangedCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(helpDesk, "ProjectSupportLabelModels222")));
+            SettingsScreens.Get<ICommand>(helpDesk, "SelectedSupportChangedCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(helpDesk, "HelpDeskSupportLabelModels")));
             SettingsScreens.Get<TaskModel>(helpDesk, "CurrentTaskModel").Name = "Cannot log in";
             SettingsScreens.Get<ICommand>(helpDesk, "SaveDocumentCommand").Execute(null);
 
@@ -413,7 +413,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Get<ICommand>(planning, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
             var sprintTasks = SettingsScreens.Get<ObservableCollection<TaskModel>>(planning, "CurrentSprintTaskItemModels");
             Assert.Equal(new[] { "Login", "Logout" }, sprintTasks.Select(task => task.Name));
-            SettingsScreens.Get<ICommand>(planning, "UpPlanningTaksItemCommand").Execute(sprintTasks.Single(task => task.Name == "Logout"));
+            SettingsScreens.Get<ICommand>(planning, "UpPlanningTaskItemCommand").Execute(sprintTasks.Single(task => task.Name == "Logout"));
 
             object shownAgain = ShowMyProjects(owner, SettingsScreens.View(typeof(ProjectPlanningUC)));
             SettingsScreens.Get<ICommand>(shownAgain, "SelectCurrentProjectSprintPlanningCommand").Execute(null);
@@ -431,10 +431,10 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             object projects = ShowProjects(owner);
 
             SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
-            SettingsScreens.Get<ICommand>(projects, "DeleteVersionCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels")));
+            SettingsScreens.Get<ICommand>(projects, "DeleteSupportLabelCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels")));
 
-            Assert.DoesNotContain(labelId, Manager.GetSupportLabelAsync(true).Result.Select(label => label.ID));
-            Assert.Contains(versionId, Manager.GetVersionAsync(true).Result.Select(version => version.ID));
+            Assert.DoesNotContain(labelId, Manager.GetSupportLabelsAsync(true).Result.Select(label => label.ID));
+            Assert.Contains(versionId, Manager.GetVersionsAsync(true).Result.Select(version => version.ID));
         }
 
         [Fact]

@@ -111,7 +111,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             object databasePaths = _screens.Create("InformationPanels.InformationPanelSystem.DatabasePathsVM");
             SettingsScreens.ExecuteWithItsListView(databasePaths, "AddCommand");
             SettingsScreens.Get<ICommand>(databasePaths, "SetDefaultPathCommand").Execute(null);
-            SettingsScreens.Get<DatabasePathModel>(databasePaths, "CalendarPermissionModel").Name = "Default";
+            SettingsScreens.Get<DatabasePathModel>(databasePaths, "DatabasePathModel").Name = "Default";
             SettingsScreens.ExecuteWithItsListView(databasePaths, "SaveCommand");
             _screens.ManageDatabase.AddDatabasePathAsync(new DatabasePath { Name = "Archive", Inactive = true, CreatedDate = DateTime.Now }).Wait();
             // The first start's databases where the default paths point (under Mono the Windows
@@ -121,9 +121,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             File.Create(defaultPaths.PathToChatDatabase).Dispose();
 
             object changeDatabase = _screens.Create("MenuPanel.Settings.ChangeDatabaseVM");
-            var offered = SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(changeDatabase, "ScriptNameWithScripts");
+            var offered = SettingsScreens.Get<ObservableCollection<WorkOrganizer.UserInterface.Common.Models.EnumEnumerationMember>>(changeDatabase, "DatabasePaths");
             var defaultRecord = (DatabasePath)Assert.Single(offered).Value;
-            SettingsScreens.Set(changeDatabase, "SelectedScriptNameWithScript", defaultRecord);
+            SettingsScreens.Set(changeDatabase, "SelectedDatabasePath", defaultRecord);
             SettingsScreens.Get<ICommand>(changeDatabase, "SaveCommand").Execute(null);
 
             Assert.DoesNotContain(_screens.Logged, message => message.StartsWith("Error"));
@@ -170,7 +170,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             form.Name = "Fleet";
             ChangeTeam(teamId, "AddTeamToCosttragerCommand");
             ChangeTeam(removedTeamId, "AddTeamToCosttragerCommand");
-            ChangeTeam(removedTeamId, "RemoveTeamFormCosttragerCommand");
+            ChangeTeam(removedTeamId, "RemoveTeamFromCosttragerCommand");
             SettingsScreens.ExecuteWithItsListView(costtragers, "SaveCommand");
             Assert.Equal("Controlling", Assert.Single(Assert.Single(_screens.ManageDatabase.GetCosttragersAsync().Result).Teams).Name);
 

@@ -11,7 +11,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.PlusMinusSign
 		/// <summary>
 		/// Property IsPlusSign
 		/// </summary>
-		public static readonly DependencyProperty IsPlusSignroperty =
+		public static readonly DependencyProperty IsPlusSignProperty =
 			DependencyProperty.Register("IsPlusSign", typeof(bool), typeof(PlusMinusSignUC), new PropertyMetadata(true, OnSomeIsPlusSignPropertyChanged));
 
 		/// <summary>
@@ -19,8 +19,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.PlusMinusSign
 		/// </summary>
 		public bool IsPlusSign
 		{
-			get => (bool)GetValue(IsPlusSignroperty);
-			set => SetValue(IsPlusSignroperty, value);
+			get => (bool)GetValue(IsPlusSignProperty);
+			set => SetValue(IsPlusSignProperty, value);
 		}
 
 		/// <summary>
@@ -59,15 +59,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.PlusMinusSign
 		/// </summary>
 		private static void OnSomeIsPlusSignPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
-			var user = target as PlusMinusSignUC;
+			var plusMinusSignUC = target as PlusMinusSignUC;
 
 			if((bool)e.NewValue)
 			{
-				user.ButtonPlusMinus.Content = "+";
+				plusMinusSignUC.ButtonPlusMinus.Content = "+";
 			}
 			else
 			{
-				user.ButtonPlusMinus.Content = "-";
+				plusMinusSignUC.ButtonPlusMinus.Content = "-";
 			}	
 		}
 	}

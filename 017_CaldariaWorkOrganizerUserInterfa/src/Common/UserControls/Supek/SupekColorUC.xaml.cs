@@ -61,7 +61,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(DateTime),
             typeof(DateTime),
             typeof(SupekColorUC),
-            new PropertyMetadata(DateTime.Today, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(DateTime.Today, OnSomeDateTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for StartDateTime.
         /// </summary>
@@ -69,7 +69,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(StartDateTime),
             typeof(DateTime?),
             typeof(SupekColorUC),
-            new PropertyMetadata(null, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(null, OnSomeDateTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for FinishDateTime.
         /// </summary>
@@ -77,7 +77,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             nameof(FinishDateTime),
             typeof(DateTime?),
             typeof(SupekColorUC),
-            new PropertyMetadata(null, OnSomeDAteTimePropertyChanged));
+            new PropertyMetadata(null, OnSomeDateTimePropertyChanged));
         /// <summary>
         /// Using a DependencyProperty as the backing store for PresenceType.
         /// </summary>
@@ -222,7 +222,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
         /// Shared by DateTime, StartDateTime and FinishDateTime. Each of them feeds the day number,
         /// the period text or the start and finish lines, so the whole tile is rebuilt.
         /// </summary>
-        private static void OnSomeDAteTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnSomeDateTimePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             OnSomeWorktimeIsPropertyChanged(target, e);
         }
@@ -492,9 +492,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Supek
             userControl.CurrentDayWorkBookTimeLabel.Content = userControl.DateTime.Day;
             // Appends the period text to the comparison text that the colour-by-total branch wrote
             // above.
-            userControl.ColorCurrentWorkBookTimeLabel2.Content += GetVontentOfLabel2(userControl);
+            userControl.ColorCurrentWorkBookTimeLabel2.Content += GetContentOfLabel2(userControl);
         }
-        private static string GetVontentOfLabel2(SupekColorUC supekUC)
+        private static string GetContentOfLabel2(SupekColorUC supekUC)
         {
             // Month tiles add the month name in the current culture and the year, year tiles add
             // only the year, and other tiles add nothing.

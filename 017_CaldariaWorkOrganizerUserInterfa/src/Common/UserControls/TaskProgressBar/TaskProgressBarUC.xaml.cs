@@ -21,7 +21,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.TaskProgressB
 
         public static readonly DependencyProperty CountOfQuestionTasksProperty =
             DependencyProperty.Register("CountOfQuestionTasks", typeof(int), typeof(TaskProgressBarUC),
-                new PropertyMetadata(0, OnCountOfQuestionTasksropertyChanged));
+                new PropertyMetadata(0, OnCountOfQuestionTasksPropertyChanged));
 
         public static readonly DependencyProperty CountOfAnsweredTasksProperty =
             DependencyProperty.Register("CountOfAnsweredTasks", typeof(int), typeof(TaskProgressBarUC),
@@ -126,7 +126,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.TaskProgressB
             CalculateTheTaskProgressBar(taskProgressBarUC);
         }
 
-        private static void OnCountOfQuestionTasksropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+        private static void OnCountOfQuestionTasksPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             TaskProgressBarUC taskProgressBarUC = target as TaskProgressBarUC;
 
@@ -174,7 +174,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.TaskProgressB
         /// </summary>
         private static void CalculateTheTaskProgressBar(TaskProgressBarUC taskProgressBarUC)
         {
-            // This must match the Width of WidthOfTAskProgresBarName in the XAML, or the bar will
+            // This must match the Width of WidthOfTaskProgressBarName in the XAML, or the bar will
             // overrun or fall short of its border.
             int maxWidthOfTaskProgresBar = 272;
             int totalCount = taskProgressBarUC.CountOfRejectedTasks + taskProgressBarUC.CountOfAcceptedTasks + taskProgressBarUC.CountOfClosedTasks + taskProgressBarUC.CountOfLaterTasks + taskProgressBarUC.CountOfAnsweredTasks + taskProgressBarUC.CountOfQuestionTasks + taskProgressBarUC.CountOfInWorkTasks + taskProgressBarUC.CountOfOpenTasks;

@@ -76,7 +76,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Returns false on any failure and leaves CurrentLoggedUser unchanged in that case.
         /// </summary>
-        public bool RefreshCurrentLooggedUser()
+        public bool RefreshCurrentLoggedUser()
         {
             try
             {
@@ -208,7 +208,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         private static bool _synchronisationIsAllowed = true;
 
-        private async void UpadateAlarmsAsync()
+        private async void UpdateAlarmsAsync()
         {
             try
             {

@@ -21,9 +21,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 {
     internal partial class CalendarVM : BaseMvvmViewModel, ICalendarVM
     {
-        private void InitializeListWithEmailMessageModelsSeekEmails()
+        private void InitializeListWithFoundMeetingModels()
         {
-            ListWithEmailMessageModels.Clear();
+            ListWithMeetingModels.Clear();
             // This blocks on the async call and reloads the cache on every run, so the list always
             // reflects the database at the moment of filtering.
             _allMeetingsCache = _manageDatabaseMeetingContext.GetMeetingsAsync(false).Result.ToList();
@@ -52,17 +52,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Models built here are tagged as coming from the right panel, which
                     // ListOfCurrentDayPLusOneMeetings uses to pick its source list.
                     var newMeetingModel = GetMeetingModelFromMeeting(meeting, MeetingSourceType.ComesFromRightPanel);
-                    _listWithEmailMessageModels.Add(newMeetingModel);
+                    _listWithMeetingModels.Add(newMeetingModel);
                 }
             }
 
-            OnPropertyChanged("ListWithEmailMessageModels");
+            OnPropertyChanged("ListWithMeetingModels");
             SetAllActiveCommandButtonsOnInactive();
             var editedFindTextBox = GetNewFindTextBox(CurrentEmailFilter.FindTextBox);
             // The match count is written into the same text box the text filter reads, so every
             // reader of FindTextBox passes it through GetNewFindTextBox first. For example, three
             // matches with the search text "budget" show as "(3) budget".
-            CurrentEmailFilter.FindTextBox = $"({ListWithEmailMessageModels?.Count})" + " " + editedFindTextBox;
+            CurrentEmailFilter.FindTextBox = $"({ListWithMeetingModels?.Count})" + " " + editedFindTextBox;
         }
 
         private bool IsValid(Meeting x)
@@ -74,8 +74,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // An empty search keeps every meeting. Otherwise a meeting matches when its ID equals
             // the text exactly or its subject contains the text, ignoring case. A null subject
             // matches only by ID.
-            var res = !string.IsNullOrEmpty(searchText) ? x.ID.ToString() == searchText.Trim() || (x.Subject != null && x.Subject.ToLower().Contains(searchText.ToLower())) : true;
-            return res;
+            return !string.IsNullOrEmpty(searchText) ? x.ID.ToString() == searchText.Trim() || (x.Subject != null && x.Subject.ToLower().Contains(searchText.ToLower())) : true;
         }
 
         private bool IsValidMeetingCreatorFilter(Meeting x)
@@ -86,8 +85,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // which a search for "doe" still matches.
             var metingCreator = (x.Organizer.FirstName?.Trim().ToLower() + " " + x.Organizer.LastName?.Trim().ToLower());
 
-            var res = !string.IsNullOrEmpty(searchText) ? (metingCreator == searchText || metingCreator.Contains(searchText.ToLower())) : true;
-            return res;
+            return !string.IsNullOrEmpty(searchText) ? (metingCreator == searchText || metingCreator.Contains(searchText.ToLower())) : true;
         }
         private bool IsValidMeetingRoomOrLocationFilter(Meeting x)
         {
@@ -95,8 +93,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var metingRoomOrLocation = x.RoomOrLocation?.Trim().ToLower();
 
             // A meeting with no room or location is kept only when the location search is empty.
-            var res = !string.IsNullOrEmpty(searchText) ? (metingRoomOrLocation == searchText || (metingRoomOrLocation != null && metingRoomOrLocation.Contains(searchText.ToLower()))) : true;
-            return res;
+            return !string.IsNullOrEmpty(searchText) ? (metingRoomOrLocation == searchText || (metingRoomOrLocation != null && metingRoomOrLocation.Contains(searchText.ToLower()))) : true;
         }
 
         private bool EmailPriorityIsValid(Meeting x)
@@ -118,8 +115,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // Null means the attachment filter is off. When it is set, a meeting is kept only if
             // it has at least one attachment and the filter value is true.
-            var res = hasAttachment != null ? (x.Attachments != null && x.Attachments.Count > 0 && hasAttachment.Value == true) : true;
-            return res;
+            return hasAttachment != null ? (x.Attachments != null && x.Attachments.Count > 0 && hasAttachment.Value == true) : true;
         }
 
         private bool EmailIsSendOnlyToMe(Meeting meeting)
@@ -160,8 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var meetingDateFilter = CurrentEmailFilter.EmailYoungerThanDateTime;
             // A null filter keeps everything. Only the date part of the meeting start is compared,
             // so a meeting starting later on the filter day still passes.
-            var res = meetingDateFilter == null || x.From.Date >= meetingDateFilter.GetValueOrDefault() || x.From.Date >= meetingDateFilter.GetValueOrDefault() ? true : false;
-            return res;
+            return meetingDateFilter == null || x.From.Date >= meetingDateFilter.GetValueOrDefault();
         }
 
         private bool GetMeetingWasSentOnlyToMe(User selectedUserEmailAccount, List<GuestMeeting> toList, string toEmails)
@@ -201,9 +196,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void SwitchTasksSortCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
             // Raising the change makes the view re-read the list with the new sort direction.
-            OnPropertyChanged("ListWithEmailMessageModels");
+            OnPropertyChanged("ListWithMeetingModels");
         }
 
         public void List_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -321,7 +316,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             CalendarContactsUC calendarContactsUC = new CalendarContactsUC(centralHubVmNew);
             // Each click creates a new contacts control with a freshly resolved view model. If no
             // container is set, the control receives null.
-            _emailUC.MainContentControl.Content = calendarContactsUC;
+            _calendarUC.MainContentControl.Content = calendarContactsUC;
         }
 
         private void OnNotesButtonCommandExecute(object obj)
@@ -338,7 +333,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             CalendarNotesUC calendarNotesUC = new CalendarNotesUC(centralHubVmNew);
-            _emailUC.MainContentControl.Content = calendarNotesUC;
+            _calendarUC.MainContentControl.Content = calendarNotesUC;
         }
 
         private void OnCalendarViewButtonCommandExecute(object obj)
@@ -370,7 +365,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     {
                         _calendarViewPartialUC = new CalendarViewPartialUC(centralHubVmNew);
                     }
-                    _emailUC.MainContentControl.Content = _calendarViewPartialUC;
+                    _calendarUC.MainContentControl.Content = _calendarViewPartialUC;
                     // The wait cursor is cleared inside the try block. If an exception occurs, the
                     // catch only logs it.
                     Mouse.OverrideCursor = null;
@@ -478,7 +473,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
 
             CalendarRoomsUC calendarRoomsUC = new CalendarRoomsUC(centralHubVmNew);
-            _emailUC.MainContentControl.Content = calendarRoomsUC;
+            _calendarUC.MainContentControl.Content = calendarRoomsUC;
         }
 
         public bool IsButtonRoomsSettingsActive
@@ -678,7 +673,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private bool _isEmailToContactsButtonActive;
         private bool _isEmailCcContactsButtonActive;
         private bool _isEmailBccContactsButtonActive;
-        private bool _isDescendingEnabled;
+        private bool _isAscendingEnabled;
         private bool _isDocumentViewerEnabled;
         private bool _isButtonGeneralSettingsActive;
         private ObservableCollection<Models.Email.EmailAttachmentModel> _emailAttachmentModels = new ObservableCollection<Models.Email.EmailAttachmentModel>();
@@ -996,16 +991,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsDescendingEnabled
+        public bool IsAscendingEnabled
         {
             get
             {
-                return _isDescendingEnabled;
+                return _isAscendingEnabled;
             }
             set
             {
-                _isDescendingEnabled = value;
-                OnPropertyChanged(nameof(IsDescendingEnabled));
+                _isAscendingEnabled = value;
+                OnPropertyChanged(nameof(IsAscendingEnabled));
             }
         }
 

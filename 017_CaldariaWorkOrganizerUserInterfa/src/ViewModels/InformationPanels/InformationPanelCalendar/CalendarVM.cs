@@ -247,7 +247,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand PrintEmailContentCommand => _printEmailContentCommand?.Value;
 
-        public ICommand RefreshEmailsCommand => _refreshEmailsCommand?.Value;
+        public ICommand RefreshMeetingsCommand => _refreshMeetingsCommand?.Value;
 
         public ICommand RejectMeetingCommand => _rejectMeetingCommand?.Value;
 
@@ -257,11 +257,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand SelectCurrentDayForCurrenMeetingsCommand => _selectCurrentDayForCurrenMeetingsCommand?.Value;
 
-        public ICommand SelectedEmailModelChangedCommand => _selectedEmailModelChangedCommand?.Value;
+        public ICommand SelectedMeetingModelChangedCommand => _selectedMeetingModelChangedCommand?.Value;
 
         public ICommand SelectedFreeTimeChangedCommand => _selectedFreeTimeChangedCommand?.Value;
 
-        public ICommand SelectedRightEmailModelChangedCommand => _selectedRightEmailModelChangedCommand?.Value;
+        public ICommand SelectedRightMeetingModelChangedCommand => _selectedRightMeetingModelChangedCommand?.Value;
 
         public ICommand SelectedUserIsOrganizerFilterButtonCommand => _selectedUserIsOrganizerFilterButtonCommand?.Value;
 
@@ -318,10 +318,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var totalMinutes = ((int)SliderValue) * 2;
                 var hours = totalMinutes / 60;
                 var minutes = totalMinutes % 60;
-                var houestext = hours < 10 ? $"0{hours}" : $"{hours}";
+                var hoursText = hours < 10 ? $"0{hours}" : $"{hours}";
                 var minutestext = minutes < 10 ? $"0{minutes}" : $"{minutes}";
-                var diplaystring = $"{houestext}:{minutestext}";
-                return diplaystring;
+                return $"{hoursText}:{minutestext}";
             }
         }
 
@@ -510,7 +509,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 if (_calendarViewPartialUC != null)
                 {
-                    this._emailUC.MainContentControl.Content = _calendarViewPartialUC;
+                    this._calendarUC.MainContentControl.Content = _calendarViewPartialUC;
                 }                
             }
             else
@@ -530,7 +529,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         #region TaskRelation
 
-        private void DeleteAcceptanceCriteriaCommandExecute(object obj)
+        private void DeleteTaskRelationCommandExecute(object obj)
         {
             lock (_lock)
             {
@@ -539,7 +538,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 CurrentEmailTaskRelationModel = obj as CalendarTaskRelationModel;
                 try
                 {
-                    ResetAllActiveAcceptanceCriteriasButtons();
+                    ResetAllActiveTaskRelationButtons();
                     // This blocks on the async load while holding the lock. The update below is
                     // waited on too, so the UI lists change only after the database write
                     // succeeds.
@@ -552,8 +551,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _manageDatabaseMeetingContext.UpdateMeetingAsync(currentMeeting).Wait();
                     var currentUIModel = CurrentMeetingModel.TaskRelations.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
                     CurrentMeetingModel.TaskRelations.Remove(currentUIModel);
-                    var emailModelToDelte = EmailTaskRelationModels.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
-                    EmailTaskRelationModels.Remove(emailModelToDelte);
+                    var taskRelationModelToDelete = EmailTaskRelationModels.FirstOrDefault(x => x.TaskID == CurrentEmailTaskRelationModel.TaskID);
+                    EmailTaskRelationModels.Remove(taskRelationModelToDelete);
                     OnPropertyChanged("EmailHasGotTaskRelations");
                     OnPropertyChanged("EmailTaskRelationModels");
                 }
@@ -564,11 +563,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private void CancelCommandAceptanceCriteriaExecute()
+        private void CancelTaskRelationCommandExecute()
         {
             lock (_lock)
             {
-                ResetAllActiveAcceptanceCriteriasButtons();
+                ResetAllActiveTaskRelationButtons();
                 CurrentEmailTaskRelationModel = new CalendarTaskRelationModel();
             }            
         }
@@ -595,34 +594,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsAddAcceptanceCriteriaButtonEnabled
+        public bool IsAddTaskRelationButtonEnabled
         {
             get
             {
-                return _isAddAcceptanceCriteriaButtonEnabled;
+                return _isAddTaskRelationButtonEnabled;
             }
             set
             {
                 lock (_lock)
                 {
-                    _isAddAcceptanceCriteriaButtonEnabled = value;
-                    OnPropertyChanged("IsAddAcceptanceCriteriaButtonEnabled");
-                    OnPropertyChanged("IsGroupBoxAcceptanceCriteriasVisible");
+                    _isAddTaskRelationButtonEnabled = value;
+                    OnPropertyChanged("IsAddTaskRelationButtonEnabled");
+                    OnPropertyChanged("IsGroupBoxTaskRelationsVisible");
                 }
             }
         }
 
-        public bool IsEditAcceptanceCriteriaButtonEnabled
+        public bool IsEditTaskRelationButtonEnabled
         {
             get
             {
-                return _isEditAcceptanceCriteriaButtonEnabled;
+                return _isEditTaskRelationButtonEnabled;
             }
             set
             {
-                _isEditAcceptanceCriteriaButtonEnabled = value;
-                OnPropertyChanged("IsEditAcceptanceCriteriaButtonEnabled");
-                OnPropertyChanged("IsGroupBoxAcceptanceCriteriasVisible");
+                _isEditTaskRelationButtonEnabled = value;
+                OnPropertyChanged("IsEditTaskRelationButtonEnabled");
+                OnPropertyChanged("IsGroupBoxTaskRelationsVisible");
             }
         }
 
@@ -651,12 +650,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsGroupBoxAcceptanceCriteriasVisible 
+        public bool IsGroupBoxTaskRelationsVisible 
         { 
             get 
             {
-                // The acceptance criteria box stays visible in both add and edit mode.
-                return IsAddAcceptanceCriteriaButtonEnabled || IsEditAcceptanceCriteriaButtonEnabled;
+                // The task relation box stays visible in both add and edit mode.
+                return IsAddTaskRelationButtonEnabled || IsEditTaskRelationButtonEnabled;
             } 
         }
 
@@ -684,17 +683,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public ICommand AddNewEmailTaskCommand => _addNewEmailTaskCommand?.Value;
 
-        public ICommand CancelAcceptanceCriteriaCommand => _cancelAcceptanceCriteriaCommand?.Value;
+        public ICommand CancelTaskRelationCommand => _cancelTaskRelationCommand?.Value;
         
-        public ICommand AddAcceptanceCriteriaCommand => _addAcceptanceCriteriaCommand?.Value;
+        public ICommand AddTaskRelationCommand => _addTaskRelationCommand?.Value;
 
-        public ICommand SaveAcceptanceCriteriaCommand => _saveAcceptanceCriteriaCommand?.Value;
+        public ICommand SaveTaskRelationCommand => _saveTaskRelationCommand?.Value;
 
-        public ICommand DeleteAcceptanceCriteriaCommand => _deleteAcceptanceCriteriaCommand.Value;
+        public ICommand DeleteTaskRelationCommand => _deleteTaskRelationCommand.Value;
 
         public ICommand CreateNewEmailTaskCommand => _createNewEmailTaskCommand?.Value;
 
-        private void SaveAcceptanceCriteriaCommandExecute(object userListView)
+        private void SaveTaskRelationCommandExecute(object userListView)
         {
             lock (_lock)
             {
@@ -722,7 +721,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 // Saving only adds a link when the add mode is active. In edit mode the checks
                 // above run, but nothing is saved.
-                if (IsAddAcceptanceCriteriaButtonEnabled)
+                if (IsAddTaskRelationButtonEnabled)
                 {
                     if (CurrentMeetingModel == null)
                     {
@@ -761,11 +760,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (!CurrentMeetingModel.TaskRelations.Contains(currentEmailTaskRelation)) CurrentMeetingModel.TaskRelations.Add(currentEmailTaskRelation);                      
                     // The relation list is rebuilt from the meeting after the add, before the
                     // bound properties are refreshed.
-                    InitializeAcceptanceCriteriaModels();
+                    InitializeTaskRelationModels();
                     _log.Info($"The task relation:/{CurrentEmailTaskRelationModel.TaskID}/ was added", true);
                     OnPropertyChanged("EmailTaskRelationModels");
                     OnPropertyChanged("EmailHasGotTaskRelations");
-                    ResetAllActiveAcceptanceCriteriasButtons();                    
+                    ResetAllActiveTaskRelationButtons();                    
                 }
             }
         }

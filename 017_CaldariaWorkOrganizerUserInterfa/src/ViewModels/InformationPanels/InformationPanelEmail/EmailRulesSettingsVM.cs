@@ -35,16 +35,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private ObservableCollection<EmailAccountSignatureModel> _emailAccountSignaturesModels;
         private double _widthFirstColumn;
         private double _widthColumnSecond;
-        private EmailAccountSignatureModel _emailAccountPermissionModel;
+        private EmailAccountSignatureModel _emailAccountSignatureModel;
         private bool _isAddButtonSelected;
         private bool _isEditButtonSelected;
-        private EmailAccountSignatureModel _selectedEmailAccountPermissionModel;
-        private EmailAccountSignatureModel _selectedEmailAccountPermissionModelCache;
+        private EmailAccountSignatureModel _selectedEmailAccountSignatureModel;
+        private EmailAccountSignatureModel _selectedEmailAccountSignatureModelCache;
         private ObservableCollection<EmailAccountSignatureModel> _teamModels;
         private EmailAccountPermission _selectedTeamModel;
         private User _currentLoggedUser;
-        private EnumEnumerationMember _selectedUserEmailPermissionAccount;
-        private List<EnumEnumerationMember> _userEmailAccountsSignatureList;
+        private EnumEnumerationMember _selectedUserEmailAccountListItem;
+        private List<EnumEnumerationMember> _userEmailAccountsList;
         private ObservableCollection<EnumEnumerationMember> _systemUsers;
         private readonly IManageDatabase _manageDatabase;
         private readonly IApplicationAgent _applicationAgent;
@@ -91,8 +91,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // again in ViewLoaded.
             CurrentLoggedUser = _manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false).Result;
             _emailAccountSignaturesModels = new ObservableCollection<EmailAccountSignatureModel>();
-            _emailAccountPermissionModel = new EmailAccountSignatureModel();
-            _selectedEmailAccountPermissionModelCache = new EmailAccountSignatureModel();
+            _emailAccountSignatureModel = new EmailAccountSignatureModel();
+            _selectedEmailAccountSignatureModelCache = new EmailAccountSignatureModel();
             ResetAllActiveButtons();
             _addCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddCommandExecute, () => true));
             _cancelCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandExecute, () => true));
@@ -452,7 +452,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 if(emailFilterModel!=null)
                 {
                     emailFilterModel.IsItemSelected = true;
-                    _emailRulesSettingUC.ListEmailMessages455454.BringIntoView();
+                    _emailRulesSettingUC.EmailRulesListView.BringIntoView();
                 }
                 return _emailFiltersModels;
             }
@@ -554,7 +554,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (emailFilter == null) return;
             // The index chosen here must follow the order of the TestDataWitNull palette. A null
             // or unmatched brush selects index 0.
-            _emailRulesSettingUC.LiveBoxColorFilter.SelectedIndex = GetIndex222(CurrentEmailRulesFilter.BackgroundEmailBrushFilter);
+            _emailRulesSettingUC.LiveBoxColorFilter.SelectedIndex = GetColorIndex(CurrentEmailRulesFilter.BackgroundEmailBrushFilter);
 
             // Setting the folder type first also switches the folder picker on or off for Inbox.
             EmailFolderFilterType = emailFilter.EmailRulesFolderFilterType;
@@ -576,7 +576,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// TestDataWitNull, and null or any unlisted colour gives 0. Colours are compared by value
         /// because every call creates new brush instances.
         /// </summary>
-        internal static int GetIndex222(SolidColorBrush backgroundEmailBrush)
+        internal static int GetColorIndex(SolidColorBrush backgroundEmailBrush)
         {
             SolidColorBrush solidColorBrush = backgroundEmailBrush as SolidColorBrush;
 
@@ -701,14 +701,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
                 List<EmailFolder> emailFolders = new List<EmailFolder>();
                 emailFolders.Add(SelectedUserEmailAccount?.EmailFolder);
-                var emailFoldersFromThree = GetEmailFoldersFromThreee(emailFolders);
-                if (emailFoldersFromThree == null)
+                var emailFoldersFromTree = GetEmailFoldersFromTree(emailFolders);
+                if (emailFoldersFromTree == null)
                 {
-                    emailFoldersFromThree = new List<EmailFolder>();
+                    emailFoldersFromTree = new List<EmailFolder>();
                 }
-                if (emailFoldersFromThree != null && emailFoldersFromThree.Count > 0)
+                if (emailFoldersFromTree != null && emailFoldersFromTree.Count > 0)
                 {
-                    var orderList = new List<EmailFolder>(emailFoldersFromThree.OrderBy(x => x?.Name));
+                    var orderList = new List<EmailFolder>(emailFoldersFromTree.OrderBy(x => x?.Name));
                     foreach (var item in orderList)
                     {
                         _emailFolders.Add(new EnumEnumerationMember()
@@ -726,7 +726,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Depth-first walk that lists each folder before its children and skips null entries. Any
         /// exception ends the walk, and the folders gathered so far are returned.
         /// </summary>
-        private IList<EmailFolder> GetEmailFoldersFromThreee(List<EmailFolder> _tasks)
+        private IList<EmailFolder> GetEmailFoldersFromTree(List<EmailFolder> _tasks)
         {
             List<EmailFolder> emailFolders = null;
             if (emailFolders == null)
@@ -745,7 +745,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     emailFolders.Add(item);
                     if (item.Children?.Count > 0)
                     {
-                        emailFolders.AddRange(GetEmailFoldersFromThreee(item.Children.ToList()));
+                        emailFolders.AddRange(GetEmailFoldersFromTree(item.Children.ToList()));
                     }
                 }
 
@@ -815,11 +815,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _emailAccountPermissionModel;
+                return _emailAccountSignatureModel;
             }
             set
             {
-                _emailAccountPermissionModel = value;
+                _emailAccountSignatureModel = value;
                 OnPropertyChanged("EmailAccountSignatureModel");
             }
         }
@@ -914,15 +914,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedEmailAccountPermissionModel;
+                return _selectedEmailAccountSignatureModel;
             }
             set
             {
-                if (value == _selectedEmailAccountPermissionModel)
+                if (value == _selectedEmailAccountSignatureModel)
                 {
                     return;
                 }
-                _selectedEmailAccountPermissionModel = value;
+                _selectedEmailAccountSignatureModel = value;
                 OnPropertyChanged("SelectedEmailAccountSignatureModel");
             }
         }
@@ -931,31 +931,31 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return _selectedEmailAccountPermissionModelCache;
+                return _selectedEmailAccountSignatureModelCache;
             }
             set
             {
-                if (value == _selectedEmailAccountPermissionModelCache)
+                if (value == _selectedEmailAccountSignatureModelCache)
                 {
                     return;
                 }
-                _selectedEmailAccountPermissionModelCache = value;
+                _selectedEmailAccountSignatureModelCache = value;
                 InitializeTeamModels();
                 OnPropertyChanged("SelectedEmailAccountSignatureModelCache");
             }
         }
 
 
-        public List<EnumEnumerationMember> UserEmailAccountsSignatureList
+        public List<EnumEnumerationMember> UserEmailAccountsList
         {
             get
             {
-                return _userEmailAccountsSignatureList;
+                return _userEmailAccountsList;
             }
             set
             {
-                _userEmailAccountsSignatureList = value;
-                OnPropertyChanged("UserEmailAccountsSignatureList");
+                _userEmailAccountsList = value;
+                OnPropertyChanged("UserEmailAccountsList");
             }
         }
         private Guid? _currentEmaillFilterFolderGuid;
@@ -990,18 +990,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        public EnumEnumerationMember SelectedUserEmailAccountSignatureList
+        public EnumEnumerationMember SelectedUserEmailAccountListItem
         {
             get
             {
-                return _selectedUserEmailPermissionAccount;
+                return _selectedUserEmailAccountListItem;
             }
             set
             {
-                _selectedUserEmailPermissionAccount = value;
+                _selectedUserEmailAccountListItem = value;
                 // Changing the account reloads its signatures, autocomplete addresses and folder
                 // state.
-                OnPropertyChanged("SelectedUserEmailAccountSignatureList");
+                OnPropertyChanged("SelectedUserEmailAccountListItem");
                 InitializeEmailAccountSignatureModels();
                 RefreshListOfInitialisesEmails();
 
@@ -1014,12 +1014,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             get
             {
-                return SelectedUserEmailAccountSignatureList != null ? (EmailAccount)SelectedUserEmailAccountSignatureList.Value : null;
+                return SelectedUserEmailAccountListItem != null ? (EmailAccount)SelectedUserEmailAccountListItem.Value : null;
             }
             set
             {
                 // The account is matched by ID against the listed entries, not by reference.
-                SelectedUserEmailAccountSignatureList = UserEmailAccountsSignatureList.FirstOrDefault(x => x.ID == value.ID);
+                SelectedUserEmailAccountListItem = UserEmailAccountsList.FirstOrDefault(x => x.ID == value.ID);
                 OnPropertyChanged("SelectedUserEmailAccount");
             }
         }
@@ -1030,11 +1030,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (currentUser == null) return;
 
-            if (_userEmailAccountsSignatureList == null)
+            if (_userEmailAccountsList == null)
             {
-                _userEmailAccountsSignatureList = new List<EnumEnumerationMember>();
+                _userEmailAccountsList = new List<EnumEnumerationMember>();
             }
-            UserEmailAccountsSignatureList.Clear();
+            UserEmailAccountsList.Clear();
             // Lists only accounts the user created or may write to, ordered by SMTP address. An
             // account already listed by ID is not added twice.
             var selectedEmailAccounts = currentUser.EmailAccounts?.Where(x =>
@@ -1050,13 +1050,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     enumEnumerationMember.Description = emailAccount.EmailSmtp ?? "";
                     enumEnumerationMember.ID = emailAccount.ID;
                     enumEnumerationMember.Value = emailAccount;
-                    if (_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == emailAccount.ID) == null)
+                    if (_userEmailAccountsList.FirstOrDefault(x => x.ID == emailAccount.ID) == null)
                     {
-                        UserEmailAccountsSignatureList.Add(enumEnumerationMember);
+                        UserEmailAccountsList.Add(enumEnumerationMember);
                     }
                 }
-                UserEmailAccountsSignatureList = _userEmailAccountsSignatureList.ToList();
-                OnPropertyChanged("UserEmailAccountsSignatureList");
+                UserEmailAccountsList = _userEmailAccountsList.ToList();
+                OnPropertyChanged("UserEmailAccountsList");
                 SelectLastActiveUserEmailAccount();
 
             }
@@ -1069,11 +1069,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // taken.
             if (_applicationAgent.SelectLastActiveUserEmailAccountID != 0)
             {
-                SelectedUserEmailAccount = (EmailAccount)(_userEmailAccountsSignatureList.FirstOrDefault(x => x.ID == _applicationAgent.SelectLastActiveUserEmailAccountID) ?? _userEmailAccountsSignatureList.FirstOrDefault())?.Value;
+                SelectedUserEmailAccount = (EmailAccount)(_userEmailAccountsList.FirstOrDefault(x => x.ID == _applicationAgent.SelectLastActiveUserEmailAccountID) ?? _userEmailAccountsList.FirstOrDefault())?.Value;
             }
             else
             {
-                SelectedUserEmailAccount = (EmailAccount)_userEmailAccountsSignatureList.FirstOrDefault()?.Value;
+                SelectedUserEmailAccount = (EmailAccount)_userEmailAccountsList.FirstOrDefault()?.Value;
             }
         }
 
@@ -1223,22 +1223,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
                 // Blocks until the database returns the new ID, which the model needs before it is
                 // added and scrolled to.
-                long addedActionCodeID = _manageDatabase.AddEmailAccountSignatureAsync(emailAccountSignature).Result;
-                EmailAccountSignatureModel.ID = addedActionCodeID;
+                long addedSignatureID = _manageDatabase.AddEmailAccountSignatureAsync(emailAccountSignature).Result;
+                EmailAccountSignatureModel.ID = addedSignatureID;
 
                 _emailAccountSignaturesModels.Add(EmailAccountSignatureModel);
                 _log.Info(String.Format("The signature with the id:/{0}/ was added", EmailAccountSignatureModel.ID), true);
                 OnPropertyChanged("EmailAccountSignaturesModels");
                 ResetAllActiveButtons();
-                ScrollToListViewIndex((ListView)userListView, addedActionCodeID);
+                ScrollToListViewIndex((ListView)userListView, addedSignatureID);
 
             }
             else if (IsEditButtonSelected)
             {
                 // The edit is saved from the copy. If the record no longer exists in the database,
                 // the save stops silently and the edit panel stays open.
-                EmailAccountSignature actionCode = _manageDatabase.GetEmailAccountSignatureAsync(SelectedEmailAccountSignatureModelCache.ID, false).Result;
-                if (actionCode == null)
+                EmailAccountSignature storedSignature = _manageDatabase.GetEmailAccountSignatureAsync(SelectedEmailAccountSignatureModelCache.ID, false).Result;
+                if (storedSignature == null)
                 {
                     return;
                 }
@@ -1250,10 +1250,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // delete olded default as  by default for new
                     ResetAllDefaultSignatures(SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType);
                 }
-                    actionCode.EmailSignatureDefaultType = SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType;
-                actionCode.Name = SelectedEmailAccountSignatureModelCache.Name;
-                actionCode.Text = SelectedEmailAccountSignatureModelCache.TextDescription;
-                _manageDatabase.UpdateEmailAccountSignatureAsync(actionCode);
+                    storedSignature.EmailSignatureDefaultType = SelectedEmailAccountSignatureModelCache.EmailSignatureDefaultType;
+                storedSignature.Name = SelectedEmailAccountSignatureModelCache.Name;
+                storedSignature.Text = SelectedEmailAccountSignatureModelCache.TextDescription;
+                _manageDatabase.UpdateEmailAccountSignatureAsync(storedSignature);
                 // EmailAccountSignatureModel is the edited copy here. Its values are copied onto
                 // the matching row in the list.
                 EmailAccountSignatureModel emailAccountModel = _emailAccountSignaturesModels.Where(x => x.ID == EmailAccountSignatureModel.ID).FirstOrDefault();
@@ -1319,14 +1319,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long binderID)
+        private string GetPathToEmailAccountDirectory(string pathToEmailAccountMainDirectoryName, long emailAccountID)
         {
             string path = null;
             try
             {
                 // Returns null if creating the folder fails with an IO error. CreateDirectory does
                 // nothing when the folder already exists.
-                string emailAccountFolderName = _applicationAgent.EmailAccountFolderName(binderID);
+                string emailAccountFolderName = _applicationAgent.EmailAccountFolderName(emailAccountID);
                 path = System.IO.Path.Combine(pathToEmailAccountMainDirectoryName, emailAccountFolderName);
                 if (!System.IO.Directory.Exists(path))
                 {
@@ -1340,17 +1340,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
             return path;
         }
-        public void ScrollToListViewIndex(ListView listView, long freeDayID)
+        public void ScrollToListViewIndex(ListView listView, long signatureID)
         {
             // Finds the row by ID and uses its Index as the position, which holds because
             // EmailAccountSignaturesModels renumbers Index on every read. The selection is cleared
             // again after scrolling.
-            foreach (EmailAccountSignatureModel freeDayModel in listView.Items)
+            foreach (EmailAccountSignatureModel signatureModel in listView.Items)
             {
-                if (freeDayModel.ID == freeDayID)
+                if (signatureModel.ID == signatureID)
                 {
-                    listView.SelectedItem = listView.Items.GetItemAt(freeDayModel.Index);
-                    listView.ScrollIntoView(listView.Items[freeDayModel.Index]);
+                    listView.SelectedItem = listView.Items.GetItemAt(signatureModel.Index);
+                    listView.ScrollIntoView(listView.Items[signatureModel.Index]);
                     //found the listview item
                     ListViewItem listViewItem = listView.ItemContainerGenerator.ContainerFromItem(listView.SelectedItem) as ListViewItem;
                     if (listViewItem != null)
@@ -1440,21 +1440,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
         private List<string> GetEmailAutocompleteList()
         {
-            List<string> s = new List<string>();
+            List<string> emailAutocompleteList = new List<string>();
             // Addresses come from the selected account, and empty entries are skipped. With no
             // account, the list is empty.
             if (SelectedUserEmailAccount?.EmailAutoCompleteList != null && SelectedUserEmailAccount?.EmailAutoCompleteList.Count > 0)
             {
                 foreach (var item in SelectedUserEmailAccount.EmailAutoCompleteList)
                 {
-                    if (!string.IsNullOrEmpty(item.Email)) s.Add(item.Email);
+                    if (!string.IsNullOrEmpty(item.Email)) emailAutocompleteList.Add(item.Email);
                 }
             }
 
-            return s;
+            return emailAutocompleteList;
         }
         /// <summary>
-        /// The order of this palette sets the indices returned by GetIndex222.
+        /// The order of this palette sets the indices returned by GetColorIndex.
         /// </summary>
         public IEnumerable<SolidColorBrush> TestDataWitNull
         {

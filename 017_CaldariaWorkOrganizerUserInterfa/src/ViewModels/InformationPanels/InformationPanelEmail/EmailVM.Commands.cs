@@ -37,7 +37,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Creates the acceptance-criteria and task commands, resets their buttons and loads the
         /// user's projects, selecting the first one.
         /// </summary>
-        private void InitializeAcceptanceCriteriAPartialConstructor()
+        private void InitializeAcceptanceCriteriaPartialConstructor()
         {
             _addAcceptanceCriteriaCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddAcceptanceCriteriaCommandExecute, () => true));
             _addNewEmailTaskCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddNewEmailTaskCommandExecute, () => true));
@@ -97,7 +97,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// The background colours offered by the colour filter, in the order GetIndex222 counts
+        /// The background colours offered by the colour filter, in the order GetColorIndex counts
         /// them.
         /// </summary>
         private void InitializeColors()
@@ -566,21 +566,21 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void SwitchTasksSortCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
             // Raising the change makes the view re-read the list with the new sort direction.
             OnPropertyChanged(nameof(ListWithEmailMessageModels));
         }
 
-        public bool IsDescendingEnabled
+        public bool IsAscendingEnabled
         {
-            get { return _isDescendingEnabled; }
+            get { return _isAscendingEnabled; }
             set
             {
-                _isDescendingEnabled = value;
-                OnPropertyChanged(nameof(IsDescendingEnabled));
+                _isAscendingEnabled = value;
+                OnPropertyChanged(nameof(IsAscendingEnabled));
             }
         }
-        private bool _isDescendingEnabled;
+        private bool _isAscendingEnabled;
 
         private void SwitchEmailReadUnreadtCommandExecute(object obj)
         {
@@ -663,7 +663,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             InitializeAcceptanceCriteriaModels();
             if (AbsolutePathToEmailBodyDocumentViewer != null)
             {
-                _emailUC?.DocumentViewerName222.CoreWebView2?.Navigate(new Uri(AbsolutePathToEmailBodyDocumentViewer).AbsoluteUri);
+                _emailUC?.EmailBodyWebView.CoreWebView2?.Navigate(new Uri(AbsolutePathToEmailBodyDocumentViewer).AbsoluteUri);
             }
         }
 
@@ -699,7 +699,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnPrintEmailCommandExecute(object obj)
         {
-            _emailUC?.DocumentViewerName222.CoreWebView2?.ShowPrintUI();
+            _emailUC?.EmailBodyWebView.CoreWebView2?.ShowPrintUI();
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private Lazy<ICommand> _responseOneEmailCommand;
         private Lazy<ICommand> _rulesSettingsCommand;
         private Lazy<ICommand> _saveAcceptanceCriteriaCommand;
-        private Lazy<ICommand> _saveEmilFolderCommand;
+        private Lazy<ICommand> _saveEmailFolderCommand;
         private Lazy<ICommand> _secondSignatureCommand;
         private Lazy<ICommand> _selectedEmailModelChangedCommand;
         private Lazy<ICommand> _selectedEmailTaskChangedCommand;
@@ -203,7 +203,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         public ICommand ResponseEmailForwardCommand => _responseEmailForwardCommand.Value;
         public ICommand ResponseOneEmailCommand => _responseOneEmailCommand.Value;
         public ICommand RulesSettingsCommand => _rulesSettingsCommand.Value;
-        public ICommand SaveEmilFolderCommand => _saveEmilFolderCommand.Value;
+        public ICommand SaveEmailFolderCommand => _saveEmailFolderCommand.Value;
         public ICommand SecondSignatureCommand => _secondSignatureCommand.Value;
         public ICommand SelectedEmailModelChangedCommand => _selectedEmailModelChangedCommand.Value;
         public ICommand SelectedHistoryEmailChangedCommand => _selectedHistoryEmailChangedCommand.Value;
@@ -388,7 +388,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// The colleagues the logged user leads; they see their absence reasons.
         /// </summary>
-        public ObservableCollection<EnumEnumerationMember> UserCurrentChildrenIfLeader222 { get; } = new ObservableCollection<EnumEnumerationMember>();
+        public ObservableCollection<EnumEnumerationMember> UserCurrentChildrenIfLeader { get; } = new ObservableCollection<EnumEnumerationMember>();
 
         public string CachePath { get; set; }
 
@@ -471,7 +471,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     OnPropertyChanged(nameof(EmailAttachmentModels));
                     if (!string.IsNullOrEmpty(data.DescriptionSolution))
                     {
-                        _emailUC?.HtmlEmailEditor3422.InsertNewLineWithText(data.DescriptionSolution.Replace(Environment.NewLine, "<br>"));
+                        _emailUC?.HtmlEmailEditor.InsertNewLineWithText(data.DescriptionSolution.Replace(Environment.NewLine, "<br>"));
                     }
                 }
             }
@@ -520,7 +520,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Returns false on any failure and leaves CurrentLoggedUser unchanged in that case.
         /// </summary>
-        public bool RefreshCurrentLooggedUser()
+        public bool RefreshCurrentLoggedUser()
         {
             try
             {

@@ -137,12 +137,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         private IList<FreeDay> _freeDaysTemplate = new List<FreeDay>();
         private static readonly object _locker = new object();
 
-        public AbsenceAbsenceVM(IApplicationAgent applicationAgent , IManageObservableObject manageObservableObject, IManageDatabase managaDatabase, IManageConfiguration manageConfiguration, ILog log, IManageSynchronizationData manageSynchronizationData, IDialogService dialogService, IManageAlarm manageAlarm)
+        public AbsenceAbsenceVM(IApplicationAgent applicationAgent , IManageObservableObject manageObservableObject, IManageDatabase manageDatabase, IManageConfiguration manageConfiguration, ILog log, IManageSynchronizationData manageSynchronizationData, IDialogService dialogService, IManageAlarm manageAlarm)
             : base(applicationAgent, manageObservableObject)
         {
             try
             {
-                _manageDatabase = managaDatabase;
+                _manageDatabase = manageDatabase;
                 _applicationAgent = applicationAgent;
                 _manageConfiguration = manageConfiguration;
                 _log = log;
@@ -154,7 +154,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _halfDayVacationAndHomeOfficeButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(HalfDayVacationAndHomeOfficeButtonExecute, () => true)); ;
                 _overtimeVacationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OvertimeVacationButtonExecute, () => true)); ;
                 _businessTripButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(BusinessTripButtonExecute, () => true)); ;
-                _anotherAbsenceDayButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AnotherAbsenceDaypButtonExecute, () => true)); ;
+                _anotherAbsenceDayButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AnotherAbsenceDayButtonExecute, () => true)); ;
                 _notPaidVacationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(NotPaidVacationButtonExecute, () => true)); ;
                 _workPresenceButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(WorkPresenceButtonExecute, () => true)); ;
                 _babyVacationButtonCommand = new Lazy<ICommand>(() => new RelayParameterCommand(BabyVacationButtonExecute, () => true)); ;
@@ -219,23 +219,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var monthreports = CurrentUser.MonthReports.Where(x => x.Month == DateTime.Today.Month || x.IsLocked);
             var yearreports = CurrentUser.YearReports.ToList();
             double countWorkTimeMinutesNextMonth = 0;
-            foreach (var stuff in monthreports)
+            foreach (var monthReport in monthreports)
             {
-                countWorkTimeMinutesNextMonth += stuff.OverTime;                              
+                countWorkTimeMinutesNextMonth += monthReport.OverTime;                              
             }
 
             // Includes only locked months other than the current month of the current year.
             var monthreportsWithoutCurrentMonth = CurrentUser.MonthReports.Where(x => !(x.Month == DateTime.Today.Month && x.Year == DateTime.Today.Year) && x.IsLocked);
             double countWorkTimeMinutes = 0;
-            foreach (var stuff in monthreportsWithoutCurrentMonth)
+            foreach (var monthReport in monthreportsWithoutCurrentMonth)
             {
-                countWorkTimeMinutes += stuff.OverTime;                
+                countWorkTimeMinutes += monthReport.OverTime;                
             }
 
             double countOvertimeVacationMinutes = 0;
-            foreach (var stuff in yearreports)
+            foreach (var yearReport in yearreports)
             {
-                countOvertimeVacationMinutes += stuff.CountOfOvertimeVacationMinutes;                
+                countOvertimeVacationMinutes += yearReport.CountOfOvertimeVacationMinutes;                
             }
 
             // A zero monthly total gives a balance of 0, whatever overtime vacation was booked.
@@ -247,7 +247,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // The booked overtime-vacation minutes are subtracted from the total, whatever its
                 // sign. Example: 600 - 120 = 480.
-                SaldoCount = countWorkTimeMinutesNextMonth > 0 ? countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes : countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes;
+                SaldoCount = countWorkTimeMinutesNextMonth - countOvertimeVacationMinutes;
             }
 
             var currText = string.Empty;
@@ -278,24 +278,24 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 SaldoCountWithoutCurrentMonth = countWorkTimeMinutes < 0 ? countWorkTimeMinutes + countOvertimeVacationMinutes : countWorkTimeMinutes - countOvertimeVacationMinutes;
             }
 
-            var currectTerxt = string.Empty;
+            var currentText = string.Empty;
 
             if (SaldoCountWithoutCurrentMonth < 0)
             {
-                currectTerxt = "-";
+                currentText = "-";
             }
             else if (SaldoCountWithoutCurrentMonth > 0)
             {
-                currectTerxt = "+";
+                currentText = "+";
             }
             else if (SaldoCountWithoutCurrentMonth == 0)
             {
-                currectTerxt = "";
+                currentText = "";
             }
-            SaldoCountWithoutCurrentMonthText = currectTerxt + StringOperationHelper.GetTimeFormatFromMinutesOnlyHours((int)SaldoCountWithoutCurrentMonth);
+            SaldoCountWithoutCurrentMonthText = currentText + StringOperationHelper.GetTimeFormatFromMinutesOnlyHours((int)SaldoCountWithoutCurrentMonth);
         }
 
-        public bool IsCurrentLoggedUserEquelToSelectedUser
+        public bool IsCurrentLoggedUserEqualToSelectedUser
         {
             get { return CurrentLoggedUser.ID == CurrentUser.ID; }
         }
@@ -489,7 +489,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _currentUser = value;
                 OnPropertyChanged(nameof(CurrentUser));
                 CalculateRestVacationCount();
-                OnPropertyChanged(nameof(IsCurrentLoggedUserEquelToSelectedUser));
+                OnPropertyChanged(nameof(IsCurrentLoggedUserEqualToSelectedUser));
             }
         }
         public User CurrentLoggedUser
@@ -772,7 +772,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Only a request that is still Requested has its copies and alarms removed.
                     // Decided requests keep their approver copies, and only the request itself is
                     // deleted.
-                    var absenceRequests = _manageDatabase.GetAbsenceRequestAsync().Result.Where(x
+                    var absenceRequests = _manageDatabase.GetAbsenceRequestsAsync().Result.Where(x
                         => x.GUID == SelectedAbsenceRequestModel.GUID && x.IsCopy == true);
 
                     foreach (var absenceRequest in absenceRequests)
@@ -1345,14 +1345,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     // Each day is stored as its own row, then read back by its new ID, so the
                     // request refers to the stored entities.
                     var originalAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequest.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(originalAbsencePresenceTimeBookingId).Result);
+                    absenceRequest.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(originalAbsencePresenceTimeBookingId).Result);
                 }
                 if (absenceRequest.RequestedAbsencePresenceTimeBookings == null)
                     absenceRequest.RequestedAbsencePresenceTimeBookings = new Collection<AbsencePresenceTimeBooking>();
                 foreach (var destination in GetOriginalRequestedAbsenceDays(SelectedAbsencesPresenceTimeBookingModels))
                 {
                     var requestedAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequest.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(requestedAbsencePresenceTimeBookingId).Result);
+                    absenceRequest.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(requestedAbsencePresenceTimeBookingId).Result);
                 }
                 absenceRequest.RequestedBy = CurrentUser;
                 absenceRequest.UpdatedDate = DateTime.Now;
@@ -1372,14 +1372,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void CreateCopiesForAbsenceRequestResponsibles(AbsenceRequest absenceRequestOriginal)
         {
-            foreach (var absenceResposible in absenceRequestOriginal.AbsenceResponsibles)
+            foreach (var absenceResponsible in absenceRequestOriginal.AbsenceResponsibles)
             {
                 var absenceRequestCopy = new AbsenceRequest();
                 absenceRequestCopy.AbsenceDaysCount = absenceRequestOriginal.AbsenceDaysCount;
                 absenceRequestCopy.AbsenceDecisionType = absenceRequestOriginal.AbsenceDecisionType;
                 absenceRequestCopy.IsCopy = true;
                 absenceRequestCopy.GUID = absenceRequestOriginal.GUID;
-                absenceRequestCopy.CopiedForUser = absenceResposible.User;
+                absenceRequestCopy.CopiedForUser = absenceResponsible.User;
                 if (absenceRequestCopy.AbsenceResponsibles == null)
                     absenceRequestCopy.AbsenceResponsibles = new Collection<AbsenceResponsible>();
                 // The approver list is worked out again for each copy rather than taken from the
@@ -1395,18 +1395,18 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 foreach (var destination in GetOriginalRequestedAbsenceDays(OriginalRequestAbsencesPresenceTimeBookingModels))
                 {
                     var originalAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequestCopy.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(originalAbsencePresenceTimeBookingId).Result);
+                    absenceRequestCopy.OriginalAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(originalAbsencePresenceTimeBookingId).Result);
                 }
                 if (absenceRequestCopy.RequestedAbsencePresenceTimeBookings == null)
                     absenceRequestCopy.RequestedAbsencePresenceTimeBookings = new Collection<AbsencePresenceTimeBooking>();
                 foreach (var destination in GetOriginalRequestedAbsenceDays(SelectedAbsencesPresenceTimeBookingModels))
                 {
                     var requestedAbsencePresenceTimeBookingId = _manageDatabase.AddAbsencePresenceTimeBookingAsync(destination).Result;
-                    absenceRequestCopy.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingsAsync(requestedAbsencePresenceTimeBookingId).Result);
+                    absenceRequestCopy.RequestedAbsencePresenceTimeBookings.Add(_manageDatabase.GetAbsencePresenceTimeBookingAsync(requestedAbsencePresenceTimeBookingId).Result);
                 }
                 absenceRequestCopy.RequestedBy = absenceRequestOriginal.RequestedBy;
                 absenceRequestCopy.UpdatedDate = absenceRequestOriginal.UpdatedDate;
-                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, absenceResposible.User, AlarmEventType.Task, typeof(AbsenceRequestsUC), typeof(CommandPanelMainVM), "Vacation request", absenceRequestCopy.GUID, AlarmType.ObservableObject);                
+                _manageAlarm.SendAlarmToUser(CurrentLoggedUser, absenceResponsible.User, AlarmEventType.Task, typeof(AbsenceRequestsUC), typeof(CommandPanelMainVM), "Vacation request", absenceRequestCopy.GUID, AlarmType.ObservableObject);                
                 _manageDatabase.AddAbsenceRequestAsync(absenceRequestCopy);
             }
 
@@ -1641,7 +1641,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 // A missing template is replaced with the default one on the User object itself,
                 // so later calls reuse it.
-                currentUser.WorkTimeTemplate = GetDefaultUSerWorktimeTemplate();
+                currentUser.WorkTimeTemplate = GetDefaultUserWorktimeTemplate();
             }
             switch (selectedPresenceTimeBookingModel?.DateToday.DayOfWeek)
             {
@@ -2129,7 +2129,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (_userLocalCache.WorkTimeTemplate == null)
             {
-                _userLocalCache.WorkTimeTemplate = GetDefaultUSerWorktimeTemplate();
+                _userLocalCache.WorkTimeTemplate = GetDefaultUserWorktimeTemplate();
             }
 
             switch (bookkingDate.DayOfWeek)
@@ -2226,7 +2226,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return false;
         }
 
-        private WorkTimeUserTemaplate GetDefaultUSerWorktimeTemplate()
+        private WorkTimeUserTemaplate GetDefaultUserWorktimeTemplate()
         {
             var defaultWorkTimeUserTemaplate = new WorkTimeUserTemaplate();
             var defaultWorkTimeTemplate = _manageDatabase.GetDefaultWorkTimeTemplateAsync().Result;
@@ -2326,22 +2326,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsSickWithoutAcknowledgedButtonActive = false;
             IsPaidLeaveButtonActive = false;
             Description = string.Empty;
-            RestetSelectedAbsenceDay();
+            ResetSelectedAbsenceDay();
         }
 
-        private void RestetSelectedAbsenceDay()
+        private void ResetSelectedAbsenceDay()
         {
             // Only days in the shown month are restored. Snapshots for other months are dropped
             // together with the selections.
             foreach(var original in OriginalRequestAbsencesPresenceTimeBookingModels)
             {
-                foreach(var djeSelected in PresenceTimeBookingModelsMonthDays)
+                foreach(var monthDay in PresenceTimeBookingModelsMonthDays)
                 {
-                    if (original.DateToday.Date.CompareTo(djeSelected.DateToday.Date) == 0)
+                    if (original.DateToday.Date.CompareTo(monthDay.DateToday.Date) == 0)
                     {
-                        djeSelected.IsSelected = false;
-                        djeSelected.PresenceType = GetOriginalPresenceType(djeSelected);
-                        djeSelected.WasPresent = djeSelected.WasPresent == false ? null : djeSelected.WasPresent;
+                        monthDay.IsSelected = false;
+                        monthDay.PresenceType = GetOriginalPresenceType(monthDay);
+                        monthDay.WasPresent = monthDay.WasPresent == false ? null : monthDay.WasPresent;
                         break;
                     }
                 }
@@ -2405,7 +2405,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             IsBusinessTripButtonActive = true;
         }
 
-        private void AnotherAbsenceDaypButtonExecute(object obj)
+        private void AnotherAbsenceDayButtonExecute(object obj)
         {
             SetAllActiveButtonsOnInactive();
             IsAnotherAbsenceDayButtonActive = true;

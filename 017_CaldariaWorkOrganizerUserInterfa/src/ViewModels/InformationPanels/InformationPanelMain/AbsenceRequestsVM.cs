@@ -68,7 +68,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         internal void InitializeAbsenceRequests()
         {
             AbsenceRequests.Clear();
-            foreach (var absenceRequest in _manageDatabase.GetAbsenceRequestAsync(true).Result
+            foreach (var absenceRequest in _manageDatabase.GetAbsenceRequestsAsync(true).Result
                 .Where(x => x.IsCopy && x.CopiedForUser?.ID == _applicationAgent.CurrentUserID && x.AbsenceDecisionType == AbsenceDecisionType.Requested))
             {
                 AbsenceRequests.Add(absenceRequest);
@@ -92,9 +92,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 SelectedAbsenceRequest.AbsenceDecisionType = absenceDecisionType;
                 SelectedAbsenceRequest.UpdatedDate = DateTime.Now;
-                _manageDatabase.UpdateAbsencerequestAsync(SelectedAbsenceRequest).Wait();
+                _manageDatabase.UpdateAbsenceRequestAsync(SelectedAbsenceRequest).Wait();
 
-                var original = _manageDatabase.GetAbsenceRequestAsync(true).Result.FirstOrDefault(x => x.GUID == SelectedAbsenceRequest.GUID && !x.IsCopy);
+                var original = _manageDatabase.GetAbsenceRequestsAsync(true).Result.FirstOrDefault(x => x.GUID == SelectedAbsenceRequest.GUID && !x.IsCopy);
                 if (original != null)
                 {
                     var responsibles = original.AbsenceResponsibles;
@@ -105,7 +105,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     original.AbsenceDecisionType = responsibles.Any(x => x.AbsenceDecisionType != AbsenceDecisionType.Accepted && x.AbsenceDecisionType != AbsenceDecisionType.Declined) ? AbsenceDecisionType.Pending
                         : responsibles.All(x => x.AbsenceDecisionType == AbsenceDecisionType.Accepted) ? AbsenceDecisionType.AcceptedByAllResponsibles : AbsenceDecisionType.DeclinedByAllResponsibles;
                     original.UpdatedDate = DateTime.Now;
-                    _manageDatabase.UpdateAbsencerequestAsync(original).Wait();
+                    _manageDatabase.UpdateAbsenceRequestAsync(original).Wait();
                 }
                 InitializeAbsenceRequests();
             }

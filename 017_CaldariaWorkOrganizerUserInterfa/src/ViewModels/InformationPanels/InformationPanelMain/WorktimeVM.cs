@@ -101,10 +101,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
 
-        private bool UserIsLeaderOrDeputyOrVacationConfirmator2(long? currentUserID)
+        private bool UserIsLeaderOrDeputyOrVacationConfirmatorOfSelectedTeam(long? currentUserID)
         {
-            var isLeaderOrDeputyOrConfirmator = false;
-
             if (currentUserID == CurrentTeamItem?.TeamDeputyId ||
                 currentUserID == CurrentTeamItem?.TeamLeaderId)
             {
@@ -119,13 +117,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            return isLeaderOrDeputyOrConfirmator;
+            return false;
         }
 
         private bool UserIsLeaderOrDeputyOrVacationConfirmator(long? currentUserID)
         {
-            var isLeaderOrDeputyOrConfirmator = false;
-
             if (currentUserID == UserCurrentTeam?.TeamDeputyId ||
                 currentUserID == UserCurrentTeam?.TeamLeaderId)
             {
@@ -134,7 +130,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             if (UserCurrentTeam == null)
             {
-                return isLeaderOrDeputyOrConfirmator;
+                return false;
             }
 
             foreach (var confirmator in UserCurrentTeam.SicknessConfirmators)
@@ -145,7 +141,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
             }
 
-            return isLeaderOrDeputyOrConfirmator;
+            return false;
         }
 
         #endregion
@@ -261,9 +257,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 PhoneNumberOffice = user.PhoneNumberOffice,
                 PhoneNumberMobile = user.PhoneNumberMobile,
                 PathToImage = !string.IsNullOrEmpty(user.PathToImage) ? Path.Combine(pathToUserImages, user.PathToImage??"") : Path.Combine(pathToUserImages, @"default_user_image.png"),
-                PresenceTimeBookingModels = GetPresenceTimeBookingMOdels(user),
-                PresenceTimeBookingMonthModels = GetPresenceTimeBookingMonthMOdels(user),
-                PresenceTimeBookingYearModels = GetPresenceTimeBookingYearMOdels(user),
+                PresenceTimeBookingModels = GetPresenceTimeBookingModels(user),
+                PresenceTimeBookingMonthModels = GetPresenceTimeBookingMonthModels(user),
+                PresenceTimeBookingYearModels = GetPresenceTimeBookingYearModels(user),
                 PresenceTimeBookingMonthReportModels = GetPresenceTimeBookingMonthReportModels(user),
             };
 
@@ -418,7 +414,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Returns an empty list unless the month view is enabled. Otherwise it gives one entry per
         /// stored report of the chosen year, in month order.
         /// </summary>
-        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingMonthMOdels(CommonLayout.Database.Models.User userFromDatabase)
+        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingMonthModels(CommonLayout.Database.Models.User userFromDatabase)
         {
             var presenceTimeBookingMonthModels = new ObservableCollection<PresenceTimeBookingMonthModel>();
 
@@ -479,7 +475,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Returns an empty list unless the year view is enabled. Otherwise it returns four
         /// entries, one per year from year-3 to year, each summing that year's month reports.
         /// </summary>
-        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingYearMOdels(CommonLayout.Database.Models.User userFromDatabase)
+        private ObservableCollection<PresenceTimeBookingMonthModel> GetPresenceTimeBookingYearModels(CommonLayout.Database.Models.User userFromDatabase)
         {
             var presenceTimeBookingMonthModels = new ObservableCollection<PresenceTimeBookingMonthModel>();
 

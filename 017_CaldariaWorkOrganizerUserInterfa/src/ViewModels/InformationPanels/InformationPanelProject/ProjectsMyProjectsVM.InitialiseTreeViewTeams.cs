@@ -28,7 +28,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Guard that lets callers stop the tree from being rebuilt; when it is false, the tree
             // and the task cache keep their current contents.
-            if (_inizialiseThreeViewIsAllowed == false)
+            if (_initialiseTreeViewIsAllowed == false)
             {
                 return;
             }
@@ -145,7 +145,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Planning mode does not test IsActive or the support-desk flag. Instead it keeps
                 // the tasks accepted by
                 // IsActiveFalseOrAssigneAndResponsibleAreNullEmptyAndOnlyTaskOrIdea.
-                if (IsDescendingEnabled)
+                if (IsAscendingEnabled)
                 {
                     // In this branch the innermost tiebreaker is an ascending OrderBy, so the
                     // oldest CreatedDate comes first among ties.
@@ -229,7 +229,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
             // The tree is built from the filtered, ordered list. The unfiltered copy stays in
             // _tasksCache.
-            InitializeThreeViewTasks(tasks);
+            InitializeTreeViewTasks(tasks);
 
             // The sprint's planned tasks are loaded after the tree is filled, and only in planning
             // mode.

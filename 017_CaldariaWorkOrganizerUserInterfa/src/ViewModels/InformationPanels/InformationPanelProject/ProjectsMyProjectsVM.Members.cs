@@ -184,13 +184,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsDescendingEnabled
+        public bool IsAscendingEnabled
         {
-            get => _isDescendingEnabled;
+            get => _isAscendingEnabled;
             set
             {
-                _isDescendingEnabled = value;
-                OnPropertyChanged(nameof(IsDescendingEnabled));
+                _isAscendingEnabled = value;
+                OnPropertyChanged(nameof(IsAscendingEnabled));
             }
         }
 
@@ -334,13 +334,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public bool IsPlanningButtoActive
+        public bool IsPlanningButtonActive
         {
-            get => _isPlanningButtoActive;
+            get => _isPlanningButtonActive;
             set
             {
-                _isPlanningButtoActive = value;
-                OnPropertyChanged(nameof(IsPlanningButtoActive));
+                _isPlanningButtonActive = value;
+                OnPropertyChanged(nameof(IsPlanningButtonActive));
             }
         }
 
@@ -474,13 +474,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             }
         }
 
-        public double ResultMAxEffortOfSprintInHours
+        public double ResultMaxEffortOfSprintInHours
         {
-            get => _resultMAxEffortOfSprint;
+            get => _resultMaxEffortOfSprint;
             set
             {
-                _resultMAxEffortOfSprint = value;
-                OnPropertyChanged(nameof(ResultMAxEffortOfSprintInHours));
+                _resultMaxEffortOfSprint = value;
+                OnPropertyChanged(nameof(ResultMaxEffortOfSprintInHours));
             }
         }
 
@@ -650,9 +650,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         public bool UserCanAddNewTask => UserIsOwnerOfProject || UserIsMemberOfTheProject(CurrentLoggedUser, SelectedProjectNow);
 
-        public double ResultMAxEffortOfSprintInDays => WorkTimeProDayMiddle > 0 ? ResultMAxEffortOfSprintInHours / 60 / WorkTimeProDayMiddle : 0;
+        public double ResultMaxEffortOfSprintInDays => WorkTimeProDayMiddle > 0 ? ResultMaxEffortOfSprintInHours / 60 / WorkTimeProDayMiddle : 0;
 
-        public string ResultMAxEffortOfSprintInDaysText => string.Format("{0:0.##}", ResultMAxEffortOfSprintInDays);
+        public string ResultMaxEffortOfSprintInDaysText => string.Format("{0:0.##}", ResultMaxEffortOfSprintInDays);
 
         public double MiddleEffortUserInProject => WorkTimeProDayMiddle;
 
@@ -690,17 +690,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             _deleteDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnDeleteDocumentCommentCommandExecute, () => true));
             _answerDocumentCommentCommand = new Lazy<ICommand>(() => new RelayParameterCommand(OnAnswerDocumentCommentCommandExecute, () => true));
             _onlyProjectMembersCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectMembersCanSeeTheComment = !_onlyProjectMembersCanSeeTheComment, () => true));
-            _onlyInternalUsersEmplyeeCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectInternalUsersCanSeeTheComment = !_onlyProjectInternalUsersCanSeeTheComment, () => true));
+            _onlyInternalUsersEmployeeCanSeeTheCommentCommand = new Lazy<ICommand>(() => new RelayCommand(() => _onlyProjectInternalUsersCanSeeTheComment = !_onlyProjectInternalUsersCanSeeTheComment, () => true));
             _documentHasGotNewComments = false;
         }
 
         private void InitializeRelationsPartialConstructor()
         {
-            _addTAskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddVersionCommandExecute, () => true));
-            _saveTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveVersionCommandExecute, () => true));
-            _cancelTaskRelationCommand = new Lazy<ICommand>(() => new RelayCommand(CancelCommandExecute, () => true));
-            _editTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditVersionCommandExecute, () => true));
-            _deleteTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteVersionCommandExecute, () => true));
+            _addTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(AddTaskRelationCommandExecute, () => true));
+            _saveTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(SaveTaskRelationCommandExecute, () => true));
+            _cancelTaskRelationCommand = new Lazy<ICommand>(() => new RelayCommand(CancelTaskRelationCommandExecute, () => true));
+            _editTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(EditTaskRelationCommandExecute, () => true));
+            _deleteTaskRelationCommand = new Lazy<ICommand>(() => new RelayParameterCommand(DeleteTaskRelationCommandExecute, () => true));
         }
 
         private void InitializeAcceptanceCriteriAPartialConstructor()
@@ -714,14 +714,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         /// <summary>
         /// The help desk shows its support tasks in its own task tree and chooses the team in its
-        /// own team tree (SelectedItemChanged222).
+        /// own team tree (TeamSelectedItemChanged).
         /// </summary>
         private void InitializeHelpDeskPartialConstructor()
         {
             _treeViewTasks = _projectHelpDeskUC.TreeViewDocuments;
             _treeViewTasks.Items.IsLiveSorting = true;
-            _treeViewTeams222 = _projectHelpDeskUC.TreeViewTeams222;
-            InitialiseTreeViewTeams222();
+            _helpDeskTreeViewTeams = _projectHelpDeskUC.TreeViewTeams;
+            InitialiseHelpDeskTreeViewTeams();
             _treeViewTaskStructure = _projectHelpDeskUC.TreeViewTaskStructure;
             _treeViewTaskStructure.Items.IsLiveSorting = true;
         }
@@ -855,7 +855,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private void OnRefreshDocumentCommentsCommandExecute(object obj)
         {
-            RefreshCurrenTaskModel();
+            RefreshCurrentTaskModel();
             InitializeDocumentComments(false);
             OnPropertyChanged(nameof(CurrentTaskModel));
         }
@@ -939,7 +939,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             SelectItemInCurrentSprintTaskItemModels();
         }
 
-        private void UpPlanningTaksItemCommandExecute(object obj)
+        private void UpPlanningTaskItemCommandExecute(object obj)
         {
             MovePlanningTaskItem(obj as Models.Task.TaskModel, -1);
         }
@@ -1015,7 +1015,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private void ManuallySortIsActiveCommandExecute(object obj)
         {
-            IsDescendingEnabled = !IsDescendingEnabled;
+            IsAscendingEnabled = !IsAscendingEnabled;
         }
 
         private void ReturnToMainTaskFromRelationTaskViewCommandExecute(object obj)
@@ -1052,12 +1052,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             BinderModel = obj as ProjectModel ?? BinderModel;
         }
 
-        private void OnSelectedTAskAcceptanceCriteriaChangedCommandExecute(object obj)
+        private void OnSelectedTaskAcceptanceCriteriaChangedCommandExecute(object obj)
         {
             CurrentAcceptanceCriteriaModel = obj as Models.Task.TaskAcceptanceCriteriaModel;
         }
 
-        private void OnSelectedTAskRelationChangedCommandExecute(object obj)
+        private void OnSelectedTaskRelationChangedCommandExecute(object obj)
         {
             CurrentTaskRelationModel = obj as Models.TaskRelation.TaskRelationModel;
         }

@@ -92,7 +92,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// DispatcherObjects they may only be touched on the thread that created them, normally the
         /// UI thread.
         /// </summary>
-        private TreeView _treeViewTeams222;
+        private TreeView _helpDeskTreeViewTeams;
 
         private TreeView _treeViewTasks;
 
@@ -266,7 +266,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private double _widthColumnTasks;
 
-        private bool _isThreeViewActiveListViewInactive;
+        private bool _isTreeViewActiveListViewInactive;
 
         private ObservableCollection<EnumEnumerationMember> _workspaceFilters;
 
@@ -317,11 +317,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool _isMyPlaningButtonActive;
 
-        private bool _isDescendingEnabled;
+        private bool _isAscendingEnabled;
 
         private bool _isPlanningViewActive;
 
-        private bool _isPlanningButtoActive;
+        private bool _isPlanningButtonActive;
 
         /// <summary>
         /// The sprint currently shown in planning. The next and current sprint flags below describe
@@ -349,7 +349,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// </summary>
         private int _reallyCountOfDaysOfSprint;
 
-        private double _resultMAxEffortOfSprint;
+        private double _resultMaxEffortOfSprint;
 
         private double _workTimeProDayMiddle;
 
@@ -358,7 +358,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Info text and report name are strings built for the selected sprint.
         /// </summary>
-        private string _infoOfSelectedSpriontText;
+        private string _infoOfSelectedSprintText;
 
         private ObservableCollection<Models.Task.TaskModel> _currentSprintOpenTaskItemModels;
 
@@ -478,23 +478,23 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private TaskPriority _starySupportTaskPriority;
 
-        private ObservableCollection<Models.SupportLabel.SupportLabelModel> _projectSupportLabelModels222;
+        private ObservableCollection<Models.SupportLabel.SupportLabelModel> _helpDeskSupportLabelModels;
 
         private Models.Project.ProjectModel _selectedProjectByUser;
 
         private Models.SupportLabel.SupportLabelModel _selectedSupportByUser;
 
-        private ObservableCollection<Models.Task.TaskModel> _lastUpdatedDocumentsItemModels222;
+        private ObservableCollection<Models.Task.TaskModel> _lastUpdatedSupportTaskModels;
 
-        private ObservableCollection<Models.User> _publicMembersModelsWWW;
+        private ObservableCollection<Models.User> _watcherCandidateModels;
 
         /// <summary>
-        /// A second member list kept next to _publicMembersModelsWWW, used together with
-        /// _findPublicMemberTextBoxWWW.
+        /// A second member list kept next to _watcherCandidateModels, used together with
+        /// _findTaskWatcherTextBox.
         /// </summary>
-        private ObservableCollection<Models.User> _publicMembersCopyModelsWWW;
+        private ObservableCollection<Models.User> _watcherCandidateCopyModels;
 
-        private string _findPublicMemberTextBoxWWW;
+        private string _findTaskWatcherTextBox;
 
         private Models.User _selectedTaskWatcherMemberModel;
 
@@ -510,7 +510,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private bool lowPriorityActive;
 
-        private bool _isSupperLabelEnabled;
+        private bool _isSupportLabelEnabled;
 
         private string _findSupportTasksTextBox;
 
@@ -518,15 +518,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private ObservableCollection<Models.Task.TaskModel> _foundSupportTasksAfterFilter;
 
-        private bool _isAddVersionButtonEnabled;
+        private bool _isAddTaskRelationButtonEnabled;
 
-        private bool _isEditVersionButtonEnabled;
+        private bool _isEditTaskRelationButtonEnabled;
 
         /// <summary>
         /// Typed as task relation models, even though the name and the version commands refer to
         /// versions.
         /// </summary>
-        private ObservableCollection<Models.TaskRelation.TaskRelationModel> _versionModels;
+        private ObservableCollection<Models.TaskRelation.TaskRelationModel> _sortedTaskRelationModels;
 
         private Models.TaskRelation.TaskRelationModel _currentTaskRelationModel;
 
@@ -545,7 +545,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// Setting it from one panel changes it for all the others, and it outlives any single
         /// instance.
         /// </summary>
-        private static bool _inizialiseThreeViewIsAllowed;
+        private static bool _initialiseTreeViewIsAllowed;
 
         private bool _isMyReportActive;
 
@@ -607,7 +607,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private Lazy<ICommand> _onlyProjectMembersCanSeeTheCommentCommand;
 
-        private Lazy<ICommand> _onlyInternalUsersEmplyeeCanSeeTheCommentCommand;
+        private Lazy<ICommand> _onlyInternalUsersEmployeeCanSeeTheCommentCommand;
 
         private Lazy<ICommand> _findProjectsCommand;
 
@@ -615,11 +615,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private Lazy<ICommand> _selectedSupportChangedCommand;
 
-        private readonly Lazy<ICommand> _addPublicMemberToBinderCommandWWW;
+        private readonly Lazy<ICommand> _addTaskWatcherCommand;
 
-        private readonly Lazy<ICommand> _deletePublicMemberFromBinderCommandWWW;
+        private readonly Lazy<ICommand> _deleteTaskWatcherCommand;
 
-        private readonly Lazy<ICommand> _findPublicMembersCommandWWW;
+        private readonly Lazy<ICommand> _findTaskWatchersCommand;
 
         private Lazy<ICommand> _lowPriorityCommand;
 
@@ -631,7 +631,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _findSupportTasksCommand;
 
-        private Lazy<ICommand> _addTAskRelationCommand;
+        private Lazy<ICommand> _addTaskRelationCommand;
 
         private Lazy<ICommand> _cancelTaskRelationCommand;
 
@@ -713,15 +713,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private Lazy<ICommand> _selectedProjectBinderChangedCommand;
 
-        private Lazy<ICommand> _selectedTAskRelationChangedCommand;
+        private Lazy<ICommand> _selectedTaskRelationChangedCommand;
 
-        private Lazy<ICommand> _selectedTAskAcceptanceCriteriaChangedCommand;
+        private Lazy<ICommand> _selectedTaskAcceptanceCriteriaChangedCommand;
 
         private readonly Lazy<ICommand> _assigneTaskToMeCommand;
 
-        private readonly Lazy<ICommand> _addRemoceSprintFromTaskCommand;
+        private readonly Lazy<ICommand> _addRemoveSprintFromTaskCommand;
 
-        private readonly Lazy<ICommand> _addRemoceNextSprintToTaskCommand;
+        private readonly Lazy<ICommand> _addRemoveNextSprintToTaskCommand;
 
         private readonly Lazy<ICommand> _assigneTestedByToMeCommand;
 
@@ -735,7 +735,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _questionStateCommand;
 
-        private readonly Lazy<ICommand> _asnswerStateCommand;
+        private readonly Lazy<ICommand> _answerStateCommand;
 
         private readonly Lazy<ICommand> _laterStateCommand;
 
@@ -745,7 +745,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _rejectedStateCommand;
 
-        private readonly Lazy<ICommand> _switchTaskThreeViewListViewCommand;
+        private readonly Lazy<ICommand> _switchTaskTreeViewListViewCommand;
 
         private readonly Lazy<ICommand> _refreshTasksCommand;
 
@@ -775,7 +775,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _taskIsInTimeFilterCommand;
 
-        private readonly Lazy<ICommand> _taskIsVisibleForSupportHelpDeskilterCommand;
+        private readonly Lazy<ICommand> _taskIsVisibleForSupportHelpDeskFilterCommand;
 
         private readonly Lazy<ICommand> _projectPlanningTaskArePlannedCommand;
 
@@ -783,7 +783,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _taskIsActiveFilterCommand;
 
-        private readonly Lazy<ICommand> _refreshLatUpdatedTasksCommand;
+        private readonly Lazy<ICommand> _refreshLastUpdatedTasksCommand;
 
         private readonly Lazy<ICommand> _calculateEffortRefreshCommand;
 
@@ -819,11 +819,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
 
         private readonly Lazy<ICommand> _downPlanningTaskItemCommand;
 
-        private readonly Lazy<ICommand> _upPlanningTaksItemCommand;
+        private readonly Lazy<ICommand> _upPlanningTaskItemCommand;
 
         private readonly Lazy<ICommand> _responseEmailButtonCommand;
 
-        private readonly Lazy<ICommand> _taskHAsSprintsFilterCommand;
+        private readonly Lazy<ICommand> _taskHasSprintsFilterCommand;
 
         private readonly Lazy<ICommand> _showAdditionalMenuInProjectCommand;
 

@@ -39,10 +39,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         private ColorType _colorType;
         private string _selectedDatabaseNameLabel;
         private readonly Lazy<ICommand> _saveCommand;
-        private readonly IManageDatabase _manageDatabnase;
+        private readonly IManageDatabase _manageDatabase;
         private readonly IManageConfiguration _manageConfiguration;
-        private DatabasePath _selectedScriptNameWithScript;
-        private ObservableCollection<EnumEnumerationMember> _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
+        private DatabasePath _selectedDatabasePath;
+        private ObservableCollection<EnumEnumerationMember> _databasePaths = new ObservableCollection<EnumEnumerationMember>();
         /// <summary>
         /// 	Constructor of the ChangeDatabaseVM calss
         /// </summary>
@@ -55,7 +55,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             IManageDatabase manageDatabase, ILog log, IManageConfiguration manageConfiguration)
             : base(applicationAgent, manageObservableObject)
         {
-            _manageDatabnase = manageDatabase;
+            _manageDatabase = manageDatabase;
             _applicationAgent = applicationAgent;
             _manageObservableObject = manageObservableObject;
             _manageConfiguration = manageConfiguration;
@@ -64,34 +64,34 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             // record is selected.
             _saveCommand = new Lazy<ICommand>(() => new RelayCommand(SaveCommandExecute, () => true));
             _log = log;
-            InitialiseScriptNameWithScriptValue();
+            InitialiseDatabasePaths();
         }
 
-        public ObservableCollection<EnumEnumerationMember> ScriptNameWithScripts
+        public ObservableCollection<EnumEnumerationMember> DatabasePaths
         {
             get
             {
-                if (_scriptNameWithScripts == null)
+                if (_databasePaths == null)
                 {
-                    _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>();
+                    _databasePaths = new ObservableCollection<EnumEnumerationMember>();
                 }
                 // Each read returns a new collection sorted by Description rather than the stored
                 // instance.
-                _scriptNameWithScripts = new ObservableCollection<EnumEnumerationMember>(_scriptNameWithScripts.OrderBy(x => x.Description));
-                return _scriptNameWithScripts;
+                _databasePaths = new ObservableCollection<EnumEnumerationMember>(_databasePaths.OrderBy(x => x.Description));
+                return _databasePaths;
             }
         }
 
-        public DatabasePath SelectedScriptNameWithScript
+        public DatabasePath SelectedDatabasePath
         {
             get
             {
-                return _selectedScriptNameWithScript;
+                return _selectedDatabasePath;
             }
             set
             {
-                _selectedScriptNameWithScript = value;
-                OnPropertyChanged("SelectedScriptNameWithScript");
+                _selectedDatabasePath = value;
+                OnPropertyChanged("SelectedDatabasePath");
             }
         }
 
@@ -121,15 +121,15 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                     // file and encrypted again with the same key before saving. Both directions
                     // must use one key, or the value saved to the configuration will not decrypt
                     // later.
-                    string pathToDatabae = StringOperationHelper.DecryptPathToDatabase(databasePath.PathToDatabase, PathEncryptionKey);
+                    string pathToDatabase = StringOperationHelper.DecryptPathToDatabase(databasePath.PathToDatabase, PathEncryptionKey);
                     // A path is written only if the file exists. Otherwise the error is logged and
                     // the earlier configuration value is kept, so the database and chat database
                     // can end up pointing at different sources.
-                    if (!string.IsNullOrEmpty(pathToDatabae) && System.IO.File.Exists(pathToDatabae))
+                    if (!string.IsNullOrEmpty(pathToDatabase) && System.IO.File.Exists(pathToDatabase))
                     {
                         var configuration = this._manageConfiguration.GetConfiguration();
 
-                        configuration.PathToDatabase = StringOperationHelper.EncryptPathToDatabase(pathToDatabae, PathEncryptionKey);
+                        configuration.PathToDatabase = StringOperationHelper.EncryptPathToDatabase(pathToDatabase, PathEncryptionKey);
                         configuration.DatabaseConnectionType = databasePath.DatabaseConnectionType;
                         this._manageConfiguration.SetConfiguration(configuration);
                         ColorType = ColorType.Green;
@@ -156,7 +156,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 }
 
                 //COMMON SETTINGS
-                Setting setting = _manageDatabnase.GetSettings(false).FirstOrDefault();
+                Setting setting = _manageDatabase.GetSettings(false).FirstOrDefault();
                 // The shared settings are edited as one dictionary and saved once after all five
                 // folders are handled. If no settings row is returned, setting is null and the
                 // outer catch reports the failure.
@@ -330,14 +330,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // The settings are written here, after the configuration changes above have
                 // already been saved. A failure from this point on does not undo those earlier
                 // writes.
-                this._manageDatabnase.UpdateSetting(setting.ID, indexSettings);
+                this._manageDatabase.UpdateSetting(setting.ID, indexSettings);
 
 
                 //Mouse
                 System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
                 try
                 {
-                    var admin = this._manageDatabnase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
+                    var admin = this._manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
 
                     var model = admin.Result;
                     var indexUser = model.GetUserSettings();
@@ -347,7 +347,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                     indexUser.LastSelcetedDatabasePathID = databasePath.ID;
                     indexUser.LastSelcetedDatabasePathName = databasePath.Name;
                     model.SetUserSettings(indexUser);
-                    this._manageDatabnase.UpdateUser(model);
+                    this._manageDatabase.UpdateUser(model);
                     var currentConfiguration = this._manageConfiguration.GetConfiguration();
                     currentConfiguration.LastSelcetedDatabasePathName = databasePath.Name;
                     this._manageConfiguration.SetConfiguration(currentConfiguration);
@@ -378,10 +378,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
             }
         }
 
-        private void InitialiseScriptNameWithScriptValue()
+        private void InitialiseDatabasePaths()
         {
-            ScriptNameWithScripts.Clear();
-            var databasePaths = this._manageDatabnase.GetDatabasePathsAsync(false).Result;
+            DatabasePaths.Clear();
+            var databasePaths = this._manageDatabase.GetDatabasePathsAsync(false).Result;
             // Only active records are offered for selection.
             databasePaths = databasePaths.Where(x => x.Inactive == false).ToList();
             if (databasePaths != null && databasePaths.Count > 0)
@@ -389,22 +389,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 foreach (var item in databasePaths)
                 {
                     EnumEnumerationMember member = new EnumEnumerationMember();
-                    // The Description is what the list is sorted by in the ScriptNameWithScripts
+                    // The Description is what the list is sorted by in the DatabasePaths
                     // getter.
                     member.Description = item.Name + " ";
                     member.ID = item.ID;
                     member.Value = item;
-                    if (!ScriptNameWithScripts.Contains(member))
+                    if (!DatabasePaths.Contains(member))
                     {
-                        ScriptNameWithScripts.Add(member);
+                        DatabasePaths.Add(member);
                     }
                 }
 
             }
             // These properties depend on the list contents, so the view is told to re-read them
             // after the list is rebuilt.
-            OnPropertyChanged("ScriptNameWithScripts");
-            OnPropertyChanged("ShowSelecDatabaseActive");
+            OnPropertyChanged("DatabasePaths");
+            OnPropertyChanged("ShowSelectDatabaseActive");
             OnPropertyChanged("ShowDefaultDatabase");
 
             var appConfiguration = this._manageConfiguration.GetConfiguration();
@@ -413,16 +413,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // The match compares the stored encrypted strings directly. A record is found only
                 // if its PathToDatabase was encrypted to exactly the same text as the
                 // configuration value.
-                SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
+                SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
             }
         }
 
         private void SaveCommandExecute()
         {
             // Without a selection there is nothing to save, so the command returns silently.
-            if (SelectedScriptNameWithScript != null)
+            if (SelectedDatabasePath != null)
             {
-                SaveNewDatabasePathToApplicationConfiguration(SelectedScriptNameWithScript);
+                SaveNewDatabasePathToApplicationConfiguration(SelectedDatabasePath);
             }
         }
 
@@ -434,22 +434,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 // configured.
                 SelectedDatabaseNameLabel = "DEFAULT DATABASE";
                 // True only when there are no active records. It is the exact opposite of
-                // ShowSelecDatabaseActive.
-                return ScriptNameWithScripts == null || ScriptNameWithScripts.Count == 0;
+                // ShowSelectDatabaseActive.
+                return DatabasePaths == null || DatabasePaths.Count == 0;
             }
         }
 
-        public Boolean ShowSelecDatabaseActive
+        public Boolean ShowSelectDatabaseActive
         {
             get
             {
-                return ScriptNameWithScripts != null && ScriptNameWithScripts.Count > 0;
+                return DatabasePaths != null && DatabasePaths.Count > 0;
             }
         }
 
         private Boolean OldPasswordIsEqualToPasswordInDatabase()
         {
-            var user = this._manageDatabnase.GetUser(_applicationAgent.CurrentUserID.Value);
+            var user = this._manageDatabase.GetUser(_applicationAgent.CurrentUserID.Value);
             return true;
         }
 
@@ -503,7 +503,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
         /// </summary>
         protected override void ViewLoaded(Object obj)
         {
-            var admin = this._manageDatabnase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
+            var admin = this._manageDatabase.GetUserAsync(_applicationAgent.CurrentUserID.Value, false);
             var model = admin.Result;
             var indexUser = model.GetUserSettings();
             long id = indexUser.LastSelcetedDatabasePathID;
@@ -516,22 +516,22 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.MenuPanel.Settings
                 var appConfiguration = this._manageConfiguration.GetConfiguration();
                 if (appConfiguration != null && !string.IsNullOrEmpty(appConfiguration.PathToDatabase))
                 {
-                    SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
+                    SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).PathToDatabase == appConfiguration.PathToDatabase)?.Value as DatabasePath;
                 }
             }
             else
             {
-                var existDatabase = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName);
+                var existDatabase = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName);
                 if (existDatabase != null)
                 {
-                    SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName)?.Value as DatabasePath;
+                    SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).Name == selectedDatabasePathName)?.Value as DatabasePath;
                 }
                 else
                 {
                     // Used when the saved name no longer matches any active record, for example
                     // after the record was renamed. If the ID is not found either, the selection
                     // becomes null.
-                    SelectedScriptNameWithScript = ScriptNameWithScripts.FirstOrDefault(x => ((DatabasePath)x.Value).ID == id)?.Value as DatabasePath;
+                    SelectedDatabasePath = DatabasePaths.FirstOrDefault(x => ((DatabasePath)x.Value).ID == id)?.Value as DatabasePath;
                 }
             }
         }
