@@ -250,9 +250,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
 
                 USER_SETTINGS_XML = GetInitialUserSettings();
 
-                // With the admin added earlier this gives a second "admin" login alongside the
-                // existing one. Any uniqueness rule on Login would make the save throw, and the
-                // catch below would swallow it.
+                // Only logins not already stored are added, so the admin added earlier stays the
+                // one "admin" login.
                 if (context.Users.Count() == 1)
                 {
                     users.Add(new User() { Login = "admin", Password = "hPEpUI7gzkv9fv3Q28Jrib==", Role = UserRole.Administrator, UserSettingsXML = USER_SETTINGS_XML, Gender = GenderType.NoAnswear, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "admin", LastName = "admin" });
@@ -263,7 +262,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMsSQL
                     // The "human" account gets the Service role, so it receives every permission.
                     users.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
                     
-                    context.Users.AddRange(users);
+                    context.Users.AddRange(users.Where(user => !context.Users.Any(existing => existing.Login == user.Login)));
                 } 
                 
                 context.SaveChanges();

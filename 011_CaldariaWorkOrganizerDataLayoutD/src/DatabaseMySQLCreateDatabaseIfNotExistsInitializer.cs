@@ -242,8 +242,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         /// <summary>
         /// Runs only when exactly one user exists, i.e. right after AddAdminUser on a fresh table.
-        /// With zero or two or more users nothing is added. It also adds a second "admin" login, so
-        /// the table ends with two users of that login.
+        /// With zero or two or more users nothing is added. Logins already stored are skipped, so
+        /// the table keeps one "admin" login.
         /// </summary>
         private static void AddUsers(DatabaseContext context)
         {
@@ -261,7 +261,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     initialUsers.Add(new User() { Login = "service", Password = "0MRIKFg345hbg272j3bJCy==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "service", LastName = "service" });
                     initialUsers.Add(new User() { Login = "engineer", Password = "qalLkW3yFZRI/E7JINQ1Rx==", Role = UserRole.Advanced, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "engineer", LastName = "engineer" });
                     initialUsers.Add(new User() { Login = "human", Password = "gTYKpHHYjautxWQohIhH3n==", Role = UserRole.Service, UserSettingsXML = USER_SETTINGS_XML, BirthadayDate = DateTime.Now, CreatedDate = DateTime.Now, Gender = GenderType.NoAnswear, WorkTimeTemplate = new WorkTimeUserTemaplate(), FirstName = "human", LastName = "human" });
-                    context.Users.AddRange(initialUsers);
+                    context.Users.AddRange(initialUsers.Where(user => !context.Users.Any(existing => existing.Login == user.Login)));
                 }
                 context.SaveChanges();
             }

@@ -29,6 +29,8 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             using (IDatabaseClient client = _databases.NewClient())
             {
                 Assert.Contains(client.GetUsersAsync().Result, user => user.Login == "admin" && user.Role == UserRole.Administrator);
+                // One "admin" and the rest of the starter accounts.
+                Assert.Equal(new[] { "admin", "administrator", "engineer", "human", "operator", "service" }, client.GetUsersAsync().Result.Select(user => user.Login).OrderBy(login => login));
                 Assert.Single(client.GetTeams());
                 modelTables = ((IObjectContextAdapter)client).ObjectContext.MetadataWorkspace.GetItems<EntityContainer>(DataSpace.SSpace).Single()
                     .EntitySets.Select(entitySet => entitySet.Table).OrderBy(name => name).ToList();
