@@ -205,18 +205,25 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
 
         /// <summary>
         /// Foreign key checks are switched off so the binder row can be removed while other rows
-        /// still reference it. They are switched back on only after SaveChanges returns.
+        /// still reference it. They are switched back on in the finally block, also when the
+        /// lookup or SaveChanges throws.
         /// </summary>
         public async Task<bool> DeleteBinderAsync(long binderId)
         {
             SetForeignKeyChecks(false);
-            // Blocks the calling thread for 500 ms before the binder is looked up and removed.
-            System.Threading.Thread.Sleep(500);
-            // No binder with this ID makes GetBinderAsync return null, and DbSet.Remove throws on
-            // null. So a missing ID throws here and never reaches the true result.
-            Binders.Remove(GetBinderAsync(binderId).Result);
-            SaveChanges();
-            SetForeignKeyChecks(true);
+            try
+            {
+                // Blocks the calling thread for 500 ms before the binder is looked up and removed.
+                System.Threading.Thread.Sleep(500);
+                // No binder with this ID makes GetBinderAsync return null, and DbSet.Remove throws on
+                // null. So a missing ID throws here and never reaches the true result.
+                Binders.Remove(GetBinderAsync(binderId).Result);
+                SaveChanges();
+            }
+            finally
+            {
+                SetForeignKeyChecks(true);
+            }
             return true;
         }
 

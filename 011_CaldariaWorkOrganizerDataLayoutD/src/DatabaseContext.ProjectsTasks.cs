@@ -139,16 +139,20 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
             // deleted while other rows still reference it; those rows are left in place. Both SET
             // statements and the delete go through this context, so they run on its connection.
             SetForeignKeyChecks(false);
-            Thread.Sleep(500);
-            // The lookup is awaited synchronously through Result. A missing id makes the lookup
-            // return null, and Remove rejects a null entity by throwing, so no false result is
-            // ever returned.
-            Projects.Remove(GetProjectAsync(projectId).Result);
-            SaveChanges();
-            // Checks come back on only when SaveChanges returns normally. If the lookup or the
-            // save throws, this line is skipped and FOREIGN_KEY_CHECKS stays at 0 for the rest of
-            // the session.
-            SetForeignKeyChecks(true);
+            try
+            {
+                Thread.Sleep(500);
+                // The lookup is awaited synchronously through Result. A missing id makes the lookup
+                // return null, and Remove rejects a null entity by throwing, so no false result is
+                // ever returned.
+                Projects.Remove(GetProjectAsync(projectId).Result);
+                SaveChanges();
+            }
+            finally
+            {
+                // Checks come back on also when the lookup or the save throws.
+                SetForeignKeyChecks(true);
+            }
 
             return true;
         }
