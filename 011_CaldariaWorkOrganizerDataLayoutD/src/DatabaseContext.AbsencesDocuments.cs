@@ -477,6 +477,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     return false;
                 }
 
+                Entry(currentVersion).CurrentValues.SetValues(version);
                 SaveChanges();
                 return true;
             }
@@ -545,6 +546,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     return false;
                 }
 
+                Entry(currentAttachment).CurrentValues.SetValues(attachment);
                 SaveChanges();
                 return true;
             }
@@ -614,6 +616,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseMySQL
                     return false;
                 }
 
+                Entry(currentDocumentHistory).CurrentValues.SetValues(documentHistory);
                 SaveChanges();
                 return true;
             }

@@ -404,8 +404,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             return versions;
         }
         /// <summary>
-        /// Returns false when no row has the given ID. Otherwise it saves whatever changes the
-        /// context already tracks.
+        /// Returns false when no row has the given ID. Otherwise the argument's values are copied
+        /// onto the stored row and saved.
         /// </summary>
         public async Task<bool> UpdateVersionAsync(Verssion version)
         {
@@ -416,6 +416,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 {
                     return false;
                 }
+                this.Entry(currentVersion).CurrentValues.SetValues(version);
                 this.SaveChanges();
                 return true;
             }
@@ -464,8 +465,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             return attachments;
         }
         /// <summary>
-        /// Returns false when no row has the given ID. Otherwise it saves whatever changes the
-        /// context already tracks.
+        /// Returns false when no row has the given ID. Otherwise the argument's values are copied
+        /// onto the stored row and saved.
         /// </summary>
         public async Task<bool> UpdateAttachmentAsync(Attachment attachment)
         {
@@ -476,6 +477,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 {
                     return false;
                 }
+                this.Entry(currentAttachment).CurrentValues.SetValues(attachment);
                 this.SaveChanges();
                 return true;
             }
@@ -524,8 +526,8 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
             return histories;
         }
         /// <summary>
-        /// Returns false when no row has the given ID. Otherwise it saves whatever changes the
-        /// context already tracks.
+        /// Returns false when no row has the given ID. Otherwise the argument's values are copied
+        /// onto the stored row and saved.
         /// </summary>
         public async Task<bool> UpdateDocumentHistoryAsync(DocumentHistory documentHistory)
         {
@@ -536,6 +538,7 @@ namespace Caldaria.WorkOrganizer.DataLayout.DatabaseSQLite
                 {
                     return false;
                 }
+                this.Entry(currentDocumentHistory).CurrentValues.SetValues(documentHistory);
                 this.SaveChanges();
                 return true;
             }

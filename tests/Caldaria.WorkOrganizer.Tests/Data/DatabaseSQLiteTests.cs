@@ -178,23 +178,35 @@ namespace Caldaria.WorkOrganizer.Tests.Data
             YearReport yearReport;
             Binder binder;
             Applikation application;
+            Verssion version;
+            Attachment attachment;
+            DocumentHistory history;
 
             using (IDatabaseClient client = _databases.NewClient())
             {
                 yearReport = client.GetUserYearReportAsync(client.AddUserYearReportAsync(new YearReport { Year = 2027 }).Result).Result;
                 binder = client.GetBinderAsync(client.AddBinderAsync(new Binder { Name = "Contracts" }).Result).Result;
                 application = client.GetApplicationAsync(client.AddApplicationAsync(new Applikation { Name = "Editor" }).Result).Result;
+                version = client.GetVersionAsync(client.AddVersionAsync(new Verssion { VersionName = "1.0" }).Result).Result;
+                attachment = client.GetAttachmentAsync(client.AddAttachmentAsync(new Attachment { Name = "Offer" }).Result).Result;
+                history = client.GetDocumentHistoryAsync(client.AddDocumentHistoryAsync(new DocumentHistory { What = "Created" }).Result).Result;
             }
 
             yearReport.CountOfUsedVacation = 3;
             binder.Name = "Agreements";
             application.Name = "Viewer";
+            version.VersionName = "1.1";
+            attachment.Name = "Order";
+            history.What = "Signed";
 
             using (IDatabaseClient client = _databases.NewClient())
             {
                 Assert.True(client.UpdateUserYearReportAsync(yearReport).Result);
                 Assert.True(client.UpdateBinderAsync(binder).Result);
                 Assert.True(client.UpdateApplicationAsync(application).Result);
+                Assert.True(client.UpdateVersionAsync(version).Result);
+                Assert.True(client.UpdateAttachmentAsync(attachment).Result);
+                Assert.True(client.UpdateDocumentHistoryAsync(history).Result);
             }
 
             using (IDatabaseClient client = _databases.NewClient())
@@ -202,6 +214,9 @@ namespace Caldaria.WorkOrganizer.Tests.Data
                 Assert.Equal(3, client.GetUserYearReportAsync(yearReport.ID).Result.CountOfUsedVacation);
                 Assert.Equal("Agreements", client.GetBinderAsync(binder.ID).Result.Name);
                 Assert.Equal("Viewer", client.GetApplicationAsync(application.ID).Result.Name);
+                Assert.Equal("1.1", client.GetVersionAsync(version.ID).Result.VersionName);
+                Assert.Equal("Order", client.GetAttachmentAsync(attachment.ID).Result.Name);
+                Assert.Equal("Signed", client.GetDocumentHistoryAsync(history.ID).Result.What);
             }
         }
 
