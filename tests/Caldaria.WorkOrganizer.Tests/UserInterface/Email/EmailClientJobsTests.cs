@@ -99,6 +99,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 var sent = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
                 Assert.Equal("Offer", sent.Subject);
                 Assert.Contains("<p>Hello Bob</p><br>Anna Berg<br>Caldaria", sent.HtmlBody);
+                Assert.Equal(MessageImportance.Normal, sent.Importance);
             }
         }
 
@@ -116,12 +117,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
                 SettingsScreens.Execute(email, "ResponseEmailForwardCommand");
                 SettingsScreens.Set(email, "SelectedFromEmailAccount", SettingsScreens.Get<List<EnumEnumerationMember>>(email, "UserEmailAccountsList").Single().Value);
                 SettingsScreens.Get<EmailMessageModel>(email, "ResponseEmailProxyMessageModel").ToListString = "bob@example.org";
+                SettingsScreens.Get<EmailMessageModel>(email, "ResponseEmailProxyMessageModel").EmailPriority = EmailPriority.Low;
                 _editorDocument.innerHTML = "<p>Here it is</p>";
                 SettingsScreens.Execute(email, "SendEmailCommand");
 
                 Assert.Contains("RCPT TO:<bob@example.org>", smtp.Commands);
                 var sent = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(smtp.Data)));
                 Assert.Equal("Report", sent.Subject);
+                Assert.Equal(MessageImportance.Low, sent.Importance);
                 var attachment = (MimePart)Assert.Single(sent.Attachments);
                 Assert.StartsWith("report", attachment.FileName);
                 Assert.Equal("attached text", new StreamReader(attachment.Content.Open()).ReadToEnd());

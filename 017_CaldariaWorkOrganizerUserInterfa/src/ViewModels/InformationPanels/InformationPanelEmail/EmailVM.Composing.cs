@@ -95,9 +95,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             switch (emailPriority)
             {
                 case EmailPriority.Low:
-                    return MessageImportance.Normal;
-                case EmailPriority.Normal:
                     return MessageImportance.Low;
+                case EmailPriority.Normal:
+                    return MessageImportance.Normal;
                 case EmailPriority.High:
                     return MessageImportance.High;
                 default:
