@@ -131,6 +131,26 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Email
             }
         }
 
+        [Fact]
+        public void ANewFolderIsStoredWithItsPasswordEncryptedAndLoadedWithItAgain()
+        {
+            using (var pop3 = new Pop3Server())
+            {
+                long userId = _screens.AddUser("anna");
+                EmailSettingsJobsTests.AddAccount(_screens, userId, pop3.Port, 25, "secret");
+                object email = Email(userId);
+                var tree = (System.Windows.Controls.TreeView)email.GetType().GetField("_treeViewEmailFolders", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(email);
+                SettingsScreens.Execute(email, "AddNewEmailFolderCommand", ((List<EmailFolderModel>)tree.ItemsSource).Single());
+                var folder = SettingsScreens.Get<EmailFolderModel>(email, "CurrentEmailFolderModel");
+                folder.Name = "Private";
+                folder.Password = "1234";
+                SettingsScreens.Execute(email, "SaveEmailFolderCommand");
+
+                Assert.NotEqual("1234", _screens.ManageDatabase.GetEmailFolderAsync(folder.ID).Result.Password);
+                Assert.Equal("1234", ((List<EmailFolderModel>)tree.ItemsSource).Single().Children.Single().Password);
+            }
+        }
+
         /// <summary>
         /// The e-mail view model on its view, loaded: it lists the accounts of the user and
         /// fetches the new mail of the first one in the background.

@@ -166,7 +166,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 FolderGuid = emailFolder.FolderGuid,
                 LastSynchronisedDate = emailFolder.LastSynchronisedDate,
                 CreatedBy = emailFolder.CreatedBy,
-                Password = emailFolder.Password,
+                Password = GetDecryptedPassword(emailFolder.Password),
                 CurrentLoggedUserID = CurrentLoggedUser?.ID ?? 0,
                 IsRoot = parent == null,
                 Parent = parent

@@ -220,6 +220,27 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
     }
 
     /// <summary>
+    /// An empty or null password is returned unchanged. One that cannot be decrypted, as a
+    /// password stored before it was encrypted on insert, is returned as it is stored.
+    /// </summary>
+    private string GetDecryptedPassword(string password)
+    {
+        if (string.IsNullOrEmpty(password))
+        {
+            return password;
+        }
+
+        try
+        {
+            return StringOperationHelper.DecryptWithDefaultPublicKey(password, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 });
+        }
+        catch
+        {
+            return password;
+        }
+    }
+
+    /// <summary>
     /// Walks the tree depth first. Every visited folder's selected and expanded flags are
     /// overwritten: they become true only for the folder whose ID matches. Parents are visited
     /// before their children, so when a match later expands its ancestor chain, those ancestors
@@ -561,7 +582,7 @@ internal partial class EmailVM : BaseMvvmViewModel, IEmailVM, IDataSynchronizati
             FontIsBold = newEmailFolderModel.FontIsBold,
             NumberCommonKey = newEmailFolderModel.NumberCommonKey,
             CreatedBy = CurrentLoggedUser,
-            Password = newEmailFolderModel.Password,
+            Password = StringOperationHelper.EncryptWithDefaultPublicKey(newEmailFolderModel.Password, new int[] { 135748, 1748, 28448, 138578, 1444874, 955785 }),
             FolderGuid = newEmailFolderModel.FolderGuid
         };
 
