@@ -97,6 +97,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         }
 
         [Fact]
+        public void ARoomBookedForAGuestWhoHasNotAnsweredIsNotFreeForASecondMeeting()
+        {
+            long guestId = _screens.AddUser("guest");
+            long roomId = _screens.ManageDatabase.AddRoomAsync(new Room { Name = "Blue", Capacity = 6 }).Result;
+            object calendar = Calendar(_screens.AddUser("owner"));
+            MeetingModel meeting = NewMeeting(calendar, "Interview", DateTime.Today.AddHours(9));
+            meeting.ToListString = $"guest.guest_{guestId}";
+            meeting.BccListString = $"Blue_{roomId}";
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
+
+            meeting = NewMeeting(calendar, "Planning", DateTime.Today.AddHours(9));
+            meeting.BccListString = $"Blue_{roomId}";
+            Assert.Contains($"ROOM: /Blue_{roomId}/ -not free", meeting.MeetingValidationToolTip);
+        }
+
+        [Fact]
         public void AWeeklyRepeatedMeetingIsStoredOncePerWeek()
         {
             object calendar = Calendar(_screens.AddUser("owner"));

@@ -209,12 +209,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// True when every guest is still NotYetDecided. An empty guest list also gives true (0 ==
+        /// True when every guest has declined. An empty guest list also gives true (0 ==
         /// 0), so meetings without guests are ignored by the room check.
         /// </summary>
         private bool AllGuestsDeclinedTheMeeting(List<GuestMeeting> guests)
         {
-            if (guests.Where(x => x.DecisionType == MeetingDecisionType.InProgress).Count() == guests.Count)
+            if (guests.Where(x => x.DecisionType == MeetingDecisionType.Declined).Count() == guests.Count)
             {
                 return true;
             }
