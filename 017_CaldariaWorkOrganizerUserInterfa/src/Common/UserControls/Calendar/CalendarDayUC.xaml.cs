@@ -587,6 +587,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 case PresenceTypes.HalfVacation:
                 case PresenceTypes.HomeOffice:
                 case PresenceTypes.BusinessTrip:
+                default:
                     calendarDayUC.ColorCurrentWorkBookTimeRectangle.Fill = (SolidColorBrush)new BrushConverter().ConvertFrom("#FFC7C7C7")!;
                     calendarDayUC.PresenceTypeButton.Foreground = brush;
                     calendarDayUC.ColorCurrentWorkBookTimeLabel2.Foreground = brush;
