@@ -188,6 +188,12 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
                 Assert.Equal("Controlling", Assert.Single(read.Teams).Name);
             }
 
+            // A team added while editing is dropped on cancel.
+            SettingsScreens.ExecuteWithItsListView(costtragers, "EditCommand");
+            ChangeTeam(removedTeamId, "AddTeamToCosttragerCommand");
+            SettingsScreens.Get<ICommand>(costtragers, "CancelCommand").Execute(null);
+            Assert.Equal("Controlling", Assert.Single(SettingsScreens.Get<CosttragerModel>(costtragers, "SelectedCosttragerModel").Teams).Name);
+
             SettingsScreens.Get<ICommand>(costtragers, "DeleteCommand").Execute(null);
             Assert.Empty(_screens.ManageDatabase.GetCosttragersAsync().Result);
         }

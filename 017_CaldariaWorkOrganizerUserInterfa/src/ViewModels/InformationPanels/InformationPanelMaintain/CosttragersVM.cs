@@ -243,7 +243,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             target.Index = source.Index;
             target.Name = source.Name;
             target.Number = source.Number;
-            target.Teams = source.Teams;
+            target.Teams = new ObservableCollection<CommonLayout.Database.Models.Team>(source.Teams);
         }
 
         private void SetFocusOnCurrentUserListViewItem(object userListView)
