@@ -438,6 +438,27 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
+        public void TheSupportLabelsOfAProjectKeepTheirOrderOnEveryReadWithANewOneLast()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            long projectId = AddProject("Website", owner).ID;
+            foreach (string name in new[] { "Login", "Logout" })
+            {
+                Manager.AddSupportLabelAsync(new SupportLabel { Name = name, Responsible = owner, Project = Manager.GetProjectAsync(projectId, false).Result }).Wait();
+            }
+            object projects = ShowProjects(owner);
+            SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+
+            SettingsScreens.ExecuteWithItsListView(projects, "AddSupportLabelCommand");
+            SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel").Name = "Search";
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
+
+            IEnumerable<string> Shown() => SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels").Select(label => label.Name);
+            Assert.Equal(new[] { "Login", "Logout", "Search" }, Shown());
+            Assert.Equal(new[] { "Login", "Logout", "Search" }, Shown());
+        }
+
+        [Fact]
         public void TheProjectChosenInMyProjectsListIsShownAndStaysShownWhenTheViewIsShownAgain()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;

@@ -210,11 +210,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _supportLabelModels = new ObservableCollection<SupportLabelModel>();
 
                 int index = 0;
-                // Every read builds a new collection sorted by descending Index and then renumbers
-                // Index from 0, so the returned instance differs on each call. With A=0, B=1, C=2,
-                // one read yields C, B, A numbered 0, 1, 2, and the next read yields A, B, C
-                // again.
-                _supportLabelModels = new ObservableCollection<SupportLabelModel>(_supportLabelModels.OrderByDescending(x => x.Index));
+                // Every read builds a new collection sorted by Index and then renumbers Index from
+                // 0, so the returned instance differs on each call but the order stays. Loaded
+                // labels all start at 0 and keep the database order; an added label is numbered
+                // after them and comes last.
+                _supportLabelModels = new ObservableCollection<SupportLabelModel>(_supportLabelModels.OrderBy(x => x.Index));
                 foreach (SupportLabelModel supportLabelModel in _supportLabelModels)
                 {
                     // Index must equal the row position, because the ListView helpers below look
@@ -534,6 +534,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             return new SupportLabelModel()
             {
                 ID = supportLabelID,
+                Index = _supportLabelModels.Count,
                 Name = supportLabel.Name,
                 Description = supportLabel.Description,
                 Responsible = supportLabel.Responsible,
