@@ -194,6 +194,20 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Settings
             SettingsScreens.Get<ICommand>(costtragers, "CancelCommand").Execute(null);
             Assert.Equal("Controlling", Assert.Single(SettingsScreens.Get<CosttragerModel>(costtragers, "SelectedCosttragerModel").Teams).Name);
 
+            // An update that the database refuses is reported, and the list keeps the stored values.
+            var refusing = new TestDouble<WorkOrganizer.BusinessLayout.Database.Interfaces.IManageDatabase>()
+                .Answer("GetTeams", arguments => _screens.ManageDatabase.GetTeams())
+                .Answer("GetCosttragersAsync", arguments => _screens.ManageDatabase.GetCosttragersAsync())
+                .Answer("GetCosttragerAsync", arguments => System.Threading.Tasks.Task.FromResult(new Costtrager { ID = (long)arguments[0] }))
+                .Answer("UpdateCosttragerAsync", arguments => System.Threading.Tasks.Task.FromResult(false));
+            object refused = _screens.Create("InformationPanels.InformationPanelMaintain.CosttragersVM", new TestDouble<MvvmDialogs.IDialogService>().Object, refusing.Object);
+            SettingsScreens.Set(refused, "SelectedCosttragerModel", Assert.Single(SettingsScreens.Get<IEnumerable<CosttragerModel>>(refused, "CosttragerModels")));
+            SettingsScreens.ExecuteWithItsListView(refused, "EditCommand");
+            SettingsScreens.Get<CosttragerModel>(refused, "CosttragerModel").Name = "Trucks";
+            SettingsScreens.ExecuteWithItsListView(refused, "SaveCommand");
+            Assert.Equal("Fleet and trucks", Assert.Single(SettingsScreens.Get<IEnumerable<CosttragerModel>>(refused, "CosttragerModels")).Name);
+            Assert.StartsWith("Error", _screens.Logged.Last());
+
             SettingsScreens.Get<ICommand>(costtragers, "DeleteCommand").Execute(null);
             Assert.Empty(_screens.ManageDatabase.GetCosttragersAsync().Result);
         }

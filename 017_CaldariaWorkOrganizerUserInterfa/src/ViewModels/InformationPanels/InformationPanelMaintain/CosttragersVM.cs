@@ -347,9 +347,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                costtrager.Inactive = SelectedCosttragerModelCache.Inactive;
                costtrager.Teams =     SelectedCosttragerModelCache.Teams;
 
-                // The update task is not awaited. The in-memory list is updated from the cache
-                // straight away.
-                _ = _manageDatabase.UpdateCosttragerAsync(costtrager);
+                // The in-memory list is updated from the cache only once the database has taken the
+                // update. If it refuses, the error is logged and the form stays in edit mode.
+                if (!_manageDatabase.UpdateCosttragerAsync(costtrager).Result)
+                {
+                    _log.Error(string.Format("The costtrager with id :/{0}/ was not updated", CosttragerModel.ID), true);
+                    return;
+                }
 
                 // CosttragerModel is the cache in edit mode, so this finds the list item that the
                 // cache was copied from.
