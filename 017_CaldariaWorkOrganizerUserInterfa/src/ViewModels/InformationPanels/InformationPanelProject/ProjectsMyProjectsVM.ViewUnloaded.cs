@@ -25,6 +25,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         protected override void ViewUnloaded(object obj)
         {
             cancellation.Cancel();
+            // A cancelled source cannot be reset, so a new one is created for work started
+            // after the panel reloads, even when the teardown below fails.
+            cancellation = new CancellationTokenSource();
             try
             {
             }
@@ -76,9 +79,6 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         }
                     }
 
-                    // A cancelled source cannot be reset, so a new one is created for work started
-                    // after the panel reloads.
-                    cancellation = new CancellationTokenSource();
                     Thread.Sleep(400);
                     GC.Collect();
                 }
@@ -164,9 +164,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Static, so every instance shares one source. Cancelling it in one panel cancels work
-        /// started by any other panel with the same token, until the source is replaced.
+        /// Each panel has its own source, so unloading one panel cancels only the work that this
+        /// panel started.
         /// </summary>
-        private static System.Threading.CancellationTokenSource cancellation = new System.Threading.CancellationTokenSource();
+        private System.Threading.CancellationTokenSource cancellation = new System.Threading.CancellationTokenSource();
     }
 }
