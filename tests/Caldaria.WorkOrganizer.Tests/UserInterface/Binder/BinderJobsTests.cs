@@ -103,6 +103,21 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             // The requesters' own lists of requests show the owner's answers.
             Assert.Equal(new[] { DecisionType.Accepted, DecisionType.NoDecision },
                 requesterIds.Select(requesterId => Assert.Single(Requests(Create("BindersRequestsVM", requesterId))).DecisionType).ToArray());
+
+            // Anna, now a member, asks for editor rights: the owner's copy asks for them too, and
+            // the owner's answer makes her an editor.
+            object annasBinders = MyBinders(requesterIds[0]);
+            SettingsScreens.Execute(annasBinders, "AddUserToEditorsCommand", annasBinders);
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal(new[] { PermissionType.Edit, PermissionType.Edit }, client.GetBinderRequestsAsync().Result.Where(request => request.DecisionType == DecisionType.NotDecidedYet).Select(request => request.PermissionType).ToArray());
+            }
+            requestsToMe = Create("BindersRequestsToMeVM", ownerId);
+            SettingsScreens.Execute(requestsToMe, "AcceptCommand", Requests(requestsToMe).Single(request => request.DecisionType == DecisionType.NotDecidedYet));
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal(new[] { requesterIds[0] }, client.GetBinderAsync(binderId).Result.PrivateEditors.Select(user => user.ID));
+            }
         }
 
         [Fact]

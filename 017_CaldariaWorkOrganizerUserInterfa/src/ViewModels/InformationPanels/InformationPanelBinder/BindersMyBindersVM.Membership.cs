@@ -505,7 +505,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 responsibleRequests.UpdatedDate = binderRequestOriginal.UpdatedDate;
                 responsibleRequests.CopiedForUser = item.User;
                 responsibleRequests.Binder = binderRequestOriginal.Binder;
-                responsibleRequests.PermissionType = PermissionType.Read;
+                responsibleRequests.PermissionType = binderRequestOriginal.PermissionType;
                 responsibleRequests.IsPublicBinder = binderRequestOriginal.IsPublicBinder;
 
                 if (responsibleRequests.BelongsToUsers == null)
