@@ -36,6 +36,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
     {
         private readonly SettingsScreens _screens = new SettingsScreens();
         private readonly TestDouble<INavigationManager> _navigationManager = new TestDouble<INavigationManager>();
+        private readonly TestDouble<MvvmDialogs.IDialogService> _dialogs = new TestDouble<MvvmDialogs.IDialogService>().Answer("ShowCustomDialog", arguments => (bool?)true);
         private readonly object _commonLock = new object();
         private object _navigationParameter;
 
@@ -118,6 +119,14 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             {
                 Assert.Equal(new[] { requesterIds[0] }, client.GetBinderAsync(binderId).Result.PrivateEditors.Select(user => user.ID));
             }
+
+            // Anna leaves, confirming it, and asks twice to join again: her owner gets one request.
+            annasBinders = MyBinders(requesterIds[0]);
+            SettingsScreens.Execute(annasBinders, "AddOrRemoveUserFromBinderCommand", annasBinders);
+            annasBinders = MyBinders(requesterIds[0]);
+            SettingsScreens.Execute(annasBinders, "AddOrRemoveUserFromBinderCommand", annasBinders);
+            SettingsScreens.Execute(annasBinders, "AddOrRemoveUserFromBinderCommand", annasBinders);
+            Assert.Equal(requesterIds[0], Requests(Create("BindersRequestsToMeVM", ownerId)).Single(request => request.DecisionType == DecisionType.NotDecidedYet).RequestedByUser.ID);
         }
 
         [Fact]
@@ -224,7 +233,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
         private object Create(string viewModel, long userId)
         {
             _screens.ApplicationAgent.Answer("get_CurrentUserID", arguments => (long?)userId);
-            return _screens.Create("InformationPanels.InformationPanelBinder." + viewModel, _navigationManager.Object);
+            return _screens.Create("InformationPanels.InformationPanelBinder." + viewModel, _navigationManager.Object, _dialogs.Object);
         }
 
         /// <summary>

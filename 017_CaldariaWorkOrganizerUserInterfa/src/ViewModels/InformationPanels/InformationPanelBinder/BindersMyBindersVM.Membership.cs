@@ -158,14 +158,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 {
                     if (CurrentLoggedUser.Role != UserRole.Service)
                     {
-                        // An earlier request is looked up by binder ID only, whether it was for
-                        // membership or editing.
-                        var earlierBinderRequest = CurrentLoggedUser.BinderRequests.FirstOrDefault(x => x.Binder.ID == binderModel.ID);
+                        // The latest earlier request is looked up by binder ID only, whether it
+                        // was for membership or editing.
+                        var earlierBinderRequest = CurrentLoggedUser.BinderRequests.OrderByDescending(x => x.ID).FirstOrDefault(x => x.Binder.ID == binderModel.ID);
 
-                        // A new request is sent only when there is none, or when the earlier one
-                        // ended in a decision other than Allow or NotDecidedYet. A pending or
-                        // allowed request blocks a resend.
-                        if (earlierBinderRequest == null || (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.Accepted && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet))
+                        // A new request is sent unless the latest one is still pending. An
+                        // accepted one no longer blocks it: the user has left the binder since.
+                        if (earlierBinderRequest == null || (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet))
                         {
                             if (earlierBinderRequest != null && earlierBinderRequest.DecisionType != DecisionType.Accepted && earlierBinderRequest.DecisionType != DecisionType.NotDecidedYet)
                             {
