@@ -200,7 +200,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
                 AddDocument(myBinders, name, string.Empty);
             }
 
-            Assert.Equal(new[] { "Invoice", "Offer" }, LastUpdatedDocuments(myBinders).Distinct().OrderBy(name => name));
+            Assert.Equal(new[] { "Invoice", "Offer" }, LastUpdatedDocuments(myBinders).OrderBy(name => name));
+            // The user saved both, so the list of documents updated by me shows them too.
+            Assert.Equal(new[] { "Invoice", "Offer" }, LastUpdatedDocuments(myBinders, "LastUpdatedByMeDocumentsItemModels").OrderBy(name => name));
         }
 
         [Fact]
@@ -294,8 +296,8 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             }
         }
 
-        private static string[] LastUpdatedDocuments(object myBinders) =>
-            SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, "LastUpdatedDocumentsItemModels").Select(document => document.Name).ToArray();
+        private static string[] LastUpdatedDocuments(object myBinders, string list = "LastUpdatedDocumentsItemModels") =>
+            SettingsScreens.Get<ObservableCollection<DocumentItemModel>>(myBinders, list).Select(document => document.Name).ToArray();
 
         /// <summary>
         /// A binder with its owner (a private member too of a private binder) and the root "*" of

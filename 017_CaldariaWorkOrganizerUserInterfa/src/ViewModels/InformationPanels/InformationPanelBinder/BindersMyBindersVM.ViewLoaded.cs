@@ -496,6 +496,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 _lastUpdatedDocumentsTask = Task.Run(async () =>
                 {
                     InvokeOnUIThread(() => _lastUpdatedDocumentsItemModels?.Clear());
+                    InvokeOnUIThread(() => _lastUpdatedByMeDocumentsItemModels?.Clear());
 
                     var boundBinders = new List<string>();            
                     foreach (var boundBinderGUID in SelectedBinderNow.BoundBinders)
@@ -672,11 +673,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         InvokeOnUIThread(() =>
                         {
                         if (modifiedDocumentItemModel != null)
-                            _lastUpdatedDocumentsItemModels.Add(modifiedDocumentItemModel);
+                            _lastUpdatedByMeDocumentsItemModels.Add(modifiedDocumentItemModel);
                         
-                        _lastUpdatedDocumentsItemModels = new ObservableCollection<DocumentItemModel>(_lastUpdatedDocumentsItemModels.OrderByDescending(x => x.LastUpdatedDate).Take(33));
+                        _lastUpdatedByMeDocumentsItemModels = new ObservableCollection<DocumentItemModel>(_lastUpdatedByMeDocumentsItemModels.OrderByDescending(x => x.LastUpdatedDate).Take(33));
                         
-                        OnPropertyChanged(nameof(LastUpdatedDocumentsItemModels));
+                        OnPropertyChanged(nameof(LastUpdatedByMeDocumentsItemModels));
                         });
                     }
 
