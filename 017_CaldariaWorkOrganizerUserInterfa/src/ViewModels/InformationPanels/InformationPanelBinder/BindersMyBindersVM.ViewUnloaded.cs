@@ -65,11 +65,14 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
 
     protected override void ViewUnloaded(object bindersMyBindersWindow)
     {
-        // Cancels the shared token before anything else, so running loads can stop early while the
-        // view is torn down.
+        // Cancels this panel's token before anything else, so its running loads can stop early
+        // while the view is torn down.
         cancellation.Cancel();
+        // A fresh source replaces the cancelled one, so loads started later get a token that is
+        // not already cancelled, even when the teardown below fails.
+        cancellation = new CancellationTokenSource();
 
-        // _lock, cancellation and the task flag are static, so every instance of this view model
+        // _lock and the task flag are static, so every instance of this view model
         // shares them. This lock serializes unloads across all instances, and it is held through
         // the whole wait below.
         lock (_lock)
@@ -114,10 +117,6 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
 
                     _manageDatabase.UpdateUser(CurrentLoggedUser);
                 }
-
-                // A fresh source replaces the cancelled one, so loads started later get a token
-                // that is not already cancelled.
-                cancellation = new CancellationTokenSource();
 
                 Thread.Sleep(300);
 
@@ -226,7 +225,7 @@ internal partial class BindersMyBindersVM : BaseMvvmViewModel, IBindersMyBinders
 
     private static object _lock = new object();
 
-    private static CancellationTokenSource cancellation = new CancellationTokenSource();
+    private CancellationTokenSource cancellation = new CancellationTokenSource();
 
     private static Task _lastUpdatedDocumentsTask = null;
 
