@@ -329,7 +329,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                 // Each message is added to the database first, then gets its
                                 // folders and files, and is then updated so the body path and
                                 // attachment rows are written too. An exception skips only that
-                                // message, and the loop carries on with the next one.
+                                // message, shown to the user, and the loop carries on with the
+                                // next one.
                                 var emailMessage = GetEmailMessage(emailFromServer);
 
                                 // Save Email Body in the directories of email.
@@ -357,8 +358,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     worker.ReportProgress(howMuchIsOne + oneHundredAndOne++);
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                                {
+                                    _log.Error(LanguageTranslator.Instance["Common.ERROR:"] + " " + ex.Message, true);
+                                }), DispatcherPriority.Background);
                             }
                         }
                     }
