@@ -379,9 +379,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (emailsFromServer.Count > 0 && lastEmail != null)
                     {
                         // The stop marker is the sent date, message id and sender address of that
-                        // captured item joined together. It is stored on the account and handed
-                        // back to the client configuration for the next fetch.
-                        SelectedUserEmailAccount.StopSynchronisation = lastEmail.Headers.Date + lastEmail.Headers.MessageId + lastEmail.Headers.From.Address;
+                        // captured item joined together, the address empty when it has no sender,
+                        // as the client compares it. It is stored on the account and handed back
+                        // to the client configuration for the next fetch.
+                        SelectedUserEmailAccount.StopSynchronisation = lastEmail.Headers.Date + lastEmail.Headers.MessageId + lastEmail.Headers.From?.Address;
                     }
 
                     _manageDatabase.UpdateEmailAccountAsync(SelectedUserEmailAccount);
