@@ -97,6 +97,24 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         }
 
         [Fact]
+        public void AnAttachmentWhoseFileIsGoneIsReportedOnAddAndOnEdit()
+        {
+            object calendar = Calendar(_screens.AddUser("owner"));
+            NewMeeting(calendar, "Planning", DateTime.Today.AddHours(9));
+            var attachments = SettingsScreens.Get<ObservableCollection<EmailAttachmentModel>>(calendar, "EmailAttachmentModels");
+            attachments.Add(new EmailAttachmentModel { Path = Path.GetFullPath("gone.pdf"), IsNewAttachment = true });
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
+            Assert.Contains(_screens.Logged, message => message.StartsWith("Error: ") && message.Contains("gone.pdf"));
+
+            _screens.Logged.Clear();
+            SettingsScreens.Execute(calendar, "SelectedRightMeetingModelChangedCommand", SettingsScreens.Get<ObservableCollection<MeetingModel>>(calendar, "ListOfCurrentDayPLusOneMeetingModels").Single());
+            SettingsScreens.Execute(calendar, "EditMeetingCommand");
+            SettingsScreens.Get<ObservableCollection<EmailAttachmentModel>>(calendar, "EmailAttachmentModels").Add(new EmailAttachmentModel { Path = Path.GetFullPath("gone.pdf"), IsNewAttachment = true });
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
+            Assert.Contains(_screens.Logged, message => message.StartsWith("Error: ") && message.Contains("gone.pdf"));
+        }
+
+        [Fact]
         public void ARoomBookedForAGuestWhoHasNotAnsweredIsNotFreeForASecondMeeting()
         {
             long guestId = _screens.AddUser("guest");

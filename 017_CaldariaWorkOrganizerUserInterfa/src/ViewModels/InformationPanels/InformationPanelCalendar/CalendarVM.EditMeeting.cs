@@ -26,8 +26,8 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Replaces the meeting's attachment list with a fresh copy of every file in
         /// EmailAttachmentModels; earlier attachment records on the meeting are dropped, not
-        /// merged. Any exception, including a failed copy part way through, is swallowed and leaves
-        /// the list holding only the files added before the failure.
+        /// merged. Any exception, including a failed copy part way through, is shown to the user and
+        /// leaves the list holding only the files added before the failure.
         /// </summary>
         private void CopyMeetingAttachmentsToFolderAndWriteRelativePathToDatabase(Meeting meeting)
         {
@@ -87,8 +87,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _log.Error(e.Message, true);
             }
         }
 

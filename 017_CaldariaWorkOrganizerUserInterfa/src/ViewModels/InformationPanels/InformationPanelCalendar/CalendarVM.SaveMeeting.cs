@@ -618,7 +618,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         /// <summary>
         /// Syncs attachments with EmailAttachmentModels. Stored attachments that are no longer
         /// listed are deleted from disk and database, and entries marked IsNewAttachment are copied
-        /// in and recorded. Any exception ends the whole sync without reporting it.
+        /// in and recorded. Any exception ends the whole sync and is shown to the user.
         /// </summary>
         private void UpdateCopyMeetingAttachmentsToFolderAndWriteRelativePathToDatabase(Meeting meeting)
         {
@@ -663,7 +663,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         catch (Exception) { }
                                    
                         meeting.Attachments.Remove(attachment);
-                        _manageDatabaseMeetingContext.DeleteAttachmentMeetingAsync(attachment.ID);
+                        _manageDatabaseMeetingContext.DeleteAttachmentMeetingAsync(attachment.ID).Wait();
                     }
 
                     //added Attachments
@@ -710,8 +710,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                _log.Error(e.Message, true);
             }
         }
 
