@@ -131,6 +131,19 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Calendar
         }
 
         [Fact]
+        public void AGuestsMeetingOnAnotherDayLeavesTheWholeDayFree()
+        {
+            long guestId = _screens.AddUser("guest");
+            object calendar = Calendar(_screens.AddUser("owner"));
+            NewMeeting(calendar, "Audit", DateTime.Today.AddDays(1).AddHours(9)).ToListString = $"guest.guest_{guestId}";
+            SettingsScreens.Execute(calendar, "SendEmailCommand");
+
+            NewMeeting(calendar, "Planning", DateTime.Today.AddHours(9)).ToListString = $"guest.guest_{guestId}";
+            FindFreeTimeModel free = Assert.Single(SettingsScreens.Get<ObservableCollection<FindFreeTimeModel>>(calendar, "ListOfFindFreeTimeModels"));
+            Assert.Equal(1440, free.ToMinutes);
+        }
+
+        [Fact]
         public void AWeeklyRepeatedMeetingIsStoredOncePerWeek()
         {
             object calendar = Calendar(_screens.AddUser("owner"));

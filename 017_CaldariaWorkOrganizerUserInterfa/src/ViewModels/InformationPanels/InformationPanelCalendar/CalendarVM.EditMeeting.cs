@@ -468,14 +468,13 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                                     // does not count as busy against its own slot.
                                     if (IsEditTaskButtonEnabled)
                                     {
-                                        // Guest meetings are not filtered to the meeting's date,
-                                        // whereas room meetings below are, so a guest's meetings
-                                        // on any day mark minutes busy.
-                                        userFromDBMeetings = user.Meetings.Where(x => x.MessageType != MeetingMessageType.Removed && x.ID != CurrentMeetingModel.ID).ToList();
+                                        // As with the rooms below, only the guest's meetings on
+                                        // the meeting's date mark minutes busy.
+                                        userFromDBMeetings = user.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Removed && x.ID != CurrentMeetingModel.ID).ToList();
                                     }
                                     else
                                     {
-                                        userFromDBMeetings = user.Meetings.Where(x => x.MessageType != MeetingMessageType.Removed).ToList();
+                                        userFromDBMeetings = user.Meetings.Where(x => x.From.Date == CurrentMeetingModel.From.Date && x.MessageType != MeetingMessageType.Removed).ToList();
                                     }
                                     // Dictionary.Add throws on a duplicate key; Distinct on the
                                     // token strings only guards against repeats if
