@@ -169,7 +169,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         /// <summary>
         /// WPF does not call this for the registered default of -6, so the labels stay empty until
         /// another value is set or Refresh changes. The unclamped value goes to the labels, while
-        /// the meeting layout clamps it at 0.
+        /// the meeting window starts at 0 then and ends with the last row.
         /// </summary>
         private static void OnStartHourShiftPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
@@ -278,6 +278,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
                 endDate = new DateTime(calendarDayLongUC.StartDateTime.Year, calendarDayLongUC.StartDateTime.Month, calendarDayLongUC.StartDateTime.Day, 23, 55, 0);
             else
                 endDate = new DateTime(calendarDayLongUC.StartDateTime.Year, calendarDayLongUC.StartDateTime.Month, calendarDayLongUC.StartDateTime.Day, supportHelper + 12, 0, 0);
+            // A negative shift puts midnight on row -shift (the labels count back from it), so the
+            // window ends shift + 12 hours after midnight: -6 gives 0:00–6:00.
+            if (calendarDayLongUC.StartHourShift < 0)
+                endDate = startDate.AddHours(calendarDayLongUC.StartHourShift + 12);
             // For a meeting whose From is before its To, this keeps every meeting that overlaps
             // the window. A meeting that ends exactly at startDate, or starts exactly at endDate,
             // is left out.

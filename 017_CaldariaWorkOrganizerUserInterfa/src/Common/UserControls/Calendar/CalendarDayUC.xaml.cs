@@ -26,7 +26,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
         public static readonly DependencyProperty PresenceTypeProperty = DependencyProperty.Register("PresenceType", typeof(PresenceType?), typeof(CalendarDayUC), new PropertyMetadata(null, new PropertyChangedCallback(OnSomePresenceTypePropertyChanged)));
         /// <summary>
         /// A negative shift makes the hour labels count back from midnight, so the default −6
-        /// starts them at 18. The meeting band clamps negative values to 0.
+        /// starts them at 18. The meeting band then starts at midnight and ends with the last row.
         /// </summary>
         public static readonly DependencyProperty StartHourShiftProperty = DependencyProperty.Register("StartHourShift", typeof(int), typeof(CalendarDayUC), new PropertyMetadata(-6, new PropertyChangedCallback(OnStartHourShiftPropertyChanged)));
         public static readonly DependencyProperty StartDateTimeProperty = DependencyProperty.Register("StartDateTime", typeof(DateTime), typeof(CalendarDayUC), new PropertyMetadata(DateTime.Today, new PropertyChangedCallback(OnSomeStartDateTimePropertyChanged)));
@@ -311,6 +311,10 @@ namespace Caldaria.WorkOrganizer.UserInterface.Common.UserControls.Calendar
             var endDate = new DateTime(calendarDayUC.StartDateTime.Year, calendarDayUC.StartDateTime.Month, calendarDayUC.StartDateTime.Day, hourEnd + 9, 0, 0);
             if (hourStart + 9 >= 24)
                 endDate = new DateTime(calendarDayUC.StartDateTime.Year, calendarDayUC.StartDateTime.Month, calendarDayUC.StartDateTime.Day, 23, 59, 55);
+            // A negative shift puts midnight on row −shift (the labels count back from it), so
+            // the band ends shift + 9 hours after midnight: −6 gives 0:00–3:00.
+            if (calendarDayUC.StartHourShift < 0)
+                endDate = startDate.AddHours(calendarDayUC.StartHourShift + 9);
 
             // Keeps meetings that overlap the band. A meeting ending exactly at startDate, or
             // starting exactly at endDate, is left out here and shows only in the earlier/later
