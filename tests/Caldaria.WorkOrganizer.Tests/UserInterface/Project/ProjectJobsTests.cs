@@ -459,6 +459,27 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
+        public void AUserWithoutProjectsWhoAddsAVersionIsToldToSelectAProject()
+        {
+            object versions = ShowVersions(Manager.GetUserAsync(_screens.AddUser("developer")).Result);
+
+            SettingsScreens.ExecuteWithItsListView(versions, "AddFVersionCommand");
+
+            Assert.Equal("Error: There is no selected project. Select the projject.", Assert.Single(_screens.Logged));
+        }
+
+        /// <summary>
+        /// The versions view of the user, its first project chosen as its load chooses it.
+        /// </summary>
+        private object ShowVersions(User user)
+        {
+            SignIn(user);
+            object versions = _screens.Create("InformationPanels.InformationPanelProject.ProjectVersionsVM");
+            SettingsScreens.Execute(versions, "ViewLoadedCommand");
+            return versions;
+        }
+
+        [Fact]
         public void TheProjectChosenInMyProjectsListIsShownAndStaysShownWhenTheViewIsShownAgain()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;

@@ -297,6 +297,12 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             // Requires a selected project, because UserIsProjectOwner reads SelectedProject.Owners
             // directly.
+            if (SelectedProject == null)
+            {
+                _log.Error("There is no selected project. Select the projject.", isShownInTitlePanel: true);
+                return;
+            }
+
             if (!UserIsProjectOwner)
             {
                 _log.Error("You must be project owner to add,remove or edit a sprint", isShownInTitlePanel: true);
