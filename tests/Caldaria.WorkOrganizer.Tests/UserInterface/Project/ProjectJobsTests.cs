@@ -23,6 +23,7 @@ using Caldaria.WorkOrganizer.UserInterface.Models.Attachment;
 using Caldaria.WorkOrganizer.UserInterface.Models.Project;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectRequestModel;
 using Caldaria.WorkOrganizer.UserInterface.Models.ProjectSprint;
+using Caldaria.WorkOrganizer.UserInterface.Models.ProjectVersion;
 using Caldaria.WorkOrganizer.UserInterface.Models.SupportLabel;
 using Caldaria.WorkOrganizer.UserInterface.Models.Task;
 using Caldaria.WorkOrganizer.UserInterface.Models.TaskRelation;
@@ -466,6 +467,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.ExecuteWithItsListView(versions, "AddFVersionCommand");
 
             Assert.Equal("Error: There is no selected project. Select the projject.", Assert.Single(_screens.Logged));
+        }
+
+        [Fact]
+        public void AVersionThatAnotherUserDeletedMeanwhileIsReportedWhenTheOwnerDeletesIt()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            long versionId = Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0.0", Project = AddProject("Website", owner) }).Result;
+            object versions = ShowVersions(owner);
+            ProjectVersionModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectVersionModel>>(versions, "VersionModels"));
+            using (var other = _screens.NewClient())
+            {
+                other.DeleteProjectVersionAsync(versionId).Wait();
+            }
+
+            SettingsScreens.Execute(versions, "DeleteVersionCommand", shown);
+            Assert.StartsWith("Error: ", Assert.Single(_screens.Logged));
         }
 
         /// <summary>

@@ -558,14 +558,14 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 // Leaves add or edit mode before deleting, so the form closes even if the delete
                 // fails.
                 ResetAllActiveVersionsButtons();
-                _manageDatabase.DeleteProjectVersionAsync(Convert.ToInt64(CurrentVersionModel.ID));
+                _manageDatabase.DeleteProjectVersionAsync(Convert.ToInt64(CurrentVersionModel.ID)).GetAwaiter().GetResult();
                 _log.Info("The version /" + CurrentVersionModel.VersionName + "/ was deleted", isShownInTitlePanel: true);
                 VersionModels.Remove(CurrentVersionModel);
                 OnPropertyChanged(nameof(VersionModels));
             }
             catch (Exception ex)
             {
-                // Exceptions thrown synchronously are shown in the panel log and are not
+                // Exceptions, a failed delete's included, are shown in the panel log and are not
                 // propagated.
                 _log.Error(ex.Message, isShownInTitlePanel: true);
             }
