@@ -470,19 +470,30 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
-        public void AVersionThatAnotherUserDeletedMeanwhileIsReportedWhenTheOwnerDeletesIt()
+        public void AVersionAnotherUserDeletedIsReportedOnDeleteOrEditAndDoesNotStopMakingAnotherOneCurrent()
         {
             User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
-            long versionId = Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0.0", Project = AddProject("Website", owner) }).Result;
+            CommonLayout.Database.Models.Project project = AddProject("Website", owner);
+            long versionId = Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0.0", IsActive = true, Project = project }).Result;
+            Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.1.0", Project = project }).Wait();
             object versions = ShowVersions(owner);
-            ProjectVersionModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectVersionModel>>(versions, "VersionModels"));
+            ProjectVersionModel Shown(string name) => SettingsScreens.Get<ObservableCollection<ProjectVersionModel>>(versions, "VersionModels").Single(model => model.VersionName == name);
+            ProjectVersionModel gone = Shown("1.0.0"), kept = Shown("1.1.0");
             using (var other = _screens.NewClient())
             {
                 other.DeleteProjectVersionAsync(versionId).Wait();
             }
 
-            SettingsScreens.Execute(versions, "DeleteVersionCommand", shown);
+            SettingsScreens.Execute(versions, "DeleteVersionCommand", gone);
             Assert.StartsWith("Error: ", Assert.Single(_screens.Logged));
+            SettingsScreens.Execute(versions, "EditVersionCommand", gone);
+            SettingsScreens.ExecuteWithItsListView(versions, "SaveVersionCommand");
+            Assert.Equal("Error: The version 1.0.0 was not saved", _screens.Logged.Last());
+
+            SettingsScreens.Execute(versions, "EditVersionCommand", kept);
+            kept.IsCurrenVersion = true;
+            SettingsScreens.ExecuteWithItsListView(versions, "SaveVersionCommand");
+            Assert.Equal(("1.1.0", true), Manager.GetProjectVersionsAsync(true).Result.Select(version => (version.VersionName, version.IsActive)).Single());
         }
 
         /// <summary>

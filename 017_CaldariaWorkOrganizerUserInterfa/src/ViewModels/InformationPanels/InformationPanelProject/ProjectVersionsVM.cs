@@ -408,6 +408,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             if (IsEditVersionButtonEnabled)
             {
                 var sprint = _manageDatabase.GetProjectVersionAsync(CurrentVersionModel.ID, false).Result;
+                if (sprint == null)
+                {
+                    _log.Error("The version " + CurrentVersionModel.VersionName + " was not saved", isShownInTitlePanel: true);
+                    return;
+                }
                 // The count includes the edited entry itself, so only a count above 1 means
                 // another version has this name. Renaming "1.1.0" to an existing "1.0.0" gives 2
                 // and is rejected.
@@ -428,7 +433,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 sprint.VersionName = CurrentVersionModel.VersionName;
                 sprint.IsActive = CurrentVersionModel.IsCurrenVersion;
                 sprint.Description = CurrentVersionModel.Description;
-                _manageDatabase.UpdateProjectVersionAsync(sprint);
+                if (!_manageDatabase.UpdateProjectVersionAsync(sprint).Result)
+                {
+                    _log.Error("The version " + CurrentVersionModel.VersionName + " was not saved", isShownInTitlePanel: true);
+                    return;
+                }
                 // Updates the entry in place, so the list keeps its position and Index values
                 // until the next read.
                 var model = VersionModels.Where(x => x.ID == CurrentVersionModel.ID).FirstOrDefault();
@@ -451,7 +460,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     if (item != null && item.IsCurrenVersion)
                     {
                         var sprint = _manageDatabase.GetProjectVersionAsync(item.ID, false).Result;
-                        if (sprint.IsActive)
+                        if (sprint != null && sprint.IsActive)
                             sprint.IsActive = false;
 
                         item.IsCurrenVersion = false;
@@ -468,7 +477,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 foreach (var item in currentSprints)
                 {
                     var sprint = _manageDatabase.GetProjectVersionAsync(item.ID, false).Result;
-                    if (sprint.IsActive)
+                    if (sprint != null && sprint.IsActive)
                         sprint.IsActive = false;
 
                     item.IsCurrenVersion = false;
