@@ -460,6 +460,24 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
+        public void ASupportLabelOfANewProjectThatCannotBeStoredForWantOfATeamIsNotStoredEither()
+        {
+            User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;
+            var team = new Team { Name = "Former team", IsEnabled = false, CreatedDate = DateTime.Now };
+            team.Members.Add(user);
+            Manager.AddTeam(team);
+            object projects = ShowProjects(user);
+
+            SettingsScreens.Execute(projects, "AddBinderBookingCommand");
+            SettingsScreens.Get<ProjectModel>(projects, "BinderModel").Name = "Intranet";
+            SettingsScreens.ExecuteWithItsListView(projects, "AddSupportLabelCommand");
+            SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel").Name = "Search";
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
+
+            Assert.Empty(Manager.GetSupportLabelsAsync(true).Result);
+        }
+
+        [Fact]
         public void AUserWithoutProjectsWhoAddsAVersionIsToldToSelectAProject()
         {
             object versions = ShowVersions(Manager.GetUserAsync(_screens.AddUser("developer")).Result);

@@ -513,6 +513,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 else
                 {
                     _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.NewProjectWasnotAdded"], true);
+                    return false;
                 }
                 return true;
             }
