@@ -460,6 +460,25 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
+        public void ASupportLabelAnotherUserDeletedIsReportedWhenTheOwnerDeletesIt()
+        {
+            User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
+            long projectId = AddProject("Website", owner).ID;
+            long labelId = Manager.AddSupportLabelAsync(new SupportLabel { Name = "Login", Responsible = owner, Project = Manager.GetProjectAsync(projectId, false).Result }).Result;
+            object projects = ShowProjects(owner);
+            SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels").Single(model => model.ID == projectId));
+            SupportLabelModel shown = Assert.Single(SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels"));
+            using (var other = _screens.NewClient())
+            {
+                other.DeleteSupportLabelAsync(labelId).Wait();
+            }
+            _screens.Logged.Clear();
+
+            SettingsScreens.Execute(projects, "DeleteSupportLabelCommand", shown);
+            Assert.StartsWith("Error: ", Assert.Single(_screens.Logged));
+        }
+
+        [Fact]
         public void ASupportLabelOfANewProjectThatCannotBeStoredForWantOfATeamIsNotStoredEither()
         {
             User user = Manager.GetUserAsync(_screens.AddUser("developer")).Result;

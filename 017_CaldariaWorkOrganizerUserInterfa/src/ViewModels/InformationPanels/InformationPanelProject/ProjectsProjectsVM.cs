@@ -613,7 +613,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             try
             {
                 ResetAllActiveSupportLabelButtons();
-                _manageDatabase.DeleteSupportLabelAsync(Convert.ToInt64(CurrentSupportLabelModel.ID));
+                _manageDatabase.DeleteSupportLabelAsync(Convert.ToInt64(CurrentSupportLabelModel.ID)).GetAwaiter().GetResult();
                 _log.Info("The version /" + CurrentSupportLabelModel.Name + "/ was deleted", true);
                 if (BinderModel != null)
                 {
