@@ -460,7 +460,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
         }
 
         [Fact]
-        public void ASupportLabelAnotherUserDeletedIsReportedWhenTheOwnerDeletesIt()
+        public void ASupportLabelAnotherUserDeletedIsReportedWhenTheOwnerDeletesOrEditsIt()
         {
             User owner = Manager.GetUserAsync(_screens.AddUser("owner")).Result;
             long projectId = AddProject("Website", owner).ID;
@@ -476,6 +476,9 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 
             SettingsScreens.Execute(projects, "DeleteSupportLabelCommand", shown);
             Assert.StartsWith("Error: ", Assert.Single(_screens.Logged));
+            SettingsScreens.Execute(projects, "EditSupportLabelCommand", shown);
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
+            Assert.Equal("Error: The support label Login was not saved", _screens.Logged.Last());
         }
 
         [Fact]

@@ -437,6 +437,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             else if (IsEditSupportLabelButtonEnabled)
             {
                 DbSupportLabel supportLabel = _manageDatabase.GetSupportLabelAsync(CurrentSupportLabelModel.ID, false).Result;
+                if (supportLabel == null)
+                {
+                    _log.Error("The support label " + CurrentSupportLabelModel.Name + " was not saved", true);
+                    return;
+                }
                 // CurrentSupportLabelModel is the list entry itself (see
                 // EditSupportLabelCommandExecute), so it matches its own name once. A count above one
                 // means another entry has the same name.
@@ -452,7 +457,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 supportLabel.Responsible = CurrentSupportLabelModel?.Responsible;
                 supportLabel.PathToImage = CurrentSupportLabelModel?.PathToImage?.Trim();
                 supportLabel.Project = _manageDatabase.GetProjectAsync(BinderModel.ID, false)?.Result;
-                _manageDatabase.UpdateSupportLabelAsync(supportLabel);
+                if (!_manageDatabase.UpdateSupportLabelAsync(supportLabel).Result)
+                {
+                    _log.Error("The support label " + CurrentSupportLabelModel.Name + " was not saved", true);
+                    return;
+                }
 
                 // Three copies are kept in step: the database entity, the list model and the
                 // entity in BinderModel.SupportLabels.
