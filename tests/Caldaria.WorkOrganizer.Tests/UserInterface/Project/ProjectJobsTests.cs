@@ -281,6 +281,11 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Get<ICommand>(requestsToMe, "DeleteCommand").Execute(models.Single(model => model.GUID == refused));
             Assert.Equal(granted, Assert.Single(models).GUID);
             Assert.DoesNotContain(Manager.GetProjectRequestsAsync(true).Result, request => request.GUID == refused && request.IsCopy);
+
+            // The new member asks to edit in my projects: the owner's copy asks for editing too.
+            object myProjects = ShowMyProjects(requester, SettingsScreens.View(typeof(ProjectsMyProjectsUC)));
+            SettingsScreens.Get<ICommand>(myProjects, "AddUserToEditorsCommand").Execute(myProjects);
+            Assert.Equal(new[] { PermissionType.Edit, PermissionType.Edit }, Manager.GetProjectRequestsAsync(true).Result.Where(request => request.DecisionType == DecisionType.Requested).Select(request => request.PermissionType).ToArray());
         }
 
         [Fact]

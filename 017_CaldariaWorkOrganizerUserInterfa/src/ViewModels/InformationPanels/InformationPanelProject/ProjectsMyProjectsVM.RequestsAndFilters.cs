@@ -282,7 +282,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 copy.UpdatedDate = projectRequestOriginal.UpdatedDate;
                 copy.CopiedForUser = resp.User;
                 copy.Project = projectRequestOriginal.Project;
-                copy.PermissionType = PermissionType.Observer;
+                copy.PermissionType = projectRequestOriginal.PermissionType;
                 copy.IsPublicProject = projectRequestOriginal.IsPublicProject;
 
                 if (copy.BelongsToUsers == null)
