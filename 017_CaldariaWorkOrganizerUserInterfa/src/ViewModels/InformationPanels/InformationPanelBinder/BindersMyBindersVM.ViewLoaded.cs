@@ -495,8 +495,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 _lastUpdatedDocumentsTask = Task.Run(async () =>
                 {
-                    InvokeOnUIThread(() => _lastUpdatedDocumentsItemModels?.Clear());
-                    InvokeOnUIThread(() => _lastUpdatedByMeDocumentsItemModels?.Clear());
+                    InvokeOnUIThread(() =>
+                    {
+                        _lastUpdatedDocumentsItemModels?.Clear();
+                        _lastUpdatedByMeDocumentsItemModels?.Clear();
+                    });
 
                     var boundBinders = new List<string>();            
                     foreach (var boundBinderGUID in SelectedBinderNow.BoundBinders)
