@@ -115,7 +115,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var img = new BitmapImage();
                 img.BeginInit();
                 img.UriSource = new Uri(absolutePathToUserPicture ?? "");
-                img.EndInit();
+                try
+                {
+                    img.EndInit();
+                }
+                catch (Exception e)
+                {
+                    // A file that is not a decodable image is refused like a too large one.
+                    BinderModel.LogoPath = string.Empty;
+                    _log.Error(e.Message, isShownInTitlePanel: true);
+                    return false;
+                }
                 // The image is decoded from the URI to read its pixel size.
                 if (img.PixelHeight <= 222 && img.PixelWidth <= 222)
                 {
