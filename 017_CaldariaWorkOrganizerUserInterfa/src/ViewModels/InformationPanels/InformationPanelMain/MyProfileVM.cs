@@ -225,7 +225,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 bitmapImage.BeginInit();
                 bitmapImage.UriSource = new Uri(absolutePathToUserPicture ?? "");
                 // EndInit loads the image, which makes PixelHeight and PixelWidth readable below.
-                bitmapImage.EndInit();
+                try
+                {
+                    bitmapImage.EndInit();
+                }
+                catch (System.Exception ex)
+                {
+                    // A file that is not a decodable image is refused like a too large one.
+                    UserPicturePathTextBox = string.Empty;
+                    _log.Error(ex.Message, true);
+                    return false;
+                }
 
                 if (bitmapImage.PixelHeight <= 777 & bitmapImage.PixelWidth <= 777)
                 {
@@ -257,7 +267,16 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var bitmapImage = new System.Windows.Media.Imaging.BitmapImage();
                 bitmapImage.BeginInit();
                 bitmapImage.UriSource = new Uri(absolutePathToUserPicture ?? "");
-                bitmapImage.EndInit();
+                try
+                {
+                    bitmapImage.EndInit();
+                }
+                catch (System.Exception ex)
+                {
+                    AvatarPathTextBox = string.Empty;
+                    _log.Error(ex.Message, true);
+                    return false;
+                }
 
                 if (bitmapImage.PixelHeight <= 333 & bitmapImage.PixelWidth <= 333)
                 {
