@@ -252,7 +252,17 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 var image = new BitmapImage();
                 image.BeginInit();
                 image.UriSource = new Uri(absolutePathToUserPicture ?? string.Empty);
-                image.EndInit();
+                try
+                {
+                    image.EndInit();
+                }
+                catch (Exception exception)
+                {
+                    // A file that is not a decodable image is refused like a too large one.
+                    UserPicturePathTextBox = string.Empty;
+                    _log.Error($"{exception.Message}", true);
+                    return false;
+                }
                 // Limits are inclusive: a 369 x 800 picture passes, 370 tall or 801 wide is
                 // rejected and the text box is cleared.
                 if (image.PixelHeight > 369 || image.PixelWidth > 800)
