@@ -312,6 +312,22 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             SettingsScreens.Set(sprints, "CurrentSprintModel", Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectSprintModel>>(sprints, "SprintModels")));
             SettingsScreens.Get<ICommand>(sprints, "DeleteSprintCommand").Execute(null);
             Assert.Empty(Manager.GetProjectSprintsAsync(true).Result);
+
+            // A version edited in the form, refused as a rename to another version's name and then
+            // cancelled, is shown in the list as it is stored.
+            Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.0.0", Project = project }).Wait();
+            Manager.AddProjectVersionAsync(new ProjectVersion { VersionName = "1.1.0", Description = "Search", Project = project }).Wait();
+            object versions = ShowVersions(owner);
+            ProjectVersionModel edited = SettingsScreens.Get<ObservableCollection<ProjectVersionModel>>(versions, "VersionModels").Single(model => model.VersionName == "1.1.0");
+            SettingsScreens.Execute(versions, "EditVersionCommand", edited);
+            var form = SettingsScreens.Get<ProjectVersionModel>(versions, "CurrentVersionModel");
+            form.VersionName = "1.0.0";
+            form.Description = "Login";
+            SettingsScreens.ExecuteWithItsListView(versions, "SaveVersionCommand");
+            Assert.Equal("Error: The version 1.0.0 exist yet ", _screens.Logged.Last());
+            SettingsScreens.Execute(versions, "CancelVersionCommand");
+            Assert.Equal(new[] { ("1.1.0", "Search"), ("1.0.0", (string)null) }, SettingsScreens.Get<ObservableCollection<ProjectVersionModel>>(versions, "VersionModels").Select(model => (model.VersionName, model.Description)));
+            Assert.Equal(new[] { ("1.0.0", (string)null), ("1.1.0", "Search") }, Manager.GetProjectVersionsAsync(true).Result.OrderBy(version => version.VersionName).Select(version => (version.VersionName, version.Description)));
         }
 
         [Fact]
@@ -536,7 +552,7 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             Assert.Equal("Error: The version 1.0.0 was not saved", _screens.Logged.Last());
 
             SettingsScreens.Execute(versions, "EditVersionCommand", kept);
-            kept.IsCurrenVersion = true;
+            SettingsScreens.Get<ProjectVersionModel>(versions, "CurrentVersionModel").IsCurrenVersion = true;
             SettingsScreens.ExecuteWithItsListView(versions, "SaveVersionCommand");
             Assert.Equal(("1.1.0", true), Manager.GetProjectVersionsAsync(true).Result.Select(version => (version.VersionName, version.IsActive)).Single());
         }

@@ -413,11 +413,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _log.Error("The version " + CurrentVersionModel.VersionName + " was not saved", isShownInTitlePanel: true);
                     return;
                 }
-                // The count includes the edited entry itself, so only a count above 1 means
-                // another version has this name. Renaming "1.1.0" to an existing "1.0.0" gives 2
+                // The edited version's own entry is left out by its ID, so any count above 0 means
+                // another version has this name. Renaming "1.1.0" to an existing "1.0.0" gives 1
                 // and is rejected.
-                var allSprintsWithTheSameNameExceptCurrentOne = VersionModels.Where(x => x.VersionName.CompareTo(CurrentVersionModel.VersionName) == 0).Count();
-                if (allSprintsWithTheSameNameExceptCurrentOne > 1)
+                var allSprintsWithTheSameNameExceptCurrentOne = VersionModels.Where(x => x.ID != CurrentVersionModel.ID && x.VersionName.CompareTo(CurrentVersionModel.VersionName) == 0).Count();
+                if (allSprintsWithTheSameNameExceptCurrentOne > 0)
                 {
                     _log.Error("The version " + CurrentVersionModel.VersionName + " exist yet ", isShownInTitlePanel: true);
                     return;
@@ -525,9 +525,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         {
             ResetAllActiveVersionsButtons();
             IsEditVersionButtonEnabled = true;
-            // The form is bound to the list entry itself, not a copy. Cancel replaces
-            // CurrentVersionModel but does not restore that entry.
-            CurrentVersionModel = versionObject as ProjectVersionModel;
+            // The form is bound to a copy of the list entry, so Cancel, or a save that fails,
+            // leaves the entry as stored. Only a successful save copies the values onto it.
+            CurrentVersionModel = versionObject is ProjectVersionModel model ? new ProjectVersionModel { ID = model.ID, VersionName = model.VersionName, Description = model.Description, IsCurrenVersion = model.IsCurrenVersion, ProjectId = model.ProjectId, Project = model.Project, Index = model.Index } : null;
         }
 
         private void SetFocusOnCurrentUserListViewItem(object userListView)
