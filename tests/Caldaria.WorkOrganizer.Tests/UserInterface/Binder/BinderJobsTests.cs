@@ -164,6 +164,21 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
                 Assert.Equal("offer.pdf", Assert.Single(stored.Attachments).Name);
                 Assert.Equal("Please check the prices", Assert.Single(stored.Comments).What);
             }
+            // A version renamed in the form to another version's name is refused, and once the
+            // edit is cancelled the list shows the names as they are stored.
+            SettingsScreens.Execute(myBinders, "AddVersionCommand", new ListView());
+            SettingsScreens.Get<dynamic>(myBinders, "CurrentVersionModel").VersionName = "1.1";
+            SettingsScreens.Execute(myBinders, "SaveVersionCommand", new ListView());
+            SettingsScreens.Execute(myBinders, "EditVersionCommand", SettingsScreens.Get<IEnumerable<dynamic>>(myBinders, "VersionModels").Single(version => version.VersionName == "1.0"));
+            SettingsScreens.Get<dynamic>(myBinders, "CurrentVersionModel").VersionName = "1.1";
+            SettingsScreens.Execute(myBinders, "SaveVersionCommand", new ListView());
+            Assert.Equal("Error: The version 1.1 exist yet ", _screens.Logged.Last());
+            SettingsScreens.Execute(myBinders, "CancelVersionCommand");
+            Assert.Equal(new[] { "1.1", "1.0" }, SettingsScreens.Get<IEnumerable<dynamic>>(myBinders, "VersionModels").Select(version => (string)version.VersionName));
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                Assert.Equal(new[] { "1.0", "1.1" }, client.GetDocumentAsync(document.ID, false).Result.Versions.Select(version => version.VersionName).OrderBy(name => name));
+            }
             // The document tree shows the password as it was typed.
             Assert.Equal("open sesame", SettingsScreens.Get<DocumentItemModel>(MyBinders(userId), "RootDocumentItemModel").Children.Single().Password);
             object news = Create("NewsVM", userId);

@@ -333,11 +333,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 var currentVersion = _manageDatabase.GetVersionAsync(CurrentVersionModel.ID, false).Result;
 
-                // The edited model is the same instance as the list item passed to
-                // EditVersionCommandExecute, so it already counts once. Only a count above 1 means
-                // another version has the same name.
-                var count = VersionModels.Where(x => x.VersionName.CompareTo(CurrentVersionModel.VersionName) == 0).Count();
-                if (count>1)
+                // The edited model is a copy of the list item passed to EditVersionCommandExecute,
+                // so that item is left out by its ID. Any count above 0 means another version has
+                // the same name.
+                var count = VersionModels.Where(x => x.ID != CurrentVersionModel.ID && x.VersionName.CompareTo(CurrentVersionModel.VersionName) == 0).Count();
+                if (count>0)
                 {
                     _log.Error("The version " + CurrentVersionModel.VersionName + " exist yet ", true);
                     return;
@@ -441,9 +441,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             ResetAllActiveVersionsButtons();
 
             IsEditVersionButtonEnabled = true;
-            // If the argument is not a VersionModel, `as` yields null and CurrentVersionModel
-            // becomes null.
-            CurrentVersionModel = versionObject as VersionModel;
+            // The form edits a copy, so a cancelled or refused edit leaves the list item as
+            // stored. If the argument is not a VersionModel, CurrentVersionModel becomes null.
+            CurrentVersionModel = versionObject is VersionModel model ? new VersionModel { ID = model.ID, VersionName = model.VersionName, CurrentDocumentId = model.CurrentDocumentId, Document = model.Document, Attachments = model.Attachments, Index = model.Index } : null;
         }
 
         private void SetFocusOnCurrentUserListViewItem(object userListView)
