@@ -478,6 +478,20 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
             IEnumerable<string> Shown() => SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels").Select(label => label.Name);
             Assert.Equal(new[] { "Login", "Logout", "Search" }, Shown());
             Assert.Equal(new[] { "Login", "Logout", "Search" }, Shown());
+
+            // A label renamed to another label's name is refused, and after a cancel the list
+            // shows the stored name; a rename that is saved shows in the list and is stored.
+            SettingsScreens.Execute(projects, "EditSupportLabelCommand", SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels").First());
+            SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel").Name = "Logout";
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
+            Assert.Equal("Error: The support label Logout exist yet ", _screens.Logged.Last());
+            SettingsScreens.Execute(projects, "CancelSupportLabelCommand");
+            Assert.Equal(new[] { "Login", "Logout", "Search" }, Shown());
+            SettingsScreens.Execute(projects, "EditSupportLabelCommand", SettingsScreens.Get<ObservableCollection<SupportLabelModel>>(projects, "SupportLabelModels").First());
+            SettingsScreens.Get<SupportLabelModel>(projects, "CurrentSupportLabelModel").Name = "Signin";
+            SettingsScreens.ExecuteWithItsListView(projects, "SaveSupportLabelCommand");
+            Assert.Equal(new[] { "Signin", "Logout", "Search" }, Shown());
+            Assert.Equal(new[] { "Logout", "Search", "Signin" }, Manager.GetSupportLabelsAsync(true).Result.Select(label => label.Name).OrderBy(name => name));
         }
 
         [Fact]

@@ -442,11 +442,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                     _log.Error("The support label " + CurrentSupportLabelModel.Name + " was not saved", true);
                     return;
                 }
-                // CurrentSupportLabelModel is the list entry itself (see
-                // EditSupportLabelCommandExecute), so it matches its own name once. A count above one
+                // CurrentSupportLabelModel is a copy of the list entry (see
+                // EditSupportLabelCommandExecute), so the entry with its ID is skipped. Any count
                 // means another entry has the same name.
-                long sameNameCount = SupportLabelModels.Where(x => x.Name.CompareTo(CurrentSupportLabelModel.Name) == 0).Count();
-                if (sameNameCount > 1L)
+                long sameNameCount = SupportLabelModels.Where(x => x.ID != CurrentSupportLabelModel.ID && x.Name.CompareTo(CurrentSupportLabelModel.Name) == 0).Count();
+                if (sameNameCount > 0L)
                 {
                     _log.Error("The support label " + CurrentSupportLabelModel.Name + " exist yet ", true);
                     return;
@@ -576,14 +576,26 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Takes the clicked list entry itself, not a copy. A non-SupportLabelModel argument yields
-        /// null.
+        /// Takes a copy of the clicked list entry, so the form's edits reach the list only through
+        /// a save. A non-SupportLabelModel argument yields null.
         /// </summary>
         private void EditSupportLabelCommandExecute(object supportLabelObject)
         {
             ResetAllActiveSupportLabelButtons();
             IsEditSupportLabelButtonEnabled = true;
-            CurrentSupportLabelModel = supportLabelObject as SupportLabelModel;
+            SupportLabelModel supportLabelModel = supportLabelObject as SupportLabelModel;
+            CurrentSupportLabelModel = supportLabelModel == null ? null : new SupportLabelModel()
+            {
+                ID = supportLabelModel.ID,
+                Index = supportLabelModel.Index,
+                Name = supportLabelModel.Name,
+                Description = supportLabelModel.Description,
+                NeededInformnation = supportLabelModel.NeededInformnation,
+                Responsible = supportLabelModel.Responsible,
+                PathToImage = supportLabelModel.PathToImage,
+                CurrentProjectId = supportLabelModel.CurrentProjectId,
+                Project = supportLabelModel.Project
+            };
         }
 
         /// <summary>
