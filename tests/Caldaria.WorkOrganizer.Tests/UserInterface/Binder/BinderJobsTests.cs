@@ -179,6 +179,21 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Binder
             {
                 Assert.Equal(new[] { "1.0", "1.1" }, client.GetDocumentAsync(document.ID, false).Result.Versions.Select(version => version.VersionName).OrderBy(name => name));
             }
+            // A version another user deleted meanwhile is reported as not saved when it is
+            // edited, and its delete is reported as failed, not as done, and keeps the entry.
+            dynamic gone = SettingsScreens.Get<IEnumerable<dynamic>>(myBinders, "VersionModels").Single(version => version.VersionName == "1.1");
+            using (IDatabaseClient client = _screens.NewClient())
+            {
+                client.DeleteVersionAsync((long)gone.ID).Wait();
+            }
+            SettingsScreens.Execute(myBinders, "EditVersionCommand", gone);
+            SettingsScreens.Get<dynamic>(myBinders, "CurrentVersionModel").VersionName = "1.2";
+            SettingsScreens.Execute(myBinders, "SaveVersionCommand", new ListView());
+            Assert.Equal("Error: The version 1.2 was not saved", _screens.Logged.Last());
+            SettingsScreens.Execute(myBinders, "CancelVersionCommand");
+            SettingsScreens.Execute(myBinders, "DeleteVersionCommand", gone);
+            Assert.StartsWith("Error: ", _screens.Logged.Last());
+            Assert.Contains(gone, SettingsScreens.Get<IEnumerable<dynamic>>(myBinders, "VersionModels"));
             // The document tree shows the password as it was typed.
             Assert.Equal("open sesame", SettingsScreens.Get<DocumentItemModel>(MyBinders(userId), "RootDocumentItemModel").Children.Single().Password);
             object news = Create("NewsVM", userId);

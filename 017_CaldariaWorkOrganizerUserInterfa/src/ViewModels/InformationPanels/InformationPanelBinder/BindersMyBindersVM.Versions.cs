@@ -332,6 +332,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             else if (IsEditVersionButtonEnabled)
             {
                 var currentVersion = _manageDatabase.GetVersionAsync(CurrentVersionModel.ID, false).Result;
+                if (currentVersion == null)
+                {
+                    _log.Error("The version " + CurrentVersionModel.VersionName + " was not saved", true);
+                    return;
+                }
 
                 // The edited model is a copy of the list item passed to EditVersionCommandExecute,
                 // so that item is left out by its ID. Any count above 0 means another version has
@@ -344,7 +349,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                 }
 
                 currentVersion.VersionName = CurrentVersionModel.VersionName;
-                _manageDatabase.UpdateVersionAsync(currentVersion);
+                if (!_manageDatabase.UpdateVersionAsync(currentVersion).Result)
+                {
+                    _log.Error("The version " + CurrentVersionModel.VersionName + " was not saved", true);
+                    return;
+                }
 
                 var versionmodel = VersionModels.Where(x => x.ID == CurrentVersionModel.ID).FirstOrDefault();
                 versionmodel.VersionName = CurrentVersionModel.VersionName;
@@ -471,9 +480,9 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
         }
 
         /// <summary>
-        /// Synchronous failures, including those surfaced through .Result, are logged and end the
-        /// method. The in-memory lists are only changed after the database calls and the history
-        /// entry.
+        /// Failures, a failed delete's and those surfaced through .Result included, are logged
+        /// and end the method. The in-memory lists are only changed after the database calls and
+        /// the history entry.
         /// </summary>
         private void DeleteVersionCommandExecute(object obj)
         {
@@ -483,7 +492,7 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             {
                 ResetAllActiveVersionsButtons();
 
-                _manageDatabase.DeleteVersionAsync(Convert.ToInt64(CurrentVersionModel.ID));
+                _manageDatabase.DeleteVersionAsync(Convert.ToInt64(CurrentVersionModel.ID)).GetAwaiter().GetResult();
                 _log.Info("The version /" + CurrentVersionModel.VersionName + "/ was deleted", true);
 
                 // document history
