@@ -77,6 +77,29 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 
             SettingsScreens.Get<ICommand>(projects, "DeleteBinderCommand").Execute(Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels")));
             Assert.Empty(Manager.GetProjectsAsync(true).Result);
+
+            // The team goes under the root team, so the team tree holds it and the project can be
+            // edited. The owner then takes off the project a member who left it meanwhile: the
+            // update fails and is reported so.
+            team.Parent = Manager.GetTeams().First();
+            Assert.True(Manager.UpdateTeam(team));
+            projects = ShowProjects(owner);
+            SettingsScreens.Get<ICommand>(projects, "AddBinderBookingCommand").Execute(null);
+            SettingsScreens.Get<ProjectModel>(projects, "BinderModel").Name = "Intranet";
+            SettingsScreens.Get<ObservableCollection<UserModel>>(projects, "PrivateMembersModels").Single(user => user.ID == member.ID).IsMember = true;
+            SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
+            ProjectModel intranet = Assert.Single(SettingsScreens.Get<ObservableCollection<ProjectModel>>(projects, "ProjectModels"));
+            SettingsScreens.Get<ICommand>(projects, "EditBinderCommand").Execute(intranet);
+            using (var other = _screens.NewClient())
+            {
+                CommonLayout.Database.Models.Project left = other.GetProjectAsync(intranet.ID).Result;
+                left.PrivateMembers.Remove(left.PrivateMembers.Single(user => user.ID == member.ID));
+                Assert.True(other.UpdateProjectAsync(left).Result);
+            }
+            _screens.Logged.Clear();
+            SettingsScreens.Get<ObservableCollection<UserModel>>(projects, "PrivateMembersModels").Single(user => user.ID == member.ID).IsMember = false;
+            SettingsScreens.Get<ICommand>(projects, "SaveBinderCommand").Execute(null);
+            Assert.Equal("Error: Binder was not updated", Assert.Single(_screens.Logged));
         }
 
         [Fact]

@@ -523,7 +523,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
                         // Copies a newly selected logo into the project folder before the save, so
                         // the stored LogoPath is the relative file name.
                         CreateBinderDirectoryAndUpdateIfExist(binderInDatabase);
-                        _manageDatabase.UpdateProjectAsync(binderInDatabase);
+                        if (!_manageDatabase.UpdateProjectAsync(binderInDatabase).Result)
+                        {
+                            _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasNotUpdated"], isShownInTitlePanel: true);
+                            return;
+                        }
 
                         _log.Info(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasUpdated"], isShownInTitlePanel: true);
                         InitializeProjectModels();
