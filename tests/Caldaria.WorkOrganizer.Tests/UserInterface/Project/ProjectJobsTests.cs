@@ -424,6 +424,20 @@ namespace Caldaria.WorkOrganizer.Tests.UserInterface.Project
 
             SettingsScreens.Get<ICommand>(projects, "AddOrRemoveUserFromBinderCommand").Execute(website);
             Assert.Equal(new[] { owner.ID }, Manager.GetProjectAsync(projectId, true).Result.PublicMembers.Select(user => user.ID));
+
+            // A project another user deleted meanwhile is reported as not updated on follow and
+            // on join, and the shown state stays as it was.
+            using (var other = _screens.NewClient())
+            {
+                other.DeleteProjectAsync(projectId).Wait();
+            }
+            foreach (string command in new[] { "UserFollowsOrUnfollowsBinderCommand", "AddOrRemoveUserFromBinderCommand" })
+            {
+                SettingsScreens.Get<ICommand>(projects, command).Execute(website);
+                Assert.Equal("Error: Binder was not updated", _screens.Logged.Last());
+            }
+            Assert.True(website.UserFollowsBinder);
+            Assert.False(website.UserBelongsToBinder);
         }
 
         [Fact]

@@ -39,6 +39,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             // follower and member collections loaded before they are replaced below.
             var projects = _manageDatabase.GetProjectsAsync().Result;
             var projectDb = projects.FirstOrDefault(x => x.ID == binderModel.ID);
+            if (projectDb == null)
+            {
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasNotUpdated"], isShownInTitlePanel: true);
+                return;
+            }
             // A null IsPublicBinder is treated as private, the same as false.
             if ((binderModel.IsPublicBinder.HasValue && binderModel.IsPublicBinder.Value))
             {
@@ -158,6 +163,11 @@ namespace Caldaria.WorkOrganizer.UserInterface.ViewModels.InformationPanels.Info
             var binderModel = (obj as ProjectModel);
             var projects = _manageDatabase.GetProjectsAsync().Result;
             var projectDb = projects.FirstOrDefault(x => x.ID == binderModel.ID);
+            if (projectDb == null)
+            {
+                _log.Error(LanguageTranslator.Instance["Binders.BindersBinders.BinderWasNotUpdated"], isShownInTitlePanel: true);
+                return;
+            }
             // As with following, a null visibility flag takes the private path.
             if (binderModel.IsPublicBinder.HasValue && binderModel.IsPublicBinder.Value)
             {                
